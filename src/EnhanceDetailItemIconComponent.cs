@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class EnhanceDetailItemIconComponent : ItemIconComponent
+{
+    public override void OnItemButton()
+    {
+        // Tapping returns to the enhance selection screen.
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.UI, UITask.eCommand.EnhanceSelectShow, null);
+    }
+}

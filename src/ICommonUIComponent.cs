@@ -1,0 +1,8 @@
+/// <summary>
+/// Minimal open and close contract shared by UI parts.
+/// </summary>
+public interface ICommonUIComponent
+{
+	void Open();
+	void Close();
+}

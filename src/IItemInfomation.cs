@@ -1,0 +1,7 @@
+public interface IItemInfomation
+{
+	/// <summary>
+	/// Read-only; implementers choose which item counts as current.
+	/// </summary>
+	ItemInfo currentItemInfo { get; }
+}

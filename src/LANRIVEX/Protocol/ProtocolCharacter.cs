@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using System.Text;
+using LANRIVEX.Units;
+using Damage;
+
+namespace LANRIVEX.Protocol
+{
+    /// <summary>
+    /// One party character's full data. This type can only be read, not written.
+    /// </summary>
+    public class ProtocolCharacter
+    {
+        public byte localNpcId;
+        public string name;
+        public byte classCode;
+        public uint hairCode;
+        public uint faceCode;
+        public uint hp;
+        public AttributeInfo attributeInfo;
+        public ProtocolEquipment equipment;
+        public List<BuffAndDebuffParameter> buffs;
+        public List<BuffAndDebuffParameter> debuffs;
+        public ProtocolCharacter()
+        {
+        }
+
+        /// <summary>
+        /// Fields are read in a fixed order: the equipment block comes before the buff list and
+        /// then the debuff list, each list with its own count.
+        /// </summary>
+        public void Unpack(BinaryUnpacker unpack)
+        {
+            this.localNpcId = unpack.GetU8();
+            this.name = unpack.GetString();
+            this.classCode = unpack.GetU8();
+            this.hairCode = unpack.GetU32();
+            this.faceCode = unpack.GetU32();
+            this.hp = unpack.GetU32();
+            this.attributeInfo = new AttributeInfo();
+            this.attributeInfo.Unpack(unpack);
+            this.equipment = new ProtocolEquipment();
+            this.equipment.Unpack(unpack);
+            buffs = new List<BuffAndDebuffParameter>();
+            debuffs = new List<BuffAndDebuffParameter>();
+            var num = unpack.GetVVal();
+            for (var i = 0; i < num; i += 1)
+            {
+                // Each buff is created with a null argument before it is unpacked.
+                var buff = new BuffAndDebuffParameter(null);
+                buff.Unpack(unpack);
+                buffs.Add(buff);
+            }
+            num = unpack.GetVVal();
+            for (var i = 0; i < num; i += 1)
+            {
+                var debuff = new BuffAndDebuffParameter(null);
+                debuff.Unpack(unpack);
+                debuffs.Add(debuff);
+            }
+
+        }
+        /// <summary>
+        /// The label says ProtocolEnemyInfo, and name is appended straight after localNpcId with no
+        /// separator between them.
+        /// </summary>
+        public override string ToString()
+        {
+            var strBld = new System.Text.StringBuilder();
+            strBld.Append("[ProtocolEnemyInfo: characters={");
+            strBld.Append("localNpcId=" + this.localNpcId);
+            strBld.Append("name=" + this.name);
+            return strBld.ToString();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Takes no arguments, so handlers get no sender information.
+/// </summary>
+public delegate void OnPushDelegate();

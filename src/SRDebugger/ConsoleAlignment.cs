@@ -1,0 +1,11 @@
+namespace SRDebugger
+{
+    public enum ConsoleAlignment
+    {
+        /// <summary>
+        /// Which screen edge the console docks to.
+        /// </summary>
+        Top,
+        Bottom
+    }
+}

@@ -1,0 +1,13 @@
+namespace SRDebugger
+{
+    /// <summary>
+    /// Corner where pinned options show.
+    /// </summary>
+    public enum PinAlignment
+    {
+        TopLeft,
+        TopRight,
+        BottomLeft,
+        BottomRight
+    }
+}

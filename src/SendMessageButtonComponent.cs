@@ -1,0 +1,20 @@
+using UnityEngine;
+using LANRIVEX.Task;
+
+public class SendMessageButtonComponent : MonoBehaviour {
+
+    public string Message = string.Empty;
+    void Awake()
+    {
+        EventDelegate.Add(GetComponent<UIButton>().onClick, OnSendMessage);
+    }
+
+    private void OnSendMessage()
+    {
+        G.audioManager.PlaySE((uint)SystemSE.ボタン_共通, eSOUNDPRIORITY.SYSTEM_SE);
+        // Builds a preset-message chat request with the phrase and the current user's name and
+        // posts it to the chat task.
+        var arg = new ChatMessageArgument(Message, G.UserInfo.username, 0, 0, eCHAT_MESSAGE_TYPE.NONE);
+        G.taskScheduler.PostMessage(TaskType.CHAT, (ushort)ChatTask.Message.SEND, arg);
+    }
+}

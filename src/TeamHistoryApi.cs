@@ -1,0 +1,36 @@
+using LANRIVEX.Api;
+using System;
+using System.Collections.Generic;
+using LANRIVEX.Tables;
+
+/// <summary>
+/// ゲストフレンドAPI
+/// </summary>
+public class TeamHistoryApi
+{
+	private static ApiErrorCallback cbk;
+
+	public TeamHistoryApi()
+	{
+	}
+
+	/// <summary>
+	/// Errors are swallowed: the error callback is empty, so onComplete is never called on failure.
+	/// </summary>
+	public void ApiTeamHistoryList(Action<List<Friend>> onComplete)
+	{
+		var request = new ApiTeamHistoryList();
+
+		// The request is always tagged with the ARENA screen ID for error handling.
+		request.Initialize(ApiErrorConfig.eSCREENID.ARENA, new ApiCompleteCallback(data => OnCompleteApiUserProfile((ApiTeamHistoryList)data, onComplete)), delegate(ApiBase errorapi, ApiErrorConfig.eACTION reaction) { });
+		WebRequestManager.WebRequest(request);
+	}
+
+	public void OnCompleteApiUserProfile(ApiTeamHistoryList api, Action<List<Friend>> onComplete)
+	{
+		if (onComplete != null)
+		{
+			onComplete(api.ApiResponse.Value.Users);
+		}
+	}
+}
