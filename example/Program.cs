@@ -1,0 +1,12 @@
+// The one short example: it plays the Unity engine's part at the start. It builds the start object
+// the way the game scene would and runs frames; the program's log goes to the console.
+using UnityEngine;
+
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		new GameObject("GameMainObject").AddComponent<GameMainObject>();
+		Engine.RunFrames(args.Length > 0 ? int.Parse(args[0]) : 90);
+	}
+}

@@ -1,0 +1,75 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// The object the game scene starts from: it keeps the UI root and the main camera group,
+/// creates the task scheduler and drives it every frame.
+/// </summary>
+public class GameMainObject : MonoBehaviour
+{
+	static GameMainObject s_instance;
+
+	public UIManager m_UIManager;
+	public GameObject MainCameraGroup;
+
+	public static GameMainObject GetInstance()
+	{
+		return s_instance;
+	}
+
+	/// <summary>LoadCommonの処理数(進捗表示用)</summary>
+	public int LoadCommonActionCoun { get { return 1; } }
+
+	void Awake()
+	{
+		s_instance = this;
+		if (G.g_uiCamera == null)
+		{
+			G.g_uiCamera = new GameObject("UI Root");
+			new GameObject("UICamera").transform.SetParent(G.g_uiCamera.transform, false);
+		}
+		if (MainCameraGroup == null)
+		{
+			MainCameraGroup = new GameObject("MainCameraGroup");
+			MainCameraGroup.transform.SetParent(transform, false);
+		}
+		m_UIManager = new UIManager();
+		new LANRIVEX.Task.TaskScheduler();
+	}
+
+	void Update()
+	{
+		G.taskScheduler.Update();
+	}
+
+	void LateUpdate()
+	{
+		G.taskScheduler.LateUpdate();
+		m_UIManager.LateUpdate();
+	}
+
+	/// <summary>共有データのロード</summary>
+	public IEnumerator LoadCommon(Action onAction)
+	{
+		G.CreateCachedObjectManager();
+		onAction();
+		yield break;
+	}
+
+	/// <summary>チュートリアル共有データのロード</summary>
+	public IEnumerator LoadTutoralCommon()
+	{
+		G.CreateCachedObjectManager();
+		yield break;
+	}
+
+	/// <summary>共有データの解放</summary>
+	public void UnloadCommon()
+	{
+		if (G.cachedObjectManager != null)
+		{
+			G.cachedObjectManager.DestroyAllObject();
+		}
+	}
+}
