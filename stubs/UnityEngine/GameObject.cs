@@ -199,6 +199,7 @@ namespace UnityEngine
 				if (c.m_destroyed) continue;
 				var cc = (Component)c.MemberwiseCloneObject();
 				cc.m_gameObject = copy;
+				cc.Cloned();
 				if (cc is Behaviour) ((Behaviour)cc).m_started = false;
 				copy.m_components.Add(cc);
 				map[c] = cc;
@@ -260,6 +261,9 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.SendMessage(methodName, value, options); }
 		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.BroadcastMessage(methodName, parameter, options); }
 		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.SendMessageUpwards(methodName, value, options); }
+
+		/// <summary>Run on the copy Instantiate makes, for a component to take its own copy of what it holds.</summary>
+		internal virtual void Cloned() { }
 
 		internal override void DestroyNow()
 		{

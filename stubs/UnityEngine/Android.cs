@@ -1,0 +1,145 @@
+// Stand-in for the Unity engine's Android bridge (UnityEngine.AndroidJavaObject, AndroidJavaClass,
+// AndroidJavaProxy) and the device behind it. There is no Java here: the Java classes the program
+// calls are played by the small table in AndroidDevice. The account SDK answers not signed in and
+// the billing SDK unpaid: each listener the program hands over is answered on its failure path
+// (restore finds nothing to restore). Only a caller that sets a token itself (setLinkAuthToken)
+// is seen as signed in. The app's registry values are kept in PlayerPrefs, as a device keeps them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class AndroidJavaException : Exception
+	{
+		public AndroidJavaException(string message) : base(message) { }
+	}
+
+	public class AndroidJavaObject : IDisposable
+	{
+		internal readonly string m_className;
+		internal readonly List<object> m_list = new List<object>();
+
+		public AndroidJavaObject(string className, params object[] args) : this(className) { AndroidDevice.Construct(this, args); }
+		internal AndroidJavaObject(string className) { m_className = className; }
+
+		public void Call(string methodName, params object[] args) { AndroidDevice.Invoke(this, methodName, args); }
+		public ReturnType Call<ReturnType>(string methodName, params object[] args) { return AndroidDevice.As<ReturnType>(AndroidDevice.Invoke(this, methodName, args)); }
+		public void CallStatic(string methodName, params object[] args) { AndroidDevice.Invoke(this, methodName, args); }
+		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return AndroidDevice.As<ReturnType>(AndroidDevice.Invoke(this, methodName, args)); }
+		public FieldType Get<FieldType>(string fieldName) { return AndroidDevice.As<FieldType>(AndroidDevice.Field(this, fieldName)); }
+		public FieldType GetStatic<FieldType>(string fieldName) { return AndroidDevice.As<FieldType>(AndroidDevice.Field(this, fieldName)); }
+		public void Dispose() { }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+
+	public class AndroidJavaProxy
+	{
+		public readonly AndroidJavaClass javaInterface;
+		public AndroidJavaProxy(string javaInterface) { this.javaInterface = new AndroidJavaClass(javaInterface); }
+		public AndroidJavaProxy(AndroidJavaClass javaInterface) { this.javaInterface = javaInterface; }
+
+		/// <summary>Called from the Java side: runs the C# method of that name, as Unity does.</summary>
+		public virtual AndroidJavaObject Invoke(string methodName, object[] args)
+		{
+			MethodInfo m = GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+				.FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == args.Length);
+			if (m == null) throw new AndroidJavaException("No such proxy method: " + GetType().Name + "." + methodName);
+			return m.Invoke(this, args) as AndroidJavaObject;
+		}
+	}
+
+	/// <summary>The device: the Java classes the program calls, each method as the SDK behind it answers here.</summary>
+	internal static class AndroidDevice
+	{
+		const string Auth = "com.aiming.link.auth.AimingLinkAuth", Purchase = "com.aiming.link.purchase.AimingLinkPurchase", Registry = "com.aiming.oshogatsu.Registory";
+		const string NotSignedIn = "ERROR_LINKUSER_NOT_FOUND", Unpaid = "NOT_AVAILABLE";
+		const int NotAvailable = 2;
+		static readonly AndroidJavaObject s_activity = new AndroidJavaObject("android.app.Activity");
+		static string s_linkAuthToken;
+		static bool s_debugEnabled;
+
+		internal static void Construct(AndroidJavaObject o, object[] args)
+		{
+			if (o.m_className != Registry && o.m_className != "java.util.ArrayList" && o.m_className != "android.app.Activity")
+				throw new AndroidJavaException("java.lang.ClassNotFoundException: " + o.m_className);
+		}
+
+		internal static object Field(AndroidJavaObject o, string name)
+		{
+			if (o.m_className == "com.unity3d.player.UnityPlayer" && name == "currentActivity") return s_activity;
+			throw new AndroidJavaException("java.lang.NoSuchFieldError: " + o.m_className + "." + name);
+		}
+
+		static object Answer(object[] args, string method, params object[] callbackArgs)
+		{
+			var listener = args.OfType<AndroidJavaProxy>().Last();
+			listener.Invoke(method, callbackArgs);
+			return null;
+		}
+		static AndroidJavaObject List(params object[] items) { var l = new AndroidJavaObject("java.util.ArrayList"); l.m_list.AddRange(items); return l; }
+
+		internal static object Invoke(AndroidJavaObject o, string method, object[] args)
+		{
+			switch (o.m_className + "#" + method)
+			{
+				case "android.util.Log#i": Debug.Log(args[0] + ": " + args[1]); return 0;
+				case "com.solleren.link.common.SollerenLinkLogger#setDebugEnabled": s_debugEnabled = (bool)args[0]; return null;
+				case "com.solleren.link.common.SollerenLinkLogger#isDebugEnabled": return s_debugEnabled;
+				case "java.util.ArrayList#add": o.m_list.Add(args[0]); return true;
+				case "java.util.ArrayList#size": return o.m_list.Count;
+				case "java.util.ArrayList#get": return o.m_list[Convert.ToInt32(args[0])];
+
+				case Registry + "#getLoginCode": return PlayerPrefs.GetString("Registory.loginCode", null);
+				case Registry + "#getPassword": return PlayerPrefs.GetString("Registory.password", null);
+				case Registry + "#getConfirmationCode": return PlayerPrefs.GetString("Registory.confirmationCode", null);
+				case Registry + "#setLoginCode": PlayerPrefs.SetString("Registory.loginCode", (string)args[0]); return null;
+				case Registry + "#setPassword": PlayerPrefs.SetString("Registory.password", (string)args[0]); return null;
+				case Registry + "#setConfirmationCode": PlayerPrefs.SetString("Registory.confirmationCode", (string)args[0]); return null;
+				case Registry + "#delete":
+					foreach (string k in new[] { "loginCode", "password", "confirmationCode" }) PlayerPrefs.DeleteKey("Registory." + k);
+					return null;
+				case Registry + "#getAvailableMemory": return GC.GetGCMemoryInfo().TotalAvailableMemoryBytes - GC.GetTotalMemory(false);
+				case Registry + "#getNativeHeapAllocatedSize": return System.Diagnostics.Process.GetCurrentProcess().PrivateMemorySize64;
+				case Registry + "#getRuntimeTotalMemory": return GC.GetGCMemoryInfo().HeapSizeBytes;
+				case Registry + "#getRuntimeFreeMemory": return Math.Max(0L, GC.GetGCMemoryInfo().HeapSizeBytes - GC.GetTotalMemory(false));
+
+				// Account SDK: not signed in, unless a caller set a token itself.
+				case Auth + "#getLinkAuthToken": return s_linkAuthToken;
+				case Auth + "#setLinkAuthToken": s_linkAuthToken = string.IsNullOrEmpty((string)args[1]) ? null : (string)args[1]; return null;
+				case Auth + "#requestLinkAuthToken":
+					return s_linkAuthToken != null ? Answer(args, "onSucceeded", s_linkAuthToken) : Answer(args, "onFailed", NotSignedIn, 404, "not signed in");
+				case Auth + "#restoreLinkAuthToken":
+				case Auth + "#connectLinkAuthToken":
+				case Auth + "#deleteAccount": return Answer(args, "onFailed", NotSignedIn, 404, "not signed in");
+				case Auth + "#onResume":
+				case Auth + "#onPause":
+				case Auth + "#onActivityResult": return null;
+
+				// Billing SDK: unpaid; nothing is bought, restored or consumed.
+				case Purchase + "#initialize": return null;
+				case Purchase + "#onActivityResult": return false;
+				case Purchase + "#checkSettingAvailable": return Answer(args, "onCheckSettingFailed", NotAvailable);
+				case Purchase + "#checkAgeAvailable": return Answer(args, "onCheckAgeFailed", Unpaid, NotAvailable, "billing not available");
+				case Purchase + "#inputAge": return Answer(args, "onRegisterAgeFailed", Unpaid, NotAvailable, "billing not available");
+				case Purchase + "#buyProduct": return Answer(args, "onPurchaseFailed", Unpaid, NotAvailable, "billing not available");
+				case Purchase + "#restoreProducts": return Answer(args, "onRestoreFinished", List(), List());
+				case Purchase + "#forceConsume": return Answer(args, "onForceConsumeFailed", "");
+				case Purchase + "#fetchProducts": return Answer(args, "onFetchFailed", NotAvailable);
+			}
+			throw new AndroidJavaException("java.lang.NoSuchMethodError: " + o.m_className + "." + method);
+		}
+
+		internal static T As<T>(object value)
+		{
+			if (value == null) return default(T);
+			if (value is T) return (T)value;
+			return (T)Convert.ChangeType(value, typeof(T));
+		}
+	}
+}

@@ -1,0 +1,110 @@
+// Stand-in for the Unity engine (UnityEngine): AssetBundle, AssetBundleRequest and
+// AssetBundleManifest. A bundle file here is a zip archive of the asset files, each entry named by
+// its asset path (for example "assets/tables/item.txt"); text and data load for real. An asset it
+// lacks of another kind (prefab, model, texture, sound) loads as a blank placeholder, and so does
+// every such asset of a bundle whose bytes are no zip. The manifest is an entry named
+// "AssetBundleManifest" with one line per bundle: name, hash, then the names it depends on.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+	public sealed class AssetBundle : Object
+	{
+		readonly Dictionary<string, byte[]> m_files = new Dictionary<string, byte[]>();
+		AssetBundle() { }
+
+		internal static AssetBundle FromBytes(byte[] data, string bundleName)
+		{
+			var bundle = new AssetBundle { name = bundleName };
+			try
+			{
+				using (var zip = new ZipArchive(new MemoryStream(data), ZipArchiveMode.Read))
+					foreach (ZipArchiveEntry e in zip.Entries)
+					{
+						if (e.FullName.EndsWith("/")) continue;
+						using (var s = e.Open()) using (var m = new MemoryStream()) { s.CopyTo(m); bundle.m_files[e.FullName.ToLowerInvariant()] = m.ToArray(); }
+					}
+			}
+			catch (InvalidDataException) { }
+			return bundle;
+		}
+		public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? FromBytes(File.ReadAllBytes(path), Path.GetFileName(path)) : null; }
+		public static AssetBundle LoadFromMemory(byte[] binary) { return FromBytes(binary, ""); }
+
+		// Unity finds an asset by its whole path or by its file name, with or without the extension.
+		string Find(string assetName)
+		{
+			string n = assetName.ToLowerInvariant();
+			return m_files.Keys.FirstOrDefault(k => k == n) ?? m_files.Keys.FirstOrDefault(k => Path.GetFileName(k) == n || Path.GetFileNameWithoutExtension(k) == n);
+		}
+		public bool Contains(string name) { return Find(name) != null; }
+		public string[] GetAllAssetNames() { return m_files.Keys.ToArray(); }
+
+		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
+		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
+		public Object LoadAsset(string name, Type type)
+		{
+			string key = Find(name);
+			string title = Path.GetFileNameWithoutExtension(name);
+			if (type == typeof(AssetBundleManifest)) return new AssetBundleManifest(key == null ? "" : Encoding.UTF8.GetString(m_files[key])) { name = title };
+			if (typeof(TextAsset).IsAssignableFrom(type) || (type == typeof(Object) && key != null && !key.EndsWith(".prefab")))
+				return key == null ? null : new TextAsset(m_files[key]) { name = title };
+			return Placeholder.Create(type, title);
+		}
+		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }
+		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest { asset = LoadAsset(name, type), isDone = true }; }
+		public T[] LoadAllAssets<T>() where T : Object { return LoadAllAssets(typeof(T)).Cast<T>().ToArray(); }
+		public Object[] LoadAllAssets(Type type) { return m_files.Keys.Select(k => LoadAsset(k, type)).Where(o => o != null).ToArray(); }
+		public Object[] LoadAllAssets() { return LoadAllAssets(typeof(Object)); }
+		public void Unload(bool unloadAllLoadedObjects) { m_files.Clear(); }
+	}
+
+	public class AssetBundleRequest : AsyncOperation
+	{
+		public Object asset { get; internal set; }
+		public Object[] allAssets { get { return asset == null ? new Object[0] : new[] { asset }; } }
+	}
+
+	public sealed class AssetBundleManifest : Object
+	{
+		readonly Dictionary<string, KeyValuePair<Hash128, string[]>> m_bundles = new Dictionary<string, KeyValuePair<Hash128, string[]>>();
+		AssetBundleManifest() { }
+		internal AssetBundleManifest(string text)
+		{
+			foreach (string line in text.Split('\n'))
+			{
+				string[] f = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+				if (f.Length >= 2) m_bundles[f[0]] = new KeyValuePair<Hash128, string[]>(new Hash128(f[1]), f.Skip(2).ToArray());
+			}
+		}
+		public string[] GetAllAssetBundles() { return m_bundles.Keys.ToArray(); }
+		public Hash128 GetAssetBundleHash(string assetBundleName)
+		{
+			KeyValuePair<Hash128, string[]> b;
+			return m_bundles.TryGetValue(assetBundleName, out b) ? b.Key : new Hash128();
+		}
+		public string[] GetDirectDependencies(string assetBundleName)
+		{
+			KeyValuePair<Hash128, string[]> b;
+			return m_bundles.TryGetValue(assetBundleName, out b) ? b.Value : new string[0];
+		}
+		public string[] GetAllDependencies(string assetBundleName)
+		{
+			var all = new List<string>();
+			var todo = new Queue<string>(GetDirectDependencies(assetBundleName));
+			while (todo.Count > 0)
+			{
+				string d = todo.Dequeue();
+				if (all.Contains(d)) continue;
+				all.Add(d);
+				foreach (string n in GetDirectDependencies(d)) todo.Enqueue(n);
+			}
+			return all.ToArray();
+		}
+	}
+}

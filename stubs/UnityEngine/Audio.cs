@@ -1,0 +1,65 @@
+// Stand-in for the Unity engine (UnityEngine, UnityEngine.Audio): audio sources, clips and the mixer.
+// No sound is made: a source plays on Time for its clip's length (a looping one until stopped), and
+// the mixer keeps the values its exposed parameters are set to.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Audio;
+
+namespace UnityEngine
+{
+	public sealed class AudioClip : Object
+	{
+		AudioClip() { }
+		public float length { get; private set; }
+		public int samples { get { return (int)(length * frequency); } }
+		public int frequency { get { return 44100; } }
+		public int channels { get { return 2; } }
+	}
+
+	public sealed class AudioSource : Behaviour
+	{
+		float m_startTime = float.NegativeInfinity;
+		bool m_playing;
+		public AudioClip clip;
+		public bool loop;
+		public bool mute;
+		public bool playOnAwake = true;
+		public int priority = 128;
+		public float volume = 1f;
+		public float pitch = 1f;
+		public AudioMixerGroup outputAudioMixerGroup;
+		public bool isPlaying { get { return m_playing && (loop || Time.time - m_startTime < (clip == null ? 0f : clip.length)); } }
+		public float time { get { return m_playing ? Time.time - m_startTime : 0f; } set { m_startTime = Time.time - value; } }
+		public void Play() { m_playing = clip != null; m_startTime = Time.time; }
+		public void Play(ulong delay) { Play(); }
+		public void Stop() { m_playing = false; }
+		public void Pause() { m_playing = false; }
+		public void PlayOneShot(AudioClip oneShot) { }
+		public void PlayOneShot(AudioClip oneShot, float volumeScale) { }
+	}
+}
+
+namespace UnityEngine.Audio
+{
+	public sealed class AudioMixer : Object
+	{
+		readonly Dictionary<string, float> m_values = new Dictionary<string, float>();
+		internal readonly List<AudioMixerGroup> m_groups = new List<AudioMixerGroup>();
+		// Every mixer has its Master group; a blank placeholder mixer has only that.
+		AudioMixer() { m_groups.Add(new AudioMixerGroup { name = "Master", m_path = "Master", audioMixer = this }); }
+		public bool SetFloat(string name, float value) { m_values[name] = value; return true; }
+		/// <summary>An exposed parameter never set reads as 0 dB, its usual default.</summary>
+		public bool GetFloat(string name, out float value) { value = m_values.TryGetValue(name, out value) ? value : 0f; return true; }
+		public bool ClearFloat(string name) { return m_values.Remove(name); }
+		/// <summary>The groups whose path holds the sub path, as Unity matches them.</summary>
+		public AudioMixerGroup[] FindMatchingGroups(string subPath) { return m_groups.Where(g => g.m_path.Contains(subPath)).ToArray(); }
+	}
+
+	public class AudioMixerGroup : Object
+	{
+		internal string m_path;
+		internal AudioMixerGroup() { }
+		public AudioMixer audioMixer { get; internal set; }
+	}
+}

@@ -1,0 +1,137 @@
+// Stand-in for the Unity engine (UnityEngine): colliders, rigidbodies, rays, layers and input.
+// No physics runs: bodies keep the values set on them; a ray is tested against the boxes of the
+// enabled box colliders (axis-aligned). There is no touch screen or mouse: input reads as idle.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class Collider : Component
+	{
+		bool m_enabled = true;
+		public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
+		public bool isTrigger { get; set; }
+		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+	}
+	public class BoxCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public Vector3 size = Vector3.one;
+		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(transform.lossyScale, size)); } }
+	}
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public float radius = 0.5f;
+		public float height = 2f;
+		public int direction = 1;
+	}
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity, angularVelocity;
+		public bool isKinematic, useGravity = true;
+		public float mass = 1f;
+		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+		public void MovePosition(Vector3 p) { position = p; }
+		public void MoveRotation(Quaternion r) { rotation = r; }
+	}
+
+	public struct Ray
+	{
+		Vector3 m_direction;
+		public Vector3 origin;
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; m_direction = direction.normalized; }
+		public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
+		public Vector3 GetPoint(float distance) { return origin + m_direction * distance; }
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point, normal;
+		public float distance;
+		public Collider collider { get; internal set; }
+		public Transform transform { get { return collider == null ? null : collider.transform; } }
+	}
+
+	public static class Physics
+	{
+		public const int DefaultRaycastLayers = -5;
+		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+
+		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray.origin, ray.direction, Mathf.Infinity, DefaultRaycastLayers); }
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask); }
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
+		{
+			var hits = new List<RaycastHit>();
+			Vector3 d = direction.normalized;
+			foreach (BoxCollider c in Object.FindObjectsOfType<BoxCollider>())
+			{
+				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				float t;
+				if (Slab(origin, d, c.bounds, out t) && t <= maxDistance)
+					hits.Add(new RaycastHit { collider = c, distance = t, point = origin + d * t, normal = -d });
+			}
+			return hits.ToArray();
+		}
+		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
+		{
+			RaycastHit[] hits = RaycastAll(ray.origin, ray.direction, maxDistance, layerMask);
+			hit = hits.OrderBy(h => h.distance).FirstOrDefault();
+			return hits.Length > 0;
+		}
+		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, Mathf.Infinity, DefaultRaycastLayers); }
+		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, DefaultRaycastLayers); }
+		// Where the ray enters the box; false when it misses it.
+		static bool Slab(Vector3 o, Vector3 d, Bounds b, out float t)
+		{
+			float near = 0f, far = float.MaxValue;
+			Vector3 lo = b.min, hi = b.max;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(d[i]) < 1e-8f) { if (o[i] < lo[i] || o[i] > hi[i]) { t = 0f; return false; } continue; }
+				float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
+				if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
+				near = Math.Max(near, t1); far = Math.Min(far, t2);
+				if (near > far) { t = 0f; return false; }
+			}
+			t = near;
+			return true;
+		}
+	}
+
+	public struct LayerMask
+	{
+		static readonly string[] s_names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+		int m_mask;
+		public int value { get { return m_mask; } set { m_mask = value; } }
+		public static implicit operator int(LayerMask mask) { return mask.m_mask; }
+		public static implicit operator LayerMask(int intVal) { return new LayerMask { m_mask = intVal }; }
+		/// <summary>The built-in layers keep Unity's numbers; a project layer gets a steady number of its own from 8 on.</summary>
+		public static int NameToLayer(string layerName)
+		{
+			int i = Array.IndexOf(s_names, layerName);
+			if (i >= 0 && layerName.Length > 0) return i;
+			if (string.IsNullOrEmpty(layerName)) return -1;
+			lock (s_layers)
+			{
+				if (!s_layers.Contains(layerName)) s_layers.Add(layerName);
+				return 8 + s_layers.IndexOf(layerName) % 24;
+			}
+		}
+		static readonly List<string> s_layers = new List<string>();
+		public static string LayerToName(int layer) { return layer < s_names.Length ? s_names[layer] : layer - 8 < s_layers.Count ? s_layers[layer - 8] : ""; }
+		public static int GetMask(params string[] layerNames) { int m = 0; foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
+	}
+
+	public static class Input
+	{
+		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		public static bool GetMouseButtonDown(int button) { return false; }
+		public static bool GetMouseButton(int button) { return false; }
+		public static bool GetMouseButtonUp(int button) { return false; }
+		public static int touchCount { get { return 0; } }
+	}
+}
