@@ -84,6 +84,8 @@ namespace UnityEngine
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 
+		public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.Affine(TransformPoint); } }
+		public Matrix4x4 worldToLocalMatrix { get { return Matrix4x4.Affine(InverseTransformPoint); } }
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 local = m_localRotation * Vector3.Scale(m_localScale, p) + m_localPosition;

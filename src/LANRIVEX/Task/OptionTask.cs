@@ -4,7 +4,6 @@ using LANRIVEX.Task;
 using LANRIVEX.UITemplate.Button;
 using LANRIVEX.Utils;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace LANRIVEX.Task
 {
