@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): the frame loop. Unity's player runs this itself;
 // here the example (or a test) calls Engine.RunFrame / Engine.RunFrames. Each frame: Start for
-// new behaviours, Update, the coroutines, LateUpdate, then the destroys that were asked for.
+// new behaviours, the fixed steps due (FixedUpdate, then what waits for it, every
+// Time.fixedDeltaTime of game time), Update, the coroutines, LateUpdate, then the destroys asked for.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,6 +17,7 @@ namespace UnityEngine
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<float, Object>> s_pendingDestroy = new List<KeyValuePair<float, Object>>();
 		static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
+		static float s_fixedTime;
 
 		/// <summary>Seconds one frame advances Time.time by.</summary>
 		public static float FrameTime = 1f / 30f;
@@ -26,8 +28,16 @@ namespace UnityEngine
 			Time.Advance(FrameTime);
 			foreach (Behaviour b in s_behaviours.ToArray())
 				if (!b.m_started && b.isActiveAndEnabled && !b.m_destroyed) { b.m_started = true; CallStart(b); }
+			while (s_fixedTime + Time.fixedDeltaTime <= Time.time)
+			{
+				s_fixedTime += Time.fixedDeltaTime;
+				Time.inFixedStep = true;
+				foreach (Behaviour b in s_behaviours.ToArray()) if (b.isActiveAndEnabled && b.m_started && !b.m_destroyed) Call(b, "FixedUpdate", null);
+				StepCoroutines(true);
+				Time.inFixedStep = false;
+			}
 			foreach (Behaviour b in s_behaviours.ToArray()) if (b.isActiveAndEnabled && b.m_started && !b.m_destroyed) Call(b, "Update", null);
-			StepCoroutines();
+			StepCoroutines(false);
 			foreach (Behaviour b in s_behaviours.ToArray()) if (b.isActiveAndEnabled && b.m_started && !b.m_destroyed) Call(b, "LateUpdate", null);
 			foreach (var p in s_pendingDestroy.ToArray())
 				if (p.Key <= Time.time) { s_pendingDestroy.Remove(p); if (p.Value) p.Value.DestroyNow(); }
@@ -44,6 +54,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in Roots.ToArray()) go.DestroyNow();
 			Roots.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_pendingDestroy.Clear();
+			s_fixedTime = Time.time;
 		}
 
 		internal static void DestroyAtEndOfFrame(Object obj) { s_pendingDestroy.Add(new KeyValuePair<float, Object>(float.MinValue, obj)); }
@@ -139,11 +150,12 @@ namespace UnityEngine
 		}
 		static void Finish(Coroutine c) { c.m_done = true; s_coroutines.Remove(c); }
 
-		static void StepCoroutines()
+		// The fixed pass resumes only what waits for the fixed step; the frame pass all the rest.
+		static void StepCoroutines(bool fixedStep)
 		{
 			foreach (Coroutine c in s_coroutines.ToArray())
 			{
-				if (c.m_done) continue;
+				if (c.m_done || fixedStep != (c.m_wait is WaitForFixedUpdate)) continue;
 				if (!c.m_owner || !c.m_owner.gameObject.activeInHierarchy) { Finish(c); continue; }
 				if (Waiting(c.m_wait)) continue;
 				Step(c);
@@ -226,7 +238,10 @@ namespace UnityEngine
 	{
 		static readonly System.Diagnostics.Stopwatch s_clock = System.Diagnostics.Stopwatch.StartNew();
 		public static float time { get; private set; }
-		public static float deltaTime { get; private set; }
+		static float s_deltaTime;
+		internal static bool inFixedStep;
+		/// <summary>In the fixed step (FixedUpdate and what waits for it) this is fixedDeltaTime, as in Unity.</summary>
+		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : s_deltaTime; } private set { s_deltaTime = value; } }
 		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float timeScale = 1f;

@@ -338,7 +338,7 @@ namespace UnityEngine
 		public byte[] EncodeToPNG() { return m_encoded ?? new byte[0]; }
 		public byte[] EncodeToJPG() { return EncodeToPNG(); }
 		// Lays the textures out in one row and gives back each one's rectangle in 0..1 units.
-		public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize = 2048)
+		public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize = 2048, bool makeNoLongerReadable = false)
 		{
 			int w = Math.Max(1, textures.Sum(t => t.width + padding)), h = Math.Max(1, textures.Length == 0 ? 1 : textures.Max(t => t.height));
 			Resize(w, h);
