@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using LANRIVEX.Task;
-using NY.GameResources;
 
 /// <summary>
 /// Shows one speech balloon at a time, queuing incoming messages and swapping each after about

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using LANRIVEX.Task;
-using NY.Animation;
 using LANRIVEX.Api;
 using LANRIVEX.Controller;
 

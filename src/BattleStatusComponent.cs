@@ -4,7 +4,6 @@ using LANRIVEX;
 using LANRIVEX.Task;
 using LANRIVEX.Controller;
 using LANRIVEX.Units;
-using NY.Items;
 using LANRIVEX.Tables;
 
 /// <summary>

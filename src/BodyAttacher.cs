@@ -1,8 +1,6 @@
 using UnityEngine;
 using LANRIVEX.Tables;
 using System.Collections.Generic;
-using ZenveNex;
-using ZenveNex.Resource;
 
 
 /// <summary>

@@ -6,7 +6,6 @@ using LANRIVEX;
 using LANRIVEX.Tables;
 using LANRIVEX.Units;
 using UniRx;
-using NY.Masters;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -2,13 +2,11 @@ using UnityEngine;
 using System;
 using System.Linq;
 
-using Character;
 
 using LANRIVEX;
 using LANRIVEX.Tables;
 using LANRIVEX.Tables.DataModel;
 
-using NY.Messages;
 
 /*-------------------------------------------------------------------------------
 	キャラクター装備変更 装備候補の詳細画面コンポーネント

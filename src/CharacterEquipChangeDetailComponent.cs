@@ -3,12 +3,9 @@ using System.Collections.Generic;
 
 using LANRIVEX;
 using LANRIVEX.Utils;
-using Character;
 
 
 using LANRIVEX.Tables;
-using NY.Table;
-using NY.Messages;
 
 /*-------------------------------------------------------------------------------
 	キャラクター装備変更画面コンポーネント

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using UniLinq;
 using LANRIVEX;
 using LANRIVEX.Utils;
-using NY.Table;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
-using NY.Messages;
 
-using Character;
 
 /*-------------------------------------------------------------------------------
 	キャラクター装備変更画面コンポーネント

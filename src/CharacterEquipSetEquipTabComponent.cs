@@ -4,7 +4,6 @@ using UnityEngine;
 
 using LANRIVEX;
 using LANRIVEX.Tables;
-using NY.Messages;
 
 /*-------------------------------------------------------------------------------
 	装備スロットセット用スクロールビュー

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LANRIVEX.Tables;
-using NY.Extensions;
 using UniLinq;
 
 [RequireComponent(typeof(UISprite))]

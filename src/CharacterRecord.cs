@@ -3,7 +3,6 @@ using LANRIVEX.Tables;
 using LANRIVEX.Api;
 using LANRIVEX.Utils;
 using MsgPack;
-using MsgPack.Serialization;
 
 public class CharacterRecord {
   public Byte LocalNpcID;

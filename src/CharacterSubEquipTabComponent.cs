@@ -4,13 +4,11 @@ using LANRIVEX;
 using LANRIVEX.Utils;
 using LANRIVEX.Task;
 
-using Character;
 
 using LANRIVEX.Tables;
 using LANRIVEX.Tables.Items;
 using LANRIVEX.Tables.DataModel;
 
-using NY.Messages;
 
 /*----------------------------------------------------------------------
 	装備画面 サブ装備パネルコンポーネント

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using LANRIVEX.Task;
-using NY.GameResources;
 
 
 /// <summary>

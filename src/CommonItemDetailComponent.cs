@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using MsgPack.Serialization.Polymorphic;
 using LANRIVEX;
 using UnityEngine;
-using NY.Masters;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using GameObjectExtensions = NY.GameObjectExtensions;

@@ -1,7 +1,6 @@
 using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using System;
-using AS;
 
 /// <summary>
 /// 仲間タスククラス

@@ -1,7 +1,6 @@
 using UniRx;
 using UnityEngine;
 using System;
-using AS;
 using System.Collections.Generic;
 using LANRIVEX.Tables;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using UniLinq;
 using System.Collections.Generic;
-using Extensions;
 using LANRIVEX;
 using LANRIVEX.Tables;
 using UniRx;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UniRx;
 using UnityEngine;
 using LANRIVEX.Api;
-using NY.Extensions;
 using UniLinq;
 
 public class FriendListController : ICompanyUIController {

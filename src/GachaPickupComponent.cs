@@ -1,5 +1,4 @@
 using LANRIVEX;
-using NY.Resource;
 using LANRIVEX.Tables;
 using LANRIVEX.Units;
 using System;

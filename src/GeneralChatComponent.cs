@@ -1,4 +1,3 @@
-using ExitGames.Client.Photon.LoadBalancing;
 using LANRIVEX.Task;
 using System;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using LANRIVEX;
-using NY.TimeZoneDate;
 
 /// <summary>
 /// Binds one mission row (title, detail, state icon, deadline, progress and reward) to named child

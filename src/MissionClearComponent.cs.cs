@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using LANRIVEX;
-using NY.TimeZoneDate;
 
 /// <summary>
 /// Cleared-mission dialog with a navigator character; it can chain several clears, reopening only

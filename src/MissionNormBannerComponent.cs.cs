@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using LANRIVEX;
-using NY.TimeZoneDate;
 
 /// <summary>
 /// Small goal banner with a crown that is on once the goal's reward is received.

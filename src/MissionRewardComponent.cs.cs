@@ -3,7 +3,6 @@ using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
 using LANRIVEX;
-using NY.TimeZoneDate;
 
 /// <summary>
 /// Popup showing the received reward and the names of missions it unlocks.

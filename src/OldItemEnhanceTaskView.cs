@@ -4,7 +4,6 @@ using UnityEngine;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using LANRIVEX.ItemUI;
-using NY.Skill.SkillTooltip;
 using LANRIVEX.UITemplate.Panel;
 using LANRIVEX.UITemplate.Controller;
 

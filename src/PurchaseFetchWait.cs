@@ -1,8 +1,6 @@
-using MsgPack.Serialization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using prebuilt;
 
 /// <summary>
 /// 商品情報の取得結果を記録するクラス

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Extensions;
 using System.Collections.Generic;
 using LANRIVEX.Tables;
 using LANRIVEX.ItemUI;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using LANRIVEX.Tables;
-using ZenveNex;
-using ZenveNex.Resource;
 
 
 /// <summary>

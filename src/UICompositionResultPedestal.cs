@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UniLinq;
 using UnityEngine;
 using LANRIVEX;
-using NY.Extensions;
 using LANRIVEX.Units;
 
 /// <summary>

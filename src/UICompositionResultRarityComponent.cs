@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using LANRIVEX.Tables;
-using NY.UI;
 
 /// <summary>
 /// Shows the rarity logo and a single star object for the item's display rarity.

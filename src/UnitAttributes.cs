@@ -1,7 +1,6 @@
 using System;
 using LANRIVEX.Tables;
 using MsgPack;
-using MsgPack.Serialization;
 
 public struct UnitAttributes {
   public UInt32 max_hp;

@@ -1,4 +1,3 @@
-using Valdabex;
 using System.Collections;
 using Effect;
 

@@ -1,6 +1,4 @@
 using System.Collections;
-using MessagePack.Ex;
-using MsgPack.Serialization;
 
 namespace Damage
 {

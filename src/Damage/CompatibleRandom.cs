@@ -1,4 +1,3 @@
-using NLua;
 
 namespace Damage
 {

@@ -1,5 +1,3 @@
-using MessagePack.Ex;
-using MsgPack.Serialization;
 
 namespace Damage
 {

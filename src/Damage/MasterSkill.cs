@@ -1,6 +1,5 @@
 using UnityEngine;
 using LANRIVEX.Tables;
-using MessagePack;
 
 namespace Damage
 {

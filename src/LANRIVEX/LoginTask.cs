@@ -1,6 +1,5 @@
 using LANRIVEX.Tables;
 using UnityEngine;
-using Modules;
 
 namespace LANRIVEX {
     namespace Task {

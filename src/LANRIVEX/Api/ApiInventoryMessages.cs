@@ -56,7 +56,7 @@ namespace LANRIVEX.Api
     public class InventoryMessagesResponseData
     {
         [Belterio.Serialization.SerializeInfo("messages", false)]
-        public System.Collections.Generic.List<Menu.NotificationUI.Message> Messages { get; set; }
+        public System.Collections.Generic.List<Message> Messages { get; set; }
     }
 
     [System.Serializable]

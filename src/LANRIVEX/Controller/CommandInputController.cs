@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using MsgPack.Serialization;
 
-using Meige;
 using LANRIVEX.Context;
 using LANRIVEX.Units;
 using LANRIVEX.Tables;

@@ -7,7 +7,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;		// StringBuilder
-using NY.StageEvent;
 using LANRIVEX.Tables;
 using LANRIVEX.Units;
 

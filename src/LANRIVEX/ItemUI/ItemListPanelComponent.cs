@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX;
-using UHUI;
 using UE = UnityEngine;
 using LANRIVEX.Tables;
 using UniRx;

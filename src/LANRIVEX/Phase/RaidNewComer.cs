@@ -3,7 +3,6 @@ using UnityEngine;
 using LANRIVEX.Units;
 using Controller.Judge;
 using LANRIVEX.Controller;
-using Battle.Constant.Message.Data;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
 

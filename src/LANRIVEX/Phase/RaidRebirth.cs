@@ -1,6 +1,5 @@
 using UnityEngine;
 using LANRIVEX.Tables;
-using DataContainers;
 using Controller.Judge;
 using LANRIVEX.Controller;
 using LANRIVEX.Task;

@@ -4,7 +4,6 @@ using UnityEngine;
 using Constant.CharacterCutin;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
-using Battle.Constant.Message.Data;
 using LANRIVEX.Controller;
 using Controller.Judge;
 using LANRIVEX.Constant.BattleTips;

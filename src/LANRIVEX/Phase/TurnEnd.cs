@@ -1,7 +1,6 @@
 using UnityEngine;
 using LANRIVEX.Task;
 using LANRIVEX;
-using NY.Information;
 using LANRIVEX.Controller;
 using LANRIVEX.Units;
 using UniLinq;

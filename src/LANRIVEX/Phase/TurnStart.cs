@@ -2,11 +2,9 @@ using UnityEngine;
 using System.Collections;
 using LANRIVEX.Task;
 using LANRIVEX;
-using NY.Information;
 using LANRIVEX.Controller;
 using System;
 using LANRIVEX.Tables;
-using NY.Plot;
 namespace LANRIVEX.Phase
 {
   /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MsgPack.Serialization;
 using LANRIVEX.Tables;
 using LANRIVEX.Units;
 

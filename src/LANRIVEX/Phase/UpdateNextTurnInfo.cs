@@ -1,6 +1,5 @@
 using LANRIVEX.Task;
 using LANRIVEX;
-using NY.Information;
 namespace LANRIVEX.Phase
 {
   /// <summary>

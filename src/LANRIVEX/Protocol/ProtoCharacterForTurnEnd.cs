@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using LANRIVEX.Units;
-using Battle;
 using Damage;
-using Message;
 
 namespace LANRIVEX.Protocol
 {

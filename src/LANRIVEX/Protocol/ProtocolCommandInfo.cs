@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using LANRIVEX.Units;
-using Message;
-using Battle;
 using System.Text;
 using Damage;
 

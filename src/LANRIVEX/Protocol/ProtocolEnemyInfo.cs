@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using LANRIVEX.Units;
-using Message;
-using Battle;
 using Damage;
 
 namespace LANRIVEX.Protocol

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Jaldevik.WebAPI;
 namespace LANRIVEX.Tables
 {
   /// <summary>

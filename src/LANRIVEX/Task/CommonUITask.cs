@@ -2,7 +2,6 @@ namespace LANRIVEX.Task
 {
     using LANRIVEX.Api;
     using LANRIVEX.Tables;
-    using NY.UI;
     using System;
     using System.Collections.Generic;
     using System.Text;

@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using UniLinq;
 
-using mylib;
 
 using LANRIVEX;
 using LANRIVEX.Controller;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using MsgPack.Serialization;
 using LANRIVEX.Tables;
 using LANRIVEX.Units;
 using LANRIVEX.Phase;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using MsgPack.Serialization;
 using LANRIVEX.Tables;
 using LANRIVEX.Controller;
 using LANRIVEX.Units;

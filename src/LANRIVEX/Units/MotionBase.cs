@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using LANRIVEX;
-using Ichiba.Utils;
 
 namespace LANRIVEX.Units {
 	public abstract class MotionBase {

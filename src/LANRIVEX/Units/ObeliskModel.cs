@@ -1,5 +1,4 @@
 using LANRIVEX.Controller;
-using NY.Effect;
 using LANRIVEX.Fields;
 using LANRIVEX.Managers;
 using LANRIVEX.Tables;

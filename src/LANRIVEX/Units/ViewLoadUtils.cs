@@ -1,5 +1,3 @@
-using ZenveNex;
-using ZenveNex.Resource;
 using LANRIVEX.Tables;
 using System;
 using System.Collections;
