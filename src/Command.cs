@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Xml.Serialization;
 using LANRIVEX.Tables;
-using UIQuestMain = NY.UIQuestSelect;
 
 /// <summary>
 /// LocalNpcID is a byte, so at most 256 local ids exist.

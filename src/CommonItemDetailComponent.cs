@@ -4,7 +4,6 @@ using LANRIVEX;
 using UnityEngine;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;
-using GameObjectExtensions = NY.GameObjectExtensions;
 using Random = UnityEngine.Random;
 using ItemInfoExtentions = LANRIVEX.Tables.ItemInfoExtentions;
 

@@ -96,13 +96,13 @@ namespace Damage
         /// Wire order is caster id, skill id, mains array, subs array; readers depend on this
         /// position order.
         /// </summary>
-        public MessagePack.ArrayList ToA()
+        public ArrayList ToA()
         {
-            MessagePack.ArrayList results = new MessagePack.ArrayList();
+            ArrayList results = new ArrayList();
             results.Add(casterLocalNpcId);
             results.Add(masterSkillId);
             {
-                MessagePack.ArrayList hoge = new MessagePack.ArrayList();
+                ArrayList hoge = new ArrayList();
                 foreach (var g in mains)
                 {
                     hoge.Add(g.ToA());
@@ -110,7 +110,7 @@ namespace Damage
                 results.Add(hoge);
             }
             {
-                MessagePack.ArrayList hoge = new MessagePack.ArrayList();
+                ArrayList hoge = new ArrayList();
                 foreach (var g in subs)
                 {
                     hoge.Add(g.ToA());

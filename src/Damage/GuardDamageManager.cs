@@ -57,7 +57,7 @@ namespace Damage
             Hashtable results = new Hashtable();
             foreach (var e in damages)
             {
-                MessagePack.ArrayList a = new MessagePack.ArrayList();
+                ArrayList a = new ArrayList();
                 foreach (var f in e.Value)
                 {
                     a.Add(f.Value.ToA());

@@ -78,14 +78,14 @@ namespace Damage
         /// Field order is success, continue, guarding id, guarding damages, guarded id, guarded
         /// damages; readers rely on this order.
         /// </summary>
-        public MessagePack.ArrayList ToA()
+        public ArrayList ToA()
         {
-            MessagePack.ArrayList results = new MessagePack.ArrayList();
+            ArrayList results = new ArrayList();
             results.Add(_success);
             results.Add(_continue);
             results.Add(GuardingLocalNpcId);
             {
-                MessagePack.ArrayList hoge = new MessagePack.ArrayList();
+                ArrayList hoge = new ArrayList();
                 foreach (var g in GuardingEffectDamages)
                 {
                     hoge.Add(g.ToA());
@@ -94,7 +94,7 @@ namespace Damage
             }
             results.Add(GuardedLocalNpcId);
             {
-                MessagePack.ArrayList hoge = new MessagePack.ArrayList();
+                ArrayList hoge = new ArrayList();
                 foreach (var g in GuardedEffectDamages)
                 {
                     hoge.Add(g.ToA());
