@@ -2,6 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using LANRIVEX;
+using Api = LANRIVEX.Api;
+using Tables = LANRIVEX.Tables;
 
 /// <summary>
 /// Wraps each guild endpoint for a player who may belong to a guild: builds the request model,

@@ -2,6 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using LANRIVEX;
+using Api = LANRIVEX.Api;
+using Tables = LANRIVEX.Tables;
 
 /// <summary>
 /// Guild requests made by a player outside any guild: recommendations, received invitations, their

@@ -23,6 +23,16 @@ namespace Belterio.Serialization
 			this.Optional = optional;
 		}
 
+		/// <summary>
+		/// The named form the response classes use: a member that is neither a must nor required is
+		/// optional.
+		/// </summary>
+		public SerializeInfoAttribute (string key, bool isMust = false, bool isRequired = false, bool isModel = false)
+		{
+			this.Key = key;
+			this.Optional = !(isMust || isRequired);
+		}
+
 		public string Key { get; private set; }
 
 		public string Method { get; private set; }

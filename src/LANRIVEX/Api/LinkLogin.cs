@@ -2,18 +2,7 @@ using System;
 using LANRIVEX;
 using LANRIVEX.Api;
 using LANRIVEX.Task;
-namespace LANRIVEX.Api
-{
-	/// <summary>
-	/// Request body for the user/register_link API; it carries the link token to the game server.
-	/// </summary>
-	public class UserRegisterLinkRequest : ApiParameterBase//api::user/register_linkパラメータ
-	{
-		public string LinkAuthToken;
-	}
-
-}
-
+using LANRIVEX.Tables;
 public class LinkLogin
 {
 	/// <summary>

@@ -1,0 +1,90 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using LANRIVEX.Tables;
+
+namespace LANRIVEX.Api
+{
+    /// <summary>
+    /// Base of every server call. A subclass sets Url and IsMsgPack, writes its request in
+    /// Serialize and reads Response in Deserialize; WebRequester sends it and calls back through
+    /// OnCompleteForMsgPack, onComplete or m_errorCallback.
+    /// </summary>
+    public abstract class ApiBase
+    {
+        /// <summary>
+        /// Path under G.WebApiUrl.
+        /// </summary>
+        public string Url { get; protected set; }
+
+        public bool IsMsgPack { get; protected set; }
+
+        public ApiResponseBase Response { get; protected set; }
+
+        /// <summary>
+        /// Form fields, sent when the call is not MessagePack.
+        /// </summary>
+        public Dictionary<string, string> m_forms = new Dictionary<string, string>();
+
+        public ApiErrorConfig.eSCREENID m_screenId;
+        public int m_errorCode;
+        public string m_errorMessage = string.Empty;
+
+        public Action<ApiBase> m_completeCallback;
+        public Action<ApiBase, ApiErrorConfig.eACTION> m_errorCallback;
+
+        public void Initialize(ApiErrorConfig.eSCREENID screenId, Action<ApiBase> onComplete, Action<ApiBase, ApiErrorConfig.eACTION> onError)
+        {
+            m_screenId = screenId;
+            m_completeCallback = onComplete;
+            m_errorCallback = onError;
+            m_errorCode = 0;
+            m_errorMessage = string.Empty;
+        }
+
+        public string getUrl()
+        {
+            return G.WebApiUrl + Url;
+        }
+
+        public void SetError(int errorCode, string errorMessage)
+        {
+            m_errorCode = errorCode;
+            m_errorMessage = errorMessage;
+        }
+
+        public virtual byte[] Serialize()
+        {
+            return null;
+        }
+
+        public virtual void Deserialize(byte[] bytes)
+        {
+        }
+
+        /// <summary>
+        /// Success of a MessagePack call: Response is already read.
+        /// </summary>
+        public void OnCompleteForMsgPack()
+        {
+            if (m_completeCallback != null)
+            {
+                m_completeCallback(this);
+            }
+        }
+
+        /// <summary>
+        /// Success of a JSON call: the subclass takes its values from the parsed answer first.
+        /// </summary>
+        public void onComplete(IDictionary response)
+        {
+            onSetParameter(response);
+            if (m_completeCallback != null)
+            {
+                m_completeCallback(this);
+            }
+        }
+
+        protected abstract void onSetParameter(IDictionary response);
+    }
+}
