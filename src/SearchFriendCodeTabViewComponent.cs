@@ -39,7 +39,7 @@ public class SearchFriendCodeTabViewComponent : SearchFriendBannerListComponent
 			// on every change.
 			SearchNameInput.label.text = "strings_jp待ち"; 
 			// Friend codes are entered from the number and punctuation keyboard.
-			SearchNameInput.keyboardType = UIInput.KeyboardType.NumberPunctuation;
+			SearchNameInput.keyboardType = UIInput.KeyboardType.NumbersAndPunctuation;
 			EventDelegate.Add(SearchNameInput.onChange, OnChange);
 			break;
 		}

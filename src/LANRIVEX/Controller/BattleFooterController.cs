@@ -105,7 +105,7 @@ namespace LANRIVEX.Controller
             {
                 m_GameObjectList.FindByName("button1").GetComponent<UIButton>().enabled = false;
                 m_GameObjectList.FindByName("button1").GetComponent<BoxCollider>().enabled = false;
-                m_GameObjectList.FindByName("button1").GetComponent<UIButton>().SetState(UIButtonColor.State.Disable, true);
+                m_GameObjectList.FindByName("button1").GetComponent<UIButton>().SetState(UIButtonColor.State.Disabled, true);
             }
         }
         /// <summary>
@@ -231,7 +231,7 @@ namespace LANRIVEX.Controller
                 // the whole object.
                 m_GameObjectList.FindByName("button0").GetComponent<UIButton>().enabled = false;
                 m_GameObjectList.FindByName("button0").GetComponent<BoxCollider>().enabled = false;
-                m_GameObjectList.FindByName("button0").GetComponent<UIButton>().SetState(UIButtonColor.State.Disable, true);
+                m_GameObjectList.FindByName("button0").GetComponent<UIButton>().SetState(UIButtonColor.State.Disabled, true);
             }
         }
         public void ShuffleOff()
