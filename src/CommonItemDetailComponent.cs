@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using MsgPack.Serialization.Polymorphic;
 using LANRIVEX;
 using UnityEngine;
-using NY.Masters;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;
-using GameObjectExtensions = NY.GameObjectExtensions;
 using Random = UnityEngine.Random;
 using ItemInfoExtentions = LANRIVEX.Tables.ItemInfoExtentions;
 
