@@ -8,7 +8,6 @@ using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using GameObjectExtensions = NY.GameObjectExtensions;
 using Random = UnityEngine.Random;
-using ItemInfoExtentions = LANRIVEX.Tables.ItemInfoExtentions;
 
 public class CommonItemDetailComponent : GameObjectListComponentBase
 {

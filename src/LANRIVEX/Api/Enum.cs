@@ -1,6 +1,5 @@
 using Belterio;
 using LANRIVEX.Tables;
-using ItemInfo = LANRIVEX.ItemUI.ItemInfo;
 
 namespace LANRIVEX.Api
 {

@@ -1,0 +1,146 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LANRIVEX.Api;
+using LANRIVEX.Tables;
+
+/// <summary>
+/// 所持スタックアイテム(ゴールド, 石, ポイント, 素材など)のインベントリ
+/// </summary>
+public class StackedItemInventory
+{
+	public List<StackedItemInfo> Inventory = new List<StackedItemInfo>();
+
+	/// <summary>
+	/// サーバーから一覧を取り直す
+	/// </summary>
+	public void UpdateInventory(Action<List<StackedItemInfo>, InventoryBase<StackedItemInfo>.eResponseType> onComplete)
+	{
+		var api = new ApiInventoryStackedItems();
+		api.Initialize(ApiErrorConfig.eSCREENID.UNSUPPORTED,
+			data => {
+				this.Inventory = new List<StackedItemInfo>();
+				((ApiInventoryStackedItems)data).ApiResponse.Value.StackedItems.ForEach(UpdateInventory);
+				if (onComplete != null) onComplete(this.Inventory, InventoryBase<StackedItemInfo>.eResponseType.Success);
+			},
+			(data, reaction) => {
+				if (onComplete != null) onComplete(this.Inventory, InventoryBase<StackedItemInfo>.eResponseType.Error);
+			});
+		WebRequestManager.WebRequest(api);
+	}
+
+	/// <summary>
+	/// 個数をサーバーの値に置き換える
+	/// </summary>
+	public void UpdateInventory(StackedItem stackedItem)
+	{
+		SetCount((uint)stackedItem.MasterStackedItemId, (uint)stackedItem.Count);
+	}
+
+	/// <summary>
+	/// 獲得分を加える
+	/// </summary>
+	public void AddInventory(StackedItem stackedItem)
+	{
+		if (stackedItem == null)
+		{
+			return;
+		}
+		uint id = (uint)stackedItem.MasterStackedItemId;
+		SetCount(id, GetCount(id) + (uint)stackedItem.Count);
+	}
+
+	public void AddInventory(List<StackedItemInfo> stackedItems)
+	{
+		stackedItems.ForEach(item => SetCount(item.MasterStackedItemId, GetCount(item.MasterStackedItemId) + item.Count));
+	}
+
+	public uint GetCount(uint masterStackedItemId)
+	{
+		var item = this.Inventory.GetStackedItemInfoById(masterStackedItemId);
+		return item == null ? 0 : item.Count;
+	}
+
+	public void UpdateGoldCount(uint gold)
+	{
+		SetCount(Constants.STACKED_ITEM_MASTER_ID_GOLD, gold);
+	}
+
+	public void UpdateStoneCount(UserInfo.StoneInfo stone)
+	{
+		var item = this.Inventory.GetStackedItemInfoById(Constants.STACKED_ITEM_MASTER_ID_FREE_STONE);
+		if (item == null)
+		{
+			this.Inventory.Add(new StackedItemInfo(Constants.STACKED_ITEM_MASTER_ID_FREE_STONE, (uint)stone.free_stone));
+		}
+		else
+		{
+			item.Count = (uint)stone.free_stone;
+		}
+		G.UserInfo.UpdateStoneInfoForStackedItemInventory(stone);
+	}
+
+	/// <summary>
+	/// amount 個を加えると上限を超えるか
+	/// </summary>
+	public bool IsItemOverflow(uint masterStackedItemId, uint amount)
+	{
+		return GetCount(masterStackedItemId) + amount > GetMaximum(masterStackedItemId);
+	}
+
+	/// <summary>
+	/// 進化に必要な素材が足りないか
+	/// </summary>
+	public bool HaveNotEnoghMaterial(ItemInfo info)
+	{
+		var requiredItems = info.GetRequiredEvolveItem();
+		if (requiredItems == null)
+		{
+			return false;
+		}
+		return requiredItems.Any(required => GetCount(required.ItemId) < required.Count);
+	}
+
+	private void SetCount(uint masterStackedItemId, uint count)
+	{
+		var item = this.Inventory.GetStackedItemInfoById(masterStackedItemId);
+		if (item == null)
+		{
+			this.Inventory.Add(new StackedItemInfo(masterStackedItemId, count));
+		}
+		else
+		{
+			item.Count = count;
+		}
+		if (masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_GOLD)
+		{
+			G.UserInfo.UpdateGoldForStackedItemInventory(count);
+		}
+	}
+
+	private uint GetMaximum(uint masterStackedItemId)
+	{
+		if (masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_GOLD)
+		{
+			return Constants.STACKED_ITEM_MAXIMUM_GOLD;
+		}
+		if (masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_FREE_STONE)
+		{
+			return Constants.STACKED_ITEM_MAXIMUM_FREE_STONE;
+		}
+		if (masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_STORE_POINT_HERO ||
+			masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_STORE_POINT_GUILD ||
+			masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_STORE_POINT_PVP)
+		{
+			return Constants.STACKED_ITEM_MAXIMUM_STORE_POINT;
+		}
+		if (masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_MONOLITH_NORMAL ||
+			masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_MONOLITH_LIMITED_1 ||
+			masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_MONOLITH_LIMITED_2 ||
+			masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_MONOLITH_LIMITED_3)
+		{
+			return Constants.STACKED_ITEM_MAXIMUM_MONOLITH;
+		}
+		return Constants.STACKED_ITEM_MAXIMUM_COUNT;
+	}
+}
