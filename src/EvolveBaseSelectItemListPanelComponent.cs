@@ -4,7 +4,6 @@ using LANRIVEX;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
 using LANRIVEX.ItemUI;
-using BackgroundTask;
 using LANRIVEX.UITemplate.Panel;
 
 /// <summary>

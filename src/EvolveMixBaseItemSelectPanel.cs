@@ -5,7 +5,6 @@ using UnityEngine;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
 using LANRIVEX.ItemUI;
-using BackgroundTask;
 using LANRIVEX.UITemplate.Panel;
 using LANRIVEX.UITemplate.View;
 

@@ -196,7 +196,7 @@ public class MissionClearController
 	{
 		G.audioManager.PlaySE(1000, eSOUNDPRIORITY.SYSTEM_SE);
 		this.clearComponent.EndClose();
-		G.taskScheduler.SendMessage(TaskType.EventTask, 10103, null);
+		G.taskScheduler.SendMessage(TaskType.QuestTask, 10103, null);
 		this.IsOpen = false;
 		// Lets the owner know the popup ended by jumping to the mission list and not by a plain
 		// close.

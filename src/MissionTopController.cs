@@ -363,7 +363,7 @@ public class MissionTopController : MissionTopComponent.IBannerGenerator
 
 	private void JumpContent(ActiveMasterMission clickItem)
 	{
-		if (clickItem.Master.link_type == Mission.eLINK_TYPE.DEFAULT)
+		if (clickItem.Master.link_type == Mission.eLINK.NONE)
 		{
 			return;
 		}
@@ -372,7 +372,7 @@ public class MissionTopController : MissionTopComponent.IBannerGenerator
 			return;
 		}
 		G.audioManager.PlaySE(1000, eSOUNDPRIORITY.SYSTEM_SE);
-		G.taskScheduler.SendMessage(TaskType.EventTask, 10101, clickItem.Master.link_type);
+		G.taskScheduler.SendMessage(TaskType.QuestTask, 10101, clickItem.Master.link_type);
 	}
 
 	private void RequestGetMissionReward(ActiveMasterMission clickItem)
@@ -482,7 +482,7 @@ public class MissionTopController : MissionTopComponent.IBannerGenerator
 		this.topComponent.SetLockRewardGetButton(false);
 		if (selecedAction == ApiErrorConfig.eACTION.REFRESH)
 		{
-			G.taskScheduler.SendMessage(TaskType.EventTask, 10100, null);
+			G.taskScheduler.SendMessage(TaskType.QuestTask, 10100, null);
 		}
 	}
 

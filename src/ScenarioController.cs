@@ -1,6 +1,5 @@
 using Assets.Scripts.Managers.AssetBundleFeature;
 using AssetBundlePathManager = Assets.Scripts.Managers.AssetBundleFeature.AssetBundlePathManager;
-using GetBundleName = Beans.AssetBundlePathForEnum.GetBundleName;
 
 using UnityEngine;
 using System.Collections;

@@ -3,7 +3,6 @@ using LANRIVEX;
 using LANRIVEX.Phase;
 using LANRIVEX.Units;
 using LANRIVEX.Tables;
-using LANRIVEX.Scenario;
 using LANRIVEX.TutorialPhase;
 using LANRIVEX.Controller;
 using LANRIVEX.Task;

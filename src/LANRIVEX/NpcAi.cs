@@ -71,7 +71,7 @@ namespace LANRIVEX {
             /// Reads one AI row. Column 0 is the id key, then pattern, parameter and the five
             /// scores in the same order as NpcAiScore.
             /// </summary>
-            public NpcAi( Tables.ParamHolder<byte> table , byte id )
+            public NpcAi( ParamHolder<byte> table , byte id )
             {
                 int index = 1;
                 Id = id;

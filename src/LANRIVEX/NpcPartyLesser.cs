@@ -36,7 +36,7 @@ namespace LANRIVEX
                 protected set;
             }
 
-            public NpcPartyLesser(Tables.ParamHolder<byte> table, byte id)
+            public NpcPartyLesser(ParamHolder<byte> table, byte id)
             {
                 int index = 1;
                 this.lesser_pattern_id = id;

@@ -1,4 +1,4 @@
-using struct_AssetBundlePathWithName;using Assets.Scripts.Managers.AssetBundleFeature;using AssetBundlePathManager=Assets.Scripts.Managers.AssetBundleFeature.AssetBundlePathManager;using GetBundleName=Beans.AssetBundlePathForEnum.GetBundleName;using UserAssetBundlePathManager=Beans.AssetBundlePathForUser.UserAssetBundlePathManager;using UnityEngine;
+using Assets.Scripts.Managers.AssetBundleFeature;using AssetBundlePathManager=Assets.Scripts.Managers.AssetBundleFeature.AssetBundlePathManager;using UnityEngine;
 using LANRIVEX;
 using System.Collections;
 using System.Collections.Generic;

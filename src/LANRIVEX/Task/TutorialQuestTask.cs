@@ -1,5 +1,3 @@
-using Assets.Scripts.GUI.GUIParamter;
-using Assets.Scripts.MessageHub;
 using LANRIVEX;
 
 using UI;

@@ -5,7 +5,6 @@ namespace Assets.Scripts.Managers.AssetBundleFeature
     using System.Collections.Generic;
     using UnityEngine;
     using System.Linq;
-    using Assets.Scripts.Managers.AssetBundleFeature.Patch;
     using LANRIVEX.Task;
 
     public class AssetBundleManager : MonoBehaviour
