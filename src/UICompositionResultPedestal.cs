@@ -54,7 +54,7 @@ public class UICompositionResultPedestal : MonoBehaviour
 		}
 		else if (master.GetMainCategory() == 2)
 		{
-			LANRIVEX.Extensions.GameObjectExtensions.DestroyAllChildren(base.gameObject);
+			GameObjectExtensions.DestroyAllChildren(base.gameObject);
 			GameObject original = G.dataloadManager.LoadAsGameObject(name);
 			GameObject gameObject = UnityEngine.Object.Instantiate(original) as GameObject;
 			G.dataloadManager.RepairMaterialOfInstantiatedObject(gameObject);
@@ -87,7 +87,7 @@ public class UICompositionResultPedestal : MonoBehaviour
 
 	private ItemIconComponent SetItemIcon()
 	{
-		LANRIVEX.Extensions.GameObjectExtensions.DestroyAllChildren(base.gameObject);
+		GameObjectExtensions.DestroyAllChildren(base.gameObject);
 		// The icon's collider and button are turned off so it only displays and cannot be tapped.
 		ItemIconComponent itemIconComponent = NGUITools.AddChild(base.gameObject, this.ItemIconPrefab).AddComponent<ItemIconComponent>();
 		Collider component = itemIconComponent.GetComponent<Collider>();

@@ -3,7 +3,6 @@ using System;
 using UniRx;
 using LANRIVEX;
 using LANRIVEX.Api;
-using LANRIVEX.Extensions;
 
 namespace LANRIVEX.Task
 {

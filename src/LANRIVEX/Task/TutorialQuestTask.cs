@@ -1,6 +1,5 @@
 using LANRIVEX;
 
-using UI;
 using System.Collections.Generic;
 
 namespace LANRIVEX.Task
