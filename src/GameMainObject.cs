@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using LANRIVEX.Tables;
 
 /// <summary>
 /// The object the game scene starts from: it keeps the UI root and the main camera group,
@@ -19,7 +20,22 @@ public class GameMainObject : MonoBehaviour
 	}
 
 	/// <summary>LoadCommonの処理数(進捗表示用)</summary>
-	public int LoadCommonActionCoun { get { return 1; } }
+	public int LoadCommonActionCoun { get { return s_commonLoads.Length; } }
+
+	/// <summary>共有マスターデータの読み込み(1つごとに進捗を進める)</summary>
+	static readonly Action[] s_commonLoads =
+	{
+		() => { G.stringsParamHolder = new ParamHolder<uint>(); G.stringsParamHolder.LoadFromCSV("strings_jp"); },
+		() => { G.stageDataHolder = StageData.LoadFromCSV(); },
+		() => { G.areaParamHolder = AreaData.LoadFromCsv(); },
+		() => { G.missionDataHolder = Mission.LoadFromCsv(); },
+		() => { G.scenarioDataHolder = Scenario.LoadFromCsv(); },
+		() => { G.scenarioTimingDataHolder = ScenarioTiming.LoadFromCsv(); },
+		() => { G.etcItemDataParamHolder = EtcItemData.LoadFromCsv(); },
+		() => { G.itemExpDataHolder = new MasterDataHolder<ItemExpData>(); G.itemExpDataHolder.Load(ItemExpData.FileName); },
+		() => { G.clearItemDropDataHolder = ItemDrop.LoadFromCsv("clearitemdrop"); G.regionItemDropDataHolder = ItemDrop.LoadFromCsv("regionitemdrop"); },
+		() => { G.jewelDropDataHolder = JewelDrop.LoadFromCsv(); },
+	};
 
 	void Awake()
 	{
@@ -53,8 +69,12 @@ public class GameMainObject : MonoBehaviour
 	public IEnumerator LoadCommon(Action onAction)
 	{
 		G.CreateCachedObjectManager();
-		onAction();
-		yield break;
+		foreach (Action load in s_commonLoads)
+		{
+			load();
+			onAction();
+			yield return null;
+		}
 	}
 
 	/// <summary>チュートリアル共有データのロード</summary>
