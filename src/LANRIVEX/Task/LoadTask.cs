@@ -46,7 +46,7 @@ namespace LANRIVEX.Task
             public byte priority = 0;
 
             public ushort stageId = 0;
-            public eSTAGESTATE stageState = eSTAGESTATE.NONE;
+            public Tips.eSTAGESTATE stageState = Tips.eSTAGESTATE.NONE;
             public bool showUI = false;
 
             /// <summary>
@@ -66,12 +66,12 @@ namespace LANRIVEX.Task
 
             public LoadSetting(bool _showUI)
             {
-                Initialzie(null, null, 0, eSTAGESTATE.NONE, _showUI);
+                Initialzie(null, null, 0, Tips.eSTAGESTATE.NONE, _showUI);
             }
 
             public LoadSetting(TaskBase _fromTask, TaskBase _toTask)
             {
-                Initialzie(_fromTask, _toTask, 0, eSTAGESTATE.NONE, true);
+                Initialzie(_fromTask, _toTask, 0, Tips.eSTAGESTATE.NONE, true);
             }
             public LoadSetting(TaskBase _fromTask, TaskBase _toTask, ushort _stage, LANRIVEX.Tables.Tips.eSTAGESTATE _stageState)
             {
@@ -86,14 +86,14 @@ namespace LANRIVEX.Task
             }
             public LoadSetting(TaskBase _fromTask, TaskBase _toTask, bool _showUI)
             {
-                Initialzie(_fromTask, _toTask, 0, eSTAGESTATE.NONE, _showUI);
+                Initialzie(_fromTask, _toTask, 0, Tips.eSTAGESTATE.NONE, _showUI);
             }
-            public LoadSetting(TaskBase _fromTask, TaskBase _toTask, ushort _stage, eSTAGESTATE _stageState, bool _showUI)
+            public LoadSetting(TaskBase _fromTask, TaskBase _toTask, ushort _stage, Tips.eSTAGESTATE _stageState, bool _showUI)
             {
                 Initialzie(_fromTask, _toTask, _stage, _stageState, _showUI);
             }
 
-            private void Initialzie(TaskBase _fromTask, TaskBase _toTask, ushort _stage, eSTAGESTATE _stageState, bool _showUI)
+            private void Initialzie(TaskBase _fromTask, TaskBase _toTask, ushort _stage, Tips.eSTAGESTATE _stageState, bool _showUI)
             {
                 fromTask = _fromTask;
                 toTask = _toTask;
@@ -147,7 +147,7 @@ namespace LANRIVEX.Task
                 this.onSetTips = onSetTips;
             }
             
-            public void SetBossTips(ushort stageId, eSTAGESTATE stageState)
+            public void SetBossTips(ushort stageId, Tips.eSTAGESTATE stageState)
             {
                 SetTipsList(Tips.GetBossTips(stageId, stageState, G.UserInfo.level));
             }
@@ -289,7 +289,7 @@ namespace LANRIVEX.Task
             {
                 // Boss tips need both a stage and a stage state; otherwise, or when forced, the
                 // common tips are used.
-                if (!setting.forceCommonTips && setting.stageId != 0 && setting.stageState != eSTAGESTATE.NONE)
+                if (!setting.forceCommonTips && setting.stageId != 0 && setting.stageState != Tips.eSTAGESTATE.NONE)
                 {
                     tipsControl.SetBossTips(setting.stageId, setting.stageState);
                 }
@@ -518,7 +518,7 @@ namespace LANRIVEX.Task
             if (setting.showUI)
             {
                 // Unlike LoadingProgress, forceCommonTips is not checked here.
-                if (setting.stageId != 0 && setting.stageState != eSTAGESTATE.NONE)
+                if (setting.stageId != 0 && setting.stageState != Tips.eSTAGESTATE.NONE)
                 {
                     tipsControl.SetBossTips(setting.stageId, setting.stageState);
                 }

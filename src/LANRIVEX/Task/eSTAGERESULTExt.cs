@@ -1,4 +1,4 @@
-using LANRIVEX.Tables.Tips;
+using LANRIVEX.Tables;
 
 namespace LANRIVEX.Task
 {
@@ -7,16 +7,16 @@ namespace LANRIVEX.Task
 		/// <summary>
 		/// Only WIN and LOSE have a tips state; any other result maps to NONE.
 		/// </summary>
-		public static eSTAGESTATE ToTipsStageState(this eSTAGERESULT eStageResult)
+		public static Tips.eSTAGESTATE ToTipsStageState(this eSTAGERESULT eStageResult)
 		{
 			switch (eStageResult)
 			{
 			case eSTAGERESULT.WIN:
-				return eSTAGESTATE.WIN;
+				return Tips.eSTAGESTATE.WIN;
 			case eSTAGERESULT.LOSE:
-				return eSTAGESTATE.LOSE;
+				return Tips.eSTAGESTATE.LOSE;
 			default:
-				return eSTAGESTATE.NONE;
+				return Tips.eSTAGESTATE.NONE;
 			}
 		}
 	}
