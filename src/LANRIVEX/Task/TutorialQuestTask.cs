@@ -1,8 +1,5 @@
-using Assets.Scripts.GUI.GUIParamter;
-using Assets.Scripts.MessageHub;
 using LANRIVEX;
 
-using UI;
 using System.Collections.Generic;
 
 namespace LANRIVEX.Task
