@@ -5,7 +5,6 @@ using System.Linq;
 
 using LANRIVEX;
 using LANRIVEX.Tables;
-using LANRIVEX.Tables.DataModel;
 
 
 /*-------------------------------------------------------------------------------

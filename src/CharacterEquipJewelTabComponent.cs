@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using LANRIVEX.Utils.Equipment;
+using static LANRIVEX.Utils.Equipment;
 using LANRIVEX.Task;
 
 /// <summary>

@@ -1,5 +1,5 @@
 using UnityEngine;
-using LANRIVEX.Utils.Equipment;
+using static LANRIVEX.Utils.Equipment;
 using Tables = LANRIVEX.Tables;
 
 /// <summary>

@@ -6,8 +6,6 @@ using LANRIVEX.Task;
 
 
 using LANRIVEX.Tables;
-using LANRIVEX.Tables.Items;
-using LANRIVEX.Tables.DataModel;
 
 
 /*----------------------------------------------------------------------

@@ -1,6 +1,6 @@
 using LANRIVEX;
 using LANRIVEX.Tables;
-using LANRIVEX.Tables.Item;
+using static LANRIVEX.Tables.Item;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,7 +4,7 @@ using UnityEngine;
 using LANRIVEX;
 using LANRIVEX.Task;
 using UniRx;
-using LANRIVEX.Tables.Jewel;
+using static LANRIVEX.Tables.Jewel;
 
 public class JewelEquipmentController : IJewelEnhancementUIController
 {

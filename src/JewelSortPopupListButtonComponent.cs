@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UniRx;
 using UniLinq;
-using LANRIVEX.Tables.Jewel;
+using static LANRIVEX.Tables.Jewel;
 
 
 /// <summary>

@@ -1,7 +1,7 @@
 using LANRIVEX.Api;
 using System.Collections.Generic;
 using System.Linq;
-using LANRIVEX.Utils.Equipment;
+using static LANRIVEX.Utils.Equipment;
 
 public class RestrictionFeatureModel
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using LANRIVEX.Tables.Item;
 
 namespace Damage
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using LANRIVEX.Tables.Item;
+using static LANRIVEX.Tables.Item;
 
 namespace Damage
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using LANRIVEX.Utils.Equipment;
+using static LANRIVEX.Utils.Equipment;
 using LANRIVEX.Api;
 using System.Linq;
 
