@@ -152,12 +152,12 @@ public class CharacterEquipSelectEquipChangeComponent : GameObjectListComponentB
 	{
 		// The chosen item goes to the equip task as a message, so this panel does not change the
 		// equipment itself.
-		G.taskScheduler.PostMessage( TaskType.CharacterEquip , (ushort)CharacterEquipTask.eState.SELECT_EQUIP_CHANE , item);
+		G.taskScheduler.PostMessage( TaskType.CharacterEquipTask , CharacterEquipTask.MessageID_EquipChangeConfirm , item);
 	}
 
 	public void OnRemoveEquipmentBanner( )
 	{
 		// Unequipping carries no item, so the message payload is null.
-		G.taskScheduler.PostMessage( TaskType.CharacterEquip , (ushort)CharacterEquipTask.eState.REMOVE_EQUIP , null );
+		G.taskScheduler.PostMessage( TaskType.CharacterEquipTask , CharacterEquipTask.MessageID_RemoveEquip , null );
 	}
 }

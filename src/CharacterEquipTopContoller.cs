@@ -155,7 +155,7 @@ public class CharacterEquipTopContoller
             topComponent.SwitchActiveClass(activeClass);
         }
         // Only a user class switch saves the class; Initialize from Open does not.
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.CHARACTER, (ushort)eTaskModuleCharacter.E_SAVE_CURRENT_CHARACTER_CLASS, currentClass);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.CharacterEquipTask, LANRIVEX.Task.CharacterEquipTask.MessageID_ChangeCurrentClass, currentClass);
     }
 
 #endregion

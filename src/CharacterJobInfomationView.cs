@@ -52,7 +52,7 @@ public class CharacterJobInfomationView : GameObjectListComponentBase
 
     private void OnChangeLeader()
     {
-        G.taskScheduler.PostMessage( LANRIVEX.Task.TaskType.Character, 10010, CurrentClassCode );
+        G.taskScheduler.PostMessage( LANRIVEX.Task.TaskType.CharacterMenuTask, 10010, CurrentClassCode );
     }
 
 }

@@ -46,17 +46,17 @@ public class CharacterMenuController : GameObjectListComponentBase
 
 	void OnEnhanceSceneButton()
 	{
-        G.taskScheduler.PostMessage( TaskType.Character, 10001 );
+        G.taskScheduler.PostMessage( TaskType.CharacterMenuTask, 10001 );
 	}
 
 	void OnEvolveSceneButton()
 	{
-        G.taskScheduler.PostMessage( TaskType.Character, 10002 );
+        G.taskScheduler.PostMessage( TaskType.CharacterMenuTask, 10002 );
 	}
 	
 	void OnSellSceneButton()
 	{
-        G.taskScheduler.PostMessage( TaskType.Character, 10003 );
+        G.taskScheduler.PostMessage( TaskType.CharacterMenuTask, 10003 );
 	}
 	
     /// <summary>

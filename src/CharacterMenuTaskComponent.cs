@@ -154,11 +154,11 @@ public class CharacterMenuTaskComponent : GameObjectListComponentBase
 
     void OnEquipSceneButton()
     {
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ID_CHARACTER, 10005);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, 10005);
     }
     void OnJewelSceneButton()
     {
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ID_CHARACTER, 10004);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, 10004);
     }
 
     /// <summary>
@@ -189,7 +189,7 @@ public class CharacterMenuTaskComponent : GameObjectListComponentBase
         jobInfomationView.SetData(type,G.UserInfo.leaderJobCode == type);
 
         // The class code is boxed and passed as the message payload for the task to pick up.
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ID_CHARACTER, 10012, (object)type);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, 10012, (object)type);
     }
 
     private void OnRecommendEquip()
@@ -200,7 +200,7 @@ public class CharacterMenuTaskComponent : GameObjectListComponentBase
         data.text = G.stringsParamHolder.Param<string>(393336, 1);
         data.onOk = () =>
         {
-            G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ID_CHARACTER, 10011);
+            G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, 10011);
             LANRIVEX.Task.CommonUITask.CloseModalDialog();
         };
         data.onBack = () =>
