@@ -165,7 +165,7 @@ public class EvolveMixDetailComponent : GameObjectListComponentBase
 
 	private void OnPushEvolve()
 	{
-		G.taskScheduler.PostMessage (TaskType.Background, BackgroundTaskType.GetEvolveItemInfo, selectEvolveItemId);
+		G.taskScheduler.PostMessage (TaskType.ItemEvolve, BackgroundTaskType.GetEvolveItemInfo, selectEvolveItemId);
 	}
 
 	/// <summary>
