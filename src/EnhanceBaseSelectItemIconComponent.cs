@@ -15,7 +15,7 @@ public class EnhanceBaseSelectItemIconComponent : ItemIconComponent
     /// </summary>
     public override void OnItemButton()
     {
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.UI, UITask.eCommand.EnhanceDetailShow, this.currentItemInfo.Id);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetEnhanceBase, this.currentItemInfo.Id);
     }
 
     /// <summary>

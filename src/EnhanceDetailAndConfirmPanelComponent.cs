@@ -187,10 +187,10 @@ public class EnhanceDetailAndConfirmPanelComponent : GameObjectListComponentBase
 		currentExp.text = (currentItem.GetNeedNextLevelExp() - currentItem.Exp).ToString();
 		expBarSprite.fillAmount = currentItem.GetCurrentExpRatio();
 		ItemBattleStatus current = currentItem.CurrentLevelStatusWithJewelEffect();
-		currentAttack.text = current.GetStatus(Item.eStatus.ATTACK).ToString();
-		currentDefense.text = current.GetStatus(Item.eStatus.DEFENCE).ToString();
-		currentEvasion.text = current.GetStatus(Item.eStatus.EVASION).ToString();
-		currentAccuracy.text = current.GetStatus(Item.eStatus.ACCURACY).ToString();
+		currentAttack.text = current.GetStatus(Item.eStatus.Attack).ToString();
+		currentDefense.text = current.GetStatus(Item.eStatus.Defense).ToString();
+		currentEvasion.text = current.GetStatus(Item.eStatus.Evasion).ToString();
+		currentAccuracy.text = current.GetStatus(Item.eStatus.Accuracy).ToString();
 		// Sums, as a long, the experience each material would give; with a null or empty list the
 		// sum is 0, so the preview level equals the current level.
 		long exp = ((materialIds == null || materialIds.Count <= 0) ? 0 : materialIds.Select((ulong id) => G.ItemInventory.Inventory.FirstOrDefault((ItemInfo item) => item.Id == id)).Select((ItemInfo material) => currentItem.GetExperience(material)).Sum((uint material) => (long)material));
@@ -220,20 +220,20 @@ public class EnhanceDetailAndConfirmPanelComponent : GameObjectListComponentBase
 	{
 		ColorData plusColor = G.ArtParams.FindOtherColorData("STATUS_PLUS");
 		Color normalColor = Color.white;
-		enhancedAttack.text = enhancedStatus.GetStatus(Item.eStatus.ATTACK).ToString();
-		enhancedDefense.text = enhancedStatus.GetStatus(Item.eStatus.DEFENCE).ToString();
-		enhancedEvasion.text = enhancedStatus.GetStatus(Item.eStatus.EVASION).ToString();
-		enhancedAccuracy.text = enhancedStatus.GetStatus(Item.eStatus.ACCURACY).ToString();
+		enhancedAttack.text = enhancedStatus.GetStatus(Item.eStatus.Attack).ToString();
+		enhancedDefense.text = enhancedStatus.GetStatus(Item.eStatus.Defense).ToString();
+		enhancedEvasion.text = enhancedStatus.GetStatus(Item.eStatus.Evasion).ToString();
+		enhancedAccuracy.text = enhancedStatus.GetStatus(Item.eStatus.Accuracy).ToString();
 		Action<UILabel, Item.eStatus> action = delegate(UILabel label, Item.eStatus Type)
 		{
 			// A value shows in the plus colour only when it is strictly higher than the current
 			// one.
 			label.color = ((current.GetStatus(Type) >= enhancedStatus.GetStatus(Type)) ? normalColor : plusColor.color);
 		};
-		action(enhancedAttack, Item.eStatus.ATTACK);
-		action(enhancedDefense, Item.eStatus.DEFENCE);
-		action(enhancedEvasion, Item.eStatus.EVASION);
-		action(enhancedAccuracy, Item.eStatus.ACCURACY);
+		action(enhancedAttack, Item.eStatus.Attack);
+		action(enhancedDefense, Item.eStatus.Defense);
+		action(enhancedEvasion, Item.eStatus.Evasion);
+		action(enhancedAccuracy, Item.eStatus.Accuracy);
 	}
 
 	private void EnableEnhancedStatus(bool isEnable)

@@ -5,6 +5,6 @@ public class EnhanceDetailItemIconComponent : ItemIconComponent
     public override void OnItemButton()
     {
         // Tapping returns to the enhance selection screen.
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.UI, UITask.eCommand.EnhanceSelectShow, null);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ShowBaseSelect, null);
     }
 }

@@ -242,12 +242,6 @@ public class EnhanceResultPanelComponent : GameObjectListComponentBase, IItemEnh
 		Skill skillMaster = new Skill (currentItem.Master.skill1);
 		SetSkillUI (skillMaster, currentItem.Skill1Lv);
 
-		// Tells the item facility to turn off its out-game display while this panel is open.
-		G.taskScheduler.PostMessage(
-			LANRIVEX.Task.TaskType.ItemFacility,
-			(ushort)ItemFacilityMenu.ItemFacilityUIMessage.SetOutGame,
-			false
-		);
 	}
 		
 	public void SetBeforeItemInfoUI(ItemInfo item)
@@ -262,18 +256,18 @@ public class EnhanceResultPanelComponent : GameObjectListComponentBase, IItemEnh
 		currentExp.text = (item.GetNeedNextLevelExp () - item.Exp).ToString ();
 		expBarSprite.fillAmount = (float)item.GetCurrentExpRatio ();
 		var currentStatus = item.CurrentLevelStatusWithJewelEffect ();
-		currentAttack.text = currentStatus.GetStatus (Item.eStatus.power).ToString ();
-		currentDefense.text = currentStatus.GetStatus (Item.eStatus.vitality).ToString ();
-		currentEvasion.text = currentStatus.GetStatus (Item.eStatus.eavasion).ToString ();
-		currentAccuracy.text = currentStatus.GetStatus (Item.eStatus.ehitup).ToString ();
+		currentAttack.text = currentStatus.GetStatus (Item.eStatus.Attack).ToString ();
+		currentDefense.text = currentStatus.GetStatus (Item.eStatus.Defense).ToString ();
+		currentEvasion.text = currentStatus.GetStatus (Item.eStatus.Evasion).ToString ();
+		currentAccuracy.text = currentStatus.GetStatus (Item.eStatus.Accuracy).ToString ();
 	}
 
 	public void SetAfterItemInfoUI(ItemBattleStatus enhancedStatus)
 	{
-		enhancedAttack.text = enhancedStatus.GetStatus (Item.eStatus.power).ToString ();
-		enhancedDefense.text = enhancedStatus.GetStatus (Item.eStatus.vitality).ToString ();
-		enhancedEvasion.text = enhancedStatus.GetStatus (Item.eStatus.eavasion).ToString ();
-		enhancedAccuracy.text = enhancedStatus.GetStatus (Item.eStatus.ehitup).ToString ();
+		enhancedAttack.text = enhancedStatus.GetStatus (Item.eStatus.Attack).ToString ();
+		enhancedDefense.text = enhancedStatus.GetStatus (Item.eStatus.Defense).ToString ();
+		enhancedEvasion.text = enhancedStatus.GetStatus (Item.eStatus.Evasion).ToString ();
+		enhancedAccuracy.text = enhancedStatus.GetStatus (Item.eStatus.Accuracy).ToString ();
 	}
 
 	public void SetSkillUI(Skill skill, byte level)
@@ -317,8 +311,8 @@ public class EnhanceResultPanelComponent : GameObjectListComponentBase, IItemEnh
 	private void OnCloseButton()
 	{
 		G.taskScheduler.PostMessage (
-			LANRIVEX.Task.TaskType.UI,
-			(ushort)CommonDescriptionPanelComponent.DescriptionMessage.CancelButtonFunction,
+			LANRIVEX.Task.TaskType.ItemEnhance,
+			ItemEnhanceTask.MessageID_ShowBaseSelect,
 			null
 		);
 	}
@@ -326,8 +320,8 @@ public class EnhanceResultPanelComponent : GameObjectListComponentBase, IItemEnh
 	private void OnNextEnhanceButton()
 	{
 		G.taskScheduler.PostMessage (
-			LANRIVEX.Task.TaskType.UI,
-			(ushort)ItemEnhanceMenu.UIMessage.NextEnhancement,
+			LANRIVEX.Task.TaskType.ItemEnhance,
+			ItemEnhanceTask.MessageID_SetEnhanceBase,
 			currentItemInfo.Id
 		);
 	}

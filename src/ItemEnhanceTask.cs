@@ -212,9 +212,8 @@ public class ItemEnhanceTask : TaskBase
         }
         else
         {
-          // Sent to the Click task instead of this one, matching the route the dialog OK button
-          // uses.
-          G.taskScheduler.PostMessage(TaskType.Click, MessageID_ExecEnhance, null);
+          // Posted to this task, the same route the dialog OK button uses.
+          G.taskScheduler.PostMessage(TaskType.ItemEnhance, MessageID_ExecEnhance, null);
         }
         break;
       //強化実行
@@ -259,7 +258,7 @@ public class ItemEnhanceTask : TaskBase
     CommonUITask.ShowBackOkDialog(
       model.GetEnhanceLabelWarning(baseItem, materials),
       null,
-      () => { G.taskScheduler.PostMessage(TaskType.Click, MessageID_ExecEnhance, null); });
+      () => { G.taskScheduler.PostMessage(TaskType.ItemEnhance, MessageID_ExecEnhance, null); });
   }
 
 
@@ -312,8 +311,8 @@ public class ItemEnhanceTask : TaskBase
     G.ItemInventory.EnhanceComplete(baseItemId.Value, materialIds.Value);
     materialIds.Value.Clear();
     materialIds.SetValueAndForceNotify(materialIds.Value);
-    taskView.mixBaseItemSelectPanel.UpdateItemList(G.ItemInventory.Inventory);
-    taskView.selectMaterialPanel.UpdateItemList(G.ItemInventory.Inventory);
+    taskView.mixBaseItemSelectPanel.UpdateItemList(G.ItemInventory.Inventory, null);
+    taskView.selectMaterialPanel.UpdateItemList(G.ItemInventory.Inventory, null);
   }
 
   /// <summary>
@@ -446,7 +445,7 @@ public class ItemEnhanceTask : TaskBase
     {
       // Reuses the base-selection path so a task opened with an item goes straight to
       // EnhanceDetail.
-      G.taskScheduler.SendMessage(TaskType.Click, MessageID_SetEnhanceBase, baseItemId.Value);
+      G.taskScheduler.SendMessage(TaskType.ItemEnhance, MessageID_SetEnhanceBase, baseItemId.Value);
     }
     else
     {

@@ -119,7 +119,7 @@ public class ItemMultipleSellTask : TaskBase
     {
         base.OnAddTask();
 
-        G.taskScheduler.PostMessage(TaskType.Footer, 20014, true);
+        G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, 20014, true);
         // Keep the flag so the loading overlay can be hidden once the item list opens.
         LoadingUIFlag = LoadingUITask.Show();
     }
@@ -128,7 +128,7 @@ public class ItemMultipleSellTask : TaskBase
     {
         base.OnInitialize();
 
-        G.taskScheduler.PostMessage(TaskType.Footer, FooterTask.MessageID_Active, null);
+        G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_ShowOnlyIfHiddenHeaderFooterAllWithAnimation, null);
 
         HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(this, true, true, () =>
         {

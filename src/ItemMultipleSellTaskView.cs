@@ -26,7 +26,7 @@ public class ItemMultipleSellTaskView
     /// </summary>
     public void Release()
     {
-        G.taskScheduler.PostMessage(TaskType.BackgroundFront, 10000, null);
+        G.taskScheduler.PostMessage(TaskType.Background, BackgroundTask.MessageID_SetDisableAll, null);
 
         uiManager.cleanUp();
     }

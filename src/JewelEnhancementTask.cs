@@ -23,13 +23,13 @@ public class JewelEnhancementTask : TaskBase {
         base.OnAddTask();
 
     	//玉ベースアイテム一覧取得
-		G.taskScheduler.PostMessage(TaskType.JewelTask, 20018, null);
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, 20018, null);
 
     	//ローディング表示
-	    G.taskScheduler.PostMessage(TaskType.JewelTask, 20014, true);
+	    G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, 20014, true);
 
     	//画面初期化
-	    G.taskScheduler.PostMessage(TaskType.JewelTask, 20012, null);
+	    G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, 20012, null);
         
         //HeaderFooter設定
         HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting
@@ -58,7 +58,7 @@ public class JewelEnhancementTask : TaskBase {
 
     public override void LoadBackground()
     {
-        G.taskScheduler.SendMessage(TaskType.LoadGameObjectTask, 10000, (int)eBACKGROUND_TYPE.BG001);
+        G.taskScheduler.SendMessage(TaskType.Background, 10000, 2);
     }
 
     /// <summary>

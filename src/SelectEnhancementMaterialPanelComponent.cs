@@ -120,8 +120,8 @@ public class SelectEnhancementMaterialPanelComponent : GameObjectListComponentBa
 	{
 		// Posts the live list instance, not a copy.
 		G.taskScheduler.PostMessage (
-			LANRIVEX.Task.TaskType.UI,
-			(ushort)ItemEnhanceMenu.UIMessage.SelectionListDone,
+			LANRIVEX.Task.TaskType.ItemEnhance,
+			ItemEnhanceTask.MessageID_SetMaterials,
 			selectMaterialItemList.TemporarySelectedMaterialIds
 		);
 	}
@@ -129,8 +129,8 @@ public class SelectEnhancementMaterialPanelComponent : GameObjectListComponentBa
 	private void OnSelectAutoRecommendMaterialButton()
 	{
 		G.taskScheduler.PostMessage (
-			LANRIVEX.Task.TaskType.UI,
-			(ushort)ItemEnhanceMenu.UIMessage.AutoSelectMaterial,
+			LANRIVEX.Task.TaskType.ItemEnhance,
+			ItemEnhanceTask.MessageID_SelectAutoMaterial,
 			null
 		);
 	}

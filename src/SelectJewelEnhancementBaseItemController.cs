@@ -94,7 +94,7 @@ public class SelectJewelEnhancementBaseItemController : IJewelEnhancementUIContr
 
     public void Back()
     {
-        G.taskScheduler.PostMessage(TaskType.JewelTask, 10000, false);
+        G.taskScheduler.PostMessage(TaskType.JewelEnhancementTask, 10000, false);
 
     }
 
