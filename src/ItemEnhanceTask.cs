@@ -122,8 +122,8 @@ public class ItemEnhanceTask : TaskBase
   {
     base.OnAddTask();
     // Posted rather than sent, so the footer changes after the current message has finished.
-    G.taskScheduler.PostMessage(TaskType.Common, CommonTask.MessageID_SetFooterEnableState, true);
-    G.taskScheduler.PostMessage(TaskType.Common, CommonTask.MessageID_ActiveFooter, null);
+    G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, true);
+    G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_ShowOnlyIfHiddenHeaderFooterAllWithAnimation, null);
     //ローディング表示
     LoadingUIFlag = LoadingUITask.Show();
   }
@@ -271,7 +271,7 @@ public class ItemEnhanceTask : TaskBase
     {
       //ベースアイテム選択
       case (int)UIStateType.BaseSelect:
-        G.taskScheduler.PostMessage(TaskType.Common, CommonTask.MessageID_BackSelectButton, null);
+        LoadTaskManager.Load(new LoadTask.LoadSetting(this, new CharacterMenuTask(G.UserInfo.leaderJobCode)) { isFadeOut = false });
         break;
       //強化ベースアイテムの選択
       case (int)UIStateType.EnhanceDetail:
@@ -323,8 +323,7 @@ public class ItemEnhanceTask : TaskBase
   {
     LANRIVEX.Api.ApiItemEnhance request = (LANRIVEX.Api.ApiItemEnhance)api;
     LANRIVEX.Api.ItemEnhanceRequest requestValues = request.Request;
-    G.taskScheduler.PostMessage(TaskType.Common, CommonTask.MessageID_SetFooterInteractableState, true);
-    G.taskScheduler.PostMessage(TaskType.NoTouch, NoTouchTask.MessageID_RemoveTask, false);
+    G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, true);
     // The price is computed from the pre-enhance base item and the material count, then deducted.
     // It is overwritten a few lines later by the gold value from the server.
     uint soul = ItemTaskUtils.CalcItemEnhancePrice(ItemInfoExtentions.GetItemInfoById(G.ItemInventory.Inventory, (uint)requestValues.BaseItemId), (uint)requestValues.MaterialItemIds.Count);
@@ -427,11 +426,11 @@ public class ItemEnhanceTask : TaskBase
   /// </summary>
   void settingUI()
   {
-    G.taskScheduler.PostMessage(TaskType.Common, CommonTask.MessageID_ShowContentsBackGround, null);
+    G.taskScheduler.PostMessage(TaskType.Background, BackgroundTask.MessageID_FadeIn, null);
     //ヘッダー、フッター設定
     var setting = new HeaderFooterTask.HeaderFooterSetting(this, true, true, () => { SceneBack();});
     LANRIVEX.Task.HeaderFooterTask.SetTask(setting);
-    G.taskScheduler.PostMessage(TaskType.Common, CommonTask.MessageID_ShowContentsBackGround, null);
+    G.taskScheduler.PostMessage(TaskType.Background, BackgroundTask.MessageID_FadeIn, null);
     //ロード状態
     loadState = eLOADSTATE.WAITING_ITEMLIST;
     // WAITING_ITEMLIST has no case in loadData, so loading stalls until this callback moves the
