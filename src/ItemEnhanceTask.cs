@@ -99,13 +99,11 @@ public class ItemEnhanceTask : TaskBase
       taskView.OpenUI(state.Current, state.Previous, baseItemId.Value, materialIds.Value);
       if (state.Current == (int)ItemEnhanceTask.UIStateType.EnhanceAnimation)
       {
-        // SendMessage is assumed to dispatch at once, so this nested call can change
-        // CurrentUIState again while the current notification is still running.
-        G.taskScheduler.SendMessage(TaskType.ItemEnhance, MessageID_OpenSelectMaterialPanel, null);
+        G.taskScheduler.SendMessage(TaskType.Background, BackgroundTask.MessageID_SetDisableAll, null);
       }
       else
       {
-        G.taskScheduler.SendMessage(TaskType.ItemEnhance, MessageID_ShowBaseSelect, (int)UIStateType.SelectMaterial);
+        G.taskScheduler.SendMessage(TaskType.Background, BackgroundTask.MessageID_SetEnable, 2);
       }
     });
     // Forces a notification even when the id equals the default 0, so the view is drawn once and
@@ -115,7 +113,7 @@ public class ItemEnhanceTask : TaskBase
 
   public override void LoadBackground()
   {
-    G.taskScheduler.SendMessage(TaskType.ItemEnhance, MessageID_ShowBaseSelect, (int)UIStateType.SelectMaterial);
+    G.taskScheduler.SendMessage(TaskType.Background, BackgroundTask.MessageID_SetEnable, 2);
   }
 
   public override void OnAddTask()
