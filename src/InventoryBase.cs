@@ -33,7 +33,9 @@ public abstract class InventoryBase<T> where T : class
 	{
 		RequestInventory(
 			items => {
-				this.Inventory = items;
+				// The list is kept and refilled, since other objects hold on to it.
+				this.Inventory.Clear();
+				this.Inventory.AddRange(items);
 				OnUpdated();
 				if (onComplete != null) onComplete(this.Inventory, eResponseType.Success);
 			},

@@ -19,7 +19,7 @@ public class StackedItemInventory
 		var api = new ApiInventoryStackedItems();
 		api.Initialize(ApiErrorConfig.eSCREENID.UNSUPPORTED,
 			data => {
-				this.Inventory = new List<StackedItemInfo>();
+				this.Inventory.Clear();
 				((ApiInventoryStackedItems)data).ApiResponse.Value.StackedItems.ForEach(UpdateInventory);
 				if (onComplete != null) onComplete(this.Inventory, InventoryBase<StackedItemInfo>.eResponseType.Success);
 			},
