@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using UniRx;
 using LANRIVEX;
+using LANRIVEX.Api;
 
 
 /// <summary>

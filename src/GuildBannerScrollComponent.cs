@@ -1,5 +1,6 @@
 using UnityEngine;
 using LANRIVEX;
+using LANRIVEX.Api;
 
 /// <summary>
 /// Scroll list of guilds to join. Each row is a big banner holding a small guild banner;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using LANRIVEX;
+using LANRIVEX.Api;
 
 /// <summary>
 /// Scroll list of player banners. SetController must run before rows are cloned.

@@ -2,6 +2,7 @@ using UniRx;
 using UnityEngine;
 using System;
 using LANRIVEX;
+using LANRIVEX.Api;
 
 /// <summary>
 /// Player banner with either one center button (node0) or a left and right pair (node1); the mode

@@ -1,4 +1,5 @@
 using UnityEngine;
+using LANRIVEX.Task;
 
 /// <summary>
 /// One row in the whisper target list, showing the player's name, face, and friend and guild

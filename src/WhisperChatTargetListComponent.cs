@@ -1,4 +1,5 @@
 using UnityEngine;
+using LANRIVEX.Task;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -20,7 +20,7 @@ namespace LANRIVEX.Task
 		/// <summary>
 		/// チャットメッセージデータのコンストラクタ
 		/// </summary>
-		public ChatMessageData(e.eCHAT_MESSAGE_TYPE type, string friend_code, string name, uint hairCode, uint faceCode, string message, uint time)
+		public ChatMessageData(eCHAT_MESSAGE_TYPE type, string friend_code, string name, uint hairCode, uint faceCode, string message, uint time)
 		{
 			Set(type, friend_code, name, hairCode, faceCode, message, time);
 		}
@@ -28,7 +28,7 @@ namespace LANRIVEX.Task
 		/// <summary>
 		/// チャットメッセージのタイプ
 		/// </summary>
-		public e.eCHAT_MESSAGE_TYPE Type { get; private set; }
+		public eCHAT_MESSAGE_TYPE Type { get; private set; }
 
 		/// <summary>
 		/// フレンドコード
@@ -68,7 +68,7 @@ namespace LANRIVEX.Task
 		/// <summary>
 		/// チャットメッセージデータの更新
 		/// </summary>
-		public void Set(e.eCHAT_MESSAGE_TYPE type, string friend_code, string name, uint hairCode, uint faceCode, string message, uint time)
+		public void Set(eCHAT_MESSAGE_TYPE type, string friend_code, string name, uint hairCode, uint faceCode, string message, uint time)
 		{
 			this.Type = type;
 			this.FriendCode = friend_code;
@@ -173,29 +173,29 @@ namespace LANRIVEX.Task
 
 		/// <summary>
 		/// 各タブに対応するspriteの名前
-		/// 変更を加える際は、e.eCHAT_MESSAGE_TYPEの変更も行うこと
+		/// 変更を加える際は、eCHAT_MESSAGE_TYPEの変更も行うこと
 		/// </summary>
-		private readonly static Dictionary<e.eCHAT_MESSAGE_TYPE, string> spriteNamesForFreeWord = new Dictionary<e.eCHAT_MESSAGE_TYPE, string>() {
-			{ e.eCHAT_MESSAGE_TYPE.CHANNEL, "bg_tapArea_world" },
-			{ e.eCHAT_MESSAGE_TYPE.GUILD, "bg_tapArea_guild" },
-			{ e.eCHAT_MESSAGE_TYPE.WHISPER, "bg_tapArea_wisper" },
-			{ e.eCHAT_MESSAGE_TYPE.BATTLE, "bg_tapArea_battle" },
+		private readonly static Dictionary<eCHAT_MESSAGE_TYPE, string> spriteNamesForFreeWord = new Dictionary<eCHAT_MESSAGE_TYPE, string>() {
+			{ eCHAT_MESSAGE_TYPE.CHANNEL, "bg_tapArea_world" },
+			{ eCHAT_MESSAGE_TYPE.GUILD, "bg_tapArea_guild" },
+			{ eCHAT_MESSAGE_TYPE.WHISPER, "bg_tapArea_wisper" },
+			{ eCHAT_MESSAGE_TYPE.BATTLE, "bg_tapArea_battle" },
 		};
 		/// <summary>
 		/// 各タブに対応するspriteの名前
-		/// 変更を加える際は、e.eCHAT_MESSAGE_TYPEの変更も行うこと
+		/// 変更を加える際は、eCHAT_MESSAGE_TYPEの変更も行うこと
 		/// </summary>
-		private readonly static Dictionary<e.eCHAT_MESSAGE_TYPE, string> spriteNamesForPresetTab = new Dictionary<e.eCHAT_MESSAGE_TYPE, string>() {
-			{ e.eCHAT_MESSAGE_TYPE.CHANNEL, "bg_tab_world" },
-			{ e.eCHAT_MESSAGE_TYPE.GUILD, "bg_tab_guild" },
-			{ e.eCHAT_MESSAGE_TYPE.WHISPER, "bg_tab_wisper" },
-			{ e.eCHAT_MESSAGE_TYPE.BATTLE, "bg_tab_battle" },
+		private readonly static Dictionary<eCHAT_MESSAGE_TYPE, string> spriteNamesForPresetTab = new Dictionary<eCHAT_MESSAGE_TYPE, string>() {
+			{ eCHAT_MESSAGE_TYPE.CHANNEL, "bg_tab_world" },
+			{ eCHAT_MESSAGE_TYPE.GUILD, "bg_tab_guild" },
+			{ eCHAT_MESSAGE_TYPE.WHISPER, "bg_tab_wisper" },
+			{ eCHAT_MESSAGE_TYPE.BATTLE, "bg_tab_battle" },
 		};
 
 		/// <summary>
 		/// ミニログの点滅エフェクトのSprite名を返す
 		/// </summary>
-		public static string GetFreeWordBGSpriteName(e.eCHAT_MESSAGE_TYPE activeType)
+		public static string GetFreeWordBGSpriteName(eCHAT_MESSAGE_TYPE activeType)
 		{
 			// Throws KeyNotFoundException for a type missing from the dictionary.
 			return spriteNamesForFreeWord[activeType];
@@ -204,7 +204,7 @@ namespace LANRIVEX.Task
 		/// <summary>
 		/// チャットプリセットタブの点滅エフェクトのSprite名を返す
 		/// </summary>
-		public static string GetPresetTabBGSpriteName(e.eCHAT_MESSAGE_TYPE activeType)
+		public static string GetPresetTabBGSpriteName(eCHAT_MESSAGE_TYPE activeType)
 		{
 			return spriteNamesForPresetTab[activeType];
 		}
@@ -213,14 +213,14 @@ namespace LANRIVEX.Task
 		/// <summary>
 		/// 各タブで使用するチャットグリッドを作る
 		/// </summary>
-		public static Dictionary<e.eCHAT_MESSAGE_TYPE, ChatGridComponent> MakeChatGridList(UnityEngine.GameObject originalGrid)
+		public static Dictionary<eCHAT_MESSAGE_TYPE, ChatGridComponent> MakeChatGridList(UnityEngine.GameObject originalGrid)
 		{
 			// The template's children are destroyed first so the clones start empty. The template
 			// itself stays in place under the same parent.
 			originalGrid.DestroyAllChildren();
 
-			var gridDictionary = new Dictionary<e.eCHAT_MESSAGE_TYPE, ChatGridComponent>();
-			foreach (e.eCHAT_MESSAGE_TYPE chatType in spriteNamesForFreeWord.Keys)
+			var gridDictionary = new Dictionary<eCHAT_MESSAGE_TYPE, ChatGridComponent>();
+			foreach (eCHAT_MESSAGE_TYPE chatType in spriteNamesForFreeWord.Keys)
 			{
 				var gridObj = UnityEngine.Object.Instantiate(originalGrid.gameObject) as UnityEngine.GameObject;
 				gridObj.transform.SetParentAndReset(originalGrid.transform.parent);
@@ -245,21 +245,21 @@ namespace LANRIVEX.Task
 		/// </summary>
 		public static ColorData GetMessageColor(ChatMessageData message)
 		{
-			if (message.Type == e.eCHAT_MESSAGE_TYPE.CHANNEL)
+			if (message.Type == eCHAT_MESSAGE_TYPE.CHANNEL)
 			{
 				return GetChatColorData(ChatColorDefault);
 			}
-			if (message.Type == e.eCHAT_MESSAGE_TYPE.BATTLE)
+			if (message.Type == eCHAT_MESSAGE_TYPE.BATTLE)
 			{
 				// All battle messages use the left color here. The center and right colors go
 				// unused.
 				return GetChatColorData(ChatColorBattleLeft);
 			}
-			if (message.Type == e.eCHAT_MESSAGE_TYPE.GUILD)
+			if (message.Type == eCHAT_MESSAGE_TYPE.GUILD)
 			{
 				return GetChatColorData(ChatColorGuild);
 			}
-			if (message.Type == e.eCHAT_MESSAGE_TYPE.WHISPER)
+			if (message.Type == eCHAT_MESSAGE_TYPE.WHISPER)
 			{
 				return GetChatColorData(ChatColorWhisper);
 			}
@@ -283,10 +283,10 @@ namespace LANRIVEX.Task
 		/// <summary>
 		/// 表示しているチャットのタイプ一覧
 		/// </summary>
-		public static e.eCHAT_MESSAGE_TYPE[] GetShowedMessageTypes()
+		public static eCHAT_MESSAGE_TYPE[] GetShowedMessageTypes()
 		{
 			// The returned array is a fresh copy each call, so callers may modify it.
-			var typeArray = new e.eCHAT_MESSAGE_TYPE[spriteNamesForFreeWord.Count];
+			var typeArray = new eCHAT_MESSAGE_TYPE[spriteNamesForFreeWord.Count];
 			spriteNamesForFreeWord.Keys.CopyTo(typeArray, 0);
 			return typeArray;
 		}

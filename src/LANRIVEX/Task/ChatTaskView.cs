@@ -30,7 +30,7 @@ namespace LANRIVEX.Task
 		private ushort					m_PnlWhisper;							// ささやき
 		private WhisperChatTargetListComponent	m_WhisperChatComponent;		// ささやき
 
-		private e.eCHAT_MESSAGE_TYPE ActiveChatType = e.eCHAT_MESSAGE_TYPE.CHANNEL;
+		private eCHAT_MESSAGE_TYPE ActiveChatType = eCHAT_MESSAGE_TYPE.CHANNEL;
 		private uint m_channelid = 0;
 
 		//プリセットチャット
@@ -127,13 +127,13 @@ namespace LANRIVEX.Task
 		/// <summary>
 		/// Only notifies the lobby task. The actual switch happens when it calls OnSwitchTab back.
 		/// </summary>
-		private void OnPushTab(e.eCHAT_MESSAGE_TYPE type)
+		private void OnPushTab(eCHAT_MESSAGE_TYPE type)
 		{
 			G.audioManager.PlaySE(MasterSE.eSE.SE_1002, eSOUNDPRIORITY.SYSTEM_SE);
 			G.taskScheduler.SendMessage(TaskType.LobbyTask, (ushort)eLOBBY_MSG.CHAT_TAB_SELECT, type);
 		}
 
-		public void OnSwitchTab(e.eCHAT_MESSAGE_TYPE type)
+		public void OnSwitchTab(eCHAT_MESSAGE_TYPE type)
 		{
 			ActiveChatType = type;
 			m_PnlChatComponent.SwitchLog(type);
@@ -191,7 +191,7 @@ namespace LANRIVEX.Task
 		 * メッセージの開封.
 		 * ローカルメッセージ.
 		 */
-		public void OnMessageReceive(string friend_code, string name, uint hairCode, uint faceCode, string msg, e.eCHAT_MESSAGE_TYPE type, uint time)
+		public void OnMessageReceive(string friend_code, string name, uint hairCode, uint faceCode, string msg, eCHAT_MESSAGE_TYPE type, uint time)
 		{
 			var data = new ChatMessageData(type, friend_code, name, hairCode, faceCode, msg, time);
 			if (this.ActiveChatType != type)

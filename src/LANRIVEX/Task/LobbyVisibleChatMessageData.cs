@@ -5,7 +5,7 @@ namespace LANRIVEX.Task
 	/// </summary>
 	public class LobbyVisibleChatMessageData : ChatMessageData
 	{
-		public LobbyVisibleChatMessageData(e.eCHAT_MESSAGE_TYPE type, string friend_code, string name, uint hairCode, uint faceCode, string message, uint time)
+		public LobbyVisibleChatMessageData(eCHAT_MESSAGE_TYPE type, string friend_code, string name, uint hairCode, uint faceCode, string message, uint time)
 			: base(type, friend_code, name, hairCode, faceCode, message, time)
 		{
 		}
