@@ -35,6 +35,7 @@ public class GameMainObject : MonoBehaviour
 			MainCameraGroup.transform.SetParent(transform, false);
 		}
 		m_UIManager = new UIManager();
+		WebRequestManager.Setup(gameObject);
 		new LANRIVEX.Task.TaskScheduler();
 	}
 
@@ -47,6 +48,7 @@ public class GameMainObject : MonoBehaviour
 	{
 		G.taskScheduler.LateUpdate();
 		m_UIManager.LateUpdate();
+		WebRequestManager.LateUpdate();
 	}
 
 	/// <summary>共有データのロード</summary>
