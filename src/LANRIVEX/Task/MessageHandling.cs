@@ -237,7 +237,7 @@ public class TaskScheduler
 		}
 	}
 
-	public void PostMessage(TaskType targetTaskType, ushort messageID, object param)
+	public void PostMessage(TaskType targetTaskType, ushort messageID, object param = null)
 	{
 		postMessageQueue.Enqueue(new Message(targetTaskType, messageID, param));
 	}
