@@ -47,7 +47,7 @@ public class RequestAreaInfo
     {
         var api = (LANRIVEX.Api.ApiAreaInfo)data;
 
-        LANRIVEX.Api.ApiAreaInfoResponse rs = api.ApiResponse.Value;
+        LANRIVEX.Api.AreaInfoResponseData rs = api.ApiResponse.Value;
 
         G.UserInfo.username = rs.UserInfo.Name;
         // Narrowing casts: a level above 65535 or negative gold would wrap around silently.

@@ -69,6 +69,7 @@ public partial class GameServer : IDisposable
 		m_listener.Start();
 		Port = ((IPEndPoint)m_listener.LocalEndpoint).Port;
 		AddSignInHandlers();
+		AddQuestHandlers();
 		m_thread = new Thread(Serve) { IsBackground = true, Name = "GameServer" };
 		m_thread.Start();
 	}

@@ -23,11 +23,11 @@ namespace LANRIVEX.Tables
         public enum eREWARD_TYPE : byte
         {
             NONE = 0,
-            EQUIPMENT,
-            STACKED,
-            STAGE_RELEASE,
-            TRANSITION_OK,
-            TRANSITION_OK_CANCEL,
+            EQUIPMENT = 1,
+            STACKED = 2,
+            STAGE_RELEASE = 3,
+            TRANSITION_OK = 21,
+            TRANSITION_OK_CANCEL = 22,
         }
 
         public enum eLINK : byte

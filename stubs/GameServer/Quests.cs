@@ -1,0 +1,179 @@
+// Stand-in for the game server's home, quest and mission endpoints: area info (the player's status
+// and unlocked features), the active stages, and the mission list with viewing, completing and
+// receiving rewards. Progress lives in memory for the server's lifetime, one record per login code.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public partial class GameServer
+{
+	class Progress
+	{
+		public int Level = 1;
+		public int Exp;
+		public int Gold = 1000;
+		public int Stamina = 10;
+		public int FreeStone;
+		public Dictionary<int, int> Stages = new Dictionary<int, int> { { 1001, 0 } };
+		public List<ActiveMission> Missions = new List<ActiveMission>();
+		public Dictionary<int, int> StackedItems = new Dictionary<int, int>();
+	}
+
+	/// <summary>A mission the player holds and the reward it gives (a stacked item and its count).</summary>
+	public class ActiveMission
+	{
+		public int Id;
+		public int Type;
+		public int ConditionType;
+		public int Current;
+		public int Target = 1;
+		public bool Viewed;
+		public bool RewardReceived;
+		public int RewardItemId;
+		public int RewardAmount;
+		public bool Completed { get { return Current >= Target; } }
+	}
+
+	/// <summary>Feature ids unlocked for every player: lobby menu, stage select, header menu.</summary>
+	public readonly List<int> UnlockedFeatures = new List<int> { 14, 20, 21 };
+
+	/// <summary>Missions each new player starts with; tests may add their own before the first call.</summary>
+	public readonly List<ActiveMission> StartMissions = new List<ActiveMission>
+	{
+		new ActiveMission { Id = 1, Type = 1, ConditionType = 1, Target = 1, RewardItemId = 1, RewardAmount = 100 },
+		new ActiveMission { Id = 2, Type = 2, ConditionType = 2, Current = 1, Target = 1, RewardItemId = 1, RewardAmount = 50 },
+		new ActiveMission { Id = 3, Type = 4, ConditionType = 1, Target = 1, RewardItemId = 1, RewardAmount = 10 },
+	};
+
+	readonly Dictionary<string, Progress> m_progress = new Dictionary<string, Progress>();
+
+	void AddQuestHandlers()
+	{
+		Handle("area/info", AreaInfo);
+		Handle("stage/list", StageList);
+		Handle("mission/list", MissionList);
+		Handle("mission/view", MissionView);
+		Handle("mission/complete", MissionComplete);
+		Handle("mission/receive_reward", MissionReceiveReward);
+	}
+
+	Progress PlayerProgress(Request request)
+	{
+		string loginCode = request.Header("X-OSG-LOGIN-CODE") ?? string.Empty;
+		Progress progress;
+		if (!m_progress.TryGetValue(loginCode, out progress))
+		{
+			progress = new Progress();
+			foreach (ActiveMission m in StartMissions)
+			{
+				progress.Missions.Add(new ActiveMission { Id = m.Id, Type = m.Type, ConditionType = m.ConditionType, Current = m.Current, Target = m.Target, RewardItemId = m.RewardItemId, RewardAmount = m.RewardAmount });
+			}
+			m_progress[loginCode] = progress;
+		}
+		return progress;
+	}
+
+	object AreaInfo(Request request)
+	{
+		Progress p = PlayerProgress(request);
+		var userInfo = new Dictionary<string, object>
+		{
+			{ "name", "Player" },
+			{ "friend_code", request.Header("X-OSG-LOGIN-CODE") ?? string.Empty },
+			{ "level", p.Level },
+			{ "exp", p.Exp },
+			{ "gold", p.Gold },
+			{ "stamina", new Dictionary<string, object> { { "value", p.Stamina }, { "updated_at", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() } } },
+			{ "leader_job_code", 1 },
+			{ "stones", new Dictionary<string, object> { { "free_stone", p.FreeStone }, { "charged_stones", new List<object>() } } },
+			{ "item_limit_count", 100 },
+		};
+		return new Dictionary<string, object>
+		{
+			{ "user_info", userInfo },
+			{ "features", UnlockedFeatures.Select(id => (object)new Dictionary<string, object> { { "id", id }, { "viewed", true } }).ToList() },
+		};
+	}
+
+	object StageList(Request request)
+	{
+		Progress p = PlayerProgress(request);
+		return new Dictionary<string, object>
+		{
+			{ "active_master_stages", p.Stages.Select(s => (object)new Dictionary<string, object> { { "id", s.Key }, { "user_status", s.Value } }).ToList() },
+		};
+	}
+
+	/// <summary>The player's missions of the asked types (every type when none is asked).</summary>
+	object MissionList(Request request)
+	{
+		Progress p = PlayerProgress(request);
+		object value;
+		var types = request.Body.TryGetValue("mission_types", out value) && value is object[] ? ((object[])value).Select(t => Convert.ToInt32(t)).ToList() : new List<int>();
+		return new Dictionary<string, object>
+		{
+			{ "active_master_missions", p.Missions.Where(m => types.Count == 0 || types.Contains(m.Type)).Select(m => (object)MissionMap(m)).ToList() },
+		};
+	}
+
+	static Dictionary<string, object> MissionMap(ActiveMission m)
+	{
+		return new Dictionary<string, object>
+		{
+			{ "id", m.Id },
+			{ "progress", new Dictionary<string, object> { { "current", Math.Min(m.Current, m.Target) }, { "target", m.Target } } },
+			{ "completed", m.Completed },
+			{ "reward_received", m.RewardReceived },
+			{ "viewed", m.Viewed },
+		};
+	}
+
+	object MissionView(Request request)
+	{
+		Progress p = PlayerProgress(request);
+		object value;
+		if (request.Body.TryGetValue("mission_ids", out value) && value is object[])
+		{
+			foreach (object id in (object[])value)
+			{
+				foreach (ActiveMission m in p.Missions.Where(m => m.Id == Convert.ToInt32(id))) m.Viewed = true;
+			}
+		}
+		return new Dictionary<string, object>();
+	}
+
+	/// <summary>Counts one step of every mission with the condition type.</summary>
+	object MissionComplete(Request request)
+	{
+		Progress p = PlayerProgress(request);
+		int conditionType = (int)request.Long("condition_type");
+		foreach (ActiveMission m in p.Missions.Where(m => m.ConditionType == conditionType && !m.Completed)) m.Current++;
+		return new Dictionary<string, object>();
+	}
+
+	/// <summary>Gives a completed mission's reward once.</summary>
+	object MissionReceiveReward(Request request)
+	{
+		Progress p = PlayerProgress(request);
+		int id = (int)request.Long("mission_id");
+		ActiveMission mission = p.Missions.FirstOrDefault(m => m.Id == id);
+		if (mission == null || !mission.Completed || mission.RewardReceived)
+		{
+			throw new ApiError(ErrorCode("mission_not_active"), "mission reward not receivable");
+		}
+		mission.RewardReceived = true;
+		int count;
+		p.StackedItems.TryGetValue(mission.RewardItemId, out count);
+		p.StackedItems[mission.RewardItemId] = count + mission.RewardAmount;
+		return new Dictionary<string, object>
+		{
+			{ "abstract_item", new Dictionary<string, object>
+				{
+					{ "items", new List<object>() },
+					{ "jewels", new List<object>() },
+					{ "stacked_item", new Dictionary<string, object> { { "master_stacked_item_id", mission.RewardItemId }, { "count", count + mission.RewardAmount } } },
+				}
+			},
+		};
+	}
+}
