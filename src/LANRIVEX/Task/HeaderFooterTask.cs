@@ -115,8 +115,8 @@ namespace LANRIVEX.Task
 			headerFooterView = uiManager.getTransform( pnl_headerfooter ).gameObject.AddComponent<HeaderFooterViewComponent>();
 
 			// 前へ
-			UiHelper.Art_GameObjectList GameObjectList = uiManager.getTransform( pnl_headerfooter ).GetComponent<UiHelper.Art_GameObjectList>();
-			returnButton = GameObjectList.FindByName("header").GetComponent<UiHelper.Art_GameObjectList>().FindByName("button1").GetComponent<UIButton>();
+			Art_GameObjectList GameObjectList = uiManager.getTransform( pnl_headerfooter ).GetComponent<Art_GameObjectList>();
+			returnButton = GameObjectList.FindByName("header").GetComponent<Art_GameObjectList>().FindByName("button1").GetComponent<UIButton>();
 			EventDelegate.Add( returnButton.onClick, OnPushBack );
             SoundTriggerComponent.AddSoundComponent(returnButton, SoundTriggerComponent.eSoundType.SE_CANCEL);
 
