@@ -8,7 +8,7 @@ public class Art_CharacterArenaIntervalInfoStages : MonoBehaviour {
     /// <summary>
     /// Indexes intervals directly by the enum value.
     /// </summary>
-    public CharacterArenaInterval getInterval(Task.eINTERVALINDEX eIntervalIndex)
+    public CharacterArenaInterval getInterval(LANRIVEX.Task.eINTERVALINDEX eIntervalIndex)
     {
         return intervals[(int)eIntervalIndex];
     }

@@ -8,7 +8,7 @@ public class Art_CharacterIntervalInfoStages : MonoBehaviour {
     /// <summary>
     /// Indexes intervals directly by the enum value.
     /// </summary>
-    public CharacterInterval getInterval(Task.eINTERVALINDEX eIntervalIndex)
+    public CharacterInterval getInterval(LANRIVEX.Task.eINTERVALINDEX eIntervalIndex)
     {
         return intervals[(int)eIntervalIndex];
     }

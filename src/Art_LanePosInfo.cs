@@ -76,7 +76,7 @@ public class Art_LanePosInfoStages : MonoBehaviour {
     /// <summary>
     /// Indexes laneGroupPosInfos directly by the enum value.
     /// </summary>
-    public LaneGroupPosInfo getLaneGroupPosInfo(Task.eLANEINDEX eLaneIndex)
+    public LaneGroupPosInfo getLaneGroupPosInfo(LANRIVEX.Task.eLANEINDEX eLaneIndex)
     {
         return laneGroupPosInfos[(int)eLaneIndex];
     }

@@ -79,7 +79,7 @@ public class BattleResultStageClearComponent : BattleResultProgressComponent
         }
     }
 
-    public override void Open(UIBattleResultData uiResult)
+    public override void Open(LANRIVEX.Controller.UIBattleResultData uiResult)
     {
         var result = uiResult.Result;
         InitializeGauge(result);

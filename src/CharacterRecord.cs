@@ -10,7 +10,7 @@ public class CharacterRecord {
   public UInt32 HairItemId;
   public UInt32 FaceItemId;
   public Equipment Equipment;
-  public String Name;
+  public string Name;
   public eCLASS ClassCode;
   public UnitAttributes Attributes;
 

@@ -6,11 +6,6 @@ using LANRIVEX.Tables;
 
 namespace Damage
 {
-    // GuardManager interface
-    public interface IGuardListener {
-        void guardianDecided(byte guardianLocalNpcId, byte guardedLocalNpcId);
-    }
-
 
     /** 防御担当を決定する */
     internal class GuardManager

@@ -1,4 +1,3 @@
-using LANRIVEX.Utility;
 using UnityEngine;
 using System;
 

@@ -1,4 +1,3 @@
-using LANRIVEX.Utility;
 using System;
 using UnityEngine;
 using LANRIVEX.Units;

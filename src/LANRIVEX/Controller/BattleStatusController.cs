@@ -1,6 +1,4 @@
-using LANRIVEX.Units.Actions;
 using LANRIVEX.Task;
-using LANRIVEX.Utility;
 using System.Collections.Generic;
 using System;
 using UnityEngine;

@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using LANRIVEX.Context;
 using LANRIVEX.Units;
 using LANRIVEX.Tables;
-using LANRIVEX.View;
 using LANRIVEX.Task;
 
 namespace LANRIVEX.Controller

@@ -2,12 +2,7 @@ using UnityEngine;
 using LANRIVEX.Units;
 using System;
 using System.Collections.Generic;
-using LANRIVEX.Util;
-using LANRIVEX.SE;
-using LANRIVEX.Util.StageTask;
-using LANRIVEX.Message;
 using LANRIVEX.Controller;
-using LANRIVEX.Effect;
 using LANRIVEX.Task;
 
 namespace LANRIVEX.Phase

@@ -2,8 +2,6 @@ using UnityEngine;
 using LANRIVEX.Task;
 using LANRIVEX.Units;
 using LANRIVEX.Controller;
-using LANRIVEX.Util.StageTask;
-using LANRIVEX.Util;
 using System.Linq;
 
 namespace LANRIVEX.Phase

@@ -1,13 +1,8 @@
 using UnityEngine;
 using LANRIVEX.Units;
 using System;
-using LANRIVEX.Util;
-using LANRIVEX.SE;
-using LANRIVEX.Util.StageTask;
-using LANRIVEX.Effect;
 using LANRIVEX.Controller;
 using LANRIVEX.Task;
-using LANRIVEX.Message;
 
 namespace LANRIVEX.Phase
 {

@@ -1,10 +1,6 @@
 using UnityEngine;
 using LANRIVEX.Units;
-using LANRIVEX.Util;
-using LANRIVEX.SE;
 using LANRIVEX.Controller;
-using LANRIVEX.Util.StageTask;
-using LANRIVEX.Effect;
 
 namespace LANRIVEX.Phase
 {

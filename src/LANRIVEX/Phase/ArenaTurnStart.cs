@@ -6,8 +6,6 @@ using LANRIVEX;
 using LANRIVEX.Controller;
 using LANRIVEX.Units;
 using LANRIVEX.Task;
-using LANRIVEX.Parameters;
-using LANRIVEX.Networks;
 
 namespace LANRIVEX.Phase
 {

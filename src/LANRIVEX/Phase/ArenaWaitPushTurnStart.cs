@@ -3,7 +3,6 @@ using UnityEngine;
 using LANRIVEX;
 using LANRIVEX.Controller;
 using LANRIVEX.Task;
-using LANRIVEX.Networks;
 
 namespace LANRIVEX.Phase
 {

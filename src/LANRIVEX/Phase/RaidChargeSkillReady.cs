@@ -4,7 +4,6 @@ using LANRIVEX.Task;
 using LANRIVEX.Units;
 using LANRIVEX.Tables;
 using Debug = TriLogger;
-using LANRIVEX.Battle;
 
 namespace LANRIVEX.Phase
 {

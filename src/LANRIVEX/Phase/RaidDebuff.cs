@@ -2,7 +2,6 @@ using UnityEngine;
 using LANRIVEX.Task;
 using LANRIVEX.Controller;
 using LANRIVEX.Units;
-using LANRIVEX.Enigne;
 using Debug = TriLogger;
 
 namespace LANRIVEX.Phase

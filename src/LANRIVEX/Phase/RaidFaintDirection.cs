@@ -1,7 +1,6 @@
 using UnityEngine;
 using LANRIVEX.Tables;
 using LANRIVEX.Managers;
-using LANRIVEX.Models;
 using LANRIVEX.Units;
 using LANRIVEX.Task;
 

@@ -1,12 +1,10 @@
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using Constant.CharacterCutin;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
 using LANRIVEX.Controller;
 using Controller.Judge;
-using LANRIVEX.Constant.BattleTips;
 using LANRIVEX.Units;
 
 namespace LANRIVEX.Phase {

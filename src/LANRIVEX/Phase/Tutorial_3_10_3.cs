@@ -3,7 +3,6 @@ using LANRIVEX.Task;
 using LANRIVEX.Api;
 using LANRIVEX;
 using LANRIVEX.Tables;
-using LANRIVEX.Sound;
 using LANRIVEX.Units;
 
 namespace LANRIVEX.Phase

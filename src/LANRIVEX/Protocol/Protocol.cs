@@ -4,7 +4,6 @@ using System.Text;
 using LANRIVEX.Api;
 using LANRIVEX.Units;
 using Belterio.Serialization;
-using LANRIVEX.Data;
 using Damage;
 
 

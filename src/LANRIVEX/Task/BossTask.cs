@@ -6,7 +6,6 @@ using LANRIVEX;
 using LANRIVEX.Fields;
 using LANRIVEX.Units;
 using LANRIVEX.Protocol;
-using LANRIVEX.Monsters;
 using LANRIVEX.Managers;
 using LANRIVEX.Controller;
 using LANRIVEX.Api;

@@ -10,7 +10,6 @@ using LANRIVEX;
 using LANRIVEX.Controller;
 using LANRIVEX.Managers;
 using LANRIVEX.Units;
-using LANRIVEX.Units.Shield;
 using LANRIVEX.Fields;
 using LANRIVEX.Tables;
 
@@ -305,7 +304,7 @@ namespace LANRIVEX.Task
 		public abstract void OnDecidedTarget();
 		
 		// コマンド入力.
-		public abstract void OnPushCommand(byte LocalNpcID, LANRIVEX.Tables.Damage.eSKILL_POSITION Position);
+		public abstract void OnPushCommand(byte LocalNpcID, Damage.eSKILL_POSITION Position);
 		
 		// コマンドの決定.
 		public abstract void OnPushCommandDecided();
@@ -2991,7 +2990,7 @@ namespace LANRIVEX.Task
 			return animationTime;
 		}
 		
-		public float ArenaCameraChange(LANRIVEX.Tables.eARENACAMERAINDEX camIndex) {
+		public float ArenaCameraChange(eARENACAMERAINDEX camIndex) {
 			currentArenaCameraIndex = camIndex;
 			
 			CameraData cameraData = m_cameraInfoStages.getArenaCameraData(camIndex);

@@ -5,7 +5,6 @@ using LANRIVEX.Protocol;
 using LANRIVEX.Tables;
 using LANRIVEX.Controller;
 using LANRIVEX.Units;
-using LANRIVEX.UI;
 
 namespace LANRIVEX.Task
 {

@@ -1,7 +1,5 @@
 using LANRIVEX;
-using LANRIVEX.Application;
 using LANRIVEX.Controller;
-using LANRIVEX.Data;
 using LANRIVEX.Protocol;
 using LANRIVEX.Tables;
 using LANRIVEX.Units;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using LANRIVEX.Task;
 using LANRIVEX.Controller;
-using LANRIVEX.EffectEmitter;
 using LANRIVEX.Units;
 using LANRIVEX.Tables;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using LANRIVEX;
 using LANRIVEX.Tables;
 using LANRIVEX.Units;
-using LANRIVEX.Constants;
 using System.Collections.Generic;
 
 namespace LANRIVEX.Units {

@@ -46,7 +46,7 @@ public class PlayerModel : UnitModel {
     List<Item> usingItems = new List<Item>();
     Vector3 ArenaReturnPos = Vector3.zero;
 
-    public PlayerModel(UnitBase.eLANETYPE lane, CharacterRecord record)
+    public PlayerModel(eLANETYPE lane, CharacterRecord record)
     : base(lane) {
         this.LocalNpcID = record.LocalNpcID;
         // The record holds inventory ids, which are looked up here to get master item ids.
@@ -71,7 +71,7 @@ public class PlayerModel : UnitModel {
         this.StartModelLoadCoroutine(this.LoadModelAsync(eMODELMODE.BATTLE));
     }
 
-    public PlayerModel(UnitBase.eLANETYPE lane, ProtocolCharacter record)
+    public PlayerModel(eLANETYPE lane, ProtocolCharacter record)
     : base(lane) {
         this.LocalNpcID = record.localNpcId;
         this.BodyId = record.equipment.bodyMasterItemId;
@@ -86,7 +86,7 @@ public class PlayerModel : UnitModel {
         this.StartModelLoadCoroutine(this.LoadModelAsync(eMODELMODE.BATTLE));
     }
 
-    public PlayerModel(UnitBase.eLANETYPE lane, TutorialPreset preset)
+    public PlayerModel(eLANETYPE lane, TutorialPreset preset)
     : base(lane) {
         this.LocalNpcID = preset.localNpcID;
         this.BodyId = preset.body;
@@ -105,7 +105,7 @@ public class PlayerModel : UnitModel {
     }
 
     public PlayerModel(System.Action<GameObject> _onBaseCreated, CharacterInfoForEquipment data, List<ItemInfo> items)
-    : base(UnitBase.eLANETYPE.NONE) {
+    : base(eLANETYPE.NONE) {
         this.RequestedDestroy = false;
         this.onBaseCreated = _onBaseCreated;
 
@@ -143,7 +143,7 @@ public class PlayerModel : UnitModel {
     }
 
     public PlayerModel(System.Action<GameObject> _onBaseCreated, Exterior exterior)
-    : base(UnitBase.eLANETYPE.NONE) {
+    : base(eLANETYPE.NONE) {
         this.onBaseCreated = _onBaseCreated;
 
         this.EquipWeaponId = new uint[4];
@@ -159,7 +159,7 @@ public class PlayerModel : UnitModel {
     }
 
     public PlayerModel(System.Action<GameObject> _onBaseCreated, eCLASS classCode, uint hairCode, uint faceCode, uint headId, uint bodyId, uint weaponId)
-    : base(UnitBase.eLANETYPE.NONE)
+    : base(eLANETYPE.NONE)
     {
         this.onBaseCreated = _onBaseCreated;
 

@@ -5,7 +5,6 @@ namespace LANRIVEX.Units
     using LANRIVEX.Tables;
     using LANRIVEX.Task;
     using LANRIVEX.Managers;
-    using LANRIVEX.GALNOVO;
     using Object = UnityEngine.Object;
 
     /// <summary>

@@ -422,14 +422,14 @@ namespace LANRIVEX.Units
         /// リミットが0になったものを返す。
         /// </summary>
         /// <returns></returns>
-        public abstract void CheckBuff( List<LANRIVEX.Task.Buff> buffs );
+        public abstract void CheckBuff( List<Buff> buffs );
 
         /// <summary>
         /// デバフをチェックする。
         /// リミットが0になったものを返す。
         /// </summary>
         /// <returns></returns>
-        public abstract void CheckDeBuff( List<LANRIVEX.Task.DeBuff> debuffs );
+        public abstract void CheckDeBuff( List<DeBuff> debuffs );
 
         /// <summary>
         /// とどめを刺される。

@@ -19,7 +19,7 @@ namespace LANRIVEX.Units
 		//HP.
 		public UInt32 Hp { get; set; }
 		//名前.
-		public String Name { get; set; }
+		public string Name { get; set; }
 		//クラスコード.
 		public eCLASS ClassCode{ get; set; }
 		//属性パラメータ.
