@@ -68,6 +68,7 @@ namespace LANRIVEX.Task {
 		CompanyTask,
 	}
 
+
 	/// <summary>
 	/// Camera shot indexes by position; adding in the middle renumbers later shots.
 	/// </summary>
@@ -453,5 +454,4 @@ namespace LANRIVEX.Task {
 		EventBetaBoss      ,
 		Arena              ,
 	}
-
 }
