@@ -222,9 +222,9 @@ namespace LANRIVEX.Tables
         cnf.LoadData(csv);
 
         List<ApiErrorConfig> error;
-        // The screen id is read with a positional ToUShort after the named columns. A value that
-        // is not an eSCREENID member is still cast and used as a key.
-        eSCREENID screenId = (eSCREENID)csv.ToUShort();
+        // The screen id is the row key, the first column, whose header "//" reads as the name "".
+        // A value that is not an eSCREENID member is still cast and used as a key.
+        eSCREENID screenId = (eSCREENID)csv.ToUShort("");
         if (dict.TryGetValue(screenId, out error))
         {
           error.Add(cnf);
