@@ -6,6 +6,8 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
+		// The game-server stand-in, reached through http_proxy by the code's server names.
+		GameServer.Start().UseAsProxy();
 		new GameObject("GameMainObject").AddComponent<GameMainObject>();
 		Engine.RunFrames(args.Length > 0 ? int.Parse(args[0]) : 90);
 	}
