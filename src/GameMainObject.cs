@@ -51,6 +51,7 @@ public class GameMainObject : MonoBehaviour
 			MainCameraGroup.transform.SetParent(transform, false);
 		}
 		m_UIManager = new UIManager();
+		Registry.Initialize();
 		WebRequestManager.Setup(gameObject);
 		new LANRIVEX.Task.TaskScheduler();
 	}
