@@ -5,7 +5,6 @@ using UnityEngine;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using Random = UnityEngine.Random;
-using ItemInfoExtentions = LANRIVEX.Tables.ItemInfoExtentions;
 
 public class CommonItemDetailComponent : GameObjectListComponentBase
 {
