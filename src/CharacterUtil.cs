@@ -79,7 +79,7 @@ public static class CharacterUtil
     /// </summary>
     readonly static Dictionary<eCLASS, EquipItemIds> equipItemIds = new Dictionary<eCLASS, EquipItemIds>() {
         { 
-            eCLASS.WARRIOR , 
+            eCLASS.KNIGHT , 
             new EquipItemIds( 
                 weapon: new byte[] { 0, 1, 2, 3 },
                 body: new byte[] { 13 },
@@ -88,7 +88,7 @@ public static class CharacterUtil
             )
         },
         { 
-            eCLASS.ENCHANTER,
+            eCLASS.HEALER,
             new EquipItemIds(
                 weapon: new byte[] { 4, 5, 6, 7 },
                 body: new byte[] { 15 },
@@ -97,7 +97,7 @@ public static class CharacterUtil
             )
         },
         {
-            eCLASS.ARCHER,
+            eCLASS.HUNTER,
             new EquipItemIds(
                 weapon: new byte[] { 8, 9, 10, 11 },
                 body: new byte[] { 17 },

@@ -177,13 +177,13 @@ public static class ItemInfoExtentions
 	}
 
 	/// <summary>
-	/// Only classes listed here can be filtered. Any other class except EXECUTIVE makes the indexer
+	/// Only classes listed here can be filtered. Any other class except ALL makes the indexer
 	/// throw.
 	/// </summary>
 	private static Dictionary<LANRIVEX.Tables.eCLASS, EquipItemIds> equipItemIds = new Dictionary<LANRIVEX.Tables.eCLASS, EquipItemIds>
     {
         {
-            LANRIVEX.Tables.eCLASS.PLAYER, new EquipItemIds(
+            LANRIVEX.Tables.eCLASS.KNIGHT, new EquipItemIds(
                 new byte[] {0, 1, 2, 3},
                 new byte[] {13},
                 new byte[] {12},
@@ -191,7 +191,7 @@ public static class ItemInfoExtentions
                 )
         },
         {
-            LANRIVEX.Tables.eCLASS.PLAYER2, new EquipItemIds(
+            LANRIVEX.Tables.eCLASS.HEALER, new EquipItemIds(
                 new byte[] {4, 5, 6, 7},
                 new byte[] {15},
                 new byte[] {14},
@@ -199,7 +199,7 @@ public static class ItemInfoExtentions
                 )
         },
         {
-            LANRIVEX.Tables.eCLASS.TWINBLADE, new EquipItemIds(
+            LANRIVEX.Tables.eCLASS.HUNTER, new EquipItemIds(
                 new byte[] {8, 9, 10, 11},
                 new byte[] {17},
                 new byte[] {16},
@@ -266,9 +266,9 @@ public static class ItemInfoExtentions
 	/// <param name="id">Identifier.</param>
 	public static List<ItemInfo> GetFilteredItemInfoListByClassCode(this List<ItemInfo> list, LANRIVEX.Tables.eCLASS classcode)
 	{
-		// EXECUTIVE can equip everything, so the list itself is returned without copying. Changes
+		// ALL can equip everything, so the list itself is returned without copying. Changes
 		// to the result also change the caller's list.
-		if (classcode == LANRIVEX.Tables.eCLASS.EXECUTIVE)
+		if (classcode == LANRIVEX.Tables.eCLASS.ALL)
 		{
 			return list;
 		}
