@@ -238,12 +238,78 @@ namespace LANRIVEX.Tables
         /// <returns>装備のデータ</returns>
         public ItemBattleStatus GetCorrectedItemByLevel(int playerLevel)
         {           
-            // Dark is passed before light here, the reverse of the field order, so the argument
-            // order must match the ItemBattleStatus parameters.
             return new ItemBattleStatus((uint)hp, (uint)atk, (uint)def, accuracy, evasion, critical, technique,
-                fire, water, tree, dark, light,
+                fire, water, tree, light, dark,
                 (ushort)bleed, (ushort)poison, (ushort)sleep, (ushort)stun, (ushort)vaporize,
                 (ushort)status_down, (ushort)element_down, (ushort)block_heal);
+        }
+
+        /// <summary>
+        /// レベル補正の無い装備ステータス
+        /// </summary>
+        public ItemBattleStatus GetDefaultItemStatus()
+        {
+            return new ItemBattleStatus((uint)hp, (uint)atk, (uint)def, accuracy, evasion, critical, technique,
+                fire, water, tree, light, dark,
+                (ushort)bleed, (ushort)poison, (ushort)sleep, (ushort)stun, (ushort)vaporize,
+                (ushort)status_down, (ushort)element_down, (ushort)block_heal);
+        }
+
+        /// <summary>
+        /// 装備できるクラス (装備種別から)
+        /// </summary>
+        public eCLASS GetClassCode()
+        {
+            return SubCategoryToClassCode(subCategory);
+        }
+
+        /// <summary>
+        /// 素材が対応するクラス: 強化素材は対応する装備種別 (FakeItemType) のクラス
+        /// </summary>
+        public eCLASS GetMaterialClass()
+        {
+            return SubCategoryToClassCode(FakeItemType);
+        }
+
+        /// <summary>
+        /// 武器, 防具, アクセサリの区分が同じか
+        /// </summary>
+        public bool MatchMainCategory(Item other)
+        {
+            return SubCategoryToMainCategory(FakeItemType) == SubCategoryToMainCategory(other.FakeItemType);
+        }
+
+        /// <summary>
+        /// 強化素材の経験値倍率: 同じ種別なら1.5倍
+        /// </summary>
+        public float GetCategoryBonus(Item material)
+        {
+            return FakeItemType == material.FakeItemType ? 1.5f : 1.0f;
+        }
+
+        static eCLASS SubCategoryToClassCode(byte type)
+        {
+            switch ((eSubCategory)type)
+            {
+                case eSubCategory.Sword: case eSubCategory.GreatSword: case eSubCategory.GreatShield: case eSubCategory.TwinShield:
+                case eSubCategory.KnightHead: case eSubCategory.KnightBody: case eSubCategory.Necklace:
+                    return eCLASS.KNIGHT;
+                case eSubCategory.Staff: case eSubCategory.Pole: case eSubCategory.Book: case eSubCategory.Lute:
+                case eSubCategory.HealerHead: case eSubCategory.HealerBody: case eSubCategory.Earrings:
+                    return eCLASS.HEALER;
+                case eSubCategory.Bow: case eSubCategory.Lance: case eSubCategory.Axe: case eSubCategory.TwinSword:
+                case eSubCategory.HunterHead: case eSubCategory.HunterBody: case eSubCategory.Ring:
+                    return eCLASS.HUNTER;
+            }
+            return eCLASS.NONE;
+        }
+
+        static eMainCategory SubCategoryToMainCategory(byte type)
+        {
+            if (type <= (byte)eSubCategory.TwinSword) return eMainCategory.Weapon;
+            if (type <= (byte)eSubCategory.HunterBody) return eMainCategory.Armor;
+            if (type <= (byte)eSubCategory.Ring) return eMainCategory.Accessory;
+            return eMainCategory.None;
         }
 
         /// <summary>
