@@ -14,11 +14,11 @@ public class RestrictionFeatureModel
     public readonly Dictionary<eEQUIPMENT_REGION, int> DefaultOpenEquipmentSlotCount =
         new Dictionary<eEQUIPMENT_REGION, int>
     {
-        {eEQUIPMENT_REGION.REGION_SWORD, 1},
-        {eEQUIPMENT_REGION.REGION_BOW, 1},
-        {eEQUIPMENT_REGION.REGION_ACCESSORY, 0},
-        {eEQUIPMENT_REGION.REGION_EMBLEM, 0},
-        {eEQUIPMENT_REGION.REGION_CONTINUEITEM, 0}
+        {eEQUIPMENT_REGION.WEAPON, 1},
+        {eEQUIPMENT_REGION.BODY, 1},
+        {eEQUIPMENT_REGION.ACCESSORY, 0},
+        {eEQUIPMENT_REGION.HEAD, 0},
+        {eEQUIPMENT_REGION.ASSIST, 0}
     };
 
     /// <summary>
@@ -27,11 +27,11 @@ public class RestrictionFeatureModel
     public readonly Dictionary<eEQUIPMENT_REGION, int> EquipmentSlotAvailableLimit =
         new Dictionary<eEQUIPMENT_REGION, int>
     {
-        {eEQUIPMENT_REGION.REGION_SWORD, 3},
-        {eEQUIPMENT_REGION.REGION_BOW, 1},
-        {eEQUIPMENT_REGION.REGION_ACCESSORY, 1},
-        {eEQUIPMENT_REGION.REGION_EMBLEM, 1},
-        {eEQUIPMENT_REGION.REGION_CONTINUEITEM, 20}
+        {eEQUIPMENT_REGION.WEAPON, 3},
+        {eEQUIPMENT_REGION.BODY, 1},
+        {eEQUIPMENT_REGION.ACCESSORY, 1},
+        {eEQUIPMENT_REGION.HEAD, 1},
+        {eEQUIPMENT_REGION.ASSIST, 20}
     };
 
     /// <summary>
@@ -40,11 +40,11 @@ public class RestrictionFeatureModel
     private static Dictionary<eEQUIPMENT_REGION, uint> EquipmentSlotAvailableStackItemIds =
         new Dictionary<eEQUIPMENT_REGION, uint>
     {
-        {eEQUIPMENT_REGION.REGION_SWORD, 16138272},
-        {eEQUIPMENT_REGION.REGION_BOW, 16138304},
-        {eEQUIPMENT_REGION.REGION_ACCESSORY, 16138336},
-        {eEQUIPMENT_REGION.REGION_EMBLEM, 16138368},
-        {eEQUIPMENT_REGION.REGION_CONTINUEITEM, 16138240}
+        {eEQUIPMENT_REGION.WEAPON, 16138272},
+        {eEQUIPMENT_REGION.BODY, 16138304},
+        {eEQUIPMENT_REGION.ACCESSORY, 16138336},
+        {eEQUIPMENT_REGION.HEAD, 16138368},
+        {eEQUIPMENT_REGION.ASSIST, 16138240}
     };
 
     private readonly int unlockCharacterBasicFeatureId = 11;
@@ -81,7 +81,7 @@ public class RestrictionFeatureModel
     }
 
     /// <summary>
-    /// Open slots = default + held expansion items, capped at the limit. Example: sword 1 + 5 items
+    /// Open slots = default + held expansion items, capped at the limit. Example: weapon 1 + 5 items
     /// = 6, capped to 3.
     /// </summary>
     public int GetAvailableEquipmentSlotCont(eEQUIPMENT_REGION region)
