@@ -35,6 +35,13 @@ public class GameMainObject : MonoBehaviour
 		() => { G.itemExpDataHolder = new MasterDataHolder<ItemExpData>(); G.itemExpDataHolder.Load(ItemExpData.FileName); },
 		() => { G.clearItemDropDataHolder = ItemDrop.LoadFromCsv("clearitemdrop"); G.regionItemDropDataHolder = ItemDrop.LoadFromCsv("regionitemdrop"); },
 		() => { G.jewelDropDataHolder = JewelDrop.LoadFromCsv(); },
+		() => { G.configParamHolder = new ParamHolder<uint>(); G.configParamHolder.LoadFromCSV("configparam"); },
+		() => { G.itemParamHolder = new ParamHolder<uint>(); G.itemParamHolder.LoadFromCSV("itemdata"); },
+		() => { G.evolvePatternDataParamHolder = new ParamHolder<uint>(); G.evolvePatternDataParamHolder.LoadFromCSV("evolvepatterndata"); },
+		() => { G.skillLevelupProbabilityDataHolder = SkillLevelUpProbability.LoadFromCsv(); },
+		() => { G.jewelItemParamHolder = new ParamHolder<ushort>(); G.jewelItemParamHolder.LoadFromCSV("jewelitem"); },
+		() => { G.jewelInfoList = JewelTypeListHolder.LoadFromCsv(); },
+		() => { G.jewelEnhancementDataHolder = new MasterDataHolder<JewelEnhancementData>(); G.jewelEnhancementDataHolder.Load(JewelEnhancementData.FileName); },
 	};
 
 	void Awake()
