@@ -85,7 +85,7 @@ public class StackedItemInventory
 	/// </summary>
 	public bool IsItemOverflow(uint masterStackedItemId, uint amount)
 	{
-		return GetCount(masterStackedItemId) + amount > GetMaximum(masterStackedItemId);
+		return GetCount(masterStackedItemId) + amount > G.UserInfo.ItemLimits.Stack(masterStackedItemId);
 	}
 
 	/// <summary>
@@ -116,31 +116,5 @@ public class StackedItemInventory
 		{
 			G.UserInfo.UpdateGoldForStackedItemInventory(count);
 		}
-	}
-
-	private uint GetMaximum(uint masterStackedItemId)
-	{
-		if (masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_GOLD)
-		{
-			return Constants.STACKED_ITEM_MAXIMUM_GOLD;
-		}
-		if (masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_FREE_STONE)
-		{
-			return Constants.STACKED_ITEM_MAXIMUM_FREE_STONE;
-		}
-		if (masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_STORE_POINT_HERO ||
-			masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_STORE_POINT_GUILD ||
-			masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_STORE_POINT_PVP)
-		{
-			return Constants.STACKED_ITEM_MAXIMUM_STORE_POINT;
-		}
-		if (masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_MONOLITH_NORMAL ||
-			masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_MONOLITH_LIMITED_1 ||
-			masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_MONOLITH_LIMITED_2 ||
-			masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_MONOLITH_LIMITED_3)
-		{
-			return Constants.STACKED_ITEM_MAXIMUM_MONOLITH;
-		}
-		return Constants.STACKED_ITEM_MAXIMUM_COUNT;
 	}
 }
