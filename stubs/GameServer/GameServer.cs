@@ -70,6 +70,7 @@ public partial class GameServer : IDisposable
 		Port = ((IPEndPoint)m_listener.LocalEndpoint).Port;
 		AddSignInHandlers();
 		AddQuestHandlers();
+		AddItemHandlers();
 		m_thread = new Thread(Serve) { IsBackground = true, Name = "GameServer" };
 		m_thread.Start();
 	}
