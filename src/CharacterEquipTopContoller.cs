@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using UniLinq;
 using UniRx;
 using UnityEngine;
+using Equipment = LANRIVEX.Utils.Equipment;
 
 /// <summary>
 /// Drives the equipment screen: owns the set, item-select and item-detail sub-controllers and

@@ -3,6 +3,7 @@ using LANRIVEX.Tables;
 using LANRIVEX.Api;
 using LANRIVEX.Utils;
 using MsgPack;
+using Equipment = LANRIVEX.Utils.Equipment;
 
 public class CharacterRecord {
   public Byte LocalNpcID;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX.Tables;
 using UnityEngine;
-using LT.SimpleTask;
 using LANRIVEX.Task;
 
 /// <summary>

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using UniLinq;
 using UniRx;
+using Message = LANRIVEX.Task.Message;
 
 
 /// <summary>

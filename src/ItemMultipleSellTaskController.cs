@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using LT.SimpleTask;
 using LANRIVEX;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;

@@ -5,7 +5,6 @@ using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using LANRIVEX.ItemUI;
 using LANRIVEX.UITemplate.Panel;
-using LANRIVEX.UITemplate.Controller;
 
 public class OldItemEnhanceTaskView
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
 using UnityEngine;
+using Item = LANRIVEX.Tables.Item;
 
 namespace LANRIVEX.Task
 {

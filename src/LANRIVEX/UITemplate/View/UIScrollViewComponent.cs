@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using LANRIVEX.UITemplate.Interface;
-using LANRIVEX.UITemplate.Presenter;
 
 namespace LANRIVEX.UITemplate.View
 {
