@@ -1,5 +1,4 @@
 using UnityEngine;
-using UIRateAttach = UIRateAttachment;
 
 namespace Damage
 {
