@@ -134,7 +134,7 @@ public class ArenaBattleResultMVPComponent : ArenaBattleResultProgressComponent
     /// Picks the parts of the layout by name; a part that is missing stays null and fails later,
     /// when Open or Progress uses it.
     /// </summary>
-    protected override void SetupByGameObjectData(Art_GameObjectList.GameObjectData obj)
+    protected override void SetupByGameObjectData(GameObjectData obj)
     {
         switch (obj.name)
         {

@@ -28,7 +28,7 @@ public class ArenaBattleResultMVPIconComponent : GameObjectListComponentBase
         base.Awake();
     }
 
-    protected override void SetupByGameObjectData(Art_GameObjectList.GameObjectData obj)
+    protected override void SetupByGameObjectData(GameObjectData obj)
     {
         switch (obj.name)
         {

@@ -30,7 +30,7 @@ public class ArenaBattleResultNormaClearComponent : ArenaBattleResultProgressCom
     List<Art_UIPlayTweens> crownAnim = new List<Art_UIPlayTweens>();
     List<Art_UIPlayTweens> crownSkip = new List<Art_UIPlayTweens>();
 
-    protected override void SetupByGameObjectData(Art_GameObjectList.GameObjectData obj)
+    protected override void SetupByGameObjectData(GameObjectData obj)
     {
         base.SetupByGameObjectData(obj);
 

@@ -131,7 +131,7 @@ namespace LANRIVEX
 				}
 			}
 
-			public void OpenSkill(LANRIVEX.Task.eUILANE uilane, PlayerSkill skill = null)
+			public void OpenSkill(LANRIVEX.Task.eUILANE uilane, PlayerSkill skill = default(PlayerSkill))
 			{
 				// The center lane passes no user info, so only side lanes look up a player.
 				betSkillsComponent.OpenSkill(uilane, skill, uilane != LANRIVEX.Task.eUILANE.CENTER ? G.g_stageTask.GetPlayerFromUI(uilane).userinfo : null);

@@ -61,10 +61,10 @@ namespace LANRIVEX.Controller
         }
 
         /// <summary>
-        /// skill defaults to null, but SetSkillParam reads skill.skillParam, so this call needs a
-        /// non-null skill.
+        /// skill defaults to an empty PlayerSkill, but SetSkillParam reads skill.skillParam, so this call needs a
+        /// real skill.
         /// </summary>
-        public void OpenSkill( eUILANE uilane, PlayerSkill skill = null )
+        public void OpenSkill( eUILANE uilane, PlayerSkill skill = default(PlayerSkill) )
         {
             if( this.component.SkillIcon( uilane ) == null ) {
                 return;
