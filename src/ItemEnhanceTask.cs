@@ -99,13 +99,11 @@ public class ItemEnhanceTask : TaskBase
       taskView.OpenUI(state.Current, state.Previous, baseItemId.Value, materialIds.Value);
       if (state.Current == (int)ItemEnhanceTask.UIStateType.EnhanceAnimation)
       {
-        // SendMessage is assumed to dispatch at once, so this nested call can change
-        // CurrentUIState again while the current notification is still running.
-        G.taskScheduler.SendMessage(TaskType.ItemEnhance, MessageID_OpenSelectMaterialPanel, null);
+        G.taskScheduler.SendMessage(TaskType.Background, BackgroundTask.MessageID_SetDisableAll, null);
       }
       else
       {
-        G.taskScheduler.SendMessage(TaskType.ItemEnhance, MessageID_ShowBaseSelect, (int)UIStateType.SelectMaterial);
+        G.taskScheduler.SendMessage(TaskType.Background, BackgroundTask.MessageID_SetEnable, 2);
       }
     });
     // Forces a notification even when the id equals the default 0, so the view is drawn once and
@@ -115,15 +113,15 @@ public class ItemEnhanceTask : TaskBase
 
   public override void LoadBackground()
   {
-    G.taskScheduler.SendMessage(TaskType.ItemEnhance, MessageID_ShowBaseSelect, (int)UIStateType.SelectMaterial);
+    G.taskScheduler.SendMessage(TaskType.Background, BackgroundTask.MessageID_SetEnable, 2);
   }
 
   public override void OnAddTask()
   {
     base.OnAddTask();
     // Posted rather than sent, so the footer changes after the current message has finished.
-    G.taskScheduler.PostMessage(TaskType.Common, CommonTask.MessageID_SetFooterEnableState, true);
-    G.taskScheduler.PostMessage(TaskType.Common, CommonTask.MessageID_ActiveFooter, null);
+    G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, true);
+    G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_ShowOnlyIfHiddenHeaderFooterAllWithAnimation, null);
     //ローディング表示
     LoadingUIFlag = LoadingUITask.Show();
   }
@@ -212,9 +210,8 @@ public class ItemEnhanceTask : TaskBase
         }
         else
         {
-          // Sent to the Click task instead of this one, matching the route the dialog OK button
-          // uses.
-          G.taskScheduler.PostMessage(TaskType.Click, MessageID_ExecEnhance, null);
+          // Posted to this task, the same route the dialog OK button uses.
+          G.taskScheduler.PostMessage(TaskType.ItemEnhance, MessageID_ExecEnhance, null);
         }
         break;
       //強化実行
@@ -259,7 +256,7 @@ public class ItemEnhanceTask : TaskBase
     CommonUITask.ShowBackOkDialog(
       model.GetEnhanceLabelWarning(baseItem, materials),
       null,
-      () => { G.taskScheduler.PostMessage(TaskType.Click, MessageID_ExecEnhance, null); });
+      () => { G.taskScheduler.PostMessage(TaskType.ItemEnhance, MessageID_ExecEnhance, null); });
   }
 
 
@@ -272,7 +269,7 @@ public class ItemEnhanceTask : TaskBase
     {
       //ベースアイテム選択
       case (int)UIStateType.BaseSelect:
-        G.taskScheduler.PostMessage(TaskType.Common, CommonTask.MessageID_BackSelectButton, null);
+        LoadTaskManager.Load(new LoadTask.LoadSetting(this, new CharacterMenuTask(G.UserInfo.leaderJobCode)) { isFadeOut = false });
         break;
       //強化ベースアイテムの選択
       case (int)UIStateType.EnhanceDetail:
@@ -312,8 +309,8 @@ public class ItemEnhanceTask : TaskBase
     G.ItemInventory.EnhanceComplete(baseItemId.Value, materialIds.Value);
     materialIds.Value.Clear();
     materialIds.SetValueAndForceNotify(materialIds.Value);
-    taskView.mixBaseItemSelectPanel.UpdateItemList(G.ItemInventory.Inventory);
-    taskView.selectMaterialPanel.UpdateItemList(G.ItemInventory.Inventory);
+    taskView.mixBaseItemSelectPanel.UpdateItemList(G.ItemInventory.Inventory, null);
+    taskView.selectMaterialPanel.UpdateItemList(G.ItemInventory.Inventory, null);
   }
 
   /// <summary>
@@ -324,8 +321,7 @@ public class ItemEnhanceTask : TaskBase
   {
     LANRIVEX.Api.ApiItemEnhance request = (LANRIVEX.Api.ApiItemEnhance)api;
     LANRIVEX.Api.ItemEnhanceRequest requestValues = request.Request;
-    G.taskScheduler.PostMessage(TaskType.Common, CommonTask.MessageID_SetFooterInteractableState, true);
-    G.taskScheduler.PostMessage(TaskType.NoTouch, NoTouchTask.MessageID_RemoveTask, false);
+    G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, true);
     // The price is computed from the pre-enhance base item and the material count, then deducted.
     // It is overwritten a few lines later by the gold value from the server.
     uint soul = ItemTaskUtils.CalcItemEnhancePrice(ItemInfoExtentions.GetItemInfoById(G.ItemInventory.Inventory, (uint)requestValues.BaseItemId), (uint)requestValues.MaterialItemIds.Count);
@@ -428,11 +424,11 @@ public class ItemEnhanceTask : TaskBase
   /// </summary>
   void settingUI()
   {
-    G.taskScheduler.PostMessage(TaskType.Common, CommonTask.MessageID_ShowContentsBackGround, null);
+    G.taskScheduler.PostMessage(TaskType.Background, BackgroundTask.MessageID_FadeIn, null);
     //ヘッダー、フッター設定
     var setting = new HeaderFooterTask.HeaderFooterSetting(this, true, true, () => { SceneBack();});
     LANRIVEX.Task.HeaderFooterTask.SetTask(setting);
-    G.taskScheduler.PostMessage(TaskType.Common, CommonTask.MessageID_ShowContentsBackGround, null);
+    G.taskScheduler.PostMessage(TaskType.Background, BackgroundTask.MessageID_FadeIn, null);
     //ロード状態
     loadState = eLOADSTATE.WAITING_ITEMLIST;
     // WAITING_ITEMLIST has no case in loadData, so loading stalls until this callback moves the
@@ -446,7 +442,7 @@ public class ItemEnhanceTask : TaskBase
     {
       // Reuses the base-selection path so a task opened with an item goes straight to
       // EnhanceDetail.
-      G.taskScheduler.SendMessage(TaskType.Click, MessageID_SetEnhanceBase, baseItemId.Value);
+      G.taskScheduler.SendMessage(TaskType.ItemEnhance, MessageID_SetEnhanceBase, baseItemId.Value);
     }
     else
     {
