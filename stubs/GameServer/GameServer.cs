@@ -70,6 +70,8 @@ public partial class GameServer : IDisposable
 		Port = ((IPEndPoint)m_listener.LocalEndpoint).Port;
 		AddSignInHandlers();
 		AddQuestHandlers();
+		AddSocialHandlers();
+		AddChatHandlers();
 		m_thread = new Thread(Serve) { IsBackground = true, Name = "GameServer" };
 		m_thread.Start();
 	}
@@ -132,6 +134,8 @@ public partial class GameServer : IDisposable
 			{
 				Request request = ReadRequest(stream);
 				if (request == null) return;
+				if (request.Url == "CONNECT") { ServeTunnel(stream); return; }
+				if (string.Equals(request.Header("Upgrade"), "websocket", StringComparison.OrdinalIgnoreCase)) { ServeChat(stream, request); return; }
 				byte[] body = MessagePackSerializer.Serialize<object>(Answer(request), s_options);
 				var head = "HTTP/1.1 200 OK\r\nContent-Type: application/x-msgpack\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n";
 				byte[] headBytes = Encoding.ASCII.GetBytes(head);
@@ -187,6 +191,8 @@ public partial class GameServer : IDisposable
 		}
 		// "POST http://host/api/v1/login HTTP/1.1" through the proxy setting, "/api/v1/login" otherwise.
 		string target = lines[0].Split(' ')[1];
+		// The proxy setting opens the chat's WebSocket as a CONNECT tunnel (Chat.cs).
+		if (lines[0].StartsWith("CONNECT ")) { request.Url = "CONNECT"; return request; }
 		Uri uri = target.StartsWith("/") ? new Uri("http://" + request.Header("Host") + target) : new Uri(target);
 		request.Host = uri.IsDefaultPort ? uri.Host : uri.Host + ":" + uri.Port;
 		string path = uri.AbsolutePath;
