@@ -1,5 +1,4 @@
 using LANRIVEX.Tables;
-using LANRIVEX.Tables.Common;
 using UnityEngine;
 
     /// <summary>
