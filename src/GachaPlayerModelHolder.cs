@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
 using LANRIVEX.Units;
+using Item = LANRIVEX.Tables.Item;
 using UnityEngine;
 
 /// <summary>

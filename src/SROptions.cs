@@ -3,6 +3,10 @@ using System.ComponentModel;
 using LANRIVEX;
 using LANRIVEX.Utils;
 /// <summary>
+/// Raised with the sender and the name of the changed property.
+/// </summary>
+public delegate void SROptionsPropertyChanged(object sender, string propertyName);
+/// <summary>
 /// Options shown in the debug panel; Current is the single shared instance.
 /// </summary>
 public class SROptions

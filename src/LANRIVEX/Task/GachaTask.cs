@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LANRIVEX.Api;
 using LANRIVEX.Controller;
-using LANRIVEX.Network;
 using UnityEngine;
 
 namespace LANRIVEX.Task
