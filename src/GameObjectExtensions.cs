@@ -17,4 +17,29 @@ using UnityEngine;
             }
         }
 
+        /// <summary>
+        /// パスで子オブジェクトを探す(見つからなければnull)
+        /// </summary>
+        public static GameObject FindChild(this GameObject current, string path)
+        {
+            Transform child = current.transform.Find(path);
+            return child == null ? null : child.gameObject;
+        }
+
+        /// <summary>
+        /// 自身と親をたどってコンポーネントを探す
+        /// </summary>
+        public static T FindInParents<T>(this GameObject current) where T : Component
+        {
+            for (Transform t = current.transform; t != null; t = t.parent)
+            {
+                T component = t.GetComponent<T>();
+                if (component != null)
+                {
+                    return component;
+                }
+            }
+            return null;
+        }
+
     }

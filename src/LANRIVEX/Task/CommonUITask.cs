@@ -399,15 +399,15 @@ namespace LANRIVEX.Task
 
         /// <summary>
         /// The third button depends on IsItemExtendable. When true, it offers releasing slots for
-        /// stones; when false, it offers the option the Home task handles through 10103. The text
+        /// stones; when false, it offers the option the header and footer task handles through 10103. The text
         /// is picked by the same flag.
         /// </summary>
         public static void ShowItemOverflowDialog(TaskBase nowTask, Action OnClose)
         {
             CommonModalWindowData data = new CommonModalWindowData();
             CommonModalWindowData.ButtonSetting button = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () => CloseModalDialog(OnClose));
-            CommonModalWindowData.ButtonSetting setting2 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.toInventory, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.Home, 10101, null)));
-            CommonModalWindowData.ButtonSetting setting3 = !G.UserInfo.ItemLimits.IsItemExtendable ? new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.itemLarge, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.Home, 10103, null))) : new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.inventoryReleased, () => CloseModalDialog(() => OpenInventoryReleasedItemLimits(OnClose)));
+            CommonModalWindowData.ButtonSetting setting2 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.toInventory, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, 10101, null)));
+            CommonModalWindowData.ButtonSetting setting3 = !G.UserInfo.ItemLimits.IsItemExtendable ? new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.itemLarge, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, 10103, null))) : new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.inventoryReleased, () => CloseModalDialog(() => OpenInventoryReleasedItemLimits(OnClose)));
             if (!G.UserInfo.ItemLimits.IsItemExtendable)
             {
                 data.text = LANRIVEX.Tables.String.ConvertString(393718);
@@ -490,7 +490,7 @@ namespace LANRIVEX.Task
                 text = text
             };
             CommonModalWindowData.ButtonSetting button = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () => CloseModalDialog(OnClose));
-            CommonModalWindowData.ButtonSetting setting2 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.toJewel, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.Home, 10104, G.UserInfo.leaderJobCode)));
+            CommonModalWindowData.ButtonSetting setting2 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.toJewel, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, 10104, G.UserInfo.leaderJobCode)));
             data.SetButton(button, setting2);
             OpenModalDialog(data);
         }
@@ -537,10 +537,10 @@ namespace LANRIVEX.Task
             CommonModalWindowData data = new CommonModalWindowData {
                 text = text
             };
-            // Equip opens the main tab of character equip for the shown class on the Home task,
+            // Equip opens the main tab of character equip for the shown class through the header and footer task,
             // after the dialog closes. OnDecide does not run on this path.
             CommonModalWindowData.ButtonSetting button = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.equip, delegate {
-                CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.Home, 10100, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.MAIN, showingClassCode)));
+                CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, 10100, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.MAIN, showingClassCode)));
             });
             CommonModalWindowData.ButtonSetting setting2 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.ok, () => CloseModalDialog(OnDecide));
             data.SetButton(button, setting2);

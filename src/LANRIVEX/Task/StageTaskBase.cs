@@ -350,11 +350,11 @@ namespace LANRIVEX.Task
 				// m_stageid. Both must name the same stage.
 				tipsStageId = m_stage.boss_stage_id;
 				nextTask = new BossTask(stage.boss_stage_id, true, args);
-				setting = new LoadTask.LoadSetting(this, nextTask, tipsStageId, LANRIVEX.Tables.Tips.eSTAGESTATE.CLEAR);
+				setting = new LoadTask.LoadSetting(this, nextTask, tipsStageId, LANRIVEX.Tables.Tips.eSTAGESTATE.WIN);
 				break;
 			case LANRIVEX.Tables.eSTAGETYPE.TUTORIAL:
 				nextTask = new TutorialBossTask(stage.boss_stage_id, true, args);
-				setting = new LoadTask.LoadSetting(this, nextTask, stage.boss_stage_id, true, LANRIVEX.Tables.Tips.eSTAGESTATE.CLEAR);
+				setting = new LoadTask.LoadSetting(this, nextTask, stage.boss_stage_id, true, LANRIVEX.Tables.Tips.eSTAGESTATE.WIN);
 				break;
 			default:
 				TriLogger.LogError("ChangeStageTask() this stage_type is not supported : " + stage.stage_type.ToString());
