@@ -128,7 +128,7 @@ public class ForTestLinkSDK : MonoBehaviour
         // details.
         LinkAuth.RequestLinkAuthToken(delegate (LinkErrorHandle.ResultCode resultCode, string linkAuthTokenOrErrorDetails)
         {
-            if (LinkErrorHandle.ResultCode.SUCCEEDED == resultCode)
+            if (LinkErrorHandle.ResultCode.SUCCESS == resultCode)
             {
                 LinkSystem.Log("SUCCEEDED. LinkAuthToken = " + linkAuthTokenOrErrorDetails);
             }
@@ -154,7 +154,7 @@ public class ForTestLinkSDK : MonoBehaviour
     {
         LinkAuth.RestoreLinkAuthToken(delegate (LinkErrorHandle.ResultCode resultCode, string linkAuthToken)
         {
-            if (LinkErrorHandle.ResultCode.SUCCEEDED == resultCode)
+            if (LinkErrorHandle.ResultCode.SUCCESS == resultCode)
             {
                 LinkSystem.Log("SUCCESSED. LinkAuthToken = " + linkAuthToken);
             }

@@ -18,7 +18,7 @@ public class LinkLogin
 		// lat取得
 		LinkAuth.RequestLinkAuthToken(delegate(LinkErrorHandle.ResultCode resultCode, string linkAuthTokenOrErrorDetails)
 		                              {
-			if (LinkErrorHandle.ResultCode.SUCCEEDED == resultCode) {
+			if (LinkErrorHandle.ResultCode.SUCCESS == resultCode) {
 				// In the editor the token is not sent to the server, and login is reported as
 				// successful right away.
 				if (G.IsEditor()) {

@@ -236,7 +236,7 @@ namespace LANRIVEX.Task
             G.taskScheduler.PostMessage(TaskType.CommonUI, 10031, onTweenEnd);
         }
 
-        public static void OpenWebViewDialog(eWEBVIEW_MODE mode, Action onCloseCallback, string url = null)
+        public static void OpenWebViewDialog(eWEBVIEW_MODE mode, Action onCloseCallback = null, string url = null)
         {
             G.taskScheduler.PostMessage(TaskType.CommonUI, 10032, new CommonWebViewDialogData(mode, onCloseCallback, url));
         }
@@ -297,11 +297,11 @@ namespace LANRIVEX.Task
         }
 
         /// <summary>
-        /// Message 10004 is interpreted by the special store task, not by this task.
+        /// Message 10004 is interpreted by the store task, not by this task.
         /// </summary>
         public static void PopupSpecialStoreDialog(eSTORE_TYPE type, Action onClose)
         {
-            G.taskScheduler.PostMessage(TaskType.SpecialStore, 10004, new CommonSpecialStoreData(type, onClose));
+            G.taskScheduler.PostMessage(TaskType.StoreTask, 10004, new CommonSpecialStoreData(type, onClose));
         }
 
         /// <summary>
@@ -355,7 +355,7 @@ namespace LANRIVEX.Task
                 text = text
             };
             CommonModalWindowData.ButtonSetting button = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () => CloseModalDialog(OnClose));
-            CommonModalWindowData.ButtonSetting setting2 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.shop, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.SpecialStore, 10004, new CommonSpecialStoreData(eSTORE_TYPE.STONE, OnClose))));
+            CommonModalWindowData.ButtonSetting setting2 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.shop, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.StoreTask, 10004, new CommonSpecialStoreData(eSTORE_TYPE.STONE, OnClose))));
             data.SetButton(button, setting2);
             OpenModalDialog(data);
         }
@@ -406,8 +406,8 @@ namespace LANRIVEX.Task
         {
             CommonModalWindowData data = new CommonModalWindowData();
             CommonModalWindowData.ButtonSetting button = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () => CloseModalDialog(OnClose));
-            CommonModalWindowData.ButtonSetting setting2 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.toInventory, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, 10101, null)));
-            CommonModalWindowData.ButtonSetting setting3 = !G.UserInfo.ItemLimits.IsItemExtendable ? new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.itemLarge, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, 10103, null))) : new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.inventoryReleased, () => CloseModalDialog(() => OpenInventoryReleasedItemLimits(OnClose)));
+            CommonModalWindowData.ButtonSetting setting2 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.enhance, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, 10101, null)));
+            CommonModalWindowData.ButtonSetting setting3 = !G.UserInfo.ItemLimits.IsItemExtendable ? new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.sale, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, 10103, null))) : new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.inventoryReleased, () => CloseModalDialog(() => OpenInventoryReleasedItemLimits(OnClose)));
             if (!G.UserInfo.ItemLimits.IsItemExtendable)
             {
                 data.text = LANRIVEX.Tables.String.ConvertString(393718);
@@ -490,7 +490,7 @@ namespace LANRIVEX.Task
                 text = text
             };
             CommonModalWindowData.ButtonSetting button = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () => CloseModalDialog(OnClose));
-            CommonModalWindowData.ButtonSetting setting2 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.toJewel, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, 10104, G.UserInfo.leaderJobCode)));
+            CommonModalWindowData.ButtonSetting setting2 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.jewel, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, 10104, G.UserInfo.leaderJobCode)));
             data.SetButton(button, setting2);
             OpenModalDialog(data);
         }

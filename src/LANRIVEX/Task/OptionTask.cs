@@ -119,7 +119,7 @@ public class OptionTask : TaskBase
         // The callback's string is the link token on success and the error details on failure.
         LinkAuth.RequestLinkAuthToken((linkResult, linkAuthTokenOrErrorDetails) => {
             // リンキング登録失敗
-            if (linkResult != LinkErrorHandle.ResultCode.LINKAUTH_SUCCESS) {
+            if (linkResult != LinkErrorHandle.ResultCode.SUCCESS) {
 
 				// On failure the header is notified and the result code is shown as a system
 				// message. No server call is made.

@@ -238,7 +238,7 @@ namespace LANRIVEX.Task
         private void OpenHowToTrade()
         {
             this.PlaySE(1000); // 決定音
-            CommonUITask.OpenWebViewDialog(Tables.eWEBVIEW_MODE.Legalissue, null, null);
+            CommonUITask.OpenWebViewDialog(eWEBVIEW_MODE.Legalissue, null, null);
         }
 
         private void OpenCheckAge()

@@ -180,7 +180,7 @@ namespace LANRIVEX.Task
 					TriLogger.LogD("---- bitrhdate:" + result + "," + year + "," + month);
 
 					// ERROR_UNKNOWN also shows the year and month the call returned.
-					if (result == LinkErrorHandle.ResultCode.SUCCEED || result == LinkErrorHandle.ResultCode.ERROR_UNKNOWN)
+					if (result == LinkErrorHandle.ResultCode.SUCCESS || result == LinkErrorHandle.ResultCode.ERROR_UNKNOWN)
 					{
 						CommonUITask.ShowBackDialog(global::LANRIVEX.Tables.String.Format(393850, year, month));
 					}
@@ -196,7 +196,7 @@ namespace LANRIVEX.Task
 
 								LinkPurchase.RequestBirthDate((LinkErrorHandle.ResultCode resultNew, int yearNew, int monthNew) =>
 									{
-										if (resultNew == LinkErrorHandle.ResultCode.SUCCEED || result == LinkErrorHandle.ResultCode.ERROR_UNKNOWN)
+										if (resultNew == LinkErrorHandle.ResultCode.SUCCESS || result == LinkErrorHandle.ResultCode.ERROR_UNKNOWN)
 										{
 											CommonUITask.ShowBackDialog(global::LANRIVEX.Tables.String.Format(393850, yearNew, monthNew));
 										}

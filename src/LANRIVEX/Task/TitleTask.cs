@@ -869,7 +869,7 @@ namespace LANRIVEX.Task
 										if (resultCode == LinkErrorHandle.ResultCode.CANCELED)
 										{
 										}
-										else if( resultCode == LinkErrorHandle.ResultCode.SUCCESS_AND_GET_LATEST_ASSET )
+										else if( resultCode == LinkErrorHandle.ResultCode.SUCCESS )
 										{
 											// リストア成功
 
