@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): the immediate-mode GUI (GUI, GUILayout) that the
-// debug screens draw from OnGUI, AOT.MonoPInvokeCallback, and UnityTest's result states (Unity's
-// test tools). Nothing is drawn and no button is
+// debug screens draw from OnGUI, and AOT.MonoPInvokeCallback. Nothing is drawn and no button is
 // ever pressed: there is no screen to press it on.
 using System;
 
@@ -32,9 +31,4 @@ namespace AOT
 	{
 		public MonoPInvokeCallbackAttribute(Type type) { }
 	}
-}
-
-namespace UnityTest
-{
-	public enum TestResultState : byte { Inconclusive = 0, NotRunnable = 1, Skipped = 2, Ignored = 3, Success = 4, Failure = 5, Error = 6, Cancelled = 7 }
 }
