@@ -3,7 +3,7 @@ using LANRIVEX.Tables;
 using LANRIVEX.Api;
 using LANRIVEX.Utils;
 using MsgPack;
-using MsgPack.Serialization;
+using Equipment = LANRIVEX.Utils.Equipment;
 
 public class CharacterRecord {
   public Byte LocalNpcID;
@@ -11,7 +11,7 @@ public class CharacterRecord {
   public UInt32 HairItemId;
   public UInt32 FaceItemId;
   public Equipment Equipment;
-  public String Name;
+  public string Name;
   public eCLASS ClassCode;
   public UnitAttributes Attributes;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using LANRIVEX.Tables;
 
 /// <summary>
 /// The object the game scene starts from: it keeps the UI root and the main camera group,
@@ -19,7 +20,29 @@ public class GameMainObject : MonoBehaviour
 	}
 
 	/// <summary>LoadCommonの処理数(進捗表示用)</summary>
-	public int LoadCommonActionCoun { get { return 1; } }
+	public int LoadCommonActionCoun { get { return s_commonLoads.Length; } }
+
+	/// <summary>共有マスターデータの読み込み(1つごとに進捗を進める)</summary>
+	static readonly Action[] s_commonLoads =
+	{
+		() => { G.stringsParamHolder = new ParamHolder<uint>(); G.stringsParamHolder.LoadFromCSV("strings_jp"); },
+		() => { G.stageDataHolder = StageData.LoadFromCSV(); },
+		() => { G.areaParamHolder = AreaData.LoadFromCsv(); },
+		() => { G.missionDataHolder = Mission.LoadFromCsv(); },
+		() => { G.scenarioDataHolder = Scenario.LoadFromCsv(); },
+		() => { G.scenarioTimingDataHolder = ScenarioTiming.LoadFromCsv(); },
+		() => { G.etcItemDataParamHolder = EtcItemData.LoadFromCsv(); },
+		() => { G.itemExpDataHolder = new MasterDataHolder<ItemExpData>(); G.itemExpDataHolder.Load(ItemExpData.FileName); },
+		() => { G.clearItemDropDataHolder = ItemDrop.LoadFromCsv("clearitemdrop"); G.regionItemDropDataHolder = ItemDrop.LoadFromCsv("regionitemdrop"); },
+		() => { G.jewelDropDataHolder = JewelDrop.LoadFromCsv(); },
+		() => { G.configParamHolder = new ParamHolder<uint>(); G.configParamHolder.LoadFromCSV("configparam"); },
+		() => { G.itemParamHolder = new ParamHolder<uint>(); G.itemParamHolder.LoadFromCSV("itemdata"); },
+		() => { G.evolvePatternDataParamHolder = new ParamHolder<uint>(); G.evolvePatternDataParamHolder.LoadFromCSV("evolvepatterndata"); },
+		() => { G.skillLevelupProbabilityDataHolder = SkillLevelUpProbability.LoadFromCsv(); },
+		() => { G.jewelItemParamHolder = new ParamHolder<ushort>(); G.jewelItemParamHolder.LoadFromCSV("jewelitem"); },
+		() => { G.jewelInfoList = JewelTypeListHolder.LoadFromCsv(); },
+		() => { G.jewelEnhancementDataHolder = new MasterDataHolder<JewelEnhancementData>(); G.jewelEnhancementDataHolder.Load(JewelEnhancementData.FileName); },
+	};
 
 	void Awake()
 	{
@@ -35,6 +58,8 @@ public class GameMainObject : MonoBehaviour
 			MainCameraGroup.transform.SetParent(transform, false);
 		}
 		m_UIManager = new UIManager();
+		Registry.Initialize();
+		WebRequestManager.Setup(gameObject);
 		new LANRIVEX.Task.TaskScheduler();
 	}
 
@@ -47,14 +72,19 @@ public class GameMainObject : MonoBehaviour
 	{
 		G.taskScheduler.LateUpdate();
 		m_UIManager.LateUpdate();
+		WebRequestManager.LateUpdate();
 	}
 
 	/// <summary>共有データのロード</summary>
 	public IEnumerator LoadCommon(Action onAction)
 	{
 		G.CreateCachedObjectManager();
-		onAction();
-		yield break;
+		foreach (Action load in s_commonLoads)
+		{
+			load();
+			onAction();
+			yield return null;
+		}
 	}
 
 	/// <summary>チュートリアル共有データのロード</summary>

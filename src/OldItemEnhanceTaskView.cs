@@ -4,9 +4,7 @@ using UnityEngine;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using LANRIVEX.ItemUI;
-using NY.Skill.SkillTooltip;
 using LANRIVEX.UITemplate.Panel;
-using LANRIVEX.UITemplate.Controller;
 
 public class OldItemEnhanceTaskView
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Extensions;
 using System.Collections.Generic;
 using LANRIVEX.Tables;
 using LANRIVEX.ItemUI;
@@ -121,8 +120,8 @@ public class SelectEnhancementMaterialPanelComponent : GameObjectListComponentBa
 	{
 		// Posts the live list instance, not a copy.
 		G.taskScheduler.PostMessage (
-			LANRIVEX.Task.TaskType.UI,
-			(ushort)ItemEnhanceMenu.UIMessage.SelectionListDone,
+			LANRIVEX.Task.TaskType.ItemEnhance,
+			ItemEnhanceTask.MessageID_SetMaterials,
 			selectMaterialItemList.TemporarySelectedMaterialIds
 		);
 	}
@@ -130,8 +129,8 @@ public class SelectEnhancementMaterialPanelComponent : GameObjectListComponentBa
 	private void OnSelectAutoRecommendMaterialButton()
 	{
 		G.taskScheduler.PostMessage (
-			LANRIVEX.Task.TaskType.UI,
-			(ushort)ItemEnhanceMenu.UIMessage.AutoSelectMaterial,
+			LANRIVEX.Task.TaskType.ItemEnhance,
+			ItemEnhanceTask.MessageID_SelectAutoMaterial,
 			null
 		);
 	}

@@ -1,6 +1,4 @@
-using Valdabex;
 using System.Collections;
-using Effect;
 
 namespace Damage
 {

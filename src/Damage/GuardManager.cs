@@ -1,17 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using MessagePack;
 using UniLinq;
 using LANRIVEX.Tables;
 
 namespace Damage
 {
-    // GuardManager interface
-    public interface IGuardListener {
-        void guardianDecided(byte guardianLocalNpcId, byte guardedLocalNpcId);
-    }
-
 
     /** 防御担当を決定する */
     internal class GuardManager

@@ -1,13 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using MsgPack.Serialization;
 
-using Meige;
-using LANRIVEX.Context;
 using LANRIVEX.Units;
 using LANRIVEX.Tables;
-using LANRIVEX.View;
 using LANRIVEX.Task;
 
 namespace LANRIVEX.Controller
