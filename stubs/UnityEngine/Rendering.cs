@@ -138,7 +138,7 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		bool m_enabled = true;
-		Material[] m_materials = { new Material((Shader)null) };
+		Material[] m_materials = { new Material(Shader.Find("Standard")) };
 		bool m_instanced;
 		public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
 		public bool isVisible { get { return false; } }
@@ -159,9 +159,10 @@ namespace UnityEngine
 		}
 	}
 	public class MeshRenderer : Renderer { }
+	// A renderer or filter starts with a blank mesh, so one on a placeholder model reads as empty.
 	public class SkinnedMeshRenderer : Renderer
 	{
-		public Mesh sharedMesh;
+		public Mesh sharedMesh = new Mesh();
 		public Transform[] bones = new Transform[0];
 		public Transform rootBone;
 		public SkinQuality quality;
@@ -183,7 +184,7 @@ namespace UnityEngine
 	}
 	public sealed class MeshFilter : Component
 	{
-		public Mesh sharedMesh;
+		public Mesh sharedMesh = new Mesh();
 		public Mesh mesh { get { return sharedMesh ?? (sharedMesh = new Mesh()); } set { sharedMesh = value; } }
 	}
 
@@ -275,7 +276,7 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		readonly Dictionary<string, object> m_values = new Dictionary<string, object>();
-		Material() : this((Shader)null) { }
+		Material() : this(Shader.Find("Standard")) { }
 		public Material(Shader shader) { this.shader = shader; name = shader == null ? "Default-Material" : shader.name; }
 		public Material(Material source) : this(source.shader)
 		{
