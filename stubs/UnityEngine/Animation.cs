@@ -9,32 +9,22 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
-	public struct Keyframe
+	internal struct Keyframe
 	{
 		public float time, value, inTangent, outTangent;
-		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
 		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
 	}
 
 	[Serializable]
 	public class AnimationCurve
 	{
-		public Keyframe[] keys;
-		public WrapMode preWrapMode, postWrapMode;
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-		public int length { get { return keys.Length; } }
-		public Keyframe this[int index] { get { return keys[index]; } }
-		public int AddKey(float time, float value) { keys = keys.Concat(new[] { new Keyframe(time, value) }).OrderBy(k => k.time).ToArray(); return Array.FindIndex(keys, k => k.time == time); }
+		internal Keyframe[] keys;
+		AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
 			float tangent = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-		}
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 		}
 		/// <summary>Hermite interpolation between the keys, as Unity does; clamped outside them.</summary>
 		public float Evaluate(float time)
@@ -71,8 +61,6 @@ namespace UnityEngine
 		float m_length = -1f;
 		public AnimationClip() { }
 		public WrapMode wrapMode { get; set; }
-		public bool legacy { get; set; }
-		public float frameRate { get; set; }
 		/// <summary>The last key of its curves or events; a blank placeholder clip is 0 long.</summary>
 		public float length
 		{
@@ -85,10 +73,8 @@ namespace UnityEngine
 				return l;
 			}
 		}
-		public AnimationEvent[] events { get { return m_events.ToArray(); } }
 		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { m_curves[relativePath + "/" + type.Name + "." + propertyName] = curve; }
 		public void AddEvent(AnimationEvent evt) { m_events.Add(evt); }
-		public void ClearCurves() { m_curves.Clear(); }
 	}
 
 	public sealed class AnimationState : TrackedReference
@@ -100,17 +86,13 @@ namespace UnityEngine
 		public AnimationClip clip { get; internal set; }
 		public string name { get; set; }
 		public bool enabled { get { return m_playing; } set { m_playing = value; } }
-		public float weight { get; set; }
-		public float speed { get; set; }
-		public int layer { get; set; }
 		public WrapMode wrapMode { get; set; }
 		public float length { get { return clip == null ? 0f : clip.length; } }
 		public float time
 		{
-			get { return m_playing ? (Time.time - m_startTime) * speed : 0f; }
-			set { m_startTime = Time.time - (speed == 0f ? 0f : value / speed); m_lastTime = value - 1e-6f; }
+			get { return m_playing ? Time.time - m_startTime : 0f; }
+			set { m_startTime = Time.time - value; m_lastTime = value - 1e-6f; }
 		}
-		public float normalizedTime { get { return length <= 0f ? 1f : time / length; } set { time = value * length; } }
 		internal bool Loops { get { WrapMode w = wrapMode != WrapMode.Default ? wrapMode : clip.wrapMode; return w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever; } }
 	}
 	public class TrackedReference { }
@@ -119,9 +101,7 @@ namespace UnityEngine
 	{
 		List<AnimationState> m_states = new List<AnimationState>();
 		AnimationClip m_clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode { get; set; }
-		public bool animatePhysics { get; set; }
 		public AnimationClip clip { get { return m_clip ?? (m_states.Count > 0 ? m_states[0].clip : null); } set { m_clip = value; if (value != null && this[value.name] == null) AddClip(value, value.name); } }
 		public AnimationState this[string name] { get { return m_states.FirstOrDefault(s => s.name == name); } }
 		public bool isPlaying { get { return m_states.Any(s => Running(s)); } }
@@ -130,17 +110,12 @@ namespace UnityEngine
 		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
 		public void AddClip(AnimationClip clip, string newName)
 		{
-			RemoveClip(newName);
-			m_states.Add(new AnimationState { m_owner = this, clip = clip, name = newName, speed = 1f, weight = 1f });
+			m_states.RemoveAll(s => s.name == newName);
+			m_states.Add(new AnimationState { m_owner = this, clip = clip, name = newName });
 		}
-		public void RemoveClip(string clipName) { m_states.RemoveAll(s => s.name == clipName); }
-		public void RemoveClip(AnimationClip clip) { m_states.RemoveAll(s => s.clip == clip); }
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && Running(s); }
 
 		public bool Play() { return clip != null && Play(clip.name); }
-		public bool Play(PlayMode mode) { return Play(); }
-		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
-		public bool Play(string animation, PlayMode mode)
+		public bool Play(string animation)
 		{
 			AnimationState s = this[animation];
 			if (s == null) return false;
@@ -148,19 +123,12 @@ namespace UnityEngine
 			Begin(s);
 			return true;
 		}
-		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation); }
-		public AnimationState PlayQueued(string animation) { AnimationState s = this[animation]; if (s != null && !isPlaying) Begin(s); return s; }
-		public void Blend(string animation, float targetWeight = 1f, float fadeLength = 0.3f) { AnimationState s = this[animation]; if (s != null && !s.m_playing) Begin(s); }
 		public void Stop() { foreach (AnimationState s in m_states) s.m_playing = false; }
-		public void Stop(string name) { AnimationState s = this[name]; if (s != null) s.m_playing = false; }
-		public void Rewind() { foreach (AnimationState s in m_states) s.time = 0f; }
-		public void Sample() { }
 
 		internal override void Cloned()
 		{
-			m_states = m_states.Select(s => new AnimationState { m_owner = this, clip = s.clip, name = s.name, speed = s.speed, weight = s.weight, layer = s.layer, wrapMode = s.wrapMode }).ToList();
+			m_states = m_states.Select(s => new AnimationState { m_owner = this, clip = s.clip, name = s.name, wrapMode = s.wrapMode }).ToList();
 		}
 
 		void Begin(AnimationState s)

@@ -33,8 +33,6 @@ namespace UnityEngine
 			catch (InvalidDataException) { }
 			return bundle;
 		}
-		public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? FromBytes(File.ReadAllBytes(path), Path.GetFileName(path)) : null; }
-		public static AssetBundle LoadFromMemory(byte[] binary) { return FromBytes(binary, ""); }
 
 		// Unity finds an asset by its whole path or by its file name, with or without the extension.
 		string Find(string assetName)
@@ -42,12 +40,9 @@ namespace UnityEngine
 			string n = assetName.ToLowerInvariant();
 			return m_files.Keys.FirstOrDefault(k => k == n) ?? m_files.Keys.FirstOrDefault(k => Path.GetFileName(k) == n || Path.GetFileNameWithoutExtension(k) == n);
 		}
-		public bool Contains(string name) { return Find(name) != null; }
-		public string[] GetAllAssetNames() { return m_files.Keys.ToArray(); }
 
 		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
-		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-		public Object LoadAsset(string name, Type type)
+		Object LoadAsset(string name, Type type)
 		{
 			string key = Find(name);
 			string title = Path.GetFileNameWithoutExtension(name);
@@ -57,17 +52,15 @@ namespace UnityEngine
 			return Placeholder.Create(type, title);
 		}
 		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }
-		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest { asset = LoadAsset(name, type), isDone = true }; }
+		AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest { asset = LoadAsset(name, type), isDone = true }; }
 		public T[] LoadAllAssets<T>() where T : Object { return LoadAllAssets(typeof(T)).Cast<T>().ToArray(); }
-		public Object[] LoadAllAssets(Type type) { return m_files.Keys.Select(k => LoadAsset(k, type)).Where(o => o != null).ToArray(); }
-		public Object[] LoadAllAssets() { return LoadAllAssets(typeof(Object)); }
+		Object[] LoadAllAssets(Type type) { return m_files.Keys.Select(k => LoadAsset(k, type)).Where(o => o != null).ToArray(); }
 		public void Unload(bool unloadAllLoadedObjects) { m_files.Clear(); }
 	}
 
 	public class AssetBundleRequest : AsyncOperation
 	{
 		public Object asset { get; internal set; }
-		public Object[] allAssets { get { return asset == null ? new Object[0] : new[] { asset }; } }
 	}
 
 	public sealed class AssetBundleManifest : Object
@@ -82,13 +75,12 @@ namespace UnityEngine
 				if (f.Length >= 2) m_bundles[f[0]] = new KeyValuePair<Hash128, string[]>(new Hash128(f[1]), f.Skip(2).ToArray());
 			}
 		}
-		public string[] GetAllAssetBundles() { return m_bundles.Keys.ToArray(); }
 		public Hash128 GetAssetBundleHash(string assetBundleName)
 		{
 			KeyValuePair<Hash128, string[]> b;
 			return m_bundles.TryGetValue(assetBundleName, out b) ? b.Key : new Hash128();
 		}
-		public string[] GetDirectDependencies(string assetBundleName)
+		string[] GetDirectDependencies(string assetBundleName)
 		{
 			KeyValuePair<Hash128, string[]> b;
 			return m_bundles.TryGetValue(assetBundleName, out b) ? b.Value : new string[0];

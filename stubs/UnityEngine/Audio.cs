@@ -12,9 +12,6 @@ namespace UnityEngine
 	{
 		AudioClip() { }
 		public float length { get; private set; }
-		public int samples { get { return (int)(length * frequency); } }
-		public int frequency { get { return 44100; } }
-		public int channels { get { return 2; } }
 	}
 
 	public sealed class AudioSource : Behaviour
@@ -23,18 +20,12 @@ namespace UnityEngine
 		bool m_playing;
 		public AudioClip clip;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
 		public int priority = 128;
-		public float volume = 1f;
-		public float pitch = 1f;
 		public AudioMixerGroup outputAudioMixerGroup;
 		public bool isPlaying { get { return m_playing && (loop || Time.time - m_startTime < (clip == null ? 0f : clip.length)); } }
 		public float time { get { return m_playing ? Time.time - m_startTime : 0f; } set { m_startTime = Time.time - value; } }
 		public void Play() { m_playing = clip != null; m_startTime = Time.time; }
-		public void Play(ulong delay) { Play(); }
 		public void Stop() { m_playing = false; }
-		public void Pause() { m_playing = false; }
 		public void PlayOneShot(AudioClip oneShot) { }
 		public void PlayOneShot(AudioClip oneShot, float volumeScale) { }
 	}
@@ -51,7 +42,6 @@ namespace UnityEngine.Audio
 		public bool SetFloat(string name, float value) { m_values[name] = value; return true; }
 		/// <summary>An exposed parameter never set reads as 0 dB, its usual default.</summary>
 		public bool GetFloat(string name, out float value) { value = m_values.TryGetValue(name, out value) ? value : 0f; return true; }
-		public bool ClearFloat(string name) { return m_values.Remove(name); }
 		/// <summary>The groups whose path holds the sub path, as Unity matches them.</summary>
 		public AudioMixerGroup[] FindMatchingGroups(string subPath) { return m_groups.Where(g => g.m_path.Contains(subPath)).ToArray(); }
 	}

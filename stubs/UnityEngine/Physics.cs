@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		bool m_enabled = true;
 		public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
-		public bool isTrigger { get; set; }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 	public class BoxCollider : Collider
@@ -23,19 +22,13 @@ namespace UnityEngine
 	public class CapsuleCollider : Collider
 	{
 		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f;
 		public float height = 2f;
-		public int direction = 1;
 	}
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity;
-		public bool isKinematic, useGravity = true;
-		public float mass = 1f;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public void MovePosition(Vector3 p) { position = p; }
 		public void MoveRotation(Quaternion r) { rotation = r; }
 	}
 
@@ -45,12 +38,10 @@ namespace UnityEngine
 		public Vector3 origin;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; m_direction = direction.normalized; }
 		public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
-		public Vector3 GetPoint(float distance) { return origin + m_direction * distance; }
 	}
 
 	public struct RaycastHit
 	{
-		public Vector3 point, normal;
 		public float distance;
 		public Collider collider { get; internal set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
@@ -58,11 +49,6 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
-		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-
-		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray.origin, ray.direction, Mathf.Infinity, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask); }
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
 		{
 			var hits = new List<RaycastHit>();
@@ -72,18 +58,10 @@ namespace UnityEngine
 				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				float t;
 				if (Slab(origin, d, c.bounds, out t) && t <= maxDistance)
-					hits.Add(new RaycastHit { collider = c, distance = t, point = origin + d * t, normal = -d });
+					hits.Add(new RaycastHit { collider = c, distance = t });
 			}
 			return hits.ToArray();
 		}
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
-		{
-			RaycastHit[] hits = RaycastAll(ray.origin, ray.direction, maxDistance, layerMask);
-			hit = hits.OrderBy(h => h.distance).FirstOrDefault();
-			return hits.Length > 0;
-		}
-		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, DefaultRaycastLayers); }
 		// Where the ray enters the box; false when it misses it.
 		static bool Slab(Vector3 o, Vector3 d, Bounds b, out float t)
 		{
@@ -122,7 +100,6 @@ namespace UnityEngine
 			}
 		}
 		static readonly List<string> s_layers = new List<string>();
-		public static string LayerToName(int layer) { return layer < s_names.Length ? s_names[layer] : layer - 8 < s_layers.Count ? s_layers[layer - 8] : ""; }
 		public static int GetMask(params string[] layerNames) { int m = 0; foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
 	}
 
@@ -130,8 +107,5 @@ namespace UnityEngine
 	{
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
-		public static int touchCount { get { return 0; } }
 	}
 }

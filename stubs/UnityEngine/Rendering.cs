@@ -3,90 +3,65 @@
 // program sets and give back what it reads; a camera projects points with its own transform.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Text;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 	public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
 	public enum SkinQuality { Auto = 0, Bone1 = 1, Bone2 = 2, Bone4 = 4 }
 	public enum ParticleSystemRenderMode { Billboard = 0, Stretch = 1, HorizontalBillboard = 2, VerticalBillboard = 3, Mesh = 4 }
 	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, Default = 7 }
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
 	public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
 
 	public sealed class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public bool orthographic;
-		public float orthographicSize = 5f;
-		public float depth;
-		public int cullingMask = -1;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
-		public RenderTexture targetTexture;
-		public float aspect { get { return pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; } set { } }
-		public int pixelWidth { get { return targetTexture != null ? targetTexture.width : (int)(Screen.width * rect.width); } }
-		public int pixelHeight { get { return targetTexture != null ? targetTexture.height : (int)(Screen.height * rect.height); } }
-		public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, pixelWidth, pixelHeight); } }
+		public float aspect { get { return Screen.height * rect.height == 0f ? 1f : Screen.width * rect.width / (Screen.height * rect.height); } }
+		Rect PixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
 
-		// Viewport x, y in 0..1 and z the distance along the view.
-		public Vector3 WorldToViewportPoint(Vector3 p)
+		// Viewport x, y run 0..1 over the view; z is the distance along it.
+		Vector3 WorldToViewportPoint(Vector3 p)
 		{
 			Vector3 v = transform.InverseTransformDirection(p - transform.position);
-			if (orthographic) return new Vector3(0.5f + v.x / (2f * orthographicSize * aspect), 0.5f + v.y / (2f * orthographicSize), v.z);
 			float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * (v.z == 0f ? 1e-5f : v.z);
 			return new Vector3(0.5f + v.x / (2f * h * aspect), 0.5f + v.y / (2f * h), v.z);
 		}
-		public Vector3 ViewportToWorldPoint(Vector3 p)
+		Vector3 ViewportToWorldPoint(Vector3 p)
 		{
-			float h = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * p.z;
+			float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * p.z;
 			var local = new Vector3((p.x - 0.5f) * 2f * h * aspect, (p.y - 0.5f) * 2f * h, p.z);
 			return transform.position + transform.TransformDirection(local);
 		}
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{
 			Vector3 v = WorldToViewportPoint(p);
-			Rect r = pixelRect;
+			Rect r = PixelRect;
 			return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z);
 		}
+		Vector3 ScreenToViewportPoint(Vector3 p) { Rect r = PixelRect; return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z); }
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(ScreenToViewportPoint(p)); }
-		public Vector3 ScreenToViewportPoint(Vector3 p) { Rect r = pixelRect; return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z); }
-		public Vector3 ViewportToScreenPoint(Vector3 p) { Rect r = pixelRect; return new Vector3(r.x + p.x * r.width, r.y + p.y * r.height, p.z); }
 		public Ray ScreenPointToRay(Vector3 p)
 		{
 			Vector3 v = ScreenToViewportPoint(p);
 			Vector3 near = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane));
-			return new Ray(orthographic ? near : transform.position, orthographic ? transform.forward : near - transform.position);
+			return new Ray(transform.position, near - transform.position);
 		}
-		public Ray ViewportPointToRay(Vector3 p) { return ScreenPointToRay(ViewportToScreenPoint(p)); }
-		public void Render() { }
-		public void ResetAspect() { }
 	}
 
 	public static class Screen
 	{
 		public static int width = 1280;
 		public static int height = 720;
-		public static float dpi { get { return 160f; } }
-		public static ScreenOrientation orientation { get; set; }
-		public static int sleepTimeout { get; set; }
-		public static bool fullScreen { get; set; }
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 	}
 
 	public static class SystemInfo
 	{
 		public static string deviceModel { get { return "Stand-in device"; } }
-		public static string deviceName { get { return Environment.MachineName; } }
-		public static DeviceType deviceType { get { return DeviceType.Handheld; } }
 		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
 		/// <summary>Kept in PlayerPrefs, so one machine keeps one id, as a device does.</summary>
 		public static string deviceUniqueIdentifier
@@ -97,11 +72,7 @@ namespace UnityEngine
 				return PlayerPrefs.GetString("__deviceUniqueIdentifier");
 			}
 		}
-		public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20); } }
-		public static int graphicsMemorySize { get { return 512; } }
-		public static int processorCount { get { return Environment.ProcessorCount; } }
 		public static bool supportsImageEffects { get { return false; } }
-		public static bool supportsRenderTextures { get { return false; } }
 	}
 
 	public static class Handheld
@@ -109,7 +80,6 @@ namespace UnityEngine
 		public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { }
 		public static void StartActivityIndicator() { }
 		public static void StopActivityIndicator() { }
-		public static void Vibrate() { }
 	}
 
 	public static class RenderSettings
@@ -120,7 +90,6 @@ namespace UnityEngine
 		public static float fogDensity = 0.01f;
 		public static float fogStartDistance;
 		public static float fogEndDistance = 300f;
-		public static Color ambientLight = Color.gray;
 	}
 
 	public struct Bounds
@@ -142,9 +111,6 @@ namespace UnityEngine
 		bool m_instanced;
 		public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
 		public bool isVisible { get { return false; } }
-		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; }
-		public bool receiveShadows { get; set; }
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 		public Material sharedMaterial { get { return m_materials.Length == 0 ? null : m_materials[0]; } set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; } }
 		public Material[] sharedMaterials { get { return m_materials; } set { m_materials = value; } }
@@ -166,21 +132,14 @@ namespace UnityEngine
 		public Transform[] bones = new Transform[0];
 		public Transform rootBone;
 		public SkinQuality quality;
-		public bool updateWhenOffscreen;
-		public Bounds localBounds;
 	}
 	public class LineRenderer : Renderer
 	{
 		Vector3[] m_positions = new Vector3[0];
-		public float startWidth, endWidth;
-		public Color startColor = Color.white, endColor = Color.white;
-		public bool useWorldSpace = true;
-		public int positionCount { get { return m_positions.Length; } set { Array.Resize(ref m_positions, value); } }
-		public void SetVertexCount(int count) { positionCount = count; }
+		float m_startWidth, m_endWidth;
+		public void SetVertexCount(int count) { Array.Resize(ref m_positions, count); }
 		public void SetPosition(int index, Vector3 position) { m_positions[index] = position; }
-		public Vector3 GetPosition(int index) { return m_positions[index]; }
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+		public void SetWidth(float start, float end) { m_startWidth = start; m_endWidth = end; }
 	}
 	public sealed class MeshFilter : Component
 	{
@@ -191,7 +150,6 @@ namespace UnityEngine
 	public struct BoneWeight
 	{
 		public int boneIndex0, boneIndex1, boneIndex2, boneIndex3;
-		public float weight0, weight1, weight2, weight3;
 	}
 	public struct CombineInstance
 	{
@@ -228,12 +186,11 @@ namespace UnityEngine
 	public sealed class Mesh : Object
 	{
 		public Vector3[] vertices = new Vector3[0];
-		public Vector3[] normals = new Vector3[0];
+		internal Vector3[] normals = new Vector3[0];
 		public Vector2[] uv = new Vector2[0];
 		public Vector2[] uv2 = new Vector2[0];
 		public Color[] colors = new Color[0];
-		public Color32[] colors32 = new Color32[0];
-		public int[] triangles = new int[0];
+		internal int[] triangles = new int[0];
 		public BoneWeight[] boneWeights = new BoneWeight[0];
 		public Matrix4x4[] bindposes = new Matrix4x4[0];
 		public Bounds bounds;
@@ -270,7 +227,6 @@ namespace UnityEngine
 		Shader() { }
 		public bool isSupported { get { return true; } }
 		public static Shader Find(string name) { return new Shader { name = name }; }
-		public static int PropertyToID(string name) { return name.GetHashCode(); }
 	}
 
 	public class Material : Object
@@ -297,14 +253,10 @@ namespace UnityEngine
 		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
 		public void SetInt(string propertyName, int value) { m_values[propertyName] = value; }
 		public int GetInt(string propertyName) { return Get(propertyName, 0); }
-		public void SetVector(string propertyName, Vector4 value) { m_values[propertyName] = value; }
-		public Vector4 GetVector(string propertyName) { return Get(propertyName, Vector4.zero); }
 		public void SetTexture(string propertyName, Texture value) { m_values[propertyName] = value; }
-		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
-		public void SetTextureOffset(string propertyName, Vector2 offset) { m_values[propertyName + "_Offset"] = offset; }
-		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_Offset", Vector2.zero); }
-		public void SetTextureScale(string propertyName, Vector2 scale) { m_values[propertyName + "_ST"] = scale; }
-		public void CopyPropertiesFromMaterial(Material mat) { foreach (var kv in mat.m_values) m_values[kv.Key] = kv.Value; }
+		Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
+		void SetTextureOffset(string propertyName, Vector2 offset) { m_values[propertyName + "_Offset"] = offset; }
+		Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_Offset", Vector2.zero); }
 	}
 
 	public class Texture : Object
@@ -312,104 +264,83 @@ namespace UnityEngine
 		internal int m_width = 2, m_height = 2;
 		public virtual int width { get { return m_width; } set { m_width = value; } }
 		public virtual int height { get { return m_height; } set { m_height = value; } }
-		public FilterMode filterMode { get; set; }
-		public TextureWrapMode wrapMode { get; set; }
-		public int anisoLevel { get; set; }
 	}
 	public sealed class Texture2D : Texture
 	{
-		Color[] m_pixels;
+		readonly TextureFormat m_format = TextureFormat.RGBA32;
 		Texture2D() : this(2, 2) { }
-		public Texture2D(int width, int height) { m_width = width; m_height = height; m_pixels = new Color[width * height]; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { this.format = format; }
-		public TextureFormat format { get; private set; }
-		public void SetPixel(int x, int y, Color color) { m_pixels[y * m_width + x] = color; }
-		public Color GetPixel(int x, int y) { return m_pixels[Mathf.Clamp(y, 0, m_height - 1) * m_width + Mathf.Clamp(x, 0, m_width - 1)]; }
-		public Color[] GetPixels() { return (Color[])m_pixels.Clone(); }
-		public void SetPixels(Color[] colors) { m_pixels = (Color[])colors.Clone(); }
+		public Texture2D(int width, int height) { m_width = width; m_height = height; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { m_format = format; }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public bool Resize(int w, int h) { m_width = w; m_height = h; m_pixels = new Color[w * h]; return true; }
-		// Nothing is rendered, so the pixels read are the blank ones.
+		// Nothing is rendered, so the pixels read are blank.
 		public void ReadPixels(Rect source, int destX, int destY) { }
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
-		/// <summary>Keeps the image bytes given; their size is not decoded.</summary>
-		public bool LoadImage(byte[] data) { m_encoded = data; return data != null && data.Length > 0; }
-		byte[] m_encoded;
-		public byte[] EncodeToPNG() { return m_encoded ?? new byte[0]; }
-		public byte[] EncodeToJPG() { return EncodeToPNG(); }
+		/// <summary>A real PNG of the texture's (blank) pixels.</summary>
+		public byte[] EncodeToPNG()
+		{
+			int bpp = m_format == TextureFormat.RGB24 ? 3 : 4;
+			var pixels = new MemoryStream();
+			using (var z = new ZLibStream(pixels, CompressionLevel.Fastest, true))
+				for (int y = 0; y < m_height; y++) { z.WriteByte(0); z.Write(new byte[m_width * bpp], 0, m_width * bpp); }
+			var png = new MemoryStream();
+			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+			var header = new MemoryStream();
+			header.Write(BigEndian(m_width), 0, 4); header.Write(BigEndian(m_height), 0, 4);
+			header.Write(new byte[] { 8, (byte)(bpp == 3 ? 2 : 6), 0, 0, 0 }, 0, 5);
+			Chunk(png, "IHDR", header.ToArray()); Chunk(png, "IDAT", pixels.ToArray()); Chunk(png, "IEND", new byte[0]);
+			return png.ToArray();
+		}
+		static byte[] BigEndian(int v) { return new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }; }
+		static void Chunk(Stream s, string type, byte[] data)
+		{
+			byte[] body = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
+			uint c = 0xFFFFFFFF;
+			foreach (byte b in body) { c ^= b; for (int k = 0; k < 8; k++) c = (c >> 1) ^ (0xEDB88320u & (uint)-(int)(c & 1)); }
+			s.Write(BigEndian(data.Length), 0, 4); s.Write(body, 0, body.Length); s.Write(BigEndian((int)~c), 0, 4);
+		}
 		// Lays the textures out in one row and gives back each one's rectangle in 0..1 units.
 		public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize = 2048, bool makeNoLongerReadable = false)
 		{
-			int w = Math.Max(1, textures.Sum(t => t.width + padding)), h = Math.Max(1, textures.Length == 0 ? 1 : textures.Max(t => t.height));
-			Resize(w, h);
+			m_width = Math.Max(1, textures.Sum(t => t.width + padding)); m_height = Math.Max(1, textures.Length == 0 ? 1 : textures.Max(t => t.height));
 			var rects = new Rect[textures.Length];
 			float x = 0f;
-			for (int i = 0; i < textures.Length; i++) { rects[i] = new Rect(x / w, 0f, (float)textures[i].width / w, (float)textures[i].height / h); x += textures[i].width + padding; }
+			for (int i = 0; i < textures.Length; i++) { rects[i] = new Rect(x / m_width, 0f, (float)textures[i].width / m_width, (float)textures[i].height / m_height); x += textures[i].width + padding; }
 			return rects;
 		}
-		public static Texture2D whiteTexture { get { return new Texture2D(4, 4); } }
-		public static Texture2D blackTexture { get { return new Texture2D(4, 4); } }
 	}
 	public sealed class RenderTexture : Texture
 	{
 		RenderTexture() { }
-		public RenderTexture(int width, int height, int depth) { m_width = width; m_height = height; this.depth = depth; }
-		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
-		public int depth { get; set; }
-		public static RenderTexture active { get; set; }
-		public bool Create() { return true; }
-		public void Release() { }
-		public bool IsCreated() { return true; }
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) { return new RenderTexture(width, height, depthBuffer); }
-		public static void ReleaseTemporary(RenderTexture temp) { }
 	}
 
 	public sealed class Sprite : Object
 	{
 		Sprite() { }
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Rect textureRect { get { return rect; } }
-		public Vector2 pivot { get; private set; }
-		public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width, rect.height, 0f)); } }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture == null ? "" : texture.name }; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
+		public Rect textureRect { get; private set; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, textureRect = rect, name = texture == null ? "" : texture.name }; }
 	}
 
 	public class ParticleSystem : Component
 	{
 		bool m_playing;
-		int m_particleCount;
 		public float duration = 5f;
 		public bool loop = true;
-		public bool playOnAwake = true;
-		public float startDelay, startLifetime = 5f, startSpeed = 5f, startSize = 1f, playbackSpeed = 1f;
-		public Color startColor = Color.white;
-		public float time { get; set; }
 		public bool isPlaying { get { return m_playing; } }
-		public bool isStopped { get { return !m_playing; } }
-		public bool isPaused { get; private set; }
 		public bool IsAlive() { return m_playing; }
 		public bool IsAlive(bool withChildren) { return m_playing; }
-		public int particleCount { get { return m_particleCount; } }
 		IEnumerable<ParticleSystem> All(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
 		public void Play() { Play(true); }
-		public void Play(bool withChildren) { foreach (ParticleSystem p in All(withChildren)) { p.m_playing = true; p.isPaused = false; } }
+		public void Play(bool withChildren) { foreach (ParticleSystem p in All(withChildren)) p.m_playing = true; }
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren) { foreach (ParticleSystem p in All(withChildren)) p.m_playing = false; }
-		public void Pause() { Pause(true); }
-		public void Pause(bool withChildren) { foreach (ParticleSystem p in All(withChildren)) p.isPaused = true; }
-		public void Clear() { Clear(true); }
-		public void Clear(bool withChildren) { foreach (ParticleSystem p in All(withChildren)) p.m_particleCount = 0; }
-		public void Simulate(float t) { time += t; }
-		public void Emit(int count) { m_particleCount += count; }
+		// No particles are ever emitted, so there are none to clear.
+		public void Clear() { }
+		public void Clear(bool withChildren) { }
 	}
 	public class ParticleSystemRenderer : Renderer
 	{
 		public ParticleSystemRenderMode renderMode;
 		public float lengthScale = 2f;
-		public float velocityScale;
 		public Mesh mesh;
 	}
 }

@@ -80,10 +80,8 @@ namespace UnityEngine
 		public bool isDone { get { return m_task.IsCompleted; } }
 		public override bool keepWaiting { get { return !isDone; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public float uploadProgress { get { return isDone ? 1f : 0f; } }
 		public string error { get { return isDone ? m_error : null; } }
 		public byte[] bytes { get { return isDone ? m_bytes : new byte[0]; } }
-		public int bytesDownloaded { get { return bytes.Length; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 		public Dictionary<string, string> responseHeaders { get { return isDone ? m_responseHeaders : new Dictionary<string, string>(); } }
 		/// <summary>The bundle the fetched bytes hold (see AssetBundle); null while loading or after an error.</summary>
@@ -95,13 +93,12 @@ namespace UnityEngine
 				return m_assetBundle ?? (m_assetBundle = AssetBundle.FromBytes(m_bytes, Path.GetFileName(new Uri(url).AbsolutePath)));
 			}
 		}
-		public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
 		public void Dispose() { }
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url, Caching.FileFor(url, version.ToString())); }
 		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash) { return new WWW(url, Caching.FileFor(url, hash.ToString())); }
 		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash, uint crc) { return LoadFromCacheOrDownload(url, hash); }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
+		internal static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
 		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s.Replace("+", " ")); }
 	}
 
@@ -118,9 +115,7 @@ namespace UnityEngine
 	public struct Hash128
 	{
 		readonly string m_hex;
-		public Hash128(string hex) { m_hex = hex; }
-		public bool isValid { get { return !string.IsNullOrEmpty(m_hex) && m_hex.Trim('0').Length > 0; } }
-		public static Hash128 Parse(string hashString) { return new Hash128(hashString); }
+		internal Hash128(string hex) { m_hex = hex; }
 		public override string ToString() { return m_hex ?? "00000000000000000000000000000000"; }
 	}
 
@@ -139,6 +134,5 @@ namespace UnityEngine
 		}
 		public static bool IsVersionCached(string url, Hash128 hash) { return File.Exists(FileFor(url, hash.ToString())); }
 		public static bool IsVersionCached(string url, int version) { return File.Exists(FileFor(url, version.ToString())); }
-		public static bool CleanCache() { if (Directory.Exists(Root)) Directory.Delete(Root, true); return true; }
 	}
 }
