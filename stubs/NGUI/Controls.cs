@@ -144,6 +144,7 @@ public class UIInput : MonoBehaviour
 	public enum OnReturnKey { Default, Submit, NewLine }
 
 	public static UIInput current;
+	static UIInput s_selection;
 
 	public UILabel label;
 	public int characterLimit;
@@ -174,6 +175,14 @@ public class UIInput : MonoBehaviour
 			EventDelegate.Execute(onChange);
 			current = null;
 		}
+	}
+
+	/// <summary>Whether the input has the keyboard focus, which NGUI's OnSelect message gives and takes.</summary>
+	public bool isSelected { get { return s_selection == this; } }
+	void OnSelect(bool selected)
+	{
+		if (selected) s_selection = this;
+		else if (s_selection == this) s_selection = null;
 	}
 
 	void Init() { if (m_defaultText == null) m_defaultText = label != null ? label.text : ""; }
