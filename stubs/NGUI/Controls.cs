@@ -261,15 +261,15 @@ public class UIScrollBar : UISlider { }
 
 public class UIEventTrigger : MonoBehaviour
 {
-	public static UIEventTrigger current;
+	static UIEventTrigger s_current;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
 	void OnClick()
 	{
-		if (current != null) return;
-		current = this;
+		if (s_current != null) return;
+		s_current = this;
 		EventDelegate.Execute(onClick);
-		current = null;
+		s_current = null;
 	}
 }
 

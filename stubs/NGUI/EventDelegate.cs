@@ -1,22 +1,16 @@
 // Stand-in for NGUI's EventDelegate: a list entry holding a callback. Add/Remove keep the lists that
-// buttons, toggles, inputs, popups, sliders and tweens carry, and Execute calls every entry in turn.
+// buttons, toggles, inputs, popups, sliders and tweens carry, and Execute calls every entry in turn;
+// a callback that throws is logged and the rest still run, as in NGUI's player builds.
 using System.Collections.Generic;
+using UnityEngine;
 
 public class EventDelegate
 {
 	public delegate void Callback();
 
-	Callback m_callback;
-	public bool oneShot;
+	readonly Callback m_callback;
 
 	public EventDelegate(Callback call) { m_callback = call; }
-
-	public bool Execute()
-	{
-		if (m_callback == null) return false;
-		m_callback();
-		return true;
-	}
 
 	public static void Execute(List<EventDelegate> list)
 	{
@@ -24,22 +18,30 @@ public class EventDelegate
 		for (int i = 0; i < list.Count; )
 		{
 			EventDelegate del = list[i];
-			if (del == null) { list.RemoveAt(i); continue; }
-			del.Execute();
-			if (i >= list.Count) break;
-			if (list[i] != del) continue;
-			if (del.oneShot) { list.RemoveAt(i); continue; }
+			if (del != null)
+			{
+				try
+				{
+					if (del.m_callback != null) del.m_callback();
+				}
+				catch (System.Exception ex)
+				{
+					Debug.LogException(ex);
+				}
+				if (i >= list.Count) break;
+				if (list[i] != del) continue;
+			}
 			++i;
 		}
 	}
 
-	public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
-	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+	/// <summary>Adds the callback unless the list holds it already; returns its entry.</summary>
+	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
 	{
 		if (list == null) return null;
 		foreach (EventDelegate d in list)
 			if (d != null && d.m_callback == callback) return d;
-		var ed = new EventDelegate(callback) { oneShot = oneShot };
+		var ed = new EventDelegate(callback);
 		list.Add(ed);
 		return ed;
 	}

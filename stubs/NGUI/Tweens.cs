@@ -1,13 +1,13 @@
 // Stand-in for the NGUI toolkit's tweens: UITweener, TweenPosition, TweenAlpha, TweenTransform.
 // An enabled tweener plays once from its start to its end over its duration, advanced by Update
 // in the engine's frame loop with Time.deltaTime (at once where the duration is 0), then disables
-// itself and runs onFinished with UITweener.current set, as NGUI does.
+// itself and runs onFinished, as NGUI does.
 using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public static UITweener current;
+	static UITweener s_current;
 
 	public float delay;
 	public float duration = 1f;
@@ -50,16 +50,16 @@ public abstract class UITweener : MonoBehaviour
 			m_factor = Mathf.Clamp01(m_factor);
 			OnUpdate(m_factor, true);
 			enabled = false;
-			if (current != this)
+			if (s_current != this)
 			{
-				UITweener before = current;
-				current = this;
+				UITweener before = s_current;
+				s_current = this;
 				List<EventDelegate> list = onFinished;
 				onFinished = new List<EventDelegate>();
 				EventDelegate.Execute(list);
 				foreach (EventDelegate ed in list)
-					if (ed != null && !ed.oneShot && !onFinished.Contains(ed)) onFinished.Add(ed);
-				current = before;
+					if (ed != null && !onFinished.Contains(ed)) onFinished.Add(ed);
+				s_current = before;
 			}
 		}
 		else OnUpdate(m_factor, false);
