@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The end-of-service title panel driven through the NGUI stand-in: its button and its tweens.</summary>
+/// <summary>Screens of the program driven through the NGUI stand-in: the end-of-service title panel and the tab control.</summary>
 public class NguiScreenTests
 {
 	static GameObject Child(GameObject parent, string name)
@@ -50,5 +50,33 @@ public class NguiScreenTests
 		panel.PlayTween(PnlTitleEndComponent.eAnimationType.CLOSE, () => closed = true);
 		Assert.True(Engine.RunUntil(() => closed, 10));
 		Assert.False(collision.activeSelf);
+	}
+
+	[Fact]
+	public void TabControlSwitchesOnATapAndKeepsTheActiveTabChecked()
+	{
+		Engine.Reset();
+		var tabs = new UITabControl();
+		var toggles = new UIToggle[3];
+		int switches = 0, switchedTo = -1;
+		for (int i = 0; i < 3; i++)
+		{
+			var tab = new GameObject("tab" + i, typeof(UIButton), typeof(UIToggle));
+			toggles[i] = tab.GetComponent<UIToggle>();
+			tabs.AddTab(tab, index => { switches++; switchedTo = index; });
+		}
+		tabs.SetDefaultTab(0);
+		Engine.RunFrame();
+		Assert.True(toggles[0].value);
+
+		toggles[2].SendMessage("OnClick");
+		Assert.Equal(1, switches);
+		Assert.Equal(2, switchedTo);
+		Assert.False(toggles[0].value);
+		Assert.True(toggles[2].value);
+
+		toggles[2].SendMessage("OnClick");
+		Assert.Equal(1, switches);
+		Assert.True(toggles[2].value);
 	}
 }
