@@ -265,6 +265,36 @@ namespace Damage
             this.LoweringWeakness = unpack.GetU8();
             this.VectorTolerance = unpack.GetU8();
         }
+        public void Pack(LANRIVEX.Units.BinaryPacker pack)
+        {
+            pack.PackU32(this.MaxHp);
+            pack.PackU32(this.Atk);
+            pack.PackU32(this.Def);
+            pack.PackU16(this.Accuracy);
+            pack.PackU16(this.Evasion);
+            pack.PackU16(this.Critical);
+            pack.PackU16(this.CriticalDamageProbability);
+            pack.PackU16(this.Technique);
+            pack.PackU16(this.Fire);
+            pack.PackU16(this.Water);
+            pack.PackU16(this.Tree);
+            pack.PackU16(this.Light);
+            pack.PackU16(this.Dark);
+            pack.PackU8(this.Bleed);
+            pack.PackU8(this.Poison);
+            pack.PackU8(this.Taunt);
+            pack.PackU8(this.Conversion);
+            pack.PackU8(this.Sleep);
+            pack.PackU8(this.Stun);
+            pack.PackU8(this.Vaporize);
+            pack.PackU8(this.Tiredness);
+            pack.PackU8(this.StatusDown);
+            pack.PackU8(this.ElementDown);
+            pack.PackU8(this.TirednessOfTime);
+            pack.PackU8(this.BlockHeal);
+            pack.PackU8(this.LoweringWeakness);
+            pack.PackU8(this.VectorTolerance);
+        }
 
         public override string ToString()
         {

@@ -111,5 +111,11 @@ namespace Damage
             this.ActionCount = unpack.GetU8();
             this.Cancelable = unpack.GetBool();
         }
+        public void Pack(LANRIVEX.Units.BinaryPacker pack)
+        {
+            pack.PackU8(this.EffectType);
+            pack.PackU8(this.ActionCount);
+            pack.PackBool(this.Cancelable);
+        }
     }
 }

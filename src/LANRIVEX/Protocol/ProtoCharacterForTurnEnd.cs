@@ -48,6 +48,22 @@ namespace LANRIVEX.Protocol
             }
 
         }
+        public void Pack(BinaryPacker pack)
+        {
+            pack.PackU8(this.localNpcId);
+            pack.PackU32(this.hp);
+            pack.PackU32(this.maxHp);
+            pack.PackVVal((ushort)this.buffs.Count);
+            foreach (var buff in this.buffs)
+            {
+                buff.Pack(pack);
+            }
+            pack.PackVVal((ushort)this.debuffs.Count);
+            foreach (var debuff in this.debuffs)
+            {
+                debuff.Pack(pack);
+            }
+        }
         public override string ToString()
         {
             return string.Format("[ProtoCharacterForTurnEnd localNpcId={0}, hp={1}, maxHp={2}, buffs={3}, debuffs={4}]",

@@ -38,5 +38,17 @@ namespace LANRIVEX.Protocol
 				}
 			}
 		}
+		public void Pack( BinaryPacker pack )
+		{
+			// Three slots a lane, an empty slot as NONE, in the order Unpack reads them.
+			eLANETYPE[] lanetypes = {eLANETYPE.CENTER, eLANETYPE.LEFT, eLANETYPE.RIGHT};
+			foreach(eLANETYPE key in lanetypes)
+			{
+				for(int i=0; i<3; ++i)
+				{
+					pack.PackU8((byte)(i < bets[key].Count ? bets[key][i] : eLANETYPE.NONE));
+				}
+			}
+		}
 	}
 }

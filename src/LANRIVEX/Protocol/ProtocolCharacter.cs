@@ -59,6 +59,27 @@ namespace LANRIVEX.Protocol
             }
 
         }
+        public void Pack(BinaryPacker pack)
+        {
+            pack.PackU8(this.localNpcId);
+            pack.PackString(this.name);
+            pack.PackU8(this.classCode);
+            pack.PackU32(this.hairCode);
+            pack.PackU32(this.faceCode);
+            pack.PackU32(this.hp);
+            this.attributeInfo.Pack(pack);
+            this.equipment.Pack(pack);
+            pack.PackVVal((ushort)this.buffs.Count);
+            foreach (var buff in this.buffs)
+            {
+                buff.Pack(pack);
+            }
+            pack.PackVVal((ushort)this.debuffs.Count);
+            foreach (var debuff in this.debuffs)
+            {
+                debuff.Pack(pack);
+            }
+        }
         /// <summary>
         /// The label says ProtocolEnemyInfo, and name is appended straight after localNpcId with no
         /// separator between them.

@@ -29,6 +29,17 @@ namespace LANRIVEX.Protocol
                 this.characters[this.ToLane(item.localNpcId)].Add(item);
 			}
 		}
+		public void Pack(BinaryPacker pack)
+		{
+		    // The nine characters, lane by lane; Unpack sorts them back by their ids.
+		    foreach (var lane in new[] { eLANETYPE.CENTER, eLANETYPE.LEFT, eLANETYPE.RIGHT })
+		    {
+		        foreach (var item in this.characters[lane])
+		        {
+		            item.Pack(pack);
+		        }
+		    }
+		}
         /// <summary>
         /// IDs 1 to 3 and 201 to 203 go to center, 4 to 6 and 204 to 206 to left, 7 to 9 and 207 to
         /// 209 to right. For example, 205 maps to left. Any other value maps to NONE.

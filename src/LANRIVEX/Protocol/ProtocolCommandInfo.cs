@@ -49,6 +49,22 @@ namespace LANRIVEX.Protocol
                 shuffles[pos] = skill;
             }
         }
+        public void Pack(BinaryPacker pack)
+        {
+            pack.PackU8(localNpcId);
+            pack.PackU8((byte)commands.Count);
+            foreach (var command in commands)
+            {
+                pack.PackU8((byte)command.Key);
+                command.Value.Pack(pack);
+            }
+            pack.PackU8((byte)shuffles.Count);
+            foreach (var shuffle in shuffles)
+            {
+                pack.PackU8((byte)shuffle.Key);
+                shuffle.Value.Pack(pack);
+            }
+        }
 
         /// <summary>
         /// Prints only the LEFT and RIGHT commands. Shuffles and any other positions are left out
@@ -77,6 +93,13 @@ namespace LANRIVEX.Protocol
                 command.Unpack(unpack);
                 commands.Add(command);
                 TriLogger.Log("command:" + command.ToString());
+            }
+        }
+        public void Pack(BinaryPacker pack)
+        {
+            foreach (var command in commands)
+            {
+                command.Pack(pack);
             }
         }
 

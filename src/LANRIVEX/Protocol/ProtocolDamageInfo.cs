@@ -85,6 +85,50 @@ namespace LANRIVEX.Protocol
 			// 強制滅亡ダメージ
 			faintDamage = unpack.GetU32() ;
 		}
+		public void Pack( BinaryPacker pack )
+		{
+			PackDictionary( pack, commands, damage => damage.Pack( pack ) ) ;
+			pack.PackVVal( (ushort)privavanCombo.Count ) ;
+			foreach( var pair in privavanCombo )
+			{
+				pack.PackU8( pair.Key ) ;
+				pair.Value.Pack( pack ) ;
+			}
+			pack.PackU8( cancel ) ;
+			pack.PackVVal( (ushort)bossCommands.Count ) ;
+			foreach( var pair in bossCommands )
+			{
+				pack.PackU8( pair.Key ) ;
+				pair.Value.Pack( pack ) ;
+			}
+			pack.PackBool( bossChargeCommand != null ) ;
+			if( bossChargeCommand != null ) bossChargeCommand.Pack( pack ) ;
+			pack.PackBool( bossTierCommand != null ) ;
+			if( bossTierCommand != null ) bossTierCommand.Pack( pack ) ;
+			PackDictionary( pack, bossCounterCommands, damage => damage.Pack( pack ) ) ;
+			PackDictionary( pack, dotAndHotDamages, damage => damage.Pack( pack ) ) ;
+			PackDictionary( pack, guardDamages, damage => damage.Pack( pack ) ) ;
+			PackDictionary( pack, shieldEnds, shield => shield.Pack( pack ) ) ;
+			PackDictionary( pack, shieldCounters, shield => shield.Pack( pack ) ) ;
+			PackDictionary( pack, shieldHeals, shield => shield.Pack( pack ) ) ;
+			PackDictionary( pack, shieldRebirths, shield => shield.Pack( pack ) ) ;
+			PackDictionary( pack, shieldStuns, shield => shield.Pack( pack ) ) ;
+			PackDictionary( pack, zakoCommands, damage => damage.Pack( pack ) ) ;
+			pack.PackU32( faintDamage ) ;
+		}
+		private void PackDictionary<T>( BinaryPacker pack, Dictionary<byte, List<T>> dict, System.Action<T> packItem )
+		{
+			pack.PackVVal( (ushort)dict.Count ) ;
+			foreach( var pair in dict )
+			{
+				pack.PackU8( pair.Key ) ;
+				pack.PackVVal( (ushort)pair.Value.Count ) ;
+				foreach( T item in pair.Value )
+				{
+					packItem( item ) ;
+				}
+			}
+		}
 
 		// シールド
 		private void UnpackShieldCounters( BinaryUnpacker unpack )

@@ -93,6 +93,45 @@ namespace LANRIVEX.Protocol
 
             TriLogger.LogDebug(ToString());
         }
+        public void Pack(BinaryPacker pack)
+        {
+            pack.PackVVal((ushort)this.commands.Count);
+            foreach (var skillDamage in this.commands)
+            {
+                skillDamage.Pack(pack);
+            }
+            PackShields(pack, shieldRebirths, item => item.Pack(pack));
+            PackShields(pack, shieldStuns, item => item.Pack(pack));
+            PackShields(pack, shieldCounters, item => item.Pack(pack));
+            PackShields(pack, shieldHeals, item => item.Pack(pack));
+            PackShields(pack, shieldEnds, item => item.Pack(pack));
+            pack.PackVVal((ushort)this.guardDamages.Count);
+            foreach (var pair in this.guardDamages)
+            {
+                pack.PackU8(pair.Key);
+                pair.Value.Pack(pack);
+            }
+            pack.PackVVal((ushort)this.privavanCombos.Count);
+            foreach (var value in this.privavanCombos)
+            {
+                value.Pack(pack);
+            }
+            PackShields(pack, dotAndHotDamages, item => item.Pack(pack));
+            PackShields(pack, tirednessRecords, item => item.Pack(pack));
+        }
+        public static void PackShields<Type>(BinaryPacker pack, Dictionary<byte, List<Type>> shields, System.Action<Type> packItem)
+        {
+            pack.PackVVal((ushort)shields.Count);
+            foreach (var pair in shields)
+            {
+                pack.PackU8(pair.Key);
+                pack.PackVVal((ushort)pair.Value.Count);
+                foreach (var item in pair.Value)
+                {
+                    packItem(item);
+                }
+            }
+        }
 
         /// <summary>
         /// Reads a count of keyed lists. Each value is a list of items unpacked one by one. A zero

@@ -46,6 +46,23 @@ namespace LANRIVEX.Protocol
                 debuffs.Add(debuff);
             }
         }
+        public virtual void Pack(BinaryPacker pack)
+        {
+            pack.PackU8(this.localNpcId);
+            pack.PackU32(this.hp);
+            pack.PackU32(this.maxHp);
+            pack.PackU8(this.weaknessStat);
+            pack.PackVVal((ushort)this.buffs.Count);
+            foreach (var buff in this.buffs)
+            {
+                buff.Pack(pack);
+            }
+            pack.PackVVal((ushort)this.debuffs.Count);
+            foreach (var debuff in this.debuffs)
+            {
+                debuff.Pack(pack);
+            }
+        }
         public override string ToString()
         {
             return string.Format("[ProtocolEnemy: localNpcId={0}, hp={1}, maxHp={2}, weaknessStat={3}]", this.localNpcId, this.hp, this.maxHp, this.weaknessStat);

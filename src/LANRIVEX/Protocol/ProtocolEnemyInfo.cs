@@ -77,6 +77,28 @@ namespace LANRIVEX.Protocol
             drop1BossIdBroken = unpack.GetBool();
             drop2BossIdBroken = unpack.GetBool();
         }
+        public void Pack(BinaryPacker pack)
+        {
+            pack.PackVVal((ushort)bosses.Count);
+            foreach (ProtocolEnemy boss in bosses)
+            {
+                boss.Pack(pack);
+            }
+            pack.PackVVal((ushort)zakos.Count);
+            foreach (ProtocolEnemyZako zako in zakos)
+            {
+                zako.Pack(pack);
+            }
+            pack.PackU8(tiredness);
+            pack.PackBool(faint);
+            pack.PackU8(faintScene);
+            pack.PackU8(faintRemainingTurn);
+            pack.PackU8(lane);
+            pack.PackU8(turnForChangeDirection);
+            pack.PackBool(tireChanged);
+            pack.PackBool(drop1BossIdBroken);
+            pack.PackBool(drop2BossIdBroken);
+        }
 
         /// <summary>
         /// This throws if called before Unpack, because the lists are still null. Every list entry

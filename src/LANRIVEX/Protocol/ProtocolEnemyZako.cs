@@ -21,5 +21,10 @@ namespace LANRIVEX.Protocol
             base.Unpack(unpack);
             this.position = unpack.GetU8();
         }
+        public override void Pack(BinaryPacker pack)
+        {
+            base.Pack(pack);
+            pack.PackU8(this.position);
+        }
     }
 }

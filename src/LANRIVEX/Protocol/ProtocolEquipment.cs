@@ -127,6 +127,20 @@ namespace LANRIVEX.Protocol
                 }
             }
         }
+        public void Pack(BinaryPacker pack)
+        {
+            pack.PackU8((byte)items.Count);
+            foreach (var region in items)
+            {
+                pack.PackU8((byte)region.Key);
+                pack.PackU8((byte)region.Value.Count);
+                foreach (var place in region.Value)
+                {
+                    pack.PackU8(place.Key);
+                    pack.PackU32(place.Value);
+                }
+            }
+        }
         public override string ToString()
         {
             var strBld = new System.Text.StringBuilder();

@@ -20,5 +20,10 @@ namespace LANRIVEX.Protocol
             this.damage = new ProtocolEffectDamage();
             this.damage.Unpack(unpack);
         }
+        public void Pack(BinaryPacker pack)
+        {
+            pack.PackU8(this.localNpcId);
+            this.damage.Pack(pack);
+        }
     }
 }

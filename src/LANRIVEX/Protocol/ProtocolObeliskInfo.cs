@@ -34,5 +34,15 @@ namespace LANRIVEX.Protocol
             this.tierChanged = unpack.GetBool();
             this.faintOccurred = unpack.GetBool();
         }
+        public void Pack(BinaryPacker pack)
+        {
+            this.enemy.Pack(pack);
+            pack.PackU8(this.tierId);
+            pack.PackU8(this.tiredness);
+            pack.PackBool(this.faint);
+            pack.PackU8(this.faintRemainingTurn);
+            pack.PackBool(this.tierChanged);
+            pack.PackBool(this.faintOccurred);
+        }
     }
 }

@@ -60,9 +60,9 @@ namespace LANRIVEX.Protocol
             get
             {
                 Dictionary<LANRIVEX.Units.eLANETYPE, byte> targets = new Dictionary<LANRIVEX.Units.eLANETYPE, byte>();
-                targets.Add(LANRIVEX.Units.eLANETYPE.LANE_CENTER, this.laneCenterTarget);
-                targets.Add(LANRIVEX.Units.eLANETYPE.LANE_LEFT, this.laneLeftTarget);
-                targets.Add(LANRIVEX.Units.eLANETYPE.LANE_RIGHT, this.laneRightTarget);
+                targets.Add(LANRIVEX.Units.eLANETYPE.CENTER, this.laneCenterTarget);
+                targets.Add(LANRIVEX.Units.eLANETYPE.LEFT, this.laneLeftTarget);
+                targets.Add(LANRIVEX.Units.eLANETYPE.RIGHT, this.laneRightTarget);
                 return targets;
             }
         }
@@ -76,9 +76,9 @@ namespace LANRIVEX.Protocol
             get
             {
                 Dictionary<LANRIVEX.Units.eLANETYPE, ProtocolSkill> cmds = new Dictionary<LANRIVEX.Units.eLANETYPE, ProtocolSkill>();
-                cmds.Add(LANRIVEX.Units.eLANETYPE.LANE_CENTER, this.laneCenterSkillData);
-                cmds.Add(LANRIVEX.Units.eLANETYPE.LANE_LEFT, this.laneLeftSkillData);
-                cmds.Add(LANRIVEX.Units.eLANETYPE.LANE_RIGHT, this.laneRightSkillData);
+                cmds.Add(LANRIVEX.Units.eLANETYPE.CENTER, this.laneCenterSkillData);
+                cmds.Add(LANRIVEX.Units.eLANETYPE.LEFT, this.laneLeftSkillData);
+                cmds.Add(LANRIVEX.Units.eLANETYPE.RIGHT, this.laneRightSkillData);
                 return cmds;
             }
         }

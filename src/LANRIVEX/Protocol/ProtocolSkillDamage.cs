@@ -21,6 +21,11 @@ namespace LANRIVEX.Protocol
             actionCount = unpack.GetU8();
             effectType = unpack.GetU8();
         }
+        public void Pack(BinaryPacker pack)
+        {
+            pack.PackU8(actionCount);
+            pack.PackU8(effectType);
+        }
     }
 
     public class ProtocolEffectDamage
@@ -56,6 +61,18 @@ namespace LANRIVEX.Protocol
                 shields.Add(shield);
             }
         }
+        public void Pack(BinaryPacker pack)
+        {
+            pack.PackU32(damage);
+            pack.PackU8(effectType);
+            pack.PackU8(actionCount);
+            pack.PackU32(bossBodyDamage);
+            pack.PackVVal((ushort)shields.Count);
+            foreach (ProtocolEffectDamageShield shield in shields)
+            {
+                shield.Pack(pack);
+            }
+        }
 
     }
 
@@ -84,6 +101,26 @@ namespace LANRIVEX.Protocol
             // their own.
             UnpackDictionary(unpack, this.mains);
             UnpackDictionary(unpack, this.subs);
+        }
+        public void Pack(BinaryPacker pack)
+        {
+            pack.PackU8(casterLocalNpcId);
+            pack.PackU16(masterSkillId);
+            PackDictionary(pack, this.mains);
+            PackDictionary(pack, this.subs);
+        }
+        private void PackDictionary(BinaryPacker pack, Dictionary<byte, List<ProtocolEffectDamage>> dict)
+        {
+            pack.PackVVal((ushort)dict.Count);
+            foreach (var pair in dict)
+            {
+                pack.PackU8(pair.Key);
+                pack.PackVVal((ushort)pair.Value.Count);
+                foreach (ProtocolEffectDamage damage in pair.Value)
+                {
+                    damage.Pack(pack);
+                }
+            }
         }
 
         /// <summary>
@@ -167,6 +204,12 @@ namespace LANRIVEX.Protocol
             effectType = unpack.GetU8();
             bossBodyDamage = unpack.GetU32();
         }
+        public void Pack(BinaryPacker pack)
+        {
+            pack.PackU32(damage);
+            pack.PackU8(effectType);
+            pack.PackU32(bossBodyDamage);
+        }
     }
 
     /// <summary>
@@ -194,6 +237,23 @@ namespace LANRIVEX.Protocol
             this.guardedLocalNpcId = unpack.GetU8();
             this.guardedDamages = new List<ProtocolEffectDamage>();
             UnpackList(unpack, this.guardedDamages);
+        }
+        public void Pack(BinaryPacker pack)
+        {
+            pack.PackBool(this.isSuccess);
+            pack.PackBool(this.isContinue);
+            pack.PackU8(this.guardianLocalNpcId);
+            PackList(pack, this.guardianDamages);
+            pack.PackU8(this.guardedLocalNpcId);
+            PackList(pack, this.guardedDamages);
+        }
+        private void PackList(BinaryPacker pack, List<ProtocolEffectDamage> list)
+        {
+            pack.PackVVal((ushort)list.Count);
+            foreach (ProtocolEffectDamage damage in list)
+            {
+                damage.Pack(pack);
+            }
         }
 
         private void UnpackList(BinaryUnpacker unpack, List<ProtocolEffectDamage> list)
@@ -258,6 +318,21 @@ namespace LANRIVEX.Protocol
             UnpackList(unpack, this.mains);
             UnpackList(unpack, this.subs);
         }
+        public void Pack(BinaryPacker pack)
+        {
+            pack.PackU8(this.casterLocalNpcId);
+            pack.PackU16(this.masterSkillId);
+            PackList(pack, this.mains);
+            PackList(pack, this.subs);
+        }
+        private void PackList(BinaryPacker pack, List<ProtocolGuardDamagePerEffect> list)
+        {
+            pack.PackVVal((ushort)list.Count);
+            foreach (ProtocolGuardDamagePerEffect guard in list)
+            {
+                guard.Pack(pack);
+            }
+        }
 
 
         private void UnpackList(BinaryUnpacker unpack, List<ProtocolGuardDamagePerEffect> list)
@@ -285,6 +360,11 @@ namespace LANRIVEX.Protocol
 			this.effectType = unpack.GetU8();
 
 		}
+		public void Pack(BinaryPacker pack)
+		{
+			pack.PackU8(this.localNpcId);
+			pack.PackU8(this.effectType);
+		}
 	}
 	
 	public class ProtocolShieldCounter : IUnpackable
@@ -310,6 +390,14 @@ namespace LANRIVEX.Protocol
 			this.effectType = unpack.GetU8();
 			
 		}
+		public void Pack(BinaryPacker pack)
+		{
+			pack.PackU8(this.casterLocalNpcId);
+			pack.PackU8(this.targetLocalNpcId);
+			pack.PackU32(this.damage);
+			pack.PackU32(this.bossBodyDamage);
+			pack.PackU8(this.effectType);
+		}
 	}
 	
 	/// <summary>
@@ -329,6 +417,12 @@ namespace LANRIVEX.Protocol
 			this.damage = unpack.GetU32();
 			this.counterLocalNpcId = unpack.GetU8();
 			
+		}
+		public void Pack(BinaryPacker pack)
+		{
+			pack.PackU8(this.localNpcId);
+			pack.PackU32(this.damage);
+			pack.PackU8(this.counterLocalNpcId);
 		}
 	}
 	
@@ -352,6 +446,13 @@ namespace LANRIVEX.Protocol
             this.maxHp = unpack.GetU32();
 			this.counterLocalNpcId = unpack.GetU8();
 		}
+		public void Pack(BinaryPacker pack)
+		{
+			pack.PackU8(this.localNpcId);
+			pack.PackU32(this.damage);
+			pack.PackU32(this.maxHp);
+			pack.PackU8(this.counterLocalNpcId);
+		}
 	}
 
 	/// <summary>
@@ -373,6 +474,13 @@ namespace LANRIVEX.Protocol
 			this.effectType = unpack.GetU8();
 			this.actionCount = unpack.GetU8();
 			
+		}
+		public void Pack(BinaryPacker pack)
+		{
+			pack.PackU8(this.casterLocalNpcId);
+			pack.PackU8(this.targetLocalNpcId);
+			pack.PackU8(this.effectType);
+			pack.PackU8(this.actionCount);
 		}
 	}
 }

@@ -21,5 +21,11 @@ namespace LANRIVEX.Protocol
             this.increment = unpack.GetU8();
             this.after = unpack.GetU8();
         }
+        public void Pack(BinaryPacker pack)
+        {
+            pack.PackU8(this.dead);
+            pack.PackU8(this.increment);
+            pack.PackU8(this.after);
+        }
     }
 }

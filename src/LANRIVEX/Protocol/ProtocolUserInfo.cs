@@ -46,6 +46,20 @@ namespace LANRIVEX.Protocol
 			// Logs at warning level every time this type is unpacked.
 			TriLogger.LogW(this.ToString());
 		}
+		public void Pack(BinaryPacker pack)
+		{
+		    pack.PackString(this.name);
+		    pack.PackU8(this.classCode);
+		    pack.PackU16(this.level);
+		    pack.PackU32(this.totalPower);
+		    pack.PackString(this.friendCode);
+		    pack.PackBool(this.npc);
+		    pack.PackU8(this.lane);
+		    foreach (var character in this.characters)
+		    {
+		        character.Pack(pack);
+		    }
+		}
 
 		public override string ToString()
 		{

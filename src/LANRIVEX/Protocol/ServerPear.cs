@@ -1,4 +1,5 @@
 using System;
+using LANRIVEX.Units;
 
 
 namespace LANRIVEX.Protocol
@@ -72,19 +73,19 @@ namespace LANRIVEX.Protocol
 				// 状態を初期化
 				recvState = eRECVSTATE.DATALEN ;
 				// 接続開始
-				G.taskScheduler.SendMessage( Task.TaskType.NETWORK_CONNECT, (ushort)2, null ) ;
+				G.taskScheduler.SendMessage( Task.TaskType.NetworkTask, (ushort)2, null ) ;
 				break ;
 			case ClientSock.eState.Handshaking:
 				// ハンドシェイク開始
-				G.taskScheduler.SendMessage( Task.TaskType.NETWORK_CONNECT, 3, null ) ;
+				G.taskScheduler.SendMessage( Task.TaskType.NetworkTask, 3, null ) ;
 				break ;
 			case ClientSock.eState.Connected:
 				// 接続完了
-				G.taskScheduler.SendMessage( Task.TaskType.NETWORK_CONNECT, 4, null ) ;
+				G.taskScheduler.SendMessage( Task.TaskType.NetworkTask, 4, null ) ;
 				break ;
 			case ClientSock.eState.Disconnected:
 				// 切断
-				G.taskScheduler.SendMessage( Task.TaskType.NETWORK_CONNECT, 5, null ) ;
+				G.taskScheduler.SendMessage( Task.TaskType.NetworkTask, 5, null ) ;
 				break ;
 			}
 		}
