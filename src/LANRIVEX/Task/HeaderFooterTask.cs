@@ -22,7 +22,7 @@ namespace LANRIVEX.Task
 		// 設定情報
         public class HeaderFooterSetting
         {
-            public HeaderFooterSetting(TaskBase task, bool showHeader, bool showFooter, Action action = null)
+            public HeaderFooterSetting(TaskBase task, bool showHeader = true, bool showFooter = true, Action action = null)
             {
                 IsShowHeader = showHeader;
                 IsShowFooter = showFooter;
