@@ -5,6 +5,7 @@ using LANRIVEX.Api;
 using LANRIVEX.Tables;
 using LANRIVEX.Units;
 using UnityEngine;
+using Item = LANRIVEX.Tables.Item;
 
 /// <summary>
 /// Owns the player models for featured items, grouped by draw type. The models are built one at a

@@ -287,6 +287,24 @@ namespace LANRIVEX.Tables
             return FakeItemType == material.FakeItemType ? 1.5f : 1.0f;
         }
 
+        /// <summary>
+        /// 武器は1, 防具は2, アクセサリは3 (eMainCategory の値)
+        /// </summary>
+        public byte GetMainCategory()
+        {
+            return (byte)SubCategoryToMainCategory(subCategory);
+        }
+
+        public bool IsHeadArmor()
+        {
+            return subCategory == (byte)eSubCategory.KnightHead || subCategory == (byte)eSubCategory.HealerHead || subCategory == (byte)eSubCategory.HunterHead;
+        }
+
+        public bool IsBodyArmor()
+        {
+            return subCategory == (byte)eSubCategory.KnightBody || subCategory == (byte)eSubCategory.HealerBody || subCategory == (byte)eSubCategory.HunterBody;
+        }
+
         static eCLASS SubCategoryToClassCode(byte type)
         {
             switch ((eSubCategory)type)
