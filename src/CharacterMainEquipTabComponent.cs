@@ -19,40 +19,40 @@ public class CharacterMainEquipTabComponent : GameObjectListComponentBase
         switch (obj.name)
         {
             case "weapon0":
-                equipIcons[CharacterInfoForEquipment.eEQUIPMENT.Weapon] = InstantiateItemIcon(LANRIVEX.Utils.Equipment.eEQUIPMENT_REGION.WEAPON,1,obj.obj);
+                equipIcons[CharacterInfoForEquipment.eEQUIPMENT.WEAPON1] = InstantiateItemIcon(LANRIVEX.Utils.Equipment.eEQUIPMENT_REGION.WEAPON,1,obj.obj);
                 break;
             case "weapon1":
-                equipIcons[CharacterInfoForEquipment.eEQUIPMENT.Weapon2] = InstantiateItemIcon(LANRIVEX.Utils.Equipment.eEQUIPMENT_REGION.WEAPON, 2, obj.obj);
+                equipIcons[CharacterInfoForEquipment.eEQUIPMENT.WEAPON2] = InstantiateItemIcon(LANRIVEX.Utils.Equipment.eEQUIPMENT_REGION.WEAPON, 2, obj.obj);
                 break;
             case "weapon2":
-                equipIcons[CharacterInfoForEquipment.eEQUIPMENT.Weapon3] = InstantiateItemIcon(LANRIVEX.Utils.Equipment.eEQUIPMENT_REGION.WEAPON, 3, obj.obj);
+                equipIcons[CharacterInfoForEquipment.eEQUIPMENT.WEAPON3] = InstantiateItemIcon(LANRIVEX.Utils.Equipment.eEQUIPMENT_REGION.WEAPON, 3, obj.obj);
                 break;
             case "armor0":
-                equipIcons[CharacterInfoForEquipment.eEQUIPMENT.Body] = InstantiateItemIcon(LANRIVEX.Utils.Equipment.eEQUIPMENT_REGION.BODY, 1, obj.obj);
+                equipIcons[CharacterInfoForEquipment.eEQUIPMENT.BODY] = InstantiateItemIcon(LANRIVEX.Utils.Equipment.eEQUIPMENT_REGION.BODY, 1, obj.obj);
                 break;
             case "armor1":
-                equipIcons[CharacterInfoForEquipment.eEQUIPMENT.Head] = InstantiateItemIcon(LANRIVEX.Utils.Equipment.eEQUIPMENT_REGION.HEAD, 1, obj.obj);
+                equipIcons[CharacterInfoForEquipment.eEQUIPMENT.HEAD] = InstantiateItemIcon(LANRIVEX.Utils.Equipment.eEQUIPMENT_REGION.HEAD, 1, obj.obj);
                 break;
             case "accessory0":
-                equipIcons[CharacterInfoForEquipment.eEQUIPMENT.Arm] = InstantiateItemIcon(LANRIVEX.Utils.Equipment.eEQUIPMENT_REGION.ACCESSORY, 1, obj.obj);
+                equipIcons[CharacterInfoForEquipment.eEQUIPMENT.ACCESSORY] = InstantiateItemIcon(LANRIVEX.Utils.Equipment.eEQUIPMENT_REGION.ACCESSORY, 1, obj.obj);
                 break;
             case "lock_we0":
-                lockIcons[CharacterInfoForEquipment.eEQUIPMENT.Weapon] = obj.obj.GetComponent<UISprite>();
+                lockIcons[CharacterInfoForEquipment.eEQUIPMENT.WEAPON1] = obj.obj.GetComponent<UISprite>();
                 break;
             case "lock_we1":
-                lockIcons[CharacterInfoForEquipment.eEQUIPMENT.Weapon2] = obj.obj.GetComponent<UISprite>();
+                lockIcons[CharacterInfoForEquipment.eEQUIPMENT.WEAPON2] = obj.obj.GetComponent<UISprite>();
                 break;
             case "lock_we2":
-                lockIcons[CharacterInfoForEquipment.eEQUIPMENT.Weapon3] = obj.obj.GetComponent<UISprite>();
+                lockIcons[CharacterInfoForEquipment.eEQUIPMENT.WEAPON3] = obj.obj.GetComponent<UISprite>();
                 break;
             case "lock_ar0":
-                lockIcons[CharacterInfoForEquipment.eEQUIPMENT.Body] = obj.obj.GetComponent<UISprite>();
+                lockIcons[CharacterInfoForEquipment.eEQUIPMENT.BODY] = obj.obj.GetComponent<UISprite>();
                 break;
             case "lock_ar1":
-                lockIcons[CharacterInfoForEquipment.eEQUIPMENT.Head] = obj.obj.GetComponent<UISprite>();
+                lockIcons[CharacterInfoForEquipment.eEQUIPMENT.HEAD] = obj.obj.GetComponent<UISprite>();
                 break;
             case "lock_ac0":
-                lockIcons[CharacterInfoForEquipment.eEQUIPMENT.Arm] = obj.obj.GetComponent<UISprite>();
+                lockIcons[CharacterInfoForEquipment.eEQUIPMENT.ACCESSORY] = obj.obj.GetComponent<UISprite>();
                 break;
 			case "button0":
 				SoundTriggerComponent.AddSoundComponent(obj.obj, SoundTriggerComponent.eSoundType.SE_OK);

@@ -108,12 +108,12 @@ public class CharacterSetEquipItemsComponent : GameObjectListComponentBase {
 			this.SetMainItem(slot,item,isSlotLock);
 		}
 		// Armor, helmet and accessory are single slots, locked only when their count is zero.
-		var isArmorSlotLock = G.RestrictionFeature.GetAvailableEquipmentSlotCont(Equipment.eEQUIPMENT_REGION.BODY_ARMOR) == 0;
+		var isArmorSlotLock = G.RestrictionFeature.GetAvailableEquipmentSlotCont(Equipment.eEQUIPMENT_REGION.BODY) == 0;
 		var armorSlot = CharacterInfoForEquipment.eEQUIPMENT.BODY;
 		var armorItem = editItem.GetItemInfo(armorSlot);
 		this.SetMainItem(armorSlot,armorItem,isArmorSlotLock);
 
-		var isHelmetSlotLock = G.RestrictionFeature.GetAvailableEquipmentSlotCont(Equipment.eEQUIPMENT_REGION.HELMET) == 0;
+		var isHelmetSlotLock = G.RestrictionFeature.GetAvailableEquipmentSlotCont(Equipment.eEQUIPMENT_REGION.HEAD) == 0;
 		var helmetSlot = CharacterInfoForEquipment.eEQUIPMENT.HEAD;
 		var helmetItem = editItem.GetItemInfo(helmetSlot);
 		this.SetMainItem(helmetSlot,helmetItem,isHelmetSlotLock);
@@ -124,7 +124,7 @@ public class CharacterSetEquipItemsComponent : GameObjectListComponentBase {
 		this.SetMainItem(accessorySlot,accessoryItem,isAccessorySlotLock);
 
 		if(supportGrid != null) {
-			var supportCont = G.RestrictionFeature.GetAvailableEquipmentSlotCont(Equipment.eEQUIPMENT_REGION.SUB);
+			var supportCont = G.RestrictionFeature.GetAvailableEquipmentSlotCont(Equipment.eEQUIPMENT_REGION.ASSIST);
 			var subItemIds = editItem.SubItemIds;
 			for(int i = 0; i < 20; i++) {
 				// With supportCont 5, indices 5 to 19 are locked unless an item fills them.

@@ -5,6 +5,7 @@ using LANRIVEX.Tables;
 using UniLinq;
 using UniRx;
 using UnityEngine;
+using Skill = LANRIVEX.Tables.Skill;
 
 /// <summary>
 /// Panel that previews an item power-up: current level and stats beside the result of adding the

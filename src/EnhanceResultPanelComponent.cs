@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using LANRIVEX;
 using LANRIVEX.Tables;
 using UniRx;
+using Skill = LANRIVEX.Tables.Skill;
 
 /// <summary>
 /// Result screen for an enhancement: shows the before and after stats, then walks through level-up

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using LANRIVEX.Tables;
+using Skill = LANRIVEX.Tables.Skill;
 
 /// <summary>
 /// Steps the skill-name label up one level at a time, replaying the tween for each step until the

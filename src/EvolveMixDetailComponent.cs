@@ -5,6 +5,7 @@ using UnityEngine;
 using LANRIVEX;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
+using Skill = LANRIVEX.Tables.Skill;
 
 /// <summary>
 /// Detail view for one evolve base item: levels, stats, skill, up to four materials, gold cost and

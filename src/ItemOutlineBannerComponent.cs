@@ -2,6 +2,7 @@ using LANRIVEX;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
 using UnityEngine;
+using Skill = LANRIVEX.Tables.Skill;
 
 /// <summary>
 /// バナーレイアウトのアイテム情報

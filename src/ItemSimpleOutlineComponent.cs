@@ -5,6 +5,7 @@ using UniRx;
 using LANRIVEX;
 using LANRIVEX.Tables;
 using Object = UnityEngine.Object;
+using Skill = LANRIVEX.Tables.Skill;
 
 /// <summary>
 /// 武器や防具の詳細表示。ステータスが2つしかないので、PBLE3パターン流用。

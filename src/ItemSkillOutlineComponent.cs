@@ -2,6 +2,7 @@ using UnityEngine;
 using UniRx;
 using LANRIVEX;
 using LANRIVEX.Tables;
+using Skill = LANRIVEX.Tables.Skill;
 
 public class ItemSkillOutlineComponent : ItemInfoComponent
 {

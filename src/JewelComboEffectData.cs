@@ -13,6 +13,22 @@ public class JewelComboEffectData
 	public List<int> effectPower = new List<int>();
 
 	/// <summary>
+	/// 効果の種類 (ジェムのボーナス区分の名前)
+	/// </summary>
+	public string EffectTypeText()
+	{
+		return G.JewelInventory.Util.MatchComboBonusCategory((byte)effectType).ToString();
+	}
+
+	/// <summary>
+	/// 発動に要る数
+	/// </summary>
+	public string NeedCountText()
+	{
+		return string.Format("{0}個装着で発動", needCount);
+	}
+
+	/// <summary>
 	/// Each full group of needCount jewels of this series makes one effect, taken from the highest
 	/// tiers first; a group's tier is the lowest among its jewels.
 	/// </summary>

@@ -5,6 +5,7 @@ using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using LANRIVEX.ItemUI;
 using LANRIVEX.UITemplate.Panel;
+using Skill = LANRIVEX.Tables.Skill;
 
 public class OldItemEnhanceTaskView
 {

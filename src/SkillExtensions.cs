@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using LANRIVEX.Tables;
+using Skill = LANRIVEX.Tables.Skill;
 
 public static class SkillExtensions
 {

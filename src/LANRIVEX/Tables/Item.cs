@@ -288,6 +288,16 @@ namespace LANRIVEX.Tables
         }
 
         /// <summary>
+        /// 素材がこの装備のスキルを上げうるか: 同じ継承 (種別, バリエーション, モデル) か、スキル上げ素材
+        /// </summary>
+        public bool CanLevelUpSkillMaterial(ItemInfo material)
+        {
+            Item master = material.Master;
+            return (item_type == master.item_type && variation == master.variation && model_id == master.model_id)
+                || master.item_type == Constants.ITEM_MAIN_CATEGORY_SKILL_LEVEL_UP_MATERIAL;
+        }
+
+        /// <summary>
         /// 武器は1, 防具は2, アクセサリは3 (eMainCategory の値)
         /// </summary>
         public byte GetMainCategory()
