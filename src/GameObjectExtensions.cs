@@ -17,4 +17,13 @@ using UnityEngine;
             }
         }
 
+        /// <summary>
+        /// パス ("a/b") で子オブジェクトを探す。見つからなければ null
+        /// </summary>
+        public static GameObject FindChild(this GameObject current, string path)
+        {
+            Transform child = current.transform.Find(path);
+            return child == null ? null : child.gameObject;
+        }
+
     }
