@@ -153,6 +153,11 @@ public class ParamHolder<T> {
         return default(U);
     }
 
+    // 指定したIDのレコードの最初の値の列 (1列目) を取り出す
+    public U Param<U>(T id) {
+        return Param<U>(id, 1);
+    }
+
     // 指定したIDのレコードから指定した列の値を取り出す
     public U Param<U>(T id, int cidx) {
         return ParamHolder<T>.Column<U>(Record(id), cidx);

@@ -44,7 +44,7 @@ namespace UniRx
 
 	/// <summary>A value that tells its subscribers when it changes; a new subscriber gets the current value first.</summary>
 	[Serializable]
-	public class ReactiveProperty<T> : IObservable<T>
+	public class ReactiveProperty<T> : IObservable<T>, IDisposable
 	{
 		readonly BehaviorSubject<T> m_subject;
 
@@ -66,6 +66,9 @@ namespace UniRx
 		public void SetValueAndForceNotify(T value) { m_subject.OnNext(value); }
 
 		public IDisposable Subscribe(IObserver<T> observer) { return m_subject.Subscribe(observer); }
+
+		/// <summary>Ends the subscriptions: each subscriber hears OnCompleted.</summary>
+		public void Dispose() { m_subject.OnCompleted(); }
 	}
 
 	/// <summary>A list that tells its subscribers of each add, remove and clear.</summary>

@@ -30,10 +30,10 @@ namespace LANRIVEX.Api
         public int m_errorCode;
         public string m_errorMessage = string.Empty;
 
-        public Action<ApiBase> m_completeCallback;
-        public Action<ApiBase, ApiErrorConfig.eACTION> m_errorCallback;
+        public ApiCompleteCallback m_completeCallback;
+        public ApiErrorCallback m_errorCallback;
 
-        public void Initialize(ApiErrorConfig.eSCREENID screenId, Action<ApiBase> onComplete, Action<ApiBase, ApiErrorConfig.eACTION> onError)
+        public void Initialize(ApiErrorConfig.eSCREENID screenId, ApiCompleteCallback onComplete, ApiErrorCallback onError)
         {
             m_screenId = screenId;
             m_completeCallback = onComplete;
