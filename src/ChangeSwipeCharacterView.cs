@@ -131,7 +131,7 @@ public class ChangeSwipeCharacterView : ObservableMonoBehaviour
 		// parts replaced, and only then links the models.
 		UpdateAsObservable().First(_ =>
 		{
-			return characterModels.All(obj => obj.State != eUNITSTATE.CREATE
+			return characterModels.All(obj => obj.State != eUNITSTATE.PREPARE
 				 && obj.State != eUNITSTATE.REPLACE_PARTS);
 		}).Subscribe(_ =>
 		{
@@ -292,7 +292,7 @@ public class ChangeSwipeCharacterView : ObservableMonoBehaviour
 		foreach (var childTransform in children)
 			childTransform.gameObject.layer = LayerMask.NameToLayer("GUI");
 
-		model.SetIdleMotion(eUNITMOTION.GUIMOTION);
+		model.SetIdleMotion(eUNITMOTION.IDLE);
 		model.Fighting();
 	}
 

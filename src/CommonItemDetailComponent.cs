@@ -201,13 +201,13 @@ public class CommonItemDetailComponent : GameObjectListComponentBase
 	{
 		// The dialog closes right after sending, so it does not stay open above the upgrade
 		// screen.
-		G.taskScheduler.SendMessage(TaskType.EquipTask, (ushort)MessageType.EquipTask.JewelSocketTask, CurrentItemInfo);
+		G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToJewelTop, CurrentItemInfo);
 		PlayAnimation(eAnimationType.Close);
 	}
 
 	void GoToEnhanceTask()
 	{
-		G.taskScheduler.SendMessage(TaskType.EquipTask, (ushort)MessageType.EquipTask.EnhanceTask, CurrentItemInfo);
+		G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToItemEnhance, CurrentItemInfo);
 		PlayAnimation(eAnimationType.Close);
 	}
 

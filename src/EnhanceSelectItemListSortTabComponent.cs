@@ -28,28 +28,28 @@ public class EnhanceSelectItemListSortTabComponent : MonoBehaviour
 			// The sound is played only while the toggle is active and enabled, which keeps it
 			// silent while the tabs are inactive.
 			if(UIToggle.current.isActiveAndEnabled){
-				SoundTriggerComponent.PlaySound( SoundTriggerComponent.eSoundType.SE_PUSH );
+				SoundTriggerComponent.PlaySound( SoundTriggerComponent.eSoundType.SE_PUSH, eSOUNDPRIORITY.SYSTEM_SE );
 			}
             this.SerectTab(UIToggle.current.value, eCLASS.NONE);
         });
         EventDelegate.Add(self.FindChild("Grp_Bottom_Anim/Grp_tabs/Grp_tab1").GetComponent<UIToggle>().onChange, () =>
         {
 			if(UIToggle.current.isActiveAndEnabled){
-				SoundTriggerComponent.PlaySound( SoundTriggerComponent.eSoundType.SE_PUSH );
+				SoundTriggerComponent.PlaySound( SoundTriggerComponent.eSoundType.SE_PUSH, eSOUNDPRIORITY.SYSTEM_SE );
 			}
             this.SerectTab(UIToggle.current.value, eCLASS.KNIGHT);
         });
         EventDelegate.Add(self.FindChild("Grp_Bottom_Anim/Grp_tabs/Grp_tab2").GetComponent<UIToggle>().onChange, () =>
         {
 			if(UIToggle.current.isActiveAndEnabled){
-				SoundTriggerComponent.PlaySound( SoundTriggerComponent.eSoundType.SE_PUSH );
+				SoundTriggerComponent.PlaySound( SoundTriggerComponent.eSoundType.SE_PUSH, eSOUNDPRIORITY.SYSTEM_SE );
 			}
             this.SerectTab(UIToggle.current.value, eCLASS.HEALER);
         });
         EventDelegate.Add(self.FindChild("Grp_Bottom_Anim/Grp_tabs/Grp_tab3").GetComponent<UIToggle>().onChange, () =>
         {
 			if(UIToggle.current.isActiveAndEnabled){
-				SoundTriggerComponent.PlaySound( SoundTriggerComponent.eSoundType.SE_PUSH );
+				SoundTriggerComponent.PlaySound( SoundTriggerComponent.eSoundType.SE_PUSH, eSOUNDPRIORITY.SYSTEM_SE );
 			}
             this.SerectTab(UIToggle.current.value, eCLASS.HUNTER);
         });

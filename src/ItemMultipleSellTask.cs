@@ -59,8 +59,7 @@ public class ItemMultipleSellTask : TaskBase
 
     public override void LoadBackground()
     {
-        G.taskScheduler.SendMessage(TaskType.Background, BackgroundTask.MessageID_AddBackground,
-            BackgroundTask.BACKGROUND_BACK_ID_GUILD);
+        G.taskScheduler.SendMessage(TaskType.Background, BackgroundTask.MessageID_SetEnable, 2);
     }
 
     /// <summary>
@@ -244,7 +243,7 @@ public class ItemMultipleSellTask : TaskBase
         var req = (ApiItemSell)api;
 
         //재화 갱신
-        G.UserInfo.gold = (uint)req.ApiResponse.Get().Gold;
+        G.UserInfo.gold = (uint)req.ApiResponse.Value.Gold;
 
         foreach (var id in req.Request.ItemIds)
         {
@@ -255,7 +254,7 @@ public class ItemMultipleSellTask : TaskBase
 
         Properties.SelectedItems.Clear();
 
-        taskView.Controller.ItemIconllList.UpdateItemList(G.ItemInventory.Inventory, eCLASS.NONE);
+        taskView.Controller.ItemIconllList.UpdateItemList(G.ItemInventory.Inventory, eCLASS.NONE, null);
     }
 
     void OnSellError(ApiBase api, ApiErrorConfig.eACTION errorAction)

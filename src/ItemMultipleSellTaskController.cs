@@ -33,7 +33,7 @@ public class ItemMultipleSellTaskController : MonoBehaviour
         var text = LANRIVEX.Tables.String.Format(395218u, new object[]{ sellItems.Count, totalSellingPrice });
         CommonUITask.ShowBackOkDialog(text, null,() => {
 			// Posted only when the dialog's OK is pressed; the back button does nothing here.
-			G.taskScheduler.PostMessage(TaskType.ItemSell, (ushort)CommonUITask.eUpdateType.CONFIRMISHIMASETA, null);
+			G.taskScheduler.PostMessage(TaskType.ItemSell, ItemMultipleSellTask.MessageID_SellSelectedItems, null);
         });
     }
 

@@ -57,7 +57,7 @@ public class ItemOutlineComponent : ItemInfoComponent
         // 対象クラスアイコン
         if (classIcon != null)
         {
-            var currentCode = (byte)ItemExtensions.GetClassCode(info.Master);
+            var currentCode = (byte)info.Master.GetClassCode();
             // Class code 0 clears the sprite. Any other code n uses "txt_job_n".
             classIcon.spriteName = currentCode == 0 ? string.Empty : string.Format(classIconNameFormat, currentCode);
         }

@@ -31,7 +31,7 @@ public class JewelEffectViewComponent : MonoBehaviour
 		var util = G.JewelInventory.Util;
 
 		// Master options use the master type as their ID, and other options use the sub value.
-		byte techID = optionType == JewelTypeInfo.eOptionType.Master
+		byte techID = optionType == JewelTypeInfo.eOptionType.Main
 			? jewel.Master.type
 			: jewel.Sub;
 

@@ -178,7 +178,7 @@ public class JewelEquipmentController : IJewelEnhancementUIController
 	private void InitializeEnhancePanel(ConfirmJewelEnhancementPanelComponent panel)
 	{
 		panel.EnhanceButton.ClickAsObservable()
-		.Where(_ => panel.CurrentState.Value == ConfirmJewelEnhancementPanelComponent.State.None && model.IsWaitingForReponseOfJewelEnhanceApi == false)
+		.Where(_ => panel.CurrentState.Value == ConfirmJewelEnhancementPanelComponent.ePanelState.Ready && model.IsWaitingForReponseOfJewelEnhanceApi == false)
 		.Subscribe(_ =>
 		{
 			model.EnhanceJewelApi(panel.CurrentJewelInfo, (after, isSuccess) =>

@@ -163,16 +163,16 @@ public class MaterialSelectItemListComponent : ItemListComponent
 
     void OnAllRemoveSelectedItems()
     {
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.MixStateAnimationTask, 10036);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, 10036);
     }
 
     void OnSelectDone()
     {
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.MixStateAnimationTask, 10099);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, 10099);
     }
 
     void OnRecommendButton()
     {
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.MixStateAnimationTask, 10035);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, 10035);
     }
 }

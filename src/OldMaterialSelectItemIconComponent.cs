@@ -2,7 +2,7 @@ public class OldMaterialSelectItemIconComponent : ItemIconComponent
 {
     public override void OnItemButton()
     {
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.MixStateAnimationTask, 10031, currentItemInfo.Id);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, 10031, currentItemInfo.Id);
     }
 
     /// <summary>

@@ -75,7 +75,7 @@ public class Pnl_GemListComponent : GameObjectListComponentBase {
     jewelIconList.Initialize(
       CurrentGameObjectList.FindByName("grid").GetComponent<UIGrid>(),
       CurrentGameObjectList.FindByName("scrollview").GetComponent<UIScrollView>(),
-      isMultiSelectMode: true);
+      isDisableCursor: true);
     // The pool is sized to the user's gem limit, enough for one mark per owned gem.
     checkMarkIconPool.Initialize(
       G.UserInfo.ItemLimits.Jewel,

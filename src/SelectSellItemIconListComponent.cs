@@ -192,17 +192,17 @@ public class SelectSellItemIconListComponent : ItemListComponent
 
     private void OnConfirmSellItemsButton()
     {
-        G.taskScheduler.PostMessage(TaskType.ItemSell, (ushort)CommonUITask.eUpdateType.CONFIRM, null);
+        G.taskScheduler.PostMessage(TaskType.ItemSell, ItemMultipleSellTask.MessageID_OpenConfirmModal, null);
     }
 
     private void OnResetSelectItemsButton()
     {
-        G.taskScheduler.PostMessage(TaskType.ItemSell, (ushort)CommonUITask.eUpdateType.RESETSELECTITEMS, null);
+        G.taskScheduler.PostMessage(TaskType.ItemSell, ItemMultipleSellTask.MessageID_ResetSelectedItems, null);
     }
 
     public override void OnSelectedSortTab(eCLASS type)
     {
-        G.taskScheduler.PostMessage(TaskType.ItemSell, (ushort)CommonUITask.eUpdateType.CLICKSORT, type);
+        G.taskScheduler.PostMessage(TaskType.ItemSell, ItemMultipleSellTask.MessageID_SortInventoryByClass, type);
     }
 
     public void Open()

@@ -7,7 +7,7 @@ public class SellSelectItemIconComponent : ItemIconComponent
 {
 	public override void OnItemButton()
 	{
-		G.taskScheduler.PostMessage(TaskType.ItemSell, (ushort)CommonUITask.eUpdateType.TRYSTARTMULTIMESELLING, currentItemInfo);
+		G.taskScheduler.PostMessage(TaskType.ItemSell, ItemMultipleSellTask.MessageID_SelectSellItem, currentItemInfo);
     }
 
     //装着中はボタンを押せない

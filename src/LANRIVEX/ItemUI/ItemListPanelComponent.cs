@@ -107,16 +107,16 @@ namespace LANRIVEX.ItemUI
  
 		protected void OnEnableTab (int id)
 		{
-			// Tab ids are read as unit types; any id other than knight, healer or hunter selects
+			// Tab ids are read as class codes; any id other than knight, healer or hunter selects
 			// all classes.
-			switch ((eUNIT_TYPE)id) {
-			case eUNIT_TYPE.KNIGHT:
+			switch ((eCLASS)id) {
+			case eCLASS.KNIGHT:
 				OnSelectedSortTab(eCLASS.KNIGHT);
 				break;
-			case eUNIT_TYPE.HEALER:
+			case eCLASS.HEALER:
 				OnSelectedSortTab(eCLASS.HEALER);
 				break;
-			case eUNIT_TYPE.HUNTER:
+			case eCLASS.HUNTER:
 				OnSelectedSortTab(eCLASS.HUNTER);
 				break;
 			default:

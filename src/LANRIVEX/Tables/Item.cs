@@ -298,6 +298,14 @@ namespace LANRIVEX.Tables
         }
 
         /// <summary>
+        /// アイテムのアイコン
+        /// </summary>
+        public UnityEngine.Texture GetItemTexture()
+        {
+            return G.dataloadManager.LoadAsItemIcon(item_id);
+        }
+
+        /// <summary>
         /// 武器は1, 防具は2, アクセサリは3 (eMainCategory の値)
         /// </summary>
         public byte GetMainCategory()

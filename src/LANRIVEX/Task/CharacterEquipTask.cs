@@ -132,9 +132,9 @@ namespace LANRIVEX.Task
 			this.topControl.OnInitialize();
 
 			// モーダル再生OFF
-			G.taskScheduler.PostMessage(TaskType.MapMain, 20012, null);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, 20012, null);
 			// カメラ追従
-			G.taskScheduler.PostMessage(TaskType.MapMain, 20014, false);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, 20014, false);
 		}
 
 		/// <summary>
@@ -307,7 +307,7 @@ namespace LANRIVEX.Task
 			HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(this, true, true, OnClickBackButton));
 
 			// Turns camera follow back on after StartDataLoad turned it off.
-			G.taskScheduler.PostMessage(TaskType.MapMain, 20014, true);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, 20014, true);
 			LoadingUITask.Hide(loadingFlag);
 			// Setting this lets LoadTaskData leave its wait loop.
 			this.loadState = eLOADSTATE.LOAD_COMPLETE;
