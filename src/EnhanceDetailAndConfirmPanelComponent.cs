@@ -5,7 +5,6 @@ using LANRIVEX.Tables;
 using UniLinq;
 using UniRx;
 using UnityEngine;
-using Skill = LANRIVEX.Tables.Skill;
 
 /// <summary>
 /// Panel that previews an item power-up: current level and stats beside the result of adding the
@@ -204,7 +203,7 @@ public class EnhanceDetailAndConfirmPanelComponent : GameObjectListComponentBase
 		EnableEnhancedStatus(materialIds != null && materialIds.Count > 0);
 		itemEnhancedLevel.text = enhancedLevel.ToString();
 		baseItemIcon.Initialize(currentItem);
-		Skill skill1 = new Skill(currentItem.Master.skill1);
+		LANRIVEX.Tables.Skill skill1 = new LANRIVEX.Tables.Skill(currentItem.Master.skill1);
 		skillOutlineComponent.SetSkill(skill1, currentItem.Skill1Lv);
 		UpdateMaterialIcons(materialIds);
 		uint needMoney = ItemTaskUtils.CalcItemEnhancePrice(currentItem, (uint)((materialIds != null) ? materialIds.Count : 0));
@@ -285,7 +284,7 @@ public class EnhanceDetailAndConfirmPanelComponent : GameObjectListComponentBase
 		}
 		else if (baseItemIcon.currentItemInfo != null)
 		{
-			Skill skill1 = new Skill(baseItemIcon.currentItemInfo.Master.skill1);
+			LANRIVEX.Tables.Skill skill1 = new LANRIVEX.Tables.Skill(baseItemIcon.currentItemInfo.Master.skill1);
 			skillOutlineComponent.SetSkill(skill1, baseItemIcon.currentItemInfo.Skill1Lv);
 		}
 	}

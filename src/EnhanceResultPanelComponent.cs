@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using LANRIVEX;
 using LANRIVEX.Tables;
 using UniRx;
-using Skill = LANRIVEX.Tables.Skill;
 
 /// <summary>
 /// Result screen for an enhancement: shows the before and after stats, then walks through level-up
@@ -240,7 +239,7 @@ public class EnhanceResultPanelComponent : GameObjectListComponentBase, IItemEnh
 		SetAfterItemInfoUI (expectedStatus);
 
 		baseItemIcon.Initialize (currentItem);
-		Skill skillMaster = new Skill (currentItem.Master.skill1);
+		LANRIVEX.Tables.Skill skillMaster = new LANRIVEX.Tables.Skill (currentItem.Master.skill1);
 		SetSkillUI (skillMaster, currentItem.Skill1Lv);
 
 	}
@@ -271,7 +270,7 @@ public class EnhanceResultPanelComponent : GameObjectListComponentBase, IItemEnh
 		enhancedAccuracy.text = enhancedStatus.GetStatus (Item.eStatus.Accuracy).ToString ();
 	}
 
-	public void SetSkillUI(Skill skill, byte level)
+	public void SetSkillUI(LANRIVEX.Tables.Skill skill, byte level)
 	{
 		skillOutlineComponent.SetSkill (skill, level);
 	}

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using LANRIVEX.Tables;
-using Skill = LANRIVEX.Tables.Skill;
 
 /// <summary>
 /// Steps the skill-name label up one level at a time, replaying the tween for each step until the
@@ -15,7 +14,7 @@ public class EnhanceSkillLevelupAnimation : MonoBehaviour {
 	Action OnComplete;
 	int beforeLevel = 0;
 	ItemInfo afterItemInfo;
-	Skill skillMaster;
+	LANRIVEX.Tables.Skill skillMaster;
 
 	public void Initialize (
 		UILabel levelLabel,
@@ -32,7 +31,7 @@ public class EnhanceSkillLevelupAnimation : MonoBehaviour {
 		beforeLevel = before;
 		afterItemInfo = after;
 		OnComplete = onComplete;
-		skillMaster = new Skill (afterItemInfo.Master.skill1);
+		skillMaster = new LANRIVEX.Tables.Skill (afterItemInfo.Master.skill1);
 		LevelUp ();
 	}
 

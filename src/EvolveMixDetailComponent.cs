@@ -5,7 +5,6 @@ using UnityEngine;
 using LANRIVEX;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
-using Skill = LANRIVEX.Tables.Skill;
 
 /// <summary>
 /// Detail view for one evolve base item: levels, stats, skill, up to four materials, gold cost and
@@ -266,7 +265,7 @@ public class EvolveMixDetailComponent : GameObjectListComponentBase
 
 		public void Set(ItemInfo itemInfo)
 		{
-			Skill skillParam = new Skill(itemInfo.Master.skill1);
+			LANRIVEX.Tables.Skill skillParam = new LANRIVEX.Tables.Skill(itemInfo.Master.skill1);
 			elementSprite.spriteName = "ico_skills_element_" + (byte)skillParam.sub_attribute;
 			skillSprite.spriteName = "ico_skills_mark_" + (byte)skillParam.mark_category;
 			skillNameLabel.text = skillParam.oneLineSkillName;

@@ -5,7 +5,6 @@ using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using LANRIVEX.ItemUI;
 using LANRIVEX.UITemplate.Panel;
-using Skill = LANRIVEX.Tables.Skill;
 
 public class OldItemEnhanceTaskView
 {
@@ -440,7 +439,7 @@ public class OldItemEnhanceTaskView
 		var tempItem = new Item(baseItemInfo.MasterItemId);
 
 		if (number == 1)
-			skillDetailDialog.Show(new Skill(tempItem.skill1), baseItemInfo.Skill1Lv);
+			skillDetailDialog.Show(new LANRIVEX.Tables.Skill(tempItem.skill1), baseItemInfo.Skill1Lv);
 	}
 	#endregion
 }
