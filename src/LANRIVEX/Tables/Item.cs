@@ -290,11 +290,10 @@ namespace LANRIVEX.Tables
         /// <summary>
         /// 素材がこの装備のスキルを上げうるか: 同じ継承 (種別, バリエーション, モデル) か、スキル上げ素材
         /// </summary>
-        public bool CanLevelUpSkillMaterial(ItemInfo material)
+        public bool CanLevelUpSkillMaterial(Item material)
         {
-            Item master = material.Master;
-            return (item_type == master.item_type && variation == master.variation && model_id == master.model_id)
-                || master.item_type == Constants.ITEM_MAIN_CATEGORY_SKILL_LEVEL_UP_MATERIAL;
+            return (item_type == material.item_type && variation == material.variation && model_id == material.model_id)
+                || material.item_type == Constants.ITEM_MAIN_CATEGORY_SKILL_LEVEL_UP_MATERIAL;
         }
 
         /// <summary>

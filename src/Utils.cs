@@ -1,8 +1,8 @@
-namespace LANRIVEX.Utils
+/// <summary>
+/// パラメータ計算用
+/// </summary>
+public static class Utils
 {
-	/// <summary>
-	/// パラメータ計算用
-	/// </summary>
 	public static class Math
 	{
 		/// <summary>
