@@ -38,19 +38,19 @@ public class ItemStatusAndElementComponent : ItemInfoComponent
 
 	private void SetCurrentStatus(ItemBattleStatus status)
 	{
-		SetParams(Item.eStatus.LV_HP, status.hp.ToString());
-		SetParams(Item.eStatus.LV_ATTACK, status.atk.ToString());
-		SetParams(Item.eStatus.LV_DEFENCE, status.def.ToString());
-		SetParams(Item.eStatus.LV_ACCURACY, status.accuracy.ToString());
-		SetParams(Item.eStatus.LV_EVASION, status.evasion.ToString());
-		SetParams(Item.eStatus.LV_TECHNIQUE, status.technique.ToString());
-		SetParams(Item.eStatus.LV_SKILL_CRITICAL, status.critical.ToString());
+		SetParams(Item.eStatus.HP, status.hp.ToString());
+		SetParams(Item.eStatus.Attack, status.atk.ToString());
+		SetParams(Item.eStatus.Defense, status.def.ToString());
+		SetParams(Item.eStatus.Accuracy, status.accuracy.ToString());
+		SetParams(Item.eStatus.Evasion, status.evasion.ToString());
+		SetParams(Item.eStatus.Technique, status.technique.ToString());
+		SetParams(Item.eStatus.Critical, status.critical.ToString());
 
-		SetParams(Item.eStatus.ELE_FIRE, status.element_fire.ToString());
-		SetParams(Item.eStatus.ELE_WATER, status.element_water.ToString());
-		SetParams(Item.eStatus.ELE_TREE, status.element_tree.ToString());
-		SetParams(Item.eStatus.ELE_LIGHT, status.element_light.ToString());
-		SetParams(Item.eStatus.ELE_DARK, status.element_dark.ToString());
+		SetParams(Item.eStatus.Fire, status.element_fire.ToString());
+		SetParams(Item.eStatus.Water, status.element_water.ToString());
+		SetParams(Item.eStatus.Tree, status.element_tree.ToString());
+		SetParams(Item.eStatus.Light, status.element_light.ToString());
+		SetParams(Item.eStatus.Dark, status.element_dark.ToString());
 	}
 
 	#endregion
@@ -62,19 +62,19 @@ public class ItemStatusAndElementComponent : ItemInfoComponent
 		// hp, atk and def are cast to int before widening to long; the other fields pass their
 		// difference directly. For example, after atk 120 and before 100 shows "120" with a
 		// positive-coloured "(+20)".
-		SetParams(Item.eStatus.LV_HP		, status.hp.ToString()		, (int)(status.hp - diffSource.hp));
-		SetParams(Item.eStatus.LV_ATTACK	, status.atk.ToString()		, (int)(status.atk - diffSource.atk));
-		SetParams(Item.eStatus.LV_DEFENCE	, status.def.ToString()		, (int)(status.def - diffSource.def));
-		SetParams(Item.eStatus.LV_ACCURACY	, status.accuracy.ToString(), (status.accuracy - diffSource.accuracy));
-		SetParams(Item.eStatus.LV_EVASION	, status.evasion.ToString()	, (status.evasion - diffSource.evasion));
-		SetParams(Item.eStatus.LV_TECHNIQUE	, status.technique.ToString()	, (status.technique - diffSource.technique));
-		SetParams(Item.eStatus.LV_SKILL_CRITICAL	, status.critical.ToString()	, (status.critical - diffSource.critical));
+		SetParams(Item.eStatus.HP		, status.hp.ToString()		, (int)(status.hp - diffSource.hp));
+		SetParams(Item.eStatus.Attack	, status.atk.ToString()		, (int)(status.atk - diffSource.atk));
+		SetParams(Item.eStatus.Defense	, status.def.ToString()		, (int)(status.def - diffSource.def));
+		SetParams(Item.eStatus.Accuracy	, status.accuracy.ToString(), (status.accuracy - diffSource.accuracy));
+		SetParams(Item.eStatus.Evasion	, status.evasion.ToString()	, (status.evasion - diffSource.evasion));
+		SetParams(Item.eStatus.Technique	, status.technique.ToString()	, (status.technique - diffSource.technique));
+		SetParams(Item.eStatus.Critical	, status.critical.ToString()	, (status.critical - diffSource.critical));
 
-		SetParams(Item.eStatus.ELE_FIRE		, status.element_fire.ToString()	, (status.element_fire - diffSource.element_fire));
-		SetParams(Item.eStatus.ELE_WATER	, status.element_water.ToString()	, (status.element_water - diffSource.element_water));
-		SetParams(Item.eStatus.ELE_TREE		, status.element_tree.ToString()	, (status.element_tree - diffSource.element_tree));
-		SetParams(Item.eStatus.ELE_LIGHT	, status.element_light.ToString()	, (status.element_light - diffSource.element_light));
-		SetParams(Item.eStatus.ELE_DARK		, status.element_dark.ToString()	, (status.element_dark - diffSource.element_dark));
+		SetParams(Item.eStatus.Fire		, status.element_fire.ToString()	, (status.element_fire - diffSource.element_fire));
+		SetParams(Item.eStatus.Water	, status.element_water.ToString()	, (status.element_water - diffSource.element_water));
+		SetParams(Item.eStatus.Tree		, status.element_tree.ToString()	, (status.element_tree - diffSource.element_tree));
+		SetParams(Item.eStatus.Light	, status.element_light.ToString()	, (status.element_light - diffSource.element_light));
+		SetParams(Item.eStatus.Dark		, status.element_dark.ToString()	, (status.element_dark - diffSource.element_dark));
 	}
 
 	private void SetParams(Item.eStatus type, string text)
@@ -119,40 +119,40 @@ public class ItemStatusAndElementComponent : ItemInfoComponent
 		{
 			case "HP_objectList":
 				// Dictionary.Add throws if the same node name appears twice.
-				statusObjects.Add((byte)Item.eStatus.LV_HP, obj.obj);
+				statusObjects.Add((byte)Item.eStatus.HP, obj.obj);
 				break;
 			case "attack_objectList":
-				statusObjects.Add((byte)Item.eStatus.LV_ATTACK, obj.obj);
+				statusObjects.Add((byte)Item.eStatus.Attack, obj.obj);
 				break;
 			case "defense_objectList":
-				statusObjects.Add((byte)Item.eStatus.LV_DEFENCE, obj.obj);
+				statusObjects.Add((byte)Item.eStatus.Defense, obj.obj);
 				break;
 			case "accuracy_objectList":
-				statusObjects.Add((byte)Item.eStatus.LV_ACCURACY, obj.obj);
+				statusObjects.Add((byte)Item.eStatus.Accuracy, obj.obj);
 				break;
 			case "evasion_objectList":
-				statusObjects.Add((byte)Item.eStatus.LV_EVASION, obj.obj);
+				statusObjects.Add((byte)Item.eStatus.Evasion, obj.obj);
 				break;
 			case "technique_objectList":
-				statusObjects.Add((byte)Item.eStatus.LV_TECHNIQUE, obj.obj);
+				statusObjects.Add((byte)Item.eStatus.Technique, obj.obj);
 				break;
 			case "critical_objectList":
-				statusObjects.Add((byte)Item.eStatus.LV_SKILL_CRITICAL, obj.obj);
+				statusObjects.Add((byte)Item.eStatus.Critical, obj.obj);
 				break;
 			case "fire_objectList":
-				statusObjects.Add((byte)Item.eStatus.ELE_FIRE, obj.obj);
+				statusObjects.Add((byte)Item.eStatus.Fire, obj.obj);
 				break;
 			case "water_objectList":
-				statusObjects.Add((byte)Item.eStatus.ELE_WATER, obj.obj);
+				statusObjects.Add((byte)Item.eStatus.Water, obj.obj);
 				break;
 			case "tree_objectList":
-				statusObjects.Add((byte)Item.eStatus.ELE_TREE, obj.obj);
+				statusObjects.Add((byte)Item.eStatus.Tree, obj.obj);
 				break;
 			case "light_objectList":
-				statusObjects.Add((byte)Item.eStatus.ELE_LIGHT, obj.obj);
+				statusObjects.Add((byte)Item.eStatus.Light, obj.obj);
 				break;
 			case "dark_objectList":
-				statusObjects.Add((byte)Item.eStatus.ELE_DARK, obj.obj);
+				statusObjects.Add((byte)Item.eStatus.Dark, obj.obj);
 				break;
 			default:
 				break;

@@ -435,9 +435,8 @@ namespace LANRIVEX.Task
                     nextTask = new CharacterEquipTask((CharacterEquipTask.EntryArgs)param);
                     break;
 
-                //　古い進化画面
                 case TaskType.ItemEvolve:
-                    nextTask = new OldItemEnhanceTask();
+                    nextTask = new ItemEvolveTask();
                     break;
 
                 case TaskType.ItemSell:
