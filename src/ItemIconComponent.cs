@@ -466,10 +466,10 @@ public class ItemIconComponent : GameObjectListComponentBase, IItemInfomation
 
     public virtual void OnLongTapItemButton()
     {
-        // Empty slots ignore the long tap; otherwise the item goes to the items task as a message.
+        // Empty slots ignore the long tap; otherwise the common UI opens the item detail.
         if (this.currentItemInfo != null)
         {
-            G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemsOperation, 10010, this.currentItemInfo);
+            G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CommonUI, 10010, this.currentItemInfo);
         }
     }
 
