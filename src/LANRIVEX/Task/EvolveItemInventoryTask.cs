@@ -11,9 +11,8 @@ namespace LANRIVEX.Task
 
 		public override void LoadBackground()
 		{
-			// Switches the shared background to the equipment background; the trailing 2 is passed
-			// on as given.
-			G.taskScheduler.SendMessage(TaskType.BackgroundUnityChan, (ushort)BackgroundUnityChanTask.BACKGROUND_STATE.CONTINUITY_EQUIPMENT, 2);
+			// Switches the shared background to the equipment background.
+			G.taskScheduler.SendMessage(TaskType.Background, BackgroundTask.MessageID_SetEnable, 2);
 		}
 
 		public override void OnAddTask()
@@ -37,11 +36,6 @@ namespace LANRIVEX.Task
 		{
 			base.OnInitialize();
 			taskView.Initialize();
-
-			//アイテムソートをアイテム強化専に
-			G.taskScheduler.PostMessage(TaskType.EquipmentSetting, (ushort)PageChangerTask.ePAGE.EQUIPMENT_EVOLVE_ITEM_SORT, (System.Action)null);
-
-			G.taskScheduler.PostMessage(TaskType.EquipmentSetting, (ushort)EquipmentSetting.MessageId.EVOLVEITEM_INVENTORY_TASK_INITIALIZE, true);
 		}
 
 		public override void OnRelease()

@@ -53,6 +53,10 @@ namespace LANRIVEX.Task
 			ushort listPanel = uiManager.addPanel(MixBaseItemSelectPanel.GetPrefabPath);
 			itemListPanel = uiManager.getGameObject(listPanel).AddComponent<EvolveBaseSelectItemListPanelComponent>();
 			itemListPanel.Initialize(false);
+			itemListPanel.PushEvolveMaterial = () =>
+			{
+				LoadTaskManager.Load(new LoadTask.LoadSetting(this, new EvolveItemInventoryTask()) { isFadeOut = false });
+			};
 			ushort detailPanel = uiManager.addPanel(DetailPrefabPath);
 			detailComponent = uiManager.getGameObject(detailPanel).AddComponent<EvolveMixDetailComponent>();
 			itemListPanel.UpdateItemList(G.ItemInventory.Inventory, () =>
