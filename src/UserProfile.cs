@@ -4,6 +4,7 @@ using LANRIVEX.Tables;
 using LANRIVEX.Units;
 using UniLinq;
 using LANRIVEX.Utils;
+using Equipment = LANRIVEX.Utils.Equipment;
 
 /// <summary>
 /// Another player's profile as received from the API, with equipment, items and battle power.
