@@ -58,6 +58,7 @@ public class GameMainObject : MonoBehaviour
 			MainCameraGroup.transform.SetParent(transform, false);
 		}
 		m_UIManager = new UIManager();
+		Registry.Initialize();
 		WebRequestManager.Setup(gameObject);
 		new LANRIVEX.Task.TaskScheduler();
 	}

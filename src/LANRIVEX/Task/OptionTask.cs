@@ -1,10 +1,8 @@
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
-using LANRIVEX.UITemplate.Button;
 using LANRIVEX.Utils;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace LANRIVEX.Task
 {
