@@ -154,7 +154,7 @@ public class ParamHolder<T> {
     }
 
     // 指定したIDのレコードから指定した列の値を取り出す
-    public U Param<U>(T id, int cidx) {
+    public U Param<U>(T id, int cidx = 1) {
         return ParamHolder<T>.Column<U>(Record(id), cidx);
     }
 

@@ -88,7 +88,8 @@ namespace LANRIVEX
 				NONE = 0,
 				START = 1,
 				WIN = 2,
-				LOSE = 3
+				LOSE = 3,
+				BATTLE = START,
 			};
 
 			/// <summary>

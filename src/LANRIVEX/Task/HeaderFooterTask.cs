@@ -9,6 +9,8 @@ namespace LANRIVEX.Task
 	// ヘッダー・フッター
 	public class HeaderFooterTask : TaskBase
 	{
+		public const TaskType TASKCODE = TaskType.HeaderFooterTask;
+
 		public enum FooterButtonType : byte
 		{
             NONE = 0x00,	// 未設定

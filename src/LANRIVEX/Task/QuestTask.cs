@@ -352,38 +352,38 @@ namespace LANRIVEX.Task
 
                 //よそいき変更へ
                 case Mission.eLINK.EQUIPMENT_TOP_AND_MAIN_TAB:
-                    Wipe(CharacterEquipControlMiddleTask.MESSAGE_ID_UPDATE_EQUIP, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.MAIN, G.UserInfo.leaderJobCode));
+                    Wipe(HeaderFooterTask.MessageID_GoToCharacterEquipFromMission, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.MAIN, G.UserInfo.leaderJobCode));
                     break;
                 case Mission.eLINK.EQUIPMENT_TOP_AND_SUB_TAB:
-                    Wipe(CharacterEquipControlMiddleTask.MESSAGE_ID_UPDATE_EQUIP, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.SUB, G.UserInfo.leaderJobCode));
+                    Wipe(HeaderFooterTask.MessageID_GoToCharacterEquipFromMission, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.SUB, G.UserInfo.leaderJobCode));
                     break;
                 case Mission.eLINK.EQUIPMENT_TOP_AND_EQUIPMENT_SET:
-                    Wipe(CharacterEquipControlMiddleTask.MESSAGE_ID_UPDATE_EQUIP, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.SET, G.UserInfo.leaderJobCode));
+                    Wipe(HeaderFooterTask.MessageID_GoToCharacterEquipFromMission, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.SET, G.UserInfo.leaderJobCode));
                     break;
 
                 //キャラクター編成へ遷移させます
                 case Mission.eLINK.CHARACTER_TOP:
-                    Wipe(CharacterMainTask.MESSAGE_ID_OPEN_CHARACTER_TAB_PARTYCONFIG, null);
+                    Wipe(HeaderFooterTask.MessageID_GoToAreaCharacter, null);
                     break;
 
                 //キャラクター強化テストへ遷移させます
                 case Mission.eLINK.CHARACTER_ENHANCE:
-                    Wipe(CharacterMainTask.MESSAGE_ID_OPEN_CHARACTER_TAB_ENHANCE, null);
+                    Wipe(HeaderFooterTask.MessageID_GoToCharacterEnhanceFromMission, null);
                     break;
 
                 //キャラクター転職へ遷移させます
                 case Mission.eLINK.CHARACTER_EVOLUTION:
-                    Wipe(CharacterMainTask.MESSAGE_ID_OPEN_CHARACTER_TAB_EVOLUTION, null);
+                    Wipe(HeaderFooterTask.MessageID_GoToCharacterEvolutionFromMission, null);
                     break;
 
                 //キャラクターのインベントリへ遷移させます
                 case Mission.eLINK.CHARACTER_INVENTRY:
-                    Wipe(CharacterMainTask.MESSAGE_ID_OPEN_CHARACTER_TAB_INVENTRY, null);
+                    Wipe(HeaderFooterTask.MessageID_GoToCharacterInventoryFromMission, null);
                     break;
 
                 // キャラクター錬成
                 case Mission.eLINK.CHARACTER_JEWEL:
-                    Wipe(CharacterMainTask.MESSAGE_ID_OPEN_CHARACTER_TAB_JEWEL, G.UserInfo.leaderJobCode);
+                    Wipe(HeaderFooterTask.MessageID_GoToCharacterJewelFromMission, G.UserInfo.leaderJobCode);
                     break;
 
                 //ガチャのトップへ遷移させます
