@@ -36,35 +36,35 @@ public class FooterViewComponent : GameObjectListComponentBase {
 		base.SetupByGameObjectData(obj);
 		switch(obj.name) {
 			case "lobby_button" :
-				footerButtons.Add(HeaderFooterTask.FooterButtonType.Lobby, obj.obj.GetComponent<UIButton>());
+				footerButtons.Add(HeaderFooterTask.FooterButtonType.LobbyTop, obj.obj.GetComponent<UIButton>());
 				EventDelegate.Add(
 					obj.obj.GetComponent<UIButton>().onClick,
 					ChangeQuest
 				);
 				break;
 			case "arena_button" :
-				footerButtons.Add(HeaderFooterTask.FooterButtonType.Arena, obj.obj.GetComponent<UIButton>());
+				footerButtons.Add(HeaderFooterTask.FooterButtonType.ArenaTop, obj.obj.GetComponent<UIButton>());
 				EventDelegate.Add(
 					obj.obj.GetComponent<UIButton>().onClick,
 					ChangeArena
 				);
 				break;
 			case "gacha_button" :
-				footerButtons.Add(HeaderFooterTask.FooterButtonType.Gacha, obj.obj.GetComponent<UIButton>());
+				footerButtons.Add(HeaderFooterTask.FooterButtonType.GachaTop, obj.obj.GetComponent<UIButton>());
 				EventDelegate.Add(
 					obj.obj.GetComponent<UIButton>().onClick,
 					ChangeGacha
 				);
 				break;
 			case "character_button" :
-			    footerButtons.Add(HeaderFooterTask.FooterButtonType.Character, obj.obj.GetComponent<UIButton>());
+			    footerButtons.Add(HeaderFooterTask.FooterButtonType.CharacterTop, obj.obj.GetComponent<UIButton>());
 				EventDelegate.Add(
 					obj.obj.GetComponent<UIButton>().onClick,
 					ChangeCharacter
 				);
 				break;
 			case "fellow_button":
-				footerButtons.Add(HeaderFooterTask.FooterButtonType.Fellow, obj.obj.GetComponent<UIButton>());
+				footerButtons.Add(HeaderFooterTask.FooterButtonType.FellowTop, obj.obj.GetComponent<UIButton>());
 				EventDelegate.Add(
 					obj.obj.GetComponent<UIButton>().onClick,
 					ChangeFellow
@@ -124,12 +124,12 @@ public class FooterViewComponent : GameObjectListComponentBase {
 		fellowLockObject.SetActive(!G.RestrictionFeature.IsUnlockFellowshipFeature);
 		// Feature locks can only disable a button, never enable it. This keeps the current-screen
 		// button disabled even when its feature is unlocked.
-		if (footerButtons[HeaderFooterTask.FooterButtonType.Fellow].isEnabled) {
-			footerButtons[HeaderFooterTask.FooterButtonType.Fellow].isEnabled = G.RestrictionFeature.IsUnlockFellowshipFeature;
+		if (footerButtons[HeaderFooterTask.FooterButtonType.FellowTop].isEnabled) {
+			footerButtons[HeaderFooterTask.FooterButtonType.FellowTop].isEnabled = G.RestrictionFeature.IsUnlockFellowshipFeature;
 		}
 		arenaLockObject.SetActive(!G.RestrictionFeature.IsUnlockArenaFeature);
-		if (footerButtons[HeaderFooterTask.FooterButtonType.Arena].isEnabled) {
-			footerButtons[HeaderFooterTask.FooterButtonType.Arena].isEnabled = G.RestrictionFeature.IsUnlockArenaFeature;
+		if (footerButtons[HeaderFooterTask.FooterButtonType.ArenaTop].isEnabled) {
+			footerButtons[HeaderFooterTask.FooterButtonType.ArenaTop].isEnabled = G.RestrictionFeature.IsUnlockArenaFeature;
 		}
 	}
 
@@ -146,22 +146,22 @@ public class FooterViewComponent : GameObjectListComponentBase {
 	}
 
 	public void ChangeGacha() {
-		G.taskScheduler.PostMessage(TaskType.Header, (ushort)HeaderFooterTaskMessageEnum.JumpGacha);
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToGachaTop);
 	}
 
 	public void ChangeCharacter() {
-		G.taskScheduler.PostMessage(TaskType.Header, (ushort)HeaderFooterTaskMessageEnum.JumpCharactor);
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToAreaCharacter);
 	}
 
 	public void ChangeQuest() {
-		G.taskScheduler.PostMessage(TaskType.Header, (ushort)HeaderFooterTaskMessageEnum.JumpQuest);
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToQuest);
 	}
 
 	public void ChangeArena() {
-		G.taskScheduler.PostMessage(TaskType.Header, (ushort)HeaderFooterTaskMessageEnum.JumpArena);
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToArenaTop);
 	}
 
 	public void ChangeFellow() {
-		G.taskScheduler.PostMessage(TaskType.Header, (ushort)HeaderFooterTaskMessageEnum.JumpFellow);
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToCompanyTop);
 	}
 }

@@ -187,7 +187,7 @@ public class HeaderViewComponent : GameObjectListComponentBase
     {
         var apiInventoryMessages = new ApiInventoryMessages();
         // Only the message count is logged, and the response is kept in the api field.
-        apiInventoryMessages.Initialize(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.UNSUPPORTED, ApiGetMessagesComplete);
+        apiInventoryMessages.Initialize(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.UNSUPPORTED, ApiGetMessagesComplete, null);
         WebRequestManager.WebRequest(apiInventoryMessages);
     }
 
@@ -223,11 +223,11 @@ public class HeaderViewComponent : GameObjectListComponentBase
         if (G.taskScheduler.IsTask(TaskType.OptionTask))
         {
             G.audioManager.PlaySE(1001);
-            G.taskScheduler.PostMessage(TaskType.OptionTask_ShowDetail, OptionTask.eCommand.MenuDetailSettingShow, null);
+            G.taskScheduler.PostMessage(TaskType.OptionTask, OptionTask.MessageID_OpenTopMenu, null);
         }
         else
         {
-            G.taskScheduler.SendMessage(TaskType.OptionMenu, OptionTopMenuComponent.MenuComponent.ShowMenu, true);
+            G.taskScheduler.SendMessage(TaskType.OptionTask, OptionTask.MessageID_OpenTopMenu, true);
             G.audioManager.PlaySE(1000);
             // The same optionTask instance is reused, which lets ResetOptionMenuSettings release
             // it.
@@ -241,7 +241,7 @@ public class HeaderViewComponent : GameObjectListComponentBase
         {
             G.taskScheduler.ReleaseTask(optionTask);
         }
-        G.taskScheduler.SendMessage(TaskType.OptionMenu, OptionTopMenuComponent.MenuComponent.ShowMenu, false);
+        G.taskScheduler.SendMessage(TaskType.OptionTask, OptionTask.MessageID_CloseTopMenu, false);
     }
     /// <summary>
     /// ArtParamのOtherColorリストからnameで指定した色を取得する
@@ -251,7 +251,7 @@ public class HeaderViewComponent : GameObjectListComponentBase
     /// <returns></returns>
     private Color GetArtParamOtherColor(Art_GParams artparams, string name)
     {
-        for (var i = 0; i < artparams.OtherColor.Count; i++)
+        for (var i = 0; i < artparams.OtherColor.Length; i++)
         {
             if (artparams.OtherColor[i].name == name)
             {

@@ -237,7 +237,7 @@ public class OptionProfileComponent : GameObjectListComponentBase
         // oldUserName is not updated here; InitializeUI reloads it from UserInfo on the next open.
         G.UserInfo.username = newName;
         G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.SOCIAL, (UInt16)Message.SOCIAL.FORCE_UPDATE, newName);
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.TOP, (UInt16)20002, null);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, (UInt16)20002, null);
     }
 
     private void OnApiUserNameError(LANRIVEX.Api.ApiBase api, LANRIVEX.Tables.ApiErrorConfig.eACTION reaction)
@@ -317,7 +317,7 @@ public class OptionProfileComponent : GameObjectListComponentBase
         // into it, so the two match unless the field changed meanwhile.
         G.UserInfo.usercomment = commentInput.value;
 
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.TOP, (UInt16)20003, null);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, (UInt16)20003, null);
     }
 
     private void OnApiUserCommentError(LANRIVEX.Api.ApiBase api, LANRIVEX.Tables.ApiErrorConfig.eACTION reaction)

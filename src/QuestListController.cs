@@ -334,8 +334,8 @@ public class QuestListController
     {
         // The second message sends the inverse flag, so lobby items are popped exactly while the
         // quest lock is off.
-        G.taskScheduler.SendMessage(TaskType.TOP, (ushort)TopUI.MainLogic.eRequest.SetLock_ForQuest, isLock);
-        G.taskScheduler.SendMessage(TaskType.SCENARIO_AND_BATTLE, (ushort)LobbyItemActions.Message.POP_EXCEPT_SINGLE, !isLock);
+        G.taskScheduler.SendMessage(TaskType.QuestTask, (ushort)TopUI.MainLogic.eRequest.SetLock_ForQuest, isLock);
+        G.taskScheduler.SendMessage(TaskType.QuestTask, (ushort)LobbyItemActions.Message.POP_EXCEPT_SINGLE, !isLock);
     }
 
     #region PublicForUIManager
@@ -501,7 +501,7 @@ public class QuestListController
     private void SetNextArea(Dictionary<AreaData.eCATEGORY, List<AreaInfo>> areaInfoList)
     {
         AreaInfo next = null;
-        foreach (AreaInfo info in areaInfoList[AreaData.eCATEGORY.UNIQUE])
+        foreach (AreaInfo info in areaInfoList[AreaData.eCATEGORY.NORMAL])
         {
             // Picks the highest-sortOrder UNIQUE area that is not training and whose EASY state is
             // NORMAL. Because the comparison is >=, a tie keeps the area seen first. At most one
@@ -859,13 +859,13 @@ public class QuestListController
     public void CloseToLobbyTop()
     {
         // The top lock is reset with a null argument before the quest UI unwinds.
-        G.taskScheduler.SendMessage(TaskType.TOP, (ushort)TopUI.MainLogic.eRequest.SetLock, null);
+        G.taskScheduler.SendMessage(TaskType.QuestTask, (ushort)TopUI.MainLogic.eRequest.SetLock, null);
         BackToQuestTop();
     }
 
     public void CloseToOtherUI()
     {
-        G.taskScheduler.SendMessage(TaskType.TOP, (ushort)TopUI.MainLogic.eRequest.SetLock, null);
+        G.taskScheduler.SendMessage(TaskType.QuestTask, (ushort)TopUI.MainLogic.eRequest.SetLock, null);
         Exit();
     }
     #endregion
@@ -878,7 +878,7 @@ public class QuestListController
 
     private void BattleStartForFreeMatching(StageData stage)
     {
-        G.taskScheduler.PostMessage(TaskType.SCENARIO_AND_BATTLE, (ushort)ScenarioMessage.PLAY_SCENARIO_BATTLE, stage.boss_stage_id);
+        G.taskScheduler.PostMessage(TaskType.QuestTask, QuestTask.MessageID_StageStartForFreeMatching, stage.boss_stage_id);
         // The close passes no callback, so the controller is not released here. The owner is
         // expected to remove this object through RequestRemove.
         activeController.Close(null);
@@ -887,20 +887,20 @@ public class QuestListController
 
     private void BattleStartForPortalMatchingFromOwner(BattleStartInfo battleStartInfo)
     {
-        G.taskScheduler.PostMessage(TaskType.SCENARIO_AND_BATTLE, (ushort)ScenarioMessage.PLAY_SCENARIO_PORTAL_MATCHING_OWNER, battleStartInfo);
+        G.taskScheduler.PostMessage(TaskType.QuestTask, QuestTask.MessageID_StageStartForPortalMatchingFromOwner, battleStartInfo);
     }
 
     private void BattleStartForPortalMatchingFromMember(Room joinedRoom)
     {
-        G.taskScheduler.PostMessage(TaskType.SCENARIO_AND_BATTLE, (ushort)ScenarioMessage.PLAY_SCENARIO_PORTAL_MATCHING_FRIEND, joinedRoom);
+        G.taskScheduler.PostMessage(TaskType.QuestTask, QuestTask.MessageID_StageStartForPortalMatchingFromMember, joinedRoom);
     }
     #endregion
 
     #region Chat
     private void ActivateChat(bool isActive)
     {
-        G.taskScheduler.SendMessage(TaskType.TOP, (ushort)LobbyItemActions.Message.SET_IN_GROUP_CHAT, isActive);
-        G.taskScheduler.SendMessage(TaskType.TOP, (ushort)LobbyItemActions.Message.SET_IN_MAIN_CHAT, isActive);
+        G.taskScheduler.SendMessage(TaskType.QuestTask, (ushort)LobbyItemActions.Message.SET_IN_GROUP_CHAT, isActive);
+        G.taskScheduler.SendMessage(TaskType.QuestTask, (ushort)LobbyItemActions.Message.SET_IN_MAIN_CHAT, isActive);
     }
     #endregion
 

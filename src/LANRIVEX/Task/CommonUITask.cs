@@ -301,7 +301,7 @@ namespace LANRIVEX.Task
         /// </summary>
         public static void PopupSpecialStoreDialog(eSTORE_TYPE type, Action onClose)
         {
-            G.taskScheduler.PostMessage(TaskType.SpecialStore, 10004, new CommonSpecialStoreData(type, onClose));
+            G.taskScheduler.PostMessage(TaskType.StoreTask, 10004, new CommonSpecialStoreData(type, onClose));
         }
 
         /// <summary>
@@ -355,7 +355,7 @@ namespace LANRIVEX.Task
                 text = text
             };
             CommonModalWindowData.ButtonSetting button = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () => CloseModalDialog(OnClose));
-            CommonModalWindowData.ButtonSetting setting2 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.shop, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.SpecialStore, 10004, new CommonSpecialStoreData(eSTORE_TYPE.STONE, OnClose))));
+            CommonModalWindowData.ButtonSetting setting2 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.shop, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.StoreTask, 10004, new CommonSpecialStoreData(eSTORE_TYPE.STONE, OnClose))));
             data.SetButton(button, setting2);
             OpenModalDialog(data);
         }
@@ -406,8 +406,8 @@ namespace LANRIVEX.Task
         {
             CommonModalWindowData data = new CommonModalWindowData();
             CommonModalWindowData.ButtonSetting button = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () => CloseModalDialog(OnClose));
-            CommonModalWindowData.ButtonSetting setting2 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.toInventory, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.Home, 10101, null)));
-            CommonModalWindowData.ButtonSetting setting3 = !G.UserInfo.ItemLimits.IsItemExtendable ? new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.itemLarge, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.Home, 10103, null))) : new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.inventoryReleased, () => CloseModalDialog(() => OpenInventoryReleasedItemLimits(OnClose)));
+            CommonModalWindowData.ButtonSetting setting2 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.enhance, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, 10101, null)));
+            CommonModalWindowData.ButtonSetting setting3 = !G.UserInfo.ItemLimits.IsItemExtendable ? new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.sale, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, 10103, null))) : new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.inventoryReleased, () => CloseModalDialog(() => OpenInventoryReleasedItemLimits(OnClose)));
             if (!G.UserInfo.ItemLimits.IsItemExtendable)
             {
                 data.text = LANRIVEX.Tables.String.ConvertString(393718);
@@ -468,7 +468,7 @@ namespace LANRIVEX.Task
             ApiInventoryReleasedItemLimits limits = data as ApiInventoryReleasedItemLimits;
             // Replaces the local stone info and item limit with the server response values before
             // the result dialog is shown.
-            G.UserInfo.stone = new UserInfo.StoneInfo(limits.ApiResponse.Value.Stones);
+            G.UserInfo.stone = new global::UserInfo.StoneInfo(limits.ApiResponse.Value.Stones);
             G.UserInfo.ItemLimits.Item = limits.ApiResponse.Value.ItemLimitCount;
             G.ShowCommonDialogMessage(LANRIVEX.Tables.String.Format(393739, new object[] { Constants.ITEM_LIMIT_RELEASE_QUANTITY }), OnClose);
         }
@@ -490,7 +490,7 @@ namespace LANRIVEX.Task
                 text = text
             };
             CommonModalWindowData.ButtonSetting button = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () => CloseModalDialog(OnClose));
-            CommonModalWindowData.ButtonSetting setting2 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.toJewel, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.Home, 10104, G.UserInfo.leaderJobCode)));
+            CommonModalWindowData.ButtonSetting setting2 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.jewel, () => CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, 10104, G.UserInfo.leaderJobCode)));
             data.SetButton(button, setting2);
             OpenModalDialog(data);
         }
@@ -540,7 +540,7 @@ namespace LANRIVEX.Task
             // Equip opens the main tab of character equip for the shown class on the Home task,
             // after the dialog closes. OnDecide does not run on this path.
             CommonModalWindowData.ButtonSetting button = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.equip, delegate {
-                CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.Home, 10100, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.MAIN, showingClassCode)));
+                CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, 10100, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.MAIN, showingClassCode)));
             });
             CommonModalWindowData.ButtonSetting setting2 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.ok, () => CloseModalDialog(OnDecide));
             data.SetButton(button, setting2);
