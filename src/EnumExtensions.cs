@@ -12,7 +12,7 @@ public static class EnumExtensions
 	/// <returns>
 	/// 引数のバイトからクラスコードに変換できたら対応したクラスコード値
 	/// </returns>
-	public static LANRIVEX.Tables.eCLASS GetClassCode(byte classcode)
+	public static LANRIVEX.Tables.eCLASS GetClassCode(this byte classcode)
 	{
 		// Indexes the enum's values in ascending order by the raw byte, so this works as a cast
 		// only while the values are contiguous from 0; an index past the end throws

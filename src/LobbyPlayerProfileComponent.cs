@@ -203,6 +203,6 @@ public class LobbyPlayerProfileComponent : GameObjectListComponentBase
     private void OnTapDetail()
     {
         // The profile sent is the one last given to Open. It is null if Open was never called.
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.PROFILE, (ushort)LANRIVEX.Task.ProfileTask.MessageType.Open, profile);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, LANRIVEX.Task.QuestTask.MessageID_OpenCharacterDetailProfile, profile);
     }
 }

@@ -82,7 +82,7 @@ public class LobbyScreenComponent : GameObjectListComponentBase
             // after the tween ends. While a close is in progress, Open therefore does nothing and
             // just calls back.
             IsOpened = true;
-            G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HEADERFOOTER, (ushort)LANRIVEX.Task.HeaderFooterTask.MessageType.Activate, LANRIVEX.Task.HeaderFooterTask.FooterButtonType.LobbyTop);
+            G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, LANRIVEX.Task.HeaderFooterTask.MessageID_LockFooterButton, LANRIVEX.Task.HeaderFooterTask.FooterButtonType.LobbyTop);
             anim[eANIMATION.OPEN].Play(onTweenEnd);
         }
     }
@@ -98,7 +98,7 @@ public class LobbyScreenComponent : GameObjectListComponentBase
         }
         else
         {
-            G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HEADERFOOTER, (ushort)LANRIVEX.Task.HeaderFooterTask.MessageType.Deactivate, null);
+            G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, LANRIVEX.Task.HeaderFooterTask.MessageID_UnlockFooterButtonAll, null);
             anim[eANIMATION.CLOSE].Play(() =>
             {
                 IsOpened = false;

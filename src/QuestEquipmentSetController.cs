@@ -288,7 +288,7 @@ public class QuestEquipmentSetController : QuestListController.IStageSelectContr
 			{
 				// The field is sent a new exterior only when the leader's head, body or first
 				// weapon changed, since only those parts are compared here.
-				G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.FIELD, createdLeaderExteriorMessage, this.GenerateExterior(G.UserInfo.leaderJobCode));
+				G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, createdLeaderExteriorMessage, this.GenerateExterior(G.UserInfo.leaderJobCode));
 			}
 
 			onFinish(this);

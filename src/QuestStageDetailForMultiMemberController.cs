@@ -28,12 +28,12 @@ public class QuestStageDetailForMultiMemberController : QuestStageDetailForMulti
         // ExpiresAt is a Unix time in seconds, as for the owner's room.
         StartTimeoutObservation(room.ExpiresAt);
 
-        G.taskScheduler.SendMessage(TaskType.UI, (ushort)UIName.FOOTER_TAB_HIDE, null);
+        G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_HideHeaderFooterAllWithAnimation, null);
     }
 
     private void InternalOnGotoLobby()
     {
-        G.taskScheduler.SendMessage(TaskType.UI, (ushort)UIName.FOOTER_TAB_SHOW, null);
+        G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_ShowHeaderFooterAllWithAnimation, null);
         if(OnGotoLobby != null){OnGotoLobby();}
     }
 
@@ -82,7 +82,7 @@ public class QuestStageDetailForMultiMemberController : QuestStageDetailForMulti
     {
         AskExit(() =>
         {
-            G.taskScheduler.SendMessage(TaskType.UI, (ushort)UIName.FOOTER_TAB_SHOW, null);
+            G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_ShowHeaderFooterAllWithAnimation, null);
             if (onExitEnd != null) { onExitEnd(); }
         });
     }

@@ -38,7 +38,7 @@ public class QuestStageDetailForMultiOwnerController : QuestStageDetailForMultiP
         stageDetailComponent.SetupForMulti(info, true, multiRoomInfo.RoomCode);
         stageDetailComponent.Open(onTweenEnd);
 
-        G.taskScheduler.SendMessage(TaskType.UI, (ushort)UIName.FOOTER_TAB_HIDE, null);
+        G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_HideHeaderFooterAllWithAnimation, null);
     }
 
     private void stageStart()
@@ -91,7 +91,7 @@ public class QuestStageDetailForMultiOwnerController : QuestStageDetailForMultiP
         IsPausePolling = true;
         CommonUITask.ShowBackOkDialog(G.stringsParamHolder.Param<string>((uint)StringsID.QUEST_149, 1), () => IsPausePolling = false, () =>
         {
-            G.taskScheduler.SendMessage(TaskType.UI, (ushort)UIName.FOOTER_TAB_SHOW, null);
+            G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_ShowHeaderFooterAllWithAnimation, null);
             RequestApiBattleDismiss();
             if (onDecide != null) { onDecide(); }
         });
@@ -107,14 +107,14 @@ public class QuestStageDetailForMultiOwnerController : QuestStageDetailForMultiP
         G.ShowCommonDialogMessage(G.stringsParamHolder.Param<string>((uint)StringsID.MISSION_COMMON_01, 1),
             () =>
             {
-                G.taskScheduler.SendMessage(TaskType.UI, (ushort)UIName.FOOTER_TAB_SHOW, null);
+                G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_ShowHeaderFooterAllWithAnimation, null);
                 if (OnGotoLobby != null) { OnGotoLobby(); }
             });
     }
 
     protected override void OnRoomDestory()
     {
-        G.taskScheduler.SendMessage(TaskType.UI, (ushort)UIName.FOOTER_TAB_SHOW, null);
+        G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_ShowHeaderFooterAllWithAnimation, null);
         if (OnGotoLobby != null) { OnGotoLobby(); }
     }
 
@@ -125,7 +125,7 @@ public class QuestStageDetailForMultiOwnerController : QuestStageDetailForMultiP
     {
         AskExit(() =>
         {
-            G.taskScheduler.SendMessage(TaskType.UI, (ushort)UIName.FOOTER_TAB_SHOW, null);
+            G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_ShowHeaderFooterAllWithAnimation, null);
             onExitEnd();
         });
     }

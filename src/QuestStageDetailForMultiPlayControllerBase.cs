@@ -104,7 +104,7 @@ public abstract class QuestStageDetailForMultiPlayControllerBase : QuestStageDet
     private void OpenDetailProfile(ApiUserProfile api, eCLASS leaderClass)
     {
         UserProfile profile = new UserProfile(api, leaderClass);
-        G.taskScheduler.SendMessage(TaskType.PARTY, (ushort)UIName.PARTY_USER_PROFILE, profile);
+        G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_OpenCharacterDetailProfile, profile);
     }
 
     #region ApiBattleMatchingState
@@ -144,8 +144,8 @@ public abstract class QuestStageDetailForMultiPlayControllerBase : QuestStageDet
     {
         List<string> membersFriendCode = new List<string>();
         Members.ForEach((member) => membersFriendCode.Add(member.FriendCode));
-        // Sends the current member friend codes to the send task under message id 10009.
-        G.taskScheduler.SendMessage(TaskType.SEND_TASK, (ushort)10009, membersFriendCode);
+        // Sends the current member friend codes to the chat task as its pre-battle members.
+        G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_UpdatePreBattleMembers, membersFriendCode);
     }
 
     private void ApiBattleMatchingStateError(ApiBase data, ApiErrorConfig.eACTION selecedAction)

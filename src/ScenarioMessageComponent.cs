@@ -285,7 +285,7 @@ public class ScenarioMessageComponent : GameObjectListComponentBase
     /// </summary>
     private void OnSkip()
     {
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.SYSTEM, 10001, null);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ScenarioTask, LANRIVEX.Task.ScenarioTask.MessageID_SkipSenario, null);
         RequestNextMessage = true;//次の文章にリクエストtrue
         RequestMessageSkip = true;//スキップリクエストがtrue
         // All three flags are set so both the typing loop and the wait loop exit on their next

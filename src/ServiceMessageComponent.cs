@@ -225,7 +225,7 @@ public class ServiceMessageComponent : GameObjectListComponentBase
 
         // Posted rather than sent because Setup can be called several times in a row; the top
         // button is refreshed later by the update task.
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.VIEW_COMMON, 20017, !(MessageCount == 0)); //「MessageComponent.Setup」は連続で呼ばれることがあるので、ここで UPDATEタスクに渡して、トップボタンの更新はUPDATEタスクに任せます
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, LANRIVEX.Task.HeaderFooterTask.MessageID_SetNoticeIcon, !(MessageCount == 0)); //「MessageComponent.Setup」は連続で呼ばれることがあるので、ここで UPDATEタスクに渡して、トップボタンの更新はUPDATEタスクに任せます
 
         acceptAllBtnDisable.gameObject.SetActive(!acceptAllBtn.isEnabled);
 

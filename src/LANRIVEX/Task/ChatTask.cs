@@ -66,6 +66,8 @@ namespace LANRIVEX.Task
 
         public const ushort MessageID_ChangeChannel = 10200;
         public const ushort MessageID_SetChannelLock = 10201;
+        public const ushort MESSAGE_ID_CHANNELLIST_CLOSE = 10202;
+        public const ushort MESSAGE_ID_CHANNELLIST_RELEASE = 10203;
 
         public const ushort MessageID_PopMessageBalloon = 10300;
         public const ushort MessageID_DeleteMessageBalloons = 10301;

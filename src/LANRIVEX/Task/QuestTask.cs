@@ -1804,7 +1804,7 @@ namespace LANRIVEX.Task
             //他のプレイヤーを見えるようにする
             if (UseChannelConnect)
             {
-                G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MESSAGE_ID_UPDATE_EXTERIORS, null);
+                G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_UpdateExterior, null);
             }
             else
             {
@@ -1813,7 +1813,7 @@ namespace LANRIVEX.Task
             }
 
             // 自分を見えるようにする
-            G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MESSAGE_ID_UPDATE_MY_EXTERIOR, null);
+            G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_UpdateExterior, null);
 
             LoadTaskManager.FadeIn();
 
