@@ -1,6 +1,5 @@
-// Stand-in for OutlineTextMesh, an outside Unity add-on that draws a 3D text mesh with an outline
-// (the name plates over lobby characters). Nothing is drawn here: it keeps the text and the two
-// colours the program sets.
+// Stand-in for OutlineTextMesh, the outlined 3D text a name plate shows over a character. Nothing is
+// drawn: it keeps its text and colours.
 using UnityEngine;
 
 public class OutlineTextMesh : MonoBehaviour
