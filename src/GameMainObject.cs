@@ -26,6 +26,8 @@ public class GameMainObject : MonoBehaviour
 	static readonly Action[] s_commonLoads =
 	{
 		() => { G.stringsParamHolder = new ParamHolder<uint>(); G.stringsParamHolder.LoadFromCSV("strings_jp"); },
+		() => { var words = new ParamHolder<uint>(); words.LoadFromCSV("ngwordchatdata"); G.chatDirtyWordManager = new DirtyWordManager(); G.chatDirtyWordManager.Initialize(words); },
+		() => { var words = new ParamHolder<uint>(); words.LoadFromCSV("ngwordnamingdata"); G.namingDirtyWordManager = new DirtyWordManager(); G.namingDirtyWordManager.Initialize(words); },
 		() => { G.stageDataHolder = StageData.LoadFromCSV(); },
 		() => { G.areaParamHolder = AreaData.LoadFromCsv(); },
 		() => { G.missionDataHolder = Mission.LoadFromCsv(); },
