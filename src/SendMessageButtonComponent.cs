@@ -15,6 +15,6 @@ public class SendMessageButtonComponent : MonoBehaviour {
         // Builds a preset-message chat request with the phrase and the current user's name and
         // posts it to the chat task.
         var arg = new ChatMessageArgument(Message, G.UserInfo.username, 0, 0, eCHAT_MESSAGE_TYPE.NONE);
-        G.taskScheduler.PostMessage(TaskType.CHAT, (ushort)ChatTask.Message.SEND, arg);
+        G.taskScheduler.PostMessage(TaskType.ChatTask, ChatTask.MessageID_SendMessageToCurrentTab, arg);
     }
 }

@@ -117,20 +117,20 @@ namespace LANRIVEX.Task
 				0,
 				this.ActiveChatType);
 
-			// Local state does not change here. The lobby task decides how to deliver the message.
-			G.taskScheduler.SendMessage(TaskType.LobbyTask, (ushort)eLOBBY_MSG.CHAT_SUBMIT, argument);
+			// Local state does not change here. The chat task decides how to deliver the message.
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SendMessageToCurrentTab, argument);
 
 			// Clears the input so the same text is not resent by the next submit.
 			UIInput.current.value = string.Empty;
 		}
 
 		/// <summary>
-		/// Only notifies the lobby task. The actual switch happens when it calls OnSwitchTab back.
+		/// Only notifies the chat task. The actual switch happens when it calls OnSwitchTab back.
 		/// </summary>
 		private void OnPushTab(eCHAT_MESSAGE_TYPE type)
 		{
 			G.audioManager.PlaySE(MasterSE.eSE.SE_1002, eSOUNDPRIORITY.SYSTEM_SE);
-			G.taskScheduler.SendMessage(TaskType.LobbyTask, (ushort)eLOBBY_MSG.CHAT_TAB_SELECT, type);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChangeChatTab, type);
 		}
 
 		public void OnSwitchTab(eCHAT_MESSAGE_TYPE type)
@@ -155,7 +155,7 @@ namespace LANRIVEX.Task
 			// displayed channel back to the current one.
 			if (number > 0 && number <= Constants.CHAT_CHANNEL_ID_MAX)
 			{
-				G.taskScheduler.SendMessage(TaskType.LobbyTask, (ushort)eLOBBY_MSG.CHAT_CHANGE_CHANNEL, number);
+				G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChangeChannel, number);
 			}
 			else
 			{
@@ -278,8 +278,8 @@ namespace LANRIVEX.Task
 		private void ChoiceWhisperTarget(string targetFriendCode, string playerName)
 		{
 			G.audioManager.PlaySE(MasterSE.eSE.SE_1000, eSOUNDPRIORITY.SYSTEM_SE);
-			// The lobby task keeps the friend code. The panel only shows the name.
-			G.taskScheduler.SendMessage(TaskType.LobbyTask, (ushort)eLOBBY_MSG.CHAT_CHOICE_WHISPER_TARGET, targetFriendCode);
+			// The chat task keeps the friend code. The panel only shows the name.
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetWhisperTarget, targetFriendCode);
 			this.m_PnlChatComponent.SetWhisperTarget(playerName);
 			this.m_WhisperChatComponent.Close();
 		}

@@ -128,6 +128,9 @@ namespace LANRIVEX.Task
             go = uiManager.getTransform(pnl_headerfooter, "Grp_header").gameObject;
 			headerView = go.AddComponent<HeaderViewComponent> ();
             headerView.GetNewMessageAlert();
+
+            // The chat lives beside the header and footer across screens (nothing else starts it).
+            G.taskScheduler.AddTask(new ChatTask(), 50);
         }
 
         public override void OnInitialize()
