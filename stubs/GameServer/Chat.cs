@@ -42,6 +42,15 @@ public partial class GameServer
 		Handle("chat/guild_channel", request => ChatChannel(request, MyGuild(request).Id));
 	}
 
+	/// <summary>Test switch: the player says something on a channel, as if from its own socket.</summary>
+	public void SendChat(string friendCode, int channel, string text)
+	{
+		Player player;
+		lock (m_lock) player = PlayerOf(friendCode);
+		var values = new object[] { text, player.Name, (long)player.HairCode, (long)player.FaceCode, friendCode, ChatTypeChannel, Now() };
+		DeliverChat(new ChatMember { FriendCode = friendCode, Channel = channel }, ChatTypeChannel, new List<string>(), JsonSerializer.Serialize(new Dictionary<string, object> { { "id", ChatReceiveMessage }, { "params", values } }));
+	}
+
 	/// <summary>The first lobby channel with room for one more.</summary>
 	int FreeChannel()
 	{
