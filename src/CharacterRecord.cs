@@ -9,7 +9,7 @@ public class CharacterRecord {
   public UInt32 Hp;
   public UInt32 HairItemId;
   public UInt32 FaceItemId;
-  public Equipment Equipment;
+  public LANRIVEX.Utils.Equipment Equipment;
   public string Name;
   public eCLASS ClassCode;
   public UnitAttributes Attributes;
@@ -26,7 +26,7 @@ public class CharacterRecord {
     FaceItemId = (UInt32)character.FaceCode;
     // Equipment is resolved against the global item inventory, so that inventory must be loaded
     // before this runs.
-    Equipment = new Equipment(character.Equipment, G.ItemInventory.Inventory);
+    Equipment = new LANRIVEX.Utils.Equipment(character.Equipment, G.ItemInventory.Inventory);
     Name = string.Empty;
     // The class code is narrowed to a byte before the enum cast, so only its low 8 bits are kept.
     ClassCode = (eCLASS)(Byte)character.ClassCode;

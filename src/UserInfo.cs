@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using LANRIVEX.Utils;
 using LANRIVEX.Api;
 using UnityEngine;
-using LANRIVEX.Units.Players;
 using LANRIVEX.Units;
 using LANRIVEX.Tables;
 using UniLinq;
