@@ -530,7 +530,7 @@ if (target.IsPlayer())
 
 var zakoTarget = target as EnemyUnitParameter;
 
-return (byte)DamageScale.InvalidBigDamage == (byte)zakoTarget.DamageScale.getDamageScale(skillParameter.MarkCategoryForCorrection);
+return (byte)eDAMAGESCALE.INVALID == (byte)zakoTarget.DamageScale.getDamageScale(skillParameter.MarkCategoryForCorrection);
 }
 
 /// <summary>
@@ -597,7 +597,7 @@ if (!skillParameter.IsSpeciesCorrection())
 }
 
 var speciesTarget = target as EnemyUnitParameter;
-if ((byte)skillParameter.Speceis != speciesTarget.Species)
+if ((byte)skillParameter.Speceis != (byte)speciesTarget.Species)
 {
 	return 1;
 }

@@ -318,7 +318,7 @@ namespace Damage
 			if (target.IsDead())            { return; }
 			if (!caster.HasShieldCounter()) { return; }
 
-			var counter = caster.SelectBuffs(72).Peek(); //attack_couter
+			var counter = caster.SelectBuffs(new byte[] { 72 }).Peek(); //attack_couter
 
 			double damage = (caster.Atk - target.Def / 2.0d) * (counter.Arg1 / 100.0d) * WeaknessStatCorrection(target, false) / WeaknessDownCorrection(target);
 

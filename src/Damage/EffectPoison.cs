@@ -38,7 +38,7 @@ namespace Damage
 					{
 						damageAccumulator.AddDamage(npc, 252);
 
-						ShieldContinue(target, 74);
+						ShieldContinue(target, new byte[] { 74 });
 					}
 					else
 					{
@@ -68,7 +68,7 @@ namespace Damage
 
 						damageAccumulator.AddDamage(npc, skillParameter.EffectType, count);
 
-						ShieldContinue(it.Current, 74);
+						ShieldContinue(it.Current, new byte[] { 74 });
 					}
 				}
 			}

@@ -38,7 +38,7 @@ namespace Damage
 					{
 						damageAccumulator.AddDamage(npc, 252);
 
-						ShieldContinue(it.Current, 75);
+						ShieldContinue(it.Current, new byte[] { 75 });
 					}
 					else
 					{
@@ -72,7 +72,7 @@ namespace Damage
 							damageAccumulator.AddDamage(npc, 254);
 						}
 
-						ShieldContinue(it.Current, 75);
+						ShieldContinue(it.Current, new byte[] { 75 });
 					}
 				}
 			}

@@ -34,7 +34,7 @@ namespace Damage
 			{
 				damageInfo.AddDamage(target.LocalNpcId, 0, 252);
 
-				ShieldContinue(target, 75);
+				ShieldContinue(target, new byte[] { 75 });
 			}
 			else
 			{
@@ -42,7 +42,7 @@ namespace Damage
 				// nothing is added to the boss itself.
 				damageInfo.AddDamage(target.LocalNpcId, 0, skillParameter.EffectType, 0, (byte)skillParameter.Power);
 
-				ShieldContinue(target, 75);
+				ShieldContinue(target, new byte[] { 75 });
 			}
 		}
 	}

@@ -30,7 +30,7 @@ namespace Damage
 					{
 						damageInfo.AddDamage(it.Current.LocalNpcId, 0, 252);
 
-						ShieldContinue(it.Current, 75);
+						ShieldContinue(it.Current, new byte[] { 75 });
 					}
 					else
 					{
@@ -51,7 +51,7 @@ namespace Damage
 
 						damageInfo.AddDamage(it.Current.LocalNpcId, 0, skillParameter.EffectType, skillParameter.Power, count);
 
-						ShieldContinue(it.Current, 75);
+						ShieldContinue(it.Current, new byte[] { 75 });
 					}
 				}
 			}

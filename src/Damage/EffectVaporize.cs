@@ -44,7 +44,7 @@ namespace Damage
 				{
 					damageInfo.AddDamage(it.Current.LocalNpcId, 0, 252);
 
-					ShieldContinue(it.Current, 75);
+					ShieldContinue(it.Current, new byte[] { 75 });
 				}
 				else
 				{
@@ -108,7 +108,7 @@ namespace Damage
 
 					damageInfo.AddDamage(it.Current.LocalNpcId, raw_damage, skillParameter.EffectType, boss_body_damage, 0, releaseStatusList);
 
-					ShieldContinue(it.Current, 75);
+					ShieldContinue(it.Current, new byte[] { 75 });
 				}
 			}
 		}

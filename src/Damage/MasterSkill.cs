@@ -22,6 +22,39 @@ namespace Damage
         public byte Vector;
         public ushort VectorRatio;
 
+        /** 効果種別（eEFFECTTYPEと同じ値） */
+        public const byte EFFECT_STATUS_BAD_DIRECT_DAMAGE = (byte)eEFFECTTYPE.DIRECT_DAMAGE;
+        public const byte EFFECT_STATUS_BAD_POISON = (byte)eEFFECTTYPE.POISON;
+        public const byte EFFECT_STATUS_BAD_FIRE = (byte)eEFFECTTYPE.BLEED;
+        public const byte EFFECT_STATUS_BAD_SLEEP = (byte)eEFFECTTYPE.SLEEP_ON;
+        public const byte EFFECT_STATUS_BAD_STUN = (byte)eEFFECTTYPE.STUN_ON;
+        public const byte EFFECT_STATUS_BAD_BUFF_OFF_STATUS = (byte)eEFFECTTYPE.STATUS_BUFF_OFF;
+        public const byte EFFECT_STATUS_BAD_BUFF_OFF_ELEMENT = (byte)eEFFECTTYPE.ELEMENT_BUFF_OFF;
+        public const byte EFFECT_STATUS_BAD_BUFF_OFF_HOT = (byte)eEFFECTTYPE.HOT_OFF;
+        public const byte EFFECT_STATUS_BAD_BUFF_ALL_OFF = (byte)eEFFECTTYPE.ALL_BUFF_OFF;
+        public const byte EFFECT_STATUS_BAD_DEBUFF_OFF_STATUS = (byte)eEFFECTTYPE.STATUS_DEBUFF_OFF;
+        public const byte EFFECT_STATUS_BAD_DEBUFF_OFF_ELEMENT = (byte)eEFFECTTYPE.ELEMENT_DEBUFF_OFF;
+        public const byte EFFECT_STATUS_BAD_DEBUFF_OFF_DOT = (byte)eEFFECTTYPE.DOT_OFF;
+        public const byte EFFECT_STATUS_BAD_DEBUFF_OFF_ABNORMAL = (byte)eEFFECTTYPE.ABNORMAL_OFF;
+        public const byte EFFECT_STATUS_BAD_DEBUFF_ALL_OFF = (byte)eEFFECTTYPE.ALL_DEBUFF_OFF;
+        public const byte EFFECT_STATUS_BUFF_PARTY_GUARD = (byte)eEFFECTTYPE.GUARD;
+        public const byte EFFECT_STATUS_BUFF_RAID_GUARD = (byte)eEFFECTTYPE.RAIDGUARD;
+
+        /** 対象種別（eTARGETTYPEと同じ値） */
+        public const byte TARGET_TYPE_MYSELF = (byte)eTARGETTYPE.FRIEND_PARTY;
+        public const byte TARGET_TYPE_FRIEND = (byte)eTARGETTYPE.FRIEND_RAID;
+        public const byte TARGET_TYPE_ENEMY = (byte)eTARGETTYPE.ENEMY_PARTY;
+        public const byte TARGET_TYPE_ENEMY2 = (byte)eTARGETTYPE.ENEMY_RAID;
+        public const byte TARGET_TYPE_UNIT = (byte)eTARGETTYPE.UNIT;
+
+        /** 対象サブ種別（サーバー定数 skill.target_sub_type） */
+        public const byte TARGRT_SUB_TYPE_BOSS = 8;
+        public const byte TARGRT_SUB_TYPE_ZAKO = 9;
+
+        /** スキルフラグ */
+        public const byte CANCLE = 1;
+        public const byte MAGIC = 2;
+
         /// <summary>
         /// Species, Vector, VectorRatio and all properties keep their type defaults; only these
         /// four are set, to the same zero.

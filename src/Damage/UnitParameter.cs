@@ -9,6 +9,14 @@ namespace Damage
 	/// </summary>
 	public class UnitParameter
 	{
+		/** 補正計算で共通に使う区分（DamageScaleの斬・突・打） */
+		public const byte CATEGORY_ATTACK = 1;
+		public const byte CATEGORY_MIRACLE = 2;
+		public const byte CATEGORY_DEFENSE = 3;
+		/** 全種族・全属性（補正なし） */
+		public const byte SPACES_ALL = 0;
+		public const byte ELEMENT_ALL = 0;
+
 		public byte LocalNpcId { get; private set; }
 		public AttributeInfo AttributeInfo { get; private set; }
 		public AttributeInfo BaseAttributeInfo { get; private set; }
