@@ -45,7 +45,7 @@ public abstract class RequestMissionList
     {
         var api = (LANRIVEX.Api.ApiMissionList)data;
 
-        LANRIVEX.Api.MissionListResponse rs = api.ApiResponse.Value;
+        LANRIVEX.Api.MissionListResponseData rs = api.ApiResponse.Value;
 
         // The subclass decides where the list goes, and a null list from the server is stored as
         // is.
