@@ -7,15 +7,6 @@ using UnityEngine;
     {
 
         /// <summary>
-        /// パスで子オブジェクトを探す(見つからなければnull)
-        /// </summary>
-        public static GameObject FindChild(this GameObject current, string path)
-        {
-            Transform child = current.transform.Find(path);
-            return child == null ? null : child.gameObject;
-        }
-
-        /// <summary>
         /// 子オブジェクトをすべて破棄する
         /// </summary>
         public static void DestroyAllChildren(this GameObject current)
