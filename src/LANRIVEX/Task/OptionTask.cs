@@ -1,7 +1,6 @@
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
-using LANRIVEX.UITemplate.Button;
 using LANRIVEX.Utils;
 using UnityEngine;
 
