@@ -468,7 +468,7 @@ namespace LANRIVEX.Task
             ApiInventoryReleasedItemLimits limits = data as ApiInventoryReleasedItemLimits;
             // Replaces the local stone info and item limit with the server response values before
             // the result dialog is shown.
-            G.UserInfo.stone = new UserInfo.StoneInfo(limits.ApiResponse.Value.Stones);
+            G.UserInfo.stone = new global::UserInfo.StoneInfo(limits.ApiResponse.Value.Stones);
             G.UserInfo.ItemLimits.Item = limits.ApiResponse.Value.ItemLimitCount;
             G.ShowCommonDialogMessage(LANRIVEX.Tables.String.Format(393739, new object[] { Constants.ITEM_LIMIT_RELEASE_QUANTITY }), OnClose);
         }
