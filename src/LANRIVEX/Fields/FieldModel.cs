@@ -61,7 +61,7 @@ namespace LANRIVEX.Fields {
 			}
 			this.FieldObject = UnityEngine.Object.Instantiate(prefab) as GameObject;
 			if (this.FieldObject == null) {
-				String message = "FieldModel: object is null";
+				string message = "FieldModel: object is null";
 				throw new ArgumentException(message);
 			}
 

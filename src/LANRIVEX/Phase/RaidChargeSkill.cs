@@ -77,7 +77,7 @@ namespace LANRIVEX.Phase
 				G.g_stageTask.m_enemies.InstantUpdateBossTired(G.g_stageTask.m_units[G.g_stageTask.m_mainTarget].Param.LeftTiredRatio());
 				G.g_stageTask.m_enemies.PlayFaintDirection();
 
-				G.g_stageTask.m_spriteEffectManager.AddEffect( new SpriteEffectArgs( "UI/Battle/Component/pre_Pnl_guardDown", G.g_uiCamera.transform ) );					
+				G.g_stageTask.m_spriteEffectManager.AddEffect( new Managers.SpriteEffectArgs( "UI/Battle/Component/pre_Pnl_guardDown", G.g_uiCamera.transform ) );					
 				
 				waitTime = 5.0f;
 				isFaintDirection = true;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using LANRIVEX.Tables;
 using LANRIVEX.Managers;
+using LANRIVEX.Controller;
 using LANRIVEX.Units;
 using LANRIVEX.Task;
 

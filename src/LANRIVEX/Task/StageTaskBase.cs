@@ -404,7 +404,7 @@ namespace LANRIVEX.Task
 				// Strips a trailing "_ddd_dd" from the model name, so that variants of one model
 				// share one bundle. The Contains check then keeps each bundle in the list only
 				// once.
-				bundleName = Regex.Replace(bundleName, "_[0-9][0-9][0-9]_[0-9][0-9]$", String.Empty) + ".unity3d";
+				bundleName = Regex.Replace(bundleName, "_[0-9][0-9][0-9]_[0-9][0-9]$", string.Empty) + ".unity3d";
 				if (!bundles.Contains(bundleName)) {
 					bundles.Add(bundleName);
 				}
@@ -820,7 +820,7 @@ namespace LANRIVEX.Task
 			}
 			
 			ushort	id = 0;
-			String path = "UI/Battle/Component/pre_Grp_newScore-normal";
+			string path = "UI/Battle/Component/pre_Grp_newScore-normal";
 
 			if(targetid >= 100) {
 				if(m_units[100].Param.DamageRatio(damage) >= 0.30f) {
@@ -2979,7 +2979,7 @@ namespace LANRIVEX.Task
 			animation.Stop();
 			
 			float animationTime = 0;
-			if (cameraData.animationName != String.Empty) {
+			if (cameraData.animationName != string.Empty) {
 				Animation camAmin = m_objs[eGOBJID.CAMERA_GROUP].GetComponent<Animation>();
 				if (camAmin[cameraData.animationName] != null) {
 					camAmin.Play(cameraData.animationName);
@@ -3069,8 +3069,8 @@ namespace LANRIVEX.Task
 				case eUILANE.RIGHT  : color = eCOLORLIST.NAME_RIGHT;  break;
 				case eUILANE.BOSS   : color = eCOLORLIST.NAME_BOSS;   break;
 			}
-			string str = String.Empty;
-			if (name != String.Empty) {
+			string str = string.Empty;
+			if (name != string.Empty) {
 				str = "[" + ColorX.RGBToHex(m_colorData[(byte)color].color) + "]" + name + "[" + ColorX.RGBToHex(Color.white) + "]";
 			}
 			

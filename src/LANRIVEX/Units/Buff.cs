@@ -73,7 +73,7 @@ namespace LANRIVEX.Units {
 		}
 
         public override string ToString() {
-            string str = String.Empty;
+            string str = string.Empty;
             str += m_effecttype + ",";
             str += m_turn;
             return str;
