@@ -1,10 +1,10 @@
-// Stand-in for the OutlineTextMesh component (a 3D text mesh drawn with an outline) that the name
-// plates over players use: it keeps the text and colours it is given. Nothing is drawn.
+// Stand-in for the OutlineTextMesh script (3D text drawn with an outline): it keeps the text and
+// its two colours; nothing is drawn.
 using UnityEngine;
 
 public class OutlineTextMesh : MonoBehaviour
 {
 	public string text;
-	public Color mainColor;
-	public Color outlineColor;
+	public Color mainColor = Color.white;
+	public Color outlineColor = Color.black;
 }
