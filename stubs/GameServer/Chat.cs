@@ -51,6 +51,12 @@ public partial class GameServer
 		DeliverChat(new ChatMember { FriendCode = friendCode, Channel = channel }, ChatTypeChannel, new List<string>(), JsonSerializer.Serialize(new Dictionary<string, object> { { "id", ChatReceiveMessage }, { "params", values } }));
 	}
 
+	/// <summary>Test switch: the lobby channel the player's socket has joined, 0 for none.</summary>
+	public int ChatChannelOf(string friendCode)
+	{
+		lock (m_lock) return PlayerOf(friendCode).ChatChannel;
+	}
+
 	/// <summary>The first lobby channel with room for one more.</summary>
 	int FreeChannel()
 	{

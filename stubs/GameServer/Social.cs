@@ -59,6 +59,7 @@ public partial class GameServer
 
 	readonly Dictionary<string, Player> m_players = new Dictionary<string, Player>();
 	readonly Dictionary<int, GuildRecord> m_guilds = new Dictionary<int, GuildRecord>();
+	int m_lastGuildId = FirstGuildId - 1;
 	ulong m_lastGiftId;
 	ulong m_lastInventoryId;
 
@@ -388,7 +389,7 @@ public partial class GameServer
 		{
 			throw new ApiError(ErrorCode("duplicate_guild_name"), "duplicate guild name");
 		}
-		var guild = new GuildRecord { Id = FirstGuildId + m_guilds.Count, Name = name, OwnerFriendCode = owner.FriendCode };
+		var guild = new GuildRecord { Id = ++m_lastGuildId, Name = name, OwnerFriendCode = owner.FriendCode };
 		m_guilds[guild.Id] = guild;
 		Join(owner, guild);
 		return guild;

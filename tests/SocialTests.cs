@@ -1,0 +1,198 @@
+// Jobs 13, 14, 15 and 18 behind the expiry check: after the title's sign-in, the chat task, the
+// friend and block-list models, the guild model and the gift inbox controller run against the
+// game-server stand-in and its chat WebSocket, as the screens drive them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using LANRIVEX.Api;
+using LANRIVEX.Task;
+using UnityEngine;
+using Xunit;
+using Message = LANRIVEX.Api.Message;
+
+public class SocialTests
+{
+	static readonly GameServer s_server = TestServer.Instance;
+
+	/// <summary>A new account signs in from the title, and the common master data is loaded.</summary>
+	static void SignIn()
+	{
+		Engine.Reset();
+		new GameObject("GameMainObject").AddComponent<GameMainObject>();
+		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
+		Engine.RunFrames(10);
+		TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
+		var title = (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
+		C.ClearUserInformation();
+		G.UserInfo.FriendCode = null;
+		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
+		Assert.True(Wait(() => G.UserInfo.FriendCode != null && C.LoadUserInformation()));
+
+		var main = GameMainObject.GetInstance();
+		bool loaded = false;
+		main.StartCoroutine(Then(main.LoadCommon(() => { }), () => loaded = true));
+		Assert.True(Wait(() => loaded));
+	}
+
+	static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, Action done)
+	{
+		yield return routine;
+		done();
+	}
+
+	/// <summary>Runs frames until the condition holds; the server answers in real time.</summary>
+	static bool Wait(Func<bool> condition)
+	{
+		DateTime until = DateTime.UtcNow.AddSeconds(15);
+		while (!condition())
+		{
+			if (DateTime.UtcNow > until) return false;
+			Engine.RunFrame();
+			Thread.Sleep(2);
+		}
+		return true;
+	}
+
+	/// <summary>The chat client sends at most once a second.</summary>
+	static void AfterSendInterval()
+	{
+		Thread.Sleep(1100);
+	}
+
+	[Fact]
+	public void ChatJoinsAChannelReceivesSendsAndFiltersDirtyWords()
+	{
+		SignIn();
+		Assert.True(Wait(() => G.taskScheduler.GetTask(TaskType.ChatTask) != null));
+		var chat = (ChatTask)G.taskScheduler.GetTask(TaskType.ChatTask);
+		string me = G.UserInfo.FriendCode;
+		IList<string> members = null;
+		var received = new List<KeyValuePair<string, string>>();
+		chat.channelMembersReceivedCallback += codes => members = codes;
+		chat.chatMessageReceiveCallback += (code, name, hair, face, msg, type, time) => received.Add(new KeyValuePair<string, string>(code, msg));
+
+		// As a battle or the lobby asks: the chat/channel answer opens the socket, and the join packet
+		// (friend code, channel, password hash) makes the server list this player on the channel.
+		G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChatConnect, null);
+		Assert.True(Wait(() => members != null && members.Contains(me)));
+		int channel = s_server.ChatChannelOf(me);
+		Assert.True(channel > 0);
+
+		string ann = s_server.AddPlayer("Ann");
+		s_server.SendChat(ann, channel, "hello");
+		Assert.True(Wait(() => received.Contains(new KeyValuePair<string, string>(ann, "hello"))));
+
+		AfterSendInterval();
+		G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SendMessageToCurrentTab, new ChatMessageArgument("hi all", G.UserInfo.username, 0, 0, eCHAT_MESSAGE_TYPE.CHANNEL));
+		Assert.True(Wait(() => received.Contains(new KeyValuePair<string, string>(me, "hi all"))));
+
+		// Typed into the lobby chat's input, shown as the lobby shows it: an empty line is not sent
+		// at all, and a banned word arrives masked.
+		G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetActiveChatLog, true);
+		G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetLobbyChatMode, null);
+		UIInput input = UnityEngine.Object.FindObjectsOfType<LobbyChatComponent>().SelectMany(c => c.GetComponentsInChildren<UIInput>(true)).First(i => i.onSubmit.Count > 0);
+		AfterSendInterval();
+		input.value = string.Empty;
+		input.Submit();
+		input.value = "you idiot";
+		input.Submit();
+		Assert.True(Wait(() => received.Count(m => m.Key == me) == 2));
+		Assert.Equal("you **********", received.Last(m => m.Key == me).Value);
+	}
+
+	[Fact]
+	public void FriendRequestAcceptedAndUserBlocked()
+	{
+		SignIn();
+		string me = G.UserInfo.FriendCode;
+		string ann = s_server.AddPlayer("Ann");
+		string bob = s_server.AddPlayer("Bob");
+		s_server.RequestFriendship(ann, me);
+
+		List<Friend> approval = null, friends = null, blocked = null;
+		G.FriendModel.UpdateApprovalFriends(list => approval = list);
+		Assert.True(Wait(() => approval != null));
+		G.FriendModel.UpdateCurrentFriends(list => friends = list);
+		Assert.True(Wait(() => friends != null));
+		Assert.Empty(friends);
+		Friend request = Assert.Single(approval);
+		Assert.Equal("Ann", request.Name);
+
+		bool accepted = false;
+		G.FriendModel.SendFriendAccept(request, () => accepted = true);
+		Assert.True(Wait(() => accepted));
+		Assert.Empty(G.FriendModel.ApprovalFriends.Value);
+		friends = null;
+		G.FriendModel.UpdateCurrentFriends(list => friends = list);
+		Assert.True(Wait(() => friends != null));
+		Assert.Equal(ann, Assert.Single(friends).FriendCode);
+		Assert.True(G.FriendModel.IsFriend(ann));
+
+		bool done = false;
+		G.BlockListModel.UserBlockUser(bob, () => done = true);
+		Assert.True(Wait(() => done));
+		G.BlockListModel.UpdateBlockingUsers(list => blocked = list);
+		Assert.True(Wait(() => blocked != null));
+		Assert.Equal("Bob", Assert.Single(blocked).Name);
+	}
+
+	[Fact]
+	public void GuildSearchedCreatedAndLeft()
+	{
+		SignIn();
+		string carol = s_server.AddPlayer("Carol");
+		s_server.CreateGuild(carol, "Knights of Carol");
+		var screen = LANRIVEX.Tables.ApiErrorConfig.eSCREENID.GUILD_INFO;
+
+		List<GuildSummary> found = null;
+		G.GuildModel.SearchGuild("Knights", -1, -1, list => found = list, screen);
+		Assert.True(Wait(() => found != null));
+		Assert.Equal("Knights of Carol", Assert.Single(found).Name);
+
+		Guild created = null;
+		G.GuildModel.CreateGuild("Wanderers", guild => created = guild, error => { }, screen);
+		Assert.True(Wait(() => created != null));
+		Assert.Equal(G.UserInfo.FriendCode, created.OwnerFriendCode);
+		// As the guild screen does once the guild is made.
+		G.UserInfo.GuildID = created.Id;
+
+		bool left = false;
+		G.GuildModel.LeaveGuild(() => left = true, screen);
+		Assert.True(Wait(() => left));
+		Assert.Equal(0, G.UserInfo.GuildID);
+		found = null;
+		G.GuildModel.SearchGuild("Wanderers", -1, -1, list => found = list, screen);
+		Assert.True(Wait(() => found != null));
+		Assert.Empty(found);
+	}
+
+	[Fact]
+	public void ServiceMessagesListedAndReceived()
+	{
+		SignIn();
+		// A stacked item (etc item 1) sent to the player's gift box.
+		ulong id = s_server.SendGift(G.UserInfo.FriendCode, (int)Message.MessageItemType.StackedItem, 1, 3, "Welcome", TimeSpan.FromDays(7));
+		uint before = G.StackedItemInventory.GetCount(1);
+
+		var control = new ServiceMessageController();
+		control.MakeUI();
+		bool? hasMessages = null;
+		control.OnMessageReceiveComplete = (has, alert) => hasMessages = has;
+		control.UpdateInventoryMessages();
+		Assert.True(Wait(() => hasMessages != null));
+		Assert.True(hasMessages.Value);
+
+		// The gift row's accept button hands its message to the controller.
+		var inbox = UnityEngine.Object.FindObjectOfType<ServiceMessageComponent>();
+		var gift = new Message { Id = id, ItemType = Message.MessageItemType.StackedItem, MasterIdNullable = 1, Quantity = 3, Title = "Welcome" };
+		inbox.OnRequestReceiveMessages(new List<MessageItem> { new MessageItem(gift) });
+		Assert.True(Wait(() => G.StackedItemInventory.GetCount(1) == before + 3));
+
+		hasMessages = null;
+		control.UpdateInventoryMessages();
+		Assert.True(Wait(() => hasMessages != null));
+		Assert.False(hasMessages.Value);
+	}
+}
