@@ -124,7 +124,7 @@ public class FeatureGuideComponent : GameObjectListComponentBase
     /// </summary>
     private void OnCloseAnimationEnd()
     {
-        G.taskScheduler.SendMessage(TaskType.INTERNAL, 10000, null);
+        G.taskScheduler.SendMessage(TaskType.FeatureGuideTask, 10000, null);
     }
 
     /// <summary>戻す</summary>

@@ -53,7 +53,7 @@ public class PurchaseFetchWait
 		{
 			return false;
 		}
-		if(m_resultCode != LinkErrorHandle.ResultCode.Success)
+		if(m_resultCode != LinkErrorHandle.ResultCode.SUCCESS)
 		{
 			return false;
 		}

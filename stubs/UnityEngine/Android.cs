@@ -33,6 +33,8 @@ namespace UnityEngine
 		public void Dispose() { }
 	}
 
+	public delegate void AndroidJavaRunnable();
+
 	public class AndroidJavaClass : AndroidJavaObject
 	{
 		public AndroidJavaClass(string className) : base(className) { }
@@ -58,16 +60,18 @@ namespace UnityEngine
 	internal static class AndroidDevice
 	{
 		const string Auth = "com.aiming.link.auth.AimingLinkAuth", Purchase = "com.aiming.link.purchase.AimingLinkPurchase", Registry = "com.aiming.oshogatsu.Registory";
-		const string NotSignedIn = "ERROR_LINKUSER_NOT_FOUND", Unpaid = "NOT_AVAILABLE";
-		const int NotAvailable = 2;
+		const string Utility = "com.aiming.unity.LinkUtility";
+		const string NotSignedIn = "ERROR_LINKUSER_NOT_FOUND", Unpaid = "ERROR_EXTERNAL_SERVICE_UNAVAILABLE";
+		static AndroidJavaProxy s_buyListener;
 		static readonly AndroidJavaObject s_activity = new AndroidJavaObject("android.app.Activity");
 		static string s_linkAuthToken;
 		static bool s_debugEnabled;
 
 		internal static void Construct(AndroidJavaObject o, object[] args)
 		{
-			if (o.m_className != Registry && o.m_className != "java.util.ArrayList" && o.m_className != "android.app.Activity")
+			if (o.m_className != Registry && o.m_className != "java.util.ArrayList" && o.m_className != "android.app.Activity" && o.m_className != Utility)
 				throw new AndroidJavaException("java.lang.ClassNotFoundException: " + o.m_className);
+			if (o.m_className == Utility) o.m_list.AddRange(args);
 		}
 
 		internal static object Field(AndroidJavaObject o, string name)
@@ -81,6 +85,12 @@ namespace UnityEngine
 			var listener = args.OfType<AndroidJavaProxy>().Last();
 			listener.Invoke(method, callbackArgs);
 			return null;
+		}
+		static AndroidJavaObject Enum(string name) { var e = new AndroidJavaObject("java.lang.Enum"); e.m_list.Add(name); return e; }
+		static AndroidJavaProxy BuyListener()
+		{
+			if (s_buyListener == null) throw new AndroidJavaException("java.lang.IllegalStateException: AimingLinkPurchase not initialized");
+			return s_buyListener;
 		}
 		static AndroidJavaObject List(params object[] items) { var l = new AndroidJavaObject("java.util.ArrayList"); l.m_list.AddRange(items); return l; }
 
@@ -113,24 +123,28 @@ namespace UnityEngine
 				case Auth + "#getLinkAuthToken": return s_linkAuthToken;
 				case Auth + "#setLinkAuthToken": s_linkAuthToken = string.IsNullOrEmpty((string)args[1]) ? null : (string)args[1]; return null;
 				case Auth + "#requestLinkAuthToken":
-					return s_linkAuthToken != null ? Answer(args, "onSucceeded", s_linkAuthToken) : Answer(args, "onFailed", NotSignedIn, 404, "not signed in");
-				case Auth + "#restoreLinkAuthToken":
-				case Auth + "#connectLinkAuthToken":
-				case Auth + "#deleteAccount": return Answer(args, "onFailed", NotSignedIn, 404, "not signed in");
+					return s_linkAuthToken != null ? Answer(args, "onSuccess", s_linkAuthToken) : Answer(args, "onFailure", Enum(NotSignedIn), "not signed in");
+				case Auth + "#restoreLinkAuthToken": return Answer(args, "onEndUi", Enum(NotSignedIn), null);
+				case Auth + "#connectLinkAuthToken": return Answer(args, "onEndUi");
+				case Auth + "#deleteAccount": return Answer(args, "onFailure", Enum(NotSignedIn), "not signed in");
 				case Auth + "#onResume":
 				case Auth + "#onPause":
 				case Auth + "#onActivityResult": return null;
 
-				// Billing SDK: unpaid; nothing is bought, restored or consumed.
-				case Purchase + "#initialize": return null;
+				// Billing SDK: unpaid; nothing is bought, restored or consumed. Buy and restore
+				// answer on the listener handed over at initialize.
+				case Purchase + "#initialize": s_buyListener = (AndroidJavaProxy)args[1]; return Answer(args, "onInitializeFailure", "billing not available");
 				case Purchase + "#onActivityResult": return false;
-				case Purchase + "#checkSettingAvailable": return Answer(args, "onCheckSettingFailed", NotAvailable);
-				case Purchase + "#checkAgeAvailable": return Answer(args, "onCheckAgeFailed", Unpaid, NotAvailable, "billing not available");
-				case Purchase + "#inputAge": return Answer(args, "onRegisterAgeFailed", Unpaid, NotAvailable, "billing not available");
-				case Purchase + "#buyProduct": return Answer(args, "onPurchaseFailed", Unpaid, NotAvailable, "billing not available");
-				case Purchase + "#restoreProducts": return Answer(args, "onRestoreFinished", List(), List());
-				case Purchase + "#forceConsume": return Answer(args, "onForceConsumeFailed", "");
-				case Purchase + "#fetchProducts": return Answer(args, "onFetchFailed", NotAvailable);
+				case Purchase + "#checkAvailableBySetting":
+				case Purchase + "#checkAvailableByAge":
+				case Purchase + "#inputAge": return Answer(args, "onResult", Enum(Unpaid));
+				case Purchase + "#requestBirthDate": return Answer(args, "onFailure", Enum("ERROR_NOT_REGISTERED"), "no birth date");
+				case Purchase + "#fetchStoreProducts": return Answer(args, "onFailure", "billing not available");
+				case Purchase + "#buyProduct": return BuyListener().Invoke("onBuyFailure", new object[] { Enum(Unpaid), "billing not available" });
+				case Purchase + "#restoreProducts": return BuyListener().Invoke("onRestoreFinished", new object[] { Enum("ERROR_NO_NEED_TO_RESTORE"), "", List(), List() });
+				case Utility + "#forceConsumePurchasedItem": return o.m_list.OfType<AndroidJavaProxy>().Last().Invoke("onConsumeResult", new object[] { "", "FAIL" });
+				case "android.app.Activity#runOnUiThread": ((AndroidJavaRunnable)args[0])(); return null;
+				case "java.lang.Enum#toString": return o.m_list[0];
 			}
 			throw new AndroidJavaException("java.lang.NoSuchMethodError: " + o.m_className + "." + method);
 		}

@@ -47,6 +47,28 @@ namespace LANRIVEX.Api
             return G.WebApiUrl + Url;
         }
 
+        public void addPostData(string key, string value)
+        {
+            m_forms[key] = value;
+        }
+
+        /// <summary>
+        /// Sends the call and gives a coroutine to yield on until it answers; GetWaitObject then
+        /// tells whether it failed.
+        /// </summary>
+        public UnityEngine.Coroutine RequestSync()
+        {
+            m_webWait = new WebWait(this);
+            return m_webWait.Request();
+        }
+
+        public WebWait GetWaitObject()
+        {
+            return m_webWait;
+        }
+
+        private WebWait m_webWait;
+
         public void SetError(int errorCode, string errorMessage)
         {
             m_errorCode = errorCode;

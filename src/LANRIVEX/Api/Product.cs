@@ -44,6 +44,18 @@ namespace LANRIVEX.Api {
                 return (result == null ? 0 : result.Value);
             }
         }
+        [Belterio.Serialization.SerializeInfo("icon_code", false)]
+        public string IconCode { get; set; }
+        [Belterio.Serialization.SerializeInfo("icon_background", false)]
+        public int IconBackground { get; set; }
+        [Belterio.Serialization.SerializeInfo("banner_code", false)]
+        public string BannerCodeNullable { get; set; }
+        public string BannerCode {
+            get {
+                var result = this.BannerCodeNullable;
+                return (result == null ? string.Empty : result);
+            }
+        }
         [Belterio.Serialization.SerializeInfo("limit_type", false)]
         public int LimitType { get; set; }
         [Belterio.Serialization.SerializeInfo("limit_count", false)]

@@ -301,8 +301,8 @@ namespace LANRIVEX.Controller
 		{
 			topUIController.Close();
 
-			G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CanvasOrderManageTask, 10003, null);
-			G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.GachaTask, 20015, null);
+			G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.Background, 10003, null);
+			G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, 20015, null);
 		}
 
 		/// <summary>
@@ -312,8 +312,8 @@ namespace LANRIVEX.Controller
 		{
 			IsContinueDrawing = false;
 			OpenTopUIComponent(drawingGachaType);
-			G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CanvasOrderManageTask, 10002, null);
-			G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.GachaTask, 20016, null);
+			G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.Background, 10002, null);
+			G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, 20016, null);
 		}
 
 		private IEnumerator ShowMissingGachaDialog()
@@ -557,7 +557,7 @@ namespace LANRIVEX.Controller
 
 			if (GachaResult.Stones != null)
 			{
-				G.UserInfo.stone = new UserInfo.StoneInfo(GachaResult.Stones);
+				G.UserInfo.stone = new global::UserInfo.StoneInfo(GachaResult.Stones);
 			}
 
 			// CurrencyItem is read without a null check; only its StackedItem is checked.

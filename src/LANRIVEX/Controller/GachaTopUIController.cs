@@ -68,7 +68,7 @@ namespace LANRIVEX.Controller
 		void OpenShop()
 		{
 			G.audioManager.PlaySE((ushort)CommonSE.ID.SYS_TAP_OTHER, eSOUNDPRIORITY.SYSTEM_SE);
-			G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.StoreTask, (ushort)LANRIVEX.Task.StoreTask.MESSAGE_ID.SHOW_COMMON_STORE, (object)new LANRIVEX.Task.CommonSpecialStoreData(LANRIVEX.Task.eSTORE_TYPE.STONE));
+			G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.StoreTask, LANRIVEX.Task.StoreTask.MessageID_PopupSpecialStore, (object)new LANRIVEX.Task.CommonSpecialStoreData(LANRIVEX.Task.eSTORE_TYPE.STONE, null));
 		}
 
 		void OpenDetail()

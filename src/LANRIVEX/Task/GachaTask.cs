@@ -136,12 +136,12 @@ namespace LANRIVEX.Task
 				true,
 				true
 			));
-			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MESSAGE_ID.SET_FOOTER_DIRECT_TYPE, HeaderFooterTask.FooterButtonType.GachaTop);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButton, HeaderFooterTask.FooterButtonType.GachaTop);
 		
 
-			G.taskScheduler.SendMessage(TaskType.BackgroundTask, (ushort)BackgroundTask.MESSAGE_ID.SET_BACKGROUND_KIND, 0);
+			G.taskScheduler.SendMessage(TaskType.Background, BackgroundTask.MessageID_SetEnable, 0);
 
-			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MESSAGE_ID.SET_GOLD, false);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_RefreshHeaderFooter, false);
 		}
 
 		public override void OnInitialize()
@@ -152,7 +152,7 @@ namespace LANRIVEX.Task
 			// here.
 			if (requestGotoHome == true)
 			{
-				G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MESSAGE_ID.WINDOW_OPEN, false);
+				G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_OnMenuUIOpen, false);
 			}
 			else
 			{

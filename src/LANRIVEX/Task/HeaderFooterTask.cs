@@ -11,6 +11,8 @@ namespace LANRIVEX.Task
 	{
 		public const TaskType TASKCODE = TaskType.HeaderFooterTask;
 
+		public enum DepthType : byte { DIALOG = 50 }	// 画面タスクと同じ優先度
+
 		public enum FooterButtonType : byte
 		{
             NONE = 0x00,	// 未設定

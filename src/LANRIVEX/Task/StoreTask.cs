@@ -766,13 +766,13 @@ namespace LANRIVEX.Task
 					CommonUITask.CloseModalDialog();
 				});
 				
-			CommonModalWindowData.ButtonSetting button1 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.sendmessage, () =>
+			CommonModalWindowData.ButtonSetting button1 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.serviceMessage, () =>
 				{
 					CommonUITask.CloseModalDialog(() => 
 					{ 
 						// Message 10200 to HeaderTask is sent only after the modal has fully
 						// closed.
-						G.taskScheduler.SendMessage(TaskType.HeaderTask, (ushort)10200, null);
+						G.taskScheduler.SendMessage(TaskType.QuestTask, (ushort)10200, null);
 					});
 				});
 
