@@ -1,0 +1,206 @@
+// Stand-in for the game server's draw, store, exchange and profile endpoints: the draws on offer
+// and their pickups, a draw paid in free stones that adds the drawn items to the player's items,
+// the stone products (listed and validated only: with the billing stand-in nothing is ever paid,
+// so no product is delivered), the exchange lineups and an exchange paid in a stacked item, and
+// the player's name and comment. All of it lives in memory for the server's lifetime.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public partial class GameServer
+{
+	/// <summary>A draw on offer: its price in free stones and the master item ids it draws from.</summary>
+	public class Gacha
+	{
+		public int Id;
+		public int GachaType;
+		public int ViewType;
+		public int Price;
+		public List<int> Pool = new List<int>();
+	}
+
+	/// <summary>A stone product of the platform store.</summary>
+	public class StoneProduct
+	{
+		public string ProductCode;
+		public int ProductVersion = 1;
+		public string Name;
+		public int StoreCategory;
+		public int Price;
+		public int Charged;
+	}
+
+	/// <summary>An exchange lineup: the item given (a master item id) for Cost of a stacked item.</summary>
+	public class Lineup
+	{
+		public int LineupId;
+		public int StoreCategory;
+		public int MasterItemId;
+		public int CurrencyId;
+		public int Cost;
+		public int Remaining = -1;
+	}
+
+	/// <summary>Draws, products and lineups on offer; tests may change them before the first call.</summary>
+	public readonly List<Gacha> Gachas = new List<Gacha>
+	{
+		new Gacha { Id = 1, GachaType = 1, ViewType = 1, Price = 5, Pool = { 4096, 8192, 12288 } },
+	};
+	public readonly List<StoneProduct> Products = new List<StoneProduct>
+	{
+		new StoneProduct { ProductCode = "stone_10", Name = "Stone x10", StoreCategory = 1, Price = 120, Charged = 10 },
+		new StoneProduct { ProductCode = "stone_50", Name = "Stone x50", StoreCategory = 1, Price = 600, Charged = 50 },
+	};
+	public readonly List<Lineup> Lineups = new List<Lineup>
+	{
+		new Lineup { LineupId = 1, StoreCategory = 1, MasterItemId = 16384, CurrencyId = EvolveMaterialId, Cost = 1, Remaining = 1 },
+	};
+
+	readonly Dictionary<string, string> m_comments = new Dictionary<string, string>();
+	readonly Random m_random = new Random();
+
+	void AddStoreHandlers()
+	{
+		Handle("gacha/list", request => new Dictionary<string, object> { { "gachas", Gachas.Select(GachaMap).ToList() } });
+		Handle("gacha/pickup", GachaPickup);
+		Handle("gacha/lot", GachaLot);
+		Handle("product/list", request => new Dictionary<string, object> { { "products", Products.Where(p => !request.Body.ContainsKey("store_category") || request.Body["store_category"] == null || p.StoreCategory == request.Long("store_category")).Select(ProductMap).ToList() } });
+		Handle("product/validate", ProductValidate);
+		Handle("exchange_store/lineups", request => new Dictionary<string, object> { { "exchange_store_lineups", Lineups.Where(l => !request.Body.ContainsKey("store_category") || request.Body["store_category"] == null || l.StoreCategory == request.Long("store_category")).Select(LineupMap).ToList() } });
+		Handle("exchange_store/exchange", Exchange);
+		Handle("user/name", request => { Me(request).Name = request.String("name"); return Empty(); });
+		Handle("user/comment", request => { m_comments[Me(request).FriendCode] = request.String("comment"); return Empty(); });
+	}
+
+	/// <summary>Test switch: gives the signed-up player with this friend code free stones.</summary>
+	public void AddFreeStones(string friendCode, int count)
+	{
+		lock (m_lock) m_users.Values.First(u => u.FriendCode == friendCode).FreeStone += count;
+	}
+
+	/// <summary>The player's free stones, as the server keeps them.</summary>
+	public int FreeStones(string friendCode)
+	{
+		lock (m_lock) return m_users.Values.First(u => u.FriendCode == friendCode).FreeStone;
+	}
+
+	/// <summary>The player's name and comment, as the server keeps them.</summary>
+	public string[] Profile(string friendCode)
+	{
+		lock (m_lock)
+		{
+			string comment;
+			m_comments.TryGetValue(friendCode, out comment);
+			return new[] { PlayerOf(friendCode).Name, comment };
+		}
+	}
+
+	Dictionary<string, object> GachaMap(Gacha g)
+	{
+		return new Dictionary<string, object>
+		{
+			{ "id", g.Id }, { "gacha_type", g.GachaType }, { "view_type", g.ViewType }, { "start_at", Now() - 3600 }, { "end_at", Now() + 86400 },
+			{ "consume_item", MasterItem((int)ClientItemType.StackedItem, int.Parse(Constant("stacked_item.master_id.free_stone")), g.Price) },
+			{ "limit_type", int.Parse(Constant("store.limit_type.unlimited")) }, { "tab_code", "tab" + g.GachaType }, { "banner_code", "banner" + g.GachaType },
+		};
+	}
+
+	object GachaPickup(Request request)
+	{
+		var items = Gachas.Where(g => g.GachaType == request.Long("gacha_type"))
+			.Select(g => (object)new Dictionary<string, object> { { "pickup_order", 1 }, { "job", 1 }, { "master_item_ids", g.Pool.Cast<object>().ToList() } }).ToList();
+		return new Dictionary<string, object> { { "pickup_items", items } };
+	}
+
+	/// <summary>Takes the draw's price per draw from the player's free stones and draws that many items from its pool.</summary>
+	object GachaLot(Request request)
+	{
+		Gacha gacha = Gachas.FirstOrDefault(g => g.Id == request.Long("gacha_id"));
+		int times = (int)request.Long("times");
+		if (gacha == null || times <= 0) throw new ApiError(ErrorCode("invalid_parameters"), "no such draw");
+		User user = SignedInUser(request);
+		if (user.FreeStone < gacha.Price * times) throw new ApiError(ErrorCode("lack_of_stone"), "lack of stone");
+		user.FreeStone -= gacha.Price * times;
+
+		Belongings b = PlayerBelongings(request);
+		var result = new List<object>();
+		for (int i = 0; i < times; i++)
+		{
+			var item = new OwnedItem { Id = b.NextId++, MasterItemId = gacha.Pool[m_random.Next(gacha.Pool.Count)] };
+			b.Items.Add(item);
+			result.Add(new Dictionary<string, object> { { "items", new List<object> { ItemMap(item) } } });
+		}
+		return new Dictionary<string, object>
+		{
+			{ "gacha_lineup", GachaMap(gacha) },
+			{ "currency_item", new Dictionary<string, object> { { "stacked_item", StackedItem(int.Parse(Constant("stacked_item.master_id.free_stone")), user.FreeStone) } } },
+			{ "stones", StonesMap(user) },
+			{ "result", result },
+		};
+	}
+
+	Dictionary<string, object> ProductMap(StoneProduct p)
+	{
+		return new Dictionary<string, object>
+		{
+			{ "product_code", p.ProductCode }, { "product_version", p.ProductVersion }, { "name", p.Name }, { "description", p.Name },
+			{ "store_category", p.StoreCategory }, { "price", p.Price }, { "charged", p.Charged }, { "free", 0 }, { "bonus_items", new List<object>() },
+			{ "icon_code", p.ProductCode }, { "icon_background", 1 },
+			{ "limit_type", int.Parse(Constant("store.limit_type.unlimited")) }, { "limit_count", 0 }, { "remaining_count", 0 }, { "updated_at", 0 },
+		};
+	}
+
+	/// <summary>A product is valid when its code is on offer at that version (failure type 0: product not found).</summary>
+	object ProductValidate(Request request)
+	{
+		bool found = Products.Any(p => p.ProductCode == request.String("product_code") && p.ProductVersion == request.Long("product_version"));
+		return new Dictionary<string, object> { { "succeeded", found }, { "failure_type", found ? null : (object)0 } };
+	}
+
+	Dictionary<string, object> LineupMap(Lineup l)
+	{
+		return new Dictionary<string, object>
+		{
+			{ "lineup_id", l.LineupId }, { "store_category", l.StoreCategory },
+			{ "item", MasterItem((int)ClientItemType.Item, l.MasterItemId, 1) },
+			{ "currency_item", MasterItem((int)ClientItemType.StackedItem, l.CurrencyId, l.Cost) },
+			{ "limit_type", int.Parse(Constant(l.Remaining < 0 ? "store.limit_type.unlimited" : "store.limit_type.total")) },
+			{ "limit_count", Math.Max(l.Remaining, 0) }, { "remaining_count", Math.Max(l.Remaining, 0) }, { "updated_at", 0 },
+		};
+	}
+
+	/// <summary>Takes the lineup's cost from the player's stacked items and adds its item to the player's items.</summary>
+	object Exchange(Request request)
+	{
+		Lineup lineup = Lineups.FirstOrDefault(l => l.LineupId == request.Long("lineup_id"));
+		if (lineup == null) throw new ApiError(ErrorCode("invalid_parameters"), "no such lineup");
+		if (lineup.Remaining == 0) throw new ApiError(ErrorCode("limit_exchange"), "sold out");
+		Belongings b = PlayerBelongings(request);
+		Progress p = PlayerProgress(request);
+		int have;
+		p.StackedItems.TryGetValue(lineup.CurrencyId, out have);
+		if (have < lineup.Cost) throw new ApiError(ErrorCode("lack_of_amount"), "lack of amount");
+		p.StackedItems[lineup.CurrencyId] = have - lineup.Cost;
+		if (lineup.Remaining > 0) lineup.Remaining--;
+		b.Items.Add(new OwnedItem { Id = b.NextId++, MasterItemId = lineup.MasterItemId });
+		return new Dictionary<string, object>
+		{
+			{ "exchange_store_lineup", LineupMap(lineup) },
+			{ "currency_item", new Dictionary<string, object> { { "stacked_item", StackedItem(lineup.CurrencyId, have - lineup.Cost) } } },
+			{ "stones", StonesMap(SignedInUser(request)) },
+		};
+	}
+
+	static Dictionary<string, object> MasterItem(int itemType, int id, int count)
+	{
+		return new Dictionary<string, object> { { "item_type", itemType }, { "id", id }, { "count", count }, { "name", "item" + id } };
+	}
+
+	static Dictionary<string, object> StonesMap(User user)
+	{
+		return new Dictionary<string, object> { { "free_stone", user.FreeStone }, { "charged_stones", new List<object>() } };
+	}
+
+	/// <summary>The client's item types (its Message.MessageItemType).</summary>
+	enum ClientItemType { FreeCp = 0, Gold = 1, Item = 2, Jewel = 3, StackedItem = 4 }
+}
