@@ -137,10 +137,10 @@ public class OptionSoundComponent : GameObjectListComponentBase
 	{
 		// The message posted with true before the open tween and with false in its completion
 		// callback brackets the animation.
-		this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.LOGIN, 10026, true);
+		this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, 10026, true);
 		this.PlayAnimation(OptionSoundComponent.eAnimationType.Open, delegate
 		{
-			this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.LOGIN, 10026, false);
+			this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, 10026, false);
 		});
 		NGUITools.SetActive(this.modalBgCollision.gameObject, true);
 	}
@@ -150,12 +150,12 @@ public class OptionSoundComponent : GameObjectListComponentBase
 		this.G.audioManager.PlaySE(1001, eSOUNDPRIORITY.SYSTEM_SE);
 		// Closing goes through the scheduler rather than calling Close directly; Close then runs
 		// the tween and hides the collider.
-		this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.LOGIN, 10022, null);
+		this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, 10022, null);
 	}
 
 	public void Close()
 	{
-		this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.LOGIN, 10008, null);
+		this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, 10008, null);
 		this.PlayAnimation(OptionSoundComponent.eAnimationType.Close, new Action(this.OnCloseAnimationFinished));
 	}
 

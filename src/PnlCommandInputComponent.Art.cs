@@ -71,7 +71,7 @@ public class PnlCommandInputComponent : GameObjectListComponentBase
             // Both cameras are looked up once here and shared by all three guide lines. The stage
             // camera object and a scene object named "UICamera" must already exist when this group
             // is built.
-            var gameCamera = G.g_stageTask.m_objs[eGOBJID.CAM].transform.Find(C.CAMERAGROUP_MAINCAMERA_PATH).GetComponent<Camera>();
+            var gameCamera = G.g_stageTask.m_objs[eGOBJID.CAMERA_GROUP_ROOT].transform.Find(C.CAMERAGROUP_MAINCAMERA_PATH).GetComponent<Camera>();
             var uiCamera = GameObject.Find("UICamera").GetComponent<Camera>();
             //クラス
             SetActiveLine(eCLASS.KNIGHT, true);

@@ -294,7 +294,7 @@ namespace LANRIVEX.Controller
             if (hasChanged)
             {
                 // The UI is told the current open state only when something changed.
-                G.taskScheduler.SendMessage(TaskType.UI, (ushort)20019, this.ActiveArenaInfo.IsOpenDoor);
+                G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)20019, this.ActiveArenaInfo.IsOpenDoor);
             }
 
             return hasChanged;

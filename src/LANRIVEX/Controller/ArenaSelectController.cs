@@ -258,8 +258,8 @@ namespace LANRIVEX.Controller
             }
             ShowChatUI(false);
             this.OnPushBack = this.OnArenaTopBack;
-            G.taskScheduler.PostMessage(TaskType.HEADER_FOOTER_TASK, (ushort)HeaderFooterTask.MessageTable.CLOSE_HEADER_GROUP, true);
-            G.taskScheduler.PostMessage(TaskType.HEADER_FOOTER_TASK, (ushort)HeaderFooterTask.MessageTable.CHANGE_BUTTON_TYPE, HeaderFooterTask.FooterButtonType.ArenaTop);
+            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.CLOSE_HEADER_GROUP, true);
+            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.CHANGE_BUTTON_TYPE, HeaderFooterTask.FooterButtonType.ArenaTop);
             // The player model is hidden during the open tween and shown only after it ends.
             this.arenaTopComponent.ShowPlayerModel(false);
             this.arenaTopComponent.PlayTween(ArenaTopComponent.eAnimationType.OPEN, () =>
@@ -423,7 +423,7 @@ namespace LANRIVEX.Controller
 
 			this.OnPushBack = this.CloseArenaEntry;
 
-			G.taskScheduler.PostMessage(TaskType.HEADER_FOOTER_TASK, (ushort)HeaderFooterTask.MessageTable.CLOSE_HEADER_GROUP, true);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.CLOSE_HEADER_GROUP, true);
 			this.matchingTopComponent.PlayTween(ArenaMatchingTopComponent.eAnimationType.OPEN, () =>
 			{
 				this.ShowChatUI(true);
@@ -497,7 +497,7 @@ namespace LANRIVEX.Controller
 		/// </summary>
 		private void OpenFreeMatching()
 		{
-			G.taskScheduler.PostMessage(TaskType.HEADER_FOOTER_TASK, (ushort)HeaderFooterTask.MessageTable.SET_GAME_DOWN_RATE, null);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.SET_GAME_DOWN_RATE, null);
 			// Queues for a free match on the active arena's boss stage. The wait screen opens only
 			// after the server returns QueueInfo, whose AutoLockInAt and LockedIn it reads.
 			this.RequestApiArenaQueue(Api.Arena.MatchingType.Free, this.arenaStageID, () =>
@@ -512,7 +512,7 @@ namespace LANRIVEX.Controller
 		/// </summary>
 		private void CloseFreeMatching()
 		{
-			G.taskScheduler.SendMessage(TaskType.HEADER_FOOTER_TASK, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
+			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
 			this.OpenArenaEntryFromFreeMatching();
 
 			this.RequestApiArenaDequeue();
@@ -714,7 +714,7 @@ namespace LANRIVEX.Controller
 		private IEnumerator WaitingStartingMember(List<ArenaMember> members)
 		{
 			this.matchingWaitingComponent.SetActiveBackButton(false);
-			G.taskScheduler.PostMessage(TaskType.HEADER_FOOTER_TASK, (ushort)HeaderFooterTask.MessageTable.CLOSE_HEADER_GROUP, false);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.CLOSE_HEADER_GROUP, false);
 			this.matchingWaitingComponent.ChangeMode(ArenaMatchingWaitingComponent.eMODE.START);
 
 			var tweenEnd = false;
@@ -929,8 +929,8 @@ namespace LANRIVEX.Controller
 			this.roomCreateComponent.PushNorma = this.OpenNorma;
 			this.OnPushBack = this.RoomExit;
 
-			G.taskScheduler.SendMessage(TaskType.HEADER_FOOTER_TASK, (ushort)HeaderFooterTask.MessageTable.SET_GAME_DOWN_RATE, null);
-			G.taskScheduler.SendMessage(TaskType.HEADER_FOOTER_TASK, (ushort)HeaderFooterTask.MessageTable.CLOSE_HEADER_GROUP, false);
+			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.SET_GAME_DOWN_RATE, null);
+			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.CLOSE_HEADER_GROUP, false);
 			this.roomCreateComponent.PlayTween(ArenaMatchingDetailComponent.eAnimationType.OPEN, null);
 		}
 
@@ -948,7 +948,7 @@ namespace LANRIVEX.Controller
 
 				this.OpenArenaEntryFromFreeMatching();
 
-				G.taskScheduler.SendMessage(TaskType.HEADER_FOOTER_TASK, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
+				G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
 			});
 		}
 
@@ -974,7 +974,7 @@ namespace LANRIVEX.Controller
 				//エラー時はアリーナエントリーへ戻る
 				this.OpenArenaEntryFromFreeMatching();
 
-				G.taskScheduler.SendMessage(TaskType.HEADER_FOOTER_TASK, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
+				G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
 			});
 		}
 
@@ -1088,7 +1088,7 @@ namespace LANRIVEX.Controller
 			{
 				return;
 			}
-			G.taskScheduler.PostMessage(TaskType.HEADER_FOOTER_TASK, (ushort)HeaderFooterTask.MessageTable.SET_GAME_DOWN_RATE, null);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.SET_GAME_DOWN_RATE, null);
 
 			this.roomCreate = this.uiManager.addPanel("UI/Common/Component/pre_Pnl_Arena_MatchingDetail");
 			if (this.roomCreate == 0)
@@ -1131,7 +1131,7 @@ namespace LANRIVEX.Controller
 				{
 					this.RemoveUI(this.roomCreate);
 					this.OpenArenaEntryFromFreeMatching();
-					G.taskScheduler.SendMessage(TaskType.HEADER_FOOTER_TASK, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
+					G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
 				});
 			});
 		}
@@ -1212,7 +1212,7 @@ namespace LANRIVEX.Controller
 				//エラー時はアリーナエントリーへ戻る
 				this.OpenArenaEntryFromFreeMatching();
 
-				G.taskScheduler.SendMessage(TaskType.HEADER_FOOTER_TASK, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
+				G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
 			});
 		}
 
@@ -1393,8 +1393,8 @@ namespace LANRIVEX.Controller
 		/// <param name="isShow"></param>
 		private void ShowChatUI(bool isShow)
 		{
-			G.taskScheduler.SendMessage(TaskType.CHAT_TASK, (ushort)ChatTask.ChatTaskMessageType.SET_CHAT_VISIBILITY, isShow);
-			G.taskScheduler.SendMessage(TaskType.CHAT_TASK, (ushort)ChatTask.ChatTaskMessageType.SET_BASE_VISIBILITY, isShow);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, (ushort)ChatTask.ChatTaskMessageType.SET_CHAT_VISIBILITY, isShow);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, (ushort)ChatTask.ChatTaskMessageType.SET_BASE_VISIBILITY, isShow);
 		}
 
 		//全体のポーリング通信用にコントローラー作り替え

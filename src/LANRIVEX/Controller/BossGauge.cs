@@ -45,7 +45,7 @@ namespace LANRIVEX.Controller
 			
 			m_fts = G.g_stageTask.m_uiManager.getTransform(m_uiid).GetComponent<Art_FieldToScreen>();
 			if (m_fts == null) { return; }
-			m_fts.gameCamera = G.g_stageTask.m_objs[Task.eGOBJID.CAMERAGROUP].transform.Find(
+			m_fts.gameCamera = G.g_stageTask.m_objs[Task.eGOBJID.CAMERA_GROUP_ROOT].transform.Find(
 				C.CAMERAGROUP_MAINCAMERA_PATH
 			).GetComponent<Camera>();
 			m_fts.uiCamera = (GameObject.Find("UICamera")).GetComponent<Camera>();

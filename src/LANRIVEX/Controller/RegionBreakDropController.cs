@@ -76,7 +76,7 @@ namespace LANRIVEX.Controller
 
             m_uiCamera = GameObject.Find("UICamera").GetComponent<Camera>();
 
-            Transform cameratransform = G.g_stageTask.m_objs[Task.eGOBJID.CAMERA].transform.Find(C.CAMERAGROUP_MAINCAMERA_PATH);
+            Transform cameratransform = G.g_stageTask.m_objs[Task.eGOBJID.CAMERA_GROUP_ROOT].transform.Find(C.CAMERAGROUP_MAINCAMERA_PATH);
             m_maingCamera = cameratransform.GetComponent<Camera>();
 
             tresureUIAnim = G.g_stageTask.m_uiManager.getTransform(m_pnl_reward, "PlayTweens/PlayTween_treasure_get").GetComponent<Art_UIPlayTweens>();

@@ -112,7 +112,7 @@ namespace LANRIVEX.Controller
             m_Fts = G.g_stageTask.m_uiManager.getTransform(m_GrpTargetButton, "Grp_partsLine/pos_worldNode").GetComponent<Art_FieldToScreen>();
             // The node follows the part in the field camera and is mapped to the UI camera, which
             // keeps the line end on the part on screen.
-            m_Fts.gameCamera = G.g_stageTask.m_objs[eGOBJID.Camera].transform.Find(C.CAMERAGROUP_MAINCAMERA_PATH).GetComponent<Camera>();
+            m_Fts.gameCamera = G.g_stageTask.m_objs[eGOBJID.CAMERA_GROUP_ROOT].transform.Find(C.CAMERAGROUP_MAINCAMERA_PATH).GetComponent<Camera>();
             m_Fts.uiCamera = GameObject.Find("UICamera").GetComponent<Camera>();
             m_Toggle = G.g_stageTask.m_uiManager.getTransform(m_GrpTargetButton).GetComponent<UIToggle>();
 

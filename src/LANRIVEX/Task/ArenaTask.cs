@@ -349,7 +349,7 @@ namespace LANRIVEX.Task
 			m_enemies.CleanupTarget();
 			// Removing the ROOT panel also drops the score group parented under it. Damage scores
 			// cannot be shown after this point.
-			m_uiManager.remove(m_uiids[eUIID.ROOT]);
+			m_uiManager.remove(m_uiids[eUIID.PNL_NONELAYOUT]);
 			PlayerHpBuffGauge.CleanUp();
 			CommandInput.CleanUp();
 			BattleHeader.PlayTween(BattleHeaderComponent.eAnimationType.CLOSE, null);
@@ -873,15 +873,15 @@ namespace LANRIVEX.Task
 		{
 			if(m_loadState != eSTAGELOADSTATE.WAITING_LOAD_HIERARCHIE)
 				return;
-			if(!m_objs.ContainsKey(eGOBJID.ROOT))
+			if(!m_objs.ContainsKey(eGOBJID.WORLD_ROOT))
 			{
-				m_objs.Add(eGOBJID.ROOT, new GameObject("WorldRoot"));
+				m_objs.Add(eGOBJID.WORLD_ROOT, new GameObject("WorldRoot"));
 			}
-			if(!m_objs.ContainsKey(eGOBJID.CAMERA))
+			if(!m_objs.ContainsKey(eGOBJID.CAMERA_GROUP_ROOT))
 			{
-				m_objs.Add(eGOBJID.CAMERA, GameMainObject.GetInstance().MainCameraGroup);
+				m_objs.Add(eGOBJID.CAMERA_GROUP_ROOT, GameMainObject.GetInstance().MainCameraGroup);
 				// Without the main camera group, loading stops with LOAD_ERROR.
-				if(m_objs[eGOBJID.CAMERA] == null)
+				if(m_objs[eGOBJID.CAMERA_GROUP_ROOT] == null)
 				{
 					m_loadState = eSTAGELOADSTATE.LOAD_ERROR;
 					return;
@@ -890,8 +890,8 @@ namespace LANRIVEX.Task
 				// transforms follow it.
 				if(m_cameraInfoStages != null)
 				{
-					m_cameraInfoStages.gameObject.transform.parent = m_objs[eGOBJID.CAMERA].transform;
-					m_arenaIntervalGroup.gameObject.transform.parent = m_objs[eGOBJID.CAMERA].transform;
+					m_cameraInfoStages.gameObject.transform.parent = m_objs[eGOBJID.CAMERA_GROUP_ROOT].transform;
+					m_arenaIntervalGroup.gameObject.transform.parent = m_objs[eGOBJID.CAMERA_GROUP_ROOT].transform;
 				}
 			}
 			// The loop covers every lane value from CENTER to BOSS, assuming the enum is
@@ -900,7 +900,7 @@ namespace LANRIVEX.Task
 			for (eLANETYPE lane = eLANETYPE.CENTER; lane <= eLANETYPE.BOSS; lane++)
 			{
 				var laneGroup = new GameObject("PlayerGroupRoot" + lane);
-				laneGroup.transform.parent = m_objs[eGOBJID.ROOT].transform;
+				laneGroup.transform.parent = m_objs[eGOBJID.WORLD_ROOT].transform;
 				var laneUserNameRoot = new GameObject("PlayerUserNameRoot");
 				laneUserNameRoot.transform.parent = laneGroup.transform;
 				var laneTargetNode = new GameObject("PlayerTargetNode");
@@ -923,12 +923,12 @@ namespace LANRIVEX.Task
 				PlayerUserNameRoots.Add(lane, laneUserNameRoot);
 				PlayerTargetNodes.Add(lane, laneTargetNode);
 			}
-			m_objs.Add(eGOBJID.ENEMY, new GameObject("EnemyGroupRoot"));
-			m_objs[eGOBJID.ENEMY].transform.parent = m_objs[eGOBJID.ROOT].transform;
+			m_objs.Add(eGOBJID.ENEMY_GROUP_ROOT, new GameObject("EnemyGroupRoot"));
+			m_objs[eGOBJID.ENEMY_GROUP_ROOT].transform.parent = m_objs[eGOBJID.WORLD_ROOT].transform;
 			for (eLANETYPE lane = eLANETYPE.CENTER; lane <= eLANETYPE.BOSS; lane++)
 			{
 				var laneGroup = new GameObject("EnemyGroupRoot" + lane);
-				laneGroup.transform.parent = m_objs[eGOBJID.ROOT].transform;
+				laneGroup.transform.parent = m_objs[eGOBJID.WORLD_ROOT].transform;
 				// Enemy lane roots are turned 180° around Y so enemy units face my team. The
 				// offsets below are applied in that rotated space.
 				laneGroup.transform.eulerAngles = new Vector3(0, 180, 0);
@@ -954,13 +954,13 @@ namespace LANRIVEX.Task
 			}
 			// The ROOT panel holds the battle UI and SCORES is a group inside it. Damage score
 			// popups are parented to m_trans[SCORES].
-			m_uiids.Add((eUIID)((byte)eUIID.ROOT), m_uiManager.addPanel(UI.BATTLE.PNL_NONELAYOUT.PANEL));
-			m_uiids.Add((eUIID)((byte)eUIID.SCORES), m_uiManager.addEmptyGroup(UI.BATTLE.PNL_NONELAYOUT.GRP_DAMAGES, m_uiManager.getTransform(m_uiids[eUIID.ROOT])));
-			m_trans[(eTRANSID)((byte)eTRANSID.SCORES)] = m_uiManager.getTransform(m_uiids[eUIID.SCORES]);
+			m_uiids.Add((eUIID)((byte)eUIID.PNL_NONELAYOUT), m_uiManager.addPanel(UI.BATTLE.PNL_NONELAYOUT.PANEL));
+			m_uiids.Add((eUIID)((byte)eUIID.GRP_DAMAGES), m_uiManager.addEmptyGroup(UI.BATTLE.PNL_NONELAYOUT.GRP_DAMAGES, m_uiManager.getTransform(m_uiids[eUIID.PNL_NONELAYOUT])));
+			m_trans[(eTRANSID)((byte)eTRANSID.GRP_DAMAGES)] = m_uiManager.getTransform(m_uiids[eUIID.GRP_DAMAGES]);
 			HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(this, false, false));
-			m_effectManager = new EffectManager(m_objs[eGOBJID.ROOT].transform);
+			m_effectManager = new EffectManager(m_objs[eGOBJID.WORLD_ROOT].transform);
 			groundUIController = new ArenaGroundUIController();
-			groundUIController.Initialize(m_objs[eGOBJID.ROOT].transform);
+			groundUIController.Initialize(m_objs[eGOBJID.WORLD_ROOT].transform);
 			m_loadState = eSTAGELOADSTATE.WAITING_LOAD_FIELD;
 		}
 
@@ -1114,10 +1114,10 @@ namespace LANRIVEX.Task
 		/// </summary>
 		private void CreateArenaUI()
 		{
-			m_uiids.Add((eUIID)((byte)eUIID.WAIT), m_uiManager.addPanel(UI.BATTLE.PNL_STARTBOSSWAIT.PANEL));
+			m_uiids.Add((eUIID)((byte)eUIID.PNL_BOSSWAIT), m_uiManager.addPanel(UI.BATTLE.PNL_STARTBOSSWAIT.PANEL));
 			// The wait panel starts hidden. SetWaiting shows it when this client has to wait for
 			// the next turn.
-			m_uiManager.setActive(m_uiids[eUIID.WAIT], false);
+			m_uiManager.setActive(m_uiids[eUIID.PNL_BOSSWAIT], false);
 			// ドロップ演出
 			m_regionBreakDropController	= new Controller.RegionBreakDropController();
 			m_faintBallController		= new FaintBallController();
@@ -1186,7 +1186,7 @@ namespace LANRIVEX.Task
             ArenaEnemyCommandSelect = new ArenaEnemyCommandSelectController();
             ArenaEnemyCommandSelect.Initialize();
             arenaSubCamera = new ArenaSubCameraController();
-			arenaSubCamera.Initialize(m_objs[eGOBJID.ROOT].transform);
+			arenaSubCamera.Initialize(m_objs[eGOBJID.WORLD_ROOT].transform);
 			ArenaSurvive = new ArenaSurviveController();
 			ArenaSurvive.Initialize();
 
@@ -1203,16 +1203,16 @@ namespace LANRIVEX.Task
 			if(m_args.m_isTryChatConnect)
 			{
 				// チャット通信入場
-				G.taskScheduler.SendMessage( TaskType.UI, EventID.TRY_CHAT_ENTRY, null);
+				G.taskScheduler.SendMessage( TaskType.ChatTask, ChatTask.MessageID_ChatConnect, null);
 			}
 
 			// チャットウィンドウの更新要求
-			G.taskScheduler.SendMessage(TaskType.UI, EventID.SET_BATTLE_CHAT_TYPE, null);
-			G.taskScheduler.PostMessage(TaskType.UI, EventID.UPDATE_BATTLE_CHAT, eCHAT_MESSAGE_TYPE.BATTLE);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetBattleChatMode, null);
+			G.taskScheduler.PostMessage(TaskType.ChatTask, ChatTask.MessageID_ChangeChatTab, eCHAT_MESSAGE_TYPE.BATTLE);
 			// 入退場演出中のイベント処理はここで待たなければいけません
-			G.taskScheduler.SendMessage(TaskType.UI, EventID.BOSSRAID_START_ANIMATION, true);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetActiveChat, true);
 			// プリセットボタン通知
-			G.taskScheduler.SendMessage(TaskType.UI, EventID.UPDATE_PRESET_BUTTON, ePRESETTYPE.PVP);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChangePresetChatMode, ePRESETTYPE.PVP);
 
 			// With LOAD_COMPLETE set, HandleMessageEvent and the chat handler begin to process
 			// messages.
@@ -1298,7 +1298,7 @@ namespace LANRIVEX.Task
 			TriLogger.LogW("Received:" + protocolid + "," + data);
 			switch (protocolid)
 			{
-				case (ushort) PROTOCOL_ARENA.ARENA_RES_JOIN_ROOM:
+				case (ushort) PID.ArenaResponseJoinRoom:
 				{
 					var response = new ProtocolArenaResponseJoinRoom(data);
 					ReadResponseJoinRoom(response);
@@ -1312,7 +1312,7 @@ namespace LANRIVEX.Task
 					m_loadState = eSTAGELOADSTATE.WAITING_LOAD_HIERARCHIE;
 					break;
 				}
-				case (ushort) PROTOCOL_ARENA.ARENA_ONE_FIRST_TURN:
+				case (ushort) PID.ArenaPushFirstTurnStart:
 				{
 					var protocol = new ProtocolArenaPushFirstTurnStart(data);
 					var protocols = new Dictionary<eTEAM, ProtocolTeamTurnStart>();
@@ -1333,7 +1333,7 @@ namespace LANRIVEX.Task
 					m_CurrentTurnInfo.m_IsPushFirstTurnStartReceive = true;
 					break;
 				}
-				case (ushort) PROTOCOL_ARENA.ARENA_PUSH_TURN_START:
+				case (ushort) PID.ArenaPushTurnStart:
 				{
 					if (m_stageState != eSTAGESTATE.PLAYING)
 					{
@@ -1348,7 +1348,7 @@ namespace LANRIVEX.Task
 					m_CurrentTurnInfo.m_IsPushTurnStartReceive = true;
 					break;
 				}
-				case (ushort) PROTOCOL_ARENA.ARENA_ONE_RESERVE_TARGET:
+				case (ushort) PID.ArenaPushReservedTarget:
 				{
 					if (m_stageState != eSTAGESTATE.PLAYING)
 					{
@@ -1377,7 +1377,7 @@ namespace LANRIVEX.Task
 					GetPlayerController(protocol.fromLocalNpcId).setTarget(protocol.toLocalNpcId);
 					break;
 				}
-				case (ushort) PROTOCOL_ARENA.ARENA_ONE_DECIDE_TARGET:
+				case (ushort) PID.ArenaPushDecidedTarget:
 				{
 					if (m_stageState != eSTAGESTATE.PLAYING)
 					{
@@ -1391,7 +1391,7 @@ namespace LANRIVEX.Task
 					GetPlayerController(protocol.fromLocalNpcId).setTarget(protocol.toLocalNpcId);
 					break;
 				}
-				case (ushort) PROTOCOL_ARENA.ARENA_ONE_SKILL_SEQUENCE:
+				case (ushort) PID.ArenaPushReservedCommands:
 				{
 					if (m_stageState != eSTAGESTATE.PLAYING)
 					{
@@ -1415,7 +1415,7 @@ namespace LANRIVEX.Task
 					}
 					break;
 				}
-				case (ushort) PROTOCOL_ARENA.ARENA_ONE_DECIDE_COMMAND:
+				case (ushort) PID.ArenaPushDecidedCommands:
 				{
 					if (m_stageState != eSTAGESTATE.PLAYING)
 					{
@@ -1440,7 +1440,7 @@ namespace LANRIVEX.Task
 					}
 					break;
 				}
-				case (ushort) PROTOCOL_ARENA.ARENA_ONE_RESTART_SEQUENCE:
+				case (ushort) PID.ArenaPushCommandDecided:
 				{
 					if (m_stageState != eSTAGESTATE.PLAYING)
 					{
@@ -1470,7 +1470,7 @@ namespace LANRIVEX.Task
 					m_CurrentTurnInfo.PhaseTransition = ePHASE_TRANSITION.COMMAND_TO_CUTIN;
 					break;
 				}
-				case (ushort) PROTOCOL_ARENA.ARENA_PUSH_TURN_END:
+				case (ushort) PID.ArenaPushTurnEnd:
 				{
 					if (m_stageState != eSTAGESTATE.PLAYING)
 					{
@@ -1548,14 +1548,14 @@ namespace LANRIVEX.Task
 					m_CurrentTurnInfo.m_IsPushTurnEndReceive = true;
 					break;
 				}
-				case (ushort) PROTOCOL_ARENA.ARENA_PUSH_NEXT_TURN:
+				case (ushort) PID.ArenaPushNextTurn:
 				{
 					var protocol = new ProtocolArenaPushNextTurn(data);
 					arenaNextTurnInfo = new ArenaNextTurnInfo(protocol);
 					m_CurrentTurnInfo.m_IsPushNextTurnReceive = true;
 					break;
 				}
-				case (ushort) PROTOCOL_ARENA.ARENA_PUSH_BATTLE_END:
+				case (ushort) PID.ArenaPushBattleEnd:
 				{
 					ProtocolArenaPushBattleEnd protocol = new ProtocolArenaPushBattleEnd(data);
 					// The result decides every later branch between WIN and LOSE.
@@ -1578,7 +1578,7 @@ namespace LANRIVEX.Task
 					m_IsPushGameEndReceive = true;
 					break;
 				}
-				case (ushort) PROTOCOL_ARENA.ARENA_ONE_REQ_BET:
+				case (ushort) PID.ArenaResponseBet:
 				{
 					if (m_stageState != eSTAGESTATE.PLAYING)
 					{
@@ -1588,7 +1588,7 @@ namespace LANRIVEX.Task
                     GetMyPlayerController().ResponseBet((eLANETYPE)protocol.lane, protocol.success);
                     break;
 				}
-				case (ushort) PROTOCOL_ARENA.ARENA_ONE_BET:
+				case (ushort) PID.ArenaPushBet:
 				{
 					if (m_stageState != eSTAGESTATE.PLAYING)
 					{
@@ -1607,7 +1607,7 @@ namespace LANRIVEX.Task
 					CommandInput.UpdateBet(protocol.betInfo.bets);
 					break;
 				}
-				case (ushort) PROTOCOL_ARENA.ARENA_ONE_REQ_SHUFFLE:
+				case (ushort) PID.ArenaPushShuffle:
 				{
 					if (m_stageState != eSTAGESTATE.PLAYING)
 					{
@@ -1624,7 +1624,7 @@ namespace LANRIVEX.Task
 					}
 					break;
 				}
-				case (ushort) PROTOCOL_ARENA.ARENA_ONE_CHAT:
+				case (ushort) PID.ArenaPushChat:
 				{
 					// Chat is held back until loading ends, because the controllers it posts to do
 					// not exist before then.
@@ -1633,10 +1633,10 @@ namespace LANRIVEX.Task
 						return;
 					}
 					ProtocolArenaPushChat protocol = new ProtocolArenaPushChat(data);
-					G.taskScheduler.PostMessage(TaskType.STAGE, EventID.RECV_CHAT_MESSAGE, new ReceiveChatMessageArgument(protocol.lane, protocol.message, protocol.time));
+					G.taskScheduler.PostMessage(TaskType.StageTask, 10003, new ReceiveChatMessageArgument(protocol.lane, protocol.message, protocol.time));
 					break;
 				}
-				case (ushort) PROTOCOL_ARENA.ARENA_PUSH_NEXT_TURN_READY:
+				case (ushort) PID.ArenaPushCommandSelectingStart:
 				{
 					// Once the game end has come, the next-turn-ready push is ignored so that a
 					// new command phase does not start.
@@ -1651,7 +1651,7 @@ namespace LANRIVEX.Task
 					m_CurrentTurnInfo.PhaseTransition = ePHASE_TRANSITION.TARGET_TO_COMMAND;
 					break;
 				}
-				case (ushort) PROTOCOL_ARENA.ARENA_RES_REJOIN_ROOM:
+				case (ushort) PID.ArenaResponseRejoinRoom:
 				{
 					// A rejoin reply is used in two ways. While joining, it builds the teams the
 					// same way as a join. During battle after RejoinRequest, only the state
@@ -1678,7 +1678,7 @@ namespace LANRIVEX.Task
 					}
 					break;
 				}
-				case (ushort) PROTOCOL_ARENA.ARENA_PUSH_FORCE_RETIRE:
+				case (ushort) PID.PushGiveUp:
 				{
 					if (m_IsPushGameEndReceive)
 					{
@@ -1704,7 +1704,7 @@ namespace LANRIVEX.Task
 					G.ShowSystemMessage(String.ConvertString(330684), GotoLobby);
 					break;
 				}
-				case (ushort) PROTOCOL_ARENA.ARENA_PUSH_ROOM_DESTROYED:
+				case (ushort) PID.PushRoomDeleted:
 				{
 					if (m_IsPushGameEndReceive)
 					{
@@ -1723,7 +1723,7 @@ namespace LANRIVEX.Task
 					G.ShowSystemMessage(String.ConvertString(3), GotoLobby);
 					break;
 				}
-				case (ushort) PROTOCOL_ARENA.ARENA_PUSH_ROOM_EXPIRED:
+				case (ushort) PID.PushRoomError:
 				{
 					// ロード後に来させたくない
 					break;
@@ -1754,7 +1754,7 @@ namespace LANRIVEX.Task
 					prefab = "UI/Battle/Component/pre_Grp_newScore-big";
 				}
 			}
-			ScorePanel = m_uiManager.addGroup(prefab, m_trans[(eTRANSID)eTRANSID.SCORES], string.Empty);
+			ScorePanel = m_uiManager.addGroup(prefab, m_trans[(eTRANSID)eTRANSID.GRP_DAMAGES], string.Empty);
 			if(ScorePanel == 0)
 			{
 				TriLogger.Log(prefab + " prefab none");
@@ -1791,7 +1791,7 @@ namespace LANRIVEX.Task
 				TriLogger.LogWarning("target unit none:" + targetid);
 				return;
 			}
-			ushort ScorePanel = m_uiManager.addGroup("UI/Battle/Component/pre_Grp_newScore-normal", m_trans[(eTRANSID)eTRANSID.SCORES], string.Empty);
+			ushort ScorePanel = m_uiManager.addGroup("UI/Battle/Component/pre_Grp_newScore-normal", m_trans[(eTRANSID)eTRANSID.GRP_DAMAGES], string.Empty);
 			if(ScorePanel == 0)
 			{
 				TriLogger.Log("pre_Grp_newScore-heal  prefab none");
@@ -1824,7 +1824,7 @@ namespace LANRIVEX.Task
 				TriLogger.LogWarning("target unit none:" + targetid);
 				return;
 			}
-			ushort ScorePanel = m_uiManager.addGroup("UI/Battle/Component/pre_Grp_newScore-poison", m_trans[(eTRANSID)eTRANSID.SCORES], string.Empty);
+			ushort ScorePanel = m_uiManager.addGroup("UI/Battle/Component/pre_Grp_newScore-poison", m_trans[(eTRANSID)eTRANSID.GRP_DAMAGES], string.Empty);
 			if(ScorePanel == 0)
 			{
 				TriLogger.Log("pre_Grp_newScore-poison" + " prefab none");
@@ -1857,7 +1857,7 @@ namespace LANRIVEX.Task
 				TriLogger.LogWarning("target unit none:" + targetid);
 				return;
 			}
-			ushort ScorePanel = m_uiManager.addGroup("UI/Battle/Component/pre_Grp_newScore-heal", m_trans[(eTRANSID)eTRANSID.SCORES], string.Empty);
+			ushort ScorePanel = m_uiManager.addGroup("UI/Battle/Component/pre_Grp_newScore-heal", m_trans[(eTRANSID)eTRANSID.GRP_DAMAGES], string.Empty);
 			if(ScorePanel == 0)
 			{
 				TriLogger.Log("pre_Grp_newScore-heal  prefab none");
@@ -1890,7 +1890,7 @@ namespace LANRIVEX.Task
 				TriLogger.LogWarning("target unit none:" + targetid);
 				return;
 			}
-			ushort ScorePanel = m_uiManager.addGroup("UI/Battle/Component/pre_Grp_newScore-miss", m_trans[(eTRANSID)eTRANSID.SCORES], string.Empty);
+			ushort ScorePanel = m_uiManager.addGroup("UI/Battle/Component/pre_Grp_newScore-miss", m_trans[(eTRANSID)eTRANSID.GRP_DAMAGES], string.Empty);
 			if(ScorePanel == 0)
 			{
 				TriLogger.Log("pre_Grp_newScore-heal  prefab none");
@@ -2757,7 +2757,7 @@ namespace LANRIVEX.Task
 		/// </summary>
 		public override void PlayPrivavanInvokeAction(byte obelisk)
 		{
-			ushort id = m_uiManager.addGroup("UI/Battle/Component/pre_Grp_PrivavanSkill3D", m_uiids[eUIID.ROOT], string.Empty);
+			ushort id = m_uiManager.addGroup("UI/Battle/Component/pre_Grp_PrivavanSkill3D", m_uiids[eUIID.PNL_NONELAYOUT], string.Empty);
 			Art_GameObjectList component = m_uiManager.getTransform(id).GetComponent<Art_GameObjectList>();
 
 			List<PlayerController> players = new List<PlayerController>();
@@ -2887,7 +2887,7 @@ namespace LANRIVEX.Task
 				// callback is GotoResult, which starts the death direction.
 				if(m_IsPushGameEndReceive)
 				{
-					m_uiManager.setActive(m_uiids[eUIID.WAIT], false);
+					m_uiManager.setActive(m_uiids[eUIID.PNL_BOSSWAIT], false);
 					G.ShowSystemMessage(LANRIVEX.Tables.String.ConvertString((uint)330686), GotoResult);
 					m_stageState = eSTAGESTATE.WAITING_FOR_REJOIN_WAIT_FOR_RESULT_DIALOG;
 					return;
@@ -2895,8 +2895,8 @@ namespace LANRIVEX.Task
 				if(G.g_stageTask.m_CurrentTurnInfo.m_IsPushNextTurnReceive)
 				{
 					SendDebugString("State:Playing NextTurn" + m_CurrentTurnInfo.m_CurrentTurn + " Start!!");
-					m_uiManager.setActive(m_uiids[eUIID.ROOT], true);
-					m_uiManager.setActive(m_uiids[eUIID.WAIT], false);
+					m_uiManager.setActive(m_uiids[eUIID.PNL_NONELAYOUT], true);
+					m_uiManager.setActive(m_uiids[eUIID.PNL_BOSSWAIT], false);
 					m_battle = new PhaseController(ePHASETYPE.ARENA);
 					// The phase controller is rebuilt for the turn, and the step that applies
 					// next-turn info is skipped.
@@ -2914,7 +2914,7 @@ namespace LANRIVEX.Task
 				if(m_CurrentTurnInfo.m_IsPushFirstTurnStartReceive)
 				{
 					TriLogger.LogW("State:Playing FirstTurn!!");
-					m_uiManager.setActive(m_uiids[eUIID.ROOT], true);
+					m_uiManager.setActive(m_uiids[eUIID.PNL_NONELAYOUT], true);
 					PlayerHpBuffGauge.SetActive(GetMyPlayerController().characters.Keys.ToList<byte>(), true);
 					m_battle = new PhaseController(ePHASETYPE.ARENA);
 					m_stageState = eSTAGESTATE.PLAYING;
@@ -2933,7 +2933,7 @@ namespace LANRIVEX.Task
 				{
 					PlayerHpBuffGauge.CleanUp();
 				}
-				m_uiManager.remove(m_uiids[eUIID.ROOT]);
+				m_uiManager.remove(m_uiids[eUIID.PNL_NONELAYOUT]);
 				// A stage result of NONE means no battle-end push came, so the result screen is
 				// skipped and the stage goes straight to release.
 				if(m_stageResult != eSTAGERESULT.NONE)
@@ -2960,7 +2960,7 @@ namespace LANRIVEX.Task
 				}
 				break;
 			case eSTAGESTATE.WAITING_FOR_RELEASE_ARENA:
-                G.taskScheduler.SendMessage(TaskType.UI, EventID.TRY_CHAT_EXIT, null);
+                G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_CleanChatMessages, null);
 				LoadTaskManager.Load(new LoadTask.LoadSetting(this, new QuestTask(new QuestTask.EntryArgs(Tables.Mission.eLINK.QUEST_13))));
 				// NONE stops this switch, so the load runs only once.
 				m_stageState = eSTAGESTATE.NONE;
@@ -2998,14 +2998,14 @@ namespace LANRIVEX.Task
 			}
 			switch (message.ID)
 			{
-				case EventID.SEND_CHAT_MESSAGE:
+				case 10002:
 				{
                     ProtocolArenaSendChat protocol = new ProtocolArenaSendChat();
                     protocol.message = (message.param as string);
                     m_pear.Send(protocol);
 					return true;
 				}
-				case EventID.RECV_CHAT_MESSAGE:
+				case 10003:
 				{
 					ReceiveChatMessageArgument recvMessage = (message.param as ReceiveChatMessageArgument);
 					// The sender is found from my team's lanes only. A lane with no member on my
@@ -3022,7 +3022,7 @@ namespace LANRIVEX.Task
 					bcm.faceCode = pm.FaceId;
 					bcm.message = recvMessage.message;
 					bcm.time = recvMessage.time;
-					G.taskScheduler.PostMessage(TaskType.UI, EventID.ADD_BATTLE_CHAT, bcm);
+					G.taskScheduler.PostMessage(TaskType.ChatTask, ChatTask.MessageID_AddBattleMessage, bcm);
 					return null;
 				}
 			}
@@ -3034,9 +3034,9 @@ namespace LANRIVEX.Task
 		protected override void SetWaiting()
 		{
 			BattleHeader.PlayTween(BattleHeaderComponent.eAnimationType.CLOSE, null);
-			m_uiManager.setActive(m_uiids[eUIID.ROOT], false);
+			m_uiManager.setActive(m_uiids[eUIID.PNL_NONELAYOUT], false);
 			PlayerHpBuffGauge.SetActive(GetMyPlayerController().characters.Keys.ToList<byte>(), false);
-			m_uiManager.setActive(m_uiids[eUIID.WAIT], true);
+			m_uiManager.setActive(m_uiids[eUIID.PNL_BOSSWAIT], true);
 		}
 
 		//　<summary> ボスを倒したので演出に飛ぶ </summary>
@@ -3115,9 +3115,9 @@ namespace LANRIVEX.Task
 		{
 			switch(message.ID)
 			{
-				case EventID.CONNECT_TIMEOUT:
+				case Message.GlobalMessage_Connected:
 				{
-					// A timeout during reconnect sends a rejoin. Any other timeout goes back to
+					// A connection during reconnect sends a rejoin. Any other connection goes back to
 					// the join request state.
 					if(m_stageState == eSTAGESTATE.WAITING_FOR_RECONNECT)
 					{
@@ -3129,7 +3129,7 @@ namespace LANRIVEX.Task
 					}
 				}
 				break;
-				case EventID.DISCONNECT:
+				case Message.GlobalMessage_Disconnected:
 				{
 					// Reconnect is offered only during play and before the game end. Otherwise the
 					// battle is force-retired and the connection closed.
@@ -4169,7 +4169,7 @@ namespace LANRIVEX.Task
 		//　<summary> カメラワーク ロード </summary>
 		public override void LoadCameraAnimations(ushort cameraGroupId)
 		{
-			m_objs[eGOBJID.CAMERA] = PrefabLoader.ArenaCameraAnimationAttach(cameraGroupId, m_objs[eGOBJID.CAMERA]);
+			m_objs[eGOBJID.CAMERA_GROUP_ROOT] = PrefabLoader.ArenaCameraAnimationAttach(cameraGroupId, m_objs[eGOBJID.CAMERA_GROUP_ROOT]);
 		}
 
 		/// <summary>

@@ -675,8 +675,8 @@ namespace LANRIVEX.Task
 				return;
 			if (m_args.m_isTryChatConnect)
 			{
-				G.taskScheduler.SendMessage(TaskType.TRI_TASK_CHAT, (ushort)10000, null);
-				G.taskScheduler.SendMessage(TaskType.TRI_TASK_CHAT, (ushort)20000, true);
+				G.taskScheduler.SendMessage(TaskType.ChatTask, (ushort)10000, null);
+				G.taskScheduler.SendMessage(TaskType.ChatTask, (ushort)20000, true);
 			}
 			if( m_args.m_isBattleProgress )
 			{
@@ -687,7 +687,7 @@ namespace LANRIVEX.Task
 				m_serverInfo = new ServerInfo( m_args.m_ipaddress , m_args.m_port , m_args.m_lane );
 				//RejoinRequestは今回JoinRoomInfoをつくってからCheckServerConnect 成功後に送信する
 				ChatJoinRoomArgument chatArgument = new ChatJoinRoomArgument(m_args.m_roomid);
-				G.taskScheduler.SendMessage(TaskType.TRI_TASK_CHAT, 10010, chatArgument);
+				G.taskScheduler.SendMessage(TaskType.ChatTask, 10010, chatArgument);
 				m_loadState = eSTAGELOADSTATE.WAITING_REQUEST_SERVER_CONNECT;
 			}
 			else
@@ -705,9 +705,9 @@ namespace LANRIVEX.Task
 			m_serverInfo = new ServerInfo( battleInfo );
 			m_args.m_dropnum1 = (byte)battleInfo.ApiResponse.Value.BattleStartBoss.DropNum1;
 			m_args.m_dropnum2 = (byte)battleInfo.ApiResponse.Value.BattleStartBoss.DropNum2;
-			G.taskScheduler.PostMessage (TaskType.TRI_TASK_CHAT, 10006, eCHAT_MESSAGE_TYPE.BATTLE);
+			G.taskScheduler.PostMessage (TaskType.ChatTask, 10006, eCHAT_MESSAGE_TYPE.BATTLE);
 			ChatJoinRoomArgument chatArgument = new ChatJoinRoomArgument(m_args.m_roomid);
-			G.taskScheduler.SendMessage(TaskType.TRI_TASK_CHAT, 10010, chatArgument);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, 10010, chatArgument);
 			m_loadState = eSTAGELOADSTATE.WAITING_REQUEST_SERVER_CONNECT;
 		}
 		private void CheckServerConnect()
@@ -766,15 +766,15 @@ namespace LANRIVEX.Task
 			// only for other stages.
 			if (m_stage.stage_type != eSTAGETYPE.TRAINING)
 			{
-				G.taskScheduler.SendMessage(TaskType.TRI_TASK_CHAT, 20000, true);//チャットUIを開く
-				G.taskScheduler.SendMessage(TaskType.TRI_TASK_CHAT, 20001, true);//クイックチャットを開く
-				G.taskScheduler.SendMessage(TaskType.TRI_TASK_CHAT, 10005, null);//クイックチャットの同じ部隊チャットにタブに切り替え
+				G.taskScheduler.SendMessage(TaskType.ChatTask, 20000, true);//チャットUIを開く
+				G.taskScheduler.SendMessage(TaskType.ChatTask, 20001, true);//クイックチャットを開く
+				G.taskScheduler.SendMessage(TaskType.ChatTask, 10005, null);//クイックチャットの同じ部隊チャットにタブに切り替え
 				
-				G.taskScheduler.PostMessage(TaskType.TRI_TASK_CHAT, 10006, eCHAT_MESSAGE_TYPE.BATTLE);
-				G.taskScheduler.SendMessage(TaskType.TRI_TASK_CHAT, 20100, ePRESETTYPE.BATTLE);
+				G.taskScheduler.PostMessage(TaskType.ChatTask, 10006, eCHAT_MESSAGE_TYPE.BATTLE);
+				G.taskScheduler.SendMessage(TaskType.ChatTask, 20100, ePRESETTYPE.BATTLE);
 				
 				ChatJoinRoomArgument argument = new ChatJoinRoomArgument(m_args.m_roomid);
-				G.taskScheduler.SendMessage(TaskType.TRI_TASK_CHAT, 10010, argument);	// m_args.m_roomid is Stage RaidRoom Number
+				G.taskScheduler.SendMessage(TaskType.ChatTask, 10010, argument);	// m_args.m_roomid is Stage RaidRoom Number
 			}
 			m_loadState = eSTAGELOADSTATE.WAITING_RESPONSE_JOIN_ROOM;
 		}
@@ -851,11 +851,11 @@ namespace LANRIVEX.Task
 
 			// The same panel ids are used from here on for showing and hiding. Add throws if this
 			// method runs a second time.
-			m_uiids.Add( eUIID.BOSSWAIT , m_uiManager.addPanel( UI.BATTLE.PNL_STARTBOSSWAIT.PANEL ) );
-			m_uiManager.setActive( m_uiids[eUIID.BOSSWAIT] , false );
+			m_uiids.Add( eUIID.PNL_BOSSWAIT , m_uiManager.addPanel( UI.BATTLE.PNL_STARTBOSSWAIT.PANEL ) );
+			m_uiManager.setActive( m_uiids[eUIID.PNL_BOSSWAIT] , false );
 
-			m_uiids.Add( eUIID.COMBO_CUTIN , m_uiManager.addPanel( "UI/Battle/Component/Pnl_Newcomer" ) );
-			m_uiManager.setActive( m_uiids[eUIID.COMBO_CUTIN] , false );
+			m_uiids.Add( eUIID.PNL_NEWCOMER , m_uiManager.addPanel( "UI/Battle/Component/Pnl_Newcomer" ) );
+			m_uiManager.setActive( m_uiids[eUIID.PNL_NEWCOMER] , false );
 
 			PnlCutin = m_uiManager.addPanel("UI/Battle/Component/Pre_Pnl_comboCharacter");
 			UnityEngine.Transform t = m_uiManager.getTransform(PnlCutin);
@@ -1191,7 +1191,7 @@ namespace LANRIVEX.Task
 					ProtocolPushChat pushchat = new ProtocolPushChat(data);
 					// バトルのチャットも、メインのチャットに投げる必要がある
 					// NOTICE : ここでは受信だけ。送るのは、ネットワークの制御を行っているバトルのタスクで。
-					G.taskScheduler.PostMessage(TaskType.TRI_TASK_STAGE, 10003, new ReceiveChatMessageArgument(pushchat.lane, pushchat.message, pushchat.time));
+					G.taskScheduler.PostMessage(TaskType.StageTask, 10003, new ReceiveChatMessageArgument(pushchat.lane, pushchat.message, pushchat.time));
 					break;
 				case 157:
 					// When already waiting for the next turn, this push has no effect. Otherwise
@@ -1359,7 +1359,7 @@ namespace LANRIVEX.Task
 			BattleHeader.PlayTween(BattleHeaderComponent.eAnimationType.CLOSE);//開いてる時が問題
 			m_uiManager.setActive(m_uiids[eUIID.COMMON],false);
 			PlayerHpBuffGauge.SetActive(GetMyPlayerController().characters.Keys.ToList(),false);
-			m_uiManager.setActive (G.g_stageTask.m_uiids [eUIID.BOSSWAIT], true);
+			m_uiManager.setActive (G.g_stageTask.m_uiids [eUIID.PNL_BOSSWAIT], true);
 		}
 		/// <summary>
 		/// A first-turn start that has not yet sent its ready plays the spawn intro. Any other
@@ -1796,7 +1796,7 @@ namespace LANRIVEX.Task
 						SendDebugString("State:Playing FirstTurn!!");
 						m_uiManager.setActive(m_uiids[eUIID.COMMON], true);
 						PlayerHpBuffGauge.SetActive(GetMyPlayerController().characters.Keys.ToList(), true);
-						m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.BOSSWAIT], false);
+						m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], false);
 						m_battle = new PhaseController(ePHASETYPE.BOSS);
 						m_stageState = eSTAGESTATE.PLAYING;
 					}
@@ -1805,7 +1805,7 @@ namespace LANRIVEX.Task
 					m_raidBattleChat.LateUpdate();
 					if (m_IsPushGameEndReceive)
 					{
-						m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.BOSSWAIT], false);
+						m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], false);
 						G.ShowSystemMessage(LANRIVEX.Tables.String.ConvertString( 330686 ) , GotoResult);
 						m_stageState = eSTAGESTATE.WAITING_FOR_REJOIN_WAIT_FOR_RESULT_DIALOG;
 						break;
@@ -1815,7 +1815,7 @@ namespace LANRIVEX.Task
 						SendDebugString("State:Playing NextTurn" + G.g_stageTask.m_CurrentTurnInfo.m_CurrentTurn + " Start!!");
 						m_uiManager.setActive(m_uiids[eUIID.COMMON], true);
 						PlayerHpBuffGauge.SetActive(GetMyPlayerController().characters.Keys.ToList(), true);
-						m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.BOSSWAIT], false);
+						m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], false);
 						m_battle = new PhaseController(ePHASETYPE.BOSS);
 						m_battle.Skip(typeof(LANRIVEX.Phase.RaidUpdateNextTurnInfo));
 						m_stageState = eSTAGESTATE.PLAYING;
@@ -1887,7 +1887,7 @@ namespace LANRIVEX.Task
 				case eSTAGESTATE.WAITING_FOR_OTHER_REVIVAL_START:
 					m_uiManager.setActive(m_uiids[eUIID.COMMON], false);
 					PlayerHpBuffGauge.SetActive(GetMyPlayerController().characters.Keys.ToList(), false);
-					m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.BOSSWAIT], true);
+					m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], true);
 					m_stageState = eSTAGESTATE.WAITING_FOR_OTHER_REVIVAL_PUSH;
 					break;
 				case eSTAGESTATE.WAITING_FOR_OTHER_REVIVAL_PUSH:
@@ -1895,7 +1895,7 @@ namespace LANRIVEX.Task
 					{
 						m_uiManager.setActive(m_uiids[eUIID.COMMON], true);
 						PlayerHpBuffGauge.SetActive(GetMyPlayerController().characters.Keys.ToList(), true);
-						m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.BOSSWAIT], false);
+						m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], false);
 						m_stageState = eSTAGESTATE.PLAYING;
 					}
 					break;
@@ -2043,7 +2043,7 @@ namespace LANRIVEX.Task
 					arg.faceCode = character.FaceId;
 					arg.message = r.message;
 					arg.time = r.time;
-					G.taskScheduler.PostMessage(TaskType.TRI_TASK_CHAT, 10012, arg);
+					G.taskScheduler.PostMessage(TaskType.ChatTask, 10012, arg);
 
 					break;
 				}

@@ -459,25 +459,25 @@ namespace LANRIVEX.Task
 			if(m_loadState != eSTAGELOADSTATE.WAITING_LOAD_HIERARCHIE) { return; }
 			
 			//ゲームオブジェクトリスト作成.
-			if(!m_objs.ContainsKey(eGOBJID.FIELD))
+			if(!m_objs.ContainsKey(eGOBJID.WORLD_ROOT))
 			{
-				m_objs.Add(eGOBJID.FIELD, new GameObject("WorldRoot"));
+				m_objs.Add(eGOBJID.WORLD_ROOT, new GameObject("WorldRoot"));
 			}
 			//カメラがない限り作成しておくだけ.
-			if(!m_objs.ContainsKey(eGOBJID.CAMERA_GROUP))
+			if(!m_objs.ContainsKey(eGOBJID.CAMERA_GROUP_ROOT))
 			{
-				m_objs.Add(eGOBJID.CAMERA_GROUP, GameMainObject.GetInstance().MainCameraGroup);
+				m_objs.Add(eGOBJID.CAMERA_GROUP_ROOT, GameMainObject.GetInstance().MainCameraGroup);
 
 				// If camera info was loaded before the camera group existed, it is reparented here
 				// so that the camera, lane and interval data follow the camera group.
 				if (m_cameraInfoStages != null) {
 					//すでに読み込みされたら、アタッチメントに入れる.
 					//カメラ情報.
-					m_cameraInfoStages.gameObject.transform.parent = m_objs[eGOBJID.CAMERA_GROUP].transform;
+					m_cameraInfoStages.gameObject.transform.parent = m_objs[eGOBJID.CAMERA_GROUP_ROOT].transform;
 					//レーン情報.
-					m_laneGroup.gameObject.transform.parent = m_objs[eGOBJID.CAMERA_GROUP].transform;
+					m_laneGroup.gameObject.transform.parent = m_objs[eGOBJID.CAMERA_GROUP_ROOT].transform;
 					
-					m_intervalGroup.gameObject.transform.parent = m_objs[eGOBJID.CAMERA_GROUP].transform;
+					m_intervalGroup.gameObject.transform.parent = m_objs[eGOBJID.CAMERA_GROUP_ROOT].transform;
 				}
 			}
 			
@@ -489,7 +489,7 @@ namespace LANRIVEX.Task
 				foreach (var lane in lanePosInfos)
 				{
 					var playerLaneRoot = new GameObject("PlayerGroupRoot" + lane.Key);
-					playerLaneRoot.transform.parent = m_objs[eGOBJID.FIELD].transform;
+					playerLaneRoot.transform.parent = m_objs[eGOBJID.WORLD_ROOT].transform;
 					playerLaneRoot.transform.localPosition = lane.Value.pos;
 					playerLaneRoot.transform.eulerAngles = lane.Value.angle;
 					
@@ -497,16 +497,16 @@ namespace LANRIVEX.Task
 				}
 			}
 			
-			if(!m_objs.ContainsKey(eGOBJID.ENEMY_GROUP))
+			if(!m_objs.ContainsKey(eGOBJID.ENEMY_GROUP_ROOT))
 			{
 				// 敵親
-				m_objs.Add(eGOBJID.ENEMY_GROUP, new GameObject("EnemyGroupRoot"));
-				m_objs[eGOBJID.ENEMY_GROUP].transform.parent = m_objs[eGOBJID.FIELD].transform;
+				m_objs.Add(eGOBJID.ENEMY_GROUP_ROOT, new GameObject("EnemyGroupRoot"));
+				m_objs[eGOBJID.ENEMY_GROUP_ROOT].transform.parent = m_objs[eGOBJID.WORLD_ROOT].transform;
 				// The boss-side group faces the players by turning 180 degrees about Y.
-				m_objs[eGOBJID.ENEMY_GROUP].transform.eulerAngles = new Vector3(0f, 180f, 0f);
+				m_objs[eGOBJID.ENEMY_GROUP_ROOT].transform.eulerAngles = new Vector3(0f, 180f, 0f);
 
 				m_objs.Add(eGOBJID.ENEMY_GROUP_ZAKOS, new GameObject("EnemyGroupRootZakos"));
-				m_objs[eGOBJID.ENEMY_GROUP_ZAKOS].transform.parent = m_objs[eGOBJID.FIELD].transform;
+				m_objs[eGOBJID.ENEMY_GROUP_ZAKOS].transform.parent = m_objs[eGOBJID.WORLD_ROOT].transform;
 				// The zako root stays unrotated while the child slots are added and placed, and is
 				// turned 180 degrees only afterwards. The slot positions are therefore set in the
 				// unrotated frame and then turn together with the root.
@@ -523,14 +523,14 @@ namespace LANRIVEX.Task
 			}
 			
 			//共通UI登録.
-			m_uiids.Add(eUIID.DAMAGE_ROOT, m_uiManager.addPanel(UI.BATTLE.PNL_NONELAYOUT.PANEL));
-			m_uiids.Add(eUIID.DAMAGE_GROUP, m_uiManager.addEmptyGroup(UI.BATTLE.PNL_NONELAYOUT.GRP_DAMAGES, m_uiManager.getTransform(m_uiids[eUIID.DAMAGE_ROOT])));
-			m_trans[eTRANSID.DAMAGE_ROOT] = m_uiManager.getTransform(m_uiids[eUIID.DAMAGE_GROUP]);
+			m_uiids.Add(eUIID.PNL_NONELAYOUT, m_uiManager.addPanel(UI.BATTLE.PNL_NONELAYOUT.PANEL));
+			m_uiids.Add(eUIID.GRP_DAMAGES, m_uiManager.addEmptyGroup(UI.BATTLE.PNL_NONELAYOUT.GRP_DAMAGES, m_uiManager.getTransform(m_uiids[eUIID.PNL_NONELAYOUT])));
+			m_trans[eTRANSID.GRP_DAMAGES] = m_uiManager.getTransform(m_uiids[eUIID.GRP_DAMAGES]);
 			
 			HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(this,false,false));
 			
 			// 共通効果演出システムを作る
-			m_effectManager = new EffectManager(m_objs[eGOBJID.FIELD].transform);
+			m_effectManager = new EffectManager(m_objs[eGOBJID.WORLD_ROOT].transform);
 			
 			// フィールド作成へ
 			m_loadState = eSTAGELOADSTATE.WAITING_LOAD_FIELD;
@@ -561,7 +561,7 @@ namespace LANRIVEX.Task
 		IEnumerator LoadField(ushort fieldid) {
 			// フィールド作る
 			m_fieldModel = new FieldModel();
-			yield return G.dataloadManager.StartCoroutine(m_fieldModel.Create(fieldid, m_objs[eGOBJID.FIELD].transform));
+			yield return G.dataloadManager.StartCoroutine(m_fieldModel.Create(fieldid, m_objs[eGOBJID.WORLD_ROOT].transform));
 			
 			// ユニットモデルの生成
 			m_loadState = eSTAGELOADSTATE.WAITING_LOAD_ENEMY;
@@ -669,10 +669,10 @@ namespace LANRIVEX.Task
 			PlayerHpBuffGauge.Initialize(m_players);
             
             // UI task message ids. Their meaning is defined by the UI task.
-            G.taskScheduler.SendMessage(TaskType.Ui, 10005, true);
-            G.taskScheduler.SendMessage(TaskType.Ui, 20000, true);
-            G.taskScheduler.SendMessage(TaskType.Ui, 20001, true);
-			G.taskScheduler.SendMessage(TaskType.Ui, 20100, ePRESETTYPE.BATTLE);
+            G.taskScheduler.SendMessage(TaskType.ChatTask, 10005, true);
+            G.taskScheduler.SendMessage(TaskType.ChatTask, 20000, true);
+            G.taskScheduler.SendMessage(TaskType.ChatTask, 20001, true);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, 20100, ePRESETTYPE.BATTLE);
 		}
 		
 		/// <summary>
@@ -758,7 +758,7 @@ namespace LANRIVEX.Task
 			values.Add("icon0","ico_status_" + ((byte)effecttype).ToString("D3") + "_" + ((uncancel)?1:0).ToString("D1"));
 			m_spriteEffectManager.AddEffect(
 					new SpriteEffectArgs("UI/Battle/Component/pre_Grp_battleMarker",
-						m_trans[eTRANSID.DAMAGE_ROOT],
+						m_trans[eTRANSID.GRP_DAMAGES],
 						GetGUIPos(m_units[targetid].GetNodeTransform(eMODELNODES.BODY).gameObject),
 						false,
 						values,"tween0",true));
@@ -834,7 +834,7 @@ namespace LANRIVEX.Task
 			}
 			
 			id = m_uiManager.addGroup(path,
-			                          m_trans[eTRANSID.DAMAGE_ROOT]);
+			                          m_trans[eTRANSID.GRP_DAMAGES]);
 			
 			// Id 0 means the prefab did not load, so nothing is shown.
 			if(id == 0) { TriLogger.Log(path + " prefab none"); return;  }
@@ -869,7 +869,7 @@ namespace LANRIVEX.Task
 			ushort	id = 0;
 			
 			id = m_uiManager.addGroup("UI/Battle/Component/pre_Grp_newScore-normal",
-			                          m_trans[eTRANSID.DAMAGE_ROOT]);
+			                          m_trans[eTRANSID.GRP_DAMAGES]);
 			
 			if(id == 0) { TriLogger.Log("pre_Grp_newScore-heal  prefab none"); return;  }
 			
@@ -901,7 +901,7 @@ namespace LANRIVEX.Task
 			ushort	id = 0;
 			
 			id = m_uiManager.addGroup("UI/Battle/Component/pre_Grp_newScore-poison",
-			                          m_trans[eTRANSID.DAMAGE_ROOT]);
+			                          m_trans[eTRANSID.GRP_DAMAGES]);
 			
 			if(id == 0) { TriLogger.Log("pre_Grp_newScore-poison prefab none"); return;  }
 			
@@ -932,7 +932,7 @@ namespace LANRIVEX.Task
 			ushort	id = 0;
 			
 			id = m_uiManager.addGroup("UI/Battle/Component/pre_Grp_newScore-heal",
-			                          m_trans[eTRANSID.DAMAGE_ROOT]);
+			                          m_trans[eTRANSID.GRP_DAMAGES]);
 			
 			if(id == 0) { TriLogger.Log("pre_Grp_newScore-heal  prefab none"); return;  }
 			
@@ -956,7 +956,7 @@ namespace LANRIVEX.Task
 			ushort	id = 0;
 			
 			id = m_uiManager.addGroup("UI/Battle/Component/pre_Grp_newScore-miss",
-			                          m_trans[eTRANSID.DAMAGE_ROOT]);
+			                          m_trans[eTRANSID.GRP_DAMAGES]);
 			
 			if(id == 0) { TriLogger.Log("pre_Grp_newScore-heal  prefab none"); return;  }
 			
@@ -1144,7 +1144,7 @@ namespace LANRIVEX.Task
                     }
                     else
                     {
-                        G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(effectid, m_units[info.m_targetid], m_objs[eGOBJID.ENEMY_GROUP].transform.eulerAngles, scale));
+                        G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(effectid, m_units[info.m_targetid], m_objs[eGOBJID.ENEMY_GROUP_ROOT].transform.eulerAngles, scale));
                     }
 
                     if (element != eSUBATTRIBUTE.NONE)
@@ -1363,7 +1363,7 @@ namespace LANRIVEX.Task
 					if (info.m_targetid < 10) {
 						G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(effectid, m_units[info.m_targetid], m_playerLaneRoot[m_units[info.m_targetid].Lane].transform.eulerAngles, scale));
 					} else {
-						G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(effectid, m_units[info.m_targetid], m_objs[eGOBJID.ENEMY_GROUP].transform.eulerAngles, scale));
+						G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(effectid, m_units[info.m_targetid], m_objs[eGOBJID.ENEMY_GROUP_ROOT].transform.eulerAngles, scale));
 					}
 				}
 			}
@@ -1991,7 +1991,7 @@ namespace LANRIVEX.Task
 		public virtual void PlayPrivavanComboEffectForCenter(UInt16 effectId) {
 			G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(
 				effectId,
-				m_objs[eGOBJID.FIELD].transform,
+				m_objs[eGOBJID.WORLD_ROOT].transform,
 				Vector3.zero,
 				EffectScale.ENEMY_FRONT));
 		}
@@ -2166,7 +2166,7 @@ namespace LANRIVEX.Task
 			
 			OnReleaseEvent();
 			
-			m_objs[eGOBJID.CAMERA_GROUP] = null;
+			m_objs[eGOBJID.CAMERA_GROUP_ROOT] = null;
 			
 			foreach (UnitModel character in m_units.Values)
 			{
@@ -2313,7 +2313,7 @@ namespace LANRIVEX.Task
 		
 		//カメラアニメーション読み込み.
 		public virtual void LoadCameraAnimations(ushort cameraGroupId) {
-			m_objs[eGOBJID.CAMERA_GROUP] = PrefabLoader.CameraAnimationAttach(cameraGroupId, m_objs[eGOBJID.CAMERA_GROUP]);
+			m_objs[eGOBJID.CAMERA_GROUP_ROOT] = PrefabLoader.CameraAnimationAttach(cameraGroupId, m_objs[eGOBJID.CAMERA_GROUP_ROOT]);
 		}
 		
 		public bool IsBoss { get; protected set; }
@@ -2716,7 +2716,7 @@ namespace LANRIVEX.Task
 			// 強制的に色々消す
 			m_effectManager.CleanUp();
 			m_spriteEffectManager.CleanUp();
-			m_uiManager.remove(m_uiids[eUIID.DAMAGE_ROOT]);
+			m_uiManager.remove(m_uiids[eUIID.PNL_NONELAYOUT]);
 			PlayerHpBuffGauge.CleanUp();
 			CommandInput.CleanUp();
 			
@@ -2781,7 +2781,7 @@ namespace LANRIVEX.Task
 				// リザルトが未表示の場合はステージ自体の演出や処理が先なので、待つ
 				if (resultControl == null || resultControl.IsDone) {
 					
-					G.taskScheduler.SendMessage(TaskType.Ui, CommonUIControlTask.MessageID_UpdateCommonUI, null);
+					G.taskScheduler.SendMessage(TaskType.CommonUI, CommonUIControlTask.MessageID_UpdateCommonUI, null);
 					
 					bool isFirst = m_result != null && m_result.m_first;
 					eSTAGE_RESULT_TRANSITION transitionType = eSTAGE_RESULT_TRANSITION.NONE;
@@ -2953,7 +2953,7 @@ namespace LANRIVEX.Task
 			TriLogger.Log("camera info:" + cameraData.animationName);
 			
 			//カメラ回り込み制御(iTween).
-			Art_CameraControll camConScript = m_objs[eGOBJID.CAMERA_GROUP].GetComponent<Art_CameraControll>();
+			Art_CameraControll camConScript = m_objs[eGOBJID.CAMERA_GROUP_ROOT].GetComponent<Art_CameraControll>();
 			if (camConScript == null) { return 0; }
 			
 			float fieldOfView = cameraData.fieldOfView;
@@ -2975,12 +2975,12 @@ namespace LANRIVEX.Task
 				cameraData.easeType
 			);
 			
-			Animation animation = m_objs[eGOBJID.CAMERA_GROUP].GetComponent<Animation>();
+			Animation animation = m_objs[eGOBJID.CAMERA_GROUP_ROOT].GetComponent<Animation>();
 			animation.Stop();
 			
 			float animationTime = 0;
 			if (cameraData.animationName != string.Empty) {
-				Animation camAmin = m_objs[eGOBJID.CAMERA_GROUP].GetComponent<Animation>();
+				Animation camAmin = m_objs[eGOBJID.CAMERA_GROUP_ROOT].GetComponent<Animation>();
 				if (camAmin[cameraData.animationName] != null) {
 					camAmin.Play(cameraData.animationName);
 					TriLogger.Log("play camera position animation: " + cameraData.animationName);
@@ -3024,11 +3024,11 @@ namespace LANRIVEX.Task
 		
 		// ワールド座標をUI座標に変換
 		public Vector3 GetGUIPos(GameObject target) {
-			if (!m_objs.ContainsKey(eGOBJID.CAMERA_GROUP)) {
+			if (!m_objs.ContainsKey(eGOBJID.CAMERA_GROUP_ROOT)) {
 				return Vector3.zero;
 			}
 			
-			Camera _targetCamera = m_objs[eGOBJID.CAMERA_GROUP].transform.Find(C.CAMERAGROUP_MAINCAMERA_PATH).GetComponent<Camera>();
+			Camera _targetCamera = m_objs[eGOBJID.CAMERA_GROUP_ROOT].transform.Find(C.CAMERAGROUP_MAINCAMERA_PATH).GetComponent<Camera>();
 			
 			if (_targetCamera == null){
 				return Vector3.zero;
@@ -3488,7 +3488,7 @@ namespace LANRIVEX.Task
 			}
 			gazeLanes.Add(lane, GameObject.Instantiate(prefab) as GameObject);
 			if (lane == eLANETYPE.BOSS) {
-                gazeLanes[lane].transform.parent = m_objs[eGOBJID.ENEMY_GROUP].transform;
+                gazeLanes[lane].transform.parent = m_objs[eGOBJID.ENEMY_GROUP_ROOT].transform;
 			} else {
 				gazeLanes[lane].transform.parent = m_playerLaneRoot[lane].transform;
 			}

@@ -770,9 +770,9 @@ namespace LANRIVEX.Task
 				{
 					CommonUITask.CloseModalDialog(() => 
 					{ 
-						// Message 10200 to HeaderTask is sent only after the modal has fully
+						// Message 10200 to the header and footer task is sent only after the modal has fully
 						// closed.
-						G.taskScheduler.SendMessage(TaskType.HeaderTask, (ushort)10200, null);
+						G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)10200, null);
 					});
 				});
 

@@ -157,8 +157,8 @@ public class TutorialBossTask : BossTask {
     private void CheckUIReady() {
         if(m_loadState != eSTAGELOADSTATE.WAITING_LOAD_UI) return;
 
-        m_uiids.Add(eUIID.BATTLE_INTRO, m_uiManager.addPanel(UI.BATTLE.PNL_STARTBOSSWAIT.PANEL));
-        m_uiManager.setActive(m_uiids[eUIID.BATTLE_INTRO], false);
+        m_uiids.Add(eUIID.PNL_BOSSWAIT, m_uiManager.addPanel(UI.BATTLE.PNL_STARTBOSSWAIT.PANEL));
+        m_uiManager.setActive(m_uiids[eUIID.PNL_BOSSWAIT], false);
 
         PnlCutin = m_uiManager.addPanel("UI/Battle/Component/Pre_Pnl_comboCharacter");
         var cutinTransform = m_uiManager.getTransform (PnlCutin);

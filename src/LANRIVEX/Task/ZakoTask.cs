@@ -268,7 +268,7 @@ namespace LANRIVEX.Task {
             this.m_spriteEffectManager.CleanUp();
             this.m_uiManager.remove(this.m_uiids[eUIID.BATTLE]);
             this.PlayerHpBuffGauge.CleanUp();
-            G.g_stageTask.m_objs[eGOBJID.WORLD].SetActive(false);
+            G.g_stageTask.m_objs[eGOBJID.WORLD_ROOT].SetActive(false);
             ushort temp = this.m_uiManager.addPanel("UI/Battle/Component/pre_Pnl_Warning");
             this.m_uiManager.getGameObject(temp).GetComponent<Art_GameObjectList>().FindByName("tween0").GetComponent<Art_UIPlayTweens>().Play();
             // The finish call is sent at most once per change. Its completion handler does
@@ -421,7 +421,7 @@ namespace LANRIVEX.Task {
                         }
                     }
                     LoadTaskManager.FadeIn();
-                    G.taskScheduler.SendMessage(TaskType.LOGIC_TASK, 10005, null);
+                    G.taskScheduler.SendMessage(TaskType.ChatTask, 10005, null);
                     this.m_loadState = eSTAGELOADSTATE.LOAD_COMPLETE;
                     break;
                 case eSTAGELOADSTATE.LOAD_ERROR:
@@ -520,7 +520,7 @@ namespace LANRIVEX.Task {
                 }
             }
             foreach (UnitModel unit in this.lesserModels.Values) {
-                unit.UnitObject.transform.SetParentAndReset(this.m_objs[eGOBJID.WORLD].transform);
+                unit.UnitObject.transform.SetParentAndReset(this.m_objs[eGOBJID.WORLD_ROOT].transform);
             }
             this.m_loadState = eSTAGELOADSTATE.WAITING_LOAD_PLAYER;
         }
@@ -924,7 +924,7 @@ namespace LANRIVEX.Task {
                 if ((G.g_stageTask.m_JoinUsers.ContainsKey(user.FriendCode) == false)) {
                     this.m_users.Enqueue(user.Name);
                     G.g_stageTask.m_JoinUsers.Add(user.FriendCode, user.Name);
-                    G.taskScheduler.SendMessage(TaskType.LOGIC_TASK, 10008, user.FriendCode);
+                    G.taskScheduler.SendMessage(TaskType.ChatTask, 10008, user.FriendCode);
                 }
             }
             this.PlayLeadLog(response.ApiResponse.Value.Boss);
