@@ -6,7 +6,7 @@ using UnityEngine;
 public class UIGrid : UIWidgetContainer
 {
 	public delegate void OnReposition();
-	public enum Arrangement { Horizontal, Vertical, CellSnap }
+	public enum Arrangement { Horizontal, Vertical }
 	public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
 
 	public Arrangement arrangement = Arrangement.Horizontal;
@@ -26,7 +26,7 @@ public class UIGrid : UIWidgetContainer
 		var list = new List<Transform>();
 		foreach (Transform t in transform)
 			if (!hideInactive || t.gameObject.activeInHierarchy) list.Add(t);
-		if (sorting != Sorting.None && arrangement != Arrangement.CellSnap)
+		if (sorting != Sorting.None)
 		{
 			if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 			else if (sorting == Sorting.Horizontal) list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
@@ -68,14 +68,6 @@ public class UIGrid : UIWidgetContainer
 		foreach (Transform t in list)
 		{
 			float depth = t.localPosition.z;
-			if (arrangement == Arrangement.CellSnap)
-			{
-				Vector3 p = t.localPosition;
-				if (cellWidth > 0) p.x = Mathf.Round(p.x / cellWidth) * cellWidth;
-				if (cellHeight > 0) p.y = Mathf.Round(p.y / cellHeight) * cellHeight;
-				t.localPosition = p;
-				continue;
-			}
 			t.localPosition = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * x, -cellHeight * y, depth) : new Vector3(cellWidth * y, -cellHeight * x, depth);
 			if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
 		}
