@@ -352,38 +352,38 @@ namespace LANRIVEX.Task
 
                 //よそいき変更へ
                 case Mission.eLINK.EQUIPMENT_TOP_AND_MAIN_TAB:
-                    Wipe(CharacterEquipControlMiddleTask.MESSAGE_ID_UPDATE_EQUIP, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.MAIN, G.UserInfo.leaderJobCode));
+                    Wipe(HeaderFooterTask.MessageID_GoToCharacterEquipFromMission, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.MAIN, G.UserInfo.leaderJobCode));
                     break;
                 case Mission.eLINK.EQUIPMENT_TOP_AND_SUB_TAB:
-                    Wipe(CharacterEquipControlMiddleTask.MESSAGE_ID_UPDATE_EQUIP, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.SUB, G.UserInfo.leaderJobCode));
+                    Wipe(HeaderFooterTask.MessageID_GoToCharacterEquipFromMission, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.SUB, G.UserInfo.leaderJobCode));
                     break;
                 case Mission.eLINK.EQUIPMENT_TOP_AND_EQUIPMENT_SET:
-                    Wipe(CharacterEquipControlMiddleTask.MESSAGE_ID_UPDATE_EQUIP, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.SET, G.UserInfo.leaderJobCode));
+                    Wipe(HeaderFooterTask.MessageID_GoToCharacterEquipFromMission, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.SET, G.UserInfo.leaderJobCode));
                     break;
 
                 //キャラクター編成へ遷移させます
                 case Mission.eLINK.CHARACTER_TOP:
-                    Wipe(CharacterMainTask.MESSAGE_ID_OPEN_CHARACTER_TAB_PARTYCONFIG, null);
+                    Wipe(HeaderFooterTask.MessageID_GoToAreaCharacter, null);
                     break;
 
                 //キャラクター強化テストへ遷移させます
                 case Mission.eLINK.CHARACTER_ENHANCE:
-                    Wipe(CharacterMainTask.MESSAGE_ID_OPEN_CHARACTER_TAB_ENHANCE, null);
+                    Wipe(HeaderFooterTask.MessageID_GoToCharacterEnhanceFromMission, null);
                     break;
 
                 //キャラクター転職へ遷移させます
                 case Mission.eLINK.CHARACTER_EVOLUTION:
-                    Wipe(CharacterMainTask.MESSAGE_ID_OPEN_CHARACTER_TAB_EVOLUTION, null);
+                    Wipe(HeaderFooterTask.MessageID_GoToCharacterEvolutionFromMission, null);
                     break;
 
                 //キャラクターのインベントリへ遷移させます
                 case Mission.eLINK.CHARACTER_INVENTRY:
-                    Wipe(CharacterMainTask.MESSAGE_ID_OPEN_CHARACTER_TAB_INVENTRY, null);
+                    Wipe(HeaderFooterTask.MessageID_GoToCharacterInventoryFromMission, null);
                     break;
 
                 // キャラクター錬成
                 case Mission.eLINK.CHARACTER_JEWEL:
-                    Wipe(CharacterMainTask.MESSAGE_ID_OPEN_CHARACTER_TAB_JEWEL, G.UserInfo.leaderJobCode);
+                    Wipe(HeaderFooterTask.MessageID_GoToCharacterJewelFromMission, G.UserInfo.leaderJobCode);
                     break;
 
                 //ガチャのトップへ遷移させます
@@ -1804,7 +1804,7 @@ namespace LANRIVEX.Task
             //他のプレイヤーを見えるようにする
             if (UseChannelConnect)
             {
-                G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MESSAGE_ID_UPDATE_EXTERIORS, null);
+                G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_UpdateExterior, null);
             }
             else
             {
@@ -1813,7 +1813,7 @@ namespace LANRIVEX.Task
             }
 
             // 自分を見えるようにする
-            G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MESSAGE_ID_UPDATE_MY_EXTERIOR, null);
+            G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_UpdateExterior, null);
 
             LoadTaskManager.FadeIn();
 
@@ -2281,14 +2281,14 @@ namespace LANRIVEX.Task
         {
             StageData stage = StageData.Get((ushort)m_BattleStartBoss.MasterStageId);
             G.g_stageTask = new BossTask(stage.boss_stage_id, false, new StageChangeArgs(m_BattleStartBoss, false));
-            LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, stage.boss_stage_id, Tips.eSTAGESTATE.BATTLE));
+            LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, stage.boss_stage_id, Tips.eSTAGESTATE.START));
         }
 
         private void GotoArena(QueueInfo arena)
         {
             G.g_stageTask = new ArenaTask((ushort)arena.MasterArenaId, false, new StageChangeArgs(arena, true));
             var arenaId = (ushort)arena.MasterArenaId;
-            LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, arenaId, Tips.eSTAGESTATE.BATTLE));
+            LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, arenaId, Tips.eSTAGESTATE.START));
         }
 
         private void ApiAreaInfoComplete()
@@ -2769,7 +2769,7 @@ namespace LANRIVEX.Task
             var nextArenaTask = G.g_stageTask = new ArenaTask((ushort)queueInfo.MasterArenaId, false, new StageChangeArgs(queueInfo, false));
 
             var arenaId = (ushort)queueInfo.MasterArenaId;
-            LoadTaskManager.Load(new LoadTask.LoadSetting(this, nextArenaTask, arenaId, Tips.eSTAGESTATE.BATTLE));
+            LoadTaskManager.Load(new LoadTask.LoadSetting(this, nextArenaTask, arenaId, Tips.eSTAGESTATE.START));
         }
 
         private void OpenArenaMenu()
@@ -3293,7 +3293,7 @@ namespace LANRIVEX.Task
         {
             ushort stageId = (ushort)joinedRoom.MasterStageId;
             G.g_stageTask = new BossTask(stageId, true, new PortalMatchingArgs(stageId, (uint)joinedRoom.Id));
-            LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, stageId, false, Tips.eSTAGESTATE.BATTLE));
+            LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, stageId, false, Tips.eSTAGESTATE.START));
         }
 
         private IEnumerator StartStageTransition(bool isPortalMatching, System.Action jumpDirectPortalMatchig, System.Action jumpCharacterTop, bool isWin)
