@@ -55,8 +55,8 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width = 1280;
-		public static int height = 720;
+		public static int width { get { return 1280; } }
+		public static int height { get { return 720; } }
 	}
 
 	public static class SystemInfo
@@ -94,14 +94,13 @@ namespace UnityEngine
 
 	public struct Bounds
 	{
-		public Vector3 center, extents;
+		public Vector3 center;
+		Vector3 extents;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
-		public void Encapsulate(Vector3 p) { Vector3 lo = Vector3.Min(min, p), hi = Vector3.Max(max, p); center = (lo + hi) * 0.5f; extents = (hi - lo) * 0.5f; }
-		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
-		public bool Contains(Vector3 p) { Vector3 lo = min, hi = max; return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z; }
+		internal void Encapsulate(Vector3 p) { Vector3 lo = Vector3.Min(min, p), hi = Vector3.Max(max, p); center = (lo + hi) * 0.5f; extents = (hi - lo) * 0.5f; }
 	}
 
 	public class Renderer : Component
