@@ -11,32 +11,19 @@ namespace UniLinq
 	public static class Enumerable
 	{
 		public static IEnumerable<T> Where<T>(this IEnumerable<T> source, Func<T, bool> predicate) { return L.Where(source, predicate); }
-		public static IEnumerable<T> Where<T>(this IEnumerable<T> source, Func<T, int, bool> predicate) { return L.Where(source, predicate); }
 		public static IEnumerable<TResult> Select<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector) { return L.Select(source, selector); }
-		public static IEnumerable<TResult> Select<T, TResult>(this IEnumerable<T> source, Func<T, int, TResult> selector) { return L.Select(source, selector); }
 		public static IEnumerable<TResult> SelectMany<T, TResult>(this IEnumerable<T> source, Func<T, IEnumerable<TResult>> selector) { return L.SelectMany(source, selector); }
 		public static T First<T>(this IEnumerable<T> source) { return L.First(source); }
-		public static T First<T>(this IEnumerable<T> source, Func<T, bool> predicate) { return L.First(source, predicate); }
-		public static T FirstOrDefault<T>(this IEnumerable<T> source) { return L.FirstOrDefault(source); }
 		public static T FirstOrDefault<T>(this IEnumerable<T> source, Func<T, bool> predicate) { return L.FirstOrDefault(source, predicate); }
-		public static bool Any<T>(this IEnumerable<T> source) { return L.Any(source); }
 		public static bool Any<T>(this IEnumerable<T> source, Func<T, bool> predicate) { return L.Any(source, predicate); }
-		public static bool All<T>(this IEnumerable<T> source, Func<T, bool> predicate) { return L.All(source, predicate); }
 		public static int Count<T>(this IEnumerable<T> source) { return L.Count(source); }
-		public static int Count<T>(this IEnumerable<T> source, Func<T, bool> predicate) { return L.Count(source, predicate); }
-		public static int Sum(this IEnumerable<int> source) { return L.Sum(source); }
-		public static long Sum(this IEnumerable<long> source) { return L.Sum(source); }
-		public static int Sum<T>(this IEnumerable<T> source, Func<T, int> selector) { return L.Sum(source, selector); }
 		public static long Sum<T>(this IEnumerable<T> source, Func<T, long> selector) { return L.Sum(source, selector); }
 		public static List<T> ToList<T>(this IEnumerable<T> source) { return L.ToList(source); }
 		public static T[] ToArray<T>(this IEnumerable<T> source) { return L.ToArray(source); }
 		public static bool Contains<T>(this IEnumerable<T> source, T value) { return L.Contains(source, value); }
 		public static IOrderedEnumerable<T> OrderBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector) { return L.OrderBy(source, keySelector); }
 		public static IOrderedEnumerable<T> OrderByDescending<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector) { return L.OrderByDescending(source, keySelector); }
-		public static IOrderedEnumerable<T> ThenBy<T, TKey>(this IOrderedEnumerable<T> source, Func<T, TKey> keySelector) { return L.ThenBy(source, keySelector); }
 		public static IEnumerable<T> Distinct<T>(this IEnumerable<T> source) { return L.Distinct(source); }
-		public static IEnumerable<T> Skip<T>(this IEnumerable<T> source, int count) { return L.Skip(source, count); }
-		public static IEnumerable<T> Take<T>(this IEnumerable<T> source, int count) { return L.Take(source, count); }
 		public static IEnumerable<T> Concat<T>(this IEnumerable<T> first, IEnumerable<T> second) { return L.Concat(first, second); }
 		public static IEnumerable<T> AsEnumerable<T>(this IEnumerable<T> source) { return source; }
 		public static IEnumerable<T> Cast<T>(this IEnumerable source) { return L.Cast<T>(source); }
