@@ -19,7 +19,7 @@ namespace UniRx
 		public static readonly Unit Default = new Unit();
 	}
 
-	public enum FrameCountType { Update, FixedUpdate, EndOfFrame }
+	public enum FrameCountType { Update }
 
 	public struct Pair<T>
 	{
@@ -30,15 +30,13 @@ namespace UniRx
 
 	public struct CollectionAddEvent<T>
 	{
-		public CollectionAddEvent(int index, T value) { Index = index; Value = value; }
-		public int Index { get; private set; }
+		public CollectionAddEvent(T value) { Value = value; }
 		public T Value { get; private set; }
 	}
 
 	public struct CollectionRemoveEvent<T>
 	{
-		public CollectionRemoveEvent(int index, T value) { Index = index; Value = value; }
-		public int Index { get; private set; }
+		public CollectionRemoveEvent(T value) { Value = value; }
 		public T Value { get; private set; }
 	}
 
@@ -79,14 +77,14 @@ namespace UniRx
 		protected override void InsertItem(int index, T item)
 		{
 			base.InsertItem(index, item);
-			m_add.OnNext(new CollectionAddEvent<T>(index, item));
+			m_add.OnNext(new CollectionAddEvent<T>(item));
 		}
 
 		protected override void RemoveItem(int index)
 		{
 			T item = this[index];
 			base.RemoveItem(index);
-			m_remove.OnNext(new CollectionRemoveEvent<T>(index, item));
+			m_remove.OnNext(new CollectionRemoveEvent<T>(item));
 		}
 
 		protected override void ClearItems()
