@@ -239,7 +239,7 @@ public class EnhanceResultPanelComponent : GameObjectListComponentBase, IItemEnh
 		SetAfterItemInfoUI (expectedStatus);
 
 		baseItemIcon.Initialize (currentItem);
-		Skill skillMaster = new Skill (currentItem.Master.skill1);
+		LANRIVEX.Tables.Skill skillMaster = new LANRIVEX.Tables.Skill (currentItem.Master.skill1);
 		SetSkillUI (skillMaster, currentItem.Skill1Lv);
 
 	}
@@ -270,7 +270,7 @@ public class EnhanceResultPanelComponent : GameObjectListComponentBase, IItemEnh
 		enhancedAccuracy.text = enhancedStatus.GetStatus (Item.eStatus.Accuracy).ToString ();
 	}
 
-	public void SetSkillUI(Skill skill, byte level)
+	public void SetSkillUI(LANRIVEX.Tables.Skill skill, byte level)
 	{
 		skillOutlineComponent.SetSkill (skill, level);
 	}

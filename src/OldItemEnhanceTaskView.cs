@@ -439,7 +439,7 @@ public class OldItemEnhanceTaskView
 		var tempItem = new Item(baseItemInfo.MasterItemId);
 
 		if (number == 1)
-			skillDetailDialog.Show(new Skill(tempItem.skill1), baseItemInfo.Skill1Lv);
+			skillDetailDialog.Show(new LANRIVEX.Tables.Skill(tempItem.skill1), baseItemInfo.Skill1Lv);
 	}
 	#endregion
 }

@@ -42,6 +42,21 @@ public partial class GameServer
 		Handle("chat/guild_channel", request => ChatChannel(request, MyGuild(request).Id));
 	}
 
+	/// <summary>Test switch: the player says something on a channel, as if from its own socket.</summary>
+	public void SendChat(string friendCode, int channel, string text)
+	{
+		Player player;
+		lock (m_lock) player = PlayerOf(friendCode);
+		var values = new object[] { text, player.Name, (long)player.HairCode, (long)player.FaceCode, friendCode, ChatTypeChannel, Now() };
+		DeliverChat(new ChatMember { FriendCode = friendCode, Channel = channel }, ChatTypeChannel, new List<string>(), JsonSerializer.Serialize(new Dictionary<string, object> { { "id", ChatReceiveMessage }, { "params", values } }));
+	}
+
+	/// <summary>Test switch: the lobby channel the player's socket has joined, 0 for none.</summary>
+	public int ChatChannelOf(string friendCode)
+	{
+		lock (m_lock) return PlayerOf(friendCode).ChatChannel;
+	}
+
 	/// <summary>The first lobby channel with room for one more.</summary>
 	int FreeChannel()
 	{

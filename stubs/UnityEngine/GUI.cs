@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): the immediate-mode GUI (GUI, GUILayout) that the
-// debug screens draw from OnGUI, AOT.MonoPInvokeCallback, and UnityTest's result states (Unity's
-// test tools). Nothing is drawn and no button is
+// debug screens draw from OnGUI, and AOT.MonoPInvokeCallback. Nothing is drawn and no button is
 // ever pressed: there is no screen to press it on.
 using System;
 

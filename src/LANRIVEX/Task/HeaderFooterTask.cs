@@ -9,6 +9,8 @@ namespace LANRIVEX.Task
 	// ヘッダー・フッター
 	public class HeaderFooterTask : TaskBase
 	{
+		public const TaskType TASKCODE = TaskType.HeaderFooterTask;
+
 		public enum FooterButtonType : byte
 		{
             NONE = 0x00,	// 未設定
@@ -128,6 +130,9 @@ namespace LANRIVEX.Task
             go = uiManager.getTransform(pnl_headerfooter, "Grp_header").gameObject;
 			headerView = go.AddComponent<HeaderViewComponent> ();
             headerView.GetNewMessageAlert();
+
+            // The chat lives beside the header and footer across screens (nothing else starts it).
+            G.taskScheduler.AddTask(new ChatTask(), 50);
         }
 
         public override void OnInitialize()
@@ -435,9 +440,8 @@ namespace LANRIVEX.Task
                     nextTask = new CharacterEquipTask((CharacterEquipTask.EntryArgs)param);
                     break;
 
-                //　古い進化画面
                 case TaskType.ItemEvolve:
-                    nextTask = new OldItemEnhanceTask();
+                    nextTask = new ItemEvolveTask();
                     break;
 
                 case TaskType.ItemSell:
