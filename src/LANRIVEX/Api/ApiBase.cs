@@ -15,7 +15,7 @@ namespace LANRIVEX.Api
         /// <summary>
         /// Path under G.WebApiUrl.
         /// </summary>
-        public string Url { get; protected set; }
+        protected string Url { get; set; }
 
         public bool IsMsgPack { get; protected set; }
 
@@ -28,9 +28,9 @@ namespace LANRIVEX.Api
 
         public ApiErrorConfig.eSCREENID m_screenId;
         public int m_errorCode;
-        public string m_errorMessage = string.Empty;
+        private string m_errorMessage = string.Empty;
 
-        public ApiCompleteCallback m_completeCallback;
+        private ApiCompleteCallback m_completeCallback;
         public ApiErrorCallback m_errorCallback;
 
         public void Initialize(ApiErrorConfig.eSCREENID screenId, ApiCompleteCallback onComplete, ApiErrorCallback onError)
