@@ -1,0 +1,139 @@
+// Jobs 8, 9 and 10 behind the expiry check: after sign-in, the character, item and jewel tasks and
+// models run against the game-server stand-in's starting kit (Items.cs) over HTTP, each with one
+// mistake the program itself checks for.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using LANRIVEX.Tables;
+using LANRIVEX.Task;
+using UnityEngine;
+using Xunit;
+using RegionSlot = LANRIVEX.Utils.Equipment.RegionSlot;
+using eEQUIPMENT_REGION = LANRIVEX.Utils.Equipment.eEQUIPMENT_REGION;
+
+public class ItemJobsTests
+{
+	static readonly GameServer s_server = TestServer.Instance;
+
+	const uint LongSword = 4096, ShortSword = 8192, BroadSword = 12288, KnightSword = 16384;
+
+	[Fact]
+	public void CharacterWearsAnItemAndAJewelAndTheSetShowsTheirStatus()
+	{
+		SignInAndLoadMasterData();
+		G.taskScheduler.AddTask(new CharacterMenuTask(eCLASS.KNIGHT), 10);
+		Assert.True(Engine.RunUntil(() => G.charactersEquipmentInfo != null && G.charactersEquipmentInfo.Count == 3 && G.ItemInventory.Inventory.Count > 0, 600));
+
+		ItemInfo sword = Owned(LongSword);
+		// The mistake: a knight's sword is not offered to the healer.
+		Assert.DoesNotContain(CharacterUtil.GetEquipItems(eEQUIPMENT_REGION.WEAPON, eCLASS.HEALER), item => item.Id == sword.Id);
+		Assert.Contains(CharacterUtil.GetEquipItems(eEQUIPMENT_REGION.WEAPON, eCLASS.KNIGHT), item => item.Id == sword.Id);
+
+		bool equipped = false;
+		CharacterUtil.ApiChangeEquipment(eCLASS.KNIGHT, new RegionSlot(eEQUIPMENT_REGION.WEAPON, 1), sword.Id, () => equipped = true);
+		Assert.True(Engine.RunUntil(() => equipped, 600));
+
+		JewelInfo ruby = G.JewelInventory.Inventory.First(jewel => jewel.MasterJewelId == 1);
+		bool jewelled = false;
+		new JewelEnhanceTaskModel().AttachJewelEquipmentItemApi(sword.Id, ruby, () => jewelled = true);
+		Assert.True(Engine.RunUntil(() => jewelled, 600));
+		Assert.True(ruby.IsEquip);
+
+		// The knight's set: the sword in weapon slot 1, its attack raised by the ruby (type 3, power 10).
+		CharacterInfoForEquipment knight = G.charactersEquipmentInfo.First(c => c.ClassCode == (byte)eCLASS.KNIGHT);
+		Assert.Equal(sword.Id, knight.Equipment.Get(new RegionSlot(eEQUIPMENT_REGION.WEAPON, 1)));
+		Assert.Equal(50u + 10u, knight.Equipment.GetTotalStatus().atk);
+		Assert.Equal(10u, knight.Equipment.GetJewelEffectStatus().atk);
+
+		// Leader change through the character menu.
+		G.taskScheduler.SendMessage(TaskType.CharacterMenuTask, CharacterMenuTask.MessageID_ChangeLeader, eCLASS.HEALER);
+		Assert.True(Engine.RunUntil(() => G.UserInfo.leaderJobCode == eCLASS.HEALER, 600));
+	}
+
+	[Fact]
+	public void ItemsAreEnhancedEvolvedAndSold()
+	{
+		SignInAndLoadMasterData();
+		G.taskScheduler.AddTask(new ItemEnhanceTask(), 10);
+		Assert.True(Engine.RunUntil(() => G.ItemInventory.Inventory.Count == s_server.StartItems.Count, 600));
+		Engine.RunFrames(10);
+
+		// Enhance: two level-1 swords give 100 exp, one level.
+		ItemInfo baseItem = Owned(LongSword);
+		var materials = new List<ulong> { Owned(ShortSword).Id, Owned(BroadSword).Id };
+		G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetEnhanceBase, baseItem.Id);
+		G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetMaterials, materials);
+		G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ExecEnhance, null);
+		Assert.True(Engine.RunUntil(() => Owned(LongSword).Level == 2, 600));
+		Assert.Null(G.ItemInventory.GetItemInfoById(materials[0]));
+		Assert.Equal((uint)s_server.StartGold - 200, G.UserInfo.gold);
+
+		// Evolve: the mistake first, an item below its level cap cannot evolve.
+		G.taskScheduler.AddTask(new ItemEvolveTask(), 10);
+		Assert.True(Engine.RunUntil(() => G.StackedItemInventory.GetCount(GameServer.EvolveMaterialId) == GameServer.EvolveMaterialCount, 600));
+		Engine.RunFrames(10);
+		Assert.False(Owned(LongSword).CanEvolve());
+		ItemInfo knightSword = Owned(KnightSword);
+		Assert.True(knightSword.CanEvolve());
+		Assert.False(G.StackedItemInventory.HaveNotEnoghMaterial(knightSword));
+		G.taskScheduler.SendMessage(TaskType.ItemEvolve, BackgroundTaskType.GetEvolveItemInfo, knightSword.Id);
+		Assert.True(Engine.RunUntil(() => Owned(KnightSword).Evolution == 1, 600));
+		Assert.False(Owned(KnightSword).CanEvolve());
+		Assert.True(G.StackedItemInventory.HaveNotEnoghMaterial(Owned(KnightSword)));
+
+		// Sell two items.
+		G.taskScheduler.AddTask(new ItemMultipleSellTask(), 10);
+		Engine.RunFrames(30);
+		uint before = G.UserInfo.gold;
+		G.taskScheduler.SendMessage(TaskType.ItemSell, ItemMultipleSellTask.MessageID_SelectSellItem, Owned(LongSword));
+		G.taskScheduler.SendMessage(TaskType.ItemSell, ItemMultipleSellTask.MessageID_SelectSellItem, Owned(KnightSword));
+		G.taskScheduler.SendMessage(TaskType.ItemSell, ItemMultipleSellTask.MessageID_SellSelectedItems, null);
+		Assert.True(Engine.RunUntil(() => G.ItemInventory.Inventory.Count == s_server.StartItems.Count - 4, 600));
+		Assert.Equal(before + 100 * 2 + 100 * 30, G.UserInfo.gold);
+	}
+
+	[Fact]
+	public void JewelIsEnhancedAndASecondTapWhileWaitingIsDropped()
+	{
+		SignInAndLoadMasterData();
+		bool loaded = false;
+		G.JewelInventory.UpdateInventory((jewels, response) => loaded = response == InventoryBase<JewelInfo>.eResponseType.Success);
+		Assert.True(Engine.RunUntil(() => loaded, 600));
+		JewelInfo diamond = G.JewelInventory.Inventory.First(jewel => jewel.MasterJewelId == 2);
+		Assert.Equal(100u, G.JewelInventory.Util.EnhanceModel.CalcJewelEnhancePrice(diamond));
+
+		var model = new JewelEnhanceTaskModel();
+		int answers = 0;
+		model.EnhanceJewelApi(diamond, (after, success) => answers++);
+		// The mistake: a second tap before the answer sends nothing.
+		model.EnhanceJewelApi(diamond, (after, success) => answers++);
+		Assert.True(Engine.RunUntil(() => !model.IsWaitingForReponseOfJewelEnhanceApi, 600));
+		Engine.RunFrames(5);
+
+		Assert.Equal(1, answers);
+		Assert.Equal(2, (int)G.JewelInventory.Inventory.GetItemInfoById(diamond.Id).Level);
+		Assert.Equal((uint)s_server.StartGold - 100, G.UserInfo.gold);
+	}
+
+	/// <summary>Signs a new account in through the title (as SignInTests does) and loads the shared master data.</summary>
+	static void SignInAndLoadMasterData()
+	{
+		Engine.Reset();
+		new GameObject("GameMainObject").AddComponent<GameMainObject>();
+		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
+		Engine.RunFrames(10);
+		TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
+		var title = (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
+		C.ClearUserInformation();
+		G.UserInfo.FriendCode = null;
+		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
+		Assert.True(Engine.RunUntil(() => G.UserInfo.FriendCode != null && C.LoadUserInformation(), 600));
+		var load = GameMainObject.GetInstance().LoadCommon(() => { });
+		while (load.MoveNext()) { }
+	}
+
+	static ItemInfo Owned(uint masterItemId)
+	{
+		return G.ItemInventory.Inventory.FirstOrDefault(item => item.MasterItemId == masterItemId);
+	}
+}
