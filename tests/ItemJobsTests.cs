@@ -1,6 +1,7 @@
 // Jobs 8, 9 and 10 behind the expiry check: after sign-in, the character, item and jewel tasks and
 // models run against the game-server stand-in's starting kit (Items.cs) over HTTP, each with one
-// mistake the program itself checks for.
+// mistake the program itself checks for. The screens have no prefabs here, so where a task redraws
+// its lists after an answer, that answer is the last call of the test.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -20,9 +21,10 @@ public class ItemJobsTests
 	[Fact]
 	public void CharacterWearsAnItemAndAJewelAndTheSetShowsTheirStatus()
 	{
-		SignInAndLoadMasterData();
-		G.taskScheduler.AddTask(new CharacterMenuTask(eCLASS.KNIGHT), 10);
-		Assert.True(Engine.RunUntil(() => G.charactersEquipmentInfo != null && G.charactersEquipmentInfo.Count == 3 && G.ItemInventory.Inventory.Count > 0, 600));
+		SignInAndLoadInventories();
+		bool listed = false;
+		new ApiGetCharacterInfoForEquipmentList().Request(characters => listed = characters.Count == 3);
+		Assert.True(Engine.RunUntil(() => listed, 600));
 
 		ItemInfo sword = Owned(LongSword);
 		// The mistake: a knight's sword is not offered to the healer.
@@ -39,66 +41,77 @@ public class ItemJobsTests
 		Assert.True(Engine.RunUntil(() => jewelled, 600));
 		Assert.True(ruby.IsEquip);
 
-		// The knight's set: the sword in weapon slot 1, its attack raised by the ruby (type 3, power 10).
+		// The knight's set: the sword in weapon slot 1, its attack 50 raised by the ruby (type 3, power 10).
 		CharacterInfoForEquipment knight = G.charactersEquipmentInfo.First(c => c.ClassCode == (byte)eCLASS.KNIGHT);
 		Assert.Equal(sword.Id, knight.Equipment.Get(new RegionSlot(eEQUIPMENT_REGION.WEAPON, 1)));
-		Assert.Equal(50u + 10u, knight.Equipment.GetTotalStatus().atk);
+		Assert.Equal(60u, knight.Equipment.GetTotalStatus().atk);
 		Assert.Equal(10u, knight.Equipment.GetJewelEffectStatus().atk);
 
-		// Leader change through the character menu.
-		G.taskScheduler.SendMessage(TaskType.CharacterMenuTask, CharacterMenuTask.MessageID_ChangeLeader, eCLASS.HEALER);
+		// Leader change, as the character menu's leader button asks for it.
+		new CharacterMenuTask(eCLASS.KNIGHT).HandleMessage(new Message(TaskType.CharacterMenuTask, CharacterMenuTask.MessageID_ChangeLeader, eCLASS.HEALER));
 		Assert.True(Engine.RunUntil(() => G.UserInfo.leaderJobCode == eCLASS.HEALER, 600));
 	}
 
 	[Fact]
-	public void ItemsAreEnhancedEvolvedAndSold()
+	public void ItemIsEvolvedThenAnotherIsEnhanced()
 	{
-		SignInAndLoadMasterData();
-		G.taskScheduler.AddTask(new ItemEnhanceTask(), 10);
-		Assert.True(Engine.RunUntil(() => G.ItemInventory.Inventory.Count == s_server.StartItems.Count, 600));
-		Engine.RunFrames(10);
+		SignInAndLoadInventories();
+		bool stacked = false;
+		G.StackedItemInventory.UpdateInventory((items, response) => stacked = true);
+		Assert.True(Engine.RunUntil(() => stacked, 600));
 
-		// Enhance: two level-1 swords give 100 exp, one level.
+		// Evolve: the mistake first, an item below its level cap cannot evolve.
+		Assert.False(Owned(LongSword).CanEvolve());
+		ItemInfo knightSword = Owned(KnightSword);
+		Assert.True(knightSword.CanEvolve());
+		Assert.False(G.StackedItemInventory.HaveNotEnoghMaterial(knightSword));
+		new ItemEvolveTask().HandleMessage(new Message(TaskType.ItemEvolve, BackgroundTaskType.GetEvolveItemInfo, knightSword.Id));
+		Assert.True(Engine.RunUntil(() => Owned(KnightSword).Evolution == 1, 600));
+		Assert.False(Owned(KnightSword).CanEvolve());
+		Assert.True(G.StackedItemInventory.HaveNotEnoghMaterial(Owned(KnightSword)));
+		Assert.Equal((uint)s_server.StartGold - 5000, G.UserInfo.gold);
+
+		// Enhance: a level-30 material is one the task warns about; two level-1 swords give one level.
 		ItemInfo baseItem = Owned(LongSword);
+		Assert.True(new ItemEnhanceTaskModel().ContainsImportantToMaterial(baseItem, new[] { Owned(KnightSword) }));
 		var materials = new List<ulong> { Owned(ShortSword).Id, Owned(BroadSword).Id };
+		Assert.False(new ItemEnhanceTaskModel().ContainsImportantToMaterial(baseItem, materials.Select(id => G.ItemInventory.GetItemInfoById(id))));
+		G.taskScheduler.AddTask(new ItemEnhanceTask(), 10);
+		Engine.RunFrames(30);
 		G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetEnhanceBase, baseItem.Id);
 		G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetMaterials, materials);
 		G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ExecEnhance, null);
 		Assert.True(Engine.RunUntil(() => Owned(LongSword).Level == 2, 600));
 		Assert.Null(G.ItemInventory.GetItemInfoById(materials[0]));
-		Assert.Equal((uint)s_server.StartGold - 200, G.UserInfo.gold);
+		Assert.Equal((uint)s_server.StartGold - 5000 - 200, G.UserInfo.gold);
+	}
 
-		// Evolve: the mistake first, an item below its level cap cannot evolve.
-		G.taskScheduler.AddTask(new ItemEvolveTask(), 10);
-		Assert.True(Engine.RunUntil(() => G.StackedItemInventory.GetCount(GameServer.EvolveMaterialId) == GameServer.EvolveMaterialCount, 600));
-		Engine.RunFrames(10);
-		Assert.False(Owned(LongSword).CanEvolve());
-		ItemInfo knightSword = Owned(KnightSword);
-		Assert.True(knightSword.CanEvolve());
-		Assert.False(G.StackedItemInventory.HaveNotEnoghMaterial(knightSword));
-		G.taskScheduler.SendMessage(TaskType.ItemEvolve, BackgroundTaskType.GetEvolveItemInfo, knightSword.Id);
-		Assert.True(Engine.RunUntil(() => Owned(KnightSword).Evolution == 1, 600));
-		Assert.False(Owned(KnightSword).CanEvolve());
-		Assert.True(G.StackedItemInventory.HaveNotEnoghMaterial(Owned(KnightSword)));
-
-		// Sell two items.
-		G.taskScheduler.AddTask(new ItemMultipleSellTask(), 10);
+	[Fact]
+	public void TwoItemsAreSoldAndASecondTapUnselects()
+	{
+		SignInAndLoadInventories();
+		var task = new ItemMultipleSellTask();
+		G.taskScheduler.AddTask(task, 10);
 		Engine.RunFrames(30);
-		uint before = G.UserInfo.gold;
-		G.taskScheduler.SendMessage(TaskType.ItemSell, ItemMultipleSellTask.MessageID_SelectSellItem, Owned(LongSword));
-		G.taskScheduler.SendMessage(TaskType.ItemSell, ItemMultipleSellTask.MessageID_SelectSellItem, Owned(KnightSword));
+
+		// The mistake: tapping a chosen item again takes it out of the selection.
+		foreach (uint master in new[] { ShortSword, BroadSword, BroadSword, LongSword })
+		{
+			G.taskScheduler.SendMessage(TaskType.ItemSell, ItemMultipleSellTask.MessageID_SelectSellItem, Owned(master));
+		}
+		Assert.Equal(new[] { ShortSword, LongSword }, task.Properties.SelectedItems.Select(item => item.MasterItemId).ToArray());
+
 		G.taskScheduler.SendMessage(TaskType.ItemSell, ItemMultipleSellTask.MessageID_SellSelectedItems, null);
-		Assert.True(Engine.RunUntil(() => G.ItemInventory.Inventory.Count == s_server.StartItems.Count - 4, 600));
-		Assert.Equal(before + 100 * 2 + 100 * 30, G.UserInfo.gold);
+		Assert.True(Engine.RunUntil(() => Owned(LongSword) == null, 600));
+		Assert.Equal(s_server.StartItems.Count - 2, G.ItemInventory.Inventory.Count);
+		Assert.NotNull(Owned(BroadSword));
+		Assert.Equal((uint)s_server.StartGold + 200, G.UserInfo.gold);
 	}
 
 	[Fact]
 	public void JewelIsEnhancedAndASecondTapWhileWaitingIsDropped()
 	{
-		SignInAndLoadMasterData();
-		bool loaded = false;
-		G.JewelInventory.UpdateInventory((jewels, response) => loaded = response == InventoryBase<JewelInfo>.eResponseType.Success);
-		Assert.True(Engine.RunUntil(() => loaded, 600));
+		SignInAndLoadInventories();
 		JewelInfo diamond = G.JewelInventory.Inventory.First(jewel => jewel.MasterJewelId == 2);
 		Assert.Equal(100u, G.JewelInventory.Util.EnhanceModel.CalcJewelEnhancePrice(diamond));
 
@@ -115,8 +128,11 @@ public class ItemJobsTests
 		Assert.Equal((uint)s_server.StartGold - 100, G.UserInfo.gold);
 	}
 
-	/// <summary>Signs a new account in through the title (as SignInTests does) and loads the shared master data.</summary>
-	static void SignInAndLoadMasterData()
+	/// <summary>
+	/// Signs a new account in through the title (as SignInTests does), loads the shared master data
+	/// and reads the item and jewel inventories from the server.
+	/// </summary>
+	static void SignInAndLoadInventories()
 	{
 		Engine.Reset();
 		new GameObject("GameMainObject").AddComponent<GameMainObject>();
@@ -130,6 +146,11 @@ public class ItemJobsTests
 		Assert.True(Engine.RunUntil(() => G.UserInfo.FriendCode != null && C.LoadUserInformation(), 600));
 		var load = GameMainObject.GetInstance().LoadCommon(() => { });
 		while (load.MoveNext()) { }
+
+		bool items = false, jewels = false;
+		G.ItemInventory.UpdateInventory((list, response) => items = response == InventoryBase<ItemInfo>.eResponseType.Success);
+		G.JewelInventory.UpdateInventory((list, response) => jewels = response == InventoryBase<JewelInfo>.eResponseType.Success);
+		Assert.True(Engine.RunUntil(() => items && jewels, 600));
 	}
 
 	static ItemInfo Owned(uint masterItemId)

@@ -105,8 +105,12 @@ namespace LANRIVEX.Task
 				{
 					G.ItemInventory.UpdateInventory((items, itemResponse) =>
 					{
-						itemListPanel.UpdateItemList(G.ItemInventory.Inventory, null);
-						detailComponent.Open(itemId);
+						// The screen is redrawn once it has been built.
+						if (itemListPanel != null)
+						{
+							itemListPanel.UpdateItemList(G.ItemInventory.Inventory, null);
+							detailComponent.Open(itemId);
+						}
 					});
 				});
 			}, null);
