@@ -70,14 +70,14 @@ public class UserInfo
         }
 
         /// <summary>
-        /// A charged entry with store type None is counted as the app store amount. Other store
+        /// A charged entry is counted by its store, app store or Google Play. Other store
         /// types are ignored, and if one type repeats the last entry wins.
         /// </summary>
         public StoneInfo(Stones apiResponseStones)
         {
             this.free_stone = apiResponseStones.FreeStone;
             foreach (ChargedStone stone in apiResponseStones.ChargedStones) {
-                if (stone.StoreType == Store.StoreType.None) {
+                if (stone.StoreType == Store.StoreType.AppStore) {
                     this.app_store_stone = stone.Amount;
                 } else if (stone.StoreType == Store.StoreType.GooglePlay) {
                     this.google_play_stone = stone.Amount;
