@@ -91,10 +91,10 @@ public class QuestAreaBannerComponent : GameObjectListComponentBase
 		this.areaImageSprites.Add(cur.FindByName("sprite0").GetComponent<UI2DSprite>());
 		this.areaImageSprites.Add(cur.FindByName("sprite1").GetComponent<UI2DSprite>());
 		// Icons come in pairs: even index for the clear icon, odd for the lock icon (icon0/icon1
-		// NORMAL, icon2/icon3 ADVANCED, icon4/icon5 INFERNO).
-		this.difficultyItems.Add(LANRIVEX.Tables.eSTAGE_DIFFICULTY.NORMAL, new QuestAreaBannerComponent.DifficultyItems(cur.FindByName("icon0"), cur.FindByName("icon1")));
-		this.difficultyItems.Add(LANRIVEX.Tables.eSTAGE_DIFFICULTY.ADVANCED, new QuestAreaBannerComponent.DifficultyItems(cur.FindByName("icon2"), cur.FindByName("icon3")));
-		this.difficultyItems.Add(LANRIVEX.Tables.eSTAGE_DIFFICULTY.INFERNO, new QuestAreaBannerComponent.DifficultyItems(cur.FindByName("icon4"), cur.FindByName("icon5")));
+		// EASY, icon2/icon3 NORMAL, icon4/icon5 HARD).
+		this.difficultyItems.Add(LANRIVEX.Tables.eSTAGE_DIFFICULTY.EASY, new QuestAreaBannerComponent.DifficultyItems(cur.FindByName("icon0"), cur.FindByName("icon1")));
+		this.difficultyItems.Add(LANRIVEX.Tables.eSTAGE_DIFFICULTY.NORMAL, new QuestAreaBannerComponent.DifficultyItems(cur.FindByName("icon2"), cur.FindByName("icon3")));
+		this.difficultyItems.Add(LANRIVEX.Tables.eSTAGE_DIFFICULTY.HARD, new QuestAreaBannerComponent.DifficultyItems(cur.FindByName("icon4"), cur.FindByName("icon5")));
 		// The click is wired only when the banner root has a UIButton; without one the banner does
 		// not react to taps.
 		UIButton component = base.GetComponent<UIButton>();
@@ -110,11 +110,11 @@ public class QuestAreaBannerComponent : GameObjectListComponentBase
 		this.area = info;
 		if (!this.area.IsTraining)
 		{
-			this.bossTex.mainTexture = this.G.dataloadManager.LoadAsBossImage(this.area.bossModelId);
+			this.bossTex.mainTexture = G.dataloadManager.LoadAsBossImage(this.area.bossModelId);
 		}
 		else
 		{
-			this.bossTex.mainTexture = this.G.dataloadManager.LoadAsTrainingBossImage();
+			this.bossTex.mainTexture = G.dataloadManager.LoadAsTrainingBossImage();
 		}
 		// Black tint draws the boss as a silhouette; white shows it unchanged.
 		this.bossTex.color = ((!this.area.IsBossToSilhouette) ? Color.white : Color.black);
@@ -123,14 +123,14 @@ public class QuestAreaBannerComponent : GameObjectListComponentBase
 		{
 			this.nextIcon.SetActive(info.IsNext);
 		}
-		Sprite[] array = this.G.dataloadManager.LoadAsAreaImages(this.area.Master.area_model_id);
+		Sprite[] array = G.dataloadManager.LoadAsAreaImages(this.area.Master.area_model_id);
 		// Array.Find returns null when no sprite has the name, leaving that image empty.
 		this.areaImageSprites[0].sprite2D = Array.Find<Sprite>(array, (Sprite sprite) => sprite.name.Equals("img1"));
 		this.areaImageSprites[1].sprite2D = Array.Find<Sprite>(array, (Sprite sprite) => sprite.name.Equals("img2"));
 		// area.State must have an entry for all three difficulties or the indexer throws.
+		this.difficultyItems[LANRIVEX.Tables.eSTAGE_DIFFICULTY.EASY].SetState(this.area.State[LANRIVEX.Tables.eSTAGE_DIFFICULTY.EASY]);
 		this.difficultyItems[LANRIVEX.Tables.eSTAGE_DIFFICULTY.NORMAL].SetState(this.area.State[LANRIVEX.Tables.eSTAGE_DIFFICULTY.NORMAL]);
-		this.difficultyItems[LANRIVEX.Tables.eSTAGE_DIFFICULTY.ADVANCED].SetState(this.area.State[LANRIVEX.Tables.eSTAGE_DIFFICULTY.ADVANCED]);
-		this.difficultyItems[LANRIVEX.Tables.eSTAGE_DIFFICULTY.INFERNO].SetState(this.area.State[LANRIVEX.Tables.eSTAGE_DIFFICULTY.INFERNO]);
+		this.difficultyItems[LANRIVEX.Tables.eSTAGE_DIFFICULTY.HARD].SetState(this.area.State[LANRIVEX.Tables.eSTAGE_DIFFICULTY.HARD]);
 	}
 
 	/// <summary>

@@ -145,7 +145,7 @@ public class QuestAreaSelectComponent : GameObjectListComponentBase
 		}
 		// Setup always resets to the main-scenario tab before filling the list.
 		this.mainScenarioTab.GetComponent<UIToggle>().value = true;
-		this.UnlockEventTab(this.G.RestrictionFeature.IsUnlockStageSelectFeature);
+		this.UnlockEventTab(G.RestrictionFeature.IsUnlockStageSelectFeature);
 		this.SwitchTab(activeAreaList);
 	}
 

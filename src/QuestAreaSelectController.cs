@@ -114,9 +114,9 @@ public class QuestAreaSelectController : QuestListController.IStageSelectControl
 		if(category == AreaData.eCATEGORY.NORMAL)
 		{
 			List<QuestListController.AreaInfo> list = new List<QuestListController.AreaInfo>();
-			// INVASION areas are placed ahead of NORMAL ones; both keys must exist in the
+			// TEST areas are placed ahead of NORMAL ones; both keys must exist in the
 			// dictionary.
-			list.AddRange(areaInfoList[AreaData.eCATEGORY.INVASION]);
+			list.AddRange(areaInfoList[AreaData.eCATEGORY.TEST]);
 			list.AddRange(areaInfoList[AreaData.eCATEGORY.NORMAL]);
 			this.areaListComponent.SwitchTab(list);
 		}

@@ -113,7 +113,7 @@ public class QuestRoomSelectComponent : QuestStageListBaseComponent
     {
         // The list is captured by the lambda, so it must not be changed before the coroutine calls
         // BannerRefresh.
-        StartCoroutine(this.bannerControl.UpdateBanner((UnityEngine.Transform tr)=>{BannerRefresh(tr,activeRoomList);}));
+        StartCoroutine(this.bannerControl.UpdateBanner((UnityEngine.Transform tr)=>{BannerRefresh(tr,activeRoomList);}, 0));
     }
 
     private void BannerRefresh(UnityEngine.Transform bannerRootTr, List<QuestRoomSelectController.QuestRoomInfo> activeStageList)

@@ -170,7 +170,7 @@ public class QuestStageSelectComponent : QuestStageListBaseComponent
                 this.banners.Add(component);
             }
 
-            component.Setup(activeStageList[i]);
+            component.Setup(activeStageList[i], false);
         }
 
         if (activeStageList.Count < this.banners.Count)

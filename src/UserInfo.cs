@@ -77,7 +77,7 @@ public class UserInfo
         {
             this.free_stone = apiResponseStones.FreeStone;
             foreach (ChargedStone stone in apiResponseStones.ChargedStones) {
-                if (stone.StoreType == Store.StoreType.None) {
+                if (stone.StoreType == Store.StoreType.AppStore) {
                     this.app_store_stone = stone.Amount;
                 } else if (stone.StoreType == Store.StoreType.GooglePlay) {
                     this.google_play_stone = stone.Amount;

@@ -236,7 +236,7 @@ namespace LANRIVEX.Task
             G.taskScheduler.PostMessage(TaskType.CommonUI, 10031, onTweenEnd);
         }
 
-        public static void OpenWebViewDialog(eWEBVIEW_MODE mode, Action onCloseCallback, string url = null)
+        public static void OpenWebViewDialog(eWEBVIEW_MODE mode, Action onCloseCallback = null, string url = null)
         {
             G.taskScheduler.PostMessage(TaskType.CommonUI, 10032, new CommonWebViewDialogData(mode, onCloseCallback, url));
         }
@@ -246,7 +246,7 @@ namespace LANRIVEX.Task
             G.taskScheduler.PostMessage(TaskType.CommonUI, 10033, null);
         }
 
-        public static void OpenFullSizeWebViewDialog(eWEBVIEW_MODE mode, Action onCloseCallback, string url = null)
+        public static void OpenFullSizeWebViewDialog(eWEBVIEW_MODE mode, Action onCloseCallback = null, string url = null)
         {
             G.taskScheduler.PostMessage(TaskType.CommonUI, 10034, new CommonWebViewDialogData(mode, onCloseCallback, url));
         }

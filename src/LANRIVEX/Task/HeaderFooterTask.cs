@@ -24,7 +24,7 @@ namespace LANRIVEX.Task
 		// 設定情報
         public class HeaderFooterSetting
         {
-            public HeaderFooterSetting(TaskBase task, bool showHeader, bool showFooter, Action action = null)
+            public HeaderFooterSetting(TaskBase task, bool showHeader = false, bool showFooter = false, Action action = null)
             {
                 IsShowHeader = showHeader;
                 IsShowFooter = showFooter;

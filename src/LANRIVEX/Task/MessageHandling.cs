@@ -248,9 +248,9 @@ public class TaskScheduler
 	
 	public void PostAction(System.Action action)
 	{
-		// Hands the action to the message box task as message 10100, delivered at the end of the
+		// Hands the action to the common UI task as message 10100, delivered at the end of the
 		// next LateUpdate.
-		PostMessage(TaskType.MessageBox, 10100, action);
+		PostMessage(TaskType.CommonUI, 10100, action);
 	}
 
 	public void PostMessage(uint taskId, ushort messageID, object param)
@@ -284,7 +284,7 @@ public class TaskScheduler
 	}
 	public TaskBase GetTask(TaskType targetTaskType)
 	{
-		var task = taskInfos.FirstOrDefault(task => task.task.taskType == targetTaskType);
+		var task = taskInfos.FirstOrDefault(info => info.task.taskType == targetTaskType);
 		return task != null ? task.task : null;
 	}
 	
@@ -342,7 +342,7 @@ public class TaskScheduler
 
 	public void GotoQuestTask( TaskBase from, LANRIVEX.Task.QuestTask.EntryArgs args = null )
 	{
-		LANRIVEX.Task.LoadTaskManager.Load( new LANRIVEX.Task.LoadTask.LoadSetting( from, GetQuestTask(args) ) );
+		LoadTaskManager.Load( new LANRIVEX.Task.LoadTask.LoadSetting( from, GetQuestTask(args) ) );
 	}
 }
 }  // namespace LANRIVEX.Task namespaceの終了

@@ -2031,19 +2031,19 @@ namespace LANRIVEX.Task
                     questTask.UpdateStoreAlert();
                 }
             };
-            G.taskScheduler.SendMessage(TaskType.StoreTask, StoreTask.MESSAGE_ID_UPDATE_STORE_LINEUP, callback);
+            G.taskScheduler.SendMessage(TaskType.StoreTask, StoreTask.MessageID_UpdateStoreLineup, callback);
         }
 
         private void UpdateStoreAlert()
         {
             //限定ストアの表示
             var isVisibleLimited = (bool)G.taskScheduler.SendMessage(TaskType.StoreTask,
-                StoreTask.MESSAGE_ID_GET_VISIBLE_LIMITED, eSTORE_TYPE.LIMITED);
+                StoreTask.MessageID_ActiveStoreAlert, eSTORE_TYPE.LIMITED);
             m_LobbyScreenComponent.LimitedStoreButton.SetActive(isVisibleLimited);
 
             //アラートの表示
             var isActiveAlert = (bool)G.taskScheduler.SendMessage(TaskType.StoreTask,
-                StoreTask.MESSAGE_ID_GET_ALERT, null);
+                StoreTask.MessageID_ActiveNormalStoreAlert, null);
             m_LobbyScreenComponent.StoreButton.SetAlertActive(isActiveAlert);
         }
 
@@ -2111,7 +2111,7 @@ namespace LANRIVEX.Task
             }
 
             //ストアラインナップそのものに紐づくコールバックを消し込む
-            G.taskScheduler.SendMessage(TaskType.StoreTask, StoreTask.MESSAGE_ID_RELEASE_OF_STORE_LINEUP, null);
+            G.taskScheduler.SendMessage(TaskType.StoreTask, StoreTask.MessageID_StopListUpdate, null);
             
             //よそいきを隠す
             G.taskScheduler.SendMessage(TaskType.ChatTask, LobbyPlayerContainer.MESSAGE_ID_SHOW_LOBBYPLAYER, false);
@@ -2193,12 +2193,12 @@ namespace LANRIVEX.Task
         {
             var character = characterInfos.FirstOrDefault(item => item.ClassCode == (byte)G.UserInfo.leaderJobCode);
 
-            uint mainItemId = items.FirstOrDefault(item => item.Id == character.Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.MAIN)).MasterItemId;
-            uint armorItemId = items.FirstOrDefault(item => item.Id == character.Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.ARMOR)).MasterItemId;
+            uint mainItemId = items.FirstOrDefault(item => item.Id == character.Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.WEAPON1)).MasterItemId;
+            uint armorItemId = items.FirstOrDefault(item => item.Id == character.Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.BODY)).MasterItemId;
             uint shieldItemId = 0;
-            if (character.Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.SHIELD) != 0)
+            if (character.Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.WEAPON2) != 0)
             {
-                shieldItemId = items.FirstOrDefault(item => item.Id == character.Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.SHIELD)).MasterItemId;
+                shieldItemId = items.FirstOrDefault(item => item.Id == character.Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.WEAPON2)).MasterItemId;
             }
 
             var param = new SetExteriorRequestParam(character.HairCode, character.FaceCode, mainItemId, armorItemId, shieldItemId, G.UserInfo.username);
@@ -3112,7 +3112,7 @@ namespace LANRIVEX.Task
             G.taskScheduler.SendMessage(TaskType.ChatTask, LobbyPlayerContainer.MESSAGE_ID_SHOW_LOBBYNPC, false);
             m_State = eSTATE.NS_OPEN_TW_WAIT;
 
-            G.taskScheduler.SendMessage(TaskType.StoreTask, StoreTask.MESSAGE_ID_OPEN_LOBBY_STORE, new System.Action(RequestCloseNormalStore));
+            G.taskScheduler.SendMessage(TaskType.StoreTask, StoreTask.MessageID_OpenNormalStoreDialog, new System.Action(RequestCloseNormalStore));
             m_LobbyScreenComponent.Close(OnFinishedPlayTween);
         }
 
@@ -3147,7 +3147,7 @@ namespace LANRIVEX.Task
             m_LobbyScreenComponent.LimitedStoreButton.SetAlertActive(false);
 
 			m_State = eSTATE.NS_OPEN_TW_WAIT;
-            G.taskScheduler.SendMessage(TaskType.StoreTask, StoreTask.MESSAGE_ID_OPEN_LIMITED_STORE, new System.Action(CloseLimitedStore));
+            G.taskScheduler.SendMessage(TaskType.StoreTask, StoreTask.MessageID_OpenLimitedStoreDialog, new System.Action(CloseLimitedStore));
             m_LobbyScreenComponent.Close(OnFinishedPlayTween);
         }
 
