@@ -1,5 +1,5 @@
-// Stand-in for OutlineTextMesh, the outlined 3D text a name plate shows over a character. Nothing is
-// drawn: it keeps its text and colours.
+// Stand-in for the OutlineTextMesh script (3D text drawn with an outline): it keeps the text and
+// its two colours; nothing is drawn.
 using UnityEngine;
 
 public class OutlineTextMesh : MonoBehaviour

@@ -399,7 +399,7 @@ namespace LANRIVEX.Task
 
         /// <summary>
         /// The third button depends on IsItemExtendable. When true, it offers releasing slots for
-        /// stones; when false, it offers the option the Home task handles through 10103. The text
+        /// stones; when false, it offers the option the header and footer task handles through 10103. The text
         /// is picked by the same flag.
         /// </summary>
         public static void ShowItemOverflowDialog(TaskBase nowTask, Action OnClose)
@@ -537,7 +537,7 @@ namespace LANRIVEX.Task
             CommonModalWindowData data = new CommonModalWindowData {
                 text = text
             };
-            // Equip opens the main tab of character equip for the shown class on the Home task,
+            // Equip opens the main tab of character equip for the shown class through the header and footer task,
             // after the dialog closes. OnDecide does not run on this path.
             CommonModalWindowData.ButtonSetting button = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.equip, delegate {
                 CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, 10100, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.MAIN, showingClassCode)));

@@ -24,7 +24,7 @@ namespace LANRIVEX.Task
 		// 設定情報
         public class HeaderFooterSetting
         {
-            public HeaderFooterSetting(TaskBase task, bool showHeader = false, bool showFooter = false, Action action = null)
+            public HeaderFooterSetting(TaskBase task, bool showHeader = true, bool showFooter = true, Action action = null)
             {
                 IsShowHeader = showHeader;
                 IsShowFooter = showFooter;
@@ -440,9 +440,8 @@ namespace LANRIVEX.Task
                     nextTask = new CharacterEquipTask((CharacterEquipTask.EntryArgs)param);
                     break;
 
-                //　古い進化画面
                 case TaskType.ItemEvolve:
-                    nextTask = new OldItemEnhanceTask();
+                    nextTask = new ItemEvolveTask();
                     break;
 
                 case TaskType.ItemSell:
