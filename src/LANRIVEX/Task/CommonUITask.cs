@@ -297,7 +297,7 @@ namespace LANRIVEX.Task
         }
 
         /// <summary>
-        /// Message 10004 is interpreted by the special store task, not by this task.
+        /// Message 10004 is interpreted by the store task, not by this task.
         /// </summary>
         public static void PopupSpecialStoreDialog(eSTORE_TYPE type, Action onClose)
         {
