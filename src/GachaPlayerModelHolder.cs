@@ -6,7 +6,6 @@ using LANRIVEX.Tables;
 using LANRIVEX.Units;
 using Item = LANRIVEX.Tables.Item;
 using UnityEngine;
-using Item = LANRIVEX.Tables.Item;
 
 /// <summary>
 /// Owns the player models for featured items, grouped by draw type. The models are built one at a

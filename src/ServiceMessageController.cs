@@ -52,14 +52,14 @@ public class ServiceMessageController
 
 		// The field task gets false on open and true on close with the same message id, so the two
 		// sends must stay paired.
-		G.taskScheduler.SendMessage(TaskType.FIELD, serviceMessageOpenedMessage, false);
+		G.taskScheduler.SendMessage(TaskType.QuestTask, serviceMessageOpenedMessage, false);
 	}
 
 	void OnClose()
 	{
 		this.messageComponent.Close();
 
-		G.taskScheduler.SendMessage(TaskType.FIELD, serviceMessageOpenedMessage, true);
+		G.taskScheduler.SendMessage(TaskType.QuestTask, serviceMessageOpenedMessage, true);
 	}
 
 	public void OnRelease()

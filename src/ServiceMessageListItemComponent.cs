@@ -101,7 +101,7 @@ public class ServiceMessageListItemComponent : GameObjectListComponentBase
 			if (itemIconJewel == null)
 			{
 				itemIconJewel = JewelIconComponent.InstantiateComponent(itemIconPosition.gameObject, true);
-				Api.Jewel api_jewel = new Api.Jewel();
+				LANRIVEX.Api.Jewel api_jewel = new LANRIVEX.Api.Jewel();
 				// A new Api.Jewel is used only to carry the master id into JewelInfo; its other
 				// fields keep their defaults.
 				api_jewel.MasterJewelId = (ushort)messageItem.MasterId;

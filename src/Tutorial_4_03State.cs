@@ -114,9 +114,9 @@ internal class Tutorial4_03SelectAutoEquipButtonState : Tutorial4_03State
 		if(this.currentState == eState.Wait)
 		{
 			this.currentState = eState.Out;
-			// Message 102 is sent to the in-game common task when the highlighted button is
+			// Message 102 is sent to the character menu task when the highlighted button is
 			// tapped.
-			G.taskScheduler.SendMessage( TaskType.INGAME_COMMON, 102 );
+			G.taskScheduler.SendMessage( TaskType.CharacterMenuTask, 102 );
 			this.clipComponent.PlayTween( TutorialClipComponent.eAnimationType.CLOSE, OnPlayTweenFinished );
 		}
 	}
@@ -158,7 +158,7 @@ internal class Tutorial4_03ConfirmEquipState : Tutorial4_03State
                     this.messageComponent.PlayTween( TutorialMessageLabelComponent.eAnimationType.CLOSE, null );
                     CommonUITask.CloseModalDialog();
 					Action act = OnPlayTweenFinished;
-                    G.taskScheduler.SendMessage( TaskType.INGAME_COMMON, 10011, act );
+                    G.taskScheduler.SendMessage( TaskType.CharacterMenuTask, 10011, act );
                 });
             });
 		}
