@@ -50,7 +50,7 @@ public class ServiceMessageController
 
 		UpdateInventoryMessages();
 
-		// The field task gets false on open and true on close with the same message id, so the two
+		// The quest task gets false on open and true on close with the same message id, so the two
 		// sends must stay paired.
 		G.taskScheduler.SendMessage(TaskType.QuestTask, serviceMessageOpenedMessage, false);
 	}
