@@ -39,7 +39,7 @@ public class CampaignModel
 		ApiCampaignList apiCampaignList = new ApiCampaignList();
 		// The response is parsed in the success callback. onComplete is never called on an error,
 		// so a caller that waits on it gets no answer after a failure.
-		apiCampaignList.Initialize(ApiErrorConfig.eSCREENID.TITLE,
+		apiCampaignList.Initialize(ApiErrorConfig.eSCREENID.TITLE_LOGIN,
 				(apiData) => {
 					ApiCampaignList response = apiData as ApiCampaignList;
 					//--- Campaign情報の展開

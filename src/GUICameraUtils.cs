@@ -32,16 +32,16 @@ public static class GUICameraUtils
 	{
 		Camera cam = GUICamera;
 		Vector3[] corners = widget.worldCorners;
-		Vector3 min = cam.WorldToViewportPoint(corners[0]);
-		Vector3 max = cam.WorldToViewportPoint(corners[2]);
+		Vector3 min = cam.WorldToScreenPoint(corners[0]);
+		Vector3 max = cam.WorldToScreenPoint(corners[2]);
 		Vector3 shift = Vector3.zero;
 		if (min.x < 0f) shift.x = -min.x;
-		else if (max.x > 1f) shift.x = 1f - max.x;
+		else if (max.x > Screen.width) shift.x = Screen.width - max.x;
 		if (min.y < 0f) shift.y = -min.y;
-		else if (max.y > 1f) shift.y = 1f - max.y;
+		else if (max.y > Screen.height) shift.y = Screen.height - max.y;
 		if (shift == Vector3.zero) return;
-		Vector3 origin = cam.ViewportToWorldPoint(Vector3.zero);
-		Vector3 moved = cam.ViewportToWorldPoint(shift);
+		Vector3 origin = cam.ScreenToWorldPoint(Vector3.zero);
+		Vector3 moved = cam.ScreenToWorldPoint(shift);
 		widget.transform.position += moved - origin;
 	}
 }

@@ -116,7 +116,7 @@ internal class Tutorial4_03SelectAutoEquipButtonState : Tutorial4_03State
 			this.currentState = eState.Out;
 			// Message 102 is sent to the character menu task when the highlighted button is
 			// tapped.
-			G.taskScheduler.SendMessage( TaskType.CharacterMenuTask, 102 );
+			G.taskScheduler.SendMessage( TaskType.CharacterMenuTask, 102, null );
 			this.clipComponent.PlayTween( TutorialClipComponent.eAnimationType.CLOSE, OnPlayTweenFinished );
 		}
 	}

@@ -93,13 +93,13 @@ namespace LANRIVEX
             {
                 if (!m_datas.ContainsKey(klass))
                 {
-                    Debug.Assert(false, String.Format("Key is Not Found  = {0}", klass));
+                    Debug.Assert(false, string.Format("Key is Not Found  = {0}", klass));
                     return null;
                 }
 
                 if (!m_datas[klass].ContainsKey(level))
                 {
-                    Debug.Assert(false, String.Format("Level is Not Found  = {0}", level));
+                    Debug.Assert(false, string.Format("Level is Not Found  = {0}", level));
                     return null;
                 }
 
