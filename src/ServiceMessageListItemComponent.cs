@@ -105,7 +105,7 @@ public class ServiceMessageListItemComponent : GameObjectListComponentBase
 				// A new Api.Jewel is used only to carry the master id into JewelInfo; its other
 				// fields keep their defaults.
 				api_jewel.MasterJewelId = (ushort)messageItem.MasterId;
-				JewelInfo info = new JewelInfo(api_jewel.Id, api_jewel.MasterJewelId, 1, (byte)api_jewel.Sub);
+				JewelInfo info = new JewelInfo(api_jewel.Id, (ushort)api_jewel.MasterJewelId, 1, (byte)api_jewel.Sub);
 				itemIconJewel.Initialize(info);
 			}
 			break;
