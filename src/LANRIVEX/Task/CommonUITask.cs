@@ -246,7 +246,7 @@ namespace LANRIVEX.Task
             G.taskScheduler.PostMessage(TaskType.CommonUI, 10033, null);
         }
 
-        public static void OpenFullSizeWebViewDialog(eWEBVIEW_MODE mode, Action onCloseCallback, string url = null)
+        public static void OpenFullSizeWebViewDialog(eWEBVIEW_MODE mode, Action onCloseCallback = null, string url = null)
         {
             G.taskScheduler.PostMessage(TaskType.CommonUI, 10034, new CommonWebViewDialogData(mode, onCloseCallback, url));
         }
