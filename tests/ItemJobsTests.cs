@@ -1,0 +1,160 @@
+// Jobs 8, 9 and 10 behind the expiry check: after sign-in, the character, item and jewel tasks and
+// models run against the game-server stand-in's starting kit (Items.cs) over HTTP, each with one
+// mistake the program itself checks for. The screens have no prefabs here, so where a task redraws
+// its lists after an answer, that answer is the last call of the test.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using LANRIVEX.Tables;
+using LANRIVEX.Task;
+using UnityEngine;
+using Xunit;
+using RegionSlot = LANRIVEX.Utils.Equipment.RegionSlot;
+using eEQUIPMENT_REGION = LANRIVEX.Utils.Equipment.eEQUIPMENT_REGION;
+
+public class ItemJobsTests
+{
+	static readonly GameServer s_server = TestServer.Instance;
+
+	const uint LongSword = 4096, ShortSword = 8192, BroadSword = 12288, KnightSword = 16384;
+
+	[Fact]
+	public void CharacterWearsAnItemAndAJewelAndTheSetShowsTheirStatus()
+	{
+		SignInAndLoadInventories();
+		bool listed = false;
+		new ApiGetCharacterInfoForEquipmentList().Request(characters => listed = characters.Count == 3);
+		Assert.True(Engine.RunUntil(() => listed, 600));
+
+		ItemInfo sword = Owned(LongSword);
+		// The mistake: a knight's sword is not offered to the healer.
+		Assert.DoesNotContain(CharacterUtil.GetEquipItems(eEQUIPMENT_REGION.WEAPON, eCLASS.HEALER), item => item.Id == sword.Id);
+		Assert.Contains(CharacterUtil.GetEquipItems(eEQUIPMENT_REGION.WEAPON, eCLASS.KNIGHT), item => item.Id == sword.Id);
+
+		bool equipped = false;
+		CharacterUtil.ApiChangeEquipment(eCLASS.KNIGHT, new RegionSlot(eEQUIPMENT_REGION.WEAPON, 1), sword.Id, () => equipped = true);
+		Assert.True(Engine.RunUntil(() => equipped, 600));
+
+		JewelInfo ruby = G.JewelInventory.Inventory.First(jewel => jewel.MasterJewelId == 1);
+		bool jewelled = false;
+		new JewelEnhanceTaskModel().AttachJewelEquipmentItemApi(sword.Id, ruby, () => jewelled = true);
+		Assert.True(Engine.RunUntil(() => jewelled, 600));
+		Assert.True(ruby.IsEquip);
+
+		// The knight's set: the sword in weapon slot 1, its attack 50 raised by the ruby (type 3, power 10).
+		CharacterInfoForEquipment knight = G.charactersEquipmentInfo.First(c => c.ClassCode == (byte)eCLASS.KNIGHT);
+		Assert.Equal(sword.Id, knight.Equipment.Get(new RegionSlot(eEQUIPMENT_REGION.WEAPON, 1)));
+		Assert.Equal(60u, knight.Equipment.GetTotalStatus().atk);
+		Assert.Equal(10u, knight.Equipment.GetJewelEffectStatus().atk);
+
+		// Leader change, as the character menu's leader button asks for it.
+		new CharacterMenuTask(eCLASS.KNIGHT).HandleMessage(new Message(TaskType.CharacterMenuTask, CharacterMenuTask.MessageID_ChangeLeader, eCLASS.HEALER));
+		Assert.True(Engine.RunUntil(() => G.UserInfo.leaderJobCode == eCLASS.HEALER, 600));
+	}
+
+	[Fact]
+	public void ItemIsEvolvedThenAnotherIsEnhanced()
+	{
+		SignInAndLoadInventories();
+		bool stacked = false;
+		G.StackedItemInventory.UpdateInventory((items, response) => stacked = true);
+		Assert.True(Engine.RunUntil(() => stacked, 600));
+
+		// Evolve: the mistake first, an item below its level cap cannot evolve.
+		Assert.False(Owned(LongSword).CanEvolve());
+		ItemInfo knightSword = Owned(KnightSword);
+		Assert.True(knightSword.CanEvolve());
+		Assert.False(G.StackedItemInventory.HaveNotEnoghMaterial(knightSword));
+		new ItemEvolveTask().HandleMessage(new Message(TaskType.ItemEvolve, BackgroundTaskType.GetEvolveItemInfo, knightSword.Id));
+		Assert.True(Engine.RunUntil(() => Owned(KnightSword).Evolution == 1, 600));
+		Assert.False(Owned(KnightSword).CanEvolve());
+		Assert.True(G.StackedItemInventory.HaveNotEnoghMaterial(Owned(KnightSword)));
+		Assert.Equal((uint)s_server.StartGold - 5000, G.UserInfo.gold);
+
+		// Enhance: a level-30 material is one the task warns about; two level-1 swords give one level.
+		ItemInfo baseItem = Owned(LongSword);
+		Assert.True(new ItemEnhanceTaskModel().ContainsImportantToMaterial(baseItem, new[] { Owned(KnightSword) }));
+		var materials = new List<ulong> { Owned(ShortSword).Id, Owned(BroadSword).Id };
+		Assert.False(new ItemEnhanceTaskModel().ContainsImportantToMaterial(baseItem, materials.Select(id => G.ItemInventory.GetItemInfoById(id))));
+		G.taskScheduler.AddTask(new ItemEnhanceTask(), 10);
+		Engine.RunFrames(30);
+		G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetEnhanceBase, baseItem.Id);
+		G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetMaterials, materials);
+		G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ExecEnhance, null);
+		Assert.True(Engine.RunUntil(() => Owned(LongSword).Level == 2, 600));
+		Assert.Null(G.ItemInventory.GetItemInfoById(materials[0]));
+		Assert.Equal((uint)s_server.StartGold - 5000 - 200, G.UserInfo.gold);
+	}
+
+	[Fact]
+	public void TwoItemsAreSoldAndASecondTapUnselects()
+	{
+		SignInAndLoadInventories();
+		var task = new ItemMultipleSellTask();
+		G.taskScheduler.AddTask(task, 10);
+		Engine.RunFrames(30);
+
+		// The mistake: tapping a chosen item again takes it out of the selection.
+		foreach (uint master in new[] { ShortSword, BroadSword, BroadSword, LongSword })
+		{
+			G.taskScheduler.SendMessage(TaskType.ItemSell, ItemMultipleSellTask.MessageID_SelectSellItem, Owned(master));
+		}
+		Assert.Equal(new[] { ShortSword, LongSword }, task.Properties.SelectedItems.Select(item => item.MasterItemId).ToArray());
+
+		G.taskScheduler.SendMessage(TaskType.ItemSell, ItemMultipleSellTask.MessageID_SellSelectedItems, null);
+		Assert.True(Engine.RunUntil(() => Owned(LongSword) == null, 600));
+		Assert.Equal(s_server.StartItems.Count - 2, G.ItemInventory.Inventory.Count);
+		Assert.NotNull(Owned(BroadSword));
+		Assert.Equal((uint)s_server.StartGold + 200, G.UserInfo.gold);
+	}
+
+	[Fact]
+	public void JewelIsEnhancedAndASecondTapWhileWaitingIsDropped()
+	{
+		SignInAndLoadInventories();
+		JewelInfo diamond = G.JewelInventory.Inventory.First(jewel => jewel.MasterJewelId == 2);
+		Assert.Equal(100u, G.JewelInventory.Util.EnhanceModel.CalcJewelEnhancePrice(diamond));
+
+		var model = new JewelEnhanceTaskModel();
+		int answers = 0;
+		model.EnhanceJewelApi(diamond, (after, success) => answers++);
+		// The mistake: a second tap before the answer sends nothing.
+		model.EnhanceJewelApi(diamond, (after, success) => answers++);
+		Assert.True(Engine.RunUntil(() => !model.IsWaitingForReponseOfJewelEnhanceApi, 600));
+		Engine.RunFrames(5);
+
+		Assert.Equal(1, answers);
+		Assert.Equal(2, (int)G.JewelInventory.Inventory.GetItemInfoById(diamond.Id).Level);
+		Assert.Equal((uint)s_server.StartGold - 100, G.UserInfo.gold);
+	}
+
+	/// <summary>
+	/// Signs a new account in through the title (as SignInTests does), loads the shared master data
+	/// and reads the item and jewel inventories from the server.
+	/// </summary>
+	static void SignInAndLoadInventories()
+	{
+		Engine.Reset();
+		new GameObject("GameMainObject").AddComponent<GameMainObject>();
+		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
+		Engine.RunFrames(10);
+		TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
+		var title = (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
+		C.ClearUserInformation();
+		G.UserInfo.FriendCode = null;
+		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
+		Assert.True(Engine.RunUntil(() => G.UserInfo.FriendCode != null && C.LoadUserInformation(), 600));
+		var load = GameMainObject.GetInstance().LoadCommon(() => { });
+		while (load.MoveNext()) { }
+
+		bool items = false, jewels = false;
+		G.ItemInventory.UpdateInventory((list, response) => items = response == InventoryBase<ItemInfo>.eResponseType.Success);
+		G.JewelInventory.UpdateInventory((list, response) => jewels = response == InventoryBase<JewelInfo>.eResponseType.Success);
+		Assert.True(Engine.RunUntil(() => items && jewels, 600));
+	}
+
+	static ItemInfo Owned(uint masterItemId)
+	{
+		return G.ItemInventory.Inventory.FirstOrDefault(item => item.MasterItemId == masterItemId);
+	}
+}
