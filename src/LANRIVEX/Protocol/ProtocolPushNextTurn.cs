@@ -85,7 +85,7 @@ namespace LANRIVEX.Protocol
 
             // The packet id is set inside Pack, so every message sent carries this id whatever pid
             // held before.
-            this.pid = (ushort) PID.PID_PUSH_TURN_NEXT;
+            this.pid = (ushort) PID.PushNextTurn;
 
             pack.PackU8(this.turn);
 

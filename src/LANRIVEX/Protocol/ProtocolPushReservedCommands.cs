@@ -25,7 +25,7 @@ namespace LANRIVEX.Protocol
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
 
-            this.pid = (ushort) PID.PID_PUSH_RESERVED_COMMANDS;
+            this.pid = (ushort) PID.PushReservedCommands;
 
             this.commands.Pack(pack);
         }

@@ -25,7 +25,7 @@ namespace LANRIVEX.Protocol
         /// </summary>
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
-            this.pid = (ushort)PID.PID_PUSH_REVIVAL;
+            this.pid = (ushort)PID.PushRevival;
             pack.PackU8(lane);
             pack.PackBool(isRevived);
         }

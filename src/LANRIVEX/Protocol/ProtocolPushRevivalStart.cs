@@ -18,7 +18,7 @@ namespace LANRIVEX.Protocol
         /// </summary>
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
-            this.pid = (ushort)PID.PID_PUSH_REVIVAL_START;
+            this.pid = (ushort)PID.PushRevivalStart;
 
             pack.PackBool(isCenter);
             pack.PackBool(isLeft);

@@ -14,7 +14,7 @@ namespace LANRIVEX.Protocol
 
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
-            this.pid = (ushort)PID.PID_PUSH_ROOM_DELETED;
+            this.pid = (ushort)PID.PushRoomDeleted;
             pack.PackBool(this.dummy);
         }
 

@@ -13,7 +13,7 @@ namespace LANRIVEX.Protocol
 
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
-            this.pid = (ushort)PID.PID_PUSH_ROOM_ERROR;
+            this.pid = (ushort)PID.PushRoomError;
             pack.PackBool(this.dummy);
         }
 

@@ -22,7 +22,7 @@ namespace LANRIVEX.Protocol
         /// </summary>
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
-            this.pid = (ushort)PID.PID_PUSH_SHUFFLE;
+            this.pid = (ushort)PID.PushShuffle;
             pack.PackU8(lane);
         }
 

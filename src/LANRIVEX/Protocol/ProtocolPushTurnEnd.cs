@@ -107,7 +107,7 @@ namespace LANRIVEX.Protocol
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
 
-            this.pid = (ushort) PID.PID_PUSH_TURN_END;
+            this.pid = (ushort) PID.PushTurnEnd;
 
             pack.PackU8(this.turn);
 

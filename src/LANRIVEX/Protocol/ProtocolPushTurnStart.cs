@@ -13,7 +13,7 @@ namespace LANRIVEX.Protocol
 
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
-            this.pid = (ushort)PID.PID_PUSH_TURN_START;
+            this.pid = (ushort)PID.PushTurnStart;
             pack.PackU8(turn);
             // One NPC flag per lane, in the order center, left, right.
             pack.PackBool(centerNpc);

@@ -15,7 +15,7 @@ namespace LANRIVEX.Protocol
 
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
-            this.pid = (ushort)PID.PID_PUSH_WAIT_NEXT_TURN;
+            this.pid = (ushort)PID.PushWaitNextTurn;
 
             pack.PackU8(this.currentTurn);
 

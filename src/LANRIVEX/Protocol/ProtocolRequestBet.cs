@@ -18,7 +18,7 @@ namespace LANRIVEX.Protocol
         /// </summary>
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
-            this.pid = (ushort)PID.PID_REQUEST_BET;
+            this.pid = (ushort)PID.RequestBet;
             pack.PackU8(this.turn);
             pack.PackU8(this.lane);
         }

@@ -22,7 +22,7 @@ namespace LANRIVEX.Protocol
         /// </summary>
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
-            this.pid = (ushort)PID.PID_REQUEST_JOIN_ROOM;
+            this.pid = (ushort)PID.RequestJoinRoom;
             pack.PackString(this.friendCode);
             pack.PackU32(this.roomId);
             pack.PackU8(this.lesserBattleCount);

@@ -14,7 +14,7 @@ namespace LANRIVEX.Protocol
         /// </summary>
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
-            this.pid = (ushort)PID.PID_REQUEST_REJOIN_ROOM;
+            this.pid = (ushort)PID.RequestRejoinRoom;
             pack.PackString(this.friendCode);
             pack.PackU32(this.roomId);
             pack.PackU8(this.lesserBattleCount);

@@ -14,7 +14,7 @@ namespace LANRIVEX.Protocol
         /// </summary>
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
-            this.pid = (ushort)PID.PID_REQUEST_REVIVAL;
+            this.pid = (ushort)PID.RequestRevival;
             pack.PackU8(turn);
             pack.PackBool(isRevived);
         }

@@ -27,7 +27,7 @@ namespace LANRIVEX.Protocol
 		#region Override
 		public override void Pack (LANRIVEX.Units.BinaryPacker pack)
         {
-            this.pid = (ushort)PID.PID_RESPONSE_BET;
+            this.pid = (ushort)PID.ResponseBet;
             pack.PackBool(this.success);
             pack.PackU8(this.lane);
         }

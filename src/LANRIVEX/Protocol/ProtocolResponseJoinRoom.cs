@@ -78,7 +78,7 @@ namespace LANRIVEX.Protocol
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
 
-            this.pid = (ushort)PID.PID_RESPONSE_JOIN_ROOM;
+            this.pid = (ushort)PID.ResponseJoinRoom;
 
             pack.PackU8(result);
             pack.PackU32(this.roomId);

@@ -59,7 +59,7 @@ namespace LANRIVEX.Protocol
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
 
-            this.pid = (ushort)PID.PID_RESPONSE_REJOIN_ROOM;
+            this.pid = (ushort)PID.ResponseRejoinRoom;
 
             pack.PackU32(this.roomId);
 

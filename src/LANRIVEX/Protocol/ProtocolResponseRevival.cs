@@ -29,7 +29,7 @@ namespace LANRIVEX.Protocol
 
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
-            this.pid = (ushort)PID.PID_RESPONSE_REVIVAL;
+            this.pid = (ushort)PID.ResponseRevival;
             pack.PackBool(isRevived);
             // Raw bytes are carried through as they are and decoded only by the Response property.
             pack.PackArray(apiResponse);

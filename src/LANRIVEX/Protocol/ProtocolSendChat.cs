@@ -16,7 +16,7 @@ namespace LANRIVEX.Protocol
 
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
-            this.pid = (ushort)PID.PID_SEND_CHAT;
+            this.pid = (ushort)PID.SendChat;
             pack.PackString(message);
         }
 

@@ -17,7 +17,7 @@ namespace LANRIVEX.Protocol
 
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
-            this.pid = (ushort)PID.PID_SEND_DECIDED_COMMAND;
+            this.pid = (ushort)PID.SendDecidedCommand;
             pack.PackU8(turn);
             pack.PackU8(localNpcId);
             pack.PackU8(position);

@@ -17,7 +17,7 @@ namespace LANRIVEX.Protocol
 
         public override void Pack (LANRIVEX.Units.BinaryPacker pack)
         {
-            this.pid = (ushort)PID.PID_SEND_DECIDED_TARGET;
+            this.pid = (ushort)PID.SendDecidedTarget;
             pack.PackU8(turn);
             pack.PackU8(localNpcId);
         }

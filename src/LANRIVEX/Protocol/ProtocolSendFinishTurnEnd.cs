@@ -13,7 +13,7 @@ namespace LANRIVEX.Protocol
 
 		public override void Pack (LANRIVEX.Units.BinaryPacker pack)
 		{
-			this.pid = (ushort)PID.PID_SEND_FINISH_TURN_END;
+			this.pid = (ushort)PID.SendFinishTurnEnd;
 
 			pack.PackU8(this.turn);
 		}

@@ -12,7 +12,7 @@ namespace LANRIVEX.Protocol
 
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
-            this.pid = (ushort)PID.PID_SEND_FIRST_READY;
+            this.pid = (ushort)PID.SendFirstReady;
             pack.PackBool(this.dummy);
         }
 

@@ -12,7 +12,7 @@ namespace LANRIVEX.Protocol
 
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
-            this.pid = (ushort)PID.PID_SEND_GIVE_UP;
+            this.pid = (ushort)PID.SendGiveUp;
             pack.PackBool(this.dummy);
         }
 

@@ -13,7 +13,7 @@ namespace LANRIVEX.Protocol{
 
 		public override void Pack (LANRIVEX.Units.BinaryPacker pack)
 		{
-			this.pid = (ushort)PID.PID_SEND_RESERVED_COMMAND;
+			this.pid = (ushort)PID.SendReservedCommand;
 			pack.PackU8(turn);
             pack.PackU8(localNpcId);
 			pack.PackU8(position);

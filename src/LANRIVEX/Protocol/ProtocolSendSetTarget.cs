@@ -15,7 +15,7 @@ namespace LANRIVEX.Protocol
 
 		public override void Pack (LANRIVEX.Units.BinaryPacker pack)
 		{
-			this.pid = (ushort)PID.PID_SEND_SET_TARGET;
+			this.pid = (ushort)PID.SendSetTarget;
 			pack.PackU8 (this.turn);
             pack.PackU8(this.localNpcId);
 		}

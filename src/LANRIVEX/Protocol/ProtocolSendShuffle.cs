@@ -14,7 +14,7 @@ namespace LANRIVEX.Protocol
         public override void Pack(LANRIVEX.Units.BinaryPacker pack)
         {
             // Uses the request-shuffle id, not a send id; the server matches on that value.
-            this.pid = (ushort)PID.PID_REQUEST_SHUFFLE;
+            this.pid = (ushort)PID.SendShuffle;
 
             pack.PackU8(this.turn);
         }
