@@ -61,7 +61,6 @@ public partial class GameServer
 	readonly Dictionary<int, GuildRecord> m_guilds = new Dictionary<int, GuildRecord>();
 	int m_lastGuildId = FirstGuildId - 1;
 	ulong m_lastGiftId;
-	ulong m_lastInventoryId;
 
 	void AddSocialHandlers()
 	{
@@ -601,7 +600,7 @@ public partial class GameServer
 
 	/// <summary>
 	/// Each gift asked for leaves the inbox: an expired one with the error "expired", any other with
-	/// what it grants, which is also added to the player's gold, stones or stacked items.
+	/// what it grants, which is also added to the player's gold, stones, stacked items, items or jewels.
 	/// </summary>
 	object ReceiveMessages(Request request)
 	{
@@ -632,6 +631,7 @@ public partial class GameServer
 		var items = new List<object>();
 		var jewels = new List<object>();
 		object stacked = null;
+		Belongings belongings = PlayerBelongings(request);
 		Progress progress = PlayerProgress(request);
 		switch (gift.ItemType)
 		{
@@ -646,18 +646,17 @@ public partial class GameServer
 			case 2:
 				for (int i = 0; i < gift.Quantity; i++)
 				{
-					items.Add(new Dictionary<string, object>
-					{
-						{ "id", ++m_lastInventoryId }, { "master_item_id", gift.MasterId }, { "level", 1 }, { "exp", 0 },
-						{ "master_skill_id", 0 }, { "skill_level", 0 }, { "evolution", 0 }, { "guard", false },
-						{ "normal_sockets", new List<object>() }, { "random_sockets", new List<object>() }, { "created_at", Now() },
-					});
+					var item = new OwnedItem { Id = belongings.NextId++, MasterItemId = gift.MasterId, Level = 1 };
+					belongings.Items.Add(item);
+					items.Add(ItemMap(item));
 				}
 				break;
 			case 3:
 				for (int i = 0; i < gift.Quantity; i++)
 				{
-					jewels.Add(new Dictionary<string, object> { { "id", ++m_lastInventoryId }, { "master_jewel_id", gift.MasterId }, { "level", 1 }, { "sub", 0 }, { "created_at", Now() } });
+					var jewel = new OwnedJewel { Id = belongings.NextId++, MasterJewelId = gift.MasterId };
+					belongings.Jewels.Add(jewel);
+					jewels.Add(JewelMap(jewel));
 				}
 				break;
 			default:
