@@ -15,7 +15,7 @@ namespace LANRIVEX.Api
         /// <summary>
         /// Path under G.WebApiUrl.
         /// </summary>
-        public string Url { get; protected set; }
+        protected string Url { get; set; }
 
         public bool IsMsgPack { get; protected set; }
 
@@ -28,12 +28,12 @@ namespace LANRIVEX.Api
 
         public ApiErrorConfig.eSCREENID m_screenId;
         public int m_errorCode;
-        public string m_errorMessage = string.Empty;
+        private string m_errorMessage = string.Empty;
 
-        public Action<ApiBase> m_completeCallback;
-        public Action<ApiBase, ApiErrorConfig.eACTION> m_errorCallback;
+        private ApiCompleteCallback m_completeCallback;
+        public ApiErrorCallback m_errorCallback;
 
-        public void Initialize(ApiErrorConfig.eSCREENID screenId, Action<ApiBase> onComplete, Action<ApiBase, ApiErrorConfig.eACTION> onError)
+        public void Initialize(ApiErrorConfig.eSCREENID screenId, ApiCompleteCallback onComplete, ApiErrorCallback onError)
         {
             m_screenId = screenId;
             m_completeCallback = onComplete;

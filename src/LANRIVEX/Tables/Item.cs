@@ -287,6 +287,41 @@ namespace LANRIVEX.Tables
             return FakeItemType == material.FakeItemType ? 1.5f : 1.0f;
         }
 
+        /// <summary>
+        /// 素材がこの装備のスキルを上げうるか: 同じ継承 (種別, バリエーション, モデル) か、スキル上げ素材
+        /// </summary>
+        public bool CanLevelUpSkillMaterial(Item material)
+        {
+            return (item_type == material.item_type && variation == material.variation && model_id == material.model_id)
+                || material.item_type == Constants.ITEM_MAIN_CATEGORY_SKILL_LEVEL_UP_MATERIAL;
+        }
+
+        /// <summary>
+        /// アイテムのアイコン
+        /// </summary>
+        public UnityEngine.Texture GetItemTexture()
+        {
+            return G.dataloadManager.LoadAsItemIcon(item_id);
+        }
+
+        /// <summary>
+        /// 武器は1, 防具は2, アクセサリは3 (eMainCategory の値)
+        /// </summary>
+        public byte GetMainCategory()
+        {
+            return (byte)SubCategoryToMainCategory(subCategory);
+        }
+
+        public bool IsHeadArmor()
+        {
+            return subCategory == (byte)eSubCategory.KnightHead || subCategory == (byte)eSubCategory.HealerHead || subCategory == (byte)eSubCategory.HunterHead;
+        }
+
+        public bool IsBodyArmor()
+        {
+            return subCategory == (byte)eSubCategory.KnightBody || subCategory == (byte)eSubCategory.HealerBody || subCategory == (byte)eSubCategory.HunterBody;
+        }
+
         static eCLASS SubCategoryToClassCode(byte type)
         {
             switch ((eSubCategory)type)
