@@ -139,12 +139,12 @@ public class OptionProfileComponent : GameObjectListComponentBase
 
     public void Open()
     {
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.GUI, (UInt16)MessageCommands.GUI.OPTION.OVERLAY.SET_ACTIVE, true);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (UInt16)MessageCommands.GUI.OPTION.OVERLAY.SET_ACTIVE, true);
 
         InitializeUI();
         PlayAnimation(eAnimationType.Open, () =>
         {
-            G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.GUI, (UInt16)MessageCommands.GUI.OPTION.OVERLAY.SET_ACTIVE, false);
+            G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (UInt16)MessageCommands.GUI.OPTION.OVERLAY.SET_ACTIVE, false);
         });
         NGUITools.SetActive(modalBgCollision.gameObject, true);
     }
@@ -221,7 +221,7 @@ public class OptionProfileComponent : GameObjectListComponentBase
         nameInput.value = newUserName;
 
         LANRIVEX.Api.ApiUserName api = new LANRIVEX.Api.ApiUserName(apiReq);
-        api.addPostData("name", apiReq.Name);
+        api.m_forms["name"] = apiReq.Name;
         TriLogger.Log("name:" + apiReq.Name);
         api.Initialize(
             LANRIVEX.Tables.ApiErrorConfig.eSCREENID.OPTION_PROFILE_TOP,
@@ -236,7 +236,7 @@ public class OptionProfileComponent : GameObjectListComponentBase
     {
         // oldUserName is not updated here; InitializeUI reloads it from UserInfo on the next open.
         G.UserInfo.username = newName;
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.SOCIAL, (UInt16)Message.SOCIAL.FORCE_UPDATE, newName);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, LANRIVEX.Task.HeaderFooterTask.MessageID_SetUserName, newName);
         G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, (UInt16)20002, null);
     }
 
@@ -300,7 +300,7 @@ public class OptionProfileComponent : GameObjectListComponentBase
 
         LANRIVEX.Api.ApiUserComment api = new LANRIVEX.Api.ApiUserComment(apiReq);
 
-        api.addPostData("comment", apiReq.Comment);
+        api.m_forms["comment"] = apiReq.Comment;
         TriLogger.Log("comment:" + apiReq.Comment);
         api.Initialize(
             LANRIVEX.Tables.ApiErrorConfig.eSCREENID.OPTION_PROFILE_TOP,
@@ -362,7 +362,7 @@ public class OptionProfileComponent : GameObjectListComponentBase
     private void OnClickCloseButton()
     {
         G.audioManager.PlaySE(1001, eSOUNDPRIORITY.SYSTEM_SE);
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.GUI, (UInt16)MessageCommands.GUI.OPTION.SET_ACTIVE, null);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, LANRIVEX.Task.OptionTask.MessageID_CloseProfile, null);
     }
 
     public void Close()

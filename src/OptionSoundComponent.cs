@@ -54,7 +54,7 @@ public class OptionSoundComponent : GameObjectListComponentBase
 				UISlider component2 = component.FindByName("slider").GetComponent<UISlider>();
 				// The slider works on a linear 0..1 value, so the stored decibel volume is
 				// converted before it is shown.
-				component2.value = this.G.audioManager.ConvertDecibelToLinearValue(eVOLUME.BGM);
+				component2.value = G.audioManager.ConvertDecibelToLinearValue(eVOLUME.BGM);
 				this.bgmIcoOff = component.FindByName("ico_off");
 				this.bgmIcoOn = component.FindByName("ico_on");
 				// Icons must be set from the starting value here, because the onChange handler
@@ -67,7 +67,7 @@ public class OptionSoundComponent : GameObjectListComponentBase
 			{
 				Art_GameObjectList component3 = obj.obj.GetComponent<Art_GameObjectList>();
 				UISlider component4 = component3.FindByName("slider").GetComponent<UISlider>();
-				component4.value = this.G.audioManager.ConvertDecibelToLinearValue(eVOLUME.SE);
+				component4.value = G.audioManager.ConvertDecibelToLinearValue(eVOLUME.SE);
 				this.seIcoOff = component3.FindByName("ico_off");
 				this.seIcoOn = component3.FindByName("ico_on");
 				this.SetIcons(component4.value, this.seIcoOff, this.seIcoOn);
@@ -78,7 +78,7 @@ public class OptionSoundComponent : GameObjectListComponentBase
 			{
 				Art_GameObjectList component5 = obj.obj.GetComponent<Art_GameObjectList>();
 				UISlider component6 = component5.FindByName("slider").GetComponent<UISlider>();
-				component6.value = this.G.audioManager.ConvertDecibelToLinearValue(eVOLUME.VOICE);
+				component6.value = G.audioManager.ConvertDecibelToLinearValue(eVOLUME.VOICE);
 				this.voiceIcoOff = component5.FindByName("ico_off");
 				this.voiceIcoOn = component5.FindByName("ico_on");
 				this.SetIcons(component6.value, this.voiceIcoOff, this.voiceIcoOn);
@@ -137,25 +137,25 @@ public class OptionSoundComponent : GameObjectListComponentBase
 	{
 		// The message posted with true before the open tween and with false in its completion
 		// callback brackets the animation.
-		this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.LOGIN, 10026, true);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, 10026, true);
 		this.PlayAnimation(OptionSoundComponent.eAnimationType.Open, delegate
 		{
-			this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.LOGIN, 10026, false);
+			G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, 10026, false);
 		});
 		NGUITools.SetActive(this.modalBgCollision.gameObject, true);
 	}
 
 	private void OnClickCloseButton()
 	{
-		this.G.audioManager.PlaySE(1001, eSOUNDPRIORITY.SYSTEM_SE);
+		G.audioManager.PlaySE(1001, eSOUNDPRIORITY.SYSTEM_SE);
 		// Closing goes through the scheduler rather than calling Close directly; Close then runs
 		// the tween and hides the collider.
-		this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.LOGIN, 10022, null);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, 10022, null);
 	}
 
 	public void Close()
 	{
-		this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.LOGIN, 10008, null);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, 10008, null);
 		this.PlayAnimation(OptionSoundComponent.eAnimationType.Close, new Action(this.OnCloseAnimationFinished));
 	}
 
@@ -180,19 +180,19 @@ public class OptionSoundComponent : GameObjectListComponentBase
 	{
 		// UIProgressBar.current is the slider raising onChange, valid only inside this callback.
 		this.SetIcons(UIProgressBar.current.value, this.bgmIcoOff, this.bgmIcoOn);
-		this.G.audioManager.SetVolume(eVOLUME.BGM, this.G.audioManager.ConvertLinearValueToDecibel(eVOLUME.BGM, UIProgressBar.current.value));
+		G.audioManager.SetVolume(eVOLUME.BGM, G.audioManager.ConvertLinearValueToDecibel(eVOLUME.BGM, UIProgressBar.current.value));
 	}
 
 	private void OnChangeEffectSlider()
 	{
 		this.SetIcons(UIProgressBar.current.value, this.seIcoOff, this.seIcoOn);
-		this.G.audioManager.SetVolume(eVOLUME.SE, this.G.audioManager.ConvertLinearValueToDecibel(eVOLUME.SE, UIProgressBar.current.value));
+		G.audioManager.SetVolume(eVOLUME.SE, G.audioManager.ConvertLinearValueToDecibel(eVOLUME.SE, UIProgressBar.current.value));
 	}
 
 	private void OnChangeVoiceSlider()
 	{
 		this.SetIcons(UIProgressBar.current.value, this.voiceIcoOff, this.voiceIcoOn);
-		this.G.audioManager.SetVolume(eVOLUME.VOICE, this.G.audioManager.ConvertLinearValueToDecibel(eVOLUME.VOICE, UIProgressBar.current.value));
+		G.audioManager.SetVolume(eVOLUME.VOICE, G.audioManager.ConvertLinearValueToDecibel(eVOLUME.VOICE, UIProgressBar.current.value));
 	}
 
 	/// <summary>

@@ -127,7 +127,7 @@ public class OptionTopComponent : GameObjectListComponentBase
 
 	public void Close()
 	{
-		this.G.audioManager.PlaySE(1001, eSOUNDPRIORITY.SYSTEM_SE);
+		G.audioManager.PlaySE(1001, eSOUNDPRIORITY.SYSTEM_SE);
 		this.isAnimated = true;
 		this.currentMenuState = OptionTopComponent.eCurrentMenuState.Close;
 		this.PlayAnimation(OptionTopComponent.eAnimationType.Close, new Action(this.OnCloseAnimationFinished));
@@ -146,16 +146,16 @@ public class OptionTopComponent : GameObjectListComponentBase
 		switch (this.currentMenuState)
 		{
 		case OptionTopComponent.eCurrentMenuState.Profile:
-			this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.LOGIN, 10021, null);
+			G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, 10021, null);
 			break;
 		case OptionTopComponent.eCurrentMenuState.Sound:
-			this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.LOGIN, 10022, null);
+			G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, 10022, null);
 			break;
 		// All three web-page states share the one web view, so one message closes any of them.
 		case OptionTopComponent.eCurrentMenuState.Infomation:
 		case OptionTopComponent.eCurrentMenuState.Inquiry:
 		case OptionTopComponent.eCurrentMenuState.Help:
-			this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.LOGIN, 10024, null);
+			G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, 10024, null);
 			break;
 		}
 		this.Close();
@@ -166,7 +166,7 @@ public class OptionTopComponent : GameObjectListComponentBase
 		// Posts the final message only after the modal collider is turned off.
 		this.isAnimated = false;
 		NGUITools.SetActive(this.modalBgCollision.gameObject, false);
-		this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.BASE, 20004, null);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, 20004, null);
 	}
 
 	private void OnTapPresetChatButton()
@@ -175,9 +175,9 @@ public class OptionTopComponent : GameObjectListComponentBase
 		{
 			return;
 		}
-		this.G.audioManager.PlaySE(1000, eSOUNDPRIORITY.SYSTEM_SE);
+		G.audioManager.PlaySE(1000, eSOUNDPRIORITY.SYSTEM_SE);
 		this.currentMenuState = OptionTopComponent.eCurrentMenuState.PresetChat;
-		this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.LOGIN, 10002, null);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, 10002, null);
 	}
 
 	private void OnTapProfileButton()
@@ -186,9 +186,9 @@ public class OptionTopComponent : GameObjectListComponentBase
 		{
 			return;
 		}
-		this.G.audioManager.PlaySE(1000, eSOUNDPRIORITY.SYSTEM_SE);
+		G.audioManager.PlaySE(1000, eSOUNDPRIORITY.SYSTEM_SE);
 		this.currentMenuState = OptionTopComponent.eCurrentMenuState.Profile;
-		this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.LOGIN, 10003, null);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, 10003, null);
 	}
 
 	private void OnTapAccountRelationButton()
@@ -197,9 +197,9 @@ public class OptionTopComponent : GameObjectListComponentBase
 		{
 			return;
 		}
-		this.G.audioManager.PlaySE(1000, eSOUNDPRIORITY.SYSTEM_SE);
+		G.audioManager.PlaySE(1000, eSOUNDPRIORITY.SYSTEM_SE);
 		this.currentMenuState = OptionTopComponent.eCurrentMenuState.AccountRelation;
-		this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.LOGIN, 10004, null);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, 10004, null);
 	}
 
 	private void OnTapSoundButton()
@@ -208,9 +208,9 @@ public class OptionTopComponent : GameObjectListComponentBase
 		{
 			return;
 		}
-		this.G.audioManager.PlaySE(1000, eSOUNDPRIORITY.SYSTEM_SE);
+		G.audioManager.PlaySE(1000, eSOUNDPRIORITY.SYSTEM_SE);
 		this.currentMenuState = OptionTopComponent.eCurrentMenuState.Sound;
-		this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.LOGIN, 10005, null);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, 10005, null);
 	}
 
 	private void OnTapInfoButton()
@@ -247,8 +247,8 @@ public class OptionTopComponent : GameObjectListComponentBase
 
 	private void OpenWebView()
 	{
-		this.G.audioManager.PlaySE(1000, eSOUNDPRIORITY.SYSTEM_SE);
-		this.G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.LOGIN, 10006, null);
+		G.audioManager.PlaySE(1000, eSOUNDPRIORITY.SYSTEM_SE);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, 10006, null);
 	}
 
 	public void PlayAnimation(OptionTopComponent.eAnimationType type)

@@ -88,7 +88,7 @@ public class OptionTask : TaskBase
         // release has started.
         G.taskScheduler.PostMessage(TaskType.OptionTask, MessageID_SaveSoundSettings, null);
         // Undoes the true sent to HeaderTask with the same message id when the panels were built.
-        G.taskScheduler.SendMessage(TaskType.HeaderTask, 20020, false);
+        G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, 20020, false);
 
 
         base.OnRelease();
@@ -108,7 +108,7 @@ public class OptionTask : TaskBase
         pnl_optionSound      = uiManager.addPanel(pnlSoundPath);
         soundComponent       = uiManager.getTransform(pnl_optionSound).gameObject.AddComponent<OptionSoundComponent>();
 
-        G.taskScheduler.SendMessage(TaskType.HeaderTask, 20020, true);
+        G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, 20020, true);
     }
 
     // 連携解除OR登録ボタン
@@ -124,7 +124,7 @@ public class OptionTask : TaskBase
 				// On failure the header is notified and the result code is shown as a system
 				// message. No server call is made.
 				G.taskScheduler.PostMessage(
-                    TaskType.HeaderTask, 20004);
+                    TaskType.HeaderFooterTask, 20004);
 				G.ShowSystemMessage(string.Format("{0} ERROR", linkResult));
 
 				return;
@@ -174,7 +174,7 @@ public class OptionTask : TaskBase
 
     void OnClosedWebView()
     {
-        G.taskScheduler.SendMessage(TaskType.OptionTask, MessageID_CloseWebView);
+        G.taskScheduler.SendMessage(TaskType.OptionTask, MessageID_CloseWebView, null);
     }
 
     public override object HandleMessage(Message message)
