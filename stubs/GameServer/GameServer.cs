@@ -73,6 +73,7 @@ public partial class GameServer : IDisposable
 		AddItemHandlers();
 		AddSocialHandlers();
 		AddChatHandlers();
+		AddBattleHandlers();
 		m_thread = new Thread(Serve) { IsBackground = true, Name = "GameServer" };
 		m_thread.Start();
 	}

@@ -79,6 +79,7 @@ public partial class GameServer
 			{ "confirmation_code", user.ConfirmationCode },
 			{ "login_code", user.LoginCode },
 			{ "friend_code", user.FriendCode },
+			{ "response_cache", ResponseCache(user.LoginCode) },
 		};
 		if (created)
 		{

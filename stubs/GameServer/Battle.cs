@@ -1,0 +1,326 @@
+// Stand-in for the game server's battle and arena endpoints: starting a stage (a room holding the
+// player's three characters, paid for with stamina), finishing its lesser waves, the result with
+// its reward (gold and exp that raise the level), the unread result that login's response_cache
+// carries until it is read, the arena list built from the clock, and the arena history tallied from
+// the arena results recorded here. State lives in memory per login code, like Quests.cs.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public partial class GameServer
+{
+	class Room
+	{
+		public int Id;
+		public int MasterStageId;
+		public bool Finished;
+	}
+
+	/// <summary>One arena result: the schedule it belongs to and whether it was won.</summary>
+	public class ArenaRecord
+	{
+		public int OrderNumber;
+		public bool Win;
+	}
+
+	class BattleState
+	{
+		public Room Room;
+		public Dictionary<string, object> UnreadStageResult;
+		public List<ArenaRecord> ArenaRecords = new List<ArenaRecord>();
+	}
+
+	/// <summary>Exp needed for each level; the gold and exp of a win follow the stage id.</summary>
+	const int ExpPerLevel = 100;
+	/// <summary>An arena schedule runs a week; its open hours are 12:00-13:00 and 19:00-23:00 UTC each day.</summary>
+	const int ArenaWeek = 7 * 24 * 3600;
+
+	readonly Dictionary<string, BattleState> m_battles = new Dictionary<string, BattleState>();
+	int m_nextRoomId = 1;
+
+	/// <summary>The boss stage of the arena the list offers (ArenaData's id).</summary>
+	public int ArenaBossStageId = 1;
+
+	void AddBattleHandlers()
+	{
+		Handle("battle/start", BattleStart);
+		Handle("battle/finish_zako", BattleFinishZako);
+		Handle("battle/give_up_zako", BattleGiveUpZako);
+		Handle("battle/result", BattleResult);
+		Handle("battle/read_stage_result", BattleReadStageResult);
+		Handle("arena/list", ArenaList);
+		Handle("arena/history", ArenaHistory);
+	}
+
+	BattleState PlayerBattle(Request request)
+	{
+		string loginCode = request.Header("X-OSG-LOGIN-CODE") ?? string.Empty;
+		BattleState state;
+		if (!m_battles.TryGetValue(loginCode, out state))
+		{
+			state = new BattleState();
+			m_battles[loginCode] = state;
+		}
+		return state;
+	}
+
+	/// <summary>Records an arena result for the player (the arena battle itself is not served here).</summary>
+	public void AddArenaResult(string loginCode, bool win)
+	{
+		lock (m_lock)
+		{
+			BattleState state;
+			if (!m_battles.TryGetValue(loginCode, out state))
+			{
+				state = new BattleState();
+				m_battles[loginCode] = state;
+			}
+			state.ArenaRecords.Add(new ArenaRecord { OrderNumber = ArenaOrderNumber(DateTimeOffset.UtcNow), Win = win });
+		}
+	}
+
+	object BattleStart(Request request)
+	{
+		Progress p = PlayerProgress(request);
+		BattleState state = PlayerBattle(request);
+		int stageId = (int)request.Long("master_stage_id");
+		if (!p.Stages.ContainsKey(stageId))
+		{
+			throw new ApiError(ErrorCode("stage_not_active"), "stage not active");
+		}
+		if (p.Stamina <= 0)
+		{
+			throw new ApiError(ErrorCode("lack_of_stamina"), "lack of stamina");
+		}
+		p.Stamina -= 1;
+		state.Room = new Room { Id = m_nextRoomId++, MasterStageId = stageId };
+
+		var characters = new List<object>();
+		for (int job = 1; job <= 3; job++)
+		{
+			characters.Add(new Dictionary<string, object>
+			{
+				{ "local_npc_id", job },
+				{ "class_code", job },
+				{ "hair_code", 1 },
+				{ "face_code", 1 },
+				{ "attribute_info", CharacterAttributes(p.Level, job) },
+				{ "equipment", new List<object>() },
+				{ "equipped_items", new List<object>() },
+			});
+		}
+		var userBattleInfo = new Dictionary<string, object>
+		{
+			{ "name", "Player" },
+			{ "level", p.Level },
+			{ "login_code", request.Header("X-OSG-LOGIN-CODE") ?? string.Empty },
+			{ "total_power", characters.Count * 100 * p.Level },
+			{ "character_battle_infos", characters },
+			{ "stamina", new Dictionary<string, object> { { "value", p.Stamina }, { "updated_at", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() } } },
+		};
+		var info = new Dictionary<string, object>
+		{
+			{ "room_id", state.Room.Id },
+			{ "room_code", state.Room.Id.ToString("D6") },
+			{ "room_expires_at", (int)DateTimeOffset.UtcNow.AddHours(1).ToUnixTimeSeconds() },
+			{ "master_stage_id", stageId },
+			{ "boss", false },
+			{ "user_battle_info", userBattleInfo },
+		};
+		return new Dictionary<string, object> { { "battle_start_info", info } };
+	}
+
+	/// <summary>Knight, healer and hunter stats growing with the level: the knight has the most hp and def, the hunter the most atk.</summary>
+	static Dictionary<string, object> CharacterAttributes(int level, int job)
+	{
+		int hp = (job == 1 ? 1200 : job == 2 ? 900 : 800) + level * 50;
+		int atk = (job == 3 ? 150 : job == 1 ? 120 : 80) + level * 5;
+		int def = (job == 1 ? 120 : job == 2 ? 80 : 70) + level * 4;
+		var attributes = new Dictionary<string, object>
+		{
+			{ "max_hp", hp }, { "atk", atk }, { "def", def },
+			{ "accuracy", 90 }, { "evasion", 10 }, { "critical", 10 }, { "critical_damage_probability", 150 },
+			{ "technique", job == 2 ? 200 : 100 },
+		};
+		foreach (string key in new[] { "fire", "water", "tree", "light", "dark", "bleed", "poison", "sleep", "stun", "vaporize", "status_down", "element_down", "block_heal" })
+		{
+			attributes[key] = 0;
+		}
+		return attributes;
+	}
+
+	Room CurrentRoom(BattleState state)
+	{
+		if (state.Room == null)
+		{
+			throw new ApiError(ErrorCode("room_not_found"), "room not found");
+		}
+		return state.Room;
+	}
+
+	object BattleFinishZako(Request request)
+	{
+		Room room = CurrentRoom(PlayerBattle(request));
+		return new Dictionary<string, object> { { "room_id", room.Id }, { "master_stage_id", room.MasterStageId }, { "boss", false } };
+	}
+
+	object BattleGiveUpZako(Request request)
+	{
+		BattleState state = PlayerBattle(request);
+		CurrentRoom(state);
+		state.Room = null;
+		return new Dictionary<string, object>();
+	}
+
+	/// <summary>
+	/// A win pays gold and exp by the stage id and opens the next stage; the first clear of a stage is
+	/// flagged. The result stays unread (login's response_cache) until battle/read_stage_result.
+	/// </summary>
+	object BattleResult(Request request)
+	{
+		Progress p = PlayerProgress(request);
+		BattleState state = PlayerBattle(request);
+		Room room = CurrentRoom(state);
+		if (room.Finished)
+		{
+			throw new ApiError(ErrorCode("room_already_finished"), "room already finished");
+		}
+		room.Finished = true;
+		bool win = request.Body.ContainsKey("win") && Convert.ToBoolean(request.Body["win"]);
+
+		var before = new Dictionary<string, object> { { "level", p.Level }, { "exp", p.Exp } };
+		int gold = 0, exp = 0;
+		bool first = false;
+		if (win)
+		{
+			gold = 100 + room.MasterStageId % 1000 * 10;
+			exp = 50 + room.MasterStageId % 1000 * 5;
+			p.Gold += gold;
+			p.Exp += exp;
+			while (p.Exp >= p.Level * ExpPerLevel)
+			{
+				p.Exp -= p.Level * ExpPerLevel;
+				p.Level += 1;
+			}
+			first = p.Stages[room.MasterStageId] == 0;
+			p.Stages[room.MasterStageId] += 1;
+			if (!p.Stages.ContainsKey(room.MasterStageId + 1))
+			{
+				p.Stages[room.MasterStageId + 1] = 0;
+			}
+		}
+		var reward = new Dictionary<string, object>
+		{
+			{ "before", before },
+			{ "after", new Dictionary<string, object> { { "level", p.Level }, { "exp", p.Exp } } },
+			{ "gold", gold },
+			{ "exp", exp },
+			{ "stamina", p.Stamina },
+			{ "first", first },
+			{ "items", new List<object>() },
+			{ "stacked_items", new List<object>() },
+			{ "monolith", new List<object>() },
+			{ "gem", new List<object>() },
+		};
+		state.UnreadStageResult = new Dictionary<string, object>
+		{
+			{ "reward", reward },
+			{ "master_stage_id", room.MasterStageId },
+			{ "win", win },
+			{ "mission_rewards", new List<object>() },
+			{ "mission_progresses", new List<object>() },
+		};
+		return new Dictionary<string, object>
+		{
+			{ "reward", reward },
+			{ "mission_rewards", new List<object>() },
+			{ "mission_progresses", new List<object>() },
+		};
+	}
+
+	object BattleReadStageResult(Request request)
+	{
+		BattleState state = PlayerBattle(request);
+		state.UnreadStageResult = null;
+		state.Room = null;
+		return new Dictionary<string, object>();
+	}
+
+	/// <summary>login's response_cache: the stage result not yet read, if any.</summary>
+	Dictionary<string, object> ResponseCache(string loginCode)
+	{
+		var cache = new Dictionary<string, object>();
+		BattleState state;
+		if (loginCode != null && m_battles.TryGetValue(loginCode, out state) && state.UnreadStageResult != null)
+		{
+			cache["unread_stage_result"] = state.UnreadStageResult;
+		}
+		return cache;
+	}
+
+	/// <summary>Schedules are numbered by the week since the Unix epoch.</summary>
+	static int ArenaOrderNumber(DateTimeOffset time)
+	{
+		return (int)(time.ToUnixTimeSeconds() / ArenaWeek);
+	}
+
+	/// <summary>The arena of this week, playable, with its open hours of today and tomorrow.</summary>
+	object ArenaList(Request request)
+	{
+		DateTimeOffset now = DateTimeOffset.UtcNow;
+		int order = ArenaOrderNumber(now);
+		int start = order * ArenaWeek;
+		var weekly = new List<object>();
+		for (int week = order - 1; week <= order; week++)
+		{
+			weekly.Add(new Dictionary<string, object> { { "start_at", week * ArenaWeek }, { "end_at", (week + 1) * ArenaWeek }, { "order_number", week } });
+		}
+		long today = now.ToUnixTimeSeconds() / 86400 * 86400;
+		var zones = new List<object>();
+		for (long day = today; day <= today + 86400; day += 86400)
+		{
+			zones.Add(new List<object> { (int)(day + 12 * 3600), (int)(day + 13 * 3600) });
+			zones.Add(new List<object> { (int)(day + 19 * 3600), (int)(day + 23 * 3600) });
+		}
+		var arena = new Dictionary<string, object>
+		{
+			{ "start_at", start },
+			{ "end_at", start + ArenaWeek },
+			{ "boss_stage_id", ArenaBossStageId },
+			{ "playable", true },
+			{ "appeal_message", string.Empty },
+			{ "detail_url", "http://" + request.Host + "/arena/detail" },
+			{ "weekly_schedules", weekly },
+			{ "time_zones", zones },
+		};
+		return new Dictionary<string, object> { { "arenas", new List<object> { arena } } };
+	}
+
+	/// <summary>
+	/// One entry per schedule the player fought in: wins, battles, the win rate and a rate that moves
+	/// 20 up for a win and 20 down for a loss from 1500; the rank (1-5) follows the rate.
+	/// </summary>
+	object ArenaHistory(Request request)
+	{
+		BattleState state = PlayerBattle(request);
+		var histories = new List<object>();
+		foreach (var schedule in state.ArenaRecords.GroupBy(r => r.OrderNumber).OrderBy(g => g.Key))
+		{
+			int win = schedule.Count(r => r.Win);
+			int total = schedule.Count();
+			int rate = 1500 + 20 * win - 20 * (total - win);
+			histories.Add(new Dictionary<string, object>
+			{
+				{ "order_number", schedule.Key },
+				{ "is_assisted", true },
+				{ "rank", Math.Max(1, Math.Min(5, (rate - 1400) / 50 + 1)) },
+				{ "ranking", 0 },
+				{ "rate", rate },
+				{ "winning_rate", (float)win * 100 / total },
+				{ "win", win },
+				{ "total_battle_count", total },
+			});
+		}
+		return new Dictionary<string, object> { { "arena_histories", histories } };
+	}
+}
