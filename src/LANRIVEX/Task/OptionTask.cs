@@ -174,7 +174,7 @@ public class OptionTask : TaskBase
 
     void OnClosedWebView()
     {
-        G.taskScheduler.SendMessage(TaskType.OptionTask, MessageID_CloseWebView);
+        G.taskScheduler.SendMessage(TaskType.OptionTask, MessageID_CloseWebView, null);
     }
 
     public override object HandleMessage(Message message)
