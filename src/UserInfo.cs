@@ -70,7 +70,7 @@ public class UserInfo
         }
 
         /// <summary>
-        /// A charged entry with store type None is counted as the app store amount. Other store
+        /// A charged entry is counted by its store, app store or Google Play. Other store
         /// types are ignored, and if one type repeats the last entry wins.
         /// </summary>
         public StoneInfo(Stones apiResponseStones)
