@@ -176,13 +176,13 @@ public class DamageScoreComponent : GameObjectListComponentBase
 
 	private void AddElementIcon(eSUBATTRIBUTE element)
 	{
-		// INVALID adds no icon and does not advance num.
-		if (element == eSUBATTRIBUTE.INVALID) { return; }
+		// NONE adds no icon and does not advance num.
+		if (element == eSUBATTRIBUTE.NONE) { return; }
 		AddIcon("ico_small_element_" + (byte)element);
 	}
 	private void AddMarkIcon(eMARKCATEGORY mark)
 	{
-		if (mark == eMARKCATEGORY.INVALID) { return; }
+		if (mark == eMARKCATEGORY.NONE) { return; }
 		AddIcon("ico_skills_small_0_" + (byte)mark);
 	}
 

@@ -88,6 +88,29 @@ namespace LANRIVEX.Tables{
 		WEAKNESS_DOWN = 0x8D,
 		ALL_BUFF_OFF = 0x8E,
 		RUSHBOAR_ANGER = 0x96,
+		/// <summary>
+		/// Effects the client names but the skill table never sends, numbered in the unused codes
+		/// 0xA0-0xDC. The runs take the values after them: CHA_ATTACKUP + 0..8, CHA_ATTACKDOWN and
+		/// CHA_DEFDOWN + 0..4, CHA_DEFUP + 0..8, and the two element runs + 0..4 (fire to dark).
+		/// </summary>
+		CHA_KAIHUKUHANGEN = 0xA0,
+		CHA_KAIHUKUPWUP = 0xA1,
+		AVO_FUSI = 0xA2,
+		CHA_WAZASEAL = 0xA3,
+		CHA_SKILLNONE = 0xA4,
+		CHA_ATTACKUP = 0xA8,
+		CHA_ATTACKUPSPECIAL = 0xB1,
+		CHA_ATTACKDOWN = 0xB2,
+		CHA_DEFUP = 0xB8,
+		CHA_DEFDOWN = 0xC2,
+		CBT_SENSEI = 0xC8,
+		CBT_KOUKOU = 0xC9,
+		CBT_GOMAKASIDAMAGE = 0xCA,
+		CBT_GOMAKASISKILL = 0xCB,
+		CHA_KNOCKOUTDAMAGEUP = 0xCC,
+		CBT_DOKUSATUWAZA = 0xCD,
+		FIRE_DAMAGE_UP = 0xD0,
+		FIRE_HEAL_OVER_TIME_UP = 0xD8,
 		MULTI_DAMAGE = 0xF8,
 		STUN_OR_SLEEP = 0xF9,
 		RESISTANCE = 0xFC,
