@@ -17,7 +17,7 @@ public class BlockListApi
         LANRIVEX.Api.ApiBlockingList api = new LANRIVEX.Api.ApiBlockingList();
         // All three block-list calls report under the same screen id for error handling.
         api.Initialize(
-            LANRIVEX.Tables.ApiErrorConfig.eSCREENID.HEADER_098
+            LANRIVEX.Tables.ApiErrorConfig.eSCREENID.BLOCKING_USER
             , (LANRIVEX.Api.ApiBase data) => { OnCompleteApiBlockedUserList((LANRIVEX.Api.ApiBlockingList)data, onComplete); }
             , OnErrorApiBlockedUserList
         );
@@ -38,7 +38,7 @@ public class BlockListApi
         request.FriendCode = friendcode;
         LANRIVEX.Api.ApiBlockBlocking api = new LANRIVEX.Api.ApiBlockBlocking(request);
         api.Initialize(
-            LANRIVEX.Tables.ApiErrorConfig.eSCREENID.HEADER_098
+            LANRIVEX.Tables.ApiErrorConfig.eSCREENID.BLOCKING_USER
             , (LANRIVEX.Api.ApiBase data) => { if(onComplete != null){ onComplete(); } }
             , OnErrorApiBlockedUser
         );
@@ -51,7 +51,7 @@ public class BlockListApi
         request.FriendCode = friendcode;
         LANRIVEX.Api.ApiRemoveBlocking api = new LANRIVEX.Api.ApiRemoveBlocking(request);
         api.Initialize(
-            LANRIVEX.Tables.ApiErrorConfig.eSCREENID.HEADER_098
+            LANRIVEX.Tables.ApiErrorConfig.eSCREENID.BLOCKING_USER
             , (LANRIVEX.Api.ApiBase data) => { if(onComplete != null){ onComplete(); } }
             , OnErrorApiUnblockedUser
         );

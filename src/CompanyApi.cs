@@ -10,7 +10,7 @@ public class CompanyApi
         request.FriendCode = friend.FriendCode;
         LANRIVEX.Api.ApiUserProfile api = new LANRIVEX.Api.ApiUserProfile(request);
         api.Initialize(
-            LANRIVEX.Tables.ApiErrorConfig.eSCREENID.HEADER_099
+            LANRIVEX.Tables.ApiErrorConfig.eSCREENID.FRIEND_PROFILE
             , (LANRIVEX.Api.ApiBase data) => { OnCompleteApiUserProfile((LANRIVEX.Api.ApiUserProfile)data, friend, onComplete); }
             , OnErrorApiUserProfile
         );

@@ -37,9 +37,9 @@ public class CompanyTask : TaskBase
             G.taskScheduler.GotoQuestTask(this, null);
         }));
 
-        G.taskScheduler.PostMessage( TaskType.HeaderFooterTask, HeaderFooterTask.FooterMessage.CHANGE_FOOTERBUTTON, HeaderFooterTask.FooterButtonType.FellowTop);
+        G.taskScheduler.PostMessage( TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButton, HeaderFooterTask.FooterButtonType.FellowTop);
         // The footer button is selected first, then the footer is hidden while this screen is up.
-        G.taskScheduler.PostMessage( TaskType.HeaderFooterTask, HeaderFooterTask.FooterMessage.SETACTIVE_FOOTER, false);
+        G.taskScheduler.PostMessage( TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_SetActiveFooter, false);
     }
 
     public override void OnInitialize()

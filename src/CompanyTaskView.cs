@@ -32,7 +32,7 @@ public class CompanyTaskView
 		topPanel = t.gameObject.AddComponent<CompanyTopPanelComponent>();
 
 		//仲間UI起動中はProfileUIを遅延起動とする
-		G.taskScheduler.SendMessage(TaskType.ProfileCardTask, LANRIVEX.Task.ProfileCardTask.MessageId_LoadingEnabled, LANRIVEX.Task.ProfileCardTask.DELAYE_LOADING_GIRLS_FELLOW);
+		G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ProfileCardTask, LANRIVEX.Task.ProfileCardTask.MessageId_LoadingEnabled, LANRIVEX.Task.ProfileCardTask.DELAYE_LOADING_GIRLS_FELLOW);
 
         ushort otherProfileKey = uimanager.addPanel("UI/Common/Component/pre_Pnl_OtherProfileDialog");
         OtherProfileUI = uimanager.getTransform(otherProfileKey).gameObject.AddComponent<OtherCharacterProfileComponent>();

@@ -119,7 +119,7 @@ public class FriendBannerComponent : GameObjectListComponentBase, IFriendCompone
 		this.bannerButton.ClickAsObservable().Subscribe(_ =>
 		 {
 			 // Sends the friend held at tap time, so a later SetData changes what opens.
-			 G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.UI, (ushort)LANRIVEX.Task.Priority10000.open_friend_sub_profile, this.currentFriend);
+			 G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.CompanyTask, CompanyTask.MessageId_OpenFriendProfileUI, this.currentFriend);
 		 }
 		).AddTo(this);
 	}

@@ -296,7 +296,7 @@ public class FriendListController : ICompanyUIController {
 		// Cancel only closes the dialog. OK withdraws every outgoing request in a single call.
 		messageData.SetButton(
 			new CommonModalWindowData.ButtonSetting (
-				CommonModalWindowData.eBUTTONCAPTION.cancel, 
+				CommonModalWindowData.eBUTTONCAPTION.back, 
 				() => {
 					CommonUITask.CloseModalDialog ();
 				}

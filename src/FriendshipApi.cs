@@ -228,7 +228,7 @@ public class FriendshipApi
     public virtual void ApiFriendshipApprovalList(System.Action<List<LANRIVEX.Api.Friend>> onComplete)
     {
         var apiFriendshipReceivedList = new ApiFriendshipReceivedList();
-        apiFriendshipReceivedList.Initialize(ApiErrorConfig.eSCREENID.FRIEND_REQUESTCANCEL
+        apiFriendshipReceivedList.Initialize(ApiErrorConfig.eSCREENID.FRIEND_PENDING
             , data => OnCompleteApiFriendshipApprovalList((ApiFriendshipReceivedList)data, onComplete)
             , (errorapi, reaction) =>
             {
@@ -250,7 +250,7 @@ public class FriendshipApi
     public virtual void ApiFriendshipApplyingList(System.Action<List<LANRIVEX.Api.Friend>> onComplete)
     {
         var apiFriendshipRequestedList = new ApiFriendshipRequestedList();
-        apiFriendshipRequestedList.Initialize(ApiErrorConfig.eSCREENID.FRIEND_REQUESTCANCEL
+        apiFriendshipRequestedList.Initialize(ApiErrorConfig.eSCREENID.FRIEND_PENDING
             , data => OnCompleteApiFriendshipApplyingList((ApiFriendshipRequestedList)data, onComplete)
             , (errorapi, reaction) => {
 
@@ -278,7 +278,7 @@ public class FriendshipApi
         request.FriendCodes = friend_code;
 
         var apiRejectFriendship = new LANRIVEX.Api.ApiRejectFriendship(request);
-        apiRejectFriendship.Initialize(ApiErrorConfig.eSCREENID.FRIEND_REQUESTCANCEL
+        apiRejectFriendship.Initialize(ApiErrorConfig.eSCREENID.FRIEND_PENDING
             , data => OnCompleteApiRejectFriendshipRequest((ApiRejectFriendship)data, onComplete)
             , (errorapi, reaction) =>
             {
@@ -302,7 +302,7 @@ public class FriendshipApi
         request.FriendCodes = friend_code;
 
         var apiCancelFriendship = new ApiCancelFriendship(request);
-        apiCancelFriendship.Initialize(ApiErrorConfig.eSCREENID.FRIEND_REQUESTCANCEL
+        apiCancelFriendship.Initialize(ApiErrorConfig.eSCREENID.FRIEND_PENDING
             , data => OnCompleteApiCancelFriendshipRequest((ApiCancelFriendship)data, onComplete)
             , (errorapi, reaction) => {
                 });
@@ -324,7 +324,7 @@ public class FriendshipApi
         request.FriendCode = friend_code;
 
         var apiPurgeFriendship = new ApiPurgeFriendship(request);
-        apiPurgeFriendship.Initialize(ApiErrorConfig.eSCREENID.FRIEND_HISTORYRELEASE
+        apiPurgeFriendship.Initialize(ApiErrorConfig.eSCREENID.FRIEND_LIST
             , data => OnCompleteApiPurgeFriendship((ApiPurgeFriendship)data, onComplete)
             , (errorapi, reaction) => {
                 });

@@ -95,7 +95,7 @@ public class GrpGuildFriendBannerComponent : GameObjectListComponentBase, IFrien
         // The click passes the friend last given to SetData, so a click before SetData sends null.
         bannerButton.ClickAsObservable()
                     .Subscribe(_ => {
-                        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.TASK_COMMON_UI, LANRIVEX.Task.TaskMessage.SET_FRIEND_PROFILE, currentFriend);
+                        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.CompanyTask, CompanyTask.MessageId_OpenFriendProfileUI, currentFriend);
                     })
                     .AddTo(this);
     }

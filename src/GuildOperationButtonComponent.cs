@@ -111,7 +111,7 @@ public class GuildOperationButtonComponent : MonoBehaviour
     private void OnErrorInvite(int errorcode)
     {
         var msg = new LANRIVEX.Task.CommonModalWindowData();
-        var buttonData = new LANRIVEX.Task.CommonModalWindowData.ButtonSetting(LANRIVEX.Task.CommonModalWindowData.eBUTTONCAPTION.cancel, () => {
+        var buttonData = new LANRIVEX.Task.CommonModalWindowData.ButtonSetting(LANRIVEX.Task.CommonModalWindowData.eBUTTONCAPTION.back, () => {
             LANRIVEX.Task.CommonUITask.CloseModalDialog();
         });
 

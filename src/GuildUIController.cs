@@ -209,7 +209,7 @@ public class GuildUIController : ICompanyUIController
     public void ApplyRequestReject(string friendCode, string userName)
     {
         var modal_data = new CommonModalWindowData();
-        var cancel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.cancel, () =>
+        var cancel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () =>
         {
             CommonUITask.CloseModalDialog();
         });
@@ -252,7 +252,7 @@ public class GuildUIController : ICompanyUIController
         {
             case PnlGuildApplicationComponent.eTab.REQUEST:
                 ShowLoading();
-                G.GuildModel.UpdateCurrentInvitedUsers(friends => component.UpdateUserList(GuildFriendBigBannerScrollComponent.eMode.INVITE, friends, () => HideLoading())
+                G.GuildModel.UpdateCurrentInvitedUsers(friends => component.UpdateUserList(GuildFriendBigBannerScrollComponent.eMode.INVITED, friends, () => HideLoading())
                     , ApiErrorConfig.eSCREENID.GUILD_APPLICANTLIST);
                 break;
         }
@@ -268,12 +268,12 @@ public class GuildUIController : ICompanyUIController
         {
             case PnlGuildApplicationComponent.eTab.REQUEST:
                 ShowLoading();
-                G.GuildModel.UpdateCurrentRequestedUsers(friends => component.UpdateUserList(GuildFriendBigBannerScrollComponent.eMode.REQUEST, friends, () => HideLoading())
+                G.GuildModel.UpdateCurrentRequestedUsers(friends => component.UpdateUserList(GuildFriendBigBannerScrollComponent.eMode.REQUESTED, friends, () => HideLoading())
                     , ApiErrorConfig.eSCREENID.GUILD_APPLICANTLIST);
                 break;
             case PnlGuildApplicationComponent.eTab.INVITATION:
                 ShowLoading();
-                G.GuildModel.UpdateCurrentInvitedUsers(friends => component.UpdateUserList(GuildFriendBigBannerScrollComponent.eMode.INVITE, friends, () => HideLoading())
+                G.GuildModel.UpdateCurrentInvitedUsers(friends => component.UpdateUserList(GuildFriendBigBannerScrollComponent.eMode.INVITED, friends, () => HideLoading())
                     , ApiErrorConfig.eSCREENID.GUILD_APPLICANTLIST);
                 break;
         }
@@ -327,13 +327,13 @@ public class GuildUIController : ICompanyUIController
             case eGuildMode.MASTER:
                 guildRequestControlComponent.PushTab = tab => ChangeGuildMasterTab(tab, guildRequestControlComponent);
                 guildRequestControlComponent.PlayTween(PnlGuildApplicationComponent.eAnimationType.OPEN, () => 
-                G.GuildModel.UpdateCurrentRequestedUsers(friends => guildRequestControlComponent.UpdateUserList(GuildFriendBigBannerScrollComponent.eMode.REQUEST, friends, () => HideLoading())
+                G.GuildModel.UpdateCurrentRequestedUsers(friends => guildRequestControlComponent.UpdateUserList(GuildFriendBigBannerScrollComponent.eMode.REQUESTED, friends, () => HideLoading())
                     , ApiErrorConfig.eSCREENID.GUILD_APPLICANTLIST));
                 break;
             case eGuildMode.MEMBER:
                 guildRequestControlComponent.PushTab = tab => ChangeGuildMemberTab(tab, guildRequestControlComponent);
                 guildRequestControlComponent.PlayTween(PnlGuildApplicationComponent.eAnimationType.OPEN, () =>
-                G.GuildModel.UpdateCurrentInvitedUsers(friends => guildRequestControlComponent.UpdateUserList(GuildFriendBigBannerScrollComponent.eMode.INVITE, friends, () => HideLoading())
+                G.GuildModel.UpdateCurrentInvitedUsers(friends => guildRequestControlComponent.UpdateUserList(GuildFriendBigBannerScrollComponent.eMode.INVITED, friends, () => HideLoading())
                     , ApiErrorConfig.eSCREENID.GUILD_APPLICANTLIST));
                 break;
             case eGuildMode.NOTJOIN:
@@ -358,18 +358,18 @@ public class GuildUIController : ICompanyUIController
                 switch (component.ActiveTab)
                 {
                     case PnlGuildApplicationComponent.eTab.REQUEST:
-                        G.GuildModel.UpdateCurrentRequestedUsers(friends => component.UpdateUserList(GuildFriendBigBannerScrollComponent.eMode.REQUEST, friends, () => HideLoading())
+                        G.GuildModel.UpdateCurrentRequestedUsers(friends => component.UpdateUserList(GuildFriendBigBannerScrollComponent.eMode.REQUESTED, friends, () => HideLoading())
                             , ApiErrorConfig.eSCREENID.GUILD_APPLICANTLIST);
                         break;
                     case PnlGuildApplicationComponent.eTab.INVITATION:
-                        G.GuildModel.UpdateCurrentInvitedUsers(friends => component.UpdateUserList(GuildFriendBigBannerScrollComponent.eMode.INVITE, friends, () => HideLoading())
+                        G.GuildModel.UpdateCurrentInvitedUsers(friends => component.UpdateUserList(GuildFriendBigBannerScrollComponent.eMode.INVITED, friends, () => HideLoading())
                                , ApiErrorConfig.eSCREENID.GUILD_APPLICANTLIST);
                         break;
                 }
                 break;
             // Members have a single list, so the active tab is not checked.
             case eGuildMode.MEMBER:
-                G.GuildModel.UpdateCurrentInvitedUsers(friends => component.UpdateUserList(GuildFriendBigBannerScrollComponent.eMode.INVITE, friends, () => HideLoading())
+                G.GuildModel.UpdateCurrentInvitedUsers(friends => component.UpdateUserList(GuildFriendBigBannerScrollComponent.eMode.INVITED, friends, () => HideLoading())
                     , ApiErrorConfig.eSCREENID.GUILD_APPLICANTLIST);
                 break;
             case eGuildMode.NOTJOIN:
@@ -418,7 +418,7 @@ public class GuildUIController : ICompanyUIController
                 {
                     HideLoading();
                     var data = new CommonModalWindowData();
-                    var cancel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.cancel, () =>
+                    var cancel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () =>
                         CommonUITask.CloseModalDialog());
                     data.text = String.ConvertString(394257);
                     data.SetButton(cancel);
@@ -463,7 +463,7 @@ public class GuildUIController : ICompanyUIController
             {
                 HideLoading();
                 var data = new CommonModalWindowData();
-                var cancel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.cancel, () =>
+                var cancel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () =>
                     CommonUITask.CloseModalDialog());
                 data.text = String.ConvertString(394257);
                 data.SetButton(cancel);
@@ -525,7 +525,7 @@ public class GuildUIController : ICompanyUIController
     private void MasterWithDraw(PnlGuildInfoComponent component)
     {
         var data = new CommonModalWindowData();
-        var cancel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.cancel, () =>
+        var cancel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () =>
             CommonUITask.CloseModalDialog());
         var ok = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.ok, () =>
         {
@@ -545,7 +545,7 @@ public class GuildUIController : ICompanyUIController
     private void MemberWithDraw(PnlGuildInfoComponent component)
     {
         var data = new CommonModalWindowData();
-        var cancel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.cancel, () => CommonUITask.CloseModalDialog());
+        var cancel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () => CommonUITask.CloseModalDialog());
         var ok = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.ok, () =>
         {
             CommonUITask.CloseModalDialog();
@@ -595,7 +595,7 @@ public class GuildUIController : ICompanyUIController
     public void Expulsion(string friendCode, string userName)
     {
         var data = new CommonModalWindowData();
-        var cancel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.cancel, () =>
+        var cancel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () =>
         {
             CommonUITask.CloseModalDialog();
         });
@@ -669,7 +669,7 @@ public class GuildUIController : ICompanyUIController
     public void MasterChange(string friendCode, string userName)
     {
         var data = new CommonModalWindowData();
-        var cancel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.cancel, () =>
+        var cancel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () =>
         {
             CommonUITask.CloseModalDialog();
         });
@@ -932,7 +932,7 @@ public class GuildUIController : ICompanyUIController
         if (G.UserInfo.IsGuild)
         {
             var modaldata = new CommonModalWindowData();
-            var cancel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.cancel, () => CommonUITask.CloseModalDialog());
+            var cancel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () => CommonUITask.CloseModalDialog());
             var ok = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.ok, () =>
             {
                 CommonUITask.CloseModalDialog();
@@ -1033,7 +1033,7 @@ public class GuildUIController : ICompanyUIController
     public void InvitedDenied(int guildID, string guildName)
     {
         var modal_data = new CommonModalWindowData();
-        var cancel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.cancel, () =>
+        var cancel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () =>
         {
             CommonUITask.CloseModalDialog();
         });

@@ -153,9 +153,9 @@ public class OtherCharacterProfileComponent : GameObjectListComponentBase
             userBlockButton.SetProfile(profile, G.BlockListModel.BlockingUsers.Value);
             guildOperationButton.SetProfile(profile);
 
-            // Whisper is enabled from the app task's answer; the cast assumes SendMessage returns
-            // a boxed bool for this message.
-            whisperButton.isEnabled = (bool)G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.APP, (ushort)Messages.APP.Message.GET_CAN_GROUP, null);
+            // Whisper is enabled while the chat task's chat button is not disabled; the cast assumes
+            // SendMessage returns a boxed bool for this message.
+            whisperButton.isEnabled = !(bool)G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ChatTask, LANRIVEX.Task.ChatTask.MessageID_IsChatDisable, null);
         }
     }
 
@@ -322,7 +322,7 @@ public class OtherCharacterProfileComponent : GameObjectListComponentBase
     {
         PlaySE(1000);
         // フレンド情報と同じ情報で会話画面開く
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.APP, (ushort)Messages.APP.Message.OPEN_CHAT_WIHIS, currentUserProfile);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ChatTask, LANRIVEX.Task.ChatTask.MessageID_OpenWisperChat, currentUserProfile);
         // The profile closes once the chat is requested.
         Close();
     }
@@ -357,7 +357,7 @@ public class OtherCharacterProfileComponent : GameObjectListComponentBase
                     LANRIVEX.Task.CommonUITask.CloseModalDialog();
                 });
         var noButton = new LANRIVEX.Task.CommonModalWindowData.ButtonSetting
-            (LANRIVEX.Task.CommonModalWindowData.eBUTTONCAPTION.cancel,
+            (LANRIVEX.Task.CommonModalWindowData.eBUTTONCAPTION.back,
             () =>
             {
                 LANRIVEX.Task.CommonUITask.CloseModalDialog();

@@ -35,9 +35,9 @@ public class PresetChatComponent : GameObjectListComponentBase
     Dictionary<ePRESETTYPE, List<PresetChatData>> m_PresetDatas = new Dictionary<ePRESETTYPE, List<PresetChatData>>();
     private static readonly Dictionary<ePRESETTYPE, string> presetTableNames = new Dictionary<ePRESETTYPE, string>()
     {
-        { ePRESETTYPE.HOME, "presetchat_home_jp"},
+        { ePRESETTYPE.LOBBY, "presetchat_home_jp"},
         { ePRESETTYPE.BATTLE, "presetchat_pve_jp" },
-        { ePRESETTYPE.FORCE, "presetchat_pvp_jp" }
+        { ePRESETTYPE.PVP, "presetchat_pvp_jp" }
     };
 
     ChatTabComponent chatTab = null;

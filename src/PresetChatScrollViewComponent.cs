@@ -100,7 +100,7 @@ public class PresetChatScrollViewComponent : MonoBehaviour
             return;
         }
         // The sound plays only on a real page change, after the same-page check above.
-        G.audioManager.PlaySE((uint)SystemSE.窓開く閉じる_遷移機能系, eSOUNDPRIORITY.SYSTEM_SE);
+        G.audioManager.PlaySE(AudioEnum.SE.System_Next, eSOUNDPRIORITY.SYSTEM_SE);
         // 古いページのボタン状態を変更
         if (m_Toggles.ContainsKey(currentPageIndex))
         {

@@ -11,7 +11,7 @@ public class SendMessageButtonComponent : MonoBehaviour {
 
     private void OnSendMessage()
     {
-        G.audioManager.PlaySE((uint)SystemSE.ボタン_共通, eSOUNDPRIORITY.SYSTEM_SE);
+        G.audioManager.PlaySE(1002, eSOUNDPRIORITY.SYSTEM_SE);
         // Builds a preset-message chat request with the phrase and the current user's name and
         // posts it to the chat task.
         var arg = new ChatMessageArgument(Message, G.UserInfo.username, 0, 0, eCHAT_MESSAGE_TYPE.NONE);

@@ -14,6 +14,7 @@ namespace UniLinq
 		public static IEnumerable<TResult> Select<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector) { return L.Select(source, selector); }
 		public static IEnumerable<TResult> SelectMany<T, TResult>(this IEnumerable<T> source, Func<T, IEnumerable<TResult>> selector) { return L.SelectMany(source, selector); }
 		public static T First<T>(this IEnumerable<T> source) { return L.First(source); }
+		public static T First<T>(this IEnumerable<T> source, Func<T, bool> predicate) { return L.First(source, predicate); }
 		public static T FirstOrDefault<T>(this IEnumerable<T> source, Func<T, bool> predicate) { return L.FirstOrDefault(source, predicate); }
 		public static bool Any<T>(this IEnumerable<T> source, Func<T, bool> predicate) { return L.Any(source, predicate); }
 		public static int Count<T>(this IEnumerable<T> source) { return L.Count(source); }

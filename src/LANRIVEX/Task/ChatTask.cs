@@ -223,7 +223,7 @@ namespace LANRIVEX.Task
                     GetExteriors(codes);
                 }
             }
-            else if(m_exteriors[friend_code].classCode == CLASSCODE_ID.INVALID)
+            else if(m_exteriors[friend_code].classCode == LANRIVEX.Tables.eCLASS.NONE)
             {
                 List<string> codes = new List<string>();
                 codes.Add(friend_code);
@@ -672,7 +672,7 @@ namespace LANRIVEX.Task
             if (type == eCHAT_MESSAGE_TYPE.BATTLE && G.g_stageTask != null && G.g_stageTask.IsBoss)
             {
                 G.taskScheduler.SendMessage(
-                    TaskType.BattleScriptTask,
+                    TaskType.StageTask,
                     (ushort)10002,
                     message);
 

@@ -102,7 +102,7 @@ namespace LANRIVEX.Task
 		/// </summary>
 		private void OnSubmitFreeWord()
 		{
-			G.audioManager.PlaySE(MasterSE.eSE.SE_1000, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(1000, eSOUNDPRIORITY.SYSTEM_SE);
 
 			// Filtering happens before truncation, so the limit applies to the converted text. For
 			// example, a 25-character result is cut to its first 20.
@@ -129,7 +129,7 @@ namespace LANRIVEX.Task
 		/// </summary>
 		private void OnPushTab(eCHAT_MESSAGE_TYPE type)
 		{
-			G.audioManager.PlaySE(MasterSE.eSE.SE_1002, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(1002, eSOUNDPRIORITY.SYSTEM_SE);
 			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChangeChatTab, type);
 		}
 
@@ -150,7 +150,7 @@ namespace LANRIVEX.Task
 
 		private void OnSubmitChannelChange(uint number)
 		{
-			G.audioManager.PlaySE(MasterSE.eSE.SE_1000, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(1000, eSOUNDPRIORITY.SYSTEM_SE);
 			// Valid channels are 1 to CHAT_CHANNEL_ID_MAX. Anything else, including 0, puts the
 			// displayed channel back to the current one.
 			if (number > 0 && number <= Constants.CHAT_CHANNEL_ID_MAX)
@@ -165,7 +165,7 @@ namespace LANRIVEX.Task
 
 		private void OnOpenFullChat()
 		{
-			G.audioManager.PlaySE(MasterSE.eSE.SE_1002, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(1002, eSOUNDPRIORITY.SYSTEM_SE);
 			m_PnlChatComponent.OpenFullChat(ActiveChatType);
 			// Opening the full log counts as reading the active tab, so its alerts are cleared on
 			// both panels.
@@ -175,7 +175,7 @@ namespace LANRIVEX.Task
 
 		private void OnCloseFullChat()
 		{
-			G.audioManager.PlaySE(MasterSE.eSE.SE_1002, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(1002, eSOUNDPRIORITY.SYSTEM_SE);
 			m_PnlChatComponent.CloseFullChat(ActiveChatType);
 		}
 
@@ -257,7 +257,7 @@ namespace LANRIVEX.Task
 
 		private void OpenWhisperTarget()
 		{
-			G.audioManager.PlaySE(MasterSE.eSE.SE_1000, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(1000, eSOUNDPRIORITY.SYSTEM_SE);
 			// The list is rebuilt each time the picker opens, so activity and online state are
 			// fresh.
 			this.m_WhisperChatComponent.Open(() => { UpdateWhisperTarget();	});
@@ -265,19 +265,19 @@ namespace LANRIVEX.Task
 		}
 		private void CloseWhisperTarget()
 		{
-			G.audioManager.PlaySE(MasterSE.eSE.SE_1001, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(1001, eSOUNDPRIORITY.SYSTEM_SE);
 			this.m_WhisperChatComponent.Close();
 		}
 
 		private void PushUpdateWhisperTarget()
 		{
-			G.audioManager.PlaySE(MasterSE.eSE.SE_1000, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(1000, eSOUNDPRIORITY.SYSTEM_SE);
 			this.UpdateWhisperTarget();
 		}
 
 		private void ChoiceWhisperTarget(string targetFriendCode, string playerName)
 		{
-			G.audioManager.PlaySE(MasterSE.eSE.SE_1000, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(1000, eSOUNDPRIORITY.SYSTEM_SE);
 			// The chat task keeps the friend code. The panel only shows the name.
 			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetWhisperTarget, targetFriendCode);
 			this.m_PnlChatComponent.SetWhisperTarget(playerName);
@@ -513,7 +513,7 @@ namespace LANRIVEX.Task
 
 		void _OnPushPresetOpen()
 		{
-			G.audioManager.PlaySE(MasterSE.eSE.SE_1002, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(1002, eSOUNDPRIORITY.SYSTEM_SE);
 
 
 			// The general panel's tabs are hidden while the preset is open, so only one tab row is

@@ -85,6 +85,7 @@ namespace LANRIVEX.Task
 
 
         public const UInt16 MessageID_OnMenuUIOpen                  = 20020;        //!<メニューUIが開いたか
+        public const UInt16 MessageID_SetActiveFooter               = 20021;        //!<フッターだけの表示切替
 
         public const ushort MessageID_SetNoticeIcon = 20017;//お知らせのアイコンを表示するかどうか設定
 
@@ -294,6 +295,9 @@ namespace LANRIVEX.Task
                 // 戻るボタンも解除
                 SetReturnButtonState(true);
                 footerView.SetEnableAll(true);
+				break;
+			case MessageID_SetActiveFooter:	// フッターだけの表示切替
+				footerView.Hide(!(bool)message.param);
 				break;
 			case MessageID_HideHeaderFooterAll:	// 全てのヘッダー・フッター表示切替
 				bool bHide = (bool)message.param;

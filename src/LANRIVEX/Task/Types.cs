@@ -66,6 +66,7 @@ namespace LANRIVEX.Task {
 		DebugWindowTask,
 		LoadingUITask,
 		CompanyTask,
+		ProfileCardTask,
 	}
 
 
