@@ -1,0 +1,176 @@
+// Jobs 11, 12, 19 and 20 behind the expiry check: after the title's sign-in, the draw controller,
+// the store task and its buy and exchange routines, the option task's sound and profile panels and
+// its account link run against the game-server stand-in and the Android bridge stand-in, whose
+// billing SDK never pays and whose account SDK is not signed in.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using LANRIVEX.Api;
+using LANRIVEX.Controller;
+using LANRIVEX.Task;
+using UnityEngine;
+using Xunit;
+
+public class StoreTests
+{
+	static readonly GameServer s_server = TestServer.Instance;
+
+	static void SignIn()
+	{
+		Engine.Reset();
+		new GameObject("GameMainObject").AddComponent<GameMainObject>();
+		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
+		Engine.RunFrames(10);
+		TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
+		var title = (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
+		C.ClearUserInformation();
+		G.UserInfo.FriendCode = null;
+		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
+		Assert.True(Wait(() => G.UserInfo.FriendCode != null && C.LoadUserInformation()));
+		var main = GameMainObject.GetInstance();
+		bool loaded = false;
+		main.StartCoroutine(Then(main.LoadCommon(() => { }), () => loaded = true));
+		Assert.True(Wait(() => loaded));
+	}
+
+	static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, Action done)
+	{
+		yield return routine;
+		done();
+	}
+
+	static bool Wait(Func<bool> condition)
+	{
+		DateTime until = DateTime.UtcNow.AddSeconds(15);
+		while (!condition())
+		{
+			if (DateTime.UtcNow > until) return false;
+			Engine.RunFrame();
+			Thread.Sleep(2);
+		}
+		return true;
+	}
+
+	static CommonModalWindowComponent OpenDialogWith(string text)
+	{
+		return UnityEngine.Object.FindObjectsOfType<CommonModalWindowComponent>().FirstOrDefault(w => w.gameObject.activeSelf
+			&& w.GetComponentsInChildren<UILabel>(true).Any(l => l.text != null && l.text.Contains(text)));
+	}
+
+	static T Field<T>(object target, string name)
+	{
+		return (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+	}
+
+	[Fact]
+	public void GachaListsItsDrawsAndALotIsPaidInStones()
+	{
+		SignIn();
+		string me = G.UserInfo.FriendCode;
+		s_server.AddFreeStones(me, 10);
+		G.UserInfo.stone = new global::UserInfo.StoneInfo(10, 0, 0);
+
+		// The list and the pickups, as GachaTask's loading asks them.
+		var controller = new GachaController();
+		bool listed = false, failed = false;
+		GameMainObject.GetInstance().StartCoroutine(Then(controller.RequestActiveGachaList(() => failed = true), () => listed = true));
+		Assert.True(Wait(() => listed));
+		Assert.False(failed);
+		var groups = Field<List<IGachaViewData>>(controller, "contentInfoList");
+		var gacha = (GachaTypeGroupData)groups.Single();
+		Assert.Equal(1, gacha.GachaType);
+
+		// A single draw as its button starts it: the confirm dialog's OK, then gacha/lot takes 5
+		// stones and gives one item.
+		gacha.DrawingSingle();
+		Assert.True(Wait(() => UnityEngine.Object.FindObjectsOfType<CommonModalWindowComponent>().Any(w => w.gameObject.activeSelf)));
+		var confirm = UnityEngine.Object.FindObjectsOfType<CommonModalWindowComponent>().First(w => w.gameObject.activeSelf);
+		EventDelegate.Execute(confirm.GetComponentsInChildren<UIButton>().Last().onClick);
+		Assert.True(Wait(() => G.UserInfo.stone.free_stone == 5));
+		Assert.Equal(5, s_server.FreeStones(me));
+	}
+
+	[Fact]
+	public void StoreListsProductsAndAnUnpaidPurchaseGrantsNoStones()
+	{
+		SignIn();
+		string me = G.UserInfo.FriendCode;
+		G.taskScheduler.AddTask(new StoreTask(), 50);
+		Engine.RunFrames(2);
+
+		// The lineup the lobby asks for: exchange lineups, then the products of product/list.
+		bool updated = false;
+		G.taskScheduler.SendMessage(TaskType.StoreTask, StoreTask.MessageID_UpdateStoreLineup, (Action)(() => updated = true));
+		Assert.True(Wait(() => updated));
+		Assert.True((bool)G.taskScheduler.SendMessage(TaskType.StoreTask, StoreTask.MessageID_ActiveStoreAlert, (int)eSTORE_TYPE.STONE));
+
+		// A purchase: the billing SDK answers unavailable, so BuyRoutine stops and shows its error.
+		var product = new Product { ProductCode = "stone_10", ProductVersion = 1, Name = "Stone x10", StoreCategory = 1, Charged = 10, BonusItems = new List<MasterAbstractItem>() };
+		bool? succeeded = null;
+		new BuyRoutine(product, ok => succeeded = ok).Run();
+		string error = LANRIVEX.Tables.String.ConvertString(393822u);
+		Assert.True(Wait(() => OpenDialogWith(error) != null));
+		EventDelegate.Execute(OpenDialogWith(error).GetComponentsInChildren<UIButton>().First().onClick);
+		Assert.True(Wait(() => succeeded.HasValue));
+		Assert.False(succeeded.Value);
+		Assert.Equal(0, s_server.FreeStones(me));
+		Assert.Equal(0, G.UserInfo.stone.GetTotalStone());
+	}
+
+	[Fact]
+	public void ExchangeTakesTheCurrencyAndSoldOutLineupIsRefused()
+	{
+		SignIn();
+		var lineup = new ExchangeStoreLineup { LineupId = 1, StoreCategory = 1 };
+		bool? first = null, second = null;
+		new BuyExchangeRoutine(lineup, ok => first = ok).Run();
+		Assert.True(Wait(() => first.HasValue));
+		Assert.True(first.Value);
+
+		// The lineup allows one exchange: the second answers limit_exchange on the error path.
+		new BuyExchangeRoutine(lineup, ok => second = ok).Run();
+		Assert.True(Wait(() => second.HasValue || UnityEngine.Object.FindObjectsOfType<CommonModalWindowComponent>().Any(w => w.gameObject.activeSelf)));
+		Assert.NotEqual(true, second);
+	}
+
+	[Fact]
+	public void OptionsChangeTheSoundVolumeAndTheCommentAndRefuseAnEmptyName()
+	{
+		SignIn();
+		string me = G.UserInfo.FriendCode;
+		G.taskScheduler.AddTask(new OptionTask(), 50);
+		Engine.RunFrames(2);
+
+		// The sound panel's sliders write the volume; closing the task saves it.
+		foreach (UISlider slider in UnityEngine.Object.FindObjectOfType<OptionSoundComponent>().GetComponentsInChildren<UISlider>(true)) slider.value = 0.5f;
+		float bgm = G.audioManager.ConvertLinearValueToDecibel(eVOLUME.BGM, 0.5f);
+		Assert.Equal(bgm, G.audioManager.GetVolume(eVOLUME.BGM));
+		G.taskScheduler.SendMessage(TaskType.OptionTask, OptionTask.MessageID_SaveSoundSettings, null);
+		Assert.Equal(bgm, LANRIVEX.Utils.TerminalStorageParamator.Load("BGMVolume", 0f));
+
+		var profile = UnityEngine.Object.FindObjectOfType<OptionProfileComponent>();
+		string name = s_server.Profile(me)[0];
+		UIInput nameInput = Field<UIInput>(profile, "nameInput");
+		nameInput.value = "   ";
+		nameInput.Submit();
+		UIInput commentInput = Field<UIInput>(profile, "commentInput");
+		commentInput.value = "hello there";
+		commentInput.Submit();
+		Assert.True(Wait(() => G.UserInfo.usercomment == "hello there"));
+		Assert.Equal("hello there", s_server.Profile(me)[1]);
+		Assert.Equal(name, s_server.Profile(me)[0]);
+	}
+
+	[Fact]
+	public void AccountLinkStopsAtTheNotSignedInAnswer()
+	{
+		SignIn();
+		G.taskScheduler.AddTask(new OptionTask(), 50);
+		Engine.RunFrames(2);
+		G.taskScheduler.SendMessage(TaskType.OptionTask, OptionTask.MessageID_OpenAccountRelation, null);
+		Assert.True(Wait(() => OpenDialogWith(LinkErrorHandle.ResultCode.ERROR_NOT_FOUND + " ERROR") != null));
+		Assert.Null(LinkAuth.GetLinkAuthToken());
+	}
+}
