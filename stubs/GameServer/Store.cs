@@ -1,8 +1,9 @@
 // Stand-in for the game server's draw, store, exchange and profile endpoints: the draws on offer
 // and their pickups, a draw paid in free stones that adds the drawn items to the player's items,
 // the stone products (listed and validated only: with the billing stand-in nothing is ever paid,
-// so no product is delivered), the exchange lineups and an exchange paid in a stacked item, and
-// the player's name and comment. All of it lives in memory for the server's lifetime.
+// so no product is delivered), the exchange lineups and an exchange paid in a stacked item, the
+// stamina refill paid in free stones, and the player's name and comment. All of it lives in memory
+// for the server's lifetime.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -68,6 +69,7 @@ public partial class GameServer
 		Handle("product/validate", ProductValidate);
 		Handle("exchange_store/lineups", request => new Dictionary<string, object> { { "exchange_store_lineups", Lineups.Where(l => !request.Body.ContainsKey("store_category") || request.Body["store_category"] == null || l.StoreCategory == request.Long("store_category")).Select(LineupMap).ToList() } });
 		Handle("exchange_store/exchange", Exchange);
+		Handle("stamina/heal", StaminaHeal);
 		Handle("user/name", request => { Me(request).Name = request.String("name"); return Empty(); });
 		Handle("user/comment", request => { m_comments[Me(request).FriendCode] = request.String("comment"); return Empty(); });
 	}
@@ -188,6 +190,22 @@ public partial class GameServer
 			{ "exchange_store_lineup", LineupMap(lineup) },
 			{ "currency_item", new Dictionary<string, object> { { "stacked_item", StackedItem(lineup.CurrencyId, have - lineup.Cost) } } },
 			{ "stones", StonesMap(SignedInUser(request)) },
+		};
+	}
+
+	/// <summary>Refills the player's stamina to its maximum for the constant's count of free stones.</summary>
+	object StaminaHeal(Request request)
+	{
+		User user = SignedInUser(request);
+		int cost = int.Parse(Constant("stamina.heal"));
+		if (user.FreeStone < cost) throw new ApiError(ErrorCode("lack_of_stone"), "lack of stone");
+		user.FreeStone -= cost;
+		Progress p = PlayerProgress(request);
+		p.Stamina = int.Parse(Constant("stamina.max.initial_value"));
+		return new Dictionary<string, object>
+		{
+			{ "stones", StonesMap(user) },
+			{ "stamina", new Dictionary<string, object> { { "value", p.Stamina }, { "updated_at", Now() } } },
 		};
 	}
 
