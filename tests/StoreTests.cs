@@ -135,27 +135,64 @@ public class StoreTests
 		Assert.NotEqual(true, second);
 	}
 
+	/// <summary>
+	/// A panel as its prefab lists its parts (Art_GameObjectList): one child per name, with the
+	/// component the panel reads from it; the panel component is added last, as the prefab holds it.
+	/// </summary>
+	static T Panel<T>(params KeyValuePair<string, Type>[] parts) where T : Component
+	{
+		var root = new GameObject(typeof(T).Name);
+		var list = root.AddComponent<Art_GameObjectList>();
+		foreach (var part in parts)
+		{
+			var child = new GameObject(part.Key);
+			child.transform.SetParent(root.transform, false);
+			child.AddComponent(part.Value);
+			list.GameObjectList.Add(new GameObjectData(part.Key, child));
+		}
+		return root.AddComponent<T>();
+	}
+
+	static KeyValuePair<string, Type> Part(string name, Type component)
+	{
+		return new KeyValuePair<string, Type>(name, component);
+	}
+
 	[Fact]
 	public void OptionsChangeTheSoundVolumeAndTheCommentAndRefuseAnEmptyName()
 	{
 		SignIn();
 		string me = G.UserInfo.FriendCode;
+		G.UserInfo.stone = new global::UserInfo.StoneInfo(0, 0, 0);
 		G.taskScheduler.AddTask(new OptionTask(), 50);
 		Engine.RunFrames(2);
 
-		// The sound panel's sliders write the volume; closing the task saves it.
-		foreach (UISlider slider in UnityEngine.Object.FindObjectOfType<OptionSoundComponent>().GetComponentsInChildren<UISlider>(true)) slider.value = 0.5f;
-		float bgm = G.audioManager.ConvertLinearValueToDecibel(eVOLUME.BGM, 0.5f);
+		// The sound panel's music slider writes the volume; the option task saves it.
+		var slider = new GameObject("slider").AddComponent<UISlider>();
+		var music = new GameObject("BGM_objectList").AddComponent<Art_GameObjectList>();
+		foreach (GameObject part in new[] { slider.gameObject, new GameObject("ico_off"), new GameObject("ico_on") }) music.GameObjectList.Add(new GameObjectData(part.name, part));
+		var sound = new GameObject("sound").AddComponent<Art_GameObjectList>();
+		var close = new GameObject("button0");
+		close.AddComponent<UIButton>();
+		foreach (GameObject part in new[] { music.gameObject, close }) sound.GameObjectList.Add(new GameObjectData(part.name, part));
+		sound.gameObject.AddComponent<OptionSoundComponent>();
+		slider.value = 0.3f;
+		float bgm = G.audioManager.ConvertLinearValueToDecibel(eVOLUME.BGM, 0.3f);
 		Assert.Equal(bgm, G.audioManager.GetVolume(eVOLUME.BGM));
 		G.taskScheduler.SendMessage(TaskType.OptionTask, OptionTask.MessageID_SaveSoundSettings, null);
 		Assert.Equal(bgm, LANRIVEX.Utils.TerminalStorageParamator.Load("BGMVolume", 0f));
 
-		var profile = UnityEngine.Object.FindObjectOfType<OptionProfileComponent>();
+		// The profile panel: a blank name is put back without a call, a comment is sent.
+		var profile = Panel<OptionProfileComponent>(Part("button0", typeof(UIInput)), Part("button1", typeof(UIInput)), Part("button2", typeof(UIButton)),
+			Part("text2", typeof(UILabel)), Part("text3", typeof(UILabel)), Part("text4", typeof(UILabel)));
+		foreach (UIInput input in profile.GetComponentsInChildren<UIInput>()) input.label = input.gameObject.AddComponent<UILabel>();
+		Assert.True(Wait(() => profile.profile != null));
 		string name = s_server.Profile(me)[0];
-		UIInput nameInput = Field<UIInput>(profile, "nameInput");
+		UIInput nameInput = profile.CurrentGameObjectList.FindByName("button0").GetComponent<UIInput>();
 		nameInput.value = "   ";
 		nameInput.Submit();
-		UIInput commentInput = Field<UIInput>(profile, "commentInput");
+		Assert.Equal(G.UserInfo.username, nameInput.value);
+		UIInput commentInput = profile.CurrentGameObjectList.FindByName("button1").GetComponent<UIInput>();
 		commentInput.value = "hello there";
 		commentInput.Submit();
 		Assert.True(Wait(() => G.UserInfo.usercomment == "hello there"));

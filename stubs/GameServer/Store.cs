@@ -2,7 +2,7 @@
 // and their pickups, a draw paid in free stones that adds the drawn items to the player's items,
 // the stone products (listed and validated only: with the billing stand-in nothing is ever paid,
 // so no product is delivered), the exchange lineups and an exchange paid in a stacked item, the
-// stamina refill paid in free stones, and the player's name and comment. All of it lives in memory
+// stamina refill paid in free stones, and the player's name, comment and profile. All of it lives in memory
 // for the server's lifetime.
 using System;
 using System.Collections.Generic;
@@ -72,6 +72,7 @@ public partial class GameServer
 		Handle("stamina/heal", StaminaHeal);
 		Handle("user/name", request => { Me(request).Name = request.String("name"); return Empty(); });
 		Handle("user/comment", request => { m_comments[Me(request).FriendCode] = request.String("comment"); return Empty(); });
+		Handle("user/profile", UserProfile);
 	}
 
 	/// <summary>Test switch: gives the signed-up player with this friend code free stones.</summary>
@@ -191,6 +192,15 @@ public partial class GameServer
 			{ "currency_item", new Dictionary<string, object> { { "stacked_item", StackedItem(lineup.CurrencyId, have - lineup.Cost) } } },
 			{ "stones", StonesMap(SignedInUser(request)) },
 		};
+	}
+
+	object UserProfile(Request request)
+	{
+		Me(request);
+		Player player = PlayerOf(request.String("friend_code"));
+		string comment;
+		m_comments.TryGetValue(player.FriendCode, out comment);
+		return new Dictionary<string, object> { { "friend_code", player.FriendCode }, { "name", player.Name }, { "comment", comment ?? string.Empty } };
 	}
 
 	/// <summary>Refills the player's stamina to its maximum for the constant's count of free stones.</summary>
