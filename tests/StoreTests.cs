@@ -107,6 +107,7 @@ public class StoreTests
 		Assert.True((bool)G.taskScheduler.SendMessage(TaskType.StoreTask, StoreTask.MessageID_ActiveStoreAlert, (int)eSTORE_TYPE.STONE));
 
 		// A purchase: the billing SDK answers unavailable, so BuyRoutine stops and shows its error.
+		G.UserInfo.stone = new global::UserInfo.StoneInfo(0, 0, 0);
 		var product = new Product { ProductCode = "stone_10", ProductVersion = 1, Name = "Stone x10", StoreCategory = 1, Charged = 10, BonusItems = new List<MasterAbstractItem>() };
 		bool? succeeded = null;
 		new BuyRoutine(product, ok => succeeded = ok).Run();
@@ -209,5 +210,10 @@ public class StoreTests
 		G.taskScheduler.SendMessage(TaskType.OptionTask, OptionTask.MessageID_OpenAccountRelation, null);
 		Assert.True(Wait(() => OpenDialogWith(LinkErrorHandle.ResultCode.ERROR_NOT_FOUND + " ERROR") != null));
 		Assert.Null(LinkAuth.GetLinkAuthToken());
+
+		// The title's link login asks the same token and reports failure.
+		bool? linked = null;
+		LinkLogin.Login(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.TITLE_LOGIN, ok => linked = ok);
+		Assert.False(linked);
 	}
 }
