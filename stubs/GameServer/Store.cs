@@ -70,6 +70,8 @@ public partial class GameServer
 		Handle("exchange_store/lineups", request => new Dictionary<string, object> { { "exchange_store_lineups", Lineups.Where(l => !request.Body.ContainsKey("store_category") || request.Body["store_category"] == null || l.StoreCategory == request.Long("store_category")).Select(LineupMap).ToList() } });
 		Handle("exchange_store/exchange", Exchange);
 		Handle("stamina/heal", StaminaHeal);
+		// No campaign runs on the stand-in.
+		Handle("campaign/list", request => new Dictionary<string, object> { { "campaigns", new List<object>() } });
 		Handle("user/name", request => { Me(request).Name = request.String("name"); return Empty(); });
 		Handle("user/comment", request => { m_comments[Me(request).FriendCode] = request.String("comment"); return Empty(); });
 		Handle("user/profile", UserProfile);
