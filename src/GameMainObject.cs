@@ -59,6 +59,11 @@ public class GameMainObject : MonoBehaviour
 			MainCameraGroup = new GameObject("MainCameraGroup");
 			MainCameraGroup.transform.SetParent(transform, false);
 		}
+		// The scene's audio object, its mixer set before it wakes.
+		var audio = new GameObject("AudioManager");
+		audio.SetActive(false);
+		audio.AddComponent<AudioManager>().m_Mixer = Resources.Load<UnityEngine.Audio.AudioMixer>("AudioMixer");
+		audio.SetActive(true);
 		m_UIManager = new UIManager();
 		Registry.Initialize();
 		WebRequestManager.Setup(gameObject);

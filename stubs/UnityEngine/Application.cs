@@ -131,6 +131,8 @@ namespace UnityEngine
 				if (file == null) return null;
 				return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
 			}
+			// A mixer asset ships as its group paths, one a line ("Master/BGM").
+			if (type == typeof(Audio.AudioMixer) && file != null) return Audio.AudioMixer.FromGroupPaths(Path.GetFileName(path), File.ReadAllLines(file));
 			return Placeholder.Create(type, Path.GetFileName(path));
 		}
 		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
