@@ -19,6 +19,7 @@ public class StoreTests
 
 	static void SignIn()
 	{
+		s_server.UseAsProxy();
 		Engine.Reset();
 		new GameObject("GameMainObject").AddComponent<GameMainObject>();
 		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));

@@ -105,7 +105,7 @@ public partial class GameServer
 		return new Dictionary<string, object>
 		{
 			{ "id", g.Id }, { "gacha_type", g.GachaType }, { "view_type", g.ViewType }, { "start_at", Now() - 3600 }, { "end_at", Now() + 86400 },
-			{ "consume_item", MasterItem((int)ClientItemType.StackedItem, int.Parse(Constant("stacked_item.master_id.free_stone")), g.Price) },
+			{ "consume_item", MasterItem("stacked_item", int.Parse(Constant("stacked_item.master_id.free_stone")), g.Price) },
 			{ "limit_type", int.Parse(Constant("store.limit_type.unlimited")) }, { "tab_code", "tab" + g.GachaType }, { "banner_code", "banner" + g.GachaType },
 		};
 	}
@@ -133,12 +133,12 @@ public partial class GameServer
 		{
 			var item = new OwnedItem { Id = b.NextId++, MasterItemId = gacha.Pool[m_random.Next(gacha.Pool.Count)] };
 			b.Items.Add(item);
-			result.Add(new Dictionary<string, object> { { "items", new List<object> { ItemMap(item) } } });
+			result.Add(AbstractItem(new List<object> { ItemMap(item) }, null));
 		}
 		return new Dictionary<string, object>
 		{
 			{ "gacha_lineup", GachaMap(gacha) },
-			{ "currency_item", new Dictionary<string, object> { { "stacked_item", StackedItem(int.Parse(Constant("stacked_item.master_id.free_stone")), user.FreeStone) } } },
+			{ "currency_item", AbstractItem(new List<object>(), StackedItem(int.Parse(Constant("stacked_item.master_id.free_stone")), user.FreeStone)) },
 			{ "stones", StonesMap(user) },
 			{ "result", result },
 		};
@@ -155,11 +155,11 @@ public partial class GameServer
 		};
 	}
 
-	/// <summary>A product is valid when its code is on offer at that version (failure type 0: product not found).</summary>
+	/// <summary>A product is valid when its code is on offer at that version. Enums travel as their snake_case names.</summary>
 	object ProductValidate(Request request)
 	{
 		bool found = Products.Any(p => p.ProductCode == request.String("product_code") && p.ProductVersion == request.Long("product_version"));
-		return new Dictionary<string, object> { { "succeeded", found }, { "failure_type", found ? null : (object)0 } };
+		return new Dictionary<string, object> { { "succeeded", found }, { "failure_type", found ? null : "product_not_found" } };
 	}
 
 	Dictionary<string, object> LineupMap(Lineup l)
@@ -167,8 +167,8 @@ public partial class GameServer
 		return new Dictionary<string, object>
 		{
 			{ "lineup_id", l.LineupId }, { "store_category", l.StoreCategory },
-			{ "item", MasterItem((int)ClientItemType.Item, l.MasterItemId, 1) },
-			{ "currency_item", MasterItem((int)ClientItemType.StackedItem, l.CurrencyId, l.Cost) },
+			{ "item", MasterItem("item", l.MasterItemId, 1) },
+			{ "currency_item", MasterItem("stacked_item", l.CurrencyId, l.Cost) },
 			{ "limit_type", int.Parse(Constant(l.Remaining < 0 ? "store.limit_type.unlimited" : "store.limit_type.total")) },
 			{ "limit_count", Math.Max(l.Remaining, 0) }, { "remaining_count", Math.Max(l.Remaining, 0) }, { "updated_at", 0 },
 		};
@@ -191,7 +191,7 @@ public partial class GameServer
 		return new Dictionary<string, object>
 		{
 			{ "exchange_store_lineup", LineupMap(lineup) },
-			{ "currency_item", new Dictionary<string, object> { { "stacked_item", StackedItem(lineup.CurrencyId, have - lineup.Cost) } } },
+			{ "currency_item", AbstractItem(new List<object>(), StackedItem(lineup.CurrencyId, have - lineup.Cost)) },
 			{ "stones", StonesMap(SignedInUser(request)) },
 		};
 	}
@@ -221,7 +221,13 @@ public partial class GameServer
 		};
 	}
 
-	static Dictionary<string, object> MasterItem(int itemType, int id, int count)
+	/// <summary>The client's AbstractItem: items, jewels and at most one stacked item.</summary>
+	static Dictionary<string, object> AbstractItem(List<object> items, Dictionary<string, object> stacked)
+	{
+		return new Dictionary<string, object> { { "items", items }, { "jewels", new List<object>() }, { "stacked_item", stacked } };
+	}
+
+	static Dictionary<string, object> MasterItem(string itemType, int id, int count)
 	{
 		return new Dictionary<string, object> { { "item_type", itemType }, { "id", id }, { "count", count }, { "name", "item" + id } };
 	}
@@ -230,7 +236,4 @@ public partial class GameServer
 	{
 		return new Dictionary<string, object> { { "free_stone", user.FreeStone }, { "charged_stones", new List<object>() } };
 	}
-
-	/// <summary>The client's item types (its Message.MessageItemType).</summary>
-	enum ClientItemType { FreeCp = 0, Gold = 1, Item = 2, Jewel = 3, StackedItem = 4 }
 }
