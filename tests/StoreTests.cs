@@ -72,6 +72,11 @@ public class StoreTests
 		string me = G.UserInfo.FriendCode;
 		s_server.AddFreeStones(me, 10);
 		G.UserInfo.stone = new global::UserInfo.StoneInfo(10, 0, 0);
+		// What the lobby loads first: the characters' equipment and the items.
+		bool characters = false, items = false;
+		new ApiGetCharacterInfoForEquipmentList().Request(list => characters = true);
+		G.ItemInventory.UpdateInventory((list, response) => items = true);
+		Assert.True(Wait(() => characters && items));
 
 		// The list and the pickups, as GachaTask's loading asks them.
 		var controller = new GachaController();
