@@ -171,7 +171,7 @@ public partial class GameServer
 				{
 					{ "items", new List<object>() },
 					{ "jewels", new List<object>() },
-					{ "stacked_item", new Dictionary<string, object> { { "master_stacked_item_id", mission.RewardItemId }, { "count", count + mission.RewardAmount } } },
+					{ "stacked_item", new Dictionary<string, object> { { "master_stacked_item_id", mission.RewardItemId }, { "count", mission.RewardAmount } } },
 				}
 			},
 		};
