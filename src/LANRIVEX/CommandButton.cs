@@ -26,6 +26,8 @@ namespace LANRIVEX
 
 				DEAL_HIDE,
 				DEAL_SHOW,
+				SHOW,
+				HIDE_SE,
 			}
 
 			UICommandButtonPressComponent pressComponent;

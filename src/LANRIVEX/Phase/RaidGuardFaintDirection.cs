@@ -41,7 +41,7 @@ namespace LANRIVEX.Phase {
 				this.waitTime = 4f;
 			}
 			else {
-				G.g_stageTask.m_LeadLog.Add( new LeadLogArgs( Tables.String.ConvertString( 75767 ) ) );
+				G.g_stageTask.m_LeadLog.Add( new LeadLogArgs( Tables.String.ConvertString( 75767 ) , null) );
 				G.g_stageTask.CameraChange( eCAMERAINDEX.DEFAULT );
 			}
 		}
@@ -75,7 +75,7 @@ namespace LANRIVEX.Phase {
 				G.g_stageTask.SendDebugString( G.g_stageTask.m_CurrentTurnInfo.m_NowPhase + ":Awake" );
 
 				G.g_stageTask.CameraChange( eCAMERAINDEX.FAINT_LOTTERY );
-				G.g_stageTask.m_LeadLog.Add( new LeadLogArgs( Tables.String.ConvertString( 75766 ) ) );
+				G.g_stageTask.m_LeadLog.Add( new LeadLogArgs( Tables.String.ConvertString( 75766 ) , null) );
 				isShowFaintChance = true;
 				isWaitFaintChanceCamera = true;
 				this.waitTime = 4f;

@@ -61,7 +61,7 @@ namespace LANRIVEX.Phase {
 					string log = G.g_stageTask.CreateNameStr(
 						newcomer.userinfo.username, newcomer.userinfo.uilane )
 						+ " " + Tables.String.ConvertString( 75737 );
-					G.g_stageTask.m_LeadLog.Add( new LeadLogArgs( log ) );
+					G.g_stageTask.m_LeadLog.Add( new LeadLogArgs( log, null ) );
 				}
 				else {
 					// For the local player, command input is rebuilt on the new controller; the

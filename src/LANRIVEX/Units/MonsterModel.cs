@@ -227,7 +227,7 @@ namespace LANRIVEX.Units
 
                 // The stun log line is the enemy's display name followed by a table string.
                 name = name + " " + Tables.String.ConvertString(75634u);
-                G.g_stageTask.m_LeadLog.Add(new Controller.LeadLogArgs(name));
+                G.g_stageTask.m_LeadLog.Add(new Controller.LeadLogArgs(name, null));
                 m_motion.Play(eUNITMOTION.DAMAGE, 0.25f);
                 return;
             }
@@ -495,7 +495,7 @@ namespace LANRIVEX.Units
             {
                 // The faint effect is registered once per LocalNpcID. A second faint reuses the
                 // existing entry.
-                G.g_stageTask.m_faintEffectID.Add(this.LocalNpcID, G.g_stageTask.m_effectManager.AddEffect(new Managers.EffectArgs(4145, this, Vector3.zero, EffectScale.L))); 
+                G.g_stageTask.m_faintEffectID.Add(this.LocalNpcID, G.g_stageTask.m_effectManager.AddEffect(new Managers.EffectArgs(4145, this, Vector3.zero, EffectScale.SCALE_L))); 
             }
 
             // The tier loop effect and the tier mask are cleared while fainted. The mask returns
@@ -512,13 +512,13 @@ namespace LANRIVEX.Units
             switch (G.g_stageTask.m_CurrentTurnInfo.m_FaintScene)
             {
             case 171:
-                G.g_stageTask.m_LeadLog.Add(new Controller.LeadLogArgs(Tables.String.ConvertString(75768u)));
+                G.g_stageTask.m_LeadLog.Add(new Controller.LeadLogArgs(Tables.String.ConvertString(75768u), null));
                 break;
             case 172:
-                G.g_stageTask.m_LeadLog.Add(new Controller.LeadLogArgs(Tables.String.ConvertString(75771u)));
+                G.g_stageTask.m_LeadLog.Add(new Controller.LeadLogArgs(Tables.String.ConvertString(75771u), null));
                 break;
             case 173:
-                G.g_stageTask.m_LeadLog.Add(new Controller.LeadLogArgs(Tables.String.ConvertString(75769u)));
+                G.g_stageTask.m_LeadLog.Add(new Controller.LeadLogArgs(Tables.String.ConvertString(75769u), null));
                 break;
             }
         }
@@ -555,7 +555,7 @@ namespace LANRIVEX.Units
             m_motion.Play(eUNITMOTION.KNOCKOUT, 0.25f);
             m_motion.SetIdleMotion(eUNITMOTION.FIGHTING);
         
-            G.g_stageTask.m_LeadLog.Add(new Controller.LeadLogArgs(Tables.String.ConvertString(75746u)));
+            G.g_stageTask.m_LeadLog.Add(new Controller.LeadLogArgs(Tables.String.ConvertString(75746u), null));
         }
 
         public override void Walk(eUNITMOTION motionid, float walktime)

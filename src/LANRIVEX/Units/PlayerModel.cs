@@ -1540,9 +1540,9 @@ public class PlayerModel : UnitModel {
         // ターン中の替え判定
         if (!isTurnStart)
         {
-            if (Mask == (byte)ePLAYER_MASK.BET_1 ||
-            Mask == (byte)ePLAYER_MASK.BET_2 ||
-            Mask == (byte)ePLAYER_MASK.BET_3)
+            if (Mask == (byte)ePLAYER_MASK.BET_FIRST ||
+            Mask == (byte)ePLAYER_MASK.BET_SECOND ||
+            Mask == (byte)ePLAYER_MASK.BET_THIRD)
             {
                 return G.g_stageTask.m_maskData[(int)Mask];
             }
@@ -2174,13 +2174,13 @@ public class PlayerModel : UnitModel {
         switch( betnum )
         {
         case 1:
-            this.Mask = (byte)ePLAYER_MASK.BET_1;
+            this.Mask = (byte)ePLAYER_MASK.BET_FIRST;
             break;
         case 2:
-            this.Mask = (byte)ePLAYER_MASK.BET_2;
+            this.Mask = (byte)ePLAYER_MASK.BET_SECOND;
             break;
         case 3:
-            this.Mask = (byte)ePLAYER_MASK.BET_3;
+            this.Mask = (byte)ePLAYER_MASK.BET_THIRD;
             break;
         }
         ViewLoadUtils.ChangeMask(UnitObject, G.g_stageTask.m_maskData[(int)Mask]);

@@ -264,7 +264,7 @@ namespace LANRIVEX.Units
         /// </summary>
         protected void RegesterSkill( ushort skillid )
         {
-            usingSkills.Add( new Skill( skillid ) );
+            usingSkills.Add( new Tables.Skill( skillid ) );
         }
 
         /// <summary>
@@ -272,14 +272,14 @@ namespace LANRIVEX.Units
         /// </summary>
         /// <param name="skillid"></param>
         /// <returns></returns>
-        protected Skill GetSkill( ushort skillid )
+        protected Tables.Skill GetSkill( ushort skillid )
         {
             // Skills are cached per id, so repeated lookups return the same instance.
             // RegesterSkill adds without this check and can create duplicates.
-            Skill skill = usingSkills.Find( item => { return item.skill_id == skillid; } );
+            Tables.Skill skill = usingSkills.Find( item => { return item.skill_id == skillid; } );
             if ( skill == null )
             {
-                skill = new Skill( skillid );
+                skill = new Tables.Skill( skillid );
                 if ( skill != null )
                 {
                     usingSkills.Add( skill );
@@ -291,7 +291,7 @@ namespace LANRIVEX.Units
         /// <summary>
         /// スキルリスト
         /// </summary>
-        private List<Skill> usingSkills = new List<Skill>();
+        private List<Tables.Skill> usingSkills = new List<Tables.Skill>();
 
         /// <summary>
         /// モデルの状態チェック
