@@ -75,6 +75,8 @@ public class SocialTests
 
 		// As a battle or the lobby asks: the chat/channel answer opens the socket, and the join packet
 		// (friend code, channel, password hash) makes the server list this player on the channel.
+		// The client's one-second send interval counts from its creation.
+		AfterSendInterval();
 		G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChatConnect, null);
 		Assert.True(Wait(() => members != null && members.Contains(me)));
 		int channel = s_server.ChatChannelOf(me);
