@@ -171,6 +171,18 @@ public class SocialTests
 	}
 
 	[Fact]
+	public void NotAGuildMemberAnswerClearsTheLocalGuild()
+	{
+		SignIn();
+		// The player still holds the id of a guild it was expelled from while away.
+		G.UserInfo.GuildID = s_server.CreateGuild(s_server.AddPlayer("Dave"), "Expellers");
+		bool answered = false;
+		G.GuildModel.UpdateCurrentMemberNum(codes => answered = true, LANRIVEX.Tables.ApiErrorConfig.eSCREENID.GUILD_INFO);
+		Assert.True(Wait(() => G.UserInfo.GuildID == 0));
+		Assert.False(answered);
+	}
+
+	[Fact]
 	public void ServiceMessagesListedAndReceived()
 	{
 		SignIn();
