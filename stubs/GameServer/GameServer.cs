@@ -74,6 +74,7 @@ public partial class GameServer : IDisposable
 		AddSocialHandlers();
 		AddChatHandlers();
 		AddBattleHandlers();
+		AddStoreHandlers();
 		m_thread = new Thread(Serve) { IsBackground = true, Name = "GameServer" };
 		m_thread.Start();
 	}
