@@ -52,6 +52,18 @@ public class MsgPackSerializerTests
 	}
 
 	[Fact]
+	public void EnumsTravelAsSnakeCaseNames()
+	{
+		var serializer = new MsgPackSerializer();
+		var bytes = serializer.Serialize(new Message { Id = 9, ItemType = Message.MessageItemType.StackedItem, Title = "gift", Quantity = 2 });
+
+		Assert.Contains("stacked_item", System.Text.Encoding.UTF8.GetString(bytes));
+		var read = serializer.Deserialize<Message>(bytes);
+		Assert.Equal(Message.MessageItemType.StackedItem, read.ItemType);
+		Assert.Null(read.MasterIdNullable);
+	}
+
+	[Fact]
 	public void EmptyBodyReadsAsNull()
 	{
 		Assert.Null(new MsgPackSerializer().Deserialize<BlockingListResponse>(new byte[0]));
