@@ -476,11 +476,11 @@ public class ArenaTopComponent : GameObjectListComponentBase
 		character.UnitObject.transform.localRotation	= Quaternion.Euler( Vector3.zero );
 		if( isArenaOpen)
 		{
-			character.SetIdleMotion( LANRIVEX.Units.eUNITMOTION.softDefence );
+			character.SetIdleMotion( LANRIVEX.Units.eUNITMOTION.DEFENSE );
 		}
 		else
 		{
-			character.SetIdleMotion( LANRIVEX.Units.eUNITMOTION.close );
+			character.SetIdleMotion( LANRIVEX.Units.eUNITMOTION.IDLE );
 		}
 		character.Fighting();
 

@@ -37,7 +37,7 @@ public class TutorialClipComponent : GameObjectListComponentBase
 			this.fts = obj.obj.GetComponent<Art_FieldToScreen>();
 			// Links field and UI cameras so the node can place itself on screen; both the main
 			// camera group path and an object named "UICamera" must exist at setup.
-			this.fts.gameCamera = G.g_stageTask.m_objs[ LANRIVEX.Task.eGOBJID.MAIN_CAMERA ].transform.Find( C.CAMERAGROUP_MAINCAMERA_PATH ).GetComponent<Camera>();
+			this.fts.gameCamera = G.g_stageTask.m_objs[ LANRIVEX.Task.eGOBJID.CAMERA_GROUP_ROOT ].transform.Find( C.CAMERAGROUP_MAINCAMERA_PATH ).GetComponent<Camera>();
 			this.fts.uiCamera = GameObject.Find( "UICamera" ).GetComponent<Camera>();
 			break;
 		case "button0":

@@ -627,9 +627,9 @@ namespace LANRIVEX
 
 				//コマンド入力の入力猶予を設定
 				var commandInput = G.g_stageTask.CommandInput;
-				// Only the ASSAULT class gets a 12-second command input window for this tutorial.
+				// Only the KNIGHT class gets a 12-second command input window for this tutorial.
 				List<Tables.eCLASS> classes = new List<Tables.eCLASS> ();
-				classes.Add ( Tables.eCLASS.ASSAULT );
+				classes.Add ( Tables.eCLASS.KNIGHT );
 				commandInput.SetCommandInputTimeForTutorial(classes, 12f);
 
 				//全タップ生成

@@ -39,10 +39,10 @@ namespace LANRIVEX.Controller
 
             // Position登録
             m_Nodes = new Dictionary<eTIPSPOSITION, Transform>();
-            m_Nodes.Add(eTIPSPOSITION.NORMAL, nodes.FindByName("node0").transform);
-            m_Nodes.Add(eTIPSPOSITION.LEFT, nodes.FindByName("node1").transform);
+            m_Nodes.Add(eTIPSPOSITION.CENTER, nodes.FindByName("node0").transform);
+            m_Nodes.Add(eTIPSPOSITION.TOP, nodes.FindByName("node1").transform);
             // The nodes are looked up by name in the panel list. A missing node name throws here.
-            m_Nodes.Add(eTIPSPOSITION.RIGHT, nodes.FindByName("node2").transform);
+            m_Nodes.Add(eTIPSPOSITION.BOTTOM, nodes.FindByName("node2").transform);
         }
 
         public void SetMessage(TrainingTipsDetail tips)

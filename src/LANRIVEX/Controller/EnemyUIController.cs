@@ -49,7 +49,7 @@ namespace LANRIVEX.Controller
             m_fts = G.g_stageTask.m_uiManager.getTransform(m_gazeMarker, "Spr_circle").GetComponent<Art_FieldToScreen>();
             // The marker maps a field position to the screen, so it needs both the party's main
             // camera and the camera named "UICamera".
-            m_fts.gameCamera = G.g_stageTask.m_objs[eGOBJID.GOID_PARTY].transform.Find(C.CAMERAGROUP_MAINCAMERA_PATH).GetComponent<Camera>();
+            m_fts.gameCamera = G.g_stageTask.m_objs[eGOBJID.CAMERA_GROUP_ROOT].transform.Find(C.CAMERAGROUP_MAINCAMERA_PATH).GetComponent<Camera>();
             m_fts.uiCamera = GameObject.Find("UICamera").GetComponent<Camera>();
             G.g_stageTask.m_uiManager.setActive(m_gazeMarker, false);
         }

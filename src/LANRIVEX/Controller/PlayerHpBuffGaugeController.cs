@@ -39,7 +39,7 @@ namespace LANRIVEX.Controller
                     // The gauge follows the character's head node, projected from the battle
                     // camera onto the UI camera.
                     task.targetNode = character.GetNodeTransform(eMODELNODES.HEAD).gameObject;
-                    task.gameCamera = G.g_stageTask.m_objs[eGOBJID.BATTLECAMERA].transform.Find(C.CAMERAGROUP_MAINCAMERA_PATH).GetComponent<Camera>();
+                    task.gameCamera = G.g_stageTask.m_objs[eGOBJID.CAMERA_GROUP_ROOT].transform.Find(C.CAMERAGROUP_MAINCAMERA_PATH).GetComponent<Camera>();
                     task.uiCamera = GameObject.Find("UICamera").GetComponent<Camera>();
 
                     comp.SetActive(false);

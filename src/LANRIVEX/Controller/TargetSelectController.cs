@@ -109,7 +109,7 @@ namespace LANRIVEX.Controller
 
             // The marker projects a field object onto the UI, so it needs both the main game
             // camera and the UI camera.
-            m_fts.gameCamera = G.g_stageTask.m_objs[Task.eGOBJID.mapRoot].transform.Find(C.CAMERAGROUP_MAINCAMERA_PATH).GetComponent<Camera>();
+            m_fts.gameCamera = G.g_stageTask.m_objs[Task.eGOBJID.CAMERA_GROUP_ROOT].transform.Find(C.CAMERAGROUP_MAINCAMERA_PATH).GetComponent<Camera>();
             m_fts.uiCamera = GameObject.Find("UICamera").GetComponent<Camera>();
             
 			//-----

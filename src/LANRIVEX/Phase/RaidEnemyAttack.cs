@@ -138,7 +138,7 @@ namespace LANRIVEX.Phase
 		{
 			// The turn started in LateUpdate may still be running, so it is stopped before
 			// eulerAngles is set directly.
-			iTween.Stop(G.g_stageTask.m_objs[eGOBJID.ENEMY_FRONT]);
+			iTween.Stop(G.g_stageTask.m_objs[eGOBJID.ENEMY_GROUP_ROOT]);
 			if (command == null)
 			{
 				return;
@@ -148,7 +148,7 @@ namespace LANRIVEX.Phase
 
 			if (G.g_stageTask.m_CurrentTurnInfo.m_CurrentTierTable.skill_target_pattern != eTARGETPATTERN.NOMOVE_ALL)
 			{
-				G.g_stageTask.m_objs[eGOBJID.ENEMY_FRONT].transform.eulerAngles = G.g_stageTask.getEnemyAttackAngles(command.m_lane);
+				G.g_stageTask.m_objs[eGOBJID.ENEMY_GROUP_ROOT].transform.eulerAngles = G.g_stageTask.getEnemyAttackAngles(command.m_lane);
 			}
 			#endregion
 
@@ -289,7 +289,7 @@ namespace LANRIVEX.Phase
 			{
 				if (G.g_stageTask.m_CurrentTurnInfo.m_CurrentTierTable.skill_target_pattern != eTARGETPATTERN.NOMOVE_ALL)
 				{
-					G.g_stageTask.m_objs[eGOBJID.ENEMY_FRONT].transform.eulerAngles = G.g_stageTask.getEnemyAttackAngles(command.m_lane);
+					G.g_stageTask.m_objs[eGOBJID.ENEMY_GROUP_ROOT].transform.eulerAngles = G.g_stageTask.getEnemyAttackAngles(command.m_lane);
 				}
 				return;
 			}
@@ -299,7 +299,7 @@ namespace LANRIVEX.Phase
 			{
 				// Rotates toward the lane's idle angle over 0.3 seconds. CommandEndEvent then
 				// snaps to the attack angle.
-				iTween.RotateTo(G.g_stageTask.m_objs[eGOBJID.ENEMY_FRONT], iTween.Hash("rotation", G.g_stageTask.getEnemyIdleAngles(command.m_lane), "time", 0.3f, "easetype", iTween.EaseType.linear));
+				iTween.RotateTo(G.g_stageTask.m_objs[eGOBJID.ENEMY_GROUP_ROOT], iTween.Hash("rotation", G.g_stageTask.getEnemyIdleAngles(command.m_lane), "time", 0.3f, "easetype", iTween.EaseType.linear));
 			}
 			#endregion
 

@@ -296,7 +296,7 @@ namespace LANRIVEX.Phase
 		void PlayPrivavanInvokeAction()
 		{
 			var id = G.g_stageTask.m_uiManager.addGroup("UI/Battle/Component/pre_Grp_PrivavanSkill3D", G.g_stageTask.m_uiids[eUIID.FOREGROUND], string.Empty);
-			G.g_stageTask.m_uiManager.setWorldPosition(id, G.g_stageTask.GetGUIPos(G.g_stageTask.m_objs[eGOBJID.FOREGROUND]));
+			G.g_stageTask.m_uiManager.setWorldPosition(id, G.g_stageTask.GetGUIPos(G.g_stageTask.m_objs[eGOBJID.WORLD_ROOT]));
 			var uiGetter = G.g_stageTask.m_uiManager.getTransform(id).GetComponent<Art_GameObjectList>();
 
 			foreach (var playerController in G.g_stageTask.m_players.Values)

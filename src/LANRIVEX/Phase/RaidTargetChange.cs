@@ -30,7 +30,7 @@ namespace LANRIVEX.Phase {
 			// The enemy rotation and the unit's walk share this duration, so both finish together.
 			waitTime = 2.0f;
 
-			iTween.RotateTo( G.g_stageTask.m_objs[eGOBJID.ENEMIES], iTween.Hash( "rotation", G.g_stageTask.getEnemyIdleAngles( G.g_stageTask.m_CurrentTurnInfo.m_CurrentBossLane )
+			iTween.RotateTo( G.g_stageTask.m_objs[eGOBJID.ENEMY_GROUP_ROOT], iTween.Hash( "rotation", G.g_stageTask.getEnemyIdleAngles( G.g_stageTask.m_CurrentTurnInfo.m_CurrentBossLane )
 				, "time", waitTime, "easetype", iTween.EaseType.linear ) );
 
 			// The turn direction depends on the target's lane relative to the boss lane; any pair
@@ -92,7 +92,7 @@ namespace LANRIVEX.Phase {
 			if ( waitTime <= 0f ) {
 				// Stops the rotation tween in case the timer ran out before it finished, then
 				// returns the unit to its fighting stance.
-				iTween.Stop( G.g_stageTask.m_objs[eGOBJID.ENEMIES] );
+				iTween.Stop( G.g_stageTask.m_objs[eGOBJID.ENEMY_GROUP_ROOT] );
 				G.g_stageTask.m_units[G.g_stageTask.m_mainTarget].Fighting();
 				G.g_stageTask.SendDebugString( G.g_stageTask.m_CurrentTurnInfo.m_NowPhase + ":Finished" );
 				return true;

@@ -1966,17 +1966,17 @@ namespace LANRIVEX.Task
 						{
 							case eEFFECTTYPE.SHIELD_PERFECT:
 							{
-								G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20500, m_units[skillinfo.m_targetid], m_units[caster].UnitObject.transform.eulerAngles, EffectScale.SCALE3));
+								G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20500, m_units[skillinfo.m_targetid], m_units[caster].UnitObject.transform.eulerAngles, EffectScale.SCALE_M));
 								break;
 							}
 							case eEFFECTTYPE.SHIELD_DOT:
 							{
-								G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20500, m_units[skillinfo.m_targetid], m_units[caster].UnitObject.transform.eulerAngles, EffectScale.SCALE3));
+								G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20500, m_units[skillinfo.m_targetid], m_units[caster].UnitObject.transform.eulerAngles, EffectScale.SCALE_M));
 								break;
 							}
 							case eEFFECTTYPE.SHIELD_ABNORMAL:
 							{
-								G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20500, m_units[skillinfo.m_targetid], m_units[caster].UnitObject.transform.eulerAngles, EffectScale.SCALE3));
+								G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20500, m_units[skillinfo.m_targetid], m_units[caster].UnitObject.transform.eulerAngles, EffectScale.SCALE_M));
 								break;
 							}
 						}
@@ -2330,8 +2330,8 @@ namespace LANRIVEX.Task
 						// shield holder (m_actionid). Popups are staggered by 0.1 s.
 						foreach(CounterShield.CounterInfo ci in counter.m_infos)
 						{
-							m_effectManager.AddEffect(new EffectArgs(20564, m_units[ci.m_actionid], m_units[ci.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE3));
-							m_effectManager.AddEffect(new EffectArgs(41000, m_units[ci.m_targetid], m_units[ci.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE3));
+							m_effectManager.AddEffect(new EffectArgs(20564, m_units[ci.m_actionid], m_units[ci.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE_M));
+							m_effectManager.AddEffect(new EffectArgs(41000, m_units[ci.m_targetid], m_units[ci.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE_M));
 							PlayEffectIcon(ci.m_targetid, eEFFECTTYPE.SHIELD_COUNTER, true);
 							// The counter damage is applied before the effect type is looked at,
 							// so an INVALID or MISS entry still passes its damage value to
@@ -2361,8 +2361,8 @@ namespace LANRIVEX.Task
 						float delay = 0.0f;
 						foreach(HealShield.HealInfo hi in heal.m_infos)
 						{
-							m_effectManager.AddEffect(new EffectArgs(20500, m_units[hi.m_actionid], m_units[hi.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE3));
-							m_effectManager.AddEffect(new EffectArgs(8200, m_units[hi.m_actionid], m_units[hi.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE3));
+							m_effectManager.AddEffect(new EffectArgs(20500, m_units[hi.m_actionid], m_units[hi.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE_M));
+							m_effectManager.AddEffect(new EffectArgs(8200, m_units[hi.m_actionid], m_units[hi.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE_M));
 							m_units[hi.m_actionid].Healed(hi.m_heal);
 							PlayHealScore(hi.m_actionid, hi.m_heal, false, delay);
 							delay += 0.1f;
@@ -2375,8 +2375,8 @@ namespace LANRIVEX.Task
 						float delay = 0.0f;
 						foreach(RebirthShield.RebirthInfo ri in rebirth.m_infos)
 						{
-							m_effectManager.AddEffect(new EffectArgs(20500, m_units[ri.m_actionid], m_units[ri.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE3));
-							m_effectManager.AddEffect(new EffectArgs(8330, m_units[ri.m_targetid], m_units[ri.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE3));
+							m_effectManager.AddEffect(new EffectArgs(20500, m_units[ri.m_actionid], m_units[ri.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE_M));
+							m_effectManager.AddEffect(new EffectArgs(8330, m_units[ri.m_targetid], m_units[ri.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE_M));
 							m_units[ri.m_targetid].Rebirth(ri.m_heal, ri.m_maxhp);
 							PlayHealScore(ri.m_targetid, ri.m_heal, false, delay);
 							delay += 0.1f;
@@ -2388,8 +2388,8 @@ namespace LANRIVEX.Task
 						StunShield stun = (StunShield)sb;
 						foreach(StunShield.StunInfo si in stun.m_infos)
 						{
-							m_effectManager.AddEffect(new EffectArgs(20596, m_units[si.m_actionid], m_units[si.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE3));
-							m_effectManager.AddEffect(new EffectArgs(12392, m_units[si.m_targetid], m_units[si.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE3));
+							m_effectManager.AddEffect(new EffectArgs(20596, m_units[si.m_actionid], m_units[si.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE_M));
+							m_effectManager.AddEffect(new EffectArgs(12392, m_units[si.m_targetid], m_units[si.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE_M));
 							PlayEffectIcon(si.m_targetid, si.m_effecttype, true);
 							// The extra stun icon is shown only when the shield holder is on this
 							// client's lane and the target is still alive.
@@ -2747,7 +2747,7 @@ namespace LANRIVEX.Task
 			{
 				return 0;
 			}
-			return m_effectManager.AddEffect(new EffectArgs(effectId, m_units[targetid].UnitObject.transform, Vector3.zero, EffectScale.SCALE3));
+			return m_effectManager.AddEffect(new EffectArgs(effectId, m_units[targetid].UnitObject.transform, Vector3.zero, EffectScale.SCALE_M));
 		}
 
 		/// <summary>
@@ -3301,7 +3301,7 @@ namespace LANRIVEX.Task
 				{
 					if(!m_faintEffectID.ContainsKey(Obelisk.NpcID))
 					{
-						m_faintEffectID.Add(Obelisk.NpcID, m_effectManager.AddEffect(new EffectArgs(4145, obelisk, Vector3.zero, EffectScale.SCALE3)));
+						m_faintEffectID.Add(Obelisk.NpcID, m_effectManager.AddEffect(new EffectArgs(4145, obelisk, Vector3.zero, EffectScale.SCALE_M)));
 						m_enemies.PlayFaintDirection();
 					}
 					// The field colour changes only while the enemy obelisk is fainted.

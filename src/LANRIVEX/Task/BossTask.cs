@@ -167,7 +167,7 @@ namespace LANRIVEX.Task
 					continue;
 				
 				chara.ApplyInterval(eINTERVALINDEX.SPAWN_START);
-				chara.Walk(eUNITMOTION.RUNAWAY, BOSS_SPAWN_RUN_TIME + delay);
+				chara.Walk(eUNITMOTION.ESCAPE, BOSS_SPAWN_RUN_TIME + delay);
 				// interval.pos must have at least as many slots as a lane has living characters.
 				iTween.MoveTo( chara.UnitObject , iTween.Hash( "position" , interval.pos[count++] , "time" , BOSS_SPAWN_RUN_TIME+delay , "easetype" , iTween.EaseType.linear , "islocal" , true ));
 			}
@@ -192,7 +192,7 @@ namespace LANRIVEX.Task
 			SetPlayerLanePos( eLANETYPE_Ext.CenterLeftRight() );
 			SetPlayerIntervalPos( eLANETYPE_Ext.CenterLeftRight() );
 			foreach( var plate in m_pnameobjs.Values ) plate.SetActive( false );
-			m_objs[eGOBJID.BOSS].transform.eulerAngles = getEnemyIdleAngles(m_myLane);
+			m_objs[eGOBJID.ENEMY_GROUP_ROOT].transform.eulerAngles = getEnemyIdleAngles(m_myLane);
 			foreach (var enemy in m_enemyGroupList)
 			{
 				enemy.BattleStart();
@@ -229,7 +229,7 @@ namespace LANRIVEX.Task
 				}
 			}
 			foreach( var plate in m_pnameobjs.Values ) plate.SetActive( true );
-			m_objs[eGOBJID.BOSS].transform.eulerAngles = getEnemyIdleAngles (m_units[m_mainTarget].Lane);
+			m_objs[eGOBJID.ENEMY_GROUP_ROOT].transform.eulerAngles = getEnemyIdleAngles (m_units[m_mainTarget].Lane);
 			BattleHeader.PlayTween(BattleHeaderComponent.eAnimationType.OPEN);			
 			CameraChange(eCAMERAINDEX.DEFAULT);
 		}
@@ -1619,7 +1619,7 @@ namespace LANRIVEX.Task
 				{
 					enemy.Lane = enemies.m_lane;
 				}
-				m_objs[eGOBJID.BOSS].transform.eulerAngles = getEnemyIdleAngles(enemies.m_lane);
+				m_objs[eGOBJID.ENEMY_GROUP_ROOT].transform.eulerAngles = getEnemyIdleAngles(enemies.m_lane);
 				if (enemies.m_isFaint)
 				{
 					// The faint effect is added only once per faint. The key in m_faintEffectID

@@ -1126,7 +1126,7 @@ namespace LANRIVEX.Task
 					// A summon spawns a zako, takes its position from the next turn's enemy info
 					// and queues it for later placement. It shows no effect and no number.
 					if(dm.m_effecttype == eEFFECTTYPE.SUMMON){
-						UnitModel summon = SpawnMonster(eLANETYPE.ZAKO, info.m_targetid);
+						UnitModel summon = SpawnMonster(eLANETYPE.BOSS, info.m_targetid);
 						summon.TargetPos = m_NextTurnInfo.m_EnemyInfo.m_zakos[summon.LocalNpcID].m_position;
 						m_SummonMonster.Enqueue(summon);
 						continue;
@@ -1167,9 +1167,9 @@ namespace LANRIVEX.Task
                     {
                         switch (shield.m_effecttype)
                         {
-                            case eEFFECTTYPE.SHIELD_PERFECT: G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20500, m_units[info.m_targetid], m_units[caster].UnitObject.transform.eulerAngles, EffectScale.ENEMY_FRONT)); break;
-                            case eEFFECTTYPE.SHIELD_DOT: G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20500, m_units[info.m_targetid], m_units[caster].UnitObject.transform.eulerAngles, EffectScale.ENEMY_FRONT)); break;
-                            case eEFFECTTYPE.SHIELD_ABNORMAL: G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20500, m_units[info.m_targetid], m_units[caster].UnitObject.transform.eulerAngles, EffectScale.ENEMY_FRONT)); break;
+                            case eEFFECTTYPE.SHIELD_PERFECT: G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20500, m_units[info.m_targetid], m_units[caster].UnitObject.transform.eulerAngles, EffectScale.SCALE_M)); break;
+                            case eEFFECTTYPE.SHIELD_DOT: G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20500, m_units[info.m_targetid], m_units[caster].UnitObject.transform.eulerAngles, EffectScale.SCALE_M)); break;
+                            case eEFFECTTYPE.SHIELD_ABNORMAL: G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20500, m_units[info.m_targetid], m_units[caster].UnitObject.transform.eulerAngles, EffectScale.SCALE_M)); break;
                         }
                     }
 
@@ -1823,8 +1823,8 @@ namespace LANRIVEX.Task
 						float delay = 0;
 						Dictionary<byte, Dictionary<eLANETYPE, uint>> laneDamages = new Dictionary<byte, Dictionary<eLANETYPE, uint>>();
 						foreach (CounterShield.CounterInfo info in counter.m_infos) {
-							G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20564, m_units[info.m_actionid], m_units[info.m_actionid].UnitObject.transform.eulerAngles, EffectScale.ENEMY_FRONT));
-							G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(41000, m_units[info.m_targetid], m_units[info.m_actionid].UnitObject.transform.eulerAngles, EffectScale.ENEMY_FRONT));
+							G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20564, m_units[info.m_actionid], m_units[info.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE_M));
+							G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(41000, m_units[info.m_targetid], m_units[info.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE_M));
 							// The counter icon shows only to the player whose lane owns the
 							// shield, and only on a target still alive.
 							if (m_units[info.m_actionid].Lane == m_myLane && !m_units[info.m_targetid].IsDead()) {
@@ -1895,8 +1895,8 @@ namespace LANRIVEX.Task
 						HealShield heal = (HealShield)shield;
 						float delay = 0;
 						foreach (HealShield.HealInfo info in heal.m_infos) {
-							G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20500, m_units[info.m_actionid], m_units[info.m_actionid].UnitObject.transform.eulerAngles, EffectScale.ENEMY_FRONT));
-							G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(8200, m_units[info.m_actionid], m_units[info.m_actionid].UnitObject.transform.eulerAngles, EffectScale.ENEMY_FRONT));
+							G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20500, m_units[info.m_actionid], m_units[info.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE_M));
+							G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(8200, m_units[info.m_actionid], m_units[info.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE_M));
 							m_units[info.m_actionid].Healed(info.m_heal);
 							PlayHealScore(info.m_actionid, info.m_heal, false, delay);
 							delay += 0.1f;
@@ -1908,8 +1908,8 @@ namespace LANRIVEX.Task
 						RebirthShield rebirth = (RebirthShield)shield;
 						float delay = 0;
 						foreach (RebirthShield.RebirthInfo info in rebirth.m_infos) {
-							G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20500, m_units[info.m_actionid], m_units[info.m_actionid].UnitObject.transform.eulerAngles, EffectScale.ENEMY_FRONT));
-							G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(8330, m_units[info.m_targetid], m_units[info.m_actionid].UnitObject.transform.eulerAngles, EffectScale.ENEMY_FRONT));
+							G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20500, m_units[info.m_actionid], m_units[info.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE_M));
+							G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(8330, m_units[info.m_targetid], m_units[info.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE_M));
 							m_units[info.m_targetid].Rebirth(info.m_heal, info.m_maxhp);
 							PlayHealScore(info.m_targetid, info.m_heal, false, delay);
 							delay += 0.1f;
@@ -1920,8 +1920,8 @@ namespace LANRIVEX.Task
 					{
 						StunShield stun = (StunShield)shield;
 						foreach (StunShield.StunInfo info in stun.m_infos) {
-							G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20596, m_units[info.m_actionid], m_units[info.m_actionid].UnitObject.transform.eulerAngles, EffectScale.ENEMY_FRONT));
-							G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(12392, m_units[info.m_targetid], m_units[info.m_actionid].UnitObject.transform.eulerAngles, EffectScale.ENEMY_FRONT));
+							G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(20596, m_units[info.m_actionid], m_units[info.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE_M));
+							G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(12392, m_units[info.m_targetid], m_units[info.m_actionid].UnitObject.transform.eulerAngles, EffectScale.SCALE_M));
 							PlayEffectIcon(info.m_targetid, info.m_effecttype, true);
 							if (m_units[info.m_actionid].Lane == m_myLane && !m_units[info.m_targetid].IsDead()) {
 								PlayEffectIcon(info.m_targetid, eEFFECTTYPE.SHIELD_STUN, true);
@@ -1993,7 +1993,7 @@ namespace LANRIVEX.Task
 				effectId,
 				m_objs[eGOBJID.WORLD_ROOT].transform,
 				Vector3.zero,
-				EffectScale.ENEMY_FRONT));
+				EffectScale.SCALE_M));
 		}
 		
 		public void PlayPrivavanComboEffectForCamera(UInt16 effectId) {
@@ -2003,7 +2003,7 @@ namespace LANRIVEX.Task
 				effectId,
 				GameObject.Find("DistanceCorrector").transform,
 				Vector3.zero,
-				EffectScale.ENEMY_FRONT));
+				EffectScale.SCALE_M));
 		}
 		
 		public virtual UInt16 PlayPrivavanComboEffectCenterForArena(byte targetid, UInt16 effectId)
@@ -2016,7 +2016,7 @@ namespace LANRIVEX.Task
 				effectId,
 				m_playerLaneRoot[lane].transform,
 				Vector3.zero,
-				EffectScale.ENEMY_FRONT));
+				EffectScale.SCALE_M));
 		}
 		
 		public void PlayPrivavanComboEffectForCharacter(UInt16 effectId, byte target) {
@@ -2025,7 +2025,7 @@ namespace LANRIVEX.Task
 					effectId,
 					m_units[target].UnitObject.transform,
 					Vector3.zero,
-					EffectScale.ENEMY_FRONT));
+					EffectScale.SCALE_M));
 		}
 		
 		public virtual void PlayPrivavanInvokeAction(byte Obelisk) {

@@ -392,7 +392,7 @@ namespace LANRIVEX.Task
 								}
 							}
 						}
-						m.Walk(eUNITMOTION.IDOL, 1f);
+						m.Walk(eUNITMOTION.IDLE, 1f);
 						iTween.MoveTo(m.UnitObject, iTween.Hash("position", pos, "time", 1f, "easetype", iTween.EaseType.easeInOutQuart, "islocal", true));
 						// The delay equals the 1 s move time, so the final facing from w is
 						// applied only after the character arrives.
@@ -441,7 +441,7 @@ namespace LANRIVEX.Task
 					
 					// The walk lasts the 2 s move plus the lane's start delay. Example: a LEFT
 					// slot walks for 2.3 s.
-					m.Walk(eUNITMOTION.IDOL, 2f + delay);
+					m.Walk(eUNITMOTION.IDLE, 2f + delay);
 					iTween.MoveTo(m.UnitObject, iTween.Hash("position", pos, "time", 2f, "easetype", iTween.EaseType.easeInOutQuart, "islocal", true, "delay", delay));
 					// The turn to the final facing starts once the move has ended, at 2 s plus the
 					// delay.

@@ -51,7 +51,7 @@ public class TutorialBossTask : BossTask {
                 TriLogger.Log( "stat:" + npc.LocalNpcID + "," + npc.Param.NowWeakStat);
             }
                 //モンスターの向きを正す。
-            this.m_objs[eGOBJID.ROOT_MONSTER_01_CENTER].transform.eulerAngles = this.getEnemyIdleAngles(Units.eLANETYPE.CENTER);
+            this.m_objs[eGOBJID.ENEMY_GROUP_ROOT].transform.eulerAngles = this.getEnemyIdleAngles(Units.eLANETYPE.CENTER);
                 //for battle UI
             this.m_units[this.m_mainTarget].TierChange();
                 //青の自分の前が敵

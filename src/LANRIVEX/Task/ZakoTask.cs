@@ -116,7 +116,7 @@ namespace LANRIVEX.Task {
                     foreach (UnitModel unit in this.m_players[this.m_myLane].characters.Values) {
                         iTween.Stop(unit.UnitObject);
                         unit.UnitObject.transform.eulerAngles = new Vector3(0, 180F, 0);
-                        unit.SetIdleMotion(eUNITMOTION.IDLE4);
+                        unit.SetIdleMotion(eUNITMOTION.IDLE);
                         unit.Fighting();
                     }
                     // The skip panel is added in ApiBattleResultComplete and is only removed here.
@@ -201,7 +201,7 @@ namespace LANRIVEX.Task {
         /// </summary>
         public override IEnumerator MoveDirection(Action action) {
             foreach (PlayerModel character in this.m_players[this.m_myLane].characters.Values) {
-                character.Walk(eUNITMOTION.RUN, 2F);
+                character.Walk(eUNITMOTION.WALK, 2F);
             }
             // The comparison uses exact float equality. It relies on the tween ending exactly on
             // -32.
@@ -308,7 +308,7 @@ namespace LANRIVEX.Task {
             foreach (PlayerModel character in this.m_players[this.m_myLane].characters.Values) {
                 character.AllClean();
                 iTween.Stop(character.UnitObject);
-                character.SetIdleMotion(eUNITMOTION.IDLE1);
+                character.SetIdleMotion(eUNITMOTION.IDLE);
                 character.Fighting();
             }
             ushort win = this.m_uiManager.addPanel("UI/Battle/Component/Pnl_PlayerWin");
@@ -357,7 +357,7 @@ namespace LANRIVEX.Task {
             // matches the tile length used by MoveDirection.
             float to_z = this.m_players[this.m_myLane].characters[npcid].UnitObject.transform.localPosition.z;
             this.m_players[this.m_myLane].characters[npcid].UnitObject.transform.localPosition -= new Vector3(0, 0F, 32F);
-            this.m_players[this.m_myLane].characters[npcid].Walk(eUNITMOTION.RUN, 2F);
+            this.m_players[this.m_myLane].characters[npcid].Walk(eUNITMOTION.WALK, 2F);
             ChangeLayer.Change(this.m_players[this.m_myLane].characters[npcid].UnitObject, ChangeLayer.eLAYER.PLAYER, true);
             iTween.MoveTo(this.m_players[this.m_myLane].characters[npcid].UnitObject, iTween.Hash(new object[] {
                     "z",
@@ -494,7 +494,7 @@ namespace LANRIVEX.Task {
                 if (this.lesserModels.ContainsKey(data.modelid)) {
                     continue;
                 }
-                UnitModel boss = new MonsterModel(eLANETYPE.BEHIND, data);
+                UnitModel boss = new MonsterModel(eLANETYPE.BOSS, data);
                 if ((boss == null)) {
                     TriLogger.LogW("lesser model load error:" + data.localNpcID);
                     continue;
@@ -686,7 +686,7 @@ namespace LANRIVEX.Task {
                     if ((this.lesserModels.ContainsKey(this.m_dbNpcTable[id].modelid) == false)) {
                         continue;
                     }
-                    this.SpawnMonster(eLANETYPE.BEHIND, this.m_dbNpcTable[id].localNpcID, this.lesserModels[this.m_dbNpcTable[id].modelid].UnitObject);
+                    this.SpawnMonster(eLANETYPE.BOSS, this.m_dbNpcTable[id].localNpcID, this.lesserModels[this.m_dbNpcTable[id].modelid].UnitObject);
                 }
             }
             return true;

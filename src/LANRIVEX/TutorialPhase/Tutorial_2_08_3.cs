@@ -142,9 +142,9 @@ namespace LANRIVEX.TutorialPhase {
             G.g_stageTask.CameraChange(Task.eCAMERAINDEX.COMMAND);
             CommandInputController c = G.g_stageTask.CommandInput;
             List<eCLASS> classList = new List<eCLASS>();
-            classList.Add(eCLASS.ATTACK);
-            classList.Add(eCLASS.HEAL);
-            // Command input is limited to ATTACK and HEAL classes, with 12 seconds of input time.
+            classList.Add(eCLASS.HUNTER);
+            classList.Add(eCLASS.HEALER);
+            // Command input is limited to the HUNTER and HEALER classes, with 12 seconds of input time.
             c.SetCommandInputTimeForTutorial(classList, 12.0f);//コマンド入力時間設定
 
             this.m_uialltap = G.g_stageTask.m_uiManager.addPanel("UI/Tutorial/Component/pre_Pnl_Tutorial_tapAll");

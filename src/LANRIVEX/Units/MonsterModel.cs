@@ -112,8 +112,8 @@ namespace LANRIVEX.Units
             // root.
             UnitObject.AddComponent<ShadowComponent>();
             ShadowComponent shadowComponent = UnitObject.GetComponent<ShadowComponent>();
-            shadowComponent.Attach(UnitObject);
-            UnitObject.transform.parent = G.g_stageTask.m_objs[Task.eGOBJID.CHARACTER].transform;
+            shadowComponent.Attach(UnitObject, 1f);
+            UnitObject.transform.parent = G.g_stageTask.m_objs[Task.eGOBJID.WORLD_ROOT].transform;
         }
 
         //読み込みプレハブをNpcから作る場合

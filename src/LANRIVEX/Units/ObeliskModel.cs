@@ -58,13 +58,13 @@ namespace LANRIVEX.Units
                     Breaks[eBreakType.BREAK0].SetActive(false);
                     Breaks[eBreakType.BREAK1].SetActive(true);
                     Breaks[eBreakType.BREAK2].SetActive(false);
-                    SetIdleMotion(eUNITMOTION.BREAKIDLE1);
+                    SetIdleMotion(eUNITMOTION.FAINT);
                     break;
                 case eBreakType.BREAK2:
                     Breaks[eBreakType.BREAK0].SetActive(false);
                     Breaks[eBreakType.BREAK1].SetActive(false);
                     Breaks[eBreakType.BREAK2].SetActive(true);
-                    SetIdleMotion(eUNITMOTION.BREAKIDLE2);
+                    SetIdleMotion(eUNITMOTION.DOWN);
                     break;
             }
         }

@@ -38,7 +38,7 @@ public class PlayerModel : UnitModel {
     public List<uint> equipItemIds;
 
     private ushort m_GuardEffectID = 0;
-    private EffectScale m_GuardSkillScale = EffectScale._100_;
+    private EffectScale m_GuardSkillScale = EffectScale.SCALE_NORMAL;
     public PlayerSkill m_NowSkill = default(PlayerSkill);
 
     private Dictionary<eEFFECTTYPE, ushort> AbnormalEffectIds = new Dictionary<eEFFECTTYPE, ushort>();
@@ -693,7 +693,7 @@ public class PlayerModel : UnitModel {
             }
             else
             {
-                m_motion.SetIdleMotion(eUNITMOTION.COMBOSKILL1_POSE);
+                m_motion.SetIdleMotion(eUNITMOTION.COMBOPOSE);
             }
             isCallFightingShift = false;
         }
@@ -979,7 +979,7 @@ public class PlayerModel : UnitModel {
             Vector3 targetpos = (Vector3)G.g_stageTask.m_arenaIntervalGroup.intervals[6].center_backL;
             // Walk sets m_walktime to 0.5, matching the 0.5 s tween, so the attack starts when the
             // move ends.
-            Walk(eUNITMOTION.WALK1, 0.5f);
+            Walk(eUNITMOTION.WALK, 0.5f);
             iTween.MoveTo(UnitObject,
                 iTween.Hash(
                     "position", targetpos,
@@ -995,7 +995,7 @@ public class PlayerModel : UnitModel {
     {
         // Turns around to walk back, then turns 180 again after the 0.5 s walk.
         UnitObject.transform.Rotate(new Vector3(.0f, 180.0f, .0f));
-        Walk(eUNITMOTION.WALK1, 0.5f);
+        Walk(eUNITMOTION.WALK, 0.5f);
         iTween.MoveTo(UnitObject,
             iTween.Hash(
                 "position", ArenaReturnPos,
@@ -1244,7 +1244,7 @@ public class PlayerModel : UnitModel {
         // A DieEffect of 0 means no death effect is showing. Rebirth removes the effect and resets
         // this field to 0.
         if (DieEffect == 0)
-            DieEffect = G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(NyIDParser.EffectIDFromString("03_006_0_2"), this, Vector3.zero, EffectScale._300_));
+            DieEffect = G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(NyIDParser.EffectIDFromString("03_006_0_2"), this, Vector3.zero, EffectScale.SCALE_L));
 
         G.g_stageTask.CharacterKnockOutCount++;
         State = eUNITSTATE.DEAD;
@@ -1482,12 +1482,12 @@ public class PlayerModel : UnitModel {
             // 同じ状態異常が来た場合は初期化する
             if (AbnormalEffectIds[effect] == 0) {
                 AbnormalEffectIds[effect] = G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(
-                    effectid, this,  Vector3.zero, EffectScale._300_));
+                    effectid, this,  Vector3.zero, EffectScale.SCALE_L));
             }
         }
         else {
             AbnormalEffectIds.Add(effect, G.g_stageTask.m_effectManager.AddEffect( new EffectArgs(
-                effectid, this, Vector3.zero, EffectScale._300_)));
+                effectid, this, Vector3.zero, EffectScale.SCALE_L)));
         }
     }
 
@@ -1700,7 +1700,7 @@ public class PlayerModel : UnitModel {
     private void ArenaGuardOutRotate()
     {
         GameObject posObj = new GameObject();
-        posObj.transform.parent = G.g_stageTask.m_objs[LANRIVEX.Task.eGOBJID.CAMERACONTROLLER].transform;
+        posObj.transform.parent = G.g_stageTask.m_objs[LANRIVEX.Task.eGOBJID.CAMERA_GROUP_ROOT].transform;
         posObj.transform.localPosition = ArenaReturnPos;
         posObj.transform.position += new Vector3(0, 3.63f, 0);
         UnitObject.transform.position = posObj.transform.position;
@@ -1833,7 +1833,7 @@ public class PlayerModel : UnitModel {
     }
 
     public override void Win() {
-        SetIdleMotion(eUNITMOTION.LAST_STANDING);
+        SetIdleMotion(eUNITMOTION.TIRED);
         m_motion.Play(eUNITMOTION.WIN, 0.25f);
     }
 
@@ -2538,7 +2538,7 @@ public class PlayerModel : UnitModel {
 
     public void PlayLobbyIdle() {
         State = eUNITSTATE.WAITING;
-        SetIdleMotion(eUNITMOTION.LOBBY_IDLE);
+        SetIdleMotion(eUNITMOTION.LOBBYIDLE);
         Fighting();
     }
 }
