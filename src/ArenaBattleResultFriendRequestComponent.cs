@@ -42,7 +42,7 @@ public class ArenaBattleResultFriendRequestComponent : ArenaBattleResultProgress
 
     private UIButton detailButton;
 
-    private UserInfo userinfo;
+    private LANRIVEX.Controller.UserInfo userinfo;
 
     public PlayerInformation(GameObject modelRoot, Art_GameObjectList info)
     {
@@ -59,7 +59,7 @@ public class ArenaBattleResultFriendRequestComponent : ArenaBattleResultProgress
       this.detailButton = info.FindByName("button1").GetComponent<UIButton>();
     }
 
-    public void Setup(GameObject leaderModel, PlayerModel leader, UserInfo info)
+    public void Setup(GameObject leaderModel, PlayerModel leader, LANRIVEX.Controller.UserInfo info)
     {
       // The cloned leader model takes the root's layer so the UI camera that renders that root
       // also draws it.

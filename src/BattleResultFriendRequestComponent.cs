@@ -136,7 +136,7 @@ public class BattleResultFriendRequestComponent : BattleResultProgressComponent
     private GameObject requestedDummyButton;
     private UIButton requestButton;
     private UIButton detailButton;
-    private UserInfo userinfo;
+    private LANRIVEX.Controller.UserInfo userinfo;
 
     public PlayerInformation(GameObject modelRoot, Art_GameObjectList info)
     {
@@ -153,7 +153,7 @@ public class BattleResultFriendRequestComponent : BattleResultProgressComponent
       detailButton = info.FindByName("button1").GetComponent<UIButton>();
     }
 
-    public void Setup(GameObject leaderModel, PlayerModel leader, UserInfo info)
+    public void Setup(GameObject leaderModel, PlayerModel leader, LANRIVEX.Controller.UserInfo info)
     {
       ChangeLayer.Change(leaderModel, (ChangeLayer.eLAYER)modelRoot.layer, true);
       leaderModel.transform.SetParentAndReset(modelRoot.transform);

@@ -113,7 +113,7 @@ public class PnlBetSkillsComponent : GameObjectListComponentBase
 		Bets[uilane].PlayTween(type);
 	}
 
-	public void OpenSkill(eUILANE uilane, PlayerSkill skill, UserInfo userinfo = null)
+	public void OpenSkill(eUILANE uilane, PlayerSkill skill, LANRIVEX.Controller.UserInfo userinfo = null)
 	{
 		if (!Bets.ContainsKey(uilane)) return;
 
@@ -268,7 +268,7 @@ public class PnlBetSkillsComponent : GameObjectListComponentBase
 			CleanBetEffect();
 		}
 
-		private void SetSkillParam(PlayerSkill skill, UserInfo userinfo)
+		private void SetSkillParam(PlayerSkill skill, LANRIVEX.Controller.UserInfo userinfo)
 		{
 			Labels[eLabel.SKILL_NAME].text = skill.skillParam.oneLineSkillName;
 			Labels[eLabel.SKILL_LEVEL].text = skill.GetSkillLvString();
@@ -300,7 +300,7 @@ public class PnlBetSkillsComponent : GameObjectListComponentBase
 			Tweens[type].Play(action);
 		}
 
-		public void OpenSkill(PlayerSkill skill, UserInfo userinfo)
+		public void OpenSkill(PlayerSkill skill, LANRIVEX.Controller.UserInfo userinfo)
 		{
 			// Skill id 0 means no skill: only the empty frame is shown and the labels keep their
 			// previous values.

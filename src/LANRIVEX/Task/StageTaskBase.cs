@@ -3315,11 +3315,11 @@ namespace LANRIVEX.Task
 			return true;
 		}
 		
-		public void DispTotalPower(UserInfo userinfo, GameObject trans) {
+		public void DispTotalPower(Controller.UserInfo userinfo, GameObject trans) {
 			DispTotalPower(userinfo, trans, null);
 		}
 		
-		public void DispTotalPower(UserInfo userinfo, GameObject trans, Action<eLANETYPE> onTweenEnd) {
+		public void DispTotalPower(Controller.UserInfo userinfo, GameObject trans, Action<eLANETYPE> onTweenEnd) {
 			ushort myId = m_uiManager.addPanel("UI/Battle/Component/Pre_Grp_totalPower");
 			if (myId == 0) { return;  }
 			
