@@ -139,12 +139,12 @@ public class OptionProfileComponent : GameObjectListComponentBase
 
     public void Open()
     {
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (UInt16)MessageCommands.GUI.OPTION.OVERLAY.SET_ACTIVE, true);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, LANRIVEX.Task.OptionTask.MessageID_ChangeIsAnimatedFlag, true);
 
         InitializeUI();
         PlayAnimation(eAnimationType.Open, () =>
         {
-            G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (UInt16)MessageCommands.GUI.OPTION.OVERLAY.SET_ACTIVE, false);
+            G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, LANRIVEX.Task.OptionTask.MessageID_ChangeIsAnimatedFlag, false);
         });
         NGUITools.SetActive(modalBgCollision.gameObject, true);
     }
@@ -221,7 +221,7 @@ public class OptionProfileComponent : GameObjectListComponentBase
         nameInput.value = newUserName;
 
         LANRIVEX.Api.ApiUserName api = new LANRIVEX.Api.ApiUserName(apiReq);
-        api.m_forms["name"] = apiReq.Name;
+        api.addPostData("name", apiReq.Name);
         TriLogger.Log("name:" + apiReq.Name);
         api.Initialize(
             LANRIVEX.Tables.ApiErrorConfig.eSCREENID.OPTION_PROFILE_TOP,
@@ -300,7 +300,7 @@ public class OptionProfileComponent : GameObjectListComponentBase
 
         LANRIVEX.Api.ApiUserComment api = new LANRIVEX.Api.ApiUserComment(apiReq);
 
-        api.m_forms["comment"] = apiReq.Comment;
+        api.addPostData("comment", apiReq.Comment);
         TriLogger.Log("comment:" + apiReq.Comment);
         api.Initialize(
             LANRIVEX.Tables.ApiErrorConfig.eSCREENID.OPTION_PROFILE_TOP,
