@@ -75,6 +75,8 @@ public class SocialTests
 
 		// As a battle or the lobby asks: the chat/channel answer opens the socket, and the join packet
 		// (friend code, channel, password hash) makes the server list this player on the channel.
+		// The client's one-second send interval counts from its creation.
+		AfterSendInterval();
 		G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChatConnect, null);
 		Assert.True(Wait(() => members != null && members.Contains(me)));
 		int channel = s_server.ChatChannelOf(me);
@@ -166,6 +168,18 @@ public class SocialTests
 		G.GuildModel.SearchGuild("Wanderers", -1, -1, list => found = list, screen);
 		Assert.True(Wait(() => found != null));
 		Assert.Empty(found);
+	}
+
+	[Fact]
+	public void NotAGuildMemberAnswerClearsTheLocalGuild()
+	{
+		SignIn();
+		// The player still holds the id of a guild it was expelled from while away.
+		G.UserInfo.GuildID = s_server.CreateGuild(s_server.AddPlayer("Dave"), "Expellers");
+		bool answered = false;
+		G.GuildModel.UpdateCurrentMemberNum(codes => answered = true, LANRIVEX.Tables.ApiErrorConfig.eSCREENID.GUILD_INFO);
+		Assert.True(Wait(() => G.UserInfo.GuildID == 0));
+		Assert.False(answered);
 	}
 
 	[Fact]
