@@ -103,14 +103,14 @@ public class PnlCommandInputComponent : GameObjectListComponentBase
 
             //スキルコマンド位置
             CommandPos.Add(eCLASS.KNIGHT, new Dictionary<Damage.eSKILL_POSITION, GameObject>());
-            CommandPos[eCLASS.KNIGHT].Add(Damage.eSKILL_POSITION.BACK, objlist.FindByName("pos0"));
-            CommandPos[eCLASS.KNIGHT].Add(Damage.eSKILL_POSITION.FRONT, objlist.FindByName("pos1"));
+            CommandPos[eCLASS.KNIGHT].Add(Damage.eSKILL_POSITION.LEFT, objlist.FindByName("pos0"));
+            CommandPos[eCLASS.KNIGHT].Add(Damage.eSKILL_POSITION.RIGHT, objlist.FindByName("pos1"));
             CommandPos.Add(eCLASS.HEALER, new Dictionary<Damage.eSKILL_POSITION, GameObject>());
-            CommandPos[eCLASS.HEALER].Add(Damage.eSKILL_POSITION.BACK, objlist.FindByName("pos2"));
-            CommandPos[eCLASS.HEALER].Add(Damage.eSKILL_POSITION.FRONT, objlist.FindByName("pos3"));
+            CommandPos[eCLASS.HEALER].Add(Damage.eSKILL_POSITION.LEFT, objlist.FindByName("pos2"));
+            CommandPos[eCLASS.HEALER].Add(Damage.eSKILL_POSITION.RIGHT, objlist.FindByName("pos3"));
             CommandPos.Add(eCLASS.HUNTER, new Dictionary<Damage.eSKILL_POSITION, GameObject>());
-            CommandPos[eCLASS.HUNTER].Add(Damage.eSKILL_POSITION.BACK, objlist.FindByName("pos4"));
-            CommandPos[eCLASS.HUNTER].Add(Damage.eSKILL_POSITION.FRONT, objlist.FindByName("pos5"));
+            CommandPos[eCLASS.HUNTER].Add(Damage.eSKILL_POSITION.LEFT, objlist.FindByName("pos4"));
+            CommandPos[eCLASS.HUNTER].Add(Damage.eSKILL_POSITION.RIGHT, objlist.FindByName("pos5"));
 
 
             Tweens.Add(eAnimationType.OPEN, objlist.FindByName("tween0").GetComponent<Art_UIPlayTweens>());

@@ -11,5 +11,9 @@ namespace Damage
         INVALID = 0,
         LEFT    = 1,
         RIGHT   = 2,
+        /// <summary>
+        /// 通常攻撃（デッキから引かない）
+        /// </summary>
+        NORMAL  = 3,
     }
 }

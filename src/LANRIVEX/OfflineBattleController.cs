@@ -511,7 +511,7 @@ namespace LANRIVEX
 						continue;
 					}
 					//状態推移
-                    var conditionType = G.g_stageTask.IsBoss ? BattleCondition.Type.ENEMY : BattleCondition.Type.ENEMY_ZAKO;
+                    var conditionType = G.g_stageTask.IsBoss ? Condition.TYPE_BOSS_ATTACK : Condition.TYPE_LESSER_ATTACK;
                     // Boss stages record enemy actions as ENEMY, other stages as ENEMY_ZAKO; the
                     // lane is stored here instead of the fixed 1 used for players.
                     m_damageInfo.PushCondition((byte)conditionType, skillinfo.m_casterid, skillinfo.m_skillid, skillinfo.m_skill.MasterSkill.EffectType1, skillinfo.m_skill.MasterSkill.EffectType2, (byte)skillinfo.m_lane, skillinfo.m_group);

@@ -73,7 +73,7 @@ namespace LANRIVEX
 							return false;
 						}
 					}
-					G.g_stageTask.m_uiManager.setActive( G.g_stageTask.m_uiids[ eUIID.UI_ID_ENEMIESHP ], true );
+					G.g_stageTask.m_uiManager.setActive( G.g_stageTask.m_uiids[ eUIID.GRP_DAMAGES ], true );
 					G.g_stageTask.PlayerHpBuffGauge.SetActive(G.g_stageTask.STARTPLAYERINDEX, true);
 					G.g_stageTask.CameraChange( eCAMERAINDEX.COMMAND );
 					return true;

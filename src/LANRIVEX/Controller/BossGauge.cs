@@ -34,7 +34,7 @@ namespace LANRIVEX.Controller
 			// uiidを作成.
 			m_uiid = G.g_stageTask.m_uiManager.addGroup(
 				"UI/Battle/Component/pre_Grp_bossGauge"
-				, G.g_stageTask.m_uiManager.getTransform(G.g_stageTask.m_uiids[Task.eUIID.BATTLE])
+				, G.g_stageTask.m_uiManager.getTransform(G.g_stageTask.m_uiids[Task.eUIID.PNL_NONELAYOUT])
 				, string.Empty
 			);
 			if (m_uiid == 0) { return; }
@@ -128,7 +128,7 @@ namespace LANRIVEX.Controller
 			if(isheal == false) {
 				G.g_stageTask.m_uiManager.setFillAmount(
 					m_GameObjectList.FindByName("node0").GetComponent<UISprite>(), 
-					hpratio
+					hpratio, 0f
 				);
 				
 				//ダメージアニメーション
@@ -144,7 +144,7 @@ namespace LANRIVEX.Controller
 				} else {
 					G.g_stageTask.m_uiManager.setFillAmount(
 						m_GameObjectList.FindByName("node1").GetComponent<UISprite>(), 
-						hpratio
+						hpratio, 0f
 					);
 				}
 			} else {
@@ -165,7 +165,7 @@ namespace LANRIVEX.Controller
 				
 				G.g_stageTask.m_uiManager.setFillAmount(
 					m_GameObjectList.FindByName("node1").GetComponent<UISprite>(), 
-					hpratio
+					hpratio, 0f
 				);
 			}
 

@@ -44,7 +44,7 @@ namespace LANRIVEX.Controller
         public override void CreateGazeMarker()
         {
             m_gazeMarker = G.g_stageTask.m_uiManager.addGroup("UI/Battle/Component/Grp_GazeMarker"
-                , G.g_stageTask.m_uiManager.getTransform(G.g_stageTask.m_uiids[eUIID.UIID_BATTLECOMMON])
+                , G.g_stageTask.m_uiManager.getTransform(G.g_stageTask.m_uiids[eUIID.PNL_NONELAYOUT])
                 , string.Empty);
             m_fts = G.g_stageTask.m_uiManager.getTransform(m_gazeMarker, "Spr_circle").GetComponent<Art_FieldToScreen>();
             // The marker maps a field position to the screen, so it needs both the party's main

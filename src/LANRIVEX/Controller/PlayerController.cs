@@ -396,10 +396,10 @@ namespace LANRIVEX.Controller
 				return false;
 			if (model.IsDead())
 				return false;
-			// A boss or region part whose weakness state is MISS cannot be targeted.
-			if (model.Param.NpcType == eNPCTYPE.BOSS && enemies.m_parts[model.LocalNpcID].m_weaknessStat == eRESULT_BIT.MISS)
+			// A boss or region part whose weakness state is DEAD cannot be targeted.
+			if (model.Param.NpcType == eNPCTYPE.BOSS && enemies.m_parts[model.LocalNpcID].m_weaknessStat == eWEAKNESSSTAT.DEAD)
 				return false;
-			if (model.Param.IsRegion() && enemies.m_parts[model.LocalNpcID].m_weaknessStat == eRESULT_BIT.MISS)
+			if (model.Param.IsRegion() && enemies.m_parts[model.LocalNpcID].m_weaknessStat == eWEAKNESSSTAT.DEAD)
 				return false;
 
 			return true;

@@ -27,7 +27,7 @@ namespace LANRIVEX.Controller
             {
                 foreach (var character in player.characters.Values)
                 {
-                    var uiid = G.g_stageTask.m_uiManager.addGroup("UI/Battle/Component/pre_Grp_playerHPBuff", G.g_stageTask.m_uiids[eUIID.BATTLE], string.Empty);
+                    var uiid = G.g_stageTask.m_uiManager.addGroup("UI/Battle/Component/pre_Grp_playerHPBuff", G.g_stageTask.m_uiids[eUIID.PNL_NONELAYOUT], string.Empty);
                     if (uiid == 0)
                     {
                         return false;

@@ -136,7 +136,7 @@ namespace LANRIVEX.Controller
             for (int i = 0; i < num; ++i)
             {
                 DropItemUI du = new DropItemUI();
-                du.m_uiid = G.g_stageTask.m_uiManager.addGroup("UI/Battle/Component/pre_Grp_dropItem", G.g_stageTask.m_uiManager.getTransform(G.g_stageTask.m_uiids[Task.eUIID.GAME]), "");
+                du.m_uiid = G.g_stageTask.m_uiManager.addGroup("UI/Battle/Component/pre_Grp_dropItem", G.g_stageTask.m_uiManager.getTransform(G.g_stageTask.m_uiids[Task.eUIID.PNL_NONELAYOUT]), "");
                 du.dropVector = dropVectors[i];
                 du.curveTime = curvingTime;
 

@@ -181,16 +181,16 @@ namespace LANRIVEX.Controller
             // Default colours are entry 8 for the name and entry 11 for the outline. Below 0.3 of
             // full HP they become 10 and 13, and from 0.3 up to below 0.6 they become 9 and 12.
             // Example: 45% HP uses 9 and 12.
-            hpname = "[" + G.g_stageTask.m_colorData[8].color.RGBToHex() + "]" + name + "[" + Color.white.RGBToHex() + "]";
+            hpname = "[" + ColorX.RGBToHex(G.g_stageTask.m_colorData[8].color) + "]" + name + "[" + ColorX.RGBToHex(Color.white) + "]";
             m_GameObjectList.FindByName("text0").GetComponent<UILabel>().effectColor = G.g_stageTask.m_colorData[11].color;
             if (model.Param.LeftHpRatio() < 0.3f)
             {
-                hpname = "[" + G.g_stageTask.m_colorData[10].color.RGBToHex() + "]" + name + "[" + Color.white.RGBToHex() + "]";
+                hpname = "[" + ColorX.RGBToHex(G.g_stageTask.m_colorData[10].color) + "]" + name + "[" + ColorX.RGBToHex(Color.white) + "]";
                 m_GameObjectList.FindByName("text0").GetComponent<UILabel>().effectColor = G.g_stageTask.m_colorData[13].color;
             }
             else if (model.Param.LeftHpRatio() < 0.6f && model.Param.LeftHpRatio() >= 0.3f)
             {
-                hpname = "[" + G.g_stageTask.m_colorData[9].color.RGBToHex() + "]" + name + "[" + Color.white.RGBToHex() + "]";
+                hpname = "[" + ColorX.RGBToHex(G.g_stageTask.m_colorData[9].color) + "]" + name + "[" + ColorX.RGBToHex(Color.white) + "]";
                 m_GameObjectList.FindByName("text0").GetComponent<UILabel>().effectColor = G.g_stageTask.m_colorData[12].color;
             }
             return hpname;

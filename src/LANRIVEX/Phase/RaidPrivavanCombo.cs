@@ -295,7 +295,7 @@ namespace LANRIVEX.Phase
 		/// <summary> トリリンクコンボ発動演出 </summary>
 		void PlayPrivavanInvokeAction()
 		{
-			var id = G.g_stageTask.m_uiManager.addGroup("UI/Battle/Component/pre_Grp_PrivavanSkill3D", G.g_stageTask.m_uiids[eUIID.FOREGROUND], string.Empty);
+			var id = G.g_stageTask.m_uiManager.addGroup("UI/Battle/Component/pre_Grp_PrivavanSkill3D", G.g_stageTask.m_uiids[eUIID.GRP_DAMAGES], string.Empty);
 			G.g_stageTask.m_uiManager.setWorldPosition(id, G.g_stageTask.GetGUIPos(G.g_stageTask.m_objs[eGOBJID.WORLD_ROOT]));
 			var uiGetter = G.g_stageTask.m_uiManager.getTransform(id).GetComponent<Art_GameObjectList>();
 

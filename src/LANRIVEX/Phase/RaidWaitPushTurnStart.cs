@@ -23,7 +23,7 @@ namespace LANRIVEX.Phase
 			G.g_stageTask.m_CurrentTurnInfo.m_NowPhase = ePHASE.TURNSTART_WAIT;
 			G.g_stageTask.SendDebugString(G.g_stageTask.m_CurrentTurnInfo.m_NowPhase + ":Awake");
 
-			G.g_stageTask.m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.LOADING], true);
+			G.g_stageTask.m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], true);
 			// The turn's skill cost is added to the player's cost before the next turn's data
 			// arrives, but never on the first turn.
 			if(!G.g_stageTask.m_CurrentTurnInfo.m_IsFirstTurn)
@@ -43,7 +43,7 @@ namespace LANRIVEX.Phase
 			// turn-start push.
 			if(G.g_stageTask.m_CurrentTurnInfo.m_IsFirstTurn && G.g_stageTask.m_CurrentTurnInfo.m_IsPushFirstTurnStartReceive)
 			{
-				G.g_stageTask.m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.LOADING], false);
+				G.g_stageTask.m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], false);
 				G.g_stageTask.SendDebugString(G.g_stageTask.m_CurrentTurnInfo.m_NowPhase + ":Finished");
 				return true;
 			}
@@ -51,7 +51,7 @@ namespace LANRIVEX.Phase
 			if(!G.g_stageTask.m_CurrentTurnInfo.m_IsPushTurnStartReceive)
 				return false;
 
-			G.g_stageTask.m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.LOADING], false);
+			G.g_stageTask.m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], false);
 			G.g_stageTask.SendDebugString(G.g_stageTask.m_CurrentTurnInfo.m_NowPhase + ":Finished");
 			return true;
 		}

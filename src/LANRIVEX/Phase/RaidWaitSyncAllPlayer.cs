@@ -21,7 +21,7 @@ namespace LANRIVEX.Phase
 			G.g_stageTask.m_CurrentTurnInfo.m_NowPhase = ePHASE.SYNCALLPLAYER_WAIT;
 			G.g_stageTask.SendDebugString(G.g_stageTask.m_CurrentTurnInfo.m_NowPhase + ":Awake");
 
-			G.g_stageTask.m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.LOADING], true);
+			G.g_stageTask.m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], true);
 			// Number of seconds to wait for the next-turn push before showing a connection error.
 			waitTime = 40;
 		}
@@ -39,7 +39,7 @@ namespace LANRIVEX.Phase
 			{
 				if(G.g_stageTask.m_IsPushGameEndReceive)
 				{
-					G.g_stageTask.m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.LOADING], false);
+					G.g_stageTask.m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], false);
 					G.g_stageTask.m_fieldModel.ResetColor();
 					G.g_stageTask.ShowLoseResult();
 					G.g_stageTask.m_directionState = eDIRECTIONSTATE.LOSE;
@@ -50,7 +50,7 @@ namespace LANRIVEX.Phase
 				}
 				else if(G.g_stageTask.m_CurrentTurnInfo.m_IsPushNextTurnReceive)
 				{
-					G.g_stageTask.m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.LOADING], false);
+					G.g_stageTask.m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], false);
 					G.g_stageTask.SendDebugString(G.g_stageTask.m_CurrentTurnInfo.m_NowPhase + ":Finished");
 					return true;
 				}
@@ -65,7 +65,7 @@ namespace LANRIVEX.Phase
 				// handled here.
 				if(G.g_stageTask.m_CurrentTurnInfo.m_IsPushNextTurnReceive)
 				{
-					G.g_stageTask.m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.LOADING], false);
+					G.g_stageTask.m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], false);
 					G.g_stageTask.SendDebugString(G.g_stageTask.m_CurrentTurnInfo.m_NowPhase + ":Finished");
 					return true;
 				}

@@ -29,7 +29,7 @@ namespace LANRIVEX.Phase
 		{
 			// The enemy buff display is hidden during the boss entrance and shown again in
 			// IsFinished.
-			G.g_stageTask.m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.ENEMYBUFFCOMP], false);
+			G.g_stageTask.m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.GRP_DAMAGES], false);
 			G.dataloadManager.StartCoroutine(BossSpawn());
 		}
 
@@ -49,7 +49,7 @@ namespace LANRIVEX.Phase
 		{
 			if(IsBossSpawn)
 			{
-				G.g_stageTask.m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.ENEMYBUFFCOMP], true);
+				G.g_stageTask.m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.GRP_DAMAGES], true);
 				G.g_stageTask.PlayerHpBuffGauge.SetActive(G.g_stageTask.GetMyPlayerController().characters.Keys.ToList(), true);
 				return true;
 			}

@@ -436,7 +436,7 @@ namespace LANRIVEX.Task
 			m_effectManager.CleanUp();
 			m_spriteEffectManager.CleanUp();
 			m_enemies.CleanupTarget();
-			m_uiManager.remove(m_uiids[eUIID.COMMON]);
+			m_uiManager.remove(m_uiids[eUIID.PNL_NONELAYOUT]);
 			PlayerHpBuffGauge.CleanUp();
 			CommandInput.CleanUp();
 			BattleHeader.PlayTween(BattleHeaderComponent.eAnimationType.CLOSE);
@@ -1289,7 +1289,7 @@ namespace LANRIVEX.Task
 
 					ProtocolPushCommandDecided pushCommandDecided = new ProtocolPushCommandDecided(data);
 					//PushCommandSelectingStartを受け取れなかったら
-					if (pushCommandDecided.Position != Damage.eSKILL_POSITION.BASIC && m_CurrentTurnInfo.m_SkillButtonState != eSKILLBUTTONSTATE.DECIDED)
+					if (pushCommandDecided.Position != Damage.eSKILL_POSITION.NORMAL && m_CurrentTurnInfo.m_SkillButtonState != eSKILLBUTTONSTATE.DECIDED)
 					{
 						m_players[m_myLane].ReservedCommand(pushCommandDecided.localNpcId, pushCommandDecided.Position);
 						m_players[m_myLane].characters[pushCommandDecided.localNpcId].m_NowSkill = m_players[m_myLane].getSkill(pushCommandDecided.localNpcId, pushCommandDecided.Position);
@@ -1304,7 +1304,7 @@ namespace LANRIVEX.Task
 						TriLogger.Log("key:" + command.localNpcId + "," + player.userinfo.uilane + "," + command.skill.masterSkillId);
 						// The centre UI lane is always the local player. Its basic attack is shown
 						// as the normal-attack button, not as a reserved skill.
-						if (player.userinfo.uilane == eUILANE.CENTER && pushCommandDecided.Position == Damage.eSKILL_POSITION.BASIC)
+						if (player.userinfo.uilane == eUILANE.CENTER && pushCommandDecided.Position == Damage.eSKILL_POSITION.NORMAL)
 						{
 							CommandInput.DecidedNormalAttackSkill(new PlayerSkill(command.skill.masterSkillId, command.skill.masterItemId, command.skill.itemLevel, command.skill.evolutionStage, command.skill.skillLevel ));
 						}
@@ -1357,7 +1357,7 @@ namespace LANRIVEX.Task
 		protected override void SetWaiting()
 		{
 			BattleHeader.PlayTween(BattleHeaderComponent.eAnimationType.CLOSE);//開いてる時が問題
-			m_uiManager.setActive(m_uiids[eUIID.COMMON],false);
+			m_uiManager.setActive(m_uiids[eUIID.PNL_NONELAYOUT],false);
 			PlayerHpBuffGauge.SetActive(GetMyPlayerController().characters.Keys.ToList(),false);
 			m_uiManager.setActive (G.g_stageTask.m_uiids [eUIID.PNL_BOSSWAIT], true);
 		}
@@ -1794,7 +1794,7 @@ namespace LANRIVEX.Task
 					if (G.g_stageTask.m_CurrentTurnInfo.m_IsPushFirstTurnStartReceive)
 					{
 						SendDebugString("State:Playing FirstTurn!!");
-						m_uiManager.setActive(m_uiids[eUIID.COMMON], true);
+						m_uiManager.setActive(m_uiids[eUIID.PNL_NONELAYOUT], true);
 						PlayerHpBuffGauge.SetActive(GetMyPlayerController().characters.Keys.ToList(), true);
 						m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], false);
 						m_battle = new PhaseController(ePHASETYPE.BOSS);
@@ -1813,7 +1813,7 @@ namespace LANRIVEX.Task
 					if (G.g_stageTask.m_CurrentTurnInfo.m_IsPushNextTurnReceive)
 					{
 						SendDebugString("State:Playing NextTurn" + G.g_stageTask.m_CurrentTurnInfo.m_CurrentTurn + " Start!!");
-						m_uiManager.setActive(m_uiids[eUIID.COMMON], true);
+						m_uiManager.setActive(m_uiids[eUIID.PNL_NONELAYOUT], true);
 						PlayerHpBuffGauge.SetActive(GetMyPlayerController().characters.Keys.ToList(), true);
 						m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], false);
 						m_battle = new PhaseController(ePHASETYPE.BOSS);
@@ -1885,7 +1885,7 @@ namespace LANRIVEX.Task
 					m_uiManager.remove(m_ui_continue);
 					break;
 				case eSTAGESTATE.WAITING_FOR_OTHER_REVIVAL_START:
-					m_uiManager.setActive(m_uiids[eUIID.COMMON], false);
+					m_uiManager.setActive(m_uiids[eUIID.PNL_NONELAYOUT], false);
 					PlayerHpBuffGauge.SetActive(GetMyPlayerController().characters.Keys.ToList(), false);
 					m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], true);
 					m_stageState = eSTAGESTATE.WAITING_FOR_OTHER_REVIVAL_PUSH;
@@ -1893,7 +1893,7 @@ namespace LANRIVEX.Task
 				case eSTAGESTATE.WAITING_FOR_OTHER_REVIVAL_PUSH:
 					if (G.g_stageTask.m_CurrentTurnInfo.m_IsPushNextTurnReceive)
 					{
-						m_uiManager.setActive(m_uiids[eUIID.COMMON], true);
+						m_uiManager.setActive(m_uiids[eUIID.PNL_NONELAYOUT], true);
 						PlayerHpBuffGauge.SetActive(GetMyPlayerController().characters.Keys.ToList(), true);
 						m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], false);
 						m_stageState = eSTAGESTATE.PLAYING;

@@ -36,6 +36,7 @@ namespace LANRIVEX.Task
         public const ushort MessageID_OpenMaintenanceDialog = 10036;
         public const ushort MessageID_CloseMaintenanceDialog = 10037;
         public const ushort MessageID_MainThread = 10100;
+        public const ushort MessageID_UpdateCommonUI = 10101;
 
         public CommonUITask() : base(TaskType.CommonUI)
         {

@@ -761,7 +761,7 @@ namespace LANRIVEX.Task
 						m_trans[eTRANSID.GRP_DAMAGES],
 						GetGUIPos(m_units[targetid].GetNodeTransform(eMODELNODES.BODY).gameObject),
 						false,
-						values,"tween0",true));
+						values,"tween0",true, 0.0f));
 		}
 		
 		/// <summary>
@@ -2753,7 +2753,7 @@ namespace LANRIVEX.Task
 				m_spriteEffectManager.CleanUp();
 				// It removes BATTLE_UI without checking, so the subclass must have registered that
 				// id.
-				m_uiManager.remove(m_uiids[eUIID.BATTLE_UI]);
+				m_uiManager.remove(m_uiids[eUIID.PNL_NONELAYOUT]);
 				PlayerHpBuffGauge.CleanUp();
 				
 				this.battleResultData = new UIBattleResultData(m_result, m_stage, getNonLeaderModelList(), m_stageResult, m_args.m_isPortalMatching);
@@ -2781,7 +2781,7 @@ namespace LANRIVEX.Task
 				// リザルトが未表示の場合はステージ自体の演出や処理が先なので、待つ
 				if (resultControl == null || resultControl.IsDone) {
 					
-					G.taskScheduler.SendMessage(TaskType.CommonUI, CommonUIControlTask.MessageID_UpdateCommonUI, null);
+					G.taskScheduler.SendMessage(TaskType.CommonUI, CommonUITask.MessageID_UpdateCommonUI, null);
 					
 					bool isFirst = m_result != null && m_result.m_first;
 					eSTAGE_RESULT_TRANSITION transitionType = eSTAGE_RESULT_TRANSITION.NONE;

@@ -150,17 +150,17 @@ namespace LANRIVEX.Task {
         /// </summary>
         public override IEnumerator MoveStandbyDirection(Action action) {
             this.m_enemies.SetActivePartsSelect(false);
-            if ((this.m_uiids.ContainsKey(eUIID.BATTLE) && (this.m_uiManager.getGameObject(this.m_uiids[eUIID.BATTLE]) != null))) {
-                if (this.m_uiManager.getGameObject(this.m_uiids[eUIID.BATTLE]).activeSelf) {
+            if ((this.m_uiids.ContainsKey(eUIID.PNL_NONELAYOUT) && (this.m_uiManager.getGameObject(this.m_uiids[eUIID.PNL_NONELAYOUT]) != null))) {
+                if (this.m_uiManager.getGameObject(this.m_uiids[eUIID.PNL_NONELAYOUT]).activeSelf) {
                     // Banner children are destroyed only while the battle UI is visible. A hidden
                     // UI has no banners in flight.
-                    foreach (Transform trans in this.m_uiManager.getTransform(this.m_uiids[eUIID.BANNER])) {
+                    foreach (Transform trans in this.m_uiManager.getTransform(this.m_uiids[eUIID.PNL_NONELAYOUT])) {
                         if ((trans != null)) {
                             UnityEngine.Object.Destroy(trans.gameObject);
                         }
                     }
                 }
-                this.m_uiManager.setActive(this.m_uiids[eUIID.BATTLE], false);
+                this.m_uiManager.setActive(this.m_uiids[eUIID.PNL_NONELAYOUT], false);
             }
             // The wait is on the group list, not on a timer. Every caller must clear or drain
             // m_enemyGroupList, or this coroutine never ends. FinishCenterMessage clears it before
@@ -266,7 +266,7 @@ namespace LANRIVEX.Task {
             this.m_stageResult = eSTAGERESULT.NONE;
             this.m_effectManager.CleanUp();
             this.m_spriteEffectManager.CleanUp();
-            this.m_uiManager.remove(this.m_uiids[eUIID.BATTLE]);
+            this.m_uiManager.remove(this.m_uiids[eUIID.PNL_NONELAYOUT]);
             this.PlayerHpBuffGauge.CleanUp();
             G.g_stageTask.m_objs[eGOBJID.WORLD_ROOT].SetActive(false);
             ushort temp = this.m_uiManager.addPanel("UI/Battle/Component/pre_Pnl_Warning");
@@ -579,14 +579,14 @@ namespace LANRIVEX.Task {
             this.m_directionState = eDIRECTIONSTATE.MAP_MOVE_START;
             this.CreateLesserGroup();
             G.dataloadManager.StartCoroutine(this.MoveDirection(new Action(this.OnEndDirection)));
-            this.m_uiManager.setActive(this.m_uiids[eUIID.BATTLE], true);
+            this.m_uiManager.setActive(this.m_uiids[eUIID.PNL_NONELAYOUT], true);
             this.m_stageState = eSTAGESTATE.PLAYING;
         }
         
         private void NextBattle() {
             this.m_battle = new PhaseController(ePHASETYPE.ZAKO);
             this.m_directionState = eDIRECTIONSTATE.NONE;
-            this.m_uiManager.setActive(this.m_uiids[eUIID.BATTLE], true);
+            this.m_uiManager.setActive(this.m_uiids[eUIID.PNL_NONELAYOUT], true);
             this.PlayerHpBuffGauge.SetActive(this.GetMyPlayerController().characters.Keys.ToList<byte>(), true);
             this.m_stageState = eSTAGESTATE.PLAYING;
         }
@@ -669,7 +669,7 @@ namespace LANRIVEX.Task {
             if ((this.EncountNum > this.m_stage.lesser_battle_num)) {
                 return false;
             }
-            this.EncountNum = (this.EncountNum + 1);
+            this.EncountNum = (byte)(this.EncountNum + 1);
             if ((this.EncountNum == this.m_stage.lesser_battle_num)) {
                 this.m_enemyGroup.Enqueue(this.GetFinalLesser());
             }
@@ -743,7 +743,7 @@ namespace LANRIVEX.Task {
         /// </summary>
         public override void UpdateNextTurnInfo() {
             G.g_stageTask.m_CurrentTurnInfo.m_Random = new MersenneTwister(DateTime.Now.Millisecond);
-            G.g_stageTask.m_CurrentTurnInfo.m_CurrentTurn = (G.g_stageTask.m_CurrentTurnInfo.m_CurrentTurn + 1);
+            G.g_stageTask.m_CurrentTurnInfo.m_CurrentTurn = (byte)(G.g_stageTask.m_CurrentTurnInfo.m_CurrentTurn + 1);
             G.g_stageTask.m_CurrentTurnInfo.m_TargetButtonState = eTARGETBUTTONSTATE.NONE;
             G.g_stageTask.m_CurrentTurnInfo.m_SkillButtonState = eSKILLBUTTONSTATE.NONE;
             G.g_stageTask.m_CurrentTurnInfo.CurrentPlayerDamageNums = new Dictionary<byte, int>();
@@ -752,7 +752,7 @@ namespace LANRIVEX.Task {
             // gives 7.
             G.g_stageTask.m_CurrentTurnInfo.m_CurrentSkillCost = ((byte)(Mathf.Min((this.m_players[this.m_myLane].NowCost + 3), 10)));
             if ((G.g_stageTask.m_CurrentTurnInfo.ShuffleReloadTurn > 0)) {
-                G.g_stageTask.m_CurrentTurnInfo.ShuffleReloadTurn = (G.g_stageTask.m_CurrentTurnInfo.ShuffleReloadTurn - 1);
+                G.g_stageTask.m_CurrentTurnInfo.ShuffleReloadTurn = (byte)(G.g_stageTask.m_CurrentTurnInfo.ShuffleReloadTurn - 1);
             }
             foreach (PlayerModel character in this.m_players[this.m_myLane].characters.Values) {
                 character.SetBuffs(this.m_offlineBattleController.GetBuffs(character.LocalNpcID));

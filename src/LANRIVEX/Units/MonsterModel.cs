@@ -170,7 +170,7 @@ namespace LANRIVEX.Units
 
         void ShowUseCommand(Tables.Skill skillInfo)
         {
-            ushort icon_id = G.g_stageTask.m_uiManager.addGroup("UI/Battle/Component/pre_Grp_EnemySkill3D", G.g_stageTask.m_uiids[Task.eUIID.FreeLowIndex], System.String.Empty);
+            ushort icon_id = G.g_stageTask.m_uiManager.addGroup("UI/Battle/Component/pre_Grp_EnemySkill3D", G.g_stageTask.m_uiids[Task.eUIID.GRP_DAMAGES], System.String.Empty);
             // An ID of 0 means the UI group was not created, so nothing is shown.
             if (icon_id == 0)
             {

@@ -121,7 +121,7 @@ public class PlayerModel : UnitModel {
         this.FaceId = data.FaceCode;
         // Four slots are made, and only slot 0 is filled.
         this.EquipWeaponId = new uint[4];
-        this.EquipWeaponId[0] = items.Find((ItemInfo tmp) => tmp.Id == data.Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.WEAPON_0)).MasterItemId;
+        this.EquipWeaponId[0] = items.Find((ItemInfo tmp) => tmp.Id == data.Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.WEAPON1)).MasterItemId;
         this.HairType = eHAIRTYPE.DFLT;
         this.equipIds = data.Equipment.ViewedItemIds;
         int i = 0;
@@ -412,7 +412,7 @@ public class PlayerModel : UnitModel {
             uint hair = data.HairCode;
             uint face = data.FaceCode;
             uint[] weapon = new uint[4];
-            weapon[0] = items.Find((ItemInfo tmp) => tmp.Id == data.Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.WEAPON_0)).MasterItemId;
+            weapon[0] = items.Find((ItemInfo tmp) => tmp.Id == data.Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.WEAPON1)).MasterItemId;
             this.StartModelLoadCoroutine(this.ReplaceParts(data, body, head, hair, face, weapon));
         }
     }
@@ -571,7 +571,7 @@ public class PlayerModel : UnitModel {
     /// </summary>
     public override Transform GetNodeTransform(eMODELNODES node) {
         if (node == eMODELNODES.PROJECTILE_LAUNCH
-        ||  node == eMODELNODES.DEFAULT) {
+        ||  node == eMODELNODES.BODY) {
             Transform weapon = null;
             for (eMODELNODES type = eMODELNODES.WEAPON_SHOT1; type <= eMODELNODES.WEAPON_SHOT4; ++type) {
                 if (false == _NodeTransforms.ContainsKey(type)) continue;
@@ -719,7 +719,7 @@ public class PlayerModel : UnitModel {
     }
 
     private void ShowUseCommand(Tables.Skill skillInfo) {
-        ushort id = G.g_stageTask.m_uiManager.addGroup("UI/Battle/Component/Pre_Grp_PlayerSkill3D", G.g_stageTask.m_uiids[LANRIVEX.Task.eUIID.CHARACTER_WORLD]);//UIの追加
+        ushort id = G.g_stageTask.m_uiManager.addGroup("UI/Battle/Component/Pre_Grp_PlayerSkill3D", G.g_stageTask.m_uiids[LANRIVEX.Task.eUIID.GRP_DAMAGES]);//UIの追加
         if (id == 0) {
             return;
         }
@@ -1601,7 +1601,7 @@ public class PlayerModel : UnitModel {
 
         if (Param.IsBuff(eEFFECTTYPE.SHIELD_PERFECT))
         {
-            this.Mask = (byte)ePLAYER_MASK.SHIELD_PERFECT;
+            this.Mask = (byte)ePLAYER_MASK.SHIELD_DEFENSE;
             return G.g_stageTask.m_maskData[(int)Mask];
         }
         this.Mask = 0;
@@ -2391,18 +2391,18 @@ public class PlayerModel : UnitModel {
             }
             // The percentage depends on skill level: BASE_U32_040 below level 3, 041 for levels 3
             // to 6, 042 for levels 7 to 9, and 043 from level 10 up.
-            uint sword_tired = G.configParamHolder.Param<uint>((uint)ConfigParam.eCONFIG_PARAM.BASE_U32_040, 1);
+            uint sword_tired = G.configParamHolder.Param<uint>((uint)ConfigParamID.BASE_U32_040, 1);
             if (m_NowSkill.m_skilllv >= 10)
             {
-                sword_tired = G.configParamHolder.Param<uint>((uint)ConfigParam.eCONFIG_PARAM.BASE_U32_043, 1);
+                sword_tired = G.configParamHolder.Param<uint>((uint)ConfigParamID.BASE_U32_043, 1);
             }
             else if (m_NowSkill.m_skilllv >= 7 && m_NowSkill.m_skilllv <= 9)
             {
-                sword_tired = G.configParamHolder.Param<uint>((uint)ConfigParam.eCONFIG_PARAM.BASE_U32_042, 1);
+                sword_tired = G.configParamHolder.Param<uint>((uint)ConfigParamID.BASE_U32_042, 1);
             }
             else if (m_NowSkill.m_skilllv >= 3 && m_NowSkill.m_skilllv <= 6)
             {
-                sword_tired = G.configParamHolder.Param<uint>((uint)ConfigParam.eCONFIG_PARAM.BASE_U32_041, 1);
+                sword_tired = G.configParamHolder.Param<uint>((uint)ConfigParamID.BASE_U32_041, 1);
             }
             // The tiredness power is scaled by that percentage and rounded. For example, a power
             // of 8 at 150 gives 12. The result is then clamped to SWORDSKILL_MIN to
@@ -2411,7 +2411,7 @@ public class PlayerModel : UnitModel {
             add_tired = (byte)Mathf.Min(Mathf.Max(add_tired, SWORDSKILL_MIN), SWORDSKILL_MAX);
 
             if (G.g_stageTask.IsBoss) {
-                G.g_stageTask.PlayEffectIcon(G.g_stageTask.m_mainTarget, eEFFECTTYPE.TIREDNESS);
+                G.g_stageTask.PlayEffectIcon(G.g_stageTask.m_mainTarget, eEFFECTTYPE.TIREDNESS, false);
             }
             TriLogger.Log(
                 "[SwordSkill Add Tired]:"
@@ -2440,7 +2440,7 @@ public class PlayerModel : UnitModel {
                     if (damageinfo.m_effecttype == eEFFECTTYPE.DIRECT_DAMAGE
                     ||  damageinfo.m_effecttype == eEFFECTTYPE.CRITICAL) {
                         // アタックダウン
-                        G.g_stageTask.PlayEffectIcon(info.m_targetid, eEFFECTTYPE.DEF_DOWN);
+                        G.g_stageTask.PlayEffectIcon(info.m_targetid, eEFFECTTYPE.DEF_DOWN, false);
                         break;
                     }
                 }
@@ -2456,7 +2456,7 @@ public class PlayerModel : UnitModel {
                     if (damageinfo.m_effecttype == eEFFECTTYPE.DIRECT_DAMAGE
                     ||  damageinfo.m_effecttype == eEFFECTTYPE.CRITICAL) {
                         // 狩り立て
-                        G.g_stageTask.PlayEffectIcon(info.m_targetid, eEFFECTTYPE.TAUNT_ON);
+                        G.g_stageTask.PlayEffectIcon(info.m_targetid, eEFFECTTYPE.TAUNT_ON, false);
                         break;
                     }
                 }
@@ -2478,7 +2478,7 @@ public class PlayerModel : UnitModel {
                     foreach (var damageinfo in info.m_skilldamageinfos) {
                         if (damageinfo.m_effecttype == eEFFECTTYPE.DIRECT_DAMAGE
                         ||  damageinfo.m_effecttype == eEFFECTTYPE.CRITICAL) {
-                            G.g_stageTask.PlayEffectIcon(info.m_targetid, etype);
+                            G.g_stageTask.PlayEffectIcon(info.m_targetid, etype, false);
                             break;
                         }
                     }
@@ -2494,7 +2494,7 @@ public class PlayerModel : UnitModel {
                 foreach (var damageinfo in info.m_skilldamageinfos) {
                     if (damageinfo.m_effecttype == eEFFECTTYPE.DIRECT_HEAL) {
                         // 復癒の光
-                        G.g_stageTask.PlayEffectIcon(info.m_targetid, eEFFECTTYPE.CRITICAL_UP);
+                        G.g_stageTask.PlayEffectIcon(info.m_targetid, eEFFECTTYPE.CRITICAL_UP, false);
                         break;
                     }
                 }
@@ -2512,7 +2512,7 @@ public class PlayerModel : UnitModel {
                 foreach (var info in damages.m_skillinfos) {
                     foreach (var damageinfo in info.m_skilldamageinfos) {
                         if (damageinfo.m_effecttype == eEFFECTTYPE.HEAL_OVER_TIME) {
-                            G.g_stageTask.PlayEffectIcon(info.m_targetid, etype);
+                            G.g_stageTask.PlayEffectIcon(info.m_targetid, etype, false);
                             break;
                         }
                     }

@@ -302,7 +302,7 @@ namespace LANRIVEX.Units
         }
       }
 
-      WeaponAttacher.Detach(unitObject, weaponIds);
+      WeaponAttacher.Detach(unitObject);
 
       foreach (var equipingId in preEquipIds)
       {
