@@ -112,8 +112,8 @@ namespace LANRIVEX.Units
             // root.
             UnitObject.AddComponent<ShadowComponent>();
             ShadowComponent shadowComponent = UnitObject.GetComponent<ShadowComponent>();
-            shadowComponent.Attach(UnitObject);
-            UnitObject.transform.parent = G.g_stageTask.m_objs[Task.eGOBJID.CHARACTER].transform;
+            shadowComponent.Attach(UnitObject, 1f);
+            UnitObject.transform.parent = G.g_stageTask.m_objs[Task.eGOBJID.WORLD_ROOT].transform;
         }
 
         //読み込みプレハブをNpcから作る場合
@@ -170,7 +170,7 @@ namespace LANRIVEX.Units
 
         void ShowUseCommand(Tables.Skill skillInfo)
         {
-            ushort icon_id = G.g_stageTask.m_uiManager.addGroup("UI/Battle/Component/pre_Grp_EnemySkill3D", G.g_stageTask.m_uiids[Task.eUIID.FreeLowIndex], System.String.Empty);
+            ushort icon_id = G.g_stageTask.m_uiManager.addGroup("UI/Battle/Component/pre_Grp_EnemySkill3D", G.g_stageTask.m_uiids[Task.eUIID.GRP_DAMAGES], System.String.Empty);
             // An ID of 0 means the UI group was not created, so nothing is shown.
             if (icon_id == 0)
             {

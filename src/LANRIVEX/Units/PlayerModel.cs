@@ -38,7 +38,7 @@ public class PlayerModel : UnitModel {
     public List<uint> equipItemIds;
 
     private ushort m_GuardEffectID = 0;
-    private EffectScale m_GuardSkillScale = EffectScale._100_;
+    private EffectScale m_GuardSkillScale = EffectScale.SCALE_NORMAL;
     public PlayerSkill m_NowSkill = default(PlayerSkill);
 
     private Dictionary<eEFFECTTYPE, ushort> AbnormalEffectIds = new Dictionary<eEFFECTTYPE, ushort>();
@@ -121,7 +121,7 @@ public class PlayerModel : UnitModel {
         this.FaceId = data.FaceCode;
         // Four slots are made, and only slot 0 is filled.
         this.EquipWeaponId = new uint[4];
-        this.EquipWeaponId[0] = items.Find((ItemInfo tmp) => tmp.Id == data.Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.WEAPON_0)).MasterItemId;
+        this.EquipWeaponId[0] = items.Find((ItemInfo tmp) => tmp.Id == data.Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.WEAPON1)).MasterItemId;
         this.HairType = eHAIRTYPE.DFLT;
         this.equipIds = data.Equipment.ViewedItemIds;
         int i = 0;
@@ -412,7 +412,7 @@ public class PlayerModel : UnitModel {
             uint hair = data.HairCode;
             uint face = data.FaceCode;
             uint[] weapon = new uint[4];
-            weapon[0] = items.Find((ItemInfo tmp) => tmp.Id == data.Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.WEAPON_0)).MasterItemId;
+            weapon[0] = items.Find((ItemInfo tmp) => tmp.Id == data.Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.WEAPON1)).MasterItemId;
             this.StartModelLoadCoroutine(this.ReplaceParts(data, body, head, hair, face, weapon));
         }
     }
@@ -571,7 +571,7 @@ public class PlayerModel : UnitModel {
     /// </summary>
     public override Transform GetNodeTransform(eMODELNODES node) {
         if (node == eMODELNODES.PROJECTILE_LAUNCH
-        ||  node == eMODELNODES.DEFAULT) {
+        ||  node == eMODELNODES.BODY) {
             Transform weapon = null;
             for (eMODELNODES type = eMODELNODES.WEAPON_SHOT1; type <= eMODELNODES.WEAPON_SHOT4; ++type) {
                 if (false == _NodeTransforms.ContainsKey(type)) continue;
@@ -693,7 +693,7 @@ public class PlayerModel : UnitModel {
             }
             else
             {
-                m_motion.SetIdleMotion(eUNITMOTION.COMBOSKILL1_POSE);
+                m_motion.SetIdleMotion(eUNITMOTION.COMBOPOSE);
             }
             isCallFightingShift = false;
         }
@@ -719,7 +719,7 @@ public class PlayerModel : UnitModel {
     }
 
     private void ShowUseCommand(Tables.Skill skillInfo) {
-        ushort id = G.g_stageTask.m_uiManager.addGroup("UI/Battle/Component/Pre_Grp_PlayerSkill3D", G.g_stageTask.m_uiids[LANRIVEX.Task.eUIID.CHARACTER_WORLD]);//UIの追加
+        ushort id = G.g_stageTask.m_uiManager.addGroup("UI/Battle/Component/Pre_Grp_PlayerSkill3D", G.g_stageTask.m_uiids[LANRIVEX.Task.eUIID.GRP_DAMAGES]);//UIの追加
         if (id == 0) {
             return;
         }
@@ -979,7 +979,7 @@ public class PlayerModel : UnitModel {
             Vector3 targetpos = (Vector3)G.g_stageTask.m_arenaIntervalGroup.intervals[6].center_backL;
             // Walk sets m_walktime to 0.5, matching the 0.5 s tween, so the attack starts when the
             // move ends.
-            Walk(eUNITMOTION.WALK1, 0.5f);
+            Walk(eUNITMOTION.WALK, 0.5f);
             iTween.MoveTo(UnitObject,
                 iTween.Hash(
                     "position", targetpos,
@@ -995,7 +995,7 @@ public class PlayerModel : UnitModel {
     {
         // Turns around to walk back, then turns 180 again after the 0.5 s walk.
         UnitObject.transform.Rotate(new Vector3(.0f, 180.0f, .0f));
-        Walk(eUNITMOTION.WALK1, 0.5f);
+        Walk(eUNITMOTION.WALK, 0.5f);
         iTween.MoveTo(UnitObject,
             iTween.Hash(
                 "position", ArenaReturnPos,
@@ -1244,7 +1244,7 @@ public class PlayerModel : UnitModel {
         // A DieEffect of 0 means no death effect is showing. Rebirth removes the effect and resets
         // this field to 0.
         if (DieEffect == 0)
-            DieEffect = G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(NyIDParser.EffectIDFromString("03_006_0_2"), this, Vector3.zero, EffectScale._300_));
+            DieEffect = G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(NyIDParser.EffectIDFromString("03_006_0_2"), this, Vector3.zero, EffectScale.SCALE_L));
 
         G.g_stageTask.CharacterKnockOutCount++;
         State = eUNITSTATE.DEAD;
@@ -1482,12 +1482,12 @@ public class PlayerModel : UnitModel {
             // 同じ状態異常が来た場合は初期化する
             if (AbnormalEffectIds[effect] == 0) {
                 AbnormalEffectIds[effect] = G.g_stageTask.m_effectManager.AddEffect(new EffectArgs(
-                    effectid, this,  Vector3.zero, EffectScale._300_));
+                    effectid, this,  Vector3.zero, EffectScale.SCALE_L));
             }
         }
         else {
             AbnormalEffectIds.Add(effect, G.g_stageTask.m_effectManager.AddEffect( new EffectArgs(
-                effectid, this, Vector3.zero, EffectScale._300_)));
+                effectid, this, Vector3.zero, EffectScale.SCALE_L)));
         }
     }
 
@@ -1601,7 +1601,7 @@ public class PlayerModel : UnitModel {
 
         if (Param.IsBuff(eEFFECTTYPE.SHIELD_PERFECT))
         {
-            this.Mask = (byte)ePLAYER_MASK.SHIELD_PERFECT;
+            this.Mask = (byte)ePLAYER_MASK.SHIELD_DEFENSE;
             return G.g_stageTask.m_maskData[(int)Mask];
         }
         this.Mask = 0;
@@ -1700,7 +1700,7 @@ public class PlayerModel : UnitModel {
     private void ArenaGuardOutRotate()
     {
         GameObject posObj = new GameObject();
-        posObj.transform.parent = G.g_stageTask.m_objs[LANRIVEX.Task.eGOBJID.CAMERACONTROLLER].transform;
+        posObj.transform.parent = G.g_stageTask.m_objs[LANRIVEX.Task.eGOBJID.CAMERA_GROUP_ROOT].transform;
         posObj.transform.localPosition = ArenaReturnPos;
         posObj.transform.position += new Vector3(0, 3.63f, 0);
         UnitObject.transform.position = posObj.transform.position;
@@ -1833,7 +1833,7 @@ public class PlayerModel : UnitModel {
     }
 
     public override void Win() {
-        SetIdleMotion(eUNITMOTION.LAST_STANDING);
+        SetIdleMotion(eUNITMOTION.TIRED);
         m_motion.Play(eUNITMOTION.WIN, 0.25f);
     }
 
@@ -2391,18 +2391,18 @@ public class PlayerModel : UnitModel {
             }
             // The percentage depends on skill level: BASE_U32_040 below level 3, 041 for levels 3
             // to 6, 042 for levels 7 to 9, and 043 from level 10 up.
-            uint sword_tired = G.configParamHolder.Param<uint>((uint)ConfigParam.eCONFIG_PARAM.BASE_U32_040, 1);
+            uint sword_tired = G.configParamHolder.Param<uint>((uint)ConfigParamID.BASE_U32_040, 1);
             if (m_NowSkill.m_skilllv >= 10)
             {
-                sword_tired = G.configParamHolder.Param<uint>((uint)ConfigParam.eCONFIG_PARAM.BASE_U32_043, 1);
+                sword_tired = G.configParamHolder.Param<uint>((uint)ConfigParamID.BASE_U32_043, 1);
             }
             else if (m_NowSkill.m_skilllv >= 7 && m_NowSkill.m_skilllv <= 9)
             {
-                sword_tired = G.configParamHolder.Param<uint>((uint)ConfigParam.eCONFIG_PARAM.BASE_U32_042, 1);
+                sword_tired = G.configParamHolder.Param<uint>((uint)ConfigParamID.BASE_U32_042, 1);
             }
             else if (m_NowSkill.m_skilllv >= 3 && m_NowSkill.m_skilllv <= 6)
             {
-                sword_tired = G.configParamHolder.Param<uint>((uint)ConfigParam.eCONFIG_PARAM.BASE_U32_041, 1);
+                sword_tired = G.configParamHolder.Param<uint>((uint)ConfigParamID.BASE_U32_041, 1);
             }
             // The tiredness power is scaled by that percentage and rounded. For example, a power
             // of 8 at 150 gives 12. The result is then clamped to SWORDSKILL_MIN to
@@ -2411,7 +2411,7 @@ public class PlayerModel : UnitModel {
             add_tired = (byte)Mathf.Min(Mathf.Max(add_tired, SWORDSKILL_MIN), SWORDSKILL_MAX);
 
             if (G.g_stageTask.IsBoss) {
-                G.g_stageTask.PlayEffectIcon(G.g_stageTask.m_mainTarget, eEFFECTTYPE.TIREDNESS);
+                G.g_stageTask.PlayEffectIcon(G.g_stageTask.m_mainTarget, eEFFECTTYPE.TIREDNESS, false);
             }
             TriLogger.Log(
                 "[SwordSkill Add Tired]:"
@@ -2440,7 +2440,7 @@ public class PlayerModel : UnitModel {
                     if (damageinfo.m_effecttype == eEFFECTTYPE.DIRECT_DAMAGE
                     ||  damageinfo.m_effecttype == eEFFECTTYPE.CRITICAL) {
                         // アタックダウン
-                        G.g_stageTask.PlayEffectIcon(info.m_targetid, eEFFECTTYPE.DEF_DOWN);
+                        G.g_stageTask.PlayEffectIcon(info.m_targetid, eEFFECTTYPE.DEF_DOWN, false);
                         break;
                     }
                 }
@@ -2456,7 +2456,7 @@ public class PlayerModel : UnitModel {
                     if (damageinfo.m_effecttype == eEFFECTTYPE.DIRECT_DAMAGE
                     ||  damageinfo.m_effecttype == eEFFECTTYPE.CRITICAL) {
                         // 狩り立て
-                        G.g_stageTask.PlayEffectIcon(info.m_targetid, eEFFECTTYPE.TAUNT_ON);
+                        G.g_stageTask.PlayEffectIcon(info.m_targetid, eEFFECTTYPE.TAUNT_ON, false);
                         break;
                     }
                 }
@@ -2478,7 +2478,7 @@ public class PlayerModel : UnitModel {
                     foreach (var damageinfo in info.m_skilldamageinfos) {
                         if (damageinfo.m_effecttype == eEFFECTTYPE.DIRECT_DAMAGE
                         ||  damageinfo.m_effecttype == eEFFECTTYPE.CRITICAL) {
-                            G.g_stageTask.PlayEffectIcon(info.m_targetid, etype);
+                            G.g_stageTask.PlayEffectIcon(info.m_targetid, etype, false);
                             break;
                         }
                     }
@@ -2494,7 +2494,7 @@ public class PlayerModel : UnitModel {
                 foreach (var damageinfo in info.m_skilldamageinfos) {
                     if (damageinfo.m_effecttype == eEFFECTTYPE.DIRECT_HEAL) {
                         // 復癒の光
-                        G.g_stageTask.PlayEffectIcon(info.m_targetid, eEFFECTTYPE.CRITICAL_UP);
+                        G.g_stageTask.PlayEffectIcon(info.m_targetid, eEFFECTTYPE.CRITICAL_UP, false);
                         break;
                     }
                 }
@@ -2512,7 +2512,7 @@ public class PlayerModel : UnitModel {
                 foreach (var info in damages.m_skillinfos) {
                     foreach (var damageinfo in info.m_skilldamageinfos) {
                         if (damageinfo.m_effecttype == eEFFECTTYPE.HEAL_OVER_TIME) {
-                            G.g_stageTask.PlayEffectIcon(info.m_targetid, etype);
+                            G.g_stageTask.PlayEffectIcon(info.m_targetid, etype, false);
                             break;
                         }
                     }
@@ -2538,7 +2538,7 @@ public class PlayerModel : UnitModel {
 
     public void PlayLobbyIdle() {
         State = eUNITSTATE.WAITING;
-        SetIdleMotion(eUNITMOTION.LOBBY_IDLE);
+        SetIdleMotion(eUNITMOTION.LOBBYIDLE);
         Fighting();
     }
 }
