@@ -19,6 +19,8 @@ public class SocialTests
 	/// <summary>A new account signs in from the title, and the common master data is loaded.</summary>
 	static void SignIn()
 	{
+		// The game-server stand-in answers as the proxy from the first request on.
+		s_server.UseAsProxy();
 		Engine.Reset();
 		new GameObject("GameMainObject").AddComponent<GameMainObject>();
 		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
