@@ -54,6 +54,9 @@ public partial class GameServer
 		public int CreatedAt;
 	}
 
+	/// <summary>Gift kinds by number, as the client reads them (enum names in snake case).</summary>
+	static readonly string[] GiftTypes = { "free_cp", "gold", "item", "jewel", "stacked_item" };
+
 	// Guild ids start above the lobby chat channel ids, since a guild's chat channel is its id.
 	const int FirstGuildId = 1001;
 
@@ -588,7 +591,7 @@ public partial class GameServer
 		var messages = Me(request).Inbox.Select(gift => (object)new Dictionary<string, object>
 		{
 			{ "id", gift.Id },
-			{ "item_type", gift.ItemType },
+			{ "item_type", GiftTypes[gift.ItemType] },
 			{ "master_id", gift.MasterId == 0 ? (object)null : gift.MasterId },
 			{ "title", gift.Title },
 			{ "quantity", gift.Quantity },
