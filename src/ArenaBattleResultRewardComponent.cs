@@ -232,6 +232,17 @@ public partial class ArenaBattleResultRewardComponent : ArenaBattleResultProgres
 		}
 	}
 
+	// 回収演出: コレクター表示、アイテム回収、プレイヤーへ移動の順（skipで以降の待ちを終える）
+	IEnumerator CollectItems()
+	{
+		foreach(var step in new[]{ eANIMATION.POP_COLLECTOR, eANIMATION.COLLECTING, eANIMATION.MOVETOPLAYER })
+		{
+			var isEnd = false;
+			anim[step].Play(()=>isEnd = true);
+			yield return StartCoroutine(WaitOneFrameOrSkip(()=>isEnd));
+		}
+	}
+
 	IEnumerator WaitOK()
 	{
 		okButton.gameObject.SetActive(true);

@@ -476,11 +476,11 @@ public class ArenaTopComponent : GameObjectListComponentBase
 		character.UnitObject.transform.localRotation	= Quaternion.Euler( Vector3.zero );
 		if( isArenaOpen)
 		{
-			character.SetIdleMotion( LANRIVEX.Units.eUNITMOTION.softDefence );
+			character.SetIdleMotion( LANRIVEX.Units.eUNITMOTION.DEFENSE );
 		}
 		else
 		{
-			character.SetIdleMotion( LANRIVEX.Units.eUNITMOTION.close );
+			character.SetIdleMotion( LANRIVEX.Units.eUNITMOTION.IDLE );
 		}
 		character.Fighting();
 
@@ -499,7 +499,7 @@ public class ArenaTopComponent : GameObjectListComponentBase
 	{
 		// Requires SetMyCharacterModel to have run first, since showCharacter is dereferenced
 		// without a check.
-		ChangeLayer.Change( this.showCharacter.UnitObject, isShow ? ChangeLayer.eLAYER.DEFAULT : ChangeLayer.eLAYER.UI, true );
+		ChangeLayer.Change( this.showCharacter.UnitObject, isShow ? ChangeLayer.eLAYER.DEFAULT : ChangeLayer.eLAYER.GUI, true );
 	}
 
 	public	void	UnsetMyCharacterModel()

@@ -73,7 +73,7 @@ public class ArenaTotalPowerComponent : GameObjectListComponentBase
     /// <summary>
     /// Lanes without a panel are ignored; userinfo must not be null when the lane exists.
     /// </summary>
-    public void SetFriendUserInfo(eUILANE uilane, UserInfo userinfo)
+    public void SetFriendUserInfo(eUILANE uilane, LANRIVEX.Controller.UserInfo userinfo)
     {
         if (friends.ContainsKey(uilane) == false)
         {
@@ -86,7 +86,7 @@ public class ArenaTotalPowerComponent : GameObjectListComponentBase
     /// <summary>
     /// Same rule as the friend side, applied to the enemy panels.
     /// </summary>
-    public void SetEnemyUserInfo(eUILANE uilane, UserInfo userinfo)
+    public void SetEnemyUserInfo(eUILANE uilane, LANRIVEX.Controller.UserInfo userinfo)
     {
         if (enemies.ContainsKey(uilane) == false)
         {

@@ -36,10 +36,10 @@ public class BattleResultFriendRequestComponent : BattleResultProgressComponent
   protected override void InitializeAfterSetupGameObjectList()
   {
     var list = CurrentGameObjectList;
-    // Only PARTY0 and PARTY1 get a slot, so SetPlayer throws KeyNotFoundException for any other
+    // Only LEFT and RIGHT get a slot, so SetPlayer throws KeyNotFoundException for any other
     // uilane.
-    laneLeaderRoot.Add(eUILANE.PARTY0, new PlayerInformation(list.FindByName("node0"), list.FindByName("list0").GetComponent<Art_GameObjectList>()));
-    laneLeaderRoot.Add(eUILANE.PARTY1, new PlayerInformation(list.FindByName("node1"), list.FindByName("list1").GetComponent<Art_GameObjectList>()));
+    laneLeaderRoot.Add(eUILANE.LEFT, new PlayerInformation(list.FindByName("node0"), list.FindByName("list0").GetComponent<Art_GameObjectList>()));
+    laneLeaderRoot.Add(eUILANE.RIGHT, new PlayerInformation(list.FindByName("node1"), list.FindByName("list1").GetComponent<Art_GameObjectList>()));
   }
 
   public override void Open(UIBattleResultData resultData)
@@ -136,7 +136,7 @@ public class BattleResultFriendRequestComponent : BattleResultProgressComponent
     private GameObject requestedDummyButton;
     private UIButton requestButton;
     private UIButton detailButton;
-    private UserInfo userinfo;
+    private LANRIVEX.Controller.UserInfo userinfo;
 
     public PlayerInformation(GameObject modelRoot, Art_GameObjectList info)
     {
@@ -153,7 +153,7 @@ public class BattleResultFriendRequestComponent : BattleResultProgressComponent
       detailButton = info.FindByName("button1").GetComponent<UIButton>();
     }
 
-    public void Setup(GameObject leaderModel, PlayerModel leader, UserInfo info)
+    public void Setup(GameObject leaderModel, PlayerModel leader, LANRIVEX.Controller.UserInfo info)
     {
       ChangeLayer.Change(leaderModel, (ChangeLayer.eLAYER)modelRoot.layer, true);
       leaderModel.transform.SetParentAndReset(modelRoot.transform);
@@ -213,7 +213,7 @@ public class BattleResultFriendRequestComponent : BattleResultProgressComponent
         requestButton.gameObject.SetActive(false);
 
     var data = new CommonModalWindowData();
-    var ok = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.BACK, () =>
+    var ok = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () =>
     {
       CommonUITask.CloseModalDialog();
     });

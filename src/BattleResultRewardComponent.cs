@@ -42,7 +42,7 @@ public partial class BattleResultRewardComponent : BattleResultProgressComponent
             case "text0":
                 {
                     UILabel label = obj.obj.GetComponent<UILabel>();
-                    label.text = LANRIVEX.Tables.String.ConvertString((uint)eText.BattleResult_Reward);
+                    label.text = LANRIVEX.Tables.String.ConvertString(328732u);
                 }
                 break;
             case "node0":
@@ -114,7 +114,7 @@ public partial class BattleResultRewardComponent : BattleResultProgressComponent
 
     void onOk()
     {
-        G.audioManager.PlaySE((int)eSE_SYSTEM.GENERAL_DECIDE, eSOUNDPRIORITY.SYSTEM_SE);
+        G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_CK, eSOUNDPRIORITY.SYSTEM_SE);
         IsOk = true;
     }
 
@@ -234,7 +234,7 @@ public partial class BattleResultRewardComponent : BattleResultProgressComponent
             bool isOpened = false;
             itemBox.OpenBox(() =>
             {
-                G.audioManager.PlaySE((int)eSE_SYSTEM.DROP_BOX_OPEN, eSOUNDPRIORITY.SYSTEM_SE);
+                G.audioManager.PlaySE(1003, eSOUNDPRIORITY.SYSTEM_SE);
                 // Long tap stays locked while later boxes are still opening; the second loop
                 // unlocks all of them.
                 itemBox.LockLongTap(true);
@@ -276,7 +276,7 @@ public partial class BattleResultRewardComponent : BattleResultProgressComponent
     /// </summary>
     IEnumerator ShowPickup(UIBattleResultData resultData)
     {
-        G.audioManager.PlaySE((int)eSE_SYSTEM.POPUP_REWARD, eSOUNDPRIORITY.SYSTEM_SE);
+        G.audioManager.PlaySE(3001, eSOUNDPRIORITY.SYSTEM_SE);
         // Clears any earlier skip so the tap that skipped box opening does not also close the
         // pickup at once.
         IsSkip = false;
@@ -299,6 +299,20 @@ public partial class BattleResultRewardComponent : BattleResultProgressComponent
         foreach (var itemBox in boxList)
         {
             itemBox.LockLongTap(true);
+        }
+    }
+
+    /// <summary>
+    /// Pops the collector, gathers the opened items into it and moves it to the player, each tween
+    /// in turn; a skip ends every remaining wait.
+    /// </summary>
+    IEnumerator CollectItems()
+    {
+        foreach (var step in new[] { eANIMATION.POP_COLLECTOR, eANIMATION.COLLECTING, eANIMATION.MOVETOPLAYER })
+        {
+            bool isEnd = false;
+            anim[step].Play(() => { isEnd = true; });
+            yield return StartCoroutine(WaitOneFrameOrSkip(() => { return isEnd; }));
         }
     }
 

@@ -37,7 +37,7 @@ public class BattleResultStageClearComponent : BattleResultProgressComponent
             case "text0":
                 {
                     UILabel label = obj.obj.GetComponent<UILabel>();
-                    label.text = LANRIVEX.Tables.String.ConvertString((uint)eText.BattleResult_Reward);
+                    label.text = LANRIVEX.Tables.String.ConvertString(328732u);
                 }
                 break;
             case "label0":
@@ -300,7 +300,7 @@ public class BattleResultStageClearComponent : BattleResultProgressComponent
 
     void PlayLevelup(byte showLevel)
     {
-        G.audioManager.PlaySE((int)eSE_SYSTEM.GROW_LEVELUP, eSOUNDPRIORITY.SYSTEM_SE);
+        G.audioManager.PlaySE(1004, eSOUNDPRIORITY.SYSTEM_SE);
         lvLabel.text = showLevel.ToString();
         anim[eANIMATION.LEVELUP].Play();
     }

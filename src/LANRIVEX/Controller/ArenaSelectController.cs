@@ -324,7 +324,7 @@ namespace LANRIVEX.Controller
 
 		private void OpenArenaEntry()
 		{
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_OK, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_CK, eSOUNDPRIORITY.SYSTEM_SE);
 			arenaTopComponent.PlayTween(ArenaTopComponent.eAnimationType.CLOSE, null);
 
 			CreateArenaEntry();
@@ -338,7 +338,7 @@ namespace LANRIVEX.Controller
 			{
 				return;
 			}
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_OK, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_CK, eSOUNDPRIORITY.SYSTEM_SE);
 			//ルール確認
 			if (this.scheduleControl.ActiveArenaInfo.Exists)
 			{
@@ -352,7 +352,7 @@ namespace LANRIVEX.Controller
 
 		public void PushStore()
 		{
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_OK, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_CK, eSOUNDPRIORITY.SYSTEM_SE);
 			arenaTopComponent.PlayTween(ArenaTopComponent.eAnimationType.CLOSE, () =>
 			{
 				Task.CommonUITask.PopupSpecialStoreDialog(eSTORE_TYPE.ARENA, this.OpenArenaTop);
@@ -361,7 +361,7 @@ namespace LANRIVEX.Controller
 
 		private void PushArenaRecord()
 		{
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_OK, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_CK, eSOUNDPRIORITY.SYSTEM_SE);
 			arenaTopComponent.PlayTween(ArenaTopComponent.eAnimationType.CLOSE, () => { this.OpenArenaRecord(); });
 		}
 
@@ -389,7 +389,7 @@ namespace LANRIVEX.Controller
 
 		private void CloseArenaRecord()
 		{
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_CANCEL, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_NO, eSOUNDPRIORITY.SYSTEM_SE);
 			this.arenaRecord.Close(() =>
 			{
 				RemoveUI(this.arenaRecordUIID);
@@ -806,7 +806,7 @@ namespace LANRIVEX.Controller
 		/// </summary>
 		private void OnCheckRoomCode(string roomCode)
 		{
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_OK, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_CK, eSOUNDPRIORITY.SYSTEM_SE);
 			this.RequestArenaFindQueue(roomCode, (QueueInfo responseInfo) =>
 			{
 				this.roomCodeInputComponent.Close(null);
@@ -846,7 +846,7 @@ namespace LANRIVEX.Controller
 		#region Api_JoinQueue
 		private void OnJoinRequest()
 		{
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_OK, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_CK, eSOUNDPRIORITY.SYSTEM_SE);
 			this.RequestArenaJoinQueue(this.activeQueueInfo.Code);
 		}
 
@@ -1056,13 +1056,13 @@ namespace LANRIVEX.Controller
 
 		private void OpenEquipmentSet()
 		{
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_OK, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_CK, eSOUNDPRIORITY.SYSTEM_SE);
 			this.equipmentSetControl.Open(ApiErrorConfig.eSCREENID.ARENA);
 		}
 
 		private void OpenNorma()
 		{
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_OK, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_CK, eSOUNDPRIORITY.SYSTEM_SE);
 			this.normDialogControl.Open(arenaStageInfo);
 		}
 		#endregion Room
@@ -1159,7 +1159,7 @@ namespace LANRIVEX.Controller
 		/// </summary>
 		private void RoomStart()
 		{
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_OK, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_CK, eSOUNDPRIORITY.SYSTEM_SE);
 
 			// Readyが完了しているかチェックする
 			if (this.ExistsNotReadyMember())

@@ -16,7 +16,7 @@ namespace LANRIVEX.Phase
 		{
 			G.g_stageTask.m_CurrentTurnInfo.m_NowPhase = ePHASE.TURNSTART_WAIT;
 			G.g_stageTask.SendDebugString( G.g_stageTask.m_CurrentTurnInfo.m_NowPhase + ":Awake");
-			G.g_stageTask.m_uiManager.setActive( G.g_stageTask.m_uiids[eUIID.NETWORK_WAIT], true );
+			G.g_stageTask.m_uiManager.setActive( G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], true );
 			
 			// 初回ターンのコスト計算は、全員交代時にされているのでスキップ
 			if( !G.g_stageTask.m_CurrentTurnInfo.m_IsFirstTurn ) {
@@ -34,7 +34,7 @@ namespace LANRIVEX.Phase
 			// 初回ターン
 			if( G.g_stageTask.m_CurrentTurnInfo.m_IsFirstTurn && G.g_stageTask.m_CurrentTurnInfo.m_IsPushFirstTurnStartReceive )
 			{
-				G.g_stageTask.m_uiManager.setActive( G.g_stageTask.m_uiids[eUIID.NETWORK_WAIT], false );
+				G.g_stageTask.m_uiManager.setActive( G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], false );
 				
 				G.g_stageTask.SendDebugString( G.g_stageTask.m_CurrentTurnInfo.m_NowPhase + ":Finished");
 				
@@ -45,7 +45,7 @@ namespace LANRIVEX.Phase
 			if( !G.g_stageTask.m_CurrentTurnInfo.m_IsPushTurnStartReceive )
 				return false;
 
-			G.g_stageTask.m_uiManager.setActive( G.g_stageTask.m_uiids[eUIID.NETWORK_WAIT], false );
+			G.g_stageTask.m_uiManager.setActive( G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], false );
 			
 			G.g_stageTask.SendDebugString( G.g_stageTask.m_CurrentTurnInfo.m_NowPhase + ":Finished");
 

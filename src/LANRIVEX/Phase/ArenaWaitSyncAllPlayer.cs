@@ -17,7 +17,7 @@ namespace LANRIVEX.Phase
 		{
 			G.g_stageTask.m_CurrentTurnInfo.m_NowPhase = ePHASE.SYNCALLPLAYER_WAIT;
 			G.g_stageTask.SendDebugString( G.g_stageTask.m_CurrentTurnInfo.m_NowPhase + ":Awake");
-			G.g_stageTask.m_uiManager.setActive( G.g_stageTask.m_uiids[eUIID.NETWORK_WAIT], true );
+			G.g_stageTask.m_uiManager.setActive( G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], true );
 
 			waitTime = 40f;
 		}
@@ -32,7 +32,7 @@ namespace LANRIVEX.Phase
 			// 次ターン情報受信済み
 			if( G.g_stageTask.m_CurrentTurnInfo.m_IsPushNextTurnReceive )
 			{
-				G.g_stageTask.m_uiManager.setActive( G.g_stageTask.m_uiids[eUIID.NETWORK_WAIT], false );
+				G.g_stageTask.m_uiManager.setActive( G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], false );
 
 				G.g_stageTask.SendDebugString( G.g_stageTask.m_CurrentTurnInfo.m_NowPhase + ":Finished");
 				return true;
