@@ -258,8 +258,8 @@ namespace LANRIVEX.Controller
             }
             ShowChatUI(false);
             this.OnPushBack = this.OnArenaTopBack;
-            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.CLOSE_HEADER_GROUP, true);
-            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.CHANGE_BUTTON_TYPE, HeaderFooterTask.FooterButtonType.ArenaTop);
+            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_SetEnableReturnButton, true);
+            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButton, HeaderFooterTask.FooterButtonType.ArenaTop);
             // The player model is hidden during the open tween and shown only after it ends.
             this.arenaTopComponent.ShowPlayerModel(false);
             this.arenaTopComponent.PlayTween(ArenaTopComponent.eAnimationType.OPEN, () =>
@@ -270,7 +270,7 @@ namespace LANRIVEX.Controller
         }
         private void OnArenaTopBack()
         {
-            G.taskScheduler.PostMessage(TaskType.FOOTER_TASK, (ushort)FooterTask.FooterMessageType.SETUP_WORLD_SELECT, null);
+            G.taskScheduler.PostMessage(TaskType.QuestTask, QuestTask.MessageID_ShowLobbyTop, null);
             this.OnPushBack = null;
         }
 
@@ -423,7 +423,7 @@ namespace LANRIVEX.Controller
 
 			this.OnPushBack = this.CloseArenaEntry;
 
-			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.CLOSE_HEADER_GROUP, true);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_SetEnableReturnButton, true);
 			this.matchingTopComponent.PlayTween(ArenaMatchingTopComponent.eAnimationType.OPEN, () =>
 			{
 				this.ShowChatUI(true);
@@ -497,7 +497,7 @@ namespace LANRIVEX.Controller
 		/// </summary>
 		private void OpenFreeMatching()
 		{
-			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.SET_GAME_DOWN_RATE, null);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButtonAll, null);
 			// Queues for a free match on the active arena's boss stage. The wait screen opens only
 			// after the server returns QueueInfo, whose AutoLockInAt and LockedIn it reads.
 			this.RequestApiArenaQueue(Api.Arena.MatchingType.Free, this.arenaStageID, () =>
@@ -512,7 +512,7 @@ namespace LANRIVEX.Controller
 		/// </summary>
 		private void CloseFreeMatching()
 		{
-			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
+			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, null);
 			this.OpenArenaEntryFromFreeMatching();
 
 			this.RequestApiArenaDequeue();
@@ -714,7 +714,7 @@ namespace LANRIVEX.Controller
 		private IEnumerator WaitingStartingMember(List<ArenaMember> members)
 		{
 			this.matchingWaitingComponent.SetActiveBackButton(false);
-			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.CLOSE_HEADER_GROUP, false);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_SetEnableReturnButton, false);
 			this.matchingWaitingComponent.ChangeMode(ArenaMatchingWaitingComponent.eMODE.START);
 
 			var tweenEnd = false;
@@ -929,8 +929,8 @@ namespace LANRIVEX.Controller
 			this.roomCreateComponent.PushNorma = this.OpenNorma;
 			this.OnPushBack = this.RoomExit;
 
-			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.SET_GAME_DOWN_RATE, null);
-			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.CLOSE_HEADER_GROUP, false);
+			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButtonAll, null);
+			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_SetEnableReturnButton, false);
 			this.roomCreateComponent.PlayTween(ArenaMatchingDetailComponent.eAnimationType.OPEN, null);
 		}
 
@@ -948,7 +948,7 @@ namespace LANRIVEX.Controller
 
 				this.OpenArenaEntryFromFreeMatching();
 
-				G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
+				G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, null);
 			});
 		}
 
@@ -974,7 +974,7 @@ namespace LANRIVEX.Controller
 				//エラー時はアリーナエントリーへ戻る
 				this.OpenArenaEntryFromFreeMatching();
 
-				G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
+				G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, null);
 			});
 		}
 
@@ -1088,7 +1088,7 @@ namespace LANRIVEX.Controller
 			{
 				return;
 			}
-			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.SET_GAME_DOWN_RATE, null);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButtonAll, null);
 
 			this.roomCreate = this.uiManager.addPanel("UI/Common/Component/pre_Pnl_Arena_MatchingDetail");
 			if (this.roomCreate == 0)
@@ -1131,7 +1131,7 @@ namespace LANRIVEX.Controller
 				{
 					this.RemoveUI(this.roomCreate);
 					this.OpenArenaEntryFromFreeMatching();
-					G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
+					G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, null);
 				});
 			});
 		}
@@ -1212,7 +1212,7 @@ namespace LANRIVEX.Controller
 				//エラー時はアリーナエントリーへ戻る
 				this.OpenArenaEntryFromFreeMatching();
 
-				G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
+				G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, null);
 			});
 		}
 
@@ -1301,7 +1301,7 @@ namespace LANRIVEX.Controller
 		/// <summary>
 		/// An INVALID_API error may mean the state change did reach the server. The state is
 		/// fetched again, and the room panel is rebuilt if that succeeds; if the fetch fails, the
-		/// arena entry is shown. Errors marked IGNORED keep the current screen, and
+		/// arena entry is shown. Errors with no action (NONE) keep the current screen, and
 		/// isSendOwnerReady then stays set until a later completion clears it.
 		/// </summary>
 		private void ApiArenaChangeQueueStateError(Api.ApiBase data, ApiErrorConfig.eACTION selecedAction)
@@ -1322,7 +1322,7 @@ namespace LANRIVEX.Controller
 					this.isSendOwnerReady = false;
 				});
 			}
-			else if (selecedAction != ApiErrorConfig.eACTION.IGNORED)
+			else if (selecedAction != ApiErrorConfig.eACTION.NONE)
 			{
 				// 無視対応以外の場合はアリーナエントリーに戻る
 				this.CreateArenaEntry();
@@ -1384,7 +1384,7 @@ namespace LANRIVEX.Controller
 		/// </summary>
 		private void GotoArenaTask()
 		{
-			G.taskScheduler.SendMessage(TaskType.FOOTER_TASK, (ushort)FooterTask.FooterMessageType.PUSH_ARENA, this.activeQueueInfo);
+			G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_ArenaStart, this.activeQueueInfo);
 		}
 
 		/// <summary>
@@ -1393,8 +1393,8 @@ namespace LANRIVEX.Controller
 		/// <param name="isShow"></param>
 		private void ShowChatUI(bool isShow)
 		{
-			G.taskScheduler.SendMessage(TaskType.ChatTask, (ushort)ChatTask.ChatTaskMessageType.SET_CHAT_VISIBILITY, isShow);
-			G.taskScheduler.SendMessage(TaskType.ChatTask, (ushort)ChatTask.ChatTaskMessageType.SET_BASE_VISIBILITY, isShow);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetActiveChat, isShow);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetActiveChatLog, isShow);
 		}
 
 		//全体のポーリング通信用にコントローラー作り替え

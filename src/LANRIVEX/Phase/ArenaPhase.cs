@@ -9,6 +9,17 @@ using LANRIVEX.Controller;
 
 namespace LANRIVEX.Phase
 {
+	/// <summary>
+	/// アリーナのコマンド: the scene group (StageTaskBase.GetSkillEffectTypeToSceneGroup) that keys
+	/// ArenaDamageInfo.arenaCommands.
+	/// </summary>
+	enum eARENA_COMMAND : byte
+	{
+		BUFFHEAL = 2,
+		APRAXIA = 7,
+		ATTACK = 8,
+	}
+
 	public class ArenaCommandSelect : PhaseBase
 	{
 		private float waitTime;							// 入力する時間
