@@ -2,7 +2,9 @@
 // player's three characters, paid for with stamina), finishing its lesser waves, the result with
 // its reward (gold and exp that raise the level), the unread result that login's response_cache
 // carries until it is read, the arena list built from the clock, and the arena history tallied from
-// the arena results recorded here. State lives in memory per login code, like Quests.cs.
+// the arena results recorded here; the last arena result, with its rate and arena points (stacked
+// item pvp), waits in login's response_cache until the next login has shown it. State lives in
+// memory per login code, like Quests.cs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,6 +30,7 @@ public partial class GameServer
 		public Room Room;
 		public Dictionary<string, object> UnreadStageResult;
 		public List<ArenaRecord> ArenaRecords = new List<ArenaRecord>();
+		public Dictionary<string, object> UnreadArenaResult;
 	}
 
 	/// <summary>Exp needed for each level; the gold and exp of a win follow the stage id.</summary>
@@ -64,7 +67,14 @@ public partial class GameServer
 		return state;
 	}
 
-	/// <summary>Records an arena result for the player (the arena battle itself is not served here).</summary>
+	/// <summary>Arena points of a battle (stacked item pvp): every entry earns some, a win more.</summary>
+	const int ArenaEntryPoint = 10;
+	const int ArenaWinPoint = 20;
+
+	/// <summary>
+	/// Records an arena result for the player (the arena battle itself is not served here): the
+	/// schedule's rate moves, the arena points are paid, and the result waits unread for the next login.
+	/// </summary>
 	public void AddArenaResult(string loginCode, bool win)
 	{
 		lock (m_lock)
@@ -75,8 +85,48 @@ public partial class GameServer
 				state = new BattleState();
 				m_battles[loginCode] = state;
 			}
-			state.ArenaRecords.Add(new ArenaRecord { OrderNumber = ArenaOrderNumber(DateTimeOffset.UtcNow), Win = win });
+			int order = ArenaOrderNumber(DateTimeOffset.UtcNow);
+			int before = ArenaRate(state.ArenaRecords.Where(r => r.OrderNumber == order));
+			state.ArenaRecords.Add(new ArenaRecord { OrderNumber = order, Win = win });
+			int after = ArenaRate(state.ArenaRecords.Where(r => r.OrderNumber == order));
+
+			Progress p = PlayerProgress(loginCode);
+			int pvp = int.Parse(Constant("stacked_item.master_id.store_point.pvp"));
+			int held;
+			p.StackedItems.TryGetValue(pvp, out held);
+			p.StackedItems[pvp] = held + ArenaEntryPoint + (win ? ArenaWinPoint : 0);
+			var result = new Dictionary<string, object>
+			{
+				{ "arena_rate_before", before },
+				{ "arena_rate_after", after },
+				{ "arena_rank_before", ArenaRank(before) },
+				{ "arena_rank_after", ArenaRank(after) },
+				{ "entry_point", new Dictionary<string, object> { { "master_stacked_item_id", pvp }, { "count", ArenaEntryPoint } } },
+			};
+			if (win)
+			{
+				result["win_point"] = new Dictionary<string, object> { { "master_stacked_item_id", pvp }, { "count", ArenaWinPoint } };
+			}
+			state.UnreadArenaResult = new Dictionary<string, object>
+			{
+				{ "arena_result", result },
+				{ "win", win },
+				{ "mission_rewards", new List<object>() },
+				{ "mission_progresses", new List<object>() },
+			};
 		}
+	}
+
+	/// <summary>A schedule's rate: 1500, 20 up for a win and 20 down for a loss.</summary>
+	static int ArenaRate(IEnumerable<ArenaRecord> records)
+	{
+		return 1500 + records.Sum(r => r.Win ? 20 : -20);
+	}
+
+	/// <summary>The rank (1-5) follows the rate.</summary>
+	static int ArenaRank(int rate)
+	{
+		return Math.Max(1, Math.Min(5, (rate - 1400) / 50 + 1));
 	}
 
 	object BattleStart(Request request)
@@ -246,14 +296,25 @@ public partial class GameServer
 		return new Dictionary<string, object>();
 	}
 
-	/// <summary>login's response_cache: the stage result not yet read, if any.</summary>
+	/// <summary>
+	/// login's response_cache: the stage result not yet read, if any; else the arena result not yet
+	/// shown, which this login shows (the client has no call that reads it).
+	/// </summary>
 	Dictionary<string, object> ResponseCache(string loginCode)
 	{
 		var cache = new Dictionary<string, object>();
 		BattleState state;
-		if (loginCode != null && m_battles.TryGetValue(loginCode, out state) && state.UnreadStageResult != null)
+		if (loginCode != null && m_battles.TryGetValue(loginCode, out state))
 		{
-			cache["unread_stage_result"] = state.UnreadStageResult;
+			if (state.UnreadStageResult != null)
+			{
+				cache["unread_stage_result"] = state.UnreadStageResult;
+			}
+			else if (state.UnreadArenaResult != null)
+			{
+				cache["unread_arena_result"] = state.UnreadArenaResult;
+				state.UnreadArenaResult = null;
+			}
 		}
 		return cache;
 	}
@@ -308,12 +369,12 @@ public partial class GameServer
 		{
 			int win = schedule.Count(r => r.Win);
 			int total = schedule.Count();
-			int rate = 1500 + 20 * win - 20 * (total - win);
+			int rate = ArenaRate(schedule);
 			histories.Add(new Dictionary<string, object>
 			{
 				{ "order_number", schedule.Key },
 				{ "is_assisted", true },
-				{ "rank", Math.Max(1, Math.Min(5, (rate - 1400) / 50 + 1)) },
+				{ "rank", ArenaRank(rate) },
 				{ "ranking", 0 },
 				{ "rate", rate },
 				{ "winning_rate", (float)win * 100 / total },

@@ -59,7 +59,11 @@ public partial class GameServer
 
 	Progress PlayerProgress(Request request)
 	{
-		string loginCode = request.Header("X-OSG-LOGIN-CODE") ?? string.Empty;
+		return PlayerProgress(request.Header("X-OSG-LOGIN-CODE") ?? string.Empty);
+	}
+
+	Progress PlayerProgress(string loginCode)
+	{
 		Progress progress;
 		if (!m_progress.TryGetValue(loginCode, out progress))
 		{

@@ -1,0 +1,113 @@
+// Jobs 7 and 17 behind the expiry check: after the title's sign-in, the arena results the
+// game-server stand-in records come back as the unread-reward screen of the next login, and as the
+// arena history and records the arena menu tallies for the active schedule.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
+using LANRIVEX.Api;
+using LANRIVEX.Controller;
+using LANRIVEX.Task;
+using UnityEngine;
+using Xunit;
+
+public class ArenaTests
+{
+	static readonly GameServer s_server = TestServer.Instance;
+
+	static TitleTask StartTitle()
+	{
+		Engine.Reset();
+		new GameObject("GameMainObject").AddComponent<GameMainObject>();
+		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
+		Engine.RunFrames(10);
+		TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
+		return (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
+	}
+
+	/// <summary>The title panel's tap; the end-of-service title has no such panel, so the test taps.</summary>
+	static void TapTitle(TitleTask title)
+	{
+		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
+	}
+
+	/// <summary>A new account signs in from the title.</summary>
+	static void SignIn()
+	{
+		TitleTask title = StartTitle();
+		C.ClearUserInformation();
+		G.UserInfo.FriendCode = null;
+		TapTitle(title);
+		Assert.True(Wait(() => G.UserInfo.FriendCode != null && C.LoadUserInformation()));
+	}
+
+	/// <summary>Runs frames until the condition holds; the server answers in real time.</summary>
+	static bool Wait(Func<bool> condition)
+	{
+		DateTime until = DateTime.UtcNow.AddSeconds(15);
+		while (!condition())
+		{
+			if (DateTime.UtcNow > until) return false;
+			Engine.RunFrame();
+			Thread.Sleep(2);
+		}
+		return true;
+	}
+
+	[Fact]
+	public void ArenaResultWaitsUnreadForTheNextLogin()
+	{
+		SignIn();
+		s_server.AddArenaResult(C.loginCode, true);
+
+		// The saved account signs in again: login's response_cache carries the result, and the
+		// login task opens the arena unread-reward screen instead of the lobby.
+		G.UserInfo.FriendCode = null;
+		TapTitle(StartTitle());
+		Assert.True(Wait(() => G.taskScheduler.IsTask(TaskType.ArenaUnreadRewordTask)));
+		var task = G.taskScheduler.GetTask(TaskType.ArenaUnreadRewordTask);
+		var args = (ArenaUnreadRewordTask.EntryArgs)typeof(ArenaUnreadRewordTask).GetField("args", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(task);
+		ArenaResultData shown = args.ArenaUnreadReword;
+		Assert.True(shown.Info.IsWin);
+		Assert.Equal(1500, shown.Result.ArenaRateBefore);
+		Assert.Equal(1520, shown.Result.ArenaRateAfter);
+		Assert.Equal(10u, shown.Entry.Count);
+		Assert.Equal(20u, shown.Win.Count);
+	}
+
+	[Fact]
+	public void ArenaHistoryTalliedForTheActiveSchedule()
+	{
+		SignIn();
+		var schedule = new ArenaScheduleController();
+		bool listed = false;
+		schedule.UpdateArenaList(() => listed = true);
+		Assert.True(Wait(() => listed));
+		Assert.True(schedule.ActiveArenaInfo.IsPlayable);
+		int? order = schedule.ActiveArenaInfo.ActiveOrderNumber;
+		Assert.NotNull(order);
+
+		// A failed history call still lets the menu go on, with no record.
+		var select = new ArenaSelectController();
+		FieldInfo historyField = typeof(ArenaSelectController).GetField("arenaHistory", BindingFlags.NonPublic | BindingFlags.Instance);
+		s_server.FailNext("arena/history", 268, "arena not started");
+		bool done = false;
+		select.UpdateArenaHistory(() => done = true);
+		Assert.True(Wait(() => done));
+		Assert.Null(new ArenaRecord(order, (List<ArenaHistory>)historyField.GetValue(select)).ActiveHistory);
+
+		s_server.AddArenaResult(C.loginCode, true);
+		s_server.AddArenaResult(C.loginCode, false);
+		s_server.AddArenaResult(C.loginCode, true);
+		done = false;
+		select.UpdateArenaHistory(() => done = true);
+		Assert.True(Wait(() => done));
+		var record = new ArenaRecord(order, (List<ArenaHistory>)historyField.GetValue(select));
+		Assert.Equal(2, record.ActiveHistory.Win);
+		Assert.Equal(3, record.ActiveHistory.TotalBattleCount);
+		Assert.Equal(1520, record.ActiveHistory.Rate);
+		// The active schedule is left out of the best record and the rank counts.
+		Assert.Null(record.HiestHistory);
+		Assert.Empty(record.RankingHonorCount);
+	}
+}
