@@ -2,9 +2,10 @@
 // player's three characters, paid for with stamina), finishing its lesser waves, the result with
 // its reward (gold and exp that raise the level), the unread result that login's response_cache
 // carries until it is read, the arena list built from the clock, and the arena history tallied from
-// the arena results recorded here; the last arena result, with its rate and arena points (stacked
-// item pvp), waits in login's response_cache until the next login has shown it. State lives in
-// memory per login code, like Quests.cs.
+// the arena results recorded here; the arena queues (a free match, or a portal owner's room others
+// join by its code) that lock in three against three, NPCs filling the places; the last arena
+// result, with its rate and arena points (stacked item pvp), waits in login's response_cache until
+// the next login has shown it. State lives in memory per login code, like Quests.cs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,6 +54,16 @@ public partial class GameServer
 		Handle("battle/read_stage_result", BattleReadStageResult);
 		Handle("arena/list", ArenaList);
 		Handle("arena/history", ArenaHistory);
+		Handle("arena/queue", ArenaQueueEnter);
+		Handle("arena/match", request => QueueInfo(ArenaMatch(request)));
+		Handle("arena/matching_state", request => QueueInfo(ArenaMatch(request)));
+		Handle("arena/find_queue", request => QueueInfo(ArenaQueueByCode(request)));
+		Handle("arena/join_queue", ArenaJoinQueue);
+		Handle("arena/ready", ArenaReady);
+		Handle("arena/change_queue_state", ArenaChangeQueueState);
+		Handle("arena/dequeue", ArenaDequeue);
+		Handle("arena/dismiss", ArenaDequeue);
+		Handle("arena/force_retire", ArenaDequeue);
 	}
 
 	BattleState PlayerBattle(Request request)
@@ -383,5 +394,234 @@ public partial class GameServer
 			});
 		}
 		return new Dictionary<string, object> { { "arena_histories", histories } };
+	}
+
+	/// <summary>One arena queue; Members are the friend codes of its players, team 1.</summary>
+	class ArenaQueue
+	{
+		public int GroupId;
+		public int MasterArenaId;
+		public string Code;
+		public string Owner;
+		public bool Joinable;
+		public bool LockedIn;
+		public int AutoLockInAt;
+		public List<string> Members = new List<string>();
+		public HashSet<string> Ready = new HashSet<string>();
+	}
+
+	/// <summary>The queue each player (friend code) is in.</summary>
+	readonly Dictionary<string, ArenaQueue> m_arenaQueues = new Dictionary<string, ArenaQueue>();
+	int m_nextArenaGroupId = 1;
+
+	/// <summary>Seconds a closed queue waits for players before it locks in with NPCs.</summary>
+	public int ArenaLockInSeconds = 30;
+	/// <summary>The arena battle server's port handed out at lock-in; the battle itself is not served here.</summary>
+	public int ArenaBattlePort;
+
+	const int ArenaTeamSize = 3;
+
+	/// <summary>
+	/// A free match waits ungrouped (group 0) until its first match call; a portal owner opens a
+	/// room with a code, joinable until the owner closes it. A player already queued is an error.
+	/// </summary>
+	object ArenaQueueEnter(Request request)
+	{
+		Player me = Me(request);
+		if (m_arenaQueues.ContainsKey(me.FriendCode))
+		{
+			throw new ApiError(ErrorCode("recoverable_arena_existing"), "already in an arena queue");
+		}
+		var queue = new ArenaQueue { MasterArenaId = (int)request.Long("master_arena_id"), Owner = me.FriendCode };
+		if (request.Long("type") == 1)
+		{
+			queue.GroupId = m_nextArenaGroupId++;
+			queue.Code = queue.GroupId.ToString("D6");
+			queue.Joinable = true;
+		}
+		else
+		{
+			queue.AutoLockInAt = Now() + ArenaLockInSeconds;
+		}
+		queue.Members.Add(me.FriendCode);
+		m_arenaQueues[me.FriendCode] = queue;
+		return QueueInfo(queue);
+	}
+
+	ArenaQueue MyArenaQueue(Request request)
+	{
+		ArenaQueue queue;
+		if (!m_arenaQueues.TryGetValue(Me(request).FriendCode, out queue))
+		{
+			throw new ApiError(ErrorCode("arena_queue_broken"), "not in an arena queue");
+		}
+		return queue;
+	}
+
+	/// <summary>A free match takes its group on the first call; a closed queue past its time locks in.</summary>
+	ArenaQueue ArenaMatch(Request request)
+	{
+		ArenaQueue queue = MyArenaQueue(request);
+		if (queue.GroupId == 0)
+		{
+			queue.GroupId = m_nextArenaGroupId++;
+		}
+		if (!queue.Joinable && !queue.LockedIn && Now() >= queue.AutoLockInAt)
+		{
+			queue.LockedIn = true;
+		}
+		return queue;
+	}
+
+	ArenaQueue ArenaQueueByCode(Request request)
+	{
+		string code = request.String("queue_code");
+		ArenaQueue queue = m_arenaQueues.Values.FirstOrDefault(q => q.Code != null && q.Code == code);
+		if (queue == null)
+		{
+			throw new ApiError(ErrorCode("arena_queue_broken"), "no queue with this code");
+		}
+		return queue;
+	}
+
+	object ArenaJoinQueue(Request request)
+	{
+		Player me = Me(request);
+		ArenaQueue queue = ArenaQueueByCode(request);
+		if (!queue.Joinable || queue.Members.Count >= ArenaTeamSize)
+		{
+			throw new ApiError(ErrorCode("queue_is_full"), "queue is full");
+		}
+		if (m_arenaQueues.ContainsKey(me.FriendCode))
+		{
+			throw new ApiError(ErrorCode("recoverable_arena_existing"), "already in an arena queue");
+		}
+		queue.Members.Add(me.FriendCode);
+		m_arenaQueues[me.FriendCode] = queue;
+		return QueueInfo(queue);
+	}
+
+	object ArenaReady(Request request)
+	{
+		ArenaQueue queue = MyArenaQueue(request);
+		string me = Me(request).FriendCode;
+		if (request.Body.ContainsKey("ready") && Convert.ToBoolean(request.Body["ready"]))
+		{
+			queue.Ready.Add(me);
+		}
+		else
+		{
+			queue.Ready.Remove(me);
+		}
+		return QueueInfo(queue);
+	}
+
+	/// <summary>Only the owner opens or closes the room; closing it starts the wait for lock-in.</summary>
+	object ArenaChangeQueueState(Request request)
+	{
+		ArenaQueue queue = MyArenaQueue(request);
+		if (queue.Owner != Me(request).FriendCode)
+		{
+			throw new ApiError(ErrorCode("invalid_parameters"), "not the owner");
+		}
+		queue.Joinable = request.Body.ContainsKey("joinable") && Convert.ToBoolean(request.Body["joinable"]);
+		if (!queue.Joinable)
+		{
+			queue.AutoLockInAt = Now() + ArenaLockInSeconds;
+		}
+		return QueueInfo(queue);
+	}
+
+	/// <summary>Leaving: a member leaves alone, the owner's leaving dissolves the room.</summary>
+	object ArenaDequeue(Request request)
+	{
+		string me = Me(request).FriendCode;
+		ArenaQueue queue;
+		if (m_arenaQueues.TryGetValue(me, out queue))
+		{
+			foreach (string member in queue.Owner == me ? queue.Members.ToList() : new List<string> { me })
+			{
+				queue.Members.Remove(member);
+				m_arenaQueues.Remove(member);
+			}
+		}
+		return new Dictionary<string, object>();
+	}
+
+	/// <summary>
+	/// The queue as the client reads it; once locked in, NPCs fill both teams to three and the
+	/// battle server's address is given.
+	/// </summary>
+	Dictionary<string, object> QueueInfo(ArenaQueue queue)
+	{
+		var members = queue.Members.Select(code => ArenaMember(PlayerOf(code), queue.Ready.Contains(code), 1)).ToList();
+		var others = new List<object>();
+		if (queue.LockedIn)
+		{
+			for (int i = members.Count; i < ArenaTeamSize; i++)
+			{
+				members.Add(ArenaNpc(queue.GroupId * 10 + i, 1));
+			}
+			for (int i = 0; i < ArenaTeamSize; i++)
+			{
+				others.Add(ArenaNpc(queue.GroupId * 10 + ArenaTeamSize + i, 2));
+			}
+		}
+		var info = new Dictionary<string, object>
+		{
+			{ "group_id", queue.GroupId == 0 ? null : (object)queue.GroupId },
+			{ "master_arena_id", queue.MasterArenaId },
+			{ "code", queue.Code },
+			{ "joinable", queue.Joinable },
+			{ "locked_in", queue.LockedIn },
+			{ "members", members },
+			{ "others", others },
+			{ "auto_lock_in_at", queue.AutoLockInAt },
+			{ "owner_friend_code", queue.Owner },
+		};
+		if (queue.LockedIn)
+		{
+			info["ip_address"] = "127.0.0.1";
+			info["port"] = ArenaBattlePort;
+		}
+		return new Dictionary<string, object> { { "queue_info", info } };
+	}
+
+	object ArenaMember(Player player, bool ready, int team)
+	{
+		string loginCode = m_users.Values.Where(u => u.FriendCode == player.FriendCode).Select(u => u.LoginCode).FirstOrDefault();
+		BattleState state;
+		int order = ArenaOrderNumber(DateTimeOffset.UtcNow);
+		int rate = loginCode != null && m_battles.TryGetValue(loginCode, out state) ? ArenaRate(state.ArenaRecords.Where(r => r.OrderNumber == order)) : ArenaRate(new ArenaRecord[0]);
+		return new Dictionary<string, object>
+		{
+			{ "friend_code", player.FriendCode },
+			{ "guild_id", player.GuildId },
+			{ "name", player.Name },
+			{ "ready", ready },
+			{ "total_power", 300 * player.Level },
+			{ "level", player.Level },
+			{ "arena_rate", rate },
+			{ "arena_rank", ArenaRank(rate) },
+			{ "leader", new Dictionary<string, object> { { "job_code", player.JobCode }, { "hair_code", player.HairCode }, { "face_code", player.FaceCode } } },
+			{ "team", team },
+		};
+	}
+
+	static object ArenaNpc(int id, int team)
+	{
+		return new Dictionary<string, object>
+		{
+			{ "friend_code", "npc" + id },
+			{ "guild_id", 0 },
+			{ "name", "CPU" },
+			{ "ready", true },
+			{ "total_power", 300 },
+			{ "level", 1 },
+			{ "arena_rate", 1500 },
+			{ "arena_rank", ArenaRank(1500) },
+			{ "leader", new Dictionary<string, object> { { "job_code", id % 3 + 1 }, { "hair_code", 1 }, { "face_code", 1 } } },
+			{ "team", team },
+		};
 	}
 }
