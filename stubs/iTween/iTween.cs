@@ -38,6 +38,7 @@ public class iTween : MonoBehaviour
 	}
 
 	public static void MoveTo(GameObject target, Hashtable args) { Launch(target, args, Kind.Move); }
+	public static void MoveTo(GameObject target, Vector3 position, float time) { MoveTo(target, Hash("position", position, "time", time)); }
 	public static void RotateTo(GameObject target, Hashtable args) { Launch(target, args, Kind.Rotate); }
 	public static void RotateTo(GameObject target, Vector3 rotation, float time) { RotateTo(target, Hash("rotation", rotation, "time", time)); }
 	public static void ScaleTo(GameObject target, Hashtable args) { Launch(target, args, Kind.Scale); }

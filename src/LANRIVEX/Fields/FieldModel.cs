@@ -155,7 +155,7 @@ namespace LANRIVEX.Fields {
 		{
 			// DEFAULT and indexes past the colour table are ignored, leaving any fade in progress
 			// unchanged.
-			if ((target == eBGCOLOR.DEFAULT) || (target >= (eBGCOLOR)G.g_stageTask.m_backGroundColorData.Length))
+			if ((target == eBGCOLOR.RESET) || (target >= (eBGCOLOR)G.g_stageTask.m_backGroundColorData.Length))
 			{
 				return;
 			}

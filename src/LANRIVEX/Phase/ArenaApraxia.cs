@@ -10,7 +10,7 @@ namespace LANRIVEX.Phase
 		/// Phase only acts when the server sent commands under this key; with no entry every method
 		/// returns at once and IsFinished reports true.
 		/// </summary>
-		byte m_key = (byte)eARENA_COMMAND.APRAXIA;
+		byte m_key = StageTaskBase.ACTION_APRAXIA;
 
 		float m_commandWaitTime = 0f;
 		

@@ -7,7 +7,7 @@ namespace LANRIVEX.Phase
 {
 	public class ArenaAttack : PhaseBase
     {
-		byte m_key = (byte)eARENA_COMMAND.ATTACK;
+		byte m_key = StageTaskBase.ACTION_ATTACK;
 
 		float m_commandWaitTime = 0f;
 		float m_directionWaitTime = 0f;

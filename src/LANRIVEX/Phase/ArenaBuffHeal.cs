@@ -10,7 +10,7 @@ namespace LANRIVEX.Phase
 		/// Same pattern as the apraxia phase but with the support camera and no obelisk layer
 		/// change.
 		/// </summary>
-		byte m_key = (byte)eARENA_COMMAND.BUFFHEAL;
+		byte m_key = StageTaskBase.ACTION_BUFF_HEAL;
 
 		float m_commandWaitTime = 0f;
 		

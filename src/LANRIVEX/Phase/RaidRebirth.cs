@@ -14,7 +14,7 @@ namespace LANRIVEX.Phase {
 		/// <summary>
 		/// Only resurrection commands are played by this phase.
 		/// </summary>
-		byte m_key = ( byte )eSKILL_TYPE.RESURRECTION;
+		byte m_key = StageTaskBase.ACTION_REBIRTH;
 
 		public RaidRebirth() {
 		}

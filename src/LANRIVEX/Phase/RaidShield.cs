@@ -14,7 +14,7 @@ namespace LANRIVEX.Phase {
 		/// <summary>
 		/// Only shield commands are played by this phase.
 		/// </summary>
-		byte m_key = ( byte )eSKILL_TYPE.SHIELD;
+		byte m_key = StageTaskBase.ACTION_SHIELD;
 
 		public RaidShield() {
 		}

@@ -11,7 +11,7 @@ namespace LANRIVEX.Phase {
 	public class RaidTaunt : PhaseBase {
 
 		float m_commandWaitTime;
-		byte m_key = ( byte )eSKILL_TYPE.WONDER_ATTENTION;
+		byte m_key = StageTaskBase.ACTION_TAUNT;
 
 		public RaidTaunt() {
 		}

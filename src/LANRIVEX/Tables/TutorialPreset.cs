@@ -80,9 +80,9 @@ namespace LANRIVEX.Tables {
 
 			// A lane with no presets is left out of the dictionary, so callers must check the key
 			// before indexing.
-			if(ditPreset.Count > 0) {tutorialPresets.Add(eLANETYPE.DIT, ditPreset);}
-			if(boarPreset.Count > 0) {tutorialPresets.Add(eLANETYPE.BOAR, boarPreset);}
-			if(satPreset.Count > 0) {tutorialPresets.Add(eLANETYPE.SAT, satPreset);}
+			if(ditPreset.Count > 0) {tutorialPresets.Add(eLANETYPE.CENTER, ditPreset);}
+			if(boarPreset.Count > 0) {tutorialPresets.Add(eLANETYPE.LEFT, boarPreset);}
+			if(satPreset.Count > 0) {tutorialPresets.Add(eLANETYPE.RIGHT, satPreset);}
 
 			return tutorialPresets;
 		}

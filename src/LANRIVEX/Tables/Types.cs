@@ -90,7 +90,7 @@ namespace LANRIVEX.Tables{
 		RUSHBOAR_ANGER = 0x96,
 		/// <summary>
 		/// Effects the client names but the skill table never sends, numbered in the unused codes
-		/// 0xA0-0xDC. The runs take the values after them: CHA_ATTACKUP + 0..8, CHA_ATTACKDOWN and
+		/// 0xA0-0xE5. The runs take the values after them: CHA_ATTACKUP + 0..8, CHA_ATTACKDOWN and
 		/// CHA_DEFDOWN + 0..4, CHA_DEFUP + 0..8, and the two element runs + 0..4 (fire to dark).
 		/// </summary>
 		CHA_KAIHUKUHANGEN = 0xA0,

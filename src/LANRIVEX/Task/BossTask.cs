@@ -448,7 +448,7 @@ namespace LANRIVEX.Task
 		public override System.Collections.IEnumerator BossDieDirection(Action action)
 		{
 			var w = m_uiManager.addPanel("UI/Battle/Component/Pnl_BossDie");
-			m_uiManager._TestTweenGroupChildlenPlay(w);
+			m_uiManager._TestTweenGroupChildlenPlay(w, 0);
 			if( m_units.ContainsKey(m_mainTarget))
 			{
 				m_units[m_mainTarget].Dying();
@@ -1626,7 +1626,7 @@ namespace LANRIVEX.Task
 					// marks that it is already showing.
 					if (!m_faintEffectID.ContainsKey(m_mainTarget))
 					{
-						m_faintEffectID.Add(m_mainTarget, m_effectManager.AddEffect(new EffectArgs(4145, m_units[m_mainTarget])));
+						m_faintEffectID.Add(m_mainTarget, m_effectManager.AddEffect(new EffectArgs(4145, m_units[m_mainTarget], Vector3.zero)));
 						m_enemies.PlayFaintDirection();
 					}
 					m_fieldModel.SetTargetColor(eBGCOLOR.FAINT);
@@ -2036,7 +2036,7 @@ namespace LANRIVEX.Task
 
 					//メインのチャット用
 					BattleChatMessageArgument arg = new BattleChatMessageArgument();
-					UnitModel character = player.GetCharacterForClass(player.userinfo.leader);
+					PlayerModel character = player.GetCharacterForClass(player.userinfo.leader);
 					arg.friendCode = player.userinfo.friendcode;
 					arg.name = player.userinfo.username;
 					arg.hairCode = character.HairId;

@@ -295,7 +295,7 @@ public class TutorialBossTask : BossTask {
 
         // Sends false when the task is added, and OnReleaseEvent sends true with the same id when
         // it is released. The two calls are meant as a pair.
-        G.taskScheduler.SendMessage(TaskType.FIXED_SELECTOR, (ushort)20000, false);
+        G.taskScheduler.SendMessage(TaskType.ChatTask, (ushort)20000, false);
         G.audioManager.PlayBGM(this.m_stage.boss_bgm, 1.0f);
     }
 
@@ -305,7 +305,7 @@ public class TutorialBossTask : BossTask {
     }
 
     protected override void OnReleaseEvent() {
-        G.taskScheduler.SendMessage(TaskType.FIXED_SELECTOR, (ushort)20000, true);
+        G.taskScheduler.SendMessage(TaskType.ChatTask, (ushort)20000, true);
     }
 
     protected override void OnLateUpdateEvent() {

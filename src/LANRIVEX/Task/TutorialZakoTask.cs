@@ -517,7 +517,7 @@ namespace LANRIVEX.Task
 		{
 			//	ここのターン更新で
 			foreach(var unit in m_units.Values){
-				unit.UnitObject.ChangeMask(unit.CheckMask(true));
+				ViewLoadUtils.ChangeMask(unit.UnitObject, unit.CheckMask(true));
 
 				if(unit.IsDead()){
 					continue;

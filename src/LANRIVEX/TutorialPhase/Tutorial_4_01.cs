@@ -62,7 +62,7 @@ namespace LANRIVEX.TutorialPhase
 			case eSTATE.FADEOUT:
 				// The completion message and visited flag come only after the fade-out finishes,
 				// and cleanUp runs last.
-				G.taskScheduler.SendMessage( TaskType.TUTORIAL, 10005, null );
+				G.taskScheduler.SendMessage( TaskType.QuestTask, 10005, null );
 				G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER);
 				uiManager.cleanUp();
 				m_state = eSTATE.END; break;

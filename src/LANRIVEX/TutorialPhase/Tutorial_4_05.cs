@@ -118,7 +118,7 @@ namespace LANRIVEX.TutorialPhase
 				bgComponent.PlayTween(TutorialBgComponent.eAnimationType.CLOSE, this.OnPlayTweenFinished);
 				m_state = eSTATE.FADEOUT;break;
 			case eSTATE.FADEOUT:
-				G.taskScheduler.SendMessage( TaskType.TUTORIAL, 10004, null );
+				G.taskScheduler.SendMessage( TaskType.QuestTask, 10004, null );
 				G.TutorialFlagControl.SetVisited( G.eTUTORIALFLAG.QUEST_TO_TRAINING);
 				uiManager.cleanUp();
 				m_state = eSTATE.END; break;
@@ -172,19 +172,19 @@ namespace LANRIVEX.TutorialPhase
 				// No tween callback here, so the close animation alone never advances the state.
 				clipComponent.PlayTween(TutorialClipComponent.eAnimationType.CLOSE);
 				// Message ids 10000 to 10003 pair with the first four clips in order.
-				G.taskScheduler.SendMessage( TaskType.TUTORIAL, 10000, action );
+				G.taskScheduler.SendMessage( TaskType.QuestTask, 10000, action );
 				break;
 			case eSTATE.MESSAGE3WAIT:
 				clipComponent.PlayTween(TutorialClipComponent.eAnimationType.CLOSE);
-				G.taskScheduler.SendMessage( TaskType.TUTORIAL, 10001, action );
+				G.taskScheduler.SendMessage( TaskType.QuestTask, 10001, action );
 				break;
 			case eSTATE.MESSAGE4WAIT:
 				clipComponent.PlayTween(TutorialClipComponent.eAnimationType.CLOSE);
-				G.taskScheduler.SendMessage( TaskType.TUTORIAL, 10002, action );
+				G.taskScheduler.SendMessage( TaskType.QuestTask, 10002, action );
 				break;
 			case eSTATE.MESSAGE5WAIT:
 				clipComponent.PlayTween(TutorialClipComponent.eAnimationType.CLOSE);
-				G.taskScheduler.SendMessage( TaskType.TUTORIAL, 10003, action );
+				G.taskScheduler.SendMessage( TaskType.QuestTask, 10003, action );
 				break;
 			// The last clip closes with a callback and leads straight into the fade-out, with no
 			// task round trip.
