@@ -72,15 +72,15 @@ public class ArenaEnemyBetSkillsComponent : GameObjectListComponentBase{
 				// runs its own setup on that object.
 				scr0 = obj.obj.AddComponent<ArenaEnemyGrpBetSkillComponent>();
 				// Add throws if two children map to the same lane.
-				this.Icons.Add(LANRIVEX.Task.eUILANE.REAR,scr0);
+				this.Icons.Add(LANRIVEX.Task.eUILANE.LEFT,scr0);
 			}break;
 			case "list1":{
 				scr1 = obj.obj.AddComponent<ArenaEnemyGrpBetSkillComponent>();
-				this.Icons.Add(LANRIVEX.Task.eUILANE.MIDDLE,scr1);
+				this.Icons.Add(LANRIVEX.Task.eUILANE.CENTER,scr1);
 			}break;
 			case "list2":{
 				scr2 = obj.obj.AddComponent<ArenaEnemyGrpBetSkillComponent>();
-				this.Icons.Add(LANRIVEX.Task.eUILANE.FRONT,scr2);
+				this.Icons.Add(LANRIVEX.Task.eUILANE.RIGHT,scr2);
 			}break;
 		}
 	}

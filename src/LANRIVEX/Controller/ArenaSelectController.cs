@@ -258,8 +258,8 @@ namespace LANRIVEX.Controller
             }
             ShowChatUI(false);
             this.OnPushBack = this.OnArenaTopBack;
-            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.CLOSE_HEADER_GROUP, true);
-            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.CHANGE_BUTTON_TYPE, HeaderFooterTask.FooterButtonType.ArenaTop);
+            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_HideHeaderFooterAll, true);
+            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButton, HeaderFooterTask.FooterButtonType.ArenaTop);
             // The player model is hidden during the open tween and shown only after it ends.
             this.arenaTopComponent.ShowPlayerModel(false);
             this.arenaTopComponent.PlayTween(ArenaTopComponent.eAnimationType.OPEN, () =>
@@ -270,7 +270,7 @@ namespace LANRIVEX.Controller
         }
         private void OnArenaTopBack()
         {
-            G.taskScheduler.PostMessage(TaskType.FOOTER_TASK, (ushort)FooterTask.FooterMessageType.SETUP_WORLD_SELECT, null);
+            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToQuest, null);
             this.OnPushBack = null;
         }
 
@@ -324,7 +324,7 @@ namespace LANRIVEX.Controller
 
 		private void OpenArenaEntry()
 		{
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_OK, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_CK, eSOUNDPRIORITY.SYSTEM_SE);
 			arenaTopComponent.PlayTween(ArenaTopComponent.eAnimationType.CLOSE, null);
 
 			CreateArenaEntry();
@@ -338,7 +338,7 @@ namespace LANRIVEX.Controller
 			{
 				return;
 			}
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_OK, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_CK, eSOUNDPRIORITY.SYSTEM_SE);
 			//ルール確認
 			if (this.scheduleControl.ActiveArenaInfo.Exists)
 			{
@@ -352,7 +352,7 @@ namespace LANRIVEX.Controller
 
 		public void PushStore()
 		{
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_OK, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_CK, eSOUNDPRIORITY.SYSTEM_SE);
 			arenaTopComponent.PlayTween(ArenaTopComponent.eAnimationType.CLOSE, () =>
 			{
 				Task.CommonUITask.PopupSpecialStoreDialog(eSTORE_TYPE.ARENA, this.OpenArenaTop);
@@ -361,7 +361,7 @@ namespace LANRIVEX.Controller
 
 		private void PushArenaRecord()
 		{
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_OK, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_CK, eSOUNDPRIORITY.SYSTEM_SE);
 			arenaTopComponent.PlayTween(ArenaTopComponent.eAnimationType.CLOSE, () => { this.OpenArenaRecord(); });
 		}
 
@@ -389,7 +389,7 @@ namespace LANRIVEX.Controller
 
 		private void CloseArenaRecord()
 		{
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_CANCEL, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_NO, eSOUNDPRIORITY.SYSTEM_SE);
 			this.arenaRecord.Close(() =>
 			{
 				RemoveUI(this.arenaRecordUIID);
@@ -423,7 +423,7 @@ namespace LANRIVEX.Controller
 
 			this.OnPushBack = this.CloseArenaEntry;
 
-			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.CLOSE_HEADER_GROUP, true);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_HideHeaderFooterAll, true);
 			this.matchingTopComponent.PlayTween(ArenaMatchingTopComponent.eAnimationType.OPEN, () =>
 			{
 				this.ShowChatUI(true);
@@ -497,7 +497,7 @@ namespace LANRIVEX.Controller
 		/// </summary>
 		private void OpenFreeMatching()
 		{
-			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.SET_GAME_DOWN_RATE, null);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButtonAll, null);
 			// Queues for a free match on the active arena's boss stage. The wait screen opens only
 			// after the server returns QueueInfo, whose AutoLockInAt and LockedIn it reads.
 			this.RequestApiArenaQueue(Api.Arena.MatchingType.Free, this.arenaStageID, () =>
@@ -512,7 +512,7 @@ namespace LANRIVEX.Controller
 		/// </summary>
 		private void CloseFreeMatching()
 		{
-			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
+			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, null);
 			this.OpenArenaEntryFromFreeMatching();
 
 			this.RequestApiArenaDequeue();
@@ -714,7 +714,7 @@ namespace LANRIVEX.Controller
 		private IEnumerator WaitingStartingMember(List<ArenaMember> members)
 		{
 			this.matchingWaitingComponent.SetActiveBackButton(false);
-			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.CLOSE_HEADER_GROUP, false);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_HideHeaderFooterAll, false);
 			this.matchingWaitingComponent.ChangeMode(ArenaMatchingWaitingComponent.eMODE.START);
 
 			var tweenEnd = false;
@@ -806,7 +806,7 @@ namespace LANRIVEX.Controller
 		/// </summary>
 		private void OnCheckRoomCode(string roomCode)
 		{
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_OK, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_CK, eSOUNDPRIORITY.SYSTEM_SE);
 			this.RequestArenaFindQueue(roomCode, (QueueInfo responseInfo) =>
 			{
 				this.roomCodeInputComponent.Close(null);
@@ -846,7 +846,7 @@ namespace LANRIVEX.Controller
 		#region Api_JoinQueue
 		private void OnJoinRequest()
 		{
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_OK, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_CK, eSOUNDPRIORITY.SYSTEM_SE);
 			this.RequestArenaJoinQueue(this.activeQueueInfo.Code);
 		}
 
@@ -929,8 +929,8 @@ namespace LANRIVEX.Controller
 			this.roomCreateComponent.PushNorma = this.OpenNorma;
 			this.OnPushBack = this.RoomExit;
 
-			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.SET_GAME_DOWN_RATE, null);
-			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.CLOSE_HEADER_GROUP, false);
+			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButtonAll, null);
+			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_HideHeaderFooterAll, false);
 			this.roomCreateComponent.PlayTween(ArenaMatchingDetailComponent.eAnimationType.OPEN, null);
 		}
 
@@ -948,7 +948,7 @@ namespace LANRIVEX.Controller
 
 				this.OpenArenaEntryFromFreeMatching();
 
-				G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
+				G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, null);
 			});
 		}
 
@@ -974,7 +974,7 @@ namespace LANRIVEX.Controller
 				//エラー時はアリーナエントリーへ戻る
 				this.OpenArenaEntryFromFreeMatching();
 
-				G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
+				G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, null);
 			});
 		}
 
@@ -1056,13 +1056,13 @@ namespace LANRIVEX.Controller
 
 		private void OpenEquipmentSet()
 		{
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_OK, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_CK, eSOUNDPRIORITY.SYSTEM_SE);
 			this.equipmentSetControl.Open(ApiErrorConfig.eSCREENID.ARENA);
 		}
 
 		private void OpenNorma()
 		{
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_OK, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_CK, eSOUNDPRIORITY.SYSTEM_SE);
 			this.normDialogControl.Open(arenaStageInfo);
 		}
 		#endregion Room
@@ -1088,7 +1088,7 @@ namespace LANRIVEX.Controller
 			{
 				return;
 			}
-			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.SET_GAME_DOWN_RATE, null);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButtonAll, null);
 
 			this.roomCreate = this.uiManager.addPanel("UI/Common/Component/pre_Pnl_Arena_MatchingDetail");
 			if (this.roomCreate == 0)
@@ -1131,7 +1131,7 @@ namespace LANRIVEX.Controller
 				{
 					this.RemoveUI(this.roomCreate);
 					this.OpenArenaEntryFromFreeMatching();
-					G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
+					G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, null);
 				});
 			});
 		}
@@ -1159,7 +1159,7 @@ namespace LANRIVEX.Controller
 		/// </summary>
 		private void RoomStart()
 		{
-			G.audioManager.PlaySE((int)SoundConfig.eSE.UI_OK, eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(AUDIO.SE_UI.SE_CO_UI_TAP_BASIC_CK, eSOUNDPRIORITY.SYSTEM_SE);
 
 			// Readyが完了しているかチェックする
 			if (this.ExistsNotReadyMember())
@@ -1212,7 +1212,7 @@ namespace LANRIVEX.Controller
 				//エラー時はアリーナエントリーへ戻る
 				this.OpenArenaEntryFromFreeMatching();
 
-				G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageTable.RESET_GAME_DOWN_RATE, null);
+				G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, null);
 			});
 		}
 
@@ -1322,7 +1322,7 @@ namespace LANRIVEX.Controller
 					this.isSendOwnerReady = false;
 				});
 			}
-			else if (selecedAction != ApiErrorConfig.eACTION.IGNORED)
+			else if (selecedAction != ApiErrorConfig.eACTION.NONE)
 			{
 				// 無視対応以外の場合はアリーナエントリーに戻る
 				this.CreateArenaEntry();
@@ -1384,7 +1384,7 @@ namespace LANRIVEX.Controller
 		/// </summary>
 		private void GotoArenaTask()
 		{
-			G.taskScheduler.SendMessage(TaskType.FOOTER_TASK, (ushort)FooterTask.FooterMessageType.PUSH_ARENA, this.activeQueueInfo);
+			G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_ArenaStart, this.activeQueueInfo);
 		}
 
 		/// <summary>
@@ -1393,8 +1393,8 @@ namespace LANRIVEX.Controller
 		/// <param name="isShow"></param>
 		private void ShowChatUI(bool isShow)
 		{
-			G.taskScheduler.SendMessage(TaskType.ChatTask, (ushort)ChatTask.ChatTaskMessageType.SET_CHAT_VISIBILITY, isShow);
-			G.taskScheduler.SendMessage(TaskType.ChatTask, (ushort)ChatTask.ChatTaskMessageType.SET_BASE_VISIBILITY, isShow);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetActiveChat, isShow);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetActiveChatLog, isShow);
 		}
 
 		//全体のポーリング通信用にコントローラー作り替え

@@ -159,7 +159,7 @@ namespace LANRIVEX.Controller
 				} else {
 					G.g_stageTask.m_uiManager.setFillAmount(
 						m_GameObjectList.FindByName("node0").GetComponent<UISprite>(),
-						hpratio 
+						hpratio, 0f
 					);
 				}
 				
@@ -195,7 +195,7 @@ namespace LANRIVEX.Controller
 			} else {
 				G.g_stageTask.m_uiManager.setFillAmount(
 					m_GameObjectList.FindByName("node2").FindChild("color3").GetComponent<UISprite>(), 
-					tiredratio
+					tiredratio, 0f
 				);
 			}
 
