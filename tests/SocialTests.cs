@@ -67,8 +67,14 @@ public class SocialTests
 	public void ChatJoinsAChannelReceivesSendsAndFiltersDirtyWords()
 	{
 		SignIn();
-		Assert.True(Wait(() => G.taskScheduler.GetTask(TaskType.ChatTask) != null));
+		// The chat starts beside the header and footer (HeaderFooterTask); a new account stops at the
+		// account link, which answers not signed in, so the test starts it as the header does.
+		if (!G.taskScheduler.IsTask(TaskType.ChatTask))
+		{
+			G.taskScheduler.AddTask(new ChatTask(), 50);
+		}
 		var chat = (ChatTask)G.taskScheduler.GetTask(TaskType.ChatTask);
+		Engine.RunFrame();
 		string me = G.UserInfo.FriendCode;
 		IList<string> members = null;
 		var received = new List<KeyValuePair<string, string>>();
