@@ -44,12 +44,12 @@ namespace LANRIVEX.Controller
         public override void CreateGazeMarker()
         {
             m_gazeMarker = G.g_stageTask.m_uiManager.addGroup("UI/Battle/Component/Grp_GazeMarker"
-                , G.g_stageTask.m_uiManager.getTransform(G.g_stageTask.m_uiids[eUIID.UIID_BATTLECOMMON])
+                , G.g_stageTask.m_uiManager.getTransform(G.g_stageTask.m_uiids[eUIID.PNL_NONELAYOUT])
                 , string.Empty);
             m_fts = G.g_stageTask.m_uiManager.getTransform(m_gazeMarker, "Spr_circle").GetComponent<Art_FieldToScreen>();
             // The marker maps a field position to the screen, so it needs both the party's main
             // camera and the camera named "UICamera".
-            m_fts.gameCamera = G.g_stageTask.m_objs[eGOBJID.GOID_PARTY].transform.Find(C.CAMERAGROUP_MAINCAMERA_PATH).GetComponent<Camera>();
+            m_fts.gameCamera = G.g_stageTask.m_objs[eGOBJID.CAMERA_GROUP_ROOT].transform.Find(C.CAMERAGROUP_MAINCAMERA_PATH).GetComponent<Camera>();
             m_fts.uiCamera = GameObject.Find("UICamera").GetComponent<Camera>();
             G.g_stageTask.m_uiManager.setActive(m_gazeMarker, false);
         }
