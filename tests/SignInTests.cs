@@ -48,7 +48,8 @@ public class SignInTests
 		Assert.False(C.LoadUserInformation());
 
 		// Closing the dialog goes back to the title, where LoadTask clears the fatal state.
-		EventDelegate.Execute(OpenDialogWith("under maintenance").GetComponentsInChildren<UIButton>().First().onClick);
+		UIButton close = OpenDialogWith("under maintenance").GetComponentsInChildren<UIButton>().First(b => b.gameObject.name == "button0");
+		EventDelegate.Execute(close.onClick);
 		Assert.True(Engine.RunUntil(() => !WebRequestManager.IsEmergenceFatalApiError, 600));
 	}
 
