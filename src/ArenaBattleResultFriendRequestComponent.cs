@@ -112,7 +112,7 @@ public class ArenaBattleResultFriendRequestComponent : ArenaBattleResultProgress
         this.requestedDummyButton.SetActive(true);
         this.requestButton.gameObject.SetActive(false);
         CommonModalWindowData windowData = new CommonModalWindowData();
-        CommonModalWindowData.ButtonSetting button = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.CLOSE, delegate
+        CommonModalWindowData.ButtonSetting button = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.close, delegate
         {
           CommonUITask.CloseModalDialog();
         });
@@ -169,10 +169,10 @@ public class ArenaBattleResultFriendRequestComponent : ArenaBattleResultProgress
   protected override void InitializeAfterSetupGameObjectList()
   {
     Art_GameObjectList currentGameObjectList = this.CurrentGameObjectList;
-    // Only LANE2 and LANE3 have slots; SetPlayer for any other lane throws on the dictionary
+    // Only LEFT and RIGHT have slots; SetPlayer for any other lane throws on the dictionary
     // lookup.
-    this.laneLeaderRoot.Add(eUILANE.LANE2, new ArenaBattleResultFriendRequestComponent.PlayerInformation(currentGameObjectList.FindByName("node0"), currentGameObjectList.FindByName("list0").GetComponent<Art_GameObjectList>()));
-    this.laneLeaderRoot.Add(eUILANE.LANE3, new ArenaBattleResultFriendRequestComponent.PlayerInformation(currentGameObjectList.FindByName("node1"), currentGameObjectList.FindByName("list1").GetComponent<Art_GameObjectList>()));
+    this.laneLeaderRoot.Add(eUILANE.LEFT, new ArenaBattleResultFriendRequestComponent.PlayerInformation(currentGameObjectList.FindByName("node0"), currentGameObjectList.FindByName("list0").GetComponent<Art_GameObjectList>()));
+    this.laneLeaderRoot.Add(eUILANE.RIGHT, new ArenaBattleResultFriendRequestComponent.PlayerInformation(currentGameObjectList.FindByName("node1"), currentGameObjectList.FindByName("list1").GetComponent<Art_GameObjectList>()));
   }
 
   public override void Open(UIArenaBattleResultData resultData)

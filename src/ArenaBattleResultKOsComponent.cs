@@ -41,16 +41,16 @@ public class ArenaBattleResultKOsComponent : GameObjectListComponentBase{
 		//コンストラクタ
 		public PvPTeamGauge(Art_GameObjectList obj){
 			//PvPゲージ
-			this.Gauges.Add(BattleHeaderPvPComponent.eTeamColor.FRIEND,obj.FindByName("icon0").GetComponent<UISprite>());
+			this.Gauges.Add(BattleHeaderPvPComponent.eTeamColor.BLUE,obj.FindByName("icon0").GetComponent<UISprite>());
 			// FindByName results are used without a null check, so a missing child throws here
 			// instead of being skipped later.
-			this.Gauges.Add(BattleHeaderPvPComponent.eTeamColor.ENEMY,obj.FindByName("icon1").GetComponent<UISprite>());
+			this.Gauges.Add(BattleHeaderPvPComponent.eTeamColor.RED,obj.FindByName("icon1").GetComponent<UISprite>());
 			//PvPゲージテキスト
-			this.GaugeLabels.Add(BattleHeaderPvPComponent.eTeamColor.FRIEND,obj.FindByName("text0").GetComponent<UILabel>());
-			this.GaugeLabels.Add(BattleHeaderPvPComponent.eTeamColor.ENEMY,obj.FindByName("text1").GetComponent<UILabel>());
+			this.GaugeLabels.Add(BattleHeaderPvPComponent.eTeamColor.BLUE,obj.FindByName("text0").GetComponent<UILabel>());
+			this.GaugeLabels.Add(BattleHeaderPvPComponent.eTeamColor.RED,obj.FindByName("text1").GetComponent<UILabel>());
 			//リザルトスプライト
-			this.Results.Add(BattleHeaderPvPComponent.eTeamColor.FRIEND,obj.FindByName("icon2").GetComponent<UISprite>());
-			this.Results.Add(BattleHeaderPvPComponent.eTeamColor.ENEMY,obj.FindByName("icon3").GetComponent<UISprite>());
+			this.Results.Add(BattleHeaderPvPComponent.eTeamColor.BLUE,obj.FindByName("icon2").GetComponent<UISprite>());
+			this.Results.Add(BattleHeaderPvPComponent.eTeamColor.RED,obj.FindByName("icon3").GetComponent<UISprite>());
 		}
 		//PvPゲージ
 		public void SetGauge(BattleHeaderPvPComponent.eTeamColor team,float gauge){
@@ -148,16 +148,16 @@ public class ArenaBattleResultKOsComponent : GameObjectListComponentBase{
 			//ラベル
 			//-----------------------------------------------
 			case "label0":{
-				this.Dies.Add(BattleHeaderPvPComponent.eTeamColor.FRIEND,obj.obj.GetComponent<UILabel>());
+				this.Dies.Add(BattleHeaderPvPComponent.eTeamColor.BLUE,obj.obj.GetComponent<UILabel>());
 			}break;
 			case "label1":{
-				this.Dies.Add(BattleHeaderPvPComponent.eTeamColor.ENEMY,obj.obj.GetComponent<UILabel>());
+				this.Dies.Add(BattleHeaderPvPComponent.eTeamColor.RED,obj.obj.GetComponent<UILabel>());
 			}break;
 			case "label2":{
-				this.Damages.Add(BattleHeaderPvPComponent.eTeamColor.FRIEND,obj.obj.GetComponent<UILabel>());
+				this.Damages.Add(BattleHeaderPvPComponent.eTeamColor.BLUE,obj.obj.GetComponent<UILabel>());
 			}break;
 			case "label3":{
-				this.Damages.Add(BattleHeaderPvPComponent.eTeamColor.ENEMY,obj.obj.GetComponent<UILabel>());
+				this.Damages.Add(BattleHeaderPvPComponent.eTeamColor.RED,obj.obj.GetComponent<UILabel>());
 			}break;
 		}
 	}

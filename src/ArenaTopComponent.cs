@@ -499,7 +499,7 @@ public class ArenaTopComponent : GameObjectListComponentBase
 	{
 		// Requires SetMyCharacterModel to have run first, since showCharacter is dereferenced
 		// without a check.
-		ChangeLayer.Change( this.showCharacter.UnitObject, isShow ? ChangeLayer.eLAYER.DEFAULT : ChangeLayer.eLAYER.UI, true );
+		ChangeLayer.Change( this.showCharacter.UnitObject, isShow ? ChangeLayer.eLAYER.DEFAULT : ChangeLayer.eLAYER.GUI, true );
 	}
 
 	public	void	UnsetMyCharacterModel()

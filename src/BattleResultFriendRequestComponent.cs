@@ -38,8 +38,8 @@ public class BattleResultFriendRequestComponent : BattleResultProgressComponent
     var list = CurrentGameObjectList;
     // Only PARTY0 and PARTY1 get a slot, so SetPlayer throws KeyNotFoundException for any other
     // uilane.
-    laneLeaderRoot.Add(eUILANE.PARTY0, new PlayerInformation(list.FindByName("node0"), list.FindByName("list0").GetComponent<Art_GameObjectList>()));
-    laneLeaderRoot.Add(eUILANE.PARTY1, new PlayerInformation(list.FindByName("node1"), list.FindByName("list1").GetComponent<Art_GameObjectList>()));
+    laneLeaderRoot.Add(eUILANE.LEFT, new PlayerInformation(list.FindByName("node0"), list.FindByName("list0").GetComponent<Art_GameObjectList>()));
+    laneLeaderRoot.Add(eUILANE.RIGHT, new PlayerInformation(list.FindByName("node1"), list.FindByName("list1").GetComponent<Art_GameObjectList>()));
   }
 
   public override void Open(UIBattleResultData resultData)
@@ -213,7 +213,7 @@ public class BattleResultFriendRequestComponent : BattleResultProgressComponent
         requestButton.gameObject.SetActive(false);
 
     var data = new CommonModalWindowData();
-    var ok = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.BACK, () =>
+    var ok = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () =>
     {
       CommonUITask.CloseModalDialog();
     });

@@ -33,7 +33,7 @@ namespace LANRIVEX.Phase {
 		private void FinishFaintChance() {
 			isFinishFaintChance = true;
 
-			if ( G.g_stageTask.m_CurrentTurnInfo.m_IsFaintOccurred && G.g_stageTask.m_CurrentTurnInfo.m_FaintScene == StageTaskBase.ACTION_GUARD.GUARD ) {
+			if ( G.g_stageTask.m_CurrentTurnInfo.m_IsFaintOccurred && G.g_stageTask.m_CurrentTurnInfo.m_FaintScene == StageTaskBase.ACTION_GUARD ) {
 				G.g_stageTask.CameraChange( eCAMERAINDEX.FAINT_SUCCESS );
 				G.g_stageTask.m_units[ G.g_stageTask.m_mainTarget ].StartFaint();
 				G.g_stageTask.m_enemies.InstantUpdateBossTired( G.g_stageTask.m_units[ G.g_stageTask.m_mainTarget ].Param.LeftTiredRatio() );
@@ -59,7 +59,7 @@ namespace LANRIVEX.Phase {
 			waitTime = 0f;
 
 			// スキップ気絶の対象なので、この演出には入らない
-			if ( G.g_stageTask.m_CurrentTurnInfo.m_IsFaintOccurred && G.g_stageTask.m_CurrentTurnInfo.m_FaintScene != StageTaskBase.ACTION_GUARD.GUARD ) {
+			if ( G.g_stageTask.m_CurrentTurnInfo.m_IsFaintOccurred && G.g_stageTask.m_CurrentTurnInfo.m_FaintScene != StageTaskBase.ACTION_GUARD ) {
 				return;
 			}
 
@@ -106,7 +106,7 @@ namespace LANRIVEX.Phase {
 
 			if ( this.waitTime <= 0f ) {
 				// スキップ気絶の対象なので、この演出には入らない
-				if ( G.g_stageTask.m_CurrentTurnInfo.m_IsFaintOccurred && G.g_stageTask.m_CurrentTurnInfo.m_FaintScene != StageTaskBase.ACTION_GUARD.GUARD ) {
+				if ( G.g_stageTask.m_CurrentTurnInfo.m_IsFaintOccurred && G.g_stageTask.m_CurrentTurnInfo.m_FaintScene != StageTaskBase.ACTION_GUARD ) {
 					return true;
 				}
 

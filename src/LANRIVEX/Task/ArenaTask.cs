@@ -1064,14 +1064,14 @@ namespace LANRIVEX.Task
             if(m_args.m_isBattleProgress)
             {
                 ProtocolArenaRequestRejoinRoom rejoinRequest = new ProtocolArenaRequestRejoinRoom();
-                rejoinRequest.friendCode = uint.Parse(G.UserInfo.FriendCode);
+                rejoinRequest.friendCode = G.UserInfo.FriendCode;
                 rejoinRequest.groupId = (uint)m_args.m_arenaGroupId;
                 m_pear.Send(rejoinRequest);
             }
             else
             {
                 ProtocolArenaRequestJoinRoom joinRoomRequest = new ProtocolArenaRequestJoinRoom();
-                joinRoomRequest.friendCode = uint.Parse(G.UserInfo.FriendCode);
+                joinRoomRequest.friendCode = G.UserInfo.FriendCode;
                 joinRoomRequest.groupId = (uint)m_args.m_arenaGroupId;
                 m_pear.Send(joinRoomRequest);
             }
@@ -3059,7 +3059,7 @@ namespace LANRIVEX.Task
 		protected override void RejoinRequest()
 		{
 			var rejoinRequest = new ProtocolArenaRequestRejoinRoom();
-			rejoinRequest.friendCode = uint.Parse(G.UserInfo.FriendCode);
+			rejoinRequest.friendCode = G.UserInfo.FriendCode;
 			rejoinRequest.groupId = (uint) m_args.m_arenaGroupId;
 			m_pear.Send(rejoinRequest);
 

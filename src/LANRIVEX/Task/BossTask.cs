@@ -947,7 +947,7 @@ namespace LANRIVEX.Task
 					// The faint flag from the join response is forced to false. Joining therefore
 					// never replays a faint that happened before this client entered.
 					joinResponse.enemyInfo.faintOccurred = false;
-					if (joinResponse.Result == ProtocolResponseJoinRoom.eRESULT.OK)
+					if (joinResponse.Result == ProtocolResponseJoinRoom.eResponseLogin.RESPONSE_JOIN_ROOM_SUCCESS)
 					{
 						m_JoinRoomInfo = new JoinRoomInfo(joinResponse);
 						TriLogger.Log("ResponseJoinRoom Success:" + joinResponse.result);
@@ -1626,7 +1626,7 @@ namespace LANRIVEX.Task
 					// marks that it is already showing.
 					if (!m_faintEffectID.ContainsKey(m_mainTarget))
 					{
-						m_faintEffectID.Add(m_mainTarget, m_effectManager.AddEffect(new EffectArgs(4145, m_units[m_mainTarget], Vector3.zero)));
+						m_faintEffectID.Add(m_mainTarget, m_effectManager.AddEffect(new EffectArgs(4145, m_units[m_mainTarget], UnityEngine.Vector3.zero)));
 						m_enemies.PlayFaintDirection();
 					}
 					m_fieldModel.SetTargetColor(eBGCOLOR.FAINT);
