@@ -42,4 +42,24 @@ using UnityEngine;
             return null;
         }
 
-    }
+        /// <summary>
+        /// 名前で子孫のTransformを探す(深さ優先、見つからなければnull)
+        /// </summary>
+        public static Transform FindChildTransformByName(this GameObject current, string name)
+        {
+            foreach (Transform child in current.transform)
+            {
+                if (child.name == name)
+                {
+                    return child;
+                }
+                Transform found = child.gameObject.FindChildTransformByName(name);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+}

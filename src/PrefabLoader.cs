@@ -50,7 +50,7 @@ public class PrefabLoader
     return camera;
   }
   /// <summary>
-  /// Instantiates a resource and parents it under the stage's PLAYERSTATPOS object when there is
+  /// Instantiates a resource and parents it under the stage's camera group root when there is
   /// one; otherwise it is left at the scene root.
   /// </summary>
   static GameObject instantiateOnCameraGroup(string resourceName)
@@ -60,13 +60,13 @@ public class PrefabLoader
     if (G.g_stageTask == null)
       return go;
 
-    if (!G.g_stageTask.m_objs.ContainsKey(eGOBJID.PLAYERSTATPOS))
+    if (!G.g_stageTask.m_objs.ContainsKey(eGOBJID.CAMERA_GROUP_ROOT))
       return go;
 
-    if (G.g_stageTask.m_objs[eGOBJID.PLAYERSTATPOS] == null)
+    if (G.g_stageTask.m_objs[eGOBJID.CAMERA_GROUP_ROOT] == null)
       return go;
 
-    go.transform.parent = G.g_stageTask.m_objs[eGOBJID.PLAYERSTATPOS].transform;
+    go.transform.parent = G.g_stageTask.m_objs[eGOBJID.CAMERA_GROUP_ROOT].transform;
     return go;
   }
   public static Art_CameraInfoStages loadCameraGroup(ushort cameraGroupId)
