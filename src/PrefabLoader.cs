@@ -50,7 +50,7 @@ public class PrefabLoader
     return camera;
   }
   /// <summary>
-  /// Instantiates a resource and parents it under the stage's PLAYERSTATPOS object when there is
+  /// Instantiates a resource and parents it under the stage's camera group root when there is
   /// one; otherwise it is left at the scene root.
   /// </summary>
   static GameObject instantiateOnCameraGroup(string resourceName)
