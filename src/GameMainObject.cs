@@ -30,6 +30,7 @@ public class GameMainObject : MonoBehaviour
 		() => { var words = new ParamHolder<uint>(); words.LoadFromCSV("ngwordnamingdata"); G.namingDirtyWordManager = new DirtyWordManager(); G.namingDirtyWordManager.Initialize(words); },
 		() => { G.stageDataHolder = StageData.LoadFromCSV(); },
 		() => { G.areaParamHolder = AreaData.LoadFromCsv(); },
+		() => { G.arenaDataHolder = ArenaData.LoadFromCSV(); G.arenaRankDataHolder = ArenaRankData.LoadFromCsv(); },
 		() => { G.missionDataHolder = Mission.LoadFromCsv(); },
 		() => { G.scenarioDataHolder = Scenario.LoadFromCsv(); },
 		() => { G.scenarioTimingDataHolder = ScenarioTiming.LoadFromCsv(); },

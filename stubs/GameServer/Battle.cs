@@ -134,10 +134,10 @@ public partial class GameServer
 		return 1500 + records.Sum(r => r.Win ? 20 : -20);
 	}
 
-	/// <summary>The rank (1-5) follows the rate.</summary>
+	/// <summary>The rank follows the rate, 1 the highest: 1600 and up, 1550, 1500, 1450, then 5 (arenarank.csv).</summary>
 	static int ArenaRank(int rate)
 	{
-		return Math.Max(1, Math.Min(5, (rate - 1400) / 50 + 1));
+		return Math.Max(1, Math.Min(5, 5 - (rate - 1400) / 50));
 	}
 
 	object BattleStart(Request request)
@@ -370,7 +370,7 @@ public partial class GameServer
 
 	/// <summary>
 	/// One entry per schedule the player fought in: wins, battles, the win rate and a rate that moves
-	/// 20 up for a win and 20 down for a loss from 1500; the rank (1-5) follows the rate.
+	/// 20 up for a win and 20 down for a loss from 1500; the rank follows the rate.
 	/// </summary>
 	object ArenaHistory(Request request)
 	{
