@@ -11,6 +11,16 @@ namespace LANRIVEX
         /// </summary>
         public class Scenario
 		{
+			/// <summary>
+			/// シナリオに登場するチュートリアルの仲間キャラクター（バトルでのLocalNpcID: 左レーン4-6、右レーン7-9）
+			/// </summary>
+			public enum ePLAYER_CID : byte
+			{
+				kakuduka_jounin = 4,
+				kakuduka_doctor = 5,
+				kakuduka_jumper = 7,
+			}
+
 			// NOTE: 状態 or タイミング
 			// 立ち絵・背景 -> 0, テキストスクロール中 -> 1, テキスト停止後
 			public enum eSCREEN_EFFECT_PLAY : byte

@@ -74,7 +74,7 @@ namespace LANRIVEX
 						}
 					}
 					G.g_stageTask.m_uiManager.setActive( G.g_stageTask.m_uiids[ eUIID.GRP_DAMAGES ], true );
-					G.g_stageTask.PlayerHpBuffGauge.SetActive(G.g_stageTask.STARTPLAYERINDEX, true);
+					G.g_stageTask.PlayerHpBuffGauge.SetActive(Constant.KNIGHT_LOCAL_NPCID, true);
 					G.g_stageTask.CameraChange( eCAMERAINDEX.COMMAND );
 					return true;
 				}
@@ -383,7 +383,7 @@ namespace LANRIVEX
 				G.g_stageTask.m_enemies.UpdatePartsButton( G.g_stageTask.m_enemyGroupList );
 
 				//プレイヤーHPを非表示
-				G.g_stageTask.PlayerHpBuffGauge.SetActive(G.g_stageTask.STARTPLAYERINDEX, false);
+				G.g_stageTask.PlayerHpBuffGauge.SetActive(Constant.KNIGHT_LOCAL_NPCID, false);
 
 				//全タップ生成
 				m_uialltap = G.g_stageTask.m_uiManager.addPanel("UI/Tutorial/Component/pre_Pnl_Tutorial_tapAll");
@@ -533,7 +533,7 @@ namespace LANRIVEX
 					// The skill is actually entered only through the arrow tap in MESSAGE4WAIT.
 					// The SKILL1 slot on the RIGHT position has to match where the
 					// ClipModel_2_04_03 arrow is drawn.
-					G.g_stageTask.OnPushCommand(Controller.CommandInputController.eSLOTNO.SKILL1,Damage.eSKILL_POSITION.RIGHT);
+					G.g_stageTask.OnPushCommand(Constant.KNIGHT_LOCAL_NPCID,Damage.eSKILL_POSITION.RIGHT);
 					clipComponent.PlayTween(TutorialClipComponent.eAnimationType.CLOSE,OnPlayTweenFinished);
 					m_state = eSTATE.MESSAGE4OUT;
 					break;
@@ -665,7 +665,7 @@ namespace LANRIVEX
 					// Command input is closed before the player HP gauge is shown again, which
 					// undoes the hide done by Tutorial_2_03_4.
 					G.g_stageTask.CommandInput.EndCommandInput(null);
-					G.g_stageTask.PlayerHpBuffGauge.SetActive(G.g_stageTask.STARTPLAYERINDEX, true);
+					G.g_stageTask.PlayerHpBuffGauge.SetActive(Constant.KNIGHT_LOCAL_NPCID, true);
 					G.g_stageTask.m_uiManager.remove(m_uialltap);
 					G.g_stageTask.m_uiManager.remove(m_uimessage);
 					G.g_stageTask.m_uiManager.remove(m_uibg);

@@ -67,6 +67,15 @@ namespace LANRIVEX.Task {
 		LoadingUITask,
 		CompanyTask,
 		ProfileCardTask,
+		PROCESS_HIGHT,
+	}
+
+	/// <summary>
+	/// PROCESS_HIGHT宛てのメッセージID
+	/// </summary>
+	public enum TaskHighId : ushort
+	{
+		OBSERBER,
 	}
 
 

@@ -170,9 +170,9 @@ namespace LANRIVEX.TutorialPhase
 				//チュートリアルが消えたタイミングでコマンド入力画面が開く
 				G.g_stageTask.m_players[G.g_stageTask.m_myLane].ExecGeneralCommand();
 				G.g_stageTask.CommandInput.EndCommandInput();
-				G.g_stageTask.PlayerHpBuffGauge.SetActive((byte)LANE_NO.LEFT, true);
-				G.g_stageTask.PlayerHpBuffGauge.SetActive((byte)LANE_NO.CENTER, true);
-				G.g_stageTask.PlayerHpBuffGauge.SetActive((byte)LANE_NO.RIGHT, true);
+				G.g_stageTask.PlayerHpBuffGauge.SetActive((byte)Units.eLANETYPE.LEFT, true);
+				G.g_stageTask.PlayerHpBuffGauge.SetActive((byte)Units.eLANETYPE.CENTER, true);
+				G.g_stageTask.PlayerHpBuffGauge.SetActive((byte)Units.eLANETYPE.RIGHT, true);
 				G.g_stageTask.m_uiManager.remove(m_uialltap);
                 G.g_stageTask.m_uiManager.remove(m_uimessage);
                 G.g_stageTask.m_uiManager.remove(m_uibg);

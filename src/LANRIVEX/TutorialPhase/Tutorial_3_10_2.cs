@@ -74,9 +74,9 @@ namespace LANRIVEX.TutorialPhase
 			// the main target take part in the cutin.
 			G.g_stageTask.m_DamageInfo.m_privavanDamage = new Dictionary<byte, Task.PrivavanDamage>();
 			G.g_stageTask.m_DamageInfo.m_privavanCasters = new List<byte>();
-			G.g_stageTask.m_DamageInfo.m_privavanCasters.Add( (byte)Tutorial.Scenario.ePLAYER_CID.kakuduka_doctor );
-			G.g_stageTask.m_DamageInfo.m_privavanCasters.Add( (byte)Tutorial.Scenario.ePLAYER_CID.kakuduka_jounin );
-			G.g_stageTask.m_DamageInfo.m_privavanCasters.Add( (byte)Tutorial.Scenario.ePLAYER_CID.kakuduka_jumper );
+			G.g_stageTask.m_DamageInfo.m_privavanCasters.Add( (byte)Tables.Scenario.ePLAYER_CID.kakuduka_doctor );
+			G.g_stageTask.m_DamageInfo.m_privavanCasters.Add( (byte)Tables.Scenario.ePLAYER_CID.kakuduka_jounin );
+			G.g_stageTask.m_DamageInfo.m_privavanCasters.Add( (byte)Tables.Scenario.ePLAYER_CID.kakuduka_jumper );
 			
 			Task.PrivavanDamage privavanDamage = new Task.PrivavanDamage();
 			// Damage is fixed at 99999 so the scripted finishing strike always lands as one large
