@@ -16,11 +16,18 @@ public class SocialTests
 {
 	static readonly GameServer s_server = TestServer.Instance;
 
-	/// <summary>A new account signs in from the title, and the common master data is loaded.</summary>
+	/// <summary>
+	/// A new account signs in from the title, and the common master data is loaded; a session
+	/// still signed in serves the tests that follow.
+	/// </summary>
 	static void SignIn()
 	{
 		// The game-server stand-in answers as the proxy from the first request on.
 		s_server.UseAsProxy();
+		if (GameMainObject.GetInstance() && G.UserInfo.FriendCode != null && G.chatDirtyWordManager != null)
+		{
+			return;
+		}
 		Engine.Reset();
 		new GameObject("GameMainObject").AddComponent<GameMainObject>();
 		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
