@@ -30,6 +30,7 @@ public class GameMainObject : MonoBehaviour
 		() => { var words = new ParamHolder<uint>(); words.LoadFromCSV("ngwordnamingdata"); G.namingDirtyWordManager = new DirtyWordManager(); G.namingDirtyWordManager.Initialize(words); },
 		() => { G.stageDataHolder = StageData.LoadFromCSV(); },
 		() => { G.areaParamHolder = AreaData.LoadFromCsv(); },
+		() => { G.arenaDataHolder = ArenaData.LoadFromCSV(); G.arenaRankDataHolder = ArenaRankData.LoadFromCsv(); },
 		() => { G.missionDataHolder = Mission.LoadFromCsv(); },
 		() => { G.scenarioDataHolder = Scenario.LoadFromCsv(); },
 		() => { G.scenarioTimingDataHolder = ScenarioTiming.LoadFromCsv(); },
@@ -59,6 +60,11 @@ public class GameMainObject : MonoBehaviour
 			MainCameraGroup = new GameObject("MainCameraGroup");
 			MainCameraGroup.transform.SetParent(transform, false);
 		}
+		// The scene's audio object, its mixer set before it wakes.
+		var audio = new GameObject("AudioManager");
+		audio.SetActive(false);
+		audio.AddComponent<AudioManager>().m_Mixer = Resources.Load<UnityEngine.Audio.AudioMixer>("AudioMixer");
+		audio.SetActive(true);
 		m_UIManager = new UIManager();
 		Registry.Initialize();
 		WebRequestManager.Setup(gameObject);

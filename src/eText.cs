@@ -1,13 +1,12 @@
 /// <summary>
-/// 文字列ID(リザルトのレベルアップ表示)。
-/// The string table these index is not part of the code; no caller names their ids, so they are
-/// numbered in listed order.
+/// 文言テーブル(G.stringsParamHolder / LANRIVEX.Tables.String)のID（バトルリザルト）
 /// </summary>
 public enum eText : uint
 {
-	BattleResult_000,
-	BattleResult_001,
-	BattleResult_002,
-	BattleResult_003,
-	BattleResult_004,
+	BattleResult_000 = 330000,	///< 変化の区切り（例: 「→」）
+	BattleResult_001 = 330001,	///< レベルアップの行末
+	BattleResult_002 = 330002,	///< スタミナ最大値の行頭
+	BattleResult_003 = 330003,	///< スタミナ最大値の行末
+	BattleResult_004 = 330004,	///< スタミナ全回復
+	BattleResult_Reward = 330005,	///< 報酬の見出し
 }
