@@ -36,7 +36,7 @@ public class BattleResultFriendRequestComponent : BattleResultProgressComponent
   protected override void InitializeAfterSetupGameObjectList()
   {
     var list = CurrentGameObjectList;
-    // Only PARTY0 and PARTY1 get a slot, so SetPlayer throws KeyNotFoundException for any other
+    // Only LEFT and RIGHT get a slot, so SetPlayer throws KeyNotFoundException for any other
     // uilane.
     laneLeaderRoot.Add(eUILANE.LEFT, new PlayerInformation(list.FindByName("node0"), list.FindByName("list0").GetComponent<Art_GameObjectList>()));
     laneLeaderRoot.Add(eUILANE.RIGHT, new PlayerInformation(list.FindByName("node1"), list.FindByName("list1").GetComponent<Art_GameObjectList>()));

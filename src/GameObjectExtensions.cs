@@ -43,7 +43,7 @@ using UnityEngine;
         }
 
         /// <summary>
-        /// 名前で子孫のTransformを探す(深さ優先、見つからなければnull)
+        /// 子孫から名前でTransformを探す(見つからなければnull)
         /// </summary>
         public static Transform FindChildTransformByName(this GameObject current, string name)
         {
@@ -62,4 +62,4 @@ using UnityEngine;
             return null;
         }
 
-}
+    }
