@@ -253,19 +253,6 @@ public partial class ArenaBattleResultRewardComponent : ArenaBattleResultProgres
 		okButton.gameObject.SetActive(false);
 	}
 
-	// 全ての報酬をコレクターへ送り、届くまで待つ
-	IEnumerator CollectItems()
-	{
-		foreach(var itemBox in boxList)
-		{
-			itemBox.StartCollectionMove(itemCollector.transform.position, ()=>{});
-		}
-		while(!boxList.TrueForAll(itemBox => itemBox.IsCollectDone))
-		{
-			yield return null;
-		}
-	}
-
 	IEnumerator WaitForSecondOrSkip(float waitTime)
 	{
 		while(0.0f < waitTime && !IsSkip)

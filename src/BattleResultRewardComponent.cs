@@ -325,21 +325,6 @@ public partial class BattleResultRewardComponent : BattleResultProgressComponent
     }
 
     /// <summary>
-    /// Sends every box's item to the collector node and waits until all have arrived.
-    /// </summary>
-    IEnumerator CollectItems()
-    {
-        foreach (var itemBox in boxList)
-        {
-            itemBox.StartCollectionMove(itemCollector.transform.position, () => { });
-        }
-        while (!boxList.TrueForAll(itemBox => itemBox.IsCollectDone))
-        {
-            yield return null;
-        }
-    }
-
-    /// <summary>
     /// Counts down by frame time; ends early on skip. A zero or negative time returns without
     /// waiting a frame.
     /// </summary>

@@ -8,5 +8,4 @@ public enum eText : uint
 	BattleResult_002 = 330002,	///< スタミナ最大値の行頭
 	BattleResult_003 = 330003,	///< スタミナ最大値の行末
 	BattleResult_004 = 330004,	///< スタミナ全回復
-	BattleResult_Reward = 330005,	///< 報酬の見出し
 }
