@@ -232,17 +232,6 @@ public partial class ArenaBattleResultRewardComponent : ArenaBattleResultProgres
 		}
 	}
 
-	// 回収演出: コレクター表示、アイテム回収、プレイヤーへ移動の順（skipで以降の待ちを終える）
-	IEnumerator CollectItems()
-	{
-		foreach(var step in new[]{ eANIMATION.POP_COLLECTOR, eANIMATION.COLLECTING, eANIMATION.MOVETOPLAYER })
-		{
-			var isEnd = false;
-			anim[step].Play(()=>isEnd = true);
-			yield return StartCoroutine(WaitOneFrameOrSkip(()=>isEnd));
-		}
-	}
-
 	IEnumerator WaitOK()
 	{
 		okButton.gameObject.SetActive(true);
@@ -251,6 +240,19 @@ public partial class ArenaBattleResultRewardComponent : ArenaBattleResultProgres
 		yield return StartCoroutine(WaitOneFrameOrSkip(()=>IsOk));
 
 		okButton.gameObject.SetActive(false);
+	}
+
+	// 全ての報酬をコレクターへ送り、届くまで待つ
+	IEnumerator CollectItems()
+	{
+		foreach(var itemBox in boxList)
+		{
+			itemBox.StartCollectionMove(itemCollector.transform.position, ()=>{});
+		}
+		while(!boxList.TrueForAll(itemBox => itemBox.IsCollectDone))
+		{
+			yield return null;
+		}
 	}
 
 	IEnumerator WaitForSecondOrSkip(float waitTime)

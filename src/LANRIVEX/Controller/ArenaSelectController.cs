@@ -270,7 +270,7 @@ namespace LANRIVEX.Controller
         }
         private void OnArenaTopBack()
         {
-            G.taskScheduler.PostMessage(TaskType.QuestTask, QuestTask.MessageID_ShowLobbyTop, null);
+            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToQuest, null);
             this.OnPushBack = null;
         }
 
