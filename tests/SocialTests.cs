@@ -16,9 +16,18 @@ public class SocialTests
 {
 	static readonly GameServer s_server = TestServer.Instance;
 
-	/// <summary>A new account signs in from the title, and the common master data is loaded.</summary>
+	/// <summary>
+	/// A new account signs in from the title, and the common master data is loaded; a session
+	/// still signed in serves the tests that follow.
+	/// </summary>
 	static void SignIn()
 	{
+		// The game-server stand-in answers as the proxy from the first request on.
+		s_server.UseAsProxy();
+		if (GameMainObject.GetInstance() && G.UserInfo.FriendCode != null && G.chatDirtyWordManager != null)
+		{
+			return;
+		}
 		Engine.Reset();
 		new GameObject("GameMainObject").AddComponent<GameMainObject>();
 		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
@@ -65,8 +74,14 @@ public class SocialTests
 	public void ChatJoinsAChannelReceivesSendsAndFiltersDirtyWords()
 	{
 		SignIn();
-		Assert.True(Wait(() => G.taskScheduler.GetTask(TaskType.ChatTask) != null));
+		// The chat starts beside the header and footer (HeaderFooterTask); a new account stops at the
+		// account link, which answers not signed in, so the test starts it as the header does.
+		if (!G.taskScheduler.IsTask(TaskType.ChatTask))
+		{
+			G.taskScheduler.AddTask(new ChatTask(), 50);
+		}
 		var chat = (ChatTask)G.taskScheduler.GetTask(TaskType.ChatTask);
+		Engine.RunFrame();
 		string me = G.UserInfo.FriendCode;
 		IList<string> members = null;
 		var received = new List<KeyValuePair<string, string>>();
@@ -75,6 +90,8 @@ public class SocialTests
 
 		// As a battle or the lobby asks: the chat/channel answer opens the socket, and the join packet
 		// (friend code, channel, password hash) makes the server list this player on the channel.
+		// The client's one-second send interval counts from its creation.
+		AfterSendInterval();
 		G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChatConnect, null);
 		Assert.True(Wait(() => members != null && members.Contains(me)));
 		int channel = s_server.ChatChannelOf(me);
@@ -166,6 +183,18 @@ public class SocialTests
 		G.GuildModel.SearchGuild("Wanderers", -1, -1, list => found = list, screen);
 		Assert.True(Wait(() => found != null));
 		Assert.Empty(found);
+	}
+
+	[Fact]
+	public void NotAGuildMemberAnswerClearsTheLocalGuild()
+	{
+		SignIn();
+		// The player still holds the id of a guild it was expelled from while away.
+		G.UserInfo.GuildID = s_server.CreateGuild(s_server.AddPlayer("Dave"), "Expellers");
+		bool answered = false;
+		G.GuildModel.UpdateCurrentMemberNum(codes => answered = true, LANRIVEX.Tables.ApiErrorConfig.eSCREENID.GUILD_INFO);
+		Assert.True(Wait(() => G.UserInfo.GuildID == 0));
+		Assert.False(answered);
 	}
 
 	[Fact]

@@ -59,7 +59,11 @@ public partial class GameServer
 
 	Progress PlayerProgress(Request request)
 	{
-		string loginCode = request.Header("X-OSG-LOGIN-CODE") ?? string.Empty;
+		return PlayerProgress(request.Header("X-OSG-LOGIN-CODE") ?? string.Empty);
+	}
+
+	Progress PlayerProgress(string loginCode)
+	{
 		Progress progress;
 		if (!m_progress.TryGetValue(loginCode, out progress))
 		{
@@ -171,7 +175,7 @@ public partial class GameServer
 				{
 					{ "items", new List<object>() },
 					{ "jewels", new List<object>() },
-					{ "stacked_item", new Dictionary<string, object> { { "master_stacked_item_id", mission.RewardItemId }, { "count", count + mission.RewardAmount } } },
+					{ "stacked_item", new Dictionary<string, object> { { "master_stacked_item_id", mission.RewardItemId }, { "count", mission.RewardAmount } } },
 				}
 			},
 		};

@@ -33,7 +33,7 @@ namespace LANRIVEX.Phase {
 		private void FinishFaintChance() {
 			isFinishFaintChance = true;
 
-			if ( G.g_stageTask.m_CurrentTurnInfo.m_IsFaintOccurred && G.g_stageTask.m_CurrentTurnInfo.m_FaintScene == guard_faint.GUARD ) {
+			if ( G.g_stageTask.m_CurrentTurnInfo.m_IsFaintOccurred && G.g_stageTask.m_CurrentTurnInfo.m_FaintScene == StageTaskBase.ACTION_GUARD ) {
 				G.g_stageTask.CameraChange( eCAMERAINDEX.FAINT_SUCCESS );
 				G.g_stageTask.m_units[ G.g_stageTask.m_mainTarget ].StartFaint();
 				G.g_stageTask.m_enemies.InstantUpdateBossTired( G.g_stageTask.m_units[ G.g_stageTask.m_mainTarget ].Param.LeftTiredRatio() );
@@ -41,7 +41,7 @@ namespace LANRIVEX.Phase {
 				this.waitTime = 4f;
 			}
 			else {
-				G.g_stageTask.m_LeadLog.Add( new LeadLogArgs( Tables.String.ConvertString( 75767 ) ) );
+				G.g_stageTask.m_LeadLog.Add( new LeadLogArgs( Tables.String.ConvertString( 75767 ) , null) );
 				G.g_stageTask.CameraChange( eCAMERAINDEX.DEFAULT );
 			}
 		}
@@ -59,7 +59,7 @@ namespace LANRIVEX.Phase {
 			waitTime = 0f;
 
 			// スキップ気絶の対象なので、この演出には入らない
-			if ( G.g_stageTask.m_CurrentTurnInfo.m_IsFaintOccurred && G.g_stageTask.m_CurrentTurnInfo.m_FaintScene != guard_faint.GUARD ) {
+			if ( G.g_stageTask.m_CurrentTurnInfo.m_IsFaintOccurred && G.g_stageTask.m_CurrentTurnInfo.m_FaintScene != StageTaskBase.ACTION_GUARD ) {
 				return;
 			}
 
@@ -75,7 +75,7 @@ namespace LANRIVEX.Phase {
 				G.g_stageTask.SendDebugString( G.g_stageTask.m_CurrentTurnInfo.m_NowPhase + ":Awake" );
 
 				G.g_stageTask.CameraChange( eCAMERAINDEX.FAINT_LOTTERY );
-				G.g_stageTask.m_LeadLog.Add( new LeadLogArgs( Tables.String.ConvertString( 75766 ) ) );
+				G.g_stageTask.m_LeadLog.Add( new LeadLogArgs( Tables.String.ConvertString( 75766 ) , null) );
 				isShowFaintChance = true;
 				isWaitFaintChanceCamera = true;
 				this.waitTime = 4f;
@@ -106,7 +106,7 @@ namespace LANRIVEX.Phase {
 
 			if ( this.waitTime <= 0f ) {
 				// スキップ気絶の対象なので、この演出には入らない
-				if ( G.g_stageTask.m_CurrentTurnInfo.m_IsFaintOccurred && G.g_stageTask.m_CurrentTurnInfo.m_FaintScene != guard_faint.GUARD ) {
+				if ( G.g_stageTask.m_CurrentTurnInfo.m_IsFaintOccurred && G.g_stageTask.m_CurrentTurnInfo.m_FaintScene != StageTaskBase.ACTION_GUARD ) {
 					return true;
 				}
 

@@ -90,7 +90,7 @@ namespace LANRIVEX.Tables{
 		RUSHBOAR_ANGER = 0x96,
 		/// <summary>
 		/// Effects the client names but the skill table never sends, numbered in the unused codes
-		/// 0xA0-0xDC. The runs take the values after them: CHA_ATTACKUP + 0..8, CHA_ATTACKDOWN and
+		/// 0xA0-0xE5. The runs take the values after them: CHA_ATTACKUP + 0..8, CHA_ATTACKDOWN and
 		/// CHA_DEFDOWN + 0..4, CHA_DEFUP + 0..8, and the two element runs + 0..4 (fire to dark).
 		/// </summary>
 		CHA_KAIHUKUHANGEN = 0xA0,
@@ -111,6 +111,12 @@ namespace LANRIVEX.Tables{
 		CBT_DOKUSATUWAZA = 0xCD,
 		FIRE_DAMAGE_UP = 0xD0,
 		FIRE_HEAL_OVER_TIME_UP = 0xD8,
+		BOARD_DOWN = 0xE0,
+		BOARD_UP = 0xE1,
+		GIMMICK_OFF = 0xE2,
+		STATUS_CHANGE_ATK_PARTY = 0xE3,
+		STATUS_CHANGE_DEF_PARTY = 0xE4,
+		ONLY_CRITICAL_ATTACK = 0xE5,
 		MULTI_DAMAGE = 0xF8,
 		STUN_OR_SLEEP = 0xF9,
 		RESISTANCE = 0xFC,

@@ -167,7 +167,7 @@ namespace LANRIVEX.Task
 					continue;
 				
 				chara.ApplyInterval(eINTERVALINDEX.SPAWN_START);
-				chara.Walk(eUNITMOTION.RUNAWAY, BOSS_SPAWN_RUN_TIME + delay);
+				chara.Walk(eUNITMOTION.ESCAPE, BOSS_SPAWN_RUN_TIME + delay);
 				// interval.pos must have at least as many slots as a lane has living characters.
 				iTween.MoveTo( chara.UnitObject , iTween.Hash( "position" , interval.pos[count++] , "time" , BOSS_SPAWN_RUN_TIME+delay , "easetype" , iTween.EaseType.linear , "islocal" , true ));
 			}
@@ -192,7 +192,7 @@ namespace LANRIVEX.Task
 			SetPlayerLanePos( eLANETYPE_Ext.CenterLeftRight() );
 			SetPlayerIntervalPos( eLANETYPE_Ext.CenterLeftRight() );
 			foreach( var plate in m_pnameobjs.Values ) plate.SetActive( false );
-			m_objs[eGOBJID.BOSS].transform.eulerAngles = getEnemyIdleAngles(m_myLane);
+			m_objs[eGOBJID.ENEMY_GROUP_ROOT].transform.eulerAngles = getEnemyIdleAngles(m_myLane);
 			foreach (var enemy in m_enemyGroupList)
 			{
 				enemy.BattleStart();
@@ -229,7 +229,7 @@ namespace LANRIVEX.Task
 				}
 			}
 			foreach( var plate in m_pnameobjs.Values ) plate.SetActive( true );
-			m_objs[eGOBJID.BOSS].transform.eulerAngles = getEnemyIdleAngles (m_units[m_mainTarget].Lane);
+			m_objs[eGOBJID.ENEMY_GROUP_ROOT].transform.eulerAngles = getEnemyIdleAngles (m_units[m_mainTarget].Lane);
 			BattleHeader.PlayTween(BattleHeaderComponent.eAnimationType.OPEN);			
 			CameraChange(eCAMERAINDEX.DEFAULT);
 		}
@@ -436,7 +436,7 @@ namespace LANRIVEX.Task
 			m_effectManager.CleanUp();
 			m_spriteEffectManager.CleanUp();
 			m_enemies.CleanupTarget();
-			m_uiManager.remove(m_uiids[eUIID.COMMON]);
+			m_uiManager.remove(m_uiids[eUIID.PNL_NONELAYOUT]);
 			PlayerHpBuffGauge.CleanUp();
 			CommandInput.CleanUp();
 			BattleHeader.PlayTween(BattleHeaderComponent.eAnimationType.CLOSE);
@@ -448,7 +448,7 @@ namespace LANRIVEX.Task
 		public override System.Collections.IEnumerator BossDieDirection(Action action)
 		{
 			var w = m_uiManager.addPanel("UI/Battle/Component/Pnl_BossDie");
-			m_uiManager._TestTweenGroupChildlenPlay(w);
+			m_uiManager._TestTweenGroupChildlenPlay(w, 0);
 			if( m_units.ContainsKey(m_mainTarget))
 			{
 				m_units[m_mainTarget].Dying();
@@ -947,7 +947,7 @@ namespace LANRIVEX.Task
 					// The faint flag from the join response is forced to false. Joining therefore
 					// never replays a faint that happened before this client entered.
 					joinResponse.enemyInfo.faintOccurred = false;
-					if (joinResponse.Result == ProtocolResponseJoinRoom.eRESULT.OK)
+					if (joinResponse.Result == ProtocolResponseJoinRoom.eResponseLogin.RESPONSE_JOIN_ROOM_SUCCESS)
 					{
 						m_JoinRoomInfo = new JoinRoomInfo(joinResponse);
 						TriLogger.Log("ResponseJoinRoom Success:" + joinResponse.result);
@@ -1289,7 +1289,7 @@ namespace LANRIVEX.Task
 
 					ProtocolPushCommandDecided pushCommandDecided = new ProtocolPushCommandDecided(data);
 					//PushCommandSelectingStartを受け取れなかったら
-					if (pushCommandDecided.Position != Damage.eSKILL_POSITION.BASIC && m_CurrentTurnInfo.m_SkillButtonState != eSKILLBUTTONSTATE.DECIDED)
+					if (pushCommandDecided.Position != Damage.eSKILL_POSITION.NORMAL && m_CurrentTurnInfo.m_SkillButtonState != eSKILLBUTTONSTATE.DECIDED)
 					{
 						m_players[m_myLane].ReservedCommand(pushCommandDecided.localNpcId, pushCommandDecided.Position);
 						m_players[m_myLane].characters[pushCommandDecided.localNpcId].m_NowSkill = m_players[m_myLane].getSkill(pushCommandDecided.localNpcId, pushCommandDecided.Position);
@@ -1304,7 +1304,7 @@ namespace LANRIVEX.Task
 						TriLogger.Log("key:" + command.localNpcId + "," + player.userinfo.uilane + "," + command.skill.masterSkillId);
 						// The centre UI lane is always the local player. Its basic attack is shown
 						// as the normal-attack button, not as a reserved skill.
-						if (player.userinfo.uilane == eUILANE.CENTER && pushCommandDecided.Position == Damage.eSKILL_POSITION.BASIC)
+						if (player.userinfo.uilane == eUILANE.CENTER && pushCommandDecided.Position == Damage.eSKILL_POSITION.NORMAL)
 						{
 							CommandInput.DecidedNormalAttackSkill(new PlayerSkill(command.skill.masterSkillId, command.skill.masterItemId, command.skill.itemLevel, command.skill.evolutionStage, command.skill.skillLevel ));
 						}
@@ -1357,7 +1357,7 @@ namespace LANRIVEX.Task
 		protected override void SetWaiting()
 		{
 			BattleHeader.PlayTween(BattleHeaderComponent.eAnimationType.CLOSE);//開いてる時が問題
-			m_uiManager.setActive(m_uiids[eUIID.COMMON],false);
+			m_uiManager.setActive(m_uiids[eUIID.PNL_NONELAYOUT],false);
 			PlayerHpBuffGauge.SetActive(GetMyPlayerController().characters.Keys.ToList(),false);
 			m_uiManager.setActive (G.g_stageTask.m_uiids [eUIID.PNL_BOSSWAIT], true);
 		}
@@ -1619,14 +1619,14 @@ namespace LANRIVEX.Task
 				{
 					enemy.Lane = enemies.m_lane;
 				}
-				m_objs[eGOBJID.BOSS].transform.eulerAngles = getEnemyIdleAngles(enemies.m_lane);
+				m_objs[eGOBJID.ENEMY_GROUP_ROOT].transform.eulerAngles = getEnemyIdleAngles(enemies.m_lane);
 				if (enemies.m_isFaint)
 				{
 					// The faint effect is added only once per faint. The key in m_faintEffectID
 					// marks that it is already showing.
 					if (!m_faintEffectID.ContainsKey(m_mainTarget))
 					{
-						m_faintEffectID.Add(m_mainTarget, m_effectManager.AddEffect(new EffectArgs(4145, m_units[m_mainTarget])));
+						m_faintEffectID.Add(m_mainTarget, m_effectManager.AddEffect(new EffectArgs(4145, m_units[m_mainTarget], UnityEngine.Vector3.zero)));
 						m_enemies.PlayFaintDirection();
 					}
 					m_fieldModel.SetTargetColor(eBGCOLOR.FAINT);
@@ -1794,7 +1794,7 @@ namespace LANRIVEX.Task
 					if (G.g_stageTask.m_CurrentTurnInfo.m_IsPushFirstTurnStartReceive)
 					{
 						SendDebugString("State:Playing FirstTurn!!");
-						m_uiManager.setActive(m_uiids[eUIID.COMMON], true);
+						m_uiManager.setActive(m_uiids[eUIID.PNL_NONELAYOUT], true);
 						PlayerHpBuffGauge.SetActive(GetMyPlayerController().characters.Keys.ToList(), true);
 						m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], false);
 						m_battle = new PhaseController(ePHASETYPE.BOSS);
@@ -1813,7 +1813,7 @@ namespace LANRIVEX.Task
 					if (G.g_stageTask.m_CurrentTurnInfo.m_IsPushNextTurnReceive)
 					{
 						SendDebugString("State:Playing NextTurn" + G.g_stageTask.m_CurrentTurnInfo.m_CurrentTurn + " Start!!");
-						m_uiManager.setActive(m_uiids[eUIID.COMMON], true);
+						m_uiManager.setActive(m_uiids[eUIID.PNL_NONELAYOUT], true);
 						PlayerHpBuffGauge.SetActive(GetMyPlayerController().characters.Keys.ToList(), true);
 						m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], false);
 						m_battle = new PhaseController(ePHASETYPE.BOSS);
@@ -1885,7 +1885,7 @@ namespace LANRIVEX.Task
 					m_uiManager.remove(m_ui_continue);
 					break;
 				case eSTAGESTATE.WAITING_FOR_OTHER_REVIVAL_START:
-					m_uiManager.setActive(m_uiids[eUIID.COMMON], false);
+					m_uiManager.setActive(m_uiids[eUIID.PNL_NONELAYOUT], false);
 					PlayerHpBuffGauge.SetActive(GetMyPlayerController().characters.Keys.ToList(), false);
 					m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], true);
 					m_stageState = eSTAGESTATE.WAITING_FOR_OTHER_REVIVAL_PUSH;
@@ -1893,7 +1893,7 @@ namespace LANRIVEX.Task
 				case eSTAGESTATE.WAITING_FOR_OTHER_REVIVAL_PUSH:
 					if (G.g_stageTask.m_CurrentTurnInfo.m_IsPushNextTurnReceive)
 					{
-						m_uiManager.setActive(m_uiids[eUIID.COMMON], true);
+						m_uiManager.setActive(m_uiids[eUIID.PNL_NONELAYOUT], true);
 						PlayerHpBuffGauge.SetActive(GetMyPlayerController().characters.Keys.ToList(), true);
 						m_uiManager.setActive(G.g_stageTask.m_uiids[eUIID.PNL_BOSSWAIT], false);
 						m_stageState = eSTAGESTATE.PLAYING;
@@ -2036,7 +2036,7 @@ namespace LANRIVEX.Task
 
 					//メインのチャット用
 					BattleChatMessageArgument arg = new BattleChatMessageArgument();
-					UnitModel character = player.GetCharacterForClass(player.userinfo.leader);
+					PlayerModel character = player.GetCharacterForClass(player.userinfo.leader);
 					arg.friendCode = player.userinfo.friendcode;
 					arg.name = player.userinfo.username;
 					arg.hairCode = character.HairId;
