@@ -232,6 +232,16 @@ public partial class ArenaBattleResultRewardComponent : ArenaBattleResultProgres
 		}
 	}
 
+	IEnumerator CollectItems()
+	{
+		foreach(var step in new[]{ eANIMATION.POP_COLLECTOR, eANIMATION.COLLECTING, eANIMATION.MOVETOPLAYER })
+		{
+			var isEnd = false;
+			anim[step].Play(()=>isEnd = true);
+			yield return StartCoroutine(WaitOneFrameOrSkip(()=>isEnd));
+		}
+	}
+
 	IEnumerator WaitOK()
 	{
 		okButton.gameObject.SetActive(true);

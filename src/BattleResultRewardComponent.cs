@@ -302,6 +302,20 @@ public partial class BattleResultRewardComponent : BattleResultProgressComponent
         }
     }
 
+    /// <summary>
+    /// Pops the collector, gathers the opened items into it and moves it to the player, each tween
+    /// in turn; a skip ends every remaining wait.
+    /// </summary>
+    IEnumerator CollectItems()
+    {
+        foreach (var step in new[] { eANIMATION.POP_COLLECTOR, eANIMATION.COLLECTING, eANIMATION.MOVETOPLAYER })
+        {
+            bool isEnd = false;
+            anim[step].Play(() => { isEnd = true; });
+            yield return StartCoroutine(WaitOneFrameOrSkip(() => { return isEnd; }));
+        }
+    }
+
     IEnumerator WaitOK()
     {
         this.okButton.gameObject.SetActive(true);

@@ -133,6 +133,7 @@ namespace UnityEngine
 			}
 			// A mixer asset ships as its group paths, one a line ("Master/BGM").
 			if (type == typeof(Audio.AudioMixer) && file != null) return Audio.AudioMixer.FromGroupPaths(Path.GetFileName(path), File.ReadAllLines(file));
+			Debug.Log("Resources.Load(" + path + "): a blank placeholder (the project lacks this asset)");
 			return Placeholder.Create(type, Path.GetFileName(path));
 		}
 		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
