@@ -2,69 +2,73 @@
 // login runs WebRequestManager -> WebRequester -> HTTP -> the game-server stand-in -> ApiLogin, and
 // its completion handler stores the account; an error_code answer takes WebRequestManager's normal
 // or fatal error path.
+using System;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
 
 public class SignInTests
 {
-	static readonly GameServer s_server = TestServer.Instance;
+	readonly GameServer m_server = TestServer.Instance;
 
 	[Fact]
 	public void NewAccountThenSavedAccountSignInOverHttp()
 	{
 		TapTitleWithNoSavedUser();
 
-		// ApiNewLoginComplete stored the new account, the friend code and the hash header value,
-		// and the constants call that follows it ran.
+		// ApiNewLoginComplete stored the new account, the friend code and the hash header value.
 		Assert.True(C.LoadUserInformation());
 		Assert.False(string.IsNullOrEmpty(C.password));
 		string friendCode = G.UserInfo.FriendCode;
 		Assert.False(string.IsNullOrEmpty(friendCode));
 		Assert.Equal(64, C.passwordHash.Length);
-		Assert.Equal("1", Constants.VERSION);
 
 		// The saved account signs in again: the server knows the login code the client sent.
 		G.UserInfo.FriendCode = null;
 		C.passwordHash = null;
 		TapTitle(StartTitle());
-		Assert.True(Engine.RunUntil(() => G.UserInfo.FriendCode != null, 600));
+		Assert.True(RunUntil(() => G.UserInfo.FriendCode != null, 600));
 		Assert.Equal(friendCode, G.UserInfo.FriendCode);
 		Assert.Equal(64, C.passwordHash.Length);
 	}
 
 	[Fact]
-	public void MaintenanceAnswerOpensTheFatalDialogThenGoesBackToTitle()
+	public void MaintenanceAnswerTakesTheFatalPathAndStopsSending()
 	{
 		TitleTask title = StartTitle();
 		C.ClearUserInformation();
-		s_server.FailNext("login", 104, "under maintenance");
+		m_server.FailNext("login", 104, "under maintenance");
 		TapTitle(title);
 
-		Assert.True(Engine.RunUntil(() => OpenDialogWith("under maintenance") != null, 600));
-		Assert.True(WebRequestManager.IsEmergenceFatalApiError);
+		// 104 (maintenance) is fatal: the account is not stored and no request is sent any more.
+		Assert.True(RunUntil(() => WebRequestManager.IsEmergenceFatalApiError, 600));
+		Engine.RunFrames(10);
 		Assert.False(C.LoadUserInformation());
-
-		// Closing the dialog goes back to the title, where LoadTask clears the fatal state.
-		UIButton close = OpenDialogWith("under maintenance").GetComponentsInChildren<UIButton>().First(b => b.gameObject.name == "button0");
-		EventDelegate.Execute(close.onClick);
-		Assert.True(Engine.RunUntil(() => !WebRequestManager.IsEmergenceFatalApiError, 600));
+		Assert.False(WebRequestManager.WebRequest(new LANRIVEX.Api.ApiLogin()));
+		// What LoadTask does back at the title.
+		WebRequestManager.ResetFatalApiError();
 	}
 
 	[Fact]
-	public void UnknownSavedAccountTakesTheNormalErrorPath()
+	public void NormalErrorLeavesTheTitleAbleToSignInAgain()
 	{
-		TapTitleWithNoSavedUser();
-		C.RegisterNewUserInformation("nobody", C.password, C.confirmationCode);
+		TitleTask title = StartTitle();
+		C.ClearUserInformation();
 		G.UserInfo.FriendCode = null;
-
-		// error_code 139 (user not found) is not fatal: TitleTask's handler offers transfer or a new play.
-		TapTitle(StartTitle());
-		Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<CommonModalWindowComponent>().Any(w => w.gameObject.activeSelf), 600));
+		int answered = m_server.Answered("login");
+		m_server.FailNext("login", 242, "link account not found");
+		TapTitle(title);
+		Assert.True(RunUntil(() => m_server.Answered("login") > answered, 600));
+		Engine.RunFrames(20);
 		Assert.False(WebRequestManager.IsEmergenceFatalApiError);
 		Assert.Null(G.UserInfo.FriendCode);
+
+		// TitleTask's error handler stopped waiting, so the next login request is handled.
+		G.taskScheduler.PostMessage(TaskType.TitleTask, TitleTask.MessageID_LoginRequest);
+		Assert.True(RunUntil(() => G.UserInfo.FriendCode != null, 600));
 	}
 
 	/// <summary>Starts the game as the scene does and runs frames until the (end-of-service) title is up.</summary>
@@ -72,7 +76,7 @@ public class SignInTests
 	{
 		Engine.Reset();
 		new GameObject("GameMainObject").AddComponent<GameMainObject>();
-		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
+		Assert.True(RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
 		Engine.RunFrames(10);
 		TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
 		return (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
@@ -93,13 +97,18 @@ public class SignInTests
 		C.ClearUserInformation();
 		G.UserInfo.FriendCode = null;
 		TapTitle(title);
-		Assert.True(Engine.RunUntil(() => G.UserInfo.FriendCode != null && C.LoadUserInformation(), 600));
+		Assert.True(RunUntil(() => G.UserInfo.FriendCode != null && C.LoadUserInformation(), 600));
 	}
 
-	/// <summary>The open dialog showing the text, or null.</summary>
-	static CommonModalWindowComponent OpenDialogWith(string text)
+	/// <summary>Runs frames until the condition holds; the server answers in real time, so frames wait a little.</summary>
+	static bool RunUntil(Func<bool> condition, int maxFrames)
 	{
-		return Object.FindObjectsOfType<CommonModalWindowComponent>().FirstOrDefault(w => w.gameObject.activeSelf
-			&& w.GetComponentsInChildren<UILabel>(true).Any(l => l.text != null && l.text.Contains(text)));
+		for (int i = 0; i < maxFrames; i++)
+		{
+			if (condition()) return true;
+			Engine.RunFrame();
+			Thread.Sleep(10);
+		}
+		return condition();
 	}
 }

@@ -58,6 +58,7 @@ public partial class GameServer : IDisposable
 	readonly object m_lock = new object();
 	readonly Dictionary<string, Func<Request, object>> m_handlers = new Dictionary<string, Func<Request, object>>();
 	readonly Dictionary<string, Queue<ApiError>> m_failures = new Dictionary<string, Queue<ApiError>>();
+	readonly Dictionary<string, int> m_answered = new Dictionary<string, int>();
 	volatile bool m_stopped;
 
 	public int Port { get; private set; }
@@ -106,6 +107,16 @@ public partial class GameServer : IDisposable
 		}
 	}
 
+	/// <summary>How many calls to the endpoint have been answered, so a test can wait for one.</summary>
+	public int Answered(string url)
+	{
+		lock (m_lock)
+		{
+			int count;
+			return m_answered.TryGetValue(url, out count) ? count : 0;
+		}
+	}
+
 	protected void Handle(string url, Func<Request, object> handler)
 	{
 		m_handlers[url] = handler;
@@ -144,6 +155,10 @@ public partial class GameServer : IDisposable
 				byte[] headBytes = Encoding.ASCII.GetBytes(head);
 				stream.Write(headBytes, 0, headBytes.Length);
 				stream.Write(body, 0, body.Length);
+				lock (m_lock)
+				{
+					m_answered[request.Url] = Answered(request.Url) + 1;
+				}
 			}
 			catch (IOException) { }
 		}
