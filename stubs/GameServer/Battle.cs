@@ -36,6 +36,8 @@ public partial class GameServer
 
 	/// <summary>Exp needed for each level; the gold and exp of a win follow the stage id.</summary>
 	const int ExpPerLevel = 100;
+	/// <summary>The weapon region as the client writes and reads it (its eEQUIPMENT_REGION.WEAPON).</summary>
+	const int RegionWeapon = 0;
 	/// <summary>An arena schedule runs a week; its open hours are 12:00-13:00 and 19:00-23:00 UTC each day.</summary>
 	const int ArenaWeek = 7 * 24 * 3600;
 
@@ -156,18 +158,27 @@ public partial class GameServer
 		p.Stamina -= 1;
 		state.Room = new Room { Id = m_nextRoomId++, MasterStageId = stageId };
 
+		// The player's three characters as they are equipped (Items.cs); one that wears no weapon
+		// takes the first free weapon of its class (master ids 4096 * class code), as a new
+		// account's characters do.
+		Belongings b = PlayerBelongings(request);
 		var characters = new List<object>();
-		for (int job = 1; job <= 3; job++)
+		foreach (OwnedCharacter c in b.Characters)
 		{
+			if (!c.Equipment.Any(w => w.Region == RegionWeapon))
+			{
+				OwnedItem weapon = b.Items.FirstOrDefault(i => i.MasterItemId == 4096 * c.ClassCode && !b.Characters.Any(o => o.Equipment.Any(w => w.ItemId == i.Id)));
+				if (weapon != null) c.Equipment.Add(new Worn { Region = RegionWeapon, Slot = 1, ItemId = weapon.Id });
+			}
 			characters.Add(new Dictionary<string, object>
 			{
-				{ "local_npc_id", job },
-				{ "class_code", job },
+				{ "local_npc_id", c.ClassCode },
+				{ "class_code", c.ClassCode },
 				{ "hair_code", 1 },
 				{ "face_code", 1 },
-				{ "attribute_info", CharacterAttributes(p.Level, job) },
-				{ "equipment", new List<object>() },
-				{ "equipped_items", new List<object>() },
+				{ "attribute_info", CharacterAttributes(p.Level, c.ClassCode) },
+				{ "equipment", EquipmentList(c.Equipment) },
+				{ "equipped_items", b.Items.Where(i => c.Equipment.Any(w => w.ItemId == i.Id)).Select(i => (object)ItemMap(i)).ToList() },
 			});
 		}
 		var userBattleInfo = new Dictionary<string, object>
@@ -177,7 +188,7 @@ public partial class GameServer
 			{ "login_code", request.Header("X-OSG-LOGIN-CODE") ?? string.Empty },
 			{ "total_power", characters.Count * 100 * p.Level },
 			{ "character_battle_infos", characters },
-			{ "stamina", new Dictionary<string, object> { { "value", p.Stamina }, { "updated_at", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() } } },
+			{ "stamina", p.Stamina },
 		};
 		var info = new Dictionary<string, object>
 		{

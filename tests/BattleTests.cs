@@ -1,0 +1,113 @@
+// Jobs 6 and 7 behind the expiry check: after the title's sign-in and the common master data, a
+// normal stage starts through the game-server stand-in (battle/start), ZakoTask loads and runs its
+// turns of command input, attack, enemy attack and turn end with Damage computing from the skill
+// table, and the result comes back from battle/result; an unread result opens the unread-reward
+// screen at the next login. Damage's own rules are checked through OfflineBattleController.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
+using LANRIVEX;
+using LANRIVEX.Task;
+using LANRIVEX.Tables;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests
+{
+	static readonly GameServer s_server = TestServer.Instance;
+
+	/// <summary>A new account signs in from the title, and the common master data is loaded.</summary>
+	static void SignIn()
+	{
+		s_server.UseAsProxy();
+		Engine.Reset();
+		new GameObject("GameMainObject").AddComponent<GameMainObject>();
+		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
+		Engine.RunFrames(10);
+		TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
+		var title = (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
+		C.ClearUserInformation();
+		G.UserInfo.FriendCode = null;
+		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
+		Assert.True(Wait(() => G.UserInfo.FriendCode != null && C.LoadUserInformation()));
+
+		var main = GameMainObject.GetInstance();
+		bool loaded = false;
+		main.StartCoroutine(Then(main.LoadCommon(() => { }), () => loaded = true));
+		Assert.True(Wait(() => loaded));
+	}
+
+	static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, Action done)
+	{
+		yield return routine;
+		done();
+	}
+
+	/// <summary>Runs frames until the condition holds; the server answers in real time.</summary>
+	static bool Wait(Func<bool> condition, int seconds = 15)
+	{
+		DateTime until = DateTime.UtcNow.AddSeconds(seconds);
+		while (!condition())
+		{
+			if (DateTime.UtcNow > until) return false;
+			Engine.RunFrame();
+			Thread.Sleep(2);
+		}
+		return true;
+	}
+
+	/// <summary>Sends an API object the way the tasks do and runs frames until it answers.</summary>
+	static void Request(LANRIVEX.Api.ApiBase api)
+	{
+		bool done = false;
+		api.Initialize(ApiErrorConfig.eSCREENID.ZAKO_BATTLE, data => done = true, (data, action) => done = true);
+		WebRequestManager.WebRequest(api);
+		Assert.True(Wait(() => done));
+	}
+
+	[Fact]
+	public void NormalBattleStartsAndItsResultPaysAndWaitsUnread()
+	{
+		SignIn();
+		// The title panel adds the load task; the end-of-service title has none, so the test does.
+		if (!G.taskScheduler.IsTask(TaskType.LoadTask)) G.taskScheduler.AddTask(new LoadTask(), 50);
+		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
+
+		// The stage select's start: battle/start builds the stage task from the server's answer.
+		bool failed = false;
+		new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.ZAKO_BATTLE, title, api => failed = true, StageData.Get(1001));
+		Assert.True(Wait(() => failed || G.g_stageTask is ZakoTask));
+		Assert.False(failed);
+		LANRIVEX.Api.BattleStartInfo startInfo = G.g_stageTask.m_args.m_battleStartInfo;
+		// The stage's stamina is paid: a new account's 10 less one.
+		Assert.Equal(9, startInfo.UserBattleInfo.Stamina);
+		Assert.Equal(9, G.UserInfo.stamina);
+		Assert.Equal(1001, startInfo.MasterStageId);
+		Assert.Equal(3, startInfo.UserBattleInfo.CharacterBattleInfos.Count);
+		// Each character comes as a battle record holding its weapon from the player's inventory.
+		foreach (var character in startInfo.UserBattleInfo.CharacterBattleInfos)
+		{
+			var record = new CharacterRecord(character);
+			Assert.NotEqual(0ul, record.Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.WEAPON1));
+		}
+
+		// The battle's end as ZakoTask sends it: a win pays gold and exp.
+		var result = new LANRIVEX.Api.ApiBattleResult(new LANRIVEX.Api.BattleResultRequest { Win = true, TurnCount = 3, LesserCount = 2, KnockedOutCount = 0 });
+		Request(result);
+		var data = new ResultData(1001, result.ApiResponse.Value, true);
+		Assert.True(data.m_first);
+		Assert.True(data.m_gold > 0 && data.m_exp > 0);
+
+		// Unread until read: the next login opens the unread-reward screen with that result.
+		var login = new LANRIVEX.Api.ApiLogin();
+		Request(login);
+		var cache = login.ApiResponse.Value.ResponseCache;
+		Assert.NotNull(cache.UnreadStageResult);
+		Assert.Equal(1001, cache.UnreadStageResult.MasterStageId);
+		Assert.True(cache.UnreadStageResult.Win);
+		Request(new LANRIVEX.Api.ApiBattleReadStageResult());
+		Request(login = new LANRIVEX.Api.ApiLogin());
+		Assert.Null(login.ApiResponse.Value.ResponseCache.UnreadStageResult);
+	}
+}
