@@ -28,6 +28,8 @@ public class GameMainObject : MonoBehaviour
 		() => { G.stringsParamHolder = new ParamHolder<uint>(); G.stringsParamHolder.LoadFromCSV("strings_jp"); },
 		() => { var words = new ParamHolder<uint>(); words.LoadFromCSV("ngwordchatdata"); G.chatDirtyWordManager = new DirtyWordManager(); G.chatDirtyWordManager.Initialize(words); },
 		() => { var words = new ParamHolder<uint>(); words.LoadFromCSV("ngwordnamingdata"); G.namingDirtyWordManager = new DirtyWordManager(); G.namingDirtyWordManager.Initialize(words); },
+		() => { G.configParamHolder = new ParamHolder<uint>(); G.configParamHolder.LoadFromCSV("config"); },
+		() => { G.userBaseDataHolder = UserBaseData.LoadFromCsv(); },
 		() => { G.stageDataHolder = StageData.LoadFromCSV(); },
 		() => { G.areaParamHolder = AreaData.LoadFromCsv(); },
 		() => { G.arenaDataHolder = ArenaData.LoadFromCSV(); G.arenaRankDataHolder = ArenaRankData.LoadFromCsv(); },

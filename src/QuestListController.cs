@@ -451,7 +451,7 @@ public class QuestListController
         normalAreaInfoList.Clear();
         multiAreaInfoList.Clear();
 
-        // Every category is pre-filled with an empty list. This keeps SetNextArea's UNIQUE lookup
+        // Every category is pre-filled with an empty list. This keeps SetNextArea's NORMAL lookup
         // from throwing when the player owns no area of that category.
         foreach (AreaData.eCATEGORY item in Enum.GetValues(typeof(AreaData.eCATEGORY)))
         {

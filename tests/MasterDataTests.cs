@@ -8,13 +8,12 @@ using System.Linq;
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
+using UniRx;
 using UnityEngine;
 using Xunit;
 
 public class MasterDataTests
 {
-	static readonly GameServer s_server = TestServer.Instance;
-
 	static GameMainObject StartWithCommonData()
 	{
 		Engine.Reset();
@@ -24,6 +23,36 @@ public class MasterDataTests
 		main.StartCoroutine(main.LoadCommon(() => steps++));
 		Assert.True(Engine.RunUntil(() => steps == main.LoadCommonActionCoun, 100));
 		return main;
+	}
+
+	/// <summary>The API root TitleTask builds from destination/info, which answers with the host asked.</summary>
+	static void UseStandInServer()
+	{
+		Assert.NotNull(TestServer.Instance);
+		G.frontWebRoot = "http://" + G.DEFAULT_API_SERVER;
+	}
+
+	static void RunRequest(System.Func<System.Action, object> send)
+	{
+		bool done = false;
+		List<string> errors = ErrorsWhile(() =>
+		{
+			send(() => done = true);
+			RunUntil(() => done);
+		});
+		Assert.True(done, string.Join("\n", errors));
+	}
+
+	/// <summary>Runs frames until the condition holds, for up to ten seconds of real time (the server answers on its own thread).</summary>
+	static bool RunUntil(System.Func<bool> condition)
+	{
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		while (!condition() && clock.ElapsedMilliseconds < 10000)
+		{
+			Engine.RunFrame();
+			System.Threading.Thread.Sleep(1);
+		}
+		return condition();
 	}
 
 	static List<string> ErrorsWhile(System.Action action)
@@ -67,5 +96,94 @@ public class MasterDataTests
 		Assert.Contains("Text loading failure: Data/Tables/no_such_table", errors);
 		Assert.False(holder.isReady);
 		Assert.Equal(0, holder.RecordCount());
+	}
+
+	[Fact]
+	public void AreaInfoFillsTheHomeHeaderDataAndUnlocksItsMenu()
+	{
+		StartWithCommonData();
+		UseStandInServer();
+		var levels = new List<ushort>();
+		G.UserInfo.rpLevel.Subscribe(level => levels.Add(level));
+
+		RunRequest(done => new RequestAreaInfo(ApiErrorConfig.eSCREENID.LOBBY, done, null));
+
+		Assert.Equal("Player", G.UserInfo.username);
+		Assert.Equal((ushort)1, G.UserInfo.level);
+		Assert.Contains((ushort)1, levels);
+		Assert.Equal(1000u, G.UserInfo.gold);
+		Assert.Equal((ushort)10, G.UserInfo.stamina);
+		// The level's row of userbasedata gives the stamina cap and the exp to the next level.
+		Assert.Equal((ushort)20, G.UserInfo.maxStamina);
+		Assert.Equal(100u, G.UserInfo.nextExp);
+		Assert.True(G.RestrictionFeature.IsUnlockHeaderMenuFeature);
+		Assert.False(LANRIVEX.Tables.Mission.IsCassNavigation());
+	}
+
+	[Fact]
+	public void QuestListsTheAreaAndStagesTheServerOpened()
+	{
+		StartWithCommonData();
+		UseStandInServer();
+
+		RunRequest(done => new RequestStageList(ApiErrorConfig.eSCREENID.LOBBY, done, null));
+
+		Assert.Equal(eSTAGE_USERSTATUS.NEW, G.UserInfo.ActiveStages[1001]);
+		var area = new QuestListController.AreaInfo(AreaData.Get(1));
+		List<QuestListController.StageInfo> stages = area.Stages[eSTAGE_DIFFICULTY.EASY];
+		Assert.Equal(new ushort[] { 1002, 1001 }, stages.Select(s => s.Master.boss_stage_id).ToArray());
+		// 1002 is not among the server's active stages, so it stays locked.
+		Assert.True(stages[0].IsLock);
+		Assert.False(stages[1].IsLock);
+		Assert.Equal(eSTAGE_USERSTATUS.NEW, stages[1].status);
+		Assert.Same(stages[1], area.FindStageInfo(1001));
+	}
+
+	[Fact]
+	public void MissionListThenItsReward()
+	{
+		StartWithCommonData();
+		UseStandInServer();
+
+		RunRequest(done => new RequestListupMissionList(ApiErrorConfig.eSCREENID.MISSION_NORMAL, done, null));
+
+		Assert.Equal(new[] { 1, 2 }, G.UserInfo.ActiveMissions.Select(m => m.Id).ToArray());
+		ActiveMasterMission daily = G.UserInfo.ActiveMissions[1];
+		Assert.Equal(ActiveMasterMission.eSTATUS.CLEARED, daily.Status);
+		Assert.Equal(Mission.eTYPE.DAILY, daily.Master.mission_type_for_tab);
+		Assert.Equal(ActiveMasterMission.eSTATUS.INPROGRESS, G.UserInfo.ActiveMissions[0].Status);
+
+		// The banner's reward button calls the controller's reward request.
+		var controller = new MissionTopController();
+		controller.OnInitialize();
+		uint before = G.StackedItemInventory.GetCount(1);
+		typeof(MissionTopController).GetMethod("RequestGetMissionReward", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(controller, new object[] { daily });
+		Assert.True(RunUntil(() => G.StackedItemInventory.GetCount(1) == before + 50));
+	}
+
+	[Fact]
+	public void AScenarioPlaysItsLinesInOrder()
+	{
+		StartWithCommonData();
+		var player = new ScenarioPlayer();
+		bool ready = false;
+		G.dataloadManager.StartCoroutine(Then(player.Setup(G.dataloadManager.TalkSceneDataLoader, new GameObject("talk"), new List<ushort> { 1 }), () => ready = true));
+		Assert.True(Engine.RunUntil(() => ready, 100));
+
+		player.Reset(1);
+		var lines = new List<string>();
+		while (!player.IsDone)
+		{
+			Scenario page = player.Pop();
+			lines.Add(page.talking_character_name + ":" + page.message);
+		}
+		Assert.Equal(new[] { "案内人:ようこそ、はじまりの森へ。", "案内人:この先に魔物がいるよ。\n気をつけてね。" }, lines);
+		Assert.Null(player.Pop());
+	}
+
+	static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, System.Action end)
+	{
+		yield return G.dataloadManager.StartCoroutine(routine);
+		end();
 	}
 }
