@@ -302,41 +302,12 @@ public partial class BattleResultRewardComponent : BattleResultProgressComponent
         }
     }
 
-    /// <summary>
-    /// Pops the collector, gathers the opened items into it and moves it to the player, each tween
-    /// in turn; a skip ends every remaining wait.
-    /// </summary>
-    IEnumerator CollectItems()
-    {
-        foreach (var step in new[] { eANIMATION.POP_COLLECTOR, eANIMATION.COLLECTING, eANIMATION.MOVETOPLAYER })
-        {
-            bool isEnd = false;
-            anim[step].Play(() => { isEnd = true; });
-            yield return StartCoroutine(WaitOneFrameOrSkip(() => { return isEnd; }));
-        }
-    }
-
     IEnumerator WaitOK()
     {
         this.okButton.gameObject.SetActive(true);
         // A skip tap also ends this wait, so the OK step can pass without pressing the button.
         yield return StartCoroutine(WaitOneFrameOrSkip(() => { return IsOk; }));
         this.okButton.gameObject.SetActive(false);
-    }
-
-    /// <summary>
-    /// Sends every box's item to the collector node and waits until all have arrived.
-    /// </summary>
-    IEnumerator CollectItems()
-    {
-        foreach (var itemBox in boxList)
-        {
-            itemBox.StartCollectionMove(itemCollector.transform.position, () => { });
-        }
-        while (!boxList.TrueForAll(itemBox => itemBox.IsCollectDone))
-        {
-            yield return null;
-        }
     }
 
     /// <summary>

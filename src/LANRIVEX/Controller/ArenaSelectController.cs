@@ -258,7 +258,7 @@ namespace LANRIVEX.Controller
             }
             ShowChatUI(false);
             this.OnPushBack = this.OnArenaTopBack;
-            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_HideHeaderFooterAll, true);
+            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_SetEnableReturnButton, true);
             G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButton, HeaderFooterTask.FooterButtonType.ArenaTop);
             // The player model is hidden during the open tween and shown only after it ends.
             this.arenaTopComponent.ShowPlayerModel(false);
@@ -423,7 +423,7 @@ namespace LANRIVEX.Controller
 
 			this.OnPushBack = this.CloseArenaEntry;
 
-			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_HideHeaderFooterAll, true);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_SetEnableReturnButton, true);
 			this.matchingTopComponent.PlayTween(ArenaMatchingTopComponent.eAnimationType.OPEN, () =>
 			{
 				this.ShowChatUI(true);
@@ -714,7 +714,7 @@ namespace LANRIVEX.Controller
 		private IEnumerator WaitingStartingMember(List<ArenaMember> members)
 		{
 			this.matchingWaitingComponent.SetActiveBackButton(false);
-			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_HideHeaderFooterAll, false);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_SetEnableReturnButton, false);
 			this.matchingWaitingComponent.ChangeMode(ArenaMatchingWaitingComponent.eMODE.START);
 
 			var tweenEnd = false;
@@ -930,7 +930,7 @@ namespace LANRIVEX.Controller
 			this.OnPushBack = this.RoomExit;
 
 			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButtonAll, null);
-			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_HideHeaderFooterAll, false);
+			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_SetEnableReturnButton, false);
 			this.roomCreateComponent.PlayTween(ArenaMatchingDetailComponent.eAnimationType.OPEN, null);
 		}
 
@@ -1301,7 +1301,7 @@ namespace LANRIVEX.Controller
 		/// <summary>
 		/// An INVALID_API error may mean the state change did reach the server. The state is
 		/// fetched again, and the room panel is rebuilt if that succeeds; if the fetch fails, the
-		/// arena entry is shown. Errors marked IGNORED keep the current screen, and
+		/// arena entry is shown. Errors with no action (NONE) keep the current screen, and
 		/// isSendOwnerReady then stays set until a later completion clears it.
 		/// </summary>
 		private void ApiArenaChangeQueueStateError(Api.ApiBase data, ApiErrorConfig.eACTION selecedAction)
