@@ -162,6 +162,20 @@ public class MasterDataTests
 	}
 
 	[Fact]
+	public void ClearedMissionsOpenTheStagesTheyRelease()
+	{
+		StartWithCommonData();
+		// 1 rewards a stacked item, 4 releases stage 1002 (listed twice), 99 is unknown.
+		G.UserInfo.CleardMissionIds = new List<ushort> { 1, 4, 4, 99 };
+		List<StageData> opened = null;
+
+		List<string> errors = ErrorsWhile(() => opened = G.UserInfo.GetNewOpenStagesFromNowClearMission(true));
+
+		Assert.Equal(new ushort[] { 1002 }, opened.Select(s => s.boss_stage_id).ToArray());
+		Assert.Contains("CleardMissionIds : Mission data not found : id(99)", errors);
+	}
+
+	[Fact]
 	public void AScenarioPlaysItsLinesInOrder()
 	{
 		StartWithCommonData();
