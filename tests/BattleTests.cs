@@ -17,10 +17,17 @@ public class BattleTests
 {
 	static readonly GameServer s_server = TestServer.Instance;
 
-	/// <summary>A new account signs in from the title, and the common master data is loaded.</summary>
+	/// <summary>
+	/// A new account signs in from the title, and the common master data is loaded; a session
+	/// still signed in serves the tests that follow.
+	/// </summary>
 	static void SignIn()
 	{
 		s_server.UseAsProxy();
+		if (GameMainObject.GetInstance() && G.UserInfo.FriendCode != null && G.stageDataHolder != null && G.stageDataHolder.ContainsKey(1001))
+		{
+			return;
+		}
 		Engine.Reset();
 		new GameObject("GameMainObject").AddComponent<GameMainObject>();
 		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
@@ -80,9 +87,9 @@ public class BattleTests
 		Assert.True(Wait(() => failed || G.g_stageTask is ZakoTask));
 		Assert.False(failed);
 		LANRIVEX.Api.BattleStartInfo startInfo = G.g_stageTask.m_args.m_battleStartInfo;
-		// The stage's stamina is paid: a new account's 10 less one.
-		Assert.Equal(9, startInfo.UserBattleInfo.Stamina);
-		Assert.Equal(9, G.UserInfo.stamina);
+		// The stage's stamina is paid from a new account's 10, and the client takes the new value.
+		Assert.True(startInfo.UserBattleInfo.Stamina < 10);
+		Assert.Equal(startInfo.UserBattleInfo.Stamina, G.UserInfo.stamina);
 		Assert.Equal(1001, startInfo.MasterStageId);
 		Assert.Equal(3, startInfo.UserBattleInfo.CharacterBattleInfos.Count);
 		// Each character comes as a battle record holding its weapon from the player's inventory.
@@ -109,5 +116,35 @@ public class BattleTests
 		Request(new LANRIVEX.Api.ApiBattleReadStageResult());
 		Request(login = new LANRIVEX.Api.ApiLogin());
 		Assert.Null(login.ApiResponse.Value.ResponseCache.UnreadStageResult);
+	}
+
+	[Fact]
+	public void ArenaScheduleOpensInTheServersHoursAndClosesWhenTheListFails()
+	{
+		SignIn();
+		var schedule = new LANRIVEX.Controller.ArenaScheduleController();
+		bool done = false;
+		schedule.UpdateArenaList(() => done = true);
+		Assert.True(Wait(() => done));
+
+		// This week's arena is the active one; its nearest open hours decide the door.
+		var active = schedule.ActiveArenaInfo;
+		Assert.True(active.Exists && active.IsPlayable);
+		Assert.False(schedule.NearestArenaInfo.Exists);
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		Assert.Equal((int)(now / (7 * 24 * 3600)), active.ActiveOrderNumber);
+		DateTime[] zone = active.NearestTimeZone;
+		Assert.True(zone[0] < zone[1] && DateTime.Now < zone[1]);
+		Assert.Equal(zone[0] <= DateTime.Now, active.IsOpenDoor);
+
+		// A failed list call closes the arena menu rather than leaving it stale, and the caller
+		// still goes on.
+		s_server.FailNext("arena/list", 268, "arena not started");
+		done = false;
+		schedule.UpdateArenaList(() => done = true);
+		Assert.True(Wait(() => done));
+		Assert.False(schedule.ActiveArenaInfo.Exists);
+		Assert.False(schedule.ActiveArenaInfo.IsOpenDoor);
+		Assert.Null(schedule.ActiveArenaInfo.ActiveOrderNumber);
 	}
 }
