@@ -232,6 +232,29 @@ public partial class ArenaBattleResultRewardComponent : ArenaBattleResultProgres
 		}
 	}
 
+	// 回収演出: コレクター表示、アイテムをコレクターへ移動、回収、プレイヤーへ移動の順（skipで演出の待ちを終える）
+	IEnumerator CollectItems()
+	{
+		yield return StartCoroutine(PlayAndWait(eANIMATION.POP_COLLECTOR));
+		foreach(var itemBox in boxList)
+		{
+			itemBox.StartCollectionMove(itemCollector.transform.position, ()=>{});
+		}
+		while(!boxList.TrueForAll(itemBox => itemBox.IsCollectDone))
+		{
+			yield return null;
+		}
+		yield return StartCoroutine(PlayAndWait(eANIMATION.COLLECTING));
+		yield return StartCoroutine(PlayAndWait(eANIMATION.MOVETOPLAYER));
+	}
+
+	IEnumerator PlayAndWait(eANIMATION type)
+	{
+		var isEnd = false;
+		anim[type].Play(()=>isEnd = true);
+		yield return StartCoroutine(WaitOneFrameOrSkip(()=>isEnd));
+	}
+
 	IEnumerator WaitOK()
 	{
 		okButton.gameObject.SetActive(true);

@@ -302,6 +302,32 @@ public partial class BattleResultRewardComponent : BattleResultProgressComponent
         }
     }
 
+    /// <summary>
+    /// Pops the collector, sends every box's item to it and waits until all have arrived, then
+    /// plays the collecting and move-to-player tweens; a skip ends each tween's wait.
+    /// </summary>
+    IEnumerator CollectItems()
+    {
+        yield return StartCoroutine(PlayAndWait(eANIMATION.POP_COLLECTOR));
+        foreach (var itemBox in boxList)
+        {
+            itemBox.StartCollectionMove(itemCollector.transform.position, () => { });
+        }
+        while (!boxList.TrueForAll(itemBox => itemBox.IsCollectDone))
+        {
+            yield return null;
+        }
+        yield return StartCoroutine(PlayAndWait(eANIMATION.COLLECTING));
+        yield return StartCoroutine(PlayAndWait(eANIMATION.MOVETOPLAYER));
+    }
+
+    IEnumerator PlayAndWait(eANIMATION type)
+    {
+        bool isEnd = false;
+        anim[type].Play(() => { isEnd = true; });
+        yield return StartCoroutine(WaitOneFrameOrSkip(() => { return isEnd; }));
+    }
+
     IEnumerator WaitOK()
     {
         this.okButton.gameObject.SetActive(true);
