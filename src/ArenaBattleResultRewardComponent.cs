@@ -232,27 +232,14 @@ public partial class ArenaBattleResultRewardComponent : ArenaBattleResultProgres
 		}
 	}
 
-	// 回収演出: コレクター表示、アイテムをコレクターへ移動、回収、プレイヤーへ移動の順（skipで演出の待ちを終える）
 	IEnumerator CollectItems()
 	{
-		yield return StartCoroutine(PlayAndWait(eANIMATION.POP_COLLECTOR));
-		foreach(var itemBox in boxList)
+		foreach(var step in new[]{ eANIMATION.POP_COLLECTOR, eANIMATION.COLLECTING, eANIMATION.MOVETOPLAYER })
 		{
-			itemBox.StartCollectionMove(itemCollector.transform.position, ()=>{});
+			var isEnd = false;
+			anim[step].Play(()=>isEnd = true);
+			yield return StartCoroutine(WaitOneFrameOrSkip(()=>isEnd));
 		}
-		while(!boxList.TrueForAll(itemBox => itemBox.IsCollectDone))
-		{
-			yield return null;
-		}
-		yield return StartCoroutine(PlayAndWait(eANIMATION.COLLECTING));
-		yield return StartCoroutine(PlayAndWait(eANIMATION.MOVETOPLAYER));
-	}
-
-	IEnumerator PlayAndWait(eANIMATION type)
-	{
-		var isEnd = false;
-		anim[type].Play(()=>isEnd = true);
-		yield return StartCoroutine(WaitOneFrameOrSkip(()=>isEnd));
 	}
 
 	IEnumerator WaitOK()

@@ -303,29 +303,17 @@ public partial class BattleResultRewardComponent : BattleResultProgressComponent
     }
 
     /// <summary>
-    /// Pops the collector, sends every box's item to it and waits until all have arrived, then
-    /// plays the collecting and move-to-player tweens; a skip ends each tween's wait.
+    /// Pops the collector, gathers the opened items into it and moves it to the player, each tween
+    /// in turn; a skip ends every remaining wait.
     /// </summary>
     IEnumerator CollectItems()
     {
-        yield return StartCoroutine(PlayAndWait(eANIMATION.POP_COLLECTOR));
-        foreach (var itemBox in boxList)
+        foreach (var step in new[] { eANIMATION.POP_COLLECTOR, eANIMATION.COLLECTING, eANIMATION.MOVETOPLAYER })
         {
-            itemBox.StartCollectionMove(itemCollector.transform.position, () => { });
+            bool isEnd = false;
+            anim[step].Play(() => { isEnd = true; });
+            yield return StartCoroutine(WaitOneFrameOrSkip(() => { return isEnd; }));
         }
-        while (!boxList.TrueForAll(itemBox => itemBox.IsCollectDone))
-        {
-            yield return null;
-        }
-        yield return StartCoroutine(PlayAndWait(eANIMATION.COLLECTING));
-        yield return StartCoroutine(PlayAndWait(eANIMATION.MOVETOPLAYER));
-    }
-
-    IEnumerator PlayAndWait(eANIMATION type)
-    {
-        bool isEnd = false;
-        anim[type].Play(() => { isEnd = true; });
-        yield return StartCoroutine(WaitOneFrameOrSkip(() => { return isEnd; }));
     }
 
     IEnumerator WaitOK()
