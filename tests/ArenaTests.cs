@@ -1,6 +1,6 @@
-// Jobs 7 and 17 behind the expiry check: after the title's sign-in, the arena results the
-// game-server stand-in records come back as the unread-reward screen of the next login, and as the
-// arena history and records the arena menu tallies for the active schedule.
+// Job 17 behind the expiry check: after the title's sign-in, the arena schedule from the list, and
+// the arena results the game-server stand-in records as the history and records the arena menu
+// tallies for the active schedule.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -15,8 +15,9 @@ public class ArenaTests
 {
 	static readonly GameServer s_server = TestServer.Instance;
 
-	static TitleTask StartTitle()
+	internal static TitleTask StartTitle()
 	{
+		s_server.UseAsProxy();
 		Engine.Reset();
 		new GameObject("GameMainObject").AddComponent<GameMainObject>();
 		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
@@ -26,13 +27,13 @@ public class ArenaTests
 	}
 
 	/// <summary>The title panel's tap; the end-of-service title has no such panel, so the test taps.</summary>
-	static void TapTitle(TitleTask title)
+	internal static void TapTitle(TitleTask title)
 	{
 		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
 	}
 
 	/// <summary>A new account signs in from the title.</summary>
-	static void SignIn()
+	internal static void SignIn()
 	{
 		TitleTask title = StartTitle();
 		C.ClearUserInformation();
@@ -42,7 +43,7 @@ public class ArenaTests
 	}
 
 	/// <summary>Runs frames until the condition holds; the server answers in real time.</summary>
-	static bool Wait(Func<bool> condition)
+	internal static bool Wait(Func<bool> condition)
 	{
 		DateTime until = DateTime.UtcNow.AddSeconds(15);
 		while (!condition())
@@ -52,27 +53,6 @@ public class ArenaTests
 			Thread.Sleep(2);
 		}
 		return true;
-	}
-
-	[Fact]
-	public void ArenaResultWaitsUnreadForTheNextLogin()
-	{
-		SignIn();
-		s_server.AddArenaResult(C.loginCode, true);
-
-		// The saved account signs in again: login's response_cache carries the result, and the
-		// login task opens the arena unread-reward screen instead of the lobby.
-		G.UserInfo.FriendCode = null;
-		TapTitle(StartTitle());
-		Assert.True(Wait(() => G.taskScheduler.IsTask(TaskType.ArenaUnreadRewordTask)));
-		var task = G.taskScheduler.GetTask(TaskType.ArenaUnreadRewordTask);
-		var args = (ArenaUnreadRewordTask.EntryArgs)typeof(ArenaUnreadRewordTask).GetField("args", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(task);
-		ArenaResultData shown = args.ArenaUnreadReword;
-		Assert.True(shown.Info.IsWin);
-		Assert.Equal(1500, shown.Result.ArenaRateBefore);
-		Assert.Equal(1520, shown.Result.ArenaRateAfter);
-		Assert.Equal(10u, shown.Entry.Count);
-		Assert.Equal(20u, shown.Win.Count);
 	}
 
 	[Fact]

@@ -176,7 +176,8 @@ namespace UnityEngine
 			if (m_destroyed) return;
 			foreach (Transform child in transform.m_children.ToArray()) child.gameObject.DestroyNow();
 			if (activeInHierarchy) Engine.ActiveChanged(this, false);
-			foreach (Component c in m_components.ToArray()) Engine.ComponentDestroyed(c);
+			// Its components are destroyed with it, so they compare equal to null as Unity's do.
+			foreach (Component c in m_components.ToArray()) { Engine.ComponentDestroyed(c); c.m_destroyed = true; }
 			m_destroyed = true;
 			Transform p = transform.parent;
 			if (p != null) p.m_children.Remove(transform);
