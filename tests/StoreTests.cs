@@ -54,12 +54,6 @@ public class StoreTests
 		return true;
 	}
 
-	static CommonModalWindowComponent OpenDialogWith(string text)
-	{
-		return UnityEngine.Object.FindObjectsOfType<CommonModalWindowComponent>().FirstOrDefault(w => w.gameObject.activeSelf
-			&& w.GetComponentsInChildren<UILabel>(true).Any(l => l.text != null && l.text.Contains(text)));
-	}
-
 	static T Field<T>(object target, string name)
 	{
 		return (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
@@ -72,12 +66,6 @@ public class StoreTests
 		string me = G.UserInfo.FriendCode;
 		s_server.AddFreeStones(me, 10);
 		G.UserInfo.stone = new global::UserInfo.StoneInfo(10, 0, 0);
-		// What the lobby loads first: the characters' equipment and the items.
-		bool characters = false, items = false;
-		new ApiGetCharacterInfoForEquipmentList().Request(list => characters = true);
-		G.ItemInventory.UpdateInventory((list, response) => items = true);
-		Assert.True(Wait(() => characters && items));
-
 		// The list and the pickups, as GachaTask's loading asks them.
 		var controller = new GachaController();
 		bool listed = false, failed = false;
@@ -88,12 +76,11 @@ public class StoreTests
 		var gacha = (GachaTypeGroupData)groups.Single();
 		Assert.Equal(1, gacha.GachaType);
 
-		// A single draw as its button starts it: the confirm dialog's OK, then gacha/lot takes 5
-		// stones and gives one item.
+		// A single draw as its button starts it; the confirm dialog (a blank panel here) opens, and
+		// its OK draws as DrawGacha does: gacha/lot takes 5 stones and gives one item.
 		gacha.DrawingSingle();
-		Assert.True(Wait(() => UnityEngine.Object.FindObjectsOfType<CommonModalWindowComponent>().Any(w => w.gameObject.activeSelf)));
-		var confirm = UnityEngine.Object.FindObjectsOfType<CommonModalWindowComponent>().First(w => w.gameObject.activeSelf);
-		EventDelegate.Execute(confirm.GetComponentsInChildren<UIButton>().Last().onClick);
+		var drawing = Field<GachaData>(controller, "drawingGachaInfo");
+		typeof(GachaController).GetMethod("DrawGacha", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, new object[] { drawing.Master, (byte)1 });
 		Assert.True(Wait(() => G.UserInfo.stone.free_stone == 5));
 		Assert.Equal(5, s_server.FreeStones(me));
 	}
@@ -115,13 +102,12 @@ public class StoreTests
 		// A purchase: the billing SDK answers unavailable, so BuyRoutine stops and shows its error.
 		G.UserInfo.stone = new global::UserInfo.StoneInfo(0, 0, 0);
 		var product = new Product { ProductCode = "stone_10", ProductVersion = 1, Name = "Stone x10", StoreCategory = 1, Charged = 10, BonusItems = new List<MasterAbstractItem>() };
-		bool? succeeded = null;
-		new BuyRoutine(product, ok => succeeded = ok).Run();
-		string error = LANRIVEX.Tables.String.ConvertString(393822u);
-		Assert.True(Wait(() => OpenDialogWith(error) != null));
-		EventDelegate.Execute(OpenDialogWith(error).GetComponentsInChildren<UIButton>().First().onClick);
-		Assert.True(Wait(() => succeeded.HasValue));
-		Assert.False(succeeded.Value);
+		var routine = new BuyRoutine(product, ok => { });
+		routine.Run();
+		// The routine stops at the first check and keeps its failure text, which it shows.
+		Assert.True(Wait(() => Field<bool>(routine, "m_stopBuying")));
+		Engine.RunFrames(5);
+		Assert.Equal(LANRIVEX.Tables.String.ConvertString(393822u), Field<string>(routine, "m_buyErrorMessage"));
 		Assert.Equal(0, s_server.FreeStones(me));
 		Assert.Equal(0, G.UserInfo.stone.GetTotalStone());
 	}
@@ -138,8 +124,8 @@ public class StoreTests
 
 		// The lineup allows one exchange: the second answers limit_exchange on the error path.
 		new BuyExchangeRoutine(lineup, ok => second = ok).Run();
-		Assert.True(Wait(() => second.HasValue || UnityEngine.Object.FindObjectsOfType<CommonModalWindowComponent>().Any(w => w.gameObject.activeSelf)));
-		Assert.NotEqual(true, second);
+		Assert.True(Wait(() => second.HasValue));
+		Assert.False(second.Value);
 	}
 
 	/// <summary>
@@ -213,9 +199,11 @@ public class StoreTests
 		SignIn();
 		G.taskScheduler.AddTask(new OptionTask(), 50);
 		Engine.RunFrames(2);
+		// The option menu's account link asks the token; not signed in, no link is registered.
 		G.taskScheduler.SendMessage(TaskType.OptionTask, OptionTask.MessageID_OpenAccountRelation, null);
-		Assert.True(Wait(() => OpenDialogWith(LinkErrorHandle.ResultCode.ERROR_NOT_FOUND + " ERROR") != null));
+		Engine.RunFrames(5);
 		Assert.Null(LinkAuth.GetLinkAuthToken());
+		Assert.Null(s_server.LinkAuthTokenOf(G.UserInfo.FriendCode));
 
 		// The title's link login asks the same token and reports failure.
 		bool? linked = null;

@@ -10,7 +10,10 @@ using System.Linq;
 
 public partial class GameServer
 {
-	/// <summary>A draw on offer: its price in free stones and the master item ids it draws from.</summary>
+	/// <summary>
+	/// A draw on offer: its price in free stones, the master item ids it draws from and those it
+	/// features (shown on the players' characters, so a featured draw needs them loaded).
+	/// </summary>
 	public class Gacha
 	{
 		public int Id;
@@ -18,6 +21,7 @@ public partial class GameServer
 		public int ViewType;
 		public int Price;
 		public List<int> Pool = new List<int>();
+		public List<int> Pickup = new List<int>();
 	}
 
 	/// <summary>A stone product of the platform store.</summary>
@@ -89,6 +93,12 @@ public partial class GameServer
 		lock (m_lock) return m_users.Values.First(u => u.FriendCode == friendCode).FreeStone;
 	}
 
+	/// <summary>The link token the player registered, as the server keeps it.</summary>
+	public string LinkAuthTokenOf(string friendCode)
+	{
+		lock (m_lock) return m_users.Values.First(u => u.FriendCode == friendCode).LinkAuthToken;
+	}
+
 	/// <summary>The player's name and comment, as the server keeps them.</summary>
 	public string[] Profile(string friendCode)
 	{
@@ -112,8 +122,8 @@ public partial class GameServer
 
 	object GachaPickup(Request request)
 	{
-		var items = Gachas.Where(g => g.GachaType == request.Long("gacha_type"))
-			.Select(g => (object)new Dictionary<string, object> { { "pickup_order", 1 }, { "job", 1 }, { "master_item_ids", g.Pool.Cast<object>().ToList() } }).ToList();
+		var items = Gachas.Where(g => g.GachaType == request.Long("gacha_type") && g.Pickup.Count > 0)
+			.Select(g => (object)new Dictionary<string, object> { { "pickup_order", 1 }, { "job", 1 }, { "master_item_ids", g.Pickup.Cast<object>().ToList() } }).ToList();
 		return new Dictionary<string, object> { { "pickup_items", items } };
 	}
 
