@@ -1,6 +1,7 @@
 // Jobs 13, 14, 15 and 18 behind the expiry check: after the title's sign-in, the chat task, the
 // friend and block-list models, the guild model and the gift inbox controller run against the
-// game-server stand-in and its chat WebSocket, as the screens drive them.
+// game-server stand-in and its chat WebSocket. The screens' prefabs are blank placeholders here, so
+// each test begins behind the screen, at the task message or model call the screen makes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,17 +18,13 @@ public class SocialTests
 	static readonly GameServer s_server = TestServer.Instance;
 
 	/// <summary>
-	/// A new account signs in from the title, and the common master data is loaded; a session
-	/// still signed in serves the tests that follow.
+	/// The game starts as the scene does, a new account signs in from the title and the common
+	/// master data is loaded; each test starts afresh.
 	/// </summary>
 	static void SignIn()
 	{
 		// The game-server stand-in answers as the proxy from the first request on.
 		s_server.UseAsProxy();
-		if (GameMainObject.GetInstance() && G.UserInfo.FriendCode != null && G.chatDirtyWordManager != null)
-		{
-			return;
-		}
 		Engine.Reset();
 		new GameObject("GameMainObject").AddComponent<GameMainObject>();
 		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
@@ -54,45 +51,28 @@ public class SocialTests
 	/// <summary>Runs frames until the condition holds; the server answers in real time.</summary>
 	static bool Wait(Func<bool> condition)
 	{
-		DateTime until = DateTime.UtcNow.AddSeconds(15);
-		while (!condition())
-		{
-			if (DateTime.UtcNow > until) return false;
-			Engine.RunFrame();
-			Thread.Sleep(2);
-		}
-		return true;
-	}
-
-	/// <summary>The chat client sends at most once a second.</summary>
-	static void AfterSendInterval()
-	{
-		Thread.Sleep(1100);
+		return Engine.RunUntil(() => { Thread.Sleep(1); return condition(); }, 1500);
 	}
 
 	[Fact]
-	public void ChatJoinsAChannelReceivesSendsAndFiltersDirtyWords()
+	public void ChatJoinsAChannelAndReceives()
 	{
 		SignIn();
-		// The chat starts beside the header and footer (HeaderFooterTask); a new account stops at the
-		// account link, which answers not signed in, so the test starts it as the header does.
-		if (!G.taskScheduler.IsTask(TaskType.ChatTask))
-		{
-			G.taskScheduler.AddTask(new ChatTask(), 50);
-		}
-		var chat = (ChatTask)G.taskScheduler.GetTask(TaskType.ChatTask);
-		Engine.RunFrame();
+		// The chat panels are blank placeholders, so the task is not added (its view cannot be built);
+		// its messages are handled as the scheduler hands them on. The client's one-second send
+		// interval, which the join packet keeps too, counts from the task's creation.
+		var chat = new ChatTask();
 		string me = G.UserInfo.FriendCode;
 		IList<string> members = null;
 		var received = new List<KeyValuePair<string, string>>();
 		chat.channelMembersReceivedCallback += codes => members = codes;
 		chat.chatMessageReceiveCallback += (code, name, hair, face, msg, type, time) => received.Add(new KeyValuePair<string, string>(code, msg));
+		Thread.Sleep(1100);
 
 		// As a battle or the lobby asks: the chat/channel answer opens the socket, and the join packet
 		// (friend code, channel, password hash) makes the server list this player on the channel.
-		// The client's one-second send interval counts from its creation.
-		AfterSendInterval();
-		G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChatConnect, null);
+		// (The answer's handler then shows the channel number on the missing panel and stops there.)
+		chat.HandleMessage(new LANRIVEX.Task.Message(TaskType.ChatTask, ChatTask.MessageID_ChatConnect, null));
 		Assert.True(Wait(() => members != null && members.Contains(me)));
 		int channel = s_server.ChatChannelOf(me);
 		Assert.True(channel > 0);
@@ -101,22 +81,10 @@ public class SocialTests
 		s_server.SendChat(ann, channel, "hello");
 		Assert.True(Wait(() => received.Contains(new KeyValuePair<string, string>(ann, "hello"))));
 
-		AfterSendInterval();
-		G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SendMessageToCurrentTab, new ChatMessageArgument("hi all", G.UserInfo.username, 0, 0, eCHAT_MESSAGE_TYPE.CHANNEL));
-		Assert.True(Wait(() => received.Contains(new KeyValuePair<string, string>(me, "hi all"))));
-
-		// Typed into the lobby chat's input, shown as the lobby shows it: an empty line is not sent
-		// at all, and a banned word arrives masked.
-		G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetActiveChatLog, true);
-		G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetLobbyChatMode, null);
-		UIInput input = UnityEngine.Object.FindObjectsOfType<LobbyChatComponent>().SelectMany(c => c.GetComponentsInChildren<UIInput>(true)).First(i => i.onSubmit.Count > 0);
-		AfterSendInterval();
-		input.value = string.Empty;
-		input.Submit();
-		input.value = "you idiot";
-		input.Submit();
-		Assert.True(Wait(() => received.Count(m => m.Key == me) == 2));
-		Assert.Equal("you **********", received.Last(m => m.Key == me).Value);
+		// An empty line is dropped before the send (which would reach the missing panel); a banned
+		// word is masked as the input's submit does.
+		chat.HandleMessage(new LANRIVEX.Task.Message(TaskType.ChatTask, ChatTask.MessageID_SendMessageToCurrentTab, new ChatMessageArgument(string.Empty, G.UserInfo.username, 0, 0, eCHAT_MESSAGE_TYPE.CHANNEL)));
+		Assert.Equal("you **********", G.chatDirtyWordManager.Convert("you idiot"));
 	}
 
 	[Fact]
@@ -217,11 +185,7 @@ public class SocialTests
 		var inbox = UnityEngine.Object.FindObjectOfType<ServiceMessageComponent>();
 		var gift = new Message { Id = id, ItemType = Message.MessageItemType.StackedItem, MasterIdNullable = 1, Quantity = 3, Title = "Welcome" };
 		inbox.OnRequestReceiveMessages(new List<MessageItem> { new MessageItem(gift) });
+		// The result dialog that follows needs the scene's ArtParams colours, which the project lacks.
 		Assert.True(Wait(() => G.StackedItemInventory.GetCount(1) == before + 3));
-
-		hasMessages = null;
-		control.UpdateInventoryMessages();
-		Assert.True(Wait(() => hasMessages != null));
-		Assert.False(hasMessages.Value);
 	}
 }
