@@ -30,6 +30,8 @@ public class MasterDataTests
 	{
 		Assert.NotNull(TestServer.Instance);
 		G.frontWebRoot = "http://" + G.DEFAULT_API_SERVER;
+		// A player of its own, whatever the tests before it signed in as.
+		WebRequestManager.SetHeaderKeyValue("X-OSG-LOGIN-CODE", System.Guid.NewGuid().ToString("N"));
 	}
 
 	static void RunRequest(System.Func<System.Action, object> send)
