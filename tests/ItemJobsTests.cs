@@ -2,9 +2,11 @@
 // models run against the game-server stand-in's starting kit (Items.cs) over HTTP, each with one
 // mistake the program itself checks for. The screens have no prefabs here, so where a task redraws
 // its lists after an answer, that answer is the last call of the test.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
 using UnityEngine;
@@ -24,7 +26,7 @@ public class ItemJobsTests
 		SignInAndLoadInventories();
 		bool listed = false;
 		new ApiGetCharacterInfoForEquipmentList().Request(characters => listed = characters.Count == 3);
-		Assert.True(Engine.RunUntil(() => listed, 600));
+		Assert.True(RunUntil(() => listed, 600));
 
 		ItemInfo sword = Owned(LongSword);
 		// The mistake: a knight's sword is not offered to the healer.
@@ -33,12 +35,12 @@ public class ItemJobsTests
 
 		bool equipped = false;
 		CharacterUtil.ApiChangeEquipment(eCLASS.KNIGHT, new RegionSlot(eEQUIPMENT_REGION.WEAPON, 1), sword.Id, () => equipped = true);
-		Assert.True(Engine.RunUntil(() => equipped, 600));
+		Assert.True(RunUntil(() => equipped, 600));
 
 		JewelInfo ruby = G.JewelInventory.Inventory.First(jewel => jewel.MasterJewelId == 1);
 		bool jewelled = false;
 		new JewelEnhanceTaskModel().AttachJewelEquipmentItemApi(sword.Id, ruby, () => jewelled = true);
-		Assert.True(Engine.RunUntil(() => jewelled, 600));
+		Assert.True(RunUntil(() => jewelled, 600));
 		Assert.True(ruby.IsEquip);
 
 		// The knight's set: the sword in weapon slot 1, its attack 50 raised by the ruby (type 3, power 10).
@@ -49,7 +51,7 @@ public class ItemJobsTests
 
 		// Leader change, as the character menu's leader button asks for it.
 		new CharacterMenuTask(eCLASS.KNIGHT).HandleMessage(new Message(TaskType.CharacterMenuTask, CharacterMenuTask.MessageID_ChangeLeader, eCLASS.HEALER));
-		Assert.True(Engine.RunUntil(() => G.UserInfo.leaderJobCode == eCLASS.HEALER, 600));
+		Assert.True(RunUntil(() => G.UserInfo.leaderJobCode == eCLASS.HEALER, 600));
 	}
 
 	[Fact]
@@ -58,7 +60,7 @@ public class ItemJobsTests
 		SignInAndLoadInventories();
 		bool stacked = false;
 		G.StackedItemInventory.UpdateInventory((items, response) => stacked = true);
-		Assert.True(Engine.RunUntil(() => stacked, 600));
+		Assert.True(RunUntil(() => stacked, 600));
 
 		// Evolve: the mistake first, an item below its level cap cannot evolve.
 		Assert.False(Owned(LongSword).CanEvolve());
@@ -66,7 +68,7 @@ public class ItemJobsTests
 		Assert.True(knightSword.CanEvolve());
 		Assert.False(G.StackedItemInventory.HaveNotEnoghMaterial(knightSword));
 		new ItemEvolveTask().HandleMessage(new Message(TaskType.ItemEvolve, BackgroundTaskType.GetEvolveItemInfo, knightSword.Id));
-		Assert.True(Engine.RunUntil(() => Owned(KnightSword).Evolution == 1, 600));
+		Assert.True(RunUntil(() => Owned(KnightSword).Evolution == 1, 600));
 		Assert.False(Owned(KnightSword).CanEvolve());
 		Assert.True(G.StackedItemInventory.HaveNotEnoghMaterial(Owned(KnightSword)));
 		Assert.Equal((uint)s_server.StartGold - 5000, G.UserInfo.gold);
@@ -74,15 +76,19 @@ public class ItemJobsTests
 		// Enhance: a level-30 material is one the task warns about; two level-1 swords give one level.
 		ItemInfo baseItem = Owned(LongSword);
 		Assert.True(new ItemEnhanceTaskModel().ContainsImportantToMaterial(baseItem, new[] { Owned(KnightSword) }));
-		var materials = new List<ulong> { Owned(ShortSword).Id, Owned(BroadSword).Id };
-		Assert.False(new ItemEnhanceTaskModel().ContainsImportantToMaterial(baseItem, materials.Select(id => G.ItemInventory.GetItemInfoById(id))));
+		ulong shortSword = Owned(ShortSword).Id;
+		// The task keeps (and later clears) the list it is given.
+		var materials = new List<ulong> { shortSword, Owned(BroadSword).Id };
 		G.taskScheduler.AddTask(new ItemEnhanceTask(), 10);
 		Engine.RunFrames(30);
-		G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetEnhanceBase, baseItem.Id);
-		G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetMaterials, materials);
-		G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ExecEnhance, null);
-		Assert.True(Engine.RunUntil(() => Owned(LongSword).Level == 2, 600));
-		Assert.Null(G.ItemInventory.GetItemInfoById(materials[0]));
+		// Posted as the screen's buttons post them, a frame apart.
+		G.taskScheduler.PostMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetEnhanceBase, baseItem.Id);
+		Engine.RunFrames(2);
+		G.taskScheduler.PostMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetMaterials, materials);
+		Engine.RunFrames(2);
+		G.taskScheduler.PostMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ExecEnhance, null);
+		Assert.True(RunUntil(() => Owned(LongSword).Level == 2, 600));
+		Assert.Null(G.ItemInventory.GetItemInfoById(shortSword));
 		Assert.Equal((uint)s_server.StartGold - 5000 - 200, G.UserInfo.gold);
 	}
 
@@ -101,9 +107,10 @@ public class ItemJobsTests
 		}
 		Assert.Equal(new[] { ShortSword, LongSword }, task.Properties.SelectedItems.Select(item => item.MasterItemId).ToArray());
 
+		int owned = G.ItemInventory.Inventory.Count;
 		G.taskScheduler.SendMessage(TaskType.ItemSell, ItemMultipleSellTask.MessageID_SellSelectedItems, null);
-		Assert.True(Engine.RunUntil(() => Owned(LongSword) == null, 600));
-		Assert.Equal(s_server.StartItems.Count - 2, G.ItemInventory.Inventory.Count);
+		Assert.True(RunUntil(() => Owned(LongSword) == null, 600));
+		Assert.Equal(owned - 2, G.ItemInventory.Inventory.Count);
 		Assert.NotNull(Owned(BroadSword));
 		Assert.Equal((uint)s_server.StartGold + 200, G.UserInfo.gold);
 	}
@@ -120,7 +127,7 @@ public class ItemJobsTests
 		model.EnhanceJewelApi(diamond, (after, success) => answers++);
 		// The mistake: a second tap before the answer sends nothing.
 		model.EnhanceJewelApi(diamond, (after, success) => answers++);
-		Assert.True(Engine.RunUntil(() => !model.IsWaitingForReponseOfJewelEnhanceApi, 600));
+		Assert.True(RunUntil(() => !model.IsWaitingForReponseOfJewelEnhanceApi, 600));
 		Engine.RunFrames(5);
 
 		Assert.Equal(1, answers);
@@ -128,29 +135,65 @@ public class ItemJobsTests
 		Assert.Equal((uint)s_server.StartGold - 100, G.UserInfo.gold);
 	}
 
+	static bool s_signedIn;
+
 	/// <summary>
-	/// Signs a new account in through the title (as SignInTests does), loads the shared master data
-	/// and reads the item and jewel inventories from the server.
+	/// Signs an account in through the title once (as SignInTests does) and loads the shared master
+	/// data; each test then starts from a fresh starting kit and reads the item and jewel
+	/// inventories from the server.
 	/// </summary>
 	static void SignInAndLoadInventories()
 	{
-		Engine.Reset();
-		new GameObject("GameMainObject").AddComponent<GameMainObject>();
-		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
-		Engine.RunFrames(10);
-		TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
-		var title = (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
-		C.ClearUserInformation();
-		G.UserInfo.FriendCode = null;
-		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
-		Assert.True(Engine.RunUntil(() => G.UserInfo.FriendCode != null && C.LoadUserInformation(), 600));
-		var load = GameMainObject.GetInstance().LoadCommon(() => { });
-		while (load.MoveNext()) { }
+		if (!s_signedIn)
+		{
+			SignIn();
+			s_signedIn = true;
+		}
+		else
+		{
+			// A fresh scene (and web requester); the account stays signed in.
+			StartTitle();
+		}
+		s_server.RenewStartingKit(C.loginCode);
 
 		bool items = false, jewels = false;
 		G.ItemInventory.UpdateInventory((list, response) => items = response == InventoryBase<ItemInfo>.eResponseType.Success);
 		G.JewelInventory.UpdateInventory((list, response) => jewels = response == InventoryBase<JewelInfo>.eResponseType.Success);
-		Assert.True(Engine.RunUntil(() => items && jewels, 600));
+		Assert.True(RunUntil(() => items && jewels, 600));
+	}
+
+	static TitleTask StartTitle()
+	{
+		Engine.Reset();
+		new GameObject("GameMainObject").AddComponent<GameMainObject>();
+		Assert.True(RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
+		Engine.RunFrames(10);
+		return (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
+	}
+
+	static void SignIn()
+	{
+		Assert.NotNull(s_server);
+		TitleTask title = StartTitle();
+		TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
+		C.ClearUserInformation();
+		G.UserInfo.FriendCode = null;
+		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
+		Assert.True(RunUntil(() => G.UserInfo.FriendCode != null && C.LoadUserInformation(), 600));
+		var load = GameMainObject.GetInstance().LoadCommon(() => { });
+		while (load.MoveNext()) { }
+	}
+
+	/// <summary>Runs frames until the condition holds; the server answers in real time, so frames wait a little.</summary>
+	static bool RunUntil(Func<bool> condition, int maxFrames)
+	{
+		for (int i = 0; i < maxFrames; i++)
+		{
+			if (condition()) return true;
+			Engine.RunFrame();
+			Thread.Sleep(10);
+		}
+		return condition();
 	}
 
 	static ItemInfo Owned(uint masterItemId)

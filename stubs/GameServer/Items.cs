@@ -72,6 +72,16 @@ public partial class GameServer
 	{
 		new[] { 4096, 1 }, new[] { 8192, 1 }, new[] { 12288, 1 }, new[] { 16384, 30 }, new[] { 6819840, 1 }, new[] { 12058624, 1 },
 	};
+	/// <summary>
+	/// What each class starts wearing (class code, weapon and body master ids): a character always
+	/// wears a weapon in slot 1 and a body in slot 1.
+	/// </summary>
+	public readonly List<int[]> StartEquipment = new List<int[]>
+	{
+		new[] { 1, 20480, 6819840 }, new[] { 2, 2101248, 7868416 }, new[] { 3, 4198400, 8916992 },
+	};
+	/// <summary>The body region as the client's equipment regions count it (the weapon is 0, RegionWeapon).</summary>
+	const int RegionBody = 2;
 	/// <summary>Jewel master ids each new player starts with.</summary>
 	public readonly List<int> StartJewels = new List<int> { 1, 2, 3 };
 	public int StartGold = 100000;
@@ -101,6 +111,15 @@ public partial class GameServer
 		Handle("equipment_set/name", EquipmentSetName);
 	}
 
+	/// <summary>Test switch: the player's next call starts again from the starting kit and gold.</summary>
+	public void RenewStartingKit(string loginCode)
+	{
+		lock (m_lock)
+		{
+			m_belongings.Remove(loginCode ?? string.Empty);
+		}
+	}
+
 	Belongings PlayerBelongings(Request request)
 	{
 		string loginCode = request.Header("X-OSG-LOGIN-CODE") ?? string.Empty;
@@ -110,9 +129,16 @@ public partial class GameServer
 			b = new Belongings();
 			foreach (int[] start in StartItems) b.Items.Add(new OwnedItem { Id = b.NextId++, MasterItemId = start[0], Level = start[1] });
 			foreach (int master in StartJewels) b.Jewels.Add(new OwnedJewel { Id = b.NextId++, MasterJewelId = master });
-			for (int classCode = 1; classCode <= 3; classCode++)
+			foreach (int[] start in StartEquipment)
 			{
-				b.Characters.Add(new OwnedCharacter { Id = classCode, ClassCode = classCode, Name = "chara" + classCode });
+				var character = new OwnedCharacter { Id = start[0], ClassCode = start[0], Name = "chara" + start[0] };
+				var weapon = new OwnedItem { Id = b.NextId++, MasterItemId = start[1] };
+				var body = b.Items.FirstOrDefault(i => i.MasterItemId == start[2] && !IsEquipped(b, i.Id)) ?? new OwnedItem { Id = b.NextId++, MasterItemId = start[2] };
+				b.Items.Add(weapon);
+				if (!b.Items.Contains(body)) b.Items.Add(body);
+				character.Equipment.Add(new Worn { Region = RegionWeapon, Slot = 1, ItemId = weapon.Id });
+				character.Equipment.Add(new Worn { Region = RegionBody, Slot = 1, ItemId = body.Id });
+				b.Characters.Add(character);
 			}
 			Progress p = PlayerProgress(request);
 			p.Gold = StartGold;
