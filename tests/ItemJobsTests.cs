@@ -116,6 +116,29 @@ public class ItemJobsTests
 	}
 
 	[Fact]
+	public void EnhanceTheServerRefusesChangesNothingAndLaterCallsStillGo()
+	{
+		SignInAndLoadInventories();
+		ItemInfo baseItem = Owned(LongSword);
+		uint gold = G.UserInfo.gold;
+		s_server.FailNext("item/enhance", 205, "lack of gold");
+
+		var task = new ItemEnhanceTask();
+		task.baseItemId.Value = baseItem.Id;
+		task.materialIds.Value = new List<ulong> { Owned(ShortSword).Id };
+		task.HandleMessage(new Message(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ExecEnhance, null));
+
+		// The refusal takes the error path: nothing is taken from the inventory or the gold, and
+		// the requests after it are still sent.
+		bool reloaded = false;
+		G.ItemInventory.UpdateInventory((items, response) => reloaded = response == InventoryBase<ItemInfo>.eResponseType.Success);
+		Assert.True(RunUntil(() => reloaded, 600));
+		Assert.Equal(1, (int)Owned(LongSword).Level);
+		Assert.NotNull(Owned(ShortSword));
+		Assert.Equal(gold, G.UserInfo.gold);
+	}
+
+	[Fact]
 	public void JewelIsEnhancedAndASecondTapWhileWaitingIsDropped()
 	{
 		SignInAndLoadInventories();
