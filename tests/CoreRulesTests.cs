@@ -309,6 +309,63 @@ public class CoreRulesTests
 	}
 
 	[Fact]
+	public void FatalErrorDropsQueuedRequestsAndItsDialogLeadsToTheTitle()
+	{
+		Engine.Reset();
+		var log = new List<string>();
+		var ui = new List<Message>();
+		var scheduler = new TaskScheduler(true);
+		scheduler.AddTask(new Probe("ui", log, TaskType.CommonUI) { OnMessage = ui.Add }, 1);
+		scheduler.AddTask(new Probe("load", log, TaskType.LoadTask), 2);
+		WebRequestManager.Setup(new GameObject("web"));
+		var holder = G.apiErrorConfigHolder;
+		G.apiErrorConfigHolder = null;
+		var actions = new List<LANRIVEX.Tables.ApiErrorConfig.eACTION>();
+		var failed = new LANRIVEX.Api.ApiLogin();
+		failed.Initialize(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.COMMON, null, (a, action) => actions.Add(action));
+		try
+		{
+			// A request still queued when the fatal error comes is dropped; the dialog opens once.
+			Assert.False(WebRequestManager.WebRequest(new LANRIVEX.Api.ApiLogin()));
+			WebRequestManager.OnFatalApiError(failed, null);
+			for (int i = 0; i < 2; i++) { WebRequestManager.LateUpdate(); scheduler.LateUpdate(); }
+			Message opened = Assert.Single(ui, m => m.ID == 10030);
+			var dialog = (CommonModalWindowData)opened.param;
+			Assert.Equal("unknown LANRIVEX.Api.ApiLogin error", dialog.text);
+
+			// Its one close button tells the failing call NONE and goes to the title; sending stays
+			// blocked until the reset.
+			Assert.Single(dialog.ButtonSettings).action();
+			scheduler.LateUpdate();
+			Assert.Equal(new[] { LANRIVEX.Tables.ApiErrorConfig.eACTION.NONE }, actions);
+			Assert.Contains("load:msg" + LoadTask.MessageID_GotoTitle, log);
+			Assert.True(WebRequestManager.IsEmergenceFatalApiError);
+			WebRequestManager.ResetFatalApiError();
+			WebRequestManager.LateUpdate();
+			Assert.Equal(1f, WebRequestManager.Progress());
+		}
+		finally
+		{
+			WebRequestManager.ResetFatalApiError();
+			G.apiErrorConfigHolder = holder;
+		}
+	}
+
+	[Fact]
+	public void PostedActionRunsOnTheCommonUiTaskAtTheEndOfTheNextPass()
+	{
+		Engine.Reset();
+		G.g_uiCamera = new GameObject("UI Root");
+		var scheduler = new TaskScheduler(true);
+		scheduler.AddTask(new CommonUITask(), 1);
+		bool ran = false;
+		scheduler.PostAction(() => ran = true);
+		Assert.False(ran);
+		scheduler.LateUpdate();
+		Assert.True(ran);
+	}
+
+	[Fact]
 	public void HashesAreLowercaseHexWithoutSeparators()
 	{
 		Assert.Equal("d41d8cd98f00b204e9800998ecf8427e", WebRequestManager.Md5(string.Empty));
