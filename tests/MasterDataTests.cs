@@ -12,16 +12,26 @@ using UniRx;
 using UnityEngine;
 using Xunit;
 
-public class MasterDataTests
+public class MasterDataTests : System.IDisposable
 {
+	/// <summary>Leaves no screen behind: a screen this stand-in cannot fill (its prefab is missing) may stop mid-request.</summary>
+	public void Dispose()
+	{
+		Engine.Reset();
+	}
+
 	static GameMainObject StartWithCommonData()
 	{
 		Engine.Reset();
 		var main = new GameObject("GameMainObject").AddComponent<GameMainObject>();
 		Engine.RunFrames(3);
 		int steps = 0;
-		main.StartCoroutine(main.LoadCommon(() => steps++));
-		Assert.True(Engine.RunUntil(() => steps == main.LoadCommonActionCoun, 100));
+		List<string> errors = ErrorsWhile(() =>
+		{
+			main.StartCoroutine(main.LoadCommon(() => steps++));
+			Engine.RunUntil(() => steps == main.LoadCommonActionCoun, 100);
+		});
+		Assert.True(steps == main.LoadCommonActionCoun, string.Join("\n", errors));
 		return main;
 	}
 
@@ -29,6 +39,8 @@ public class MasterDataTests
 	static void UseStandInServer()
 	{
 		Assert.NotNull(TestServer.Instance);
+		// No saved account: the stand-in answers for a new player.
+		C.ClearUserInformation();
 		G.frontWebRoot = "http://" + G.DEFAULT_API_SERVER;
 	}
 
@@ -166,10 +178,12 @@ public class MasterDataTests
 	{
 		StartWithCommonData();
 		// 1 rewards a stacked item, 4 releases stage 1002 (listed twice), 99 is unknown.
+		List<ushort> cleared = G.UserInfo.CleardMissionIds;
 		G.UserInfo.CleardMissionIds = new List<ushort> { 1, 4, 4, 99 };
 		List<StageData> opened = null;
 
 		List<string> errors = ErrorsWhile(() => opened = G.UserInfo.GetNewOpenStagesFromNowClearMission(true));
+		G.UserInfo.CleardMissionIds = cleared;
 
 		Assert.Equal(new ushort[] { 1002 }, opened.Select(s => s.boss_stage_id).ToArray());
 		Assert.Contains("CleardMissionIds : Mission data not found : id(99)", errors);
@@ -181,8 +195,12 @@ public class MasterDataTests
 		StartWithCommonData();
 		var player = new ScenarioPlayer();
 		bool ready = false;
-		G.dataloadManager.StartCoroutine(Then(player.Setup(G.dataloadManager.TalkSceneDataLoader, new GameObject("talk"), new List<ushort> { 1 }), () => ready = true));
-		Assert.True(Engine.RunUntil(() => ready, 100));
+		List<string> errors = ErrorsWhile(() =>
+		{
+			G.dataloadManager.StartCoroutine(Then(player.Setup(G.dataloadManager.TalkSceneDataLoader, new GameObject("talk"), new List<ushort> { 1 }), () => ready = true));
+			RunUntil(() => ready);
+		});
+		Assert.True(ready, string.Join("\n", errors));
 
 		player.Reset(1);
 		var lines = new List<string>();
