@@ -176,7 +176,7 @@ namespace UnityEngine
 			if (m_destroyed) return;
 			foreach (Transform child in transform.m_children.ToArray()) child.gameObject.DestroyNow();
 			if (activeInHierarchy) Engine.ActiveChanged(this, false);
-			foreach (Component c in m_components.ToArray()) Engine.ComponentDestroyed(c);
+			foreach (Component c in m_components.ToArray()) { Engine.ComponentDestroyed(c); c.m_destroyed = true; }
 			m_destroyed = true;
 			Transform p = transform.parent;
 			if (p != null) p.m_children.Remove(transform);
