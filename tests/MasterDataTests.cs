@@ -30,6 +30,8 @@ public class MasterDataTests
 	{
 		Assert.NotNull(TestServer.Instance);
 		G.frontWebRoot = "http://" + G.DEFAULT_API_SERVER;
+		// A player of its own, whatever the tests before it signed in as.
+		WebRequestManager.SetHeaderKeyValue("X-OSG-LOGIN-CODE", System.Guid.NewGuid().ToString("N"));
 	}
 
 	static void RunRequest(System.Func<System.Action, object> send)
@@ -159,6 +161,20 @@ public class MasterDataTests
 		uint before = G.StackedItemInventory.GetCount(1);
 		typeof(MissionTopController).GetMethod("RequestGetMissionReward", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(controller, new object[] { daily });
 		Assert.True(RunUntil(() => G.StackedItemInventory.GetCount(1) == before + 50));
+	}
+
+	[Fact]
+	public void ClearedMissionsOpenTheStagesTheyRelease()
+	{
+		StartWithCommonData();
+		// 1 rewards a stacked item, 4 releases stage 1002 (listed twice), 99 is unknown.
+		G.UserInfo.CleardMissionIds = new List<ushort> { 1, 4, 4, 99 };
+		List<StageData> opened = null;
+
+		List<string> errors = ErrorsWhile(() => opened = G.UserInfo.GetNewOpenStagesFromNowClearMission(true));
+
+		Assert.Equal(new ushort[] { 1002 }, opened.Select(s => s.boss_stage_id).ToArray());
+		Assert.Contains("CleardMissionIds : Mission data not found : id(99)", errors);
 	}
 
 	[Fact]
