@@ -174,8 +174,7 @@ public class NyIDParser {
 
     public static string MessageIDStringFromID(uint strid) {
         ushort[] elements = ToUshortElementsForUint(strid, Type._255_65535);
-        // For example 0x0102_0003 gives "258_00003"; values of 1000 or more print wider than three
-        // digits.
+        // For example 0x0002_0003 gives "002_00003"; the high field keeps only its 8 bits.
         return elements[0].ToString("D3") + "_" + elements[1].ToString("D5");
     }
 
@@ -234,9 +233,9 @@ public class NyIDParser {
         if (elements[0] > 255 || elements[1] > 7 || elements[2] > 31) {
             return 0;
         }
-        // The shifts 3 and 8 have to stay in step with the 255_7_31 layout; ids that are out of
+        // The shifts 5 and 8 have to stay in step with the 255_7_31 layout; ids that are out of
         // range give 0, which collides with a real id of 0.
-        return (ushort)(elements[2] + (elements[1] << 3) + (elements[0] << 8));
+        return (ushort)(elements[2] + (elements[1] << 5) + (elements[0] << 8));
     }
 
     public static ushort StageIDFromMultiID(string multiId) {

@@ -165,6 +165,24 @@ public class CoreRulesTests
 		}
 	}
 
+	// ---- NyIDParser -----------------------------------------------------------------------------
+
+	[Fact]
+	public void PackedIdsRoundTripThroughTheirParts()
+	{
+		// Stage ids pack 8/3/5 bits: 0x0125 is area 1, group 1, stage 5.
+		Assert.Equal("001_1_05", NyIDParser.StageStringFromID(0x0125));
+		Assert.Equal(0x0125, NyIDParser.StageIDFromMultiID("001_1_05"));
+		Assert.Equal(0x0125, NyIDParser.StageIDFromBytes(new byte[] { 1, 1, 5 }));
+		Assert.Equal(0, NyIDParser.StageIDFromBytes(new byte[] { 1, 8, 5 }));
+
+		// Effect ids pack 4/7/3/2 bits; message ids 8/16.
+		ushort effect = NyIDParser.EffectIDFromString("01_104_2_2");
+		Assert.Equal(new byte[] { 1, 104, 2, 2 }, NyIDParser.EffectBytesFromID(effect));
+		Assert.Equal("002_00003", NyIDParser.MessageIDStringFromID(NyIDParser.MessageIDFromString("2_3")));
+		Assert.Equal(0u, NyIDParser.MessageIDFromString("258_3"));
+	}
+
 	// ---- LoadTaskManager ------------------------------------------------------------------------
 
 	[Fact]
