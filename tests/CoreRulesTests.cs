@@ -255,6 +255,29 @@ public class CoreRulesTests
 		Assert.NotNull(ui.getGameObject(looped));
 	}
 
+	class Icon : MonoBehaviour { }
+
+	[Fact]
+	public void ComponentPoolKeepsUpToItsLimitAndHandsBackTheLastFirst()
+	{
+		Engine.Reset();
+		var pool = new UIComponentPool<Icon>();
+		pool.Initialize(2, new GameObject("root"));
+		var icons = new List<Icon>();
+		for (int i = 0; i < 3; i++) icons.Add(new GameObject("icon" + i).AddComponent<Icon>());
+		icons.ForEach(pool.Push);
+
+		// Past the limit the icon stays with its owner, active.
+		Assert.True(icons[2].gameObject.activeSelf);
+		Assert.False(icons[1].gameObject.activeSelf);
+		Transform parent = new GameObject("list").transform;
+		Assert.Same(icons[1], pool.Pop(parent));
+		Assert.True(icons[1].gameObject.activeSelf);
+		Assert.Same(parent, icons[1].transform.parent);
+		Assert.Same(icons[0], pool.Pop(parent));
+		Assert.Null(pool.Pop(parent));
+	}
+
 	// ---- DirtyWordManager -----------------------------------------------------------------------
 
 	[Fact]
