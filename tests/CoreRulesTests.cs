@@ -130,6 +130,20 @@ public class CoreRulesTests
 	}
 
 	[Fact]
+	public void PostedActionRunsOnTheCommonUiTaskAtTheEndOfTheNextPass()
+	{
+		Engine.Reset();
+		G.g_uiCamera = new GameObject("UI Root");
+		var scheduler = new TaskScheduler(true);
+		scheduler.AddTask(new CommonUITask(), 1);
+		bool ran = false;
+		scheduler.PostAction(() => ran = true);
+		Assert.False(ran);
+		scheduler.LateUpdate();
+		Assert.True(ran);
+	}
+
+	[Fact]
 	public void RemainingTimeFromServerTimeIsNeverNegative()
 	{
 		var clock = new TaskScheduler.GameDateTime();
@@ -390,20 +404,6 @@ public class CoreRulesTests
 			WebRequestManager.ResetFatalApiError();
 			G.apiErrorConfigHolder = holder;
 		}
-	}
-
-	[Fact]
-	public void PostedActionRunsOnTheCommonUiTaskAtTheEndOfTheNextPass()
-	{
-		Engine.Reset();
-		G.g_uiCamera = new GameObject("UI Root");
-		var scheduler = new TaskScheduler(true);
-		scheduler.AddTask(new CommonUITask(), 1);
-		bool ran = false;
-		scheduler.PostAction(() => ran = true);
-		Assert.False(ran);
-		scheduler.LateUpdate();
-		Assert.True(ran);
 	}
 
 	[Fact]
