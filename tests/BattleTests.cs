@@ -21,7 +21,7 @@ public class BattleTests
 	/// A new account signs in from the title, and the common master data is loaded; a session
 	/// still signed in serves the tests that follow.
 	/// </summary>
-	static void SignIn()
+	internal static void SignIn()
 	{
 		s_server.UseAsProxy();
 		if (GameMainObject.GetInstance() && G.UserInfo.FriendCode != null && G.stageDataHolder != null && G.stageDataHolder.ContainsKey(1001))
@@ -52,7 +52,7 @@ public class BattleTests
 	}
 
 	/// <summary>Runs frames until the condition holds; the server answers in real time.</summary>
-	static bool Wait(Func<bool> condition, int seconds = 15)
+	internal static bool Wait(Func<bool> condition, int seconds = 15)
 	{
 		DateTime until = DateTime.UtcNow.AddSeconds(seconds);
 		while (!condition())

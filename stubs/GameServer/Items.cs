@@ -148,12 +148,33 @@ public partial class GameServer
 		return b;
 	}
 
+	static Dictionary<int, int> s_itemSkills;
+
+	/// <summary>An item's skill is its master's skill1, read from the item table the client ships.</summary>
+	static int MasterSkillId(int masterItemId)
+	{
+		if (s_itemSkills == null)
+		{
+			var skills = new Dictionary<int, int>();
+			string[] lines = System.IO.File.ReadAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources/Data/Tables/itemdata.csv"));
+			int column = Array.IndexOf(lines[0].Split(','), "skill1");
+			foreach (string line in lines.Skip(1))
+			{
+				string[] cols = line.Split(',');
+				if (cols.Length > column) skills[int.Parse(cols[0])] = int.Parse(cols[column]);
+			}
+			s_itemSkills = skills;
+		}
+		int skill;
+		return s_itemSkills.TryGetValue(masterItemId, out skill) ? skill : 0;
+	}
+
 	static Dictionary<string, object> ItemMap(OwnedItem item)
 	{
 		return new Dictionary<string, object>
 		{
 			{ "id", item.Id }, { "master_item_id", item.MasterItemId }, { "level", item.Level }, { "exp", item.Exp },
-			{ "master_skill_id", 0 }, { "skill_level", item.SkillLevel }, { "evolution", item.Evolution }, { "guard", item.Guard },
+			{ "master_skill_id", MasterSkillId(item.MasterItemId) }, { "skill_level", item.SkillLevel }, { "evolution", item.Evolution }, { "guard", item.Guard },
 			{ "normal_sockets", item.Sockets.Select(s => (object)new Dictionary<string, object> { { "jewel_id", s.Value }, { "slot", s.Key } }).ToList() },
 			{ "random_sockets", new List<object>() },
 			{ "created_at", 0 },
