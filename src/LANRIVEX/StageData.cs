@@ -204,8 +204,8 @@ namespace LANRIVEX
 			}
 
 			/// <summary>
-			/// Collects stages sharing area and difficulty, sorted by sort_order descending, e.g.
-			/// orders 1, 3, 2 become 3, 2, 1. Throws if no stages are loaded.
+			/// Collects stages sharing area and difficulty, sorted by sort_order ascending (play order,
+			/// boss last), e.g. orders 1, 3, 2 become 1, 2, 3. Throws if no stages are loaded.
 			/// </summary>
 			public static List<StageData> GetGroupStages( StageData nowStage )
 			{
@@ -218,7 +218,7 @@ namespace LANRIVEX
 					}
 				}
 				ret.Sort((StageData x, StageData y) => {
-					return y.sort_order.CompareTo( x.sort_order);
+					return x.sort_order.CompareTo( y.sort_order);
 				});
 				return ret;
 			}
