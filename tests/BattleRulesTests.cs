@@ -164,6 +164,47 @@ public class BattleRulesTests
 	}
 
 	[Fact]
+	public void TheLeastUsedGuardianIsChosenAndTheConvertedOneFirstAmongThem()
+	{
+		var selector = new GuardianSelector(3);
+		selector.Register(1, new byte[] { 2, 3 });
+		Assert.Equal(3, selector.Select(1, new byte[] { 2, 3 }));
+		Assert.Equal(2, selector.Select(1, new byte[] { 2, 3 }));
+		Assert.Equal(3, selector.Select(1, new byte[] { 2, 3 }));
+
+		// Counts are kept per lane: lane 2 starts afresh, and no guardian is picked twice before
+		// the other has had its turn.
+		selector.Register(2, new byte[] { 2, 5 });
+		var picks = new[] { selector.Select(2, new byte[] { 2, 5 }), selector.Select(2, new byte[] { 2, 5 }) };
+		Assert.Equal(new byte[] { 2, 5 }, picks.OrderBy(p => p));
+		Assert.Throws<KeyNotFoundException>(() => selector.Select(3, new byte[] { 2 }));
+	}
+
+	[Fact]
+	public void ASkillsCorrectionsAndRemovalListsFollowItsEffectType()
+	{
+		IList<byte> Off(eEFFECTTYPE type) => new SkillParameter { EffectType = (byte)type }.TargetEffectTypes();
+		// An all-off skill removes exactly what its partial kinds remove together.
+		Assert.Equal(new[] { eEFFECTTYPE.DOT_OFF, eEFFECTTYPE.ABNORMAL_OFF, eEFFECTTYPE.STATUS_DEBUFF_OFF, eEFFECTTYPE.ELEMENT_DEBUFF_OFF }.SelectMany(Off).OrderBy(t => t), Off(eEFFECTTYPE.ALL_DEBUFF_OFF).OrderBy(t => t));
+		Assert.Equal(new[] { eEFFECTTYPE.STATUS_BUFF_OFF, eEFFECTTYPE.ELEMENT_BUFF_OFF, eEFFECTTYPE.HOT_OFF }.SelectMany(Off).OrderBy(t => t), Off(eEFFECTTYPE.ALL_BUFF_OFF).OrderBy(t => t));
+		Assert.Contains((byte)eEFFECTTYPE.SLEEP_ON, Off(eEFFECTTYPE.ABNORMAL_OFF));
+		Assert.Empty(Off(eEFFECTTYPE.DIRECT_DAMAGE));
+
+		var skill = new SkillParameter { EffectType = (byte)eEFFECTTYPE.BLEED, Element = 0 };
+		Assert.False(skill.IsElementCorrection());
+		skill.Element = 2;
+		Assert.True(skill.IsElementCorrection());
+		Assert.True(skill.IsWeaknessStatCorrection());
+		Assert.False(skill.IsStatusDamageCorrection());
+		skill.EffectType = (byte)eEFFECTTYPE.SLEEP_ON;
+		Assert.False(skill.IsElementCorrection());
+		Assert.True(skill.IsInvalidable());
+
+		// Battle-step marks count as attack, miracle and defence.
+		Assert.Equal(new byte[] { 1, 2, 3, 5 }, new byte[] { 21, 22, 23, 5 }.Select(mark => new SkillParameter { MarkCategory = mark }.MarkCategoryForCorrection));
+	}
+
+	[Fact]
 	public void EachMarkCategoryTakesItsOwnDamageScale()
 	{
 		var scale = new DamageScale { sword = eDAMAGESCALE.TWICE, spear = eDAMAGESCALE.RESIST, smash = eDAMAGESCALE.INVALID };
