@@ -1,6 +1,7 @@
 // Rules the battle job rests on beyond DamageTests: local NPC ids and the lanes a reach hits as the
 // boss turns, debuffs that replace one another, the turn's DoT and HoT, heal and weakness
-// penalties, the resistance that repeated bad statuses build, and damage scale per mark.
+// penalties, the resistance that repeated bad statuses build, the guardian a lane gets, a skill's
+// corrections and removal lists, an arena join's first-turn waits, and damage scale per mark.
 using System.Collections.Generic;
 using System.Linq;
 using Damage;
@@ -202,6 +203,22 @@ public class BattleRulesTests
 
 		// Battle-step marks count as attack, miracle and defence.
 		Assert.Equal(new byte[] { 1, 2, 3, 5 }, new byte[] { 21, 22, 23, 5 }.Select(mark => new SkillParameter { MarkCategory = mark }.MarkCategoryForCorrection));
+	}
+
+	[Fact]
+	public void AnArenaJoinAfterTheFirstTurnDoesNotWaitForTheFirstTurnStart()
+	{
+		var late = new LANRIVEX.Task.CurrentTurnInfo();
+		late.Initialize(new LANRIVEX.Protocol.ProtocolArenaResponseRejoinRoom { isFirstTurn = false });
+		Assert.True(late.m_IsSendFirstReady);
+		Assert.True(late.m_IsPushFirstTurnStartReceive);
+		Assert.Equal(1, late.m_CurrentTurn);
+
+		var first = new LANRIVEX.Task.CurrentTurnInfo();
+		first.Initialize(new LANRIVEX.Protocol.ProtocolArenaResponseJoinRoom { isFirstTurn = true });
+		Assert.True(first.m_IsFirstTurn);
+		Assert.False(first.m_IsSendFirstReady);
+		Assert.False(first.m_IsPushFirstTurnStartReceive);
 	}
 
 	[Fact]

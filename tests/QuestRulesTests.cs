@@ -1,7 +1,8 @@
-// Rules the quest, mission and scenario jobs rest on: the loading tips, the stage table's order and
-// next stage, the player's active areas and what a cleared mission newly opens, the quest list's
-// per-difficulty progress and boss, scenario timing's fallbacks, and which quest task the tutorial
-// flags choose. Each test sets the shared tables it reads and puts the old ones back.
+// Rules the quest, mission, scenario and result jobs rest on: the loading tips, the stage table's
+// order and next stage, the side a result screen returns to, the player's active areas and what a
+// cleared mission newly opens, the quest list's per-difficulty progress and boss, scenario timing's
+// fallbacks, and which quest task the tutorial flags choose. Each test sets the shared tables it
+// reads and puts the old ones back.
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX.Controller;
