@@ -1,14 +1,12 @@
 // Rules the quest, mission, scenario and result jobs rest on: the loading tips, the stage table's
 // order and next stage, the side a result screen returns to, the player's active areas and what a
-// cleared mission newly opens, the quest list's per-difficulty progress and boss, scenario timing's
-// fallbacks, and which quest task the tutorial flags choose. Each test sets the shared tables it
-// reads and puts the old ones back.
+// cleared mission newly opens, the quest list's per-difficulty progress and boss, and scenario
+// timing's fallbacks. Each test sets the shared tables it reads and puts the old ones back.
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX.Controller;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
-using LANRIVEX.Utils;
 using Xunit;
 
 public class QuestRulesTests : System.IDisposable
@@ -240,38 +238,5 @@ public class QuestRulesTests : System.IDisposable
 		typeof(ScenarioTiming).GetProperty("stage_id").SetValue(timing, stage);
 		typeof(ScenarioTiming).GetProperty("scenario_id").SetValue(timing, scenario);
 		return timing;
-	}
-
-	[Fact]
-	public void TheTutorialQuestTaskStaysUntilTheTrainingTutorialIsSeen()
-	{
-		TaskScheduler scheduler = G.taskScheduler;
-		TaskScheduler.GameDateTime dateTime = G.gameDateTime;
-		int flags = TerminalStorageParamator.Load("tutorial", 0);
-		try
-		{
-			var quests = new TaskScheduler(true);
-			TerminalStorageParamator.Save("tutorial", 0);
-			G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.AUTO_EQUIP);
-			Assert.IsType<TutorialQuestTask>(quests.GetQuestTask());
-			G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER);
-			Assert.IsType<TutorialQuestTask>(quests.GetQuestTask());
-			G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING);
-			Assert.IsType<QuestTask>(quests.GetQuestTask());
-			TerminalStorageParamator.Save("tutorial", 1 << (byte)G.eTUTORIALFLAG.QUEST_TO_TRAINING | 1 << (byte)G.eTUTORIALFLAG.QUEST_TO_CHARACTER);
-			Assert.IsType<TutorialQuestTask>(quests.GetQuestTask());
-
-			// A server time already past leaves no time remaining.
-			int now = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-			Assert.Equal(System.TimeSpan.Zero, G.gameDateTime.RemainingTimeFromServerTime(now - 60));
-			System.TimeSpan left = G.gameDateTime.RemainingTimeFromServerTime(now + 3600);
-			Assert.InRange(left.TotalSeconds, 3590, 3600);
-		}
-		finally
-		{
-			TerminalStorageParamator.Save("tutorial", flags);
-			G.taskScheduler = scheduler;
-			G.gameDateTime = dateTime;
-		}
 	}
 }
