@@ -82,9 +82,10 @@ public class BattleTests
 		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
 
 		// The stage select's start: battle/start builds the stage task from the server's answer.
+		StageTaskBase before = G.g_stageTask;
 		bool failed = false;
 		new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.ZAKO_BATTLE, title, api => failed = true, StageData.Get(1001));
-		Assert.True(Wait(() => failed || G.g_stageTask is ZakoTask));
+		Assert.True(Wait(() => failed || (G.g_stageTask is ZakoTask && G.g_stageTask != before)));
 		Assert.False(failed);
 		LANRIVEX.Api.BattleStartInfo startInfo = G.g_stageTask.m_args.m_battleStartInfo;
 		// The stage's stamina is paid from a new account's 10, and the client takes the new value.
