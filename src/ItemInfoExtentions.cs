@@ -595,8 +595,8 @@ public static class ItemInfoExtentions
 		while(afterLevel < info.GetMaxLevelCurrentEvolve())
 		{
 			ItemExpData expInfo = currentLevelList.FirstOrDefault (item => item.Level == afterLevel);
-			// Strictly greater: exp exactly equal to NextExp does not level up.
-			if (afterExp > expInfo.NextExp)
+			// Exp that reaches NextExp levels up.
+			if (afterExp >= expInfo.NextExp)
 			{
 				afterExp -= expInfo.NextExp;
 				afterLevel += 1;

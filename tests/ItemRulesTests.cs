@@ -1,0 +1,276 @@
+// The rules the item, jewel and store jobs rest on, through the program's own classes: evolve
+// stages and price, enhance experience and the level it gives, level growth and the sub-equip
+// ratio, material recommendation and the sort order, jewel bonuses, and the store's item data,
+// store check and purchase info. Master data comes from the shipped files (LoadCommon); the
+// server constants (rarities, store limit types) from one sign-in through the title.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using LANRIVEX;
+using LANRIVEX.Api;
+using LANRIVEX.Tables;
+using LANRIVEX.Task;
+using UnityEngine;
+using Xunit;
+
+public class ItemRulesTests
+{
+	// Master item ids of the shipped itemdata: R swords, N swords, an N enhancement material.
+	const uint LongSword = 4096, KnightSword = 16384, ShortSword = 8192, BroadSword = 12288, TrainingStone = 12058624;
+
+	static bool s_signedIn;
+
+	/// <summary>Constants from one sign-in, then a fresh scene with the shared master data.</summary>
+	static void LoadData()
+	{
+		if (!s_signedIn)
+		{
+			TestServer.Instance.UseAsProxy();
+			Engine.Reset();
+			new GameObject("GameMainObject").AddComponent<GameMainObject>();
+			Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
+			Engine.RunFrames(10);
+			TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
+			var title = (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
+			C.ClearUserInformation();
+			G.UserInfo.FriendCode = null;
+			typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
+			DateTime until = DateTime.UtcNow.AddSeconds(15);
+			while (Constants.ITEM_RARITY_R == 0 && DateTime.UtcNow < until)
+			{
+				Engine.RunFrame();
+				System.Threading.Thread.Sleep(2);
+			}
+			Assert.NotEqual(0, Constants.ITEM_RARITY_R);
+			s_signedIn = true;
+		}
+		Engine.Reset();
+		var main = new GameObject("GameMainObject").AddComponent<GameMainObject>();
+		Engine.RunFrames(3);
+		var load = main.LoadCommon(() => { });
+		while (load.MoveNext()) { }
+		G.charactersEquipmentInfo = new List<CharacterInfoForEquipment>();
+	}
+
+	static ItemInfo Item(uint master, byte level = 1, byte evolution = 0, ulong id = 1)
+	{
+		return new ItemInfo(master) { Id = id, Level = level, Evolution = evolution };
+	}
+
+	[Fact]
+	public void EvolveStagesCapTheLevelAndPriceRisesWithEachEvolution()
+	{
+		LoadData();
+		// An R item has two stages, capped at 30 then 50; it evolves only at the cap of a stage
+		// that has a later one.
+		ItemInfo first = Item(LongSword, 30, 0);
+		Assert.Equal(30, first.GetMaxLevelCurrentEvolve());
+		Assert.Equal(50, first.GetMaxLevelNextEvolve());
+		Assert.Equal(50, first.GetMaxLevelFinalEvolve());
+		Assert.Equal(2, first.GetMaxEvolveCount());
+		Assert.False(first.IsEvolveLimit());
+		Assert.Equal(5000u, first.CalcEvolvePrice());
+
+		ItemInfo last = Item(LongSword, 50, 1);
+		Assert.True(last.IsLevelMax());
+		Assert.True(last.IsEvolveLimit());
+		Assert.False(last.CanEvolve());
+		Assert.Equal(50, last.GetMaxLevelNextEvolve());
+		Assert.Equal(10000u, last.CalcEvolvePrice());
+
+		// An N item never evolves; a material stops at level 1.
+		Assert.True(Item(ShortSword).IsEvolveNoneItem());
+		Assert.False(Item(LongSword).IsEvolveNoneItem());
+		Assert.Equal(1, Item(TrainingStone).GetMaxLevelCurrentEvolve());
+	}
+
+	[Fact]
+	public void EnhanceExperienceGrowsWithTheMaterialsLevelAndItsKind()
+	{
+		LoadData();
+		ItemInfo baseItem = Item(LongSword);
+		// An N sword gives ratio 100, raised 8% a level and by half for the same kind:
+		// (100 + 100 * 0.08 * 5) * 1.5 = 210.
+		Assert.Equal(210u, baseItem.GetExperience(Item(ShortSword, 5)));
+		// An enhancement material takes its ratio from the material table (1000); this one is
+		// made for swords (its model byte): 1000 * 1.08 * 1.5 = 1620.
+		Assert.Equal(1620u, baseItem.GetExperience(Item(TrainingStone)));
+		Assert.Equal(1080u, Item(6819840).GetExperience(Item(TrainingStone)));
+	}
+
+	[Fact]
+	public void EnhanceLevelsUpWhenTheExperienceReachesTheNextAndStopsAtTheStageCap()
+	{
+		LoadData();
+		// R levels take 100, 200, 300, ... experience.
+		ItemInfo item = Item(LongSword);
+		Assert.Equal(1, item.CalcLevelAddExp(99));
+		Assert.Equal(2, item.CalcLevelAddExp(100));
+		Assert.Equal(3, item.CalcLevelAddExp(300));
+		item.Exp = 50;
+		Assert.Equal(2, item.CalcLevelAddExp(50));
+		// Beyond the first stage's cap the rest is dropped.
+		Assert.Equal(30, item.CalcLevelAddExp(1000000));
+		Assert.Equal(50, Item(LongSword, 30, 1).CalcLevelAddExp(1000000));
+	}
+
+	[Fact]
+	public void LevelGrowsTheStatusAndASubEquipTakesItsRatio()
+	{
+		LoadData();
+		// Level 2 of growth table 1 adds 10%: hp 100 -> 110, attack 50 -> 55.
+		ItemBattleStatus level2 = Item(LongSword, 2).CurrentLevelStatus();
+		Assert.Equal(110u, level2.hp);
+		Assert.Equal(55u, level2.atk);
+		// A level with no growth row keeps the master's stats.
+		Assert.Equal(50u, Item(LongSword, 4).CurrentLevelStatus().atk);
+		// Sub-equipped, an R item counts 400 thousandths: 55 * 0.4 = 22.
+		Assert.Equal(22u, Item(LongSword, 2).CurrentLevelStatus(true).atk);
+	}
+
+	[Fact]
+	public void MaterialsAreRecommendedOnlyWhenPlainAndRankedByKindAndRarity()
+	{
+		LoadData();
+		ItemInfo baseItem = Item(LongSword, 1, 0, 1);
+		ItemInfo shortSword = Item(ShortSword, 1, 0, 2);
+		Assert.True(baseItem.IsRecommendedMaterial(shortSword));
+		Assert.False(baseItem.IsRecommendedMaterial(baseItem));
+		Assert.False(baseItem.IsRecommendedMaterial(Item(ShortSword, 2, 0, 3)));
+		ItemInfo jewelled = Item(ShortSword, 1, 0, 4);
+		jewelled.JewelIds[0] = 7;
+		Assert.False(baseItem.IsRecommendedMaterial(jewelled));
+		// A material another character wears is kept out.
+		var knight = new CharacterInfoForEquipment();
+		knight.Equipment.Equip(new LANRIVEX.Utils.Equipment.RegionSlot(LANRIVEX.Utils.Equipment.eEQUIPMENT_REGION.WEAPON, 1), shortSword.Id);
+		G.charactersEquipmentInfo = new List<CharacterInfoForEquipment> { knight };
+		Assert.False(baseItem.IsRecommendedMaterial(shortSword));
+
+		// An N sword of the same kind ranks 5; an R one has no rank.
+		Assert.Equal(5, baseItem.GetRecommendedMaterialPriority(Item(ShortSword)));
+		Assert.Equal(99, baseItem.GetRecommendedMaterialPriority(Item(KnightSword)));
+	}
+
+	[Fact]
+	public void ItemsSortDescendingByDefaultAndAscendingWhenAsked()
+	{
+		LoadData();
+		ItemInfo high = Item(LongSword, 5, 0, 1), low = Item(ShortSword, 2, 0, 2);
+		Assert.True(high.CompareTo(low, ItemInfoCompareTo.eOrder.Level) < 0);
+		Assert.True(high.CompareTo(low, ItemInfoCompareTo.eOrder.Level, false) > 0);
+		Assert.True(high.CompareTo(low, ItemInfoCompareTo.eOrder.Rarity) < 0);
+		// The stat orders read the inventory's status map.
+		G.ItemInventory.BattleStatusMap.UpdateList(new List<ItemInfo> { high, low });
+		Assert.True(low.CompareTo(high, ItemInfoCompareTo.eOrder.Attack) > 0);
+	}
+
+	[Fact]
+	public void JewelBonusesAddFlatOrPercentOfTheStatus()
+	{
+		LoadData();
+		JewelUtil util = G.JewelInventory.Util;
+		var status = new ItemBattleStatus { hp = 200, atk = 55 };
+		// Type 4 is attack by percent: 55 * 10% rounds down to 5.
+		Assert.Equal(5u, util.CalcEffectBonusStatusDiff(status, 4, 10).atk);
+		Assert.Equal(20u, util.CalcEffectBonusStatusDiff(status, 2, 10).hp);
+		// Type 1 is hp as is; type 0 is no effect.
+		Assert.Equal(7u, util.CalcEffectBonusStatusDiff(status, 1, 7).hp);
+		Assert.Equal(0u, util.CalcEffectBonusStatusDiff(status, 0, 7).hp);
+		Assert.Equal(JewelUtil.BonusValueType.Per, util.MatchJewelValueType(4));
+		Assert.Equal(JewelUtil.ComboBonusCategory.Attack, util.MatchComboBonusCategory(3));
+	}
+
+	[Fact]
+	public void StackedItemsReadPositionallyAndAMissingMonolithCountsZero()
+	{
+		var stacked = StackedItemInfo.Unpack(new List<object> { 15736832L, 4L });
+		Assert.Equal(15736832u, stacked.MasterStackedItemId);
+		Assert.Equal(4u, stacked.Count);
+		Assert.Equal(0u, new List<StackedItemInfo> { new StackedItemInfo(1, 9) }.GetMonolithTotalCount());
+		Assert.Equal(4u, new List<StackedItemInfo> { new StackedItemInfo(1, 9), stacked }.GetMonolithTotalCount());
+	}
+
+	/// <summary>
+	/// Runs the check with the store's limit types told apart (the stand-in server's constants
+	/// give them all one value), then puts them back.
+	/// </summary>
+	static void WithLimitTypes(Action check)
+	{
+		var names = new[] { "STORE_LIMIT_TYPE_UNLIMITED", "STORE_LIMIT_TYPE_TOTAL", "STORE_LIMIT_TYPE_DAILY" };
+		var kept = names.Select(name => typeof(Constants).GetProperty(name).GetValue(null)).ToArray();
+		try
+		{
+			for (int i = 0; i < names.Length; i++) typeof(Constants).GetProperty(name: names[i]).SetValue(null, i);
+			check();
+		}
+		finally
+		{
+			for (int i = 0; i < names.Length; i++) typeof(Constants).GetProperty(names[i]).SetValue(null, kept[i]);
+		}
+	}
+
+	static Product Stones(int category)
+	{
+		return new Product
+		{
+			ProductCode = "stone_10", Name = "Stone x10", StoreCategory = category, Price = 1200, Charged = 10, Free = 2,
+			LimitType = Constants.STORE_LIMIT_TYPE_TOTAL, RemainingCount = 1, UpdatedAt = 100, RibbonNullable = Constants.STORE_RIBBON_HOT_RIBBON,
+			BonusItems = new List<MasterAbstractItem> { new MasterAbstractItem { ItemType = LANRIVEX.Api.Message.MessageItemType.Item, Id = (int)LongSword, Count = 1 } },
+		};
+	}
+
+	[Fact]
+	public void StoreItemDataPutsTheStonesFirstAndAlertsOnlyForNewerRibbons()
+	{
+		LoadData();
+		WithLimitTypes(() =>
+		{
+			var package = new StoreItemData(Stones(Constants.STORE_STORE_CATEGORY_WITH_BONUS));
+			Assert.True(package.IsPackage);
+			Assert.Equal(10u, package.SingleItem.BasicCount);
+			Assert.Equal(2u, package.SingleItem.BonusCount);
+			Assert.Equal(LongSword, package.PackageItems[1].Item.MasterItemId);
+			Assert.False(package.IsSoldOut);
+			Assert.True(package.IsAlertTarget(99));
+			Assert.False(package.IsAlertTarget(100));
+
+			// Not a package: only the stones, though the bonus still counts.
+			Product plain = Stones(Constants.STORE_STORE_CATEGORY_WITH_BONUS + Constants.STORE_STORE_CATEGORY_LIMITED + 1);
+			plain.RemainingCount = 0;
+			plain.RibbonNullable = null;
+			var single = new StoreItemData(plain);
+			Assert.Single(single.PackageItems);
+			Assert.Equal(1u, single.BonusCount);
+			Assert.True(single.IsSoldOut);
+			Assert.False(single.IsAlertTarget(0));
+		});
+	}
+
+	[Fact]
+	public void AProductIsValidOnlyWhenTheStoreListsItAtItsPriceAndItIsNotSoldOutForGood()
+	{
+		LoadData();
+		WithLimitTypes(() =>
+		{
+			Product product = Stones(1);
+			var store = new List<ProductInfo> { new ProductInfo("stone_10", "Stone x10", "¥1,200", "") };
+			Assert.True(product.IsValidInStore(store));
+			Assert.False(product.IsValidInStore(new List<ProductInfo> { new ProductInfo("stone_50", "", "¥1,200", "") }));
+			Assert.False(product.IsValidInStore(new List<ProductInfo> { new ProductInfo("stone_10", "", "¥1,000", "") }));
+			product.RemainingCount = 0;
+			Assert.False(product.IsValidInStore(store));
+			product.LimitType = Constants.STORE_LIMIT_TYPE_DAILY;
+			Assert.True(product.IsValidInStore(store));
+		});
+	}
+
+	[Fact]
+	public void PurchaseInfoCarriesTheProductNameThroughJsonAndFallsBackWithoutIt()
+	{
+		LoadData();
+		var sent = new PurchaseGameInfo(new Product { ProductVersion = 3, Name = "Stone x10" });
+		Assert.Equal("Stone x10", new PurchaseGameInfo(sent.ToJson()).GetProductName());
+		Assert.Equal(LANRIVEX.Tables.String.ConvertString(393819u), new PurchaseGameInfo("{\"product_version\":3}").GetProductName());
+	}
+}
