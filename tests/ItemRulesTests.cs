@@ -13,6 +13,8 @@ using LANRIVEX.Tables;
 using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
+using RegionSlot = LANRIVEX.Utils.Equipment.RegionSlot;
+using eEQUIPMENT_REGION = LANRIVEX.Utils.Equipment.eEQUIPMENT_REGION;
 
 public class ItemRulesTests
 {
@@ -179,6 +181,89 @@ public class ItemRulesTests
 		Assert.Equal(0u, util.CalcEffectBonusStatusDiff(status, 0, 7).hp);
 		Assert.Equal(JewelUtil.BonusValueType.Per, util.MatchJewelValueType(4));
 		Assert.Equal(JewelUtil.ComboBonusCategory.Attack, util.MatchComboBonusCategory(3));
+	}
+
+	[Fact]
+	public void SkillLevelUpWeightDoublesForTheSameSwordAndIsCappedAtTenThousand()
+	{
+		LoadData();
+		ItemInfo baseItem = Item(LongSword);
+		// An R material at skill level 1 weighs 3000, doubled for the same sword; another sword
+		// of the rarity table that is neither the same nor a skill material adds nothing.
+		Assert.Equal(6000, baseItem.GetEnhancedSkillLevelUpProbabilityWeight(new List<ItemInfo> { Item(LongSword, 1, 0, 2) }));
+		Assert.Equal(0, baseItem.GetEnhancedSkillLevelUpProbabilityWeight(new List<ItemInfo> { Item(ShortSword, 1, 0, 2), null }));
+		Assert.Equal(10000, baseItem.GetEnhancedSkillLevelUpProbabilityWeight(new List<ItemInfo> { Item(LongSword, 1, 0, 2), Item(LongSword, 1, 0, 3) }));
+		// Only evolutions with a pattern need items.
+		EvolveItemData required = Item(LongSword).GetRequiredEvolveItem()[0];
+		Assert.Equal(16220192u, required.ItemId);
+		Assert.Equal(2, required.Count);
+		Assert.Null(Item(ShortSword).GetRequiredEvolveItem());
+	}
+
+	[Fact]
+	public void JewelPowerGrowsWithRankAndTierAndAMaxedJewelCostsNothing()
+	{
+		LoadData();
+		// Tiers begin above levels 0, 3, 6, 9 and 12.
+		Assert.Equal(0, new JewelInfo(1, 1, 3, 0).GetJewelTier());
+		Assert.Equal(1, new JewelInfo(1, 1, 4, 0).GetJewelTier());
+		Assert.Equal(4, new JewelInfo(1, 1, 13, 0).GetJewelTier());
+		// A ruby's attack: 10, plus 20 tenths a rank past the first.
+		Assert.Equal(18, new JewelInfo(1, 1, 5, 0).GetJewelBonusPower(JewelTypeInfo.eOptionType.Main));
+		// Its hp sub option grows by tier: level 7 is tier 2, rank 3: 5 + 2 * 5 / 10 = 6.
+		Assert.Equal(6, new JewelInfo(1, 1, 7, 1).GetJewelBonusPower(JewelTypeInfo.eOptionType.Sub));
+		Assert.False(new JewelInfo(1, 1, 15, 0).CanLevelUp());
+		Assert.Equal(0u, G.JewelInventory.Util.EnhanceModel.CalcJewelEnhancePrice(new JewelInfo(1, 1, 15, 0)));
+	}
+
+	[Fact]
+	public void ItemStatusAddsEachJewelAndTheSetEffectOnTheSameBase()
+	{
+		LoadData();
+		// Two rubies (series 1) make the set: attack +5% at tier 1.
+		G.JewelInventory.Inventory = new List<JewelInfo> { new JewelInfo(11, 1, 1, 1), new JewelInfo(12, 1, 1, 0) };
+		ItemInfo sword = Item(LongSword, 1, 0, 21);
+		sword.JewelIds[0] = 11;
+		sword.JewelIds[1] = 12;
+		Assert.Equal(20u, sword.CurrentLevelJewelEffect().atk);
+		Assert.Equal(5u, sword.CurrentLevelJewelEffect().hp);
+		Assert.Equal(2u, sword.CurrentLevelJewelSetEffect().atk);
+		ItemBattleStatus total = sword.CurrentLevelStatusWithJewelEffect();
+		Assert.Equal(72u, total.atk);
+		Assert.Equal(105u, total.hp);
+
+		// In a set, only the main items' jewels make the difference; a sub item counts in both.
+		var equipment = new LANRIVEX.Utils.Equipment(new List<LANRIVEX.Api.Equipment>
+		{
+			new LANRIVEX.Api.Equipment { Region = 0, Slot = 1, ItemId = 21 },
+			new LANRIVEX.Api.Equipment { Region = 4, Slot = 1, ItemId = 22 },
+		}, new List<ItemInfo> { sword, Item(KnightSword, 1, 0, 22) });
+		Assert.Equal(22u, equipment.GetDiffStatus().atk);
+		Assert.Equal(50u + 60u, equipment.GetDefaultStatus().atk);
+	}
+
+	[Fact]
+	public void EquipmentSlotsFollowTheFlatLayoutAndOnlyEquippedItemsSwap()
+	{
+		LoadData();
+		var equipment = new LANRIVEX.Utils.Equipment();
+		equipment.EquipAll(new List<uint> { 1, 2, 3, 4, 5, 6, 7 });
+		// Three weapons, head, body, accessory, then the first of twenty assist slots.
+		Assert.Equal(3ul, equipment.Get(new RegionSlot(eEQUIPMENT_REGION.WEAPON, 3)));
+		Assert.Equal(6ul, equipment.Get(new RegionSlot(eEQUIPMENT_REGION.ACCESSORY, 1)));
+		Assert.Equal(7ul, equipment.Get(new RegionSlot(eEQUIPMENT_REGION.ASSIST, 1)));
+		Assert.Equal(26, equipment.ItemIds.Count);
+		Assert.Equal(new ulong[] { 1, 2, 3, 4, 5, 6 }, equipment.ViewedItemIds);
+		Assert.Equal(new ulong[] { 7 }, equipment.SubItemIds);
+		Assert.DoesNotContain(7ul, equipment.MainItemIds);
+
+		equipment.Swap(1, 7);
+		Assert.Equal(7ul, equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.WEAPON1));
+		Assert.Equal(1ul, equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.SUB1));
+		// An item not worn swaps nothing.
+		equipment.Swap(2, 99);
+		Assert.Equal(2ul, equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.WEAPON2));
+		Assert.False(equipment.IsEquipedItem(99));
 	}
 
 	[Fact]
