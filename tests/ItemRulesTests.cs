@@ -1,8 +1,8 @@
-// The rules the item, jewel and store jobs rest on, through the program's own classes: evolve
+// The rules the item, jewel and equipment jobs rest on, through the program's own classes: evolve
 // stages and price, enhance experience and the level it gives, level growth and the sub-equip
-// ratio, material recommendation and the sort order, jewel bonuses, and the store's item data,
-// store check and purchase info. Master data comes from the shipped files (LoadCommon); the
-// server constants (rarities, store limit types) from one sign-in through the title.
+// ratio, material recommendation, skill level-up weight and the sort order, jewel power and
+// bonuses, set status and slots. Master data comes from the shipped files (LoadCommon); the
+// server constants (rarities) from one sign-in through the title.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,7 +24,7 @@ public class ItemRulesTests
 	static bool s_signedIn;
 
 	/// <summary>Constants from one sign-in, then a fresh scene with the shared master data.</summary>
-	static void LoadData()
+	internal static void LoadData()
 	{
 		if (!s_signedIn)
 		{
@@ -274,88 +274,5 @@ public class ItemRulesTests
 		Assert.Equal(4u, stacked.Count);
 		Assert.Equal(0u, new List<StackedItemInfo> { new StackedItemInfo(1, 9) }.GetMonolithTotalCount());
 		Assert.Equal(4u, new List<StackedItemInfo> { new StackedItemInfo(1, 9), stacked }.GetMonolithTotalCount());
-	}
-
-	/// <summary>
-	/// Runs the check with the store's limit types told apart (the stand-in server's constants
-	/// give them all one value), then puts them back.
-	/// </summary>
-	static void WithLimitTypes(Action check)
-	{
-		var names = new[] { "STORE_LIMIT_TYPE_UNLIMITED", "STORE_LIMIT_TYPE_TOTAL", "STORE_LIMIT_TYPE_DAILY" };
-		var kept = names.Select(name => typeof(Constants).GetProperty(name).GetValue(null)).ToArray();
-		try
-		{
-			for (int i = 0; i < names.Length; i++) typeof(Constants).GetProperty(name: names[i]).SetValue(null, i);
-			check();
-		}
-		finally
-		{
-			for (int i = 0; i < names.Length; i++) typeof(Constants).GetProperty(names[i]).SetValue(null, kept[i]);
-		}
-	}
-
-	static Product Stones(int category)
-	{
-		return new Product
-		{
-			ProductCode = "stone_10", Name = "Stone x10", StoreCategory = category, Price = 1200, Charged = 10, Free = 2,
-			LimitType = Constants.STORE_LIMIT_TYPE_TOTAL, RemainingCount = 1, UpdatedAt = 100, RibbonNullable = Constants.STORE_RIBBON_HOT_RIBBON,
-			BonusItems = new List<MasterAbstractItem> { new MasterAbstractItem { ItemType = LANRIVEX.Api.Message.MessageItemType.Item, Id = (int)LongSword, Count = 1 } },
-		};
-	}
-
-	[Fact]
-	public void StoreItemDataPutsTheStonesFirstAndAlertsOnlyForNewerRibbons()
-	{
-		LoadData();
-		WithLimitTypes(() =>
-		{
-			var package = new StoreItemData(Stones(Constants.STORE_STORE_CATEGORY_WITH_BONUS));
-			Assert.True(package.IsPackage);
-			Assert.Equal(10u, package.SingleItem.BasicCount);
-			Assert.Equal(2u, package.SingleItem.BonusCount);
-			Assert.Equal(LongSword, package.PackageItems[1].Item.MasterItemId);
-			Assert.False(package.IsSoldOut);
-			Assert.True(package.IsAlertTarget(99));
-			Assert.False(package.IsAlertTarget(100));
-
-			// Not a package: only the stones, though the bonus still counts.
-			Product plain = Stones(Constants.STORE_STORE_CATEGORY_WITH_BONUS + Constants.STORE_STORE_CATEGORY_LIMITED + 1);
-			plain.RemainingCount = 0;
-			plain.RibbonNullable = null;
-			var single = new StoreItemData(plain);
-			Assert.Single(single.PackageItems);
-			Assert.Equal(1u, single.BonusCount);
-			Assert.True(single.IsSoldOut);
-			Assert.False(single.IsAlertTarget(0));
-		});
-	}
-
-	[Fact]
-	public void AProductIsValidOnlyWhenTheStoreListsItAtItsPriceAndItIsNotSoldOutForGood()
-	{
-		LoadData();
-		WithLimitTypes(() =>
-		{
-			Product product = Stones(1);
-			var store = new List<ProductInfo> { new ProductInfo("stone_10", "Stone x10", "¥1,200", "") };
-			Assert.True(product.IsValidInStore(store));
-			Assert.False(product.IsValidInStore(new List<ProductInfo> { new ProductInfo("stone_50", "", "¥1,200", "") }));
-			Assert.False(product.IsValidInStore(new List<ProductInfo> { new ProductInfo("stone_10", "", "¥1,000", "") }));
-			product.RemainingCount = 0;
-			Assert.False(product.IsValidInStore(store));
-			product.LimitType = Constants.STORE_LIMIT_TYPE_DAILY;
-			Assert.True(product.IsValidInStore(store));
-		});
-	}
-
-	[Fact]
-	public void PurchaseInfoCarriesTheProductNameThroughJsonAndFallsBackWithoutIt()
-	{
-		LoadData();
-		var sent = new PurchaseGameInfo(new Product { ProductVersion = 3, Name = "Stone x10" });
-		Assert.Equal("Stone x10", new PurchaseGameInfo(sent.ToJson()).GetProductName());
-		Assert.Equal(LANRIVEX.Tables.String.ConvertString(393819u), new PurchaseGameInfo("{\"product_version\":3}").GetProductName());
 	}
 }
