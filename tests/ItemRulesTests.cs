@@ -267,6 +267,37 @@ public class ItemRulesTests
 	}
 
 	[Fact]
+	public void InventoryFiltersByClassAndTellsMainFromSubEquipAndSockets()
+	{
+		LoadData();
+		const uint Staff = 2101248, Bow = 4198400;
+		var items = new List<ItemInfo> { Item(LongSword, 1, 0, 1), Item(Staff, 1, 0, 2), Item(Bow, 1, 0, 3) };
+		Assert.Equal(new[] { LongSword }, items.GetFilteredItemInfoListByClassCode(eCLASS.KNIGHT).Select(item => item.MasterItemId));
+		Assert.Equal(new[] { Staff }, items.GetFilteredItemInfoListByClassCode(eCLASS.HEALER).Select(item => item.MasterItemId));
+		Assert.Same(items, items.GetFilteredItemInfoListByClassCode(eCLASS.ALL));
+
+		// Weapon slots are main equipment, assist slots sub; an unsaved item (id 0) is never worn.
+		var knight = new CharacterInfoForEquipment();
+		knight.Equipment.Equip(new RegionSlot(eEQUIPMENT_REGION.WEAPON, 1), 1);
+		knight.Equipment.Equip(new RegionSlot(eEQUIPMENT_REGION.ASSIST, 1), 2);
+		G.charactersEquipmentInfo = new List<CharacterInfoForEquipment> { knight };
+		Assert.True(items[0].IsMainEquiped());
+		Assert.False(items[0].IsSubEquiped());
+		Assert.True(items[1].IsSubEquiped());
+		Assert.False(items[1].IsMainEquiped());
+		Assert.True(items[1].IsEquiped());
+		Assert.False(items[2].IsEquiped());
+		Assert.False(Item(LongSword, 1, 0, 0).IsEquiped());
+
+		// Sockets are numbered from 1.
+		G.JewelInventory.Inventory = new List<JewelInfo> { new JewelInfo(31, 2, 1, 0) };
+		items[0].JewelIds[1] = 31;
+		Assert.Equal(31ul, items[0].GetJewelInfoBySocket(2).Id);
+		Assert.Null(items[0].GetJewelInfoBySocket(1));
+		Assert.Null(items[0].GetJewelInfoBySocket(9));
+	}
+
+	[Fact]
 	public void StackedItemsReadPositionallyAndAMissingMonolithCountsZero()
 	{
 		var stacked = StackedItemInfo.Unpack(new List<object> { 15736832L, 4L });

@@ -131,6 +131,37 @@ public class StoreRulesTests
 		Assert.True(group.IsActiveAlert);
 	}
 
+	[Fact]
+	public void StoreTabsMapToCategoriesAndPayInStonesOrPoints()
+	{
+		ItemRulesTests.LoadData();
+		Assert.Equal(eSTORE_TYPE.BARGAIN, StoreUIUtil.ProductCategoryToStoreType(Constants.STORE_STORE_CATEGORY_WITH_BONUS));
+		Assert.Equal(Constants.STORE_STORE_CATEGORY_NO_BONUS, StoreUIUtil.StoreTypeToProductCategory(eSTORE_TYPE.STONE));
+		Assert.Equal(eSTORE_TYPE.ARENA, StoreUIUtil.ExchangeCategoryToStoreType(Constants.STORE_EXCHANGE_STORE_CATEGORY_ARENA));
+		Assert.Equal(eSTORE_TYPE.NONE, StoreUIUtil.ExchangeCategoryToStoreType(999));
+		Assert.True(StoreUIUtil.IsConsumeRealMoney(eSTORE_TYPE.STONE));
+		Assert.False(StoreUIUtil.IsConsumeRealMoney(eSTORE_TYPE.ARENA));
+
+		// Stone tabs show all the player's stones; point tabs the points' stack.
+		G.UserInfo.stone = new global::UserInfo.StoneInfo(5, 0, 0);
+		G.StackedItemInventory.Inventory = new List<StackedItemInfo> { new StackedItemInfo(Constants.STACKED_ITEM_MASTER_ID_STORE_POINT_HERO, 40) };
+		Assert.Equal(5u, StoreUIUtil.GetConsumeItemCount(eSTORE_TYPE.STONE));
+		Assert.Equal(40u, StoreUIUtil.GetConsumeItemCount(eSTORE_TYPE.ACCESSORY_AND_MATERIAL));
+
+		// A tab's read time is kept under its own name; the one saved before is put back.
+		List<int> kept = StoreUIUtil.LoadLastReadTimes();
+		try
+		{
+			StoreUIUtil.SaveLastReadTime(1, kept[1] + 123);
+			Assert.Equal(kept[1] + 123, StoreUIUtil.LoadLastReadTimes()[1]);
+			Assert.Equal(kept[0], StoreUIUtil.LoadLastReadTimes()[0]);
+		}
+		finally
+		{
+			StoreUIUtil.SaveLastReadTime(1, kept[1]);
+		}
+	}
+
 	static Product Stones(int category)
 	{
 		return new Product
