@@ -184,6 +184,34 @@ public class ItemRulesTests
 	}
 
 	[Fact]
+	public void AutoSelectTakesAtMostEightPlainMaterialsBestRankFirstAndJewelsOrACappedBaseWarn()
+	{
+		LoadData();
+		ItemInfo baseItem = Item(LongSword, 1, 0, 1);
+		G.ItemInventory.Inventory = new List<ItemInfo> { baseItem };
+		var materials = new List<ItemInfo>();
+		for (int i = 0; i < 9; i++)
+		{
+			ItemInfo sword = Item(ShortSword, 1, 0, (ulong)(10 + i));
+			sword.CreatedAt = i;
+			materials.Add(sword);
+		}
+		// A sword-kind enhancement material ranks first; a levelled sword is not offered.
+		ItemInfo stone = Item(TrainingStone, 1, 0, 30);
+		stone.CreatedAt = 100;
+		materials.Add(stone);
+		materials.Add(Item(ShortSword, 2, 0, 31));
+		var model = new ItemEnhanceTaskModel();
+		Assert.Equal(new ulong[] { 30, 10, 11, 12, 13, 14, 15, 16 }, model.ChoiceRecommendedMaterials(1, materials));
+
+		// A jewelled material, or a base already at its cap, is warned of.
+		ItemInfo jewelled = Item(ShortSword, 1, 0, 34);
+		jewelled.JewelIds[0] = 7;
+		Assert.True(model.ContainsImportantToMaterial(baseItem, new[] { jewelled }));
+		Assert.True(model.ContainsImportantToMaterial(Item(LongSword, 30, 0, 35), new[] { Item(ShortSword, 1, 0, 36) }));
+	}
+
+	[Fact]
 	public void SkillLevelUpWeightDoublesForTheSameSwordAndIsCappedAtTenThousand()
 	{
 		LoadData();
