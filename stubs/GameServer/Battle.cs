@@ -50,6 +50,7 @@ public partial class GameServer
 	void AddBattleHandlers()
 	{
 		Handle("battle/start", BattleStart);
+		Handle("battle/info", BattleInfo);
 		Handle("battle/finish_zako", BattleFinishZako);
 		Handle("battle/give_up_zako", BattleGiveUpZako);
 		Handle("battle/result", BattleResult);

@@ -73,19 +73,19 @@ namespace LANRIVEX.Protocol
 				// 状態を初期化
 				recvState = eRECVSTATE.DATALEN ;
 				// 接続開始
-				G.taskScheduler.SendMessage( Task.TaskType.NetworkTask, (ushort)2, null ) ;
+				G.taskScheduler.SendMessage( Task.TaskType.StageTask, (ushort)2, null ) ;
 				break ;
 			case ClientSock.eState.Handshaking:
 				// ハンドシェイク開始
-				G.taskScheduler.SendMessage( Task.TaskType.NetworkTask, 3, null ) ;
+				G.taskScheduler.SendMessage( Task.TaskType.StageTask, 3, null ) ;
 				break ;
 			case ClientSock.eState.Connected:
 				// 接続完了
-				G.taskScheduler.SendMessage( Task.TaskType.NetworkTask, 4, null ) ;
+				G.taskScheduler.SendMessage( Task.TaskType.StageTask, 4, null ) ;
 				break ;
 			case ClientSock.eState.Disconnected:
 				// 切断
-				G.taskScheduler.SendMessage( Task.TaskType.NetworkTask, 5, null ) ;
+				G.taskScheduler.SendMessage( Task.TaskType.StageTask, 5, null ) ;
 				break ;
 			}
 		}

@@ -1,0 +1,449 @@
+// Stand-in for the real-time battle server of a raid (not rebuilt): a TCP listener on 127.0.0.1 that
+// battle/info hands out. Each message is framed as the client's ClientSock writes it: payload size
+// and message id as variable-length values, then the payload in the client's binary layout. A room
+// is the one battle/start made for the player: the joining player takes the centre lane with the
+// party held here (Items.cs), the hp and dealt skills its join carries on from the lesser waves,
+// and NPCs fill the other lanes; the boss takes local id 100. First-ready from every player starts
+// the first turn; reserved and decided commands are relayed to the room. Turn resolution (damage)
+// is not served.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+public partial class GameServer
+{
+	/// <summary>Message ids of the battle protocol (the client's PID) that the stand-in reads or writes.</summary>
+	const ushort RequestJoinRoom = 129, ResponseJoinRoom = 130, SendReservedCommand = 133, PushReservedCommands = 134;
+	const ushort SendDecidedCommand = 139, PushDecidedCommands = 140, PushTurnStart = 147, SendFirstReady = 152;
+	const ushort PushFirstTurnStart = 153, PushCommandDecided = 166;
+	const byte LaneCenter = 1, LaneLeft = 2, LaneRight = 3;
+	const byte BossLocalNpcId = 100;
+
+	/// <summary>The raid boss's hp: the stand-in's own figure, as CharacterAttributes is for the party.</summary>
+	public uint RaidBossHp = 100000;
+
+	/// <summary>One skill as the protocol carries it.</summary>
+	class BattleSkill
+	{
+		public ushort MasterSkillId;
+		public uint MasterItemId;
+		public byte ItemLevel;
+		public byte EvolutionStage;
+		public byte SkillLevel;
+	}
+
+	class BattleCharacter
+	{
+		public byte LocalNpcId;
+		public OwnedCharacter Owned;
+		public Dictionary<string, object> Attributes;
+		public uint Hp;
+		public Dictionary<byte, BattleSkill> Dealt = new Dictionary<byte, BattleSkill>();
+	}
+
+	class BattleSeat
+	{
+		public byte Lane;
+		public bool Npc;
+		public Player Player;
+		public int Level;
+		public List<BattleCharacter> Characters = new List<BattleCharacter>();
+		public BattleConnection Connection;
+		public bool FirstReady;
+		/// <summary>The commands decided this turn, by character.</summary>
+		public Dictionary<byte, BattleSkill> Decided = new Dictionary<byte, BattleSkill>();
+	}
+
+	class BattleRoom
+	{
+		public uint Id;
+		public int MasterStageId;
+		public byte Turn;
+		public List<BattleSeat> Seats = new List<BattleSeat>();
+	}
+
+	class BattleConnection
+	{
+		public TcpClient Client;
+		public BattleRoom Room;
+		public BattleSeat Seat;
+	}
+
+	TcpListener m_battleListener;
+	readonly Dictionary<uint, BattleRoom> m_battleRooms = new Dictionary<uint, BattleRoom>();
+
+	/// <summary>The battle server's port; it starts listening the first time it is asked for.</summary>
+	public int BattlePort
+	{
+		get
+		{
+			lock (m_lock)
+			{
+				if (m_battleListener == null)
+				{
+					m_battleListener = new TcpListener(IPAddress.Loopback, 0);
+					m_battleListener.Start();
+					new Thread(AcceptBattle) { IsBackground = true, Name = "BattleSocket" }.Start();
+				}
+				return ((IPEndPoint)m_battleListener.LocalEndpoint).Port;
+			}
+		}
+	}
+
+	/// <summary>battle/info: where the player's raid room is served, and its lane.</summary>
+	object BattleInfo(Request request)
+	{
+		Room room = CurrentRoom(PlayerBattle(request));
+		var info = new Dictionary<string, object>
+		{
+			{ "room_id", room.Id },
+			{ "master_stage_id", room.MasterStageId },
+			{ "drop_num1", 0 },
+			{ "drop_num2", 0 },
+			{ "ip_address", "127.0.0.1" },
+			{ "port", BattlePort },
+			{ "lane", LaneCenter },
+		};
+		return new Dictionary<string, object> { { "battle_start_boss", info } };
+	}
+
+	void AcceptBattle()
+	{
+		while (!m_stopped)
+		{
+			TcpClient client;
+			try
+			{
+				client = m_battleListener.AcceptTcpClient();
+			}
+			catch (Exception)
+			{
+				return;
+			}
+			var connection = new BattleConnection { Client = client };
+			new Thread(() => ServeBattle(connection)) { IsBackground = true, Name = "BattleConnection" }.Start();
+		}
+	}
+
+	static ushort ReadVVal(Stream stream)
+	{
+		int first = stream.ReadByte();
+		if (first < 0) throw new EndOfStreamException();
+		if (first <= 127) return (ushort)first;
+		int second = stream.ReadByte();
+		if (second < 0) throw new EndOfStreamException();
+		return (ushort)((first & 0x7F) + (second << 7) + 128);
+	}
+
+	static void WriteVVal(BinaryWriter writer, ushort value)
+	{
+		if (value <= 127)
+		{
+			writer.Write((byte)value);
+			return;
+		}
+		value -= 128;
+		writer.Write((byte)(128 | (value & 0x7F)));
+		writer.Write((byte)(value >> 7));
+	}
+
+	static void WriteString(BinaryWriter writer, string value)
+	{
+		byte[] bytes = Encoding.UTF8.GetBytes(value ?? string.Empty);
+		WriteVVal(writer, (ushort)bytes.Length);
+		writer.Write(bytes);
+	}
+
+	static string ReadString(BinaryReader reader)
+	{
+		return Encoding.UTF8.GetString(reader.ReadBytes(ReadVVal(reader.BaseStream)));
+	}
+
+	static BattleSkill ReadSkill(BinaryReader reader)
+	{
+		return new BattleSkill { MasterSkillId = reader.ReadUInt16(), MasterItemId = reader.ReadUInt32(), ItemLevel = reader.ReadByte(), EvolutionStage = reader.ReadByte(), SkillLevel = reader.ReadByte() };
+	}
+
+	static void WriteSkill(BinaryWriter writer, BattleSkill skill)
+	{
+		writer.Write(skill.MasterSkillId);
+		writer.Write(skill.MasterItemId);
+		writer.Write(skill.ItemLevel);
+		writer.Write(skill.EvolutionStage);
+		writer.Write(skill.SkillLevel);
+	}
+
+	/// <summary>Sends one framed message; a closed connection drops it.</summary>
+	static void SendBattle(BattleConnection connection, ushort pid, Action<BinaryWriter> write)
+	{
+		if (connection == null) return;
+		var payload = new MemoryStream();
+		write(new BinaryWriter(payload));
+		var frame = new MemoryStream();
+		var writer = new BinaryWriter(frame);
+		WriteVVal(writer, (ushort)payload.Length);
+		WriteVVal(writer, pid);
+		writer.Write(payload.ToArray());
+		try
+		{
+			lock (connection)
+			{
+				connection.Client.GetStream().Write(frame.ToArray(), 0, (int)frame.Length);
+			}
+		}
+		catch (Exception)
+		{
+		}
+	}
+
+	void ServeBattle(BattleConnection connection)
+	{
+		try
+		{
+			NetworkStream stream = connection.Client.GetStream();
+			while (!m_stopped)
+			{
+				ushort size = ReadVVal(stream);
+				ushort pid = ReadVVal(stream);
+				byte[] payload = new byte[size];
+				for (int read = 0; read < size; )
+				{
+					int n = stream.Read(payload, read, size - read);
+					if (n <= 0) throw new EndOfStreamException();
+					read += n;
+				}
+				lock (m_lock)
+				{
+					HandleBattle(connection, pid, new BinaryReader(new MemoryStream(payload)));
+				}
+			}
+		}
+		catch (Exception)
+		{
+		}
+		connection.Client.Close();
+	}
+
+	void HandleBattle(BattleConnection connection, ushort pid, BinaryReader reader)
+	{
+		switch (pid)
+		{
+			case RequestJoinRoom:
+				JoinBattleRoom(connection, reader);
+				break;
+			case SendFirstReady:
+				if (connection.Seat == null) return;
+				connection.Seat.FirstReady = true;
+				if (connection.Room.Seats.Any(s => !s.Npc && !s.FirstReady)) return;
+				StartFirstTurn(connection.Room);
+				break;
+			case SendReservedCommand:
+			case SendDecidedCommand:
+				if (connection.Seat == null) return;
+				byte turn = reader.ReadByte();
+				byte localNpcId = reader.ReadByte();
+				byte position = reader.ReadByte();
+				BattleCharacter character = connection.Seat.Characters.FirstOrDefault(c => c.LocalNpcId == localNpcId);
+				BattleSkill skill;
+				if (turn != connection.Room.Turn || character == null || !character.Dealt.TryGetValue(position, out skill)) return;
+				var command = new Dictionary<byte, BattleSkill> { { localNpcId, skill } };
+				if (pid == SendReservedCommand)
+				{
+					foreach (BattleSeat other in connection.Room.Seats.Where(s => s != connection.Seat))
+					{
+						SendBattle(other.Connection, PushReservedCommands, w => WriteCommands(w, command));
+					}
+					return;
+				}
+				connection.Seat.Decided = command;
+				var decided = connection.Room.Seats.SelectMany(s => s.Decided).ToDictionary(p => p.Key, p => p.Value);
+				SendBattle(connection, PushCommandDecided, w =>
+				{
+					WriteCommands(w, decided);
+					w.Write(localNpcId);
+					w.Write(position);
+				});
+				foreach (BattleSeat other in connection.Room.Seats.Where(s => s != connection.Seat))
+				{
+					SendBattle(other.Connection, PushDecidedCommands, w => WriteCommands(w, command));
+				}
+				break;
+		}
+	}
+
+	static void WriteCommands(BinaryWriter writer, Dictionary<byte, BattleSkill> commands)
+	{
+		WriteVVal(writer, (ushort)commands.Count);
+		foreach (var command in commands)
+		{
+			writer.Write(command.Key);
+			WriteSkill(writer, command.Value);
+		}
+	}
+
+	/// <summary>
+	/// The room battle/start made for the joining player (found by its room id and friend code);
+	/// an unknown room or player answers the data-load error with the room id alone.
+	/// </summary>
+	void JoinBattleRoom(BattleConnection connection, BinaryReader reader)
+	{
+		string friendCode = ReadString(reader);
+		uint roomId = reader.ReadUInt32();
+		reader.ReadByte();
+		// The hp and the two skills each job carries on from the lesser waves, knight, healer, hunter.
+		var inherited = new Dictionary<int, Tuple<uint, BattleSkill, BattleSkill>>();
+		for (int job = 1; job <= 3; job++)
+		{
+			inherited[job] = Tuple.Create(reader.ReadUInt32(), ReadSkill(reader), ReadSkill(reader));
+		}
+
+		string loginCode = m_users.Values.Where(u => u.FriendCode == friendCode).Select(u => u.LoginCode).FirstOrDefault();
+		BattleState state;
+		if (loginCode == null || !m_battles.TryGetValue(loginCode, out state) || state.Room == null || state.Room.Id != roomId)
+		{
+			SendBattle(connection, ResponseJoinRoom, w =>
+			{
+				w.Write((byte)1);
+				w.Write(roomId);
+			});
+			return;
+		}
+		BattleRoom room;
+		if (!m_battleRooms.TryGetValue(roomId, out room))
+		{
+			room = new BattleRoom { Id = roomId, MasterStageId = state.Room.MasterStageId, Turn = 1 };
+			Progress progress = PlayerProgress(loginCode);
+			foreach (byte lane in new[] { LaneCenter, LaneLeft, LaneRight })
+			{
+				var seat = new BattleSeat { Lane = lane, Npc = lane != LaneCenter, Player = PlayerOf(friendCode), Level = progress.Level };
+				foreach (OwnedCharacter owned in m_belongings[loginCode].Characters)
+				{
+					var character = new BattleCharacter { LocalNpcId = (byte)((lane - 1) * 3 + owned.ClassCode), Owned = owned, Attributes = CharacterAttributes(progress.Level, owned.ClassCode) };
+					character.Hp = (uint)(int)character.Attributes["max_hp"];
+					Tuple<uint, BattleSkill, BattleSkill> carried;
+					if (!seat.Npc && inherited.TryGetValue(owned.ClassCode, out carried) && carried.Item2.MasterSkillId != 0)
+					{
+						if (carried.Item1 != 0) character.Hp = carried.Item1;
+						character.Dealt[1] = carried.Item2;
+						character.Dealt[2] = carried.Item3;
+					}
+					seat.Characters.Add(character);
+				}
+				room.Seats.Add(seat);
+			}
+			m_battleRooms[roomId] = room;
+		}
+		BattleSeat mine = room.Seats.First(s => s.Lane == LaneCenter);
+		connection.Room = room;
+		connection.Seat = mine;
+		mine.Connection = connection;
+		Belongings belongings = m_belongings[loginCode];
+
+		SendBattle(connection, ResponseJoinRoom, w =>
+		{
+			w.Write((byte)0);
+			w.Write(roomId);
+			w.Write((ushort)room.MasterStageId);
+			w.Write(mine.Lane);
+			w.Write(room.Turn == 1 && !mine.FirstReady);
+			w.Write((byte)1);
+			foreach (BattleSeat seat in room.Seats)
+			{
+				WriteString(w, seat.Npc ? "CPU" : seat.Player.Name);
+				w.Write((byte)seat.Player.JobCode);
+				w.Write((ushort)seat.Level);
+				w.Write((uint)(seat.Characters.Count * 100 * seat.Level));
+				WriteString(w, seat.Npc ? "npc" + seat.Lane : seat.Player.FriendCode);
+				w.Write(seat.Npc);
+				w.Write(seat.Lane);
+				foreach (BattleCharacter c in seat.Characters)
+				{
+					w.Write(c.LocalNpcId);
+					WriteString(w, c.Owned.Name);
+					w.Write((byte)c.Owned.ClassCode);
+					w.Write((uint)seat.Player.HairCode);
+					w.Write((uint)seat.Player.FaceCode);
+					w.Write(c.Hp);
+					WriteAttributes(w, c.Attributes);
+					var regions = c.Owned.Equipment.GroupBy(e => e.Region).ToList();
+					w.Write((byte)regions.Count);
+					foreach (var region in regions)
+					{
+						w.Write((byte)region.Key);
+						w.Write((byte)region.Count());
+						foreach (Worn worn in region)
+						{
+							w.Write((byte)worn.Slot);
+							w.Write((uint)belongings.Items.First(i => i.Id == worn.ItemId).MasterItemId);
+						}
+					}
+					WriteVVal(w, 0);
+					WriteVVal(w, 0);
+				}
+			}
+			// The boss, no lesser enemies, then tiredness, faint, faint scene, faint turns, facing
+			// lane, turns to a direction change and the three broken flags.
+			WriteVVal(w, 1);
+			w.Write(BossLocalNpcId);
+			w.Write(RaidBossHp);
+			w.Write(RaidBossHp);
+			w.Write((byte)0);
+			WriteVVal(w, 0);
+			WriteVVal(w, 0);
+			WriteVVal(w, 0);
+			w.Write(new byte[] { 0, 0, 0, 0, LaneCenter, 0, 0, 0, 0 });
+			// The skills dealt to the joining player's three characters.
+			foreach (BattleCharacter c in mine.Characters)
+			{
+				w.Write(c.LocalNpcId);
+				w.Write((byte)c.Dealt.Count);
+				foreach (var dealt in c.Dealt)
+				{
+					w.Write(dealt.Key);
+					WriteSkill(w, dealt.Value);
+				}
+				w.Write((byte)0);
+			}
+			w.Write(new[] { BossLocalNpcId, BossLocalNpcId, BossLocalNpcId });
+		});
+	}
+
+	/// <summary>Attributes in the protocol's order; those the stand-in does not give are 0.</summary>
+	static void WriteAttributes(BinaryWriter writer, Dictionary<string, object> attributes)
+	{
+		Func<string, int> value = key => attributes.ContainsKey(key) ? (int)attributes[key] : 0;
+		foreach (string key in new[] { "max_hp", "atk", "def" }) writer.Write((uint)value(key));
+		foreach (string key in new[] { "accuracy", "evasion", "critical", "critical_damage_probability", "technique", "fire", "water", "tree", "light", "dark" }) writer.Write((ushort)value(key));
+		foreach (string key in new[] { "bleed", "poison", "taunt", "conversion", "sleep", "stun", "vaporize", "tiredness", "status_down", "element_down", "tiredness_of_time", "block_heal", "lowering_weakness", "vector_tolerance" }) writer.Write((byte)value(key));
+	}
+
+	/// <summary>Every player is ready: each lane's hp by job and whether an NPC plays it, then turn 1 starts.</summary>
+	void StartFirstTurn(BattleRoom room)
+	{
+		Func<BattleSeat, int, uint> hp = (seat, job) => seat.Characters.Where(c => c.Owned.ClassCode == job).Select(c => c.Hp).FirstOrDefault();
+		BattleSeat[] lanes = new[] { LaneCenter, LaneLeft, LaneRight }.Select(l => room.Seats.First(s => s.Lane == l)).ToArray();
+		foreach (BattleSeat seat in room.Seats.Where(s => !s.Npc))
+		{
+			SendBattle(seat.Connection, PushFirstTurnStart, w =>
+			{
+				foreach (BattleSeat lane in lanes)
+				{
+					w.Write(hp(lane, 1));
+					w.Write(hp(lane, 2));
+					w.Write(hp(lane, 3));
+					w.Write(lane.Npc);
+				}
+			});
+			SendBattle(seat.Connection, PushTurnStart, w =>
+			{
+				w.Write(room.Turn);
+				foreach (BattleSeat lane in lanes) w.Write(lane.Npc);
+			});
+		}
+	}
+}
