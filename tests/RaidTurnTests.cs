@@ -40,25 +40,38 @@ public class RaidTurnTests
 
 		// The lesser waves hand the boss stage their hp and skills, as the stage change does.
 		var inheritance = (ProtocolInheritance)Call(zako, typeof(ZakoTask), "CreateInheritanceInfo");
-		var boss = new BossTask(zako.m_stage.boss_stage_id, true, new StageChangeArgs(zako.m_stageid, zako.m_args.m_roomid, 0, 0, 0, inheritance));
 		FieldInfo loadState = typeof(StageTaskBase).GetField("m_loadState", Inner);
-		System.Func<eSTAGELOADSTATE> state = () => (eSTAGELOADSTATE)loadState.GetValue(boss);
 
 		// The stage task joins the scheduler as the load task adds it, so the socket's connection
 		// events reach it; it stands in its spawn direction, where each frame ticks its socket, while
 		// the load steps that need no screen run: battle/info gives the room's address, the socket
 		// connects and joins, and the join's players and boss are taken in.
-		boss.m_directionState = eDIRECTIONSTATE.BOSS_SPAWN;
-		G.taskScheduler.AddTask(boss, 50);
-		Assert.True(BattleTests.Wait(() => G.g_stageTask == boss));
-		loadState.SetValue(boss, eSTAGELOADSTATE.WAITING_REQUEST_BATTLESTART);
-		Assert.True(BattleTests.Wait(() =>
+		System.Func<uint, BossTask> join = roomId =>
 		{
-			if (state() == eSTAGELOADSTATE.WAITING_LOAD_HIERARCHIE || state() == eSTAGELOADSTATE.LOAD_ERROR) return true;
-			Call(boss, typeof(BossTask), "LoadStageData");
-			return false;
-		}), state().ToString());
-		Assert.Equal(eSTAGELOADSTATE.WAITING_LOAD_HIERARCHIE, state());
+			var task = new BossTask(zako.m_stage.boss_stage_id, true, new StageChangeArgs(zako.m_stageid, roomId, 0, 0, 0, inheritance));
+			task.m_directionState = eDIRECTIONSTATE.BOSS_SPAWN;
+			G.taskScheduler.AddTask(task, 50);
+			Assert.True(BattleTests.Wait(() => G.g_stageTask == task));
+			loadState.SetValue(task, eSTAGELOADSTATE.WAITING_REQUEST_BATTLESTART);
+			Assert.True(BattleTests.Wait(() =>
+			{
+				var now = (eSTAGELOADSTATE)loadState.GetValue(task);
+				if (now == eSTAGELOADSTATE.WAITING_LOAD_HIERARCHIE || now == eSTAGELOADSTATE.LOAD_ERROR) return true;
+				Call(task, typeof(BossTask), "LoadStageData");
+				return false;
+			}));
+			return task;
+		};
+
+		// A join naming a room that is not the player's is refused, and the load stops in error.
+		BossTask refused = join(zako.m_args.m_roomid + 1000);
+		Assert.Equal(eSTAGELOADSTATE.LOAD_ERROR, loadState.GetValue(refused));
+		Assert.Empty(refused.m_players);
+		G.taskScheduler.ReleaseTask(refused);
+		UnityEngine.Engine.RunFrame();
+
+		BossTask boss = join(zako.m_args.m_roomid);
+		Assert.Equal(eSTAGELOADSTATE.WAITING_LOAD_HIERARCHIE, loadState.GetValue(boss));
 		Assert.Equal(eLANETYPE.CENTER, boss.m_myLane);
 		Assert.Equal(3, boss.m_players.Count);
 		PlayerController mine = boss.GetMyPlayerController();

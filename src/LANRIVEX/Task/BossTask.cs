@@ -944,11 +944,11 @@ namespace LANRIVEX.Task
 					// CRITICAL_ERROR silently blocks these protocols.
 					if (m_stageState >= eSTAGESTATE.CRITICAL_ERROR) break;
 					ProtocolResponseJoinRoom joinResponse = new ProtocolResponseJoinRoom(data);
-					// The faint flag from the join response is forced to false. Joining therefore
-					// never replays a faint that happened before this client entered.
-					joinResponse.enemyInfo.faintOccurred = false;
 					if (joinResponse.Result == ProtocolResponseJoinRoom.eResponseLogin.RESPONSE_JOIN_ROOM_SUCCESS)
 					{
+						// The faint flag from the join response is forced to false. Joining therefore
+						// never replays a faint that happened before this client entered.
+						joinResponse.enemyInfo.faintOccurred = false;
 						m_JoinRoomInfo = new JoinRoomInfo(joinResponse);
 						TriLogger.Log("ResponseJoinRoom Success:" + joinResponse.result);
 						// The enemy spawn in LoadStageData reads m_JoinRoomInfo. That is why the
