@@ -1,12 +1,86 @@
 // Rules the options and account-link jobs rest on: the sound sliders' decibel scale and the music
-// cross-fade group that follows the music volume, and the native result words the link SDK maps to
-// the result codes its callers read.
+// cross-fade group that follows the music volume, the profile's name length and comment cap, and
+// the native result words the link SDK maps to the result codes its callers read.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
+using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
 using Code = LinkErrorHandle.ResultCode;
 
 public class OptionRulesTests
 {
+	static readonly GameServer s_server = TestServer.Instance;
+
+	static bool Wait(Func<bool> condition)
+	{
+		return Engine.RunUntil(() => { Thread.Sleep(1); return condition(); }, 1500);
+	}
+
+	/// <summary>A new account signed in from the title with the common data loaded, as StoreTests does.</summary>
+	static void SignIn()
+	{
+		s_server.UseAsProxy();
+		Engine.Reset();
+		new GameObject("GameMainObject").AddComponent<GameMainObject>();
+		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
+		Engine.RunFrames(10);
+		TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
+		var title = (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
+		C.ClearUserInformation();
+		G.UserInfo.FriendCode = null;
+		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
+		Assert.True(Wait(() => G.UserInfo.FriendCode != null && C.LoadUserInformation()));
+		var main = GameMainObject.GetInstance();
+		bool loaded = false;
+		main.StartCoroutine(Then(main.LoadCommon(() => { }), () => loaded = true));
+		Assert.True(Wait(() => loaded));
+	}
+
+	static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, Action done)
+	{
+		yield return routine;
+		done();
+	}
+
+	[Fact]
+	public void AOneLetterNameIsPutBackAndALongCommentLosesItsLineFeedsAndIsCutToTwenty()
+	{
+		SignIn();
+		string me = G.UserInfo.FriendCode;
+		G.UserInfo.stone = new global::UserInfo.StoneInfo(0, 0, 0);
+		// The profile panel as its prefab lists its parts.
+		var root = new GameObject("profile");
+		var parts = root.AddComponent<Art_GameObjectList>();
+		var types = new[] { typeof(UIInput), typeof(UIInput), typeof(UIButton), typeof(UILabel), typeof(UILabel), typeof(UILabel) };
+		var names = new[] { "button0", "button1", "button2", "text2", "text3", "text4" };
+		for (int i = 0; i < names.Length; i++)
+		{
+			var child = new GameObject(names[i]);
+			child.transform.SetParent(root.transform, false);
+			child.AddComponent(types[i]);
+			parts.GameObjectList.Add(new GameObjectData(names[i], child));
+		}
+		var profile = root.AddComponent<OptionProfileComponent>();
+		foreach (UIInput input in profile.GetComponentsInChildren<UIInput>()) input.label = input.gameObject.AddComponent<UILabel>();
+		Assert.True(Wait(() => profile.profile != null));
+		string name = s_server.Profile(me)[0];
+
+		UIInput nameInput = parts.FindByName("button0").GetComponent<UIInput>();
+		nameInput.value = "A";
+		nameInput.Submit();
+		Assert.Equal(G.UserInfo.username, nameInput.value);
+
+		UIInput commentInput = parts.FindByName("button1").GetComponent<UIInput>();
+		commentInput.value = "abcdefghij\nklmnopqrst\nuvw";
+		commentInput.Submit();
+		Assert.True(Wait(() => G.UserInfo.usercomment == "abcdefghijklmnopqrst"));
+		Assert.Equal("abcdefghijklmnopqrst", s_server.Profile(me)[1]);
+		Assert.Equal(name, s_server.Profile(me)[0]);
+	}
+
 	[Fact]
 	public void SlidersSpanSilenceToEachGroupsMaximumAndMusicMovesItsCrossFadeGroupToo()
 	{

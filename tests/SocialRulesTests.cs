@@ -171,6 +171,17 @@ public class SocialRulesTests
 	}
 
 	[Fact]
+	public void OnlyALeadingBracketedWordBecomesTheMessagesIcon()
+	{
+		var data = new ChatMessageData(eCHAT_MESSAGE_TYPE.CHANNEL, "a", "Ann", 1, 1, "[smile]hi [wave]", 0);
+		Assert.Equal("ico_chat_smile", data.IconSpriteName);
+		Assert.Equal("hi [wave]", data.Message);
+		data.Set(eCHAT_MESSAGE_TYPE.CHANNEL, "a", "Ann", 1, 1, "hi [smile]", 0);
+		Assert.Equal(string.Empty, data.IconSpriteName);
+		Assert.Equal("hi [smile]", data.Message);
+	}
+
+	[Fact]
 	public void TheChatSocketSendsOnlyWhileOpenAndAtMostOncePerSecond()
 	{
 		s_server.UseAsProxy();
