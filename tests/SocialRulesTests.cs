@@ -24,7 +24,7 @@ public class SocialRulesTests
 		return Engine.RunUntil(() => { Thread.Sleep(1); return condition(); }, 1500);
 	}
 
-	/// <summary>A new account signed in from the title, as SocialTests does.</summary>
+	/// <summary>A new account signed in from the title with the common data loaded, as SocialTests does.</summary>
 	static void SignIn()
 	{
 		s_server.UseAsProxy();
@@ -38,6 +38,16 @@ public class SocialRulesTests
 		G.UserInfo.FriendCode = null;
 		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
 		Assert.True(Wait(() => G.UserInfo.FriendCode != null && C.LoadUserInformation()));
+		var main = GameMainObject.GetInstance();
+		bool loaded = false;
+		main.StartCoroutine(Then(main.LoadCommon(() => { }), () => loaded = true));
+		Assert.True(Wait(() => loaded));
+	}
+
+	static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, Action done)
+	{
+		yield return routine;
+		done();
 	}
 
 	// ---- friends -----------------------------------------------------------------------------------
@@ -83,6 +93,37 @@ public class SocialRulesTests
 		model.UpdateApprovalFriends(null);
 		model.RejectFriendRequest("31", null);
 		Assert.Equal(new[] { "32", "33", "34" }, model.ApprovalFriends.Value.Select(friend => friend.FriendCode));
+	}
+
+	[Fact]
+	public void AcceptingARequestIsRefusedOnceTheFriendListIsFull()
+	{
+		SignIn();
+		string ann = s_server.AddPlayer("Ann");
+		s_server.RequestFriendship(ann, G.UserInfo.FriendCode);
+		List<Friend> approval = null;
+		G.FriendModel.UpdateApprovalFriends(list => approval = list);
+		Assert.True(Wait(() => approval != null));
+		Friend request = Assert.Single(approval);
+		List<Friend> friends = G.FriendModel.CurrentFriends.Value;
+		try
+		{
+			var screen = new FriendListController();
+			G.FriendModel.CurrentFriends.Value = Enumerable.Range(0, Constants.FRIENDSHIP_MAXIMUM).Select(i => F("f" + i, 1, null)).ToList();
+			int accepted = s_server.Answered("friendship/accept");
+			screen.OnApprovalBannerButton(OperationFriendBannerListUIComponent.ButtonType.ApprovalButton, request);
+			Engine.RunFrames(5);
+			Assert.Equal(accepted, s_server.Answered("friendship/accept"));
+			Assert.False(G.FriendModel.IsFriend(ann));
+
+			G.FriendModel.CurrentFriends.Value.RemoveAt(0);
+			screen.OnApprovalBannerButton(OperationFriendBannerListUIComponent.ButtonType.ApprovalButton, request);
+			Assert.True(Wait(() => G.FriendModel.IsFriend(ann)));
+		}
+		finally
+		{
+			G.FriendModel.CurrentFriends.Value = friends;
+		}
 	}
 
 	[Fact]
