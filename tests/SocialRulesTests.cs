@@ -196,6 +196,22 @@ public class SocialRulesTests
 		}
 	}
 
+	[Fact]
+	public void ANotAMemberAnswerOnTheLobbyLeavesTheLocalGuild()
+	{
+		SignIn();
+		int guild = s_server.CreateGuild(s_server.AddPlayer("Eve"), "Lobbyists");
+		G.UserInfo.GuildID = guild;
+		int asked = s_server.Answered("guild/member_friend_codes");
+		bool answered = false;
+		G.GuildModel.UpdateCurrentMemberNum(codes => answered = true, LANRIVEX.Tables.ApiErrorConfig.eSCREENID.LOBBY);
+		Assert.True(Wait(() => s_server.Answered("guild/member_friend_codes") > asked));
+		Engine.RunUntil(() => { Thread.Sleep(2); return false; }, 50);
+		Assert.Equal(guild, G.UserInfo.GuildID);
+		Assert.False(answered);
+		G.UserInfo.GuildID = 0;
+	}
+
 	// ---- chat --------------------------------------------------------------------------------------
 
 	[Fact]
