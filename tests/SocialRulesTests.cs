@@ -212,6 +212,25 @@ public class SocialRulesTests
 		G.UserInfo.GuildID = 0;
 	}
 
+	[Fact]
+	public void AGuildSearchByNameDropsTheFiltersAndMinusOneMeansAny()
+	{
+		SignIn();
+		// A new guild takes no one and joins freely (recruitment 0, initiation 0).
+		int ravens = s_server.CreateGuild(s_server.AddPlayer("Rae"), "Ravens of Rae");
+		var screen = LANRIVEX.Tables.ApiErrorConfig.eSCREENID.GUILD_INFO;
+		Func<string, int, int, List<int>> search = (name, recruitment, initiation) =>
+		{
+			List<GuildSummary> found = null;
+			G.GuildModel.SearchGuild(name, recruitment, initiation, list => found = list, screen);
+			Assert.True(Wait(() => found != null));
+			return found.Select(guild => guild.Id).ToList();
+		};
+		Assert.Contains(ravens, search("Ravens of", 1, 1));
+		Assert.DoesNotContain(ravens, search(string.Empty, 0, 1));
+		Assert.Contains(ravens, search(string.Empty, 0, -1));
+	}
+
 	// ---- chat --------------------------------------------------------------------------------------
 
 	[Fact]
