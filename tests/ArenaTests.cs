@@ -1,59 +1,17 @@
 // Job 17 behind the expiry check: after the title's sign-in, the arena schedule from the list, and
 // the arena results the game-server stand-in records as the history and records the arena menu
 // tallies for the active schedule.
-using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Threading;
 using LANRIVEX.Api;
 using LANRIVEX.Controller;
 using LANRIVEX.Task;
-using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class ArenaTests
 {
 	static readonly GameServer s_server = TestServer.Instance;
-
-	internal static TitleTask StartTitle()
-	{
-		s_server.UseAsProxy();
-		Engine.Reset();
-		new GameObject("GameMainObject").AddComponent<GameMainObject>();
-		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
-		Engine.RunFrames(10);
-		TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
-		return (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
-	}
-
-	/// <summary>The title panel's tap; the end-of-service title has no such panel, so the test taps.</summary>
-	internal static void TapTitle(TitleTask title)
-	{
-		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
-	}
-
-	/// <summary>A new account signs in from the title.</summary>
-	internal static void SignIn()
-	{
-		TitleTask title = StartTitle();
-		C.ClearUserInformation();
-		G.UserInfo.FriendCode = null;
-		TapTitle(title);
-		Assert.True(Wait(() => G.UserInfo.FriendCode != null && C.LoadUserInformation()));
-	}
-
-	/// <summary>Runs frames until the condition holds; the server answers in real time.</summary>
-	internal static bool Wait(Func<bool> condition)
-	{
-		DateTime until = DateTime.UtcNow.AddSeconds(15);
-		while (!condition())
-		{
-			if (DateTime.UtcNow > until) return false;
-			Engine.RunFrame();
-			Thread.Sleep(2);
-		}
-		return true;
-	}
 
 	[Fact]
 	public void ArenaHistoryTalliedForTheActiveSchedule()

@@ -12,7 +12,7 @@ public class ArenaUnreadTests
 	[Fact]
 	public void ArenaResultWaitsUnreadForTheNextLogin()
 	{
-		ArenaTests.SignIn();
+		TestGame.SignIn();
 		s_server.AddArenaResult(C.loginCode, true);
 
 		// The saved account signs in again (its login goes on through the account SDK, which the
@@ -23,8 +23,8 @@ public class ArenaUnreadTests
 		try
 		{
 			G.UserInfo.FriendCode = null;
-			ArenaTests.TapTitle(ArenaTests.StartTitle());
-			Assert.True(ArenaTests.Wait(() => G.taskScheduler.IsTask(TaskType.ArenaUnreadRewordTask)));
+			TestGame.TapTitle(TestGame.StartTitle());
+			Assert.True(TestGame.Wait(() => G.taskScheduler.IsTask(TaskType.ArenaUnreadRewordTask)));
 		}
 		finally
 		{

@@ -5,13 +5,12 @@
 // screen at the next login. Damage's own rules are checked through OfflineBattleController.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
-using System.Threading;
 using LANRIVEX;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class BattleTests
 {
@@ -28,40 +27,7 @@ public class BattleTests
 		{
 			return;
 		}
-		Engine.Reset();
-		new GameObject("GameMainObject").AddComponent<GameMainObject>();
-		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
-		Engine.RunFrames(10);
-		TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
-		var title = (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
-		C.ClearUserInformation();
-		G.UserInfo.FriendCode = null;
-		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
-		Assert.True(Wait(() => G.UserInfo.FriendCode != null && C.LoadUserInformation()));
-
-		var main = GameMainObject.GetInstance();
-		bool loaded = false;
-		main.StartCoroutine(Then(main.LoadCommon(() => { }), () => loaded = true));
-		Assert.True(Wait(() => loaded));
-	}
-
-	static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, Action done)
-	{
-		yield return routine;
-		done();
-	}
-
-	/// <summary>Runs frames until the condition holds; the server answers in real time.</summary>
-	internal static bool Wait(Func<bool> condition, int seconds = 15)
-	{
-		DateTime until = DateTime.UtcNow.AddSeconds(seconds);
-		while (!condition())
-		{
-			if (DateTime.UtcNow > until) return false;
-			Engine.RunFrame();
-			Thread.Sleep(2);
-		}
-		return true;
+		SignInWithCommonData();
 	}
 
 	/// <summary>Sends an API object the way the tasks do and runs frames until it answers.</summary>

@@ -20,12 +20,12 @@ public class BattleTurnTests
 		// The home's item list fills the inventory the party's models are dressed from.
 		bool listed = false;
 		G.ItemInventory.UpdateInventory((items, type) => listed = true);
-		Assert.True(BattleTests.Wait(() => listed));
+		Assert.True(TestGame.Wait(() => listed));
 		if (!G.taskScheduler.IsTask(TaskType.LoadTask)) G.taskScheduler.AddTask(new LoadTask(), 50);
 		StageTaskBase before = G.g_stageTask;
 		bool failed = false;
 		new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.ZAKO_BATTLE, G.taskScheduler.GetTask(TaskType.TitleTask), api => failed = true, StageData.Get(1001));
-		Assert.True(BattleTests.Wait(() => failed || (G.g_stageTask is ZakoTask && G.g_stageTask != before)));
+		Assert.True(TestGame.Wait(() => failed || (G.g_stageTask is ZakoTask && G.g_stageTask != before)));
 		Assert.False(failed);
 		StageTaskBase stage = G.g_stageTask;
 

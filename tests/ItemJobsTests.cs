@@ -2,15 +2,13 @@
 // models run against the game-server stand-in's starting kit (Items.cs) over HTTP, each with one
 // mistake the program itself checks for. The screens have no prefabs here, so where a task redraws
 // its lists after an answer, that answer is the last call of the test.
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 using RegionSlot = LANRIVEX.Utils.Equipment.RegionSlot;
 using eEQUIPMENT_REGION = LANRIVEX.Utils.Equipment.eEQUIPMENT_REGION;
 
@@ -169,7 +167,7 @@ public class ItemJobsTests
 	{
 		if (!s_signedIn)
 		{
-			SignIn();
+			SignInWithCommonData();
 			s_signedIn = true;
 		}
 		else
@@ -183,40 +181,6 @@ public class ItemJobsTests
 		G.ItemInventory.UpdateInventory((list, response) => items = response == InventoryBase<ItemInfo>.eResponseType.Success);
 		G.JewelInventory.UpdateInventory((list, response) => jewels = response == InventoryBase<JewelInfo>.eResponseType.Success);
 		Assert.True(RunUntil(() => items && jewels, 600));
-	}
-
-	static TitleTask StartTitle()
-	{
-		Engine.Reset();
-		new GameObject("GameMainObject").AddComponent<GameMainObject>();
-		Assert.True(RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
-		Engine.RunFrames(10);
-		return (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
-	}
-
-	static void SignIn()
-	{
-		Assert.NotNull(s_server);
-		TitleTask title = StartTitle();
-		TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
-		C.ClearUserInformation();
-		G.UserInfo.FriendCode = null;
-		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
-		Assert.True(RunUntil(() => G.UserInfo.FriendCode != null && C.LoadUserInformation(), 600));
-		var load = GameMainObject.GetInstance().LoadCommon(() => { });
-		while (load.MoveNext()) { }
-	}
-
-	/// <summary>Runs frames until the condition holds; the server answers in real time, so frames wait a little.</summary>
-	static bool RunUntil(Func<bool> condition, int maxFrames)
-	{
-		for (int i = 0; i < maxFrames; i++)
-		{
-			if (condition()) return true;
-			Engine.RunFrame();
-			Thread.Sleep(10);
-		}
-		return condition();
 	}
 
 	static ItemInfo Owned(uint masterItemId)

@@ -6,7 +6,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using LANRIVEX;
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
@@ -28,22 +27,8 @@ public class ItemRulesTests
 	{
 		if (!s_signedIn)
 		{
-			TestServer.Instance.UseAsProxy();
-			Engine.Reset();
-			new GameObject("GameMainObject").AddComponent<GameMainObject>();
-			Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
-			Engine.RunFrames(10);
-			TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
-			var title = (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
-			C.ClearUserInformation();
-			G.UserInfo.FriendCode = null;
-			typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
-			DateTime until = DateTime.UtcNow.AddSeconds(15);
-			while (Constants.ITEM_RARITY_R == 0 && DateTime.UtcNow < until)
-			{
-				Engine.RunFrame();
-				System.Threading.Thread.Sleep(2);
-			}
+			TestGame.SignIn();
+			TestGame.Wait(() => Constants.ITEM_RARITY_R != 0);
 			Assert.NotEqual(0, Constants.ITEM_RARITY_R);
 			s_signedIn = true;
 		}

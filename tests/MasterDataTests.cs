@@ -52,21 +52,9 @@ public class MasterDataTests : System.IDisposable
 		List<string> errors = ErrorsWhile(() =>
 		{
 			send(() => done = true);
-			RunUntil(() => done);
+			TestGame.Wait(() => done, 10);
 		});
 		Assert.True(done, string.Join("\n", errors));
-	}
-
-	/// <summary>Runs frames until the condition holds, for up to ten seconds of real time (the server answers on its own thread).</summary>
-	static bool RunUntil(System.Func<bool> condition)
-	{
-		var clock = System.Diagnostics.Stopwatch.StartNew();
-		while (!condition() && clock.ElapsedMilliseconds < 10000)
-		{
-			Engine.RunFrame();
-			System.Threading.Thread.Sleep(1);
-		}
-		return condition();
 	}
 
 	static List<string> ErrorsWhile(System.Action action)
@@ -172,7 +160,7 @@ public class MasterDataTests : System.IDisposable
 		controller.OnInitialize();
 		uint before = G.StackedItemInventory.GetCount(1);
 		typeof(MissionTopController).GetMethod("RequestGetMissionReward", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(controller, new object[] { daily });
-		Assert.True(RunUntil(() => G.StackedItemInventory.GetCount(1) == before + 50));
+		Assert.True(TestGame.Wait(() => G.StackedItemInventory.GetCount(1) == before + 50, 10));
 	}
 
 	[Fact]
@@ -199,8 +187,8 @@ public class MasterDataTests : System.IDisposable
 		bool ready = false;
 		List<string> errors = ErrorsWhile(() =>
 		{
-			G.dataloadManager.StartCoroutine(Then(player.Setup(G.dataloadManager.TalkSceneDataLoader, new GameObject("talk"), new List<ushort> { 1 }), () => ready = true));
-			RunUntil(() => ready);
+			G.dataloadManager.StartCoroutine(TestGame.Then(player.Setup(G.dataloadManager.TalkSceneDataLoader, new GameObject("talk"), new List<ushort> { 1 }), () => ready = true));
+			TestGame.Wait(() => ready, 10);
 		});
 		Assert.True(ready, string.Join("\n", errors));
 
@@ -213,11 +201,5 @@ public class MasterDataTests : System.IDisposable
 		}
 		Assert.Equal(new[] { "案内人:ようこそ、はじまりの森へ。", "案内人:この先に魔物がいるよ。\n気をつけてね。" }, lines);
 		Assert.Null(player.Pop());
-	}
-
-	static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, System.Action end)
-	{
-		yield return G.dataloadManager.StartCoroutine(routine);
-		end();
 	}
 }

@@ -3,52 +3,20 @@
 // the native result words the link SDK maps to the result codes its callers read.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
-using System.Threading;
 using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 using Code = LinkErrorHandle.ResultCode;
 
 public class OptionRulesTests
 {
 	static readonly GameServer s_server = TestServer.Instance;
 
-	static bool Wait(Func<bool> condition)
-	{
-		return Engine.RunUntil(() => { Thread.Sleep(1); return condition(); }, 1500);
-	}
-
-	/// <summary>A new account signed in from the title with the common data loaded, as StoreTests does.</summary>
-	static void SignIn()
-	{
-		s_server.UseAsProxy();
-		Engine.Reset();
-		new GameObject("GameMainObject").AddComponent<GameMainObject>();
-		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
-		Engine.RunFrames(10);
-		TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
-		var title = (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
-		C.ClearUserInformation();
-		G.UserInfo.FriendCode = null;
-		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
-		Assert.True(Wait(() => G.UserInfo.FriendCode != null && C.LoadUserInformation()));
-		var main = GameMainObject.GetInstance();
-		bool loaded = false;
-		main.StartCoroutine(Then(main.LoadCommon(() => { }), () => loaded = true));
-		Assert.True(Wait(() => loaded));
-	}
-
-	static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, Action done)
-	{
-		yield return routine;
-		done();
-	}
-
 	[Fact]
 	public void AOneLetterNameIsPutBackAndALongCommentLosesItsLineFeedsAndIsCutToTwenty()
 	{
-		SignIn();
+		SignInWithCommonData();
 		string me = G.UserInfo.FriendCode;
 		G.UserInfo.stone = new global::UserInfo.StoneInfo(0, 0, 0);
 		// The profile panel as its prefab lists its parts.

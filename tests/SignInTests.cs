@@ -2,13 +2,11 @@
 // login runs WebRequestManager -> WebRequester -> HTTP -> the game-server stand-in -> ApiLogin, and
 // its completion handler stores the account; an error_code answer takes WebRequestManager's normal
 // or fatal error path.
-using System;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class SignInTests
 {
@@ -17,7 +15,7 @@ public class SignInTests
 	[Fact]
 	public void NewAccountThenSavedAccountSignInOverHttp()
 	{
-		TapTitleWithNoSavedUser();
+		SignIn();
 
 		// ApiNewLoginComplete stored the new account, the friend code and the hash header value.
 		Assert.True(C.LoadUserInformation());
@@ -69,46 +67,5 @@ public class SignInTests
 		// TitleTask's error handler stopped waiting, so the next login request is handled.
 		G.taskScheduler.PostMessage(TaskType.TitleTask, TitleTask.MessageID_LoginRequest);
 		Assert.True(RunUntil(() => G.UserInfo.FriendCode != null, 600));
-	}
-
-	/// <summary>Starts the game as the scene does and runs frames until the (end-of-service) title is up.</summary>
-	static TitleTask StartTitle()
-	{
-		Engine.Reset();
-		new GameObject("GameMainObject").AddComponent<GameMainObject>();
-		Assert.True(RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
-		Engine.RunFrames(10);
-		TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
-		return (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
-	}
-
-	/// <summary>
-	/// The title panel's tap (PnlTitleComponent.PushTitle = OnPushTitle): it asks destination/info,
-	/// then posts MessageID_LoginRequest. The end-of-service title has no such panel, so the test taps.
-	/// </summary>
-	static void TapTitle(TitleTask title)
-	{
-		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
-	}
-
-	static void TapTitleWithNoSavedUser()
-	{
-		TitleTask title = StartTitle();
-		C.ClearUserInformation();
-		G.UserInfo.FriendCode = null;
-		TapTitle(title);
-		Assert.True(RunUntil(() => G.UserInfo.FriendCode != null && C.LoadUserInformation(), 600));
-	}
-
-	/// <summary>Runs frames until the condition holds; the server answers in real time, so frames wait a little.</summary>
-	static bool RunUntil(Func<bool> condition, int maxFrames)
-	{
-		for (int i = 0; i < maxFrames; i++)
-		{
-			if (condition()) return true;
-			Engine.RunFrame();
-			Thread.Sleep(10);
-		}
-		return condition();
 	}
 }

@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using LANRIVEX.Api;
 using LANRIVEX.Model;
@@ -13,42 +12,12 @@ using LANRIVEX.Utils;
 using UniRx;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 using Message = LANRIVEX.Api.Message;
 
 public class SocialRulesTests
 {
 	static readonly GameServer s_server = TestServer.Instance;
-
-	static bool Wait(Func<bool> condition)
-	{
-		return Engine.RunUntil(() => { Thread.Sleep(1); return condition(); }, 1500);
-	}
-
-	/// <summary>A new account signed in from the title with the common data loaded, as SocialTests does.</summary>
-	static void SignIn()
-	{
-		s_server.UseAsProxy();
-		Engine.Reset();
-		new GameObject("GameMainObject").AddComponent<GameMainObject>();
-		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
-		Engine.RunFrames(10);
-		TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
-		var title = (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
-		C.ClearUserInformation();
-		G.UserInfo.FriendCode = null;
-		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
-		Assert.True(Wait(() => G.UserInfo.FriendCode != null && C.LoadUserInformation()));
-		var main = GameMainObject.GetInstance();
-		bool loaded = false;
-		main.StartCoroutine(Then(main.LoadCommon(() => { }), () => loaded = true));
-		Assert.True(Wait(() => loaded));
-	}
-
-	static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, Action done)
-	{
-		yield return routine;
-		done();
-	}
 
 	// ---- friends -----------------------------------------------------------------------------------
 
@@ -98,7 +67,7 @@ public class SocialRulesTests
 	[Fact]
 	public void AcceptingARequestIsRefusedOnceTheFriendListIsFull()
 	{
-		SignIn();
+		SignInWithCommonData();
 		string ann = s_server.AddPlayer("Ann");
 		s_server.RequestFriendship(ann, G.UserInfo.FriendCode);
 		List<Friend> approval = null;
@@ -129,7 +98,7 @@ public class SocialRulesTests
 	[Fact]
 	public void BlockingTwiceListsTwiceUntoldAndUnblockDropsBothAndTells()
 	{
-		SignIn();
+		SignInWithCommonData();
 		string bob = s_server.AddPlayer("Bob");
 		List<Friend> fetched = null;
 		G.BlockListModel.UpdateBlockingUsers(list => fetched = list);
@@ -199,7 +168,7 @@ public class SocialRulesTests
 	[Fact]
 	public void ANotAMemberAnswerOnTheLobbyLeavesTheLocalGuild()
 	{
-		SignIn();
+		SignInWithCommonData();
 		int guild = s_server.CreateGuild(s_server.AddPlayer("Eve"), "Lobbyists");
 		G.UserInfo.GuildID = guild;
 		int asked = s_server.Answered("guild/member_friend_codes");
@@ -215,7 +184,7 @@ public class SocialRulesTests
 	[Fact]
 	public void AGuildSearchByNameDropsTheFiltersAndMinusOneMeansAny()
 	{
-		SignIn();
+		SignInWithCommonData();
 		// A new guild takes no one and joins freely (recruitment 0, initiation 0).
 		int ravens = s_server.CreateGuild(s_server.AddPlayer("Rae"), "Ravens of Rae");
 		var screen = LANRIVEX.Tables.ApiErrorConfig.eSCREENID.GUILD_INFO;
@@ -285,7 +254,7 @@ public class SocialRulesTests
 	[Fact]
 	public void TheInboxFetchesOnceAtATimeAndAlertsOnlyForGiftsNewerThanTheLastOpen()
 	{
-		SignIn();
+		SignInWithCommonData();
 		const string key = "ServiceMessageDate";
 		string saved = TerminalStorageParamator.Load(key, (string)null);
 		try

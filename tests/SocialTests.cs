@@ -5,59 +5,22 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using LANRIVEX.Api;
 using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 using Message = LANRIVEX.Api.Message;
 
 public class SocialTests
 {
 	static readonly GameServer s_server = TestServer.Instance;
 
-	/// <summary>
-	/// The game starts as the scene does, a new account signs in from the title and the common
-	/// master data is loaded; each test starts afresh.
-	/// </summary>
-	static void SignIn()
-	{
-		// The game-server stand-in answers as the proxy from the first request on.
-		s_server.UseAsProxy();
-		Engine.Reset();
-		new GameObject("GameMainObject").AddComponent<GameMainObject>();
-		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
-		Engine.RunFrames(10);
-		TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
-		var title = (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
-		C.ClearUserInformation();
-		G.UserInfo.FriendCode = null;
-		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
-		Assert.True(Wait(() => G.UserInfo.FriendCode != null && C.LoadUserInformation()));
-
-		var main = GameMainObject.GetInstance();
-		bool loaded = false;
-		main.StartCoroutine(Then(main.LoadCommon(() => { }), () => loaded = true));
-		Assert.True(Wait(() => loaded));
-	}
-
-	static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, Action done)
-	{
-		yield return routine;
-		done();
-	}
-
-	/// <summary>Runs frames until the condition holds; the server answers in real time.</summary>
-	static bool Wait(Func<bool> condition)
-	{
-		return Engine.RunUntil(() => { Thread.Sleep(1); return condition(); }, 1500);
-	}
-
 	[Fact]
 	public void ChatJoinsAChannelAndReceives()
 	{
-		SignIn();
+		SignInWithCommonData();
 		// The chat panels are blank placeholders, so the task is not added (its view cannot be built);
 		// its messages are handled as the scheduler hands them on. The client's one-second send
 		// interval, which the join packet keeps too, counts from the task's creation.
@@ -90,7 +53,7 @@ public class SocialTests
 	[Fact]
 	public void FriendRequestAcceptedAndUserBlocked()
 	{
-		SignIn();
+		SignInWithCommonData();
 		string me = G.UserInfo.FriendCode;
 		string ann = s_server.AddPlayer("Ann");
 		string bob = s_server.AddPlayer("Bob");
@@ -126,7 +89,7 @@ public class SocialTests
 	[Fact]
 	public void GuildSearchedCreatedAndLeft()
 	{
-		SignIn();
+		SignInWithCommonData();
 		string carol = s_server.AddPlayer("Carol");
 		s_server.CreateGuild(carol, "Knights of Carol");
 		var screen = LANRIVEX.Tables.ApiErrorConfig.eSCREENID.GUILD_INFO;
@@ -156,7 +119,7 @@ public class SocialTests
 	[Fact]
 	public void NotAGuildMemberAnswerClearsTheLocalGuild()
 	{
-		SignIn();
+		SignInWithCommonData();
 		// The player still holds the id of a guild it was expelled from while away.
 		G.UserInfo.GuildID = s_server.CreateGuild(s_server.AddPlayer("Dave"), "Expellers");
 		bool answered = false;
@@ -168,7 +131,7 @@ public class SocialTests
 	[Fact]
 	public void ServiceMessagesListedAndReceived()
 	{
-		SignIn();
+		SignInWithCommonData();
 		// A stacked item (etc item 1) sent to the player's gift box.
 		ulong id = s_server.SendGift(G.UserInfo.FriendCode, (int)Message.MessageItemType.StackedItem, 1, 3, "Welcome", TimeSpan.FromDays(7));
 		uint before = G.StackedItemInventory.GetCount(1);

@@ -6,53 +6,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using LANRIVEX.Api;
 using LANRIVEX.Controller;
 using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class StoreTests
 {
 	static readonly GameServer s_server = TestServer.Instance;
-
-	static void SignIn()
-	{
-		s_server.UseAsProxy();
-		Engine.Reset();
-		new GameObject("GameMainObject").AddComponent<GameMainObject>();
-		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
-		Engine.RunFrames(10);
-		TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
-		var title = (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
-		C.ClearUserInformation();
-		G.UserInfo.FriendCode = null;
-		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
-		Assert.True(Wait(() => G.UserInfo.FriendCode != null && C.LoadUserInformation()));
-		var main = GameMainObject.GetInstance();
-		bool loaded = false;
-		main.StartCoroutine(Then(main.LoadCommon(() => { }), () => loaded = true));
-		Assert.True(Wait(() => loaded));
-	}
-
-	static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, Action done)
-	{
-		yield return routine;
-		done();
-	}
-
-	static bool Wait(Func<bool> condition)
-	{
-		DateTime until = DateTime.UtcNow.AddSeconds(15);
-		while (!condition())
-		{
-			if (DateTime.UtcNow > until) return false;
-			Engine.RunFrame();
-			Thread.Sleep(2);
-		}
-		return true;
-	}
 
 	static T Field<T>(object target, string name)
 	{
@@ -62,7 +25,7 @@ public class StoreTests
 	[Fact]
 	public void GachaListsItsDrawsAndALotIsPaidInStones()
 	{
-		SignIn();
+		SignInWithCommonData();
 		string me = G.UserInfo.FriendCode;
 		s_server.AddFreeStones(me, 10);
 		G.UserInfo.stone = new global::UserInfo.StoneInfo(10, 0, 0);
@@ -88,7 +51,7 @@ public class StoreTests
 	[Fact]
 	public void StoreListsProductsAndAnUnpaidPurchaseGrantsNoStones()
 	{
-		SignIn();
+		SignInWithCommonData();
 		string me = G.UserInfo.FriendCode;
 		G.taskScheduler.AddTask(new StoreTask(), 50);
 		Engine.RunFrames(2);
@@ -115,7 +78,7 @@ public class StoreTests
 	[Fact]
 	public void ExchangeTakesTheCurrencyAndSoldOutLineupIsRefused()
 	{
-		SignIn();
+		SignInWithCommonData();
 		var lineup = new ExchangeStoreLineup { LineupId = 1, StoreCategory = 1 };
 		bool? first = null, second = null;
 		new BuyExchangeRoutine(lineup, ok => first = ok).Run();
@@ -154,7 +117,7 @@ public class StoreTests
 	[Fact]
 	public void OptionsChangeTheSoundVolumeAndTheCommentAndRefuseAnEmptyName()
 	{
-		SignIn();
+		SignInWithCommonData();
 		string me = G.UserInfo.FriendCode;
 		G.UserInfo.stone = new global::UserInfo.StoneInfo(0, 0, 0);
 		G.taskScheduler.AddTask(new OptionTask(), 50);
@@ -196,7 +159,7 @@ public class StoreTests
 	[Fact]
 	public void AccountLinkStopsAtTheNotSignedInAnswer()
 	{
-		SignIn();
+		SignInWithCommonData();
 		G.taskScheduler.AddTask(new OptionTask(), 50);
 		Engine.RunFrames(2);
 		// The option menu's account link asks the token; not signed in, no link is registered.

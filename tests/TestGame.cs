@@ -1,0 +1,92 @@
+// The steps the job tests share: the game started as the scene does, a new account signed in from
+// the title's tap, the common master data loaded, and frames run until a condition holds while the
+// game-server stand-in answers in real time.
+using System;
+using System.Reflection;
+using System.Threading;
+using LANRIVEX.Task;
+using UnityEngine;
+using Xunit;
+
+public static class TestGame
+{
+	/// <summary>Starts the game as the scene does and runs frames until the (end-of-service) title is up.</summary>
+	public static TitleTask StartTitle()
+	{
+		// The game-server stand-in answers as the proxy from the first request on.
+		TestServer.Instance.UseAsProxy();
+		Engine.Reset();
+		new GameObject("GameMainObject").AddComponent<GameMainObject>();
+		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
+		Engine.RunFrames(10);
+		TitleFlagController.SetVisited(eTITLEFLAG.AGREEMENT);
+		return (TitleTask)G.taskScheduler.GetTask(TaskType.TitleTask);
+	}
+
+	/// <summary>
+	/// The title panel's tap (PnlTitleComponent.PushTitle = OnPushTitle): it asks destination/info,
+	/// then posts MessageID_LoginRequest. The end-of-service title has no such panel, so the test taps.
+	/// </summary>
+	public static void TapTitle(TitleTask title)
+	{
+		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
+	}
+
+	/// <summary>A new account (no saved user) signs in from the title.</summary>
+	public static void SignIn()
+	{
+		TitleTask title = StartTitle();
+		C.ClearUserInformation();
+		G.UserInfo.FriendCode = null;
+		TapTitle(title);
+		Assert.True(Wait(() => G.UserInfo.FriendCode != null && C.LoadUserInformation()));
+	}
+
+	/// <summary>A new account signed in from the title with the common master data loaded.</summary>
+	public static void SignInWithCommonData()
+	{
+		SignIn();
+		LoadCommon();
+	}
+
+	/// <summary>The common master data, loaded as a coroutine of the game's main object.</summary>
+	public static void LoadCommon()
+	{
+		var main = GameMainObject.GetInstance();
+		bool loaded = false;
+		main.StartCoroutine(Then(main.LoadCommon(() => { }), () => loaded = true));
+		Assert.True(Wait(() => loaded));
+	}
+
+	/// <summary>Runs the routine, then the action when it has ended.</summary>
+	public static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, Action done)
+	{
+		yield return routine;
+		done();
+	}
+
+	/// <summary>Runs frames until the condition holds, for up to the given seconds of real time.</summary>
+	public static bool Wait(Func<bool> condition, int seconds = 15)
+	{
+		DateTime until = DateTime.UtcNow.AddSeconds(seconds);
+		while (!condition())
+		{
+			if (DateTime.UtcNow > until) return false;
+			Engine.RunFrame();
+			Thread.Sleep(2);
+		}
+		return true;
+	}
+
+	/// <summary>Runs frames until the condition holds, for up to the given frames; each frame waits a little.</summary>
+	public static bool RunUntil(Func<bool> condition, int maxFrames)
+	{
+		for (int i = 0; i < maxFrames; i++)
+		{
+			if (condition()) return true;
+			Engine.RunFrame();
+			Thread.Sleep(10);
+		}
+		return condition();
+	}
+}
