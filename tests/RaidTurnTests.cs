@@ -27,12 +27,12 @@ public class RaidTurnTests
 		BattleTests.SignIn();
 		bool listed = false;
 		G.ItemInventory.UpdateInventory((items, type) => listed = true);
-		Assert.True(BattleTests.Wait(() => listed));
+		Assert.True(TestGame.Wait(() => listed));
 		if (!G.taskScheduler.IsTask(TaskType.LoadTask)) G.taskScheduler.AddTask(new LoadTask(), 50);
 		StageTaskBase before = G.g_stageTask;
 		bool failed = false;
 		new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.ZAKO_BATTLE, G.taskScheduler.GetTask(TaskType.TitleTask), api => failed = true, StageData.Get(1001));
-		Assert.True(BattleTests.Wait(() => failed || (G.g_stageTask is ZakoTask && G.g_stageTask != before)));
+		Assert.True(TestGame.Wait(() => failed || (G.g_stageTask is ZakoTask && G.g_stageTask != before)));
 		Assert.False(failed);
 		var zako = (ZakoTask)G.g_stageTask;
 		zako.OnAddTask();
@@ -51,9 +51,9 @@ public class RaidTurnTests
 			var task = new BossTask(zako.m_stage.boss_stage_id, true, new StageChangeArgs(zako.m_stageid, roomId, 0, 0, 0, inheritance));
 			task.m_directionState = eDIRECTIONSTATE.BOSS_SPAWN;
 			G.taskScheduler.AddTask(task, 50);
-			Assert.True(BattleTests.Wait(() => G.g_stageTask == task));
+			Assert.True(TestGame.Wait(() => G.g_stageTask == task));
 			loadState.SetValue(task, eSTAGELOADSTATE.WAITING_REQUEST_BATTLESTART);
-			Assert.True(BattleTests.Wait(() =>
+			Assert.True(TestGame.Wait(() =>
 			{
 				var now = (eSTAGELOADSTATE)loadState.GetValue(task);
 				if (now == eSTAGELOADSTATE.WAITING_LOAD_HIERARCHIE || now == eSTAGELOADSTATE.LOAD_ERROR) return true;
