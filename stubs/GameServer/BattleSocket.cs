@@ -25,7 +25,7 @@ public partial class GameServer
 	const byte BossLocalNpcId = 100;
 
 	/// <summary>The raid boss's hp: the stand-in's own figure, as CharacterAttributes is for the party.</summary>
-	public uint RaidBossHp = 100000;
+	const uint RaidBossHp = 100000;
 
 	/// <summary>One skill as the protocol carries it.</summary>
 	class BattleSkill
@@ -78,7 +78,7 @@ public partial class GameServer
 	readonly Dictionary<uint, BattleRoom> m_battleRooms = new Dictionary<uint, BattleRoom>();
 
 	/// <summary>The battle server's port; it starts listening the first time it is asked for.</summary>
-	public int BattlePort
+	int BattlePort
 	{
 		get
 		{
