@@ -428,14 +428,13 @@ public partial class GameServer
 
 	/// <summary>Seconds a closed queue waits for players before it locks in with NPCs.</summary>
 	public int ArenaLockInSeconds = 30;
-	/// <summary>The arena battle server's port handed out at lock-in; the battle itself is not served here.</summary>
-	public int ArenaBattlePort;
 
 	const int ArenaTeamSize = 3;
 
 	/// <summary>
-	/// A free match waits ungrouped (group 0) until its first match call; a portal owner opens a
-	/// room with a code, joinable until the owner closes it. A player already queued is an error.
+	/// A free match waits ungrouped (group 0) until its first match call; a portal owner (type
+	/// "portal", the enum's name as the client sends it) opens a room with a code, joinable until
+	/// the owner closes it. A player already queued is an error.
 	/// </summary>
 	object ArenaQueueEnter(Request request)
 	{
@@ -445,7 +444,7 @@ public partial class GameServer
 			throw new ApiError(ErrorCode("recoverable_arena_existing"), "already in an arena queue");
 		}
 		var queue = new ArenaQueue { MasterArenaId = (int)request.Long("master_arena_id"), Owner = me.FriendCode };
-		if (request.Long("type") == 1)
+		if (request.String("type") == "portal")
 		{
 			queue.GroupId = m_nextArenaGroupId++;
 			queue.Code = queue.GroupId.ToString("D6");
@@ -594,7 +593,7 @@ public partial class GameServer
 		if (queue.LockedIn)
 		{
 			info["ip_address"] = "127.0.0.1";
-			info["port"] = ArenaBattlePort;
+			info["port"] = BattlePort;
 		}
 		return new Dictionary<string, object> { { "queue_info", info } };
 	}

@@ -5,7 +5,8 @@
 // party held here (Items.cs), the hp and dealt skills its join carries on from the lesser waves,
 // and NPCs fill the other lanes; the boss takes local id 100. First-ready from every player starts
 // the first turn; reserved and decided commands are relayed to the room. Turn resolution (damage)
-// is not served.
+// is not served. It answers an arena's join too (the arena queue's port): the two teams its
+// lock-in formed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,11 +22,14 @@ public partial class GameServer
 	const ushort RequestJoinRoom = 129, ResponseJoinRoom = 130, SendReservedCommand = 133, PushReservedCommands = 134;
 	const ushort SendDecidedCommand = 139, PushDecidedCommands = 140, PushTurnStart = 147, SendFirstReady = 152;
 	const ushort PushFirstTurnStart = 153, PushCommandDecided = 166;
+	const ushort ArenaRequestJoinRoom = 10, ArenaResponseJoinRoom = 11;
 	const byte LaneCenter = 1, LaneLeft = 2, LaneRight = 3;
 	const byte BossLocalNpcId = 100;
 
 	/// <summary>The raid boss's hp: the stand-in's own figure, as CharacterAttributes is for the party.</summary>
 	const uint RaidBossHp = 100000;
+	/// <summary>Each arena team's obelisk hp; obelisks take local ids 100 (team A) and 101 (team B).</summary>
+	const uint ArenaObeliskHp = 100000;
 
 	/// <summary>One skill as the protocol carries it.</summary>
 	class BattleSkill
@@ -236,6 +240,9 @@ public partial class GameServer
 			case RequestJoinRoom:
 				JoinBattleRoom(connection, reader);
 				break;
+			case ArenaRequestJoinRoom:
+				JoinArenaRoom(connection, reader);
+				break;
 			case SendFirstReady:
 				if (connection.Seat == null) return;
 				connection.Seat.FirstReady = true;
@@ -352,40 +359,7 @@ public partial class GameServer
 			w.Write(mine.Lane);
 			w.Write(room.Turn == 1 && !mine.FirstReady);
 			w.Write((byte)1);
-			foreach (BattleSeat seat in room.Seats)
-			{
-				WriteString(w, seat.Npc ? "CPU" : seat.Player.Name);
-				w.Write((byte)seat.Player.JobCode);
-				w.Write((ushort)seat.Level);
-				w.Write((uint)(seat.Characters.Count * 100 * seat.Level));
-				WriteString(w, seat.Npc ? "npc" + seat.Lane : seat.Player.FriendCode);
-				w.Write(seat.Npc);
-				w.Write(seat.Lane);
-				foreach (BattleCharacter c in seat.Characters)
-				{
-					w.Write(c.LocalNpcId);
-					WriteString(w, c.Owned.Name);
-					w.Write((byte)c.Owned.ClassCode);
-					w.Write((uint)seat.Player.HairCode);
-					w.Write((uint)seat.Player.FaceCode);
-					w.Write(c.Hp);
-					WriteAttributes(w, c.Attributes);
-					var regions = c.Owned.Equipment.GroupBy(e => e.Region).ToList();
-					w.Write((byte)regions.Count);
-					foreach (var region in regions)
-					{
-						w.Write((byte)region.Key);
-						w.Write((byte)region.Count());
-						foreach (Worn worn in region)
-						{
-							w.Write((byte)worn.Slot);
-							w.Write((uint)belongings.Items.First(i => i.Id == worn.ItemId).MasterItemId);
-						}
-					}
-					WriteVVal(w, 0);
-					WriteVVal(w, 0);
-				}
-			}
+			foreach (BattleSeat seat in room.Seats) WriteUserInfo(w, seat, belongings);
 			// The boss, no lesser enemies, then tiredness, faint, faint scene, faint turns, facing
 			// lane, turns to a direction change and the three broken flags.
 			WriteVVal(w, 1);
@@ -411,6 +385,114 @@ public partial class GameServer
 			}
 			w.Write(new[] { BossLocalNpcId, BossLocalNpcId, BossLocalNpcId });
 		});
+	}
+
+	/// <summary>
+	/// The arena join: the room is the locked-in queue of the named group, whoever names it; team A
+	/// its members in the centre, left and right lanes, NPCs with the owner's party filling the rest,
+	/// team B all NPCs, as the queue's lock-in formed them. No skills are dealt and no turn is
+	/// played. A group with no locked-in queue answers a non-zero result with the group id alone.
+	/// </summary>
+	void JoinArenaRoom(BattleConnection connection, BinaryReader reader)
+	{
+		string friendCode = ReadString(reader);
+		uint groupId = reader.ReadUInt32();
+		ArenaQueue queue = m_arenaQueues.Values.FirstOrDefault(q => q.GroupId == groupId && q.LockedIn);
+		if (queue == null)
+		{
+			SendBattle(connection, ArenaResponseJoinRoom, w =>
+			{
+				w.Write((byte)1);
+				w.Write(groupId);
+			});
+			return;
+		}
+		Func<string, Belongings> belongingsOf = code => m_belongings[m_users.Values.First(u => u.FriendCode == code).LoginCode];
+		var teams = new List<BattleSeat>[] { new List<BattleSeat>(), new List<BattleSeat>() };
+		for (int team = 0; team < 2; team++)
+		{
+			byte[] lanes = new[] { LaneCenter, LaneLeft, LaneRight };
+			for (int i = 0; i < ArenaTeamSize; i++)
+			{
+				string member = team == 0 && i < queue.Members.Count ? queue.Members[i] : null;
+				Player player = PlayerOf(member ?? queue.Owner);
+				var seat = new BattleSeat { Lane = lanes[i], Npc = member == null, Player = player, Level = member == null ? 1 : player.Level };
+				foreach (OwnedCharacter owned in belongingsOf(player.FriendCode).Characters)
+				{
+					var character = new BattleCharacter { LocalNpcId = (byte)(team * 9 + (seat.Lane - 1) * 3 + owned.ClassCode), Owned = owned, Attributes = CharacterAttributes(seat.Level, owned.ClassCode) };
+					character.Hp = (uint)(int)character.Attributes["max_hp"];
+					seat.Characters.Add(character);
+				}
+				teams[team].Add(seat);
+			}
+		}
+		BattleSeat mine = teams[0].FirstOrDefault(s => !s.Npc && s.Player.FriendCode == friendCode) ?? teams[0][0];
+
+		SendBattle(connection, ArenaResponseJoinRoom, w =>
+		{
+			w.Write((byte)0);
+			w.Write(groupId);
+			w.Write((ushort)queue.MasterArenaId);
+			w.Write(true);
+			for (int team = 0; team < 2; team++)
+			{
+				foreach (BattleSeat seat in teams[team]) WriteUserInfo(w, seat, belongingsOf(seat.Player.FriendCode));
+				// The obelisk: local id, hp, max hp, weakness, no buffs or debuffs, then tier,
+				// tiredness, faint, faint turns and the two change flags; then each lane's front.
+				w.Write((byte)(BossLocalNpcId + team));
+				w.Write(ArenaObeliskHp);
+				w.Write(ArenaObeliskHp);
+				w.Write((byte)0);
+				WriteVVal(w, 0);
+				WriteVVal(w, 0);
+				w.Write(new byte[] { 1, 0, 0, 0, 0, 0 });
+				foreach (BattleSeat seat in teams[team]) w.Write(seat.Characters[0].LocalNpcId);
+			}
+			// The joining player's three characters with no skills dealt, then an empty damage info.
+			foreach (BattleCharacter c in mine.Characters)
+			{
+				w.Write(c.LocalNpcId);
+				w.Write((byte)0);
+				w.Write((byte)0);
+			}
+			for (int block = 0; block < 10; block++) WriteVVal(w, 0);
+		});
+	}
+
+	/// <summary>One player as the protocol carries it: who, the lane, and each character with its hp, attributes and equipment.</summary>
+	static void WriteUserInfo(BinaryWriter w, BattleSeat seat, Belongings belongings)
+	{
+		WriteString(w, seat.Npc ? "CPU" : seat.Player.Name);
+		w.Write((byte)seat.Player.JobCode);
+		w.Write((ushort)seat.Level);
+		w.Write((uint)(seat.Characters.Count * 100 * seat.Level));
+		WriteString(w, seat.Npc ? "npc" + seat.Lane : seat.Player.FriendCode);
+		w.Write(seat.Npc);
+		w.Write(seat.Lane);
+		foreach (BattleCharacter c in seat.Characters)
+		{
+			w.Write(c.LocalNpcId);
+			WriteString(w, c.Owned.Name);
+			w.Write((byte)c.Owned.ClassCode);
+			w.Write((uint)seat.Player.HairCode);
+			w.Write((uint)seat.Player.FaceCode);
+			w.Write(c.Hp);
+			WriteAttributes(w, c.Attributes);
+			var regions = c.Owned.Equipment.GroupBy(e => e.Region).ToList();
+			w.Write((byte)regions.Count);
+			foreach (var region in regions)
+			{
+				w.Write((byte)region.Key);
+				w.Write((byte)region.Count());
+				foreach (Worn worn in region)
+				{
+					w.Write((byte)worn.Slot);
+					w.Write((uint)belongings.Items.First(i => i.Id == worn.ItemId).MasterItemId);
+				}
+			}
+			WriteVVal(w, 0);
+			WriteVVal(w, 0);
+		}
 	}
 
 	/// <summary>Attributes in the protocol's order; those the stand-in does not give are 0.</summary>

@@ -1241,9 +1241,8 @@ namespace LANRIVEX.Task
 			if(myTeam == eTEAM.NONE)
 			{
 				m_loadState = eSTAGELOADSTATE.LOAD_ERROR;
+				return;
 			}
-			// This line runs even after LOAD_ERROR is set, with Teams[NONE] as the key, which
-			// throws if no team matched.
 			Teams[myTeam].Mine.setSkills(command);
 
 			// Debug

@@ -2673,7 +2673,7 @@ namespace LANRIVEX.Task
 			// While still loading, this pushes LoadStageData every frame. A load error instead
 			// routes straight to the result state, arena or normal. It returns true only once
 			// loading is complete and every unit reports IsInGame.
-			if (m_loadState != eSTAGELOADSTATE.LOAD_COMPLETE && m_stageState == eSTAGESTATE.NONE)
+			if (m_loadState != eSTAGELOADSTATE.LOAD_COMPLETE && m_stageState == eSTAGESTATE.WAITING_FOR_LOAD)
 			{
 				if (m_loadState == eSTAGELOADSTATE.LOAD_ERROR)
 				{
