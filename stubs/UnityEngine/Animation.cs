@@ -85,7 +85,6 @@ namespace UnityEngine
 		internal bool m_playing;
 		public AnimationClip clip { get; internal set; }
 		public string name { get; set; }
-		public bool enabled { get { return m_playing; } set { m_playing = value; } }
 		public WrapMode wrapMode { get; set; }
 		public float length { get { return clip == null ? 0f : clip.length; } }
 		public float time

@@ -16,26 +16,12 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Write(LogType.Log, message); }
-		public static void Log(object message, Object context) { Write(LogType.Log, message); }
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
-		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
-		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
-		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
-		public static void LogException(Exception exception, Object context) { Write(LogType.Exception, exception); }
-		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
 		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
 		public static void Break() { }
 		static void Write(LogType type, object message)
 		{
@@ -52,21 +38,9 @@ namespace UnityEngine
 		internal static void Raise(string condition, string stackTrace, LogType type) { var h = logMessageReceived; if (h != null) h(condition, stackTrace, type); }
 
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return false; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.Japanese; } }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-		public static string version { get { return "1.0.0"; } }
 		public static string bundleIdentifier { get { return "game.client"; } }
-		public static string identifier { get { return bundleIdentifier; } }
-		public static string productName { get { return "Game"; } }
-		public static string unityVersion { get { return "5.3.0f1"; } }
-		public static int targetFrameRate { get; set; }
-		public static bool runInBackground { get; set; }
 		/// <summary>The data folder beside the program: src's Resources and data files are copied there.</summary>
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 		/// <summary>Where saved files go: the GAME_DATA_PATH variable, else a folder under the temp folder.</summary>
 		public static string persistentDataPath
 		{
@@ -83,9 +57,6 @@ namespace UnityEngine
 		public static readonly List<string> OpenedUrls = new List<string>();
 		public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("OpenURL: " + url); }
 		public static bool quitRequested { get; private set; }
-		public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
-		public static void LoadLevel(string name) { Debug.Log("LoadLevel: " + name); }
-		public static void LoadLevel(int index) { Debug.Log("LoadLevel: " + index); }
 	}
 
 	public static class PlayerPrefs
@@ -101,8 +72,6 @@ namespace UnityEngine
 				return s_values;
 			}
 		}
-		/// <summary>Forgets what was read, so the next call reads the file again (as a new run would).</summary>
-		public static void Reload() { s_values = null; }
 		static void Set(string key, object value) { Values[key] = JsonSerializer.SerializeToElement(value); Save(); }
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
@@ -112,7 +81,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue = "") { JsonElement v; return Values.TryGetValue(key, out v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
 	}
 
@@ -137,7 +105,6 @@ namespace UnityEngine
 			return Placeholder.Create(type, Path.GetFileName(path));
 		}
 		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
 		public static Object[] LoadAll(string path, Type type)
 		{
 			string dir = Path.Combine(Root, path);
@@ -145,10 +112,8 @@ namespace UnityEngine
 			return Directory.GetFiles(dir).Select(f => Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), type)).Where(o => o != null).ToArray();
 		}
 		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 		public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { asset = Load(path, type), isDone = true }; }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
-		public static void UnloadAsset(Object assetToUnload) { }
 		static string Find(string path)
 		{
 			string dir = Path.GetDirectoryName(Path.Combine(Root, path));
@@ -165,7 +130,6 @@ namespace UnityEngine
 		public TextAsset() : this(new byte[0]) { }
 		public TextAsset(string text) : this(System.Text.Encoding.UTF8.GetBytes(text)) { }
 		internal TextAsset(byte[] bytes) { m_bytes = bytes; }
-		public byte[] bytes { get { return m_bytes; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(m_bytes); } }
 		public override string ToString() { return text; }
 	}

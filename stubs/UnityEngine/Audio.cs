@@ -24,11 +24,8 @@ namespace UnityEngine
 		public int priority = 128;
 		public AudioMixerGroup outputAudioMixerGroup;
 		public bool isPlaying { get { return m_playing && (loop || Time.time - m_startTime < (clip == null ? 0f : clip.length)); } }
-		public float time { get { return m_playing ? Time.time - m_startTime : 0f; } set { m_startTime = Time.time - value; } }
 		public void Play() { m_playing = clip != null; m_startTime = Time.time; }
 		public void Stop() { m_playing = false; }
-		public void PlayOneShot(AudioClip oneShot) { }
-		public void PlayOneShot(AudioClip oneShot, float volumeScale) { }
 	}
 }
 

@@ -229,9 +229,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; }
 	}
 
 	public static class Time
@@ -246,7 +243,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
-		public static float timeSinceLevelLoad { get { return time; } }
 		public static int frameCount { get; private set; }
 		public static float realtimeSinceStartup { get { return (float)s_clock.Elapsed.TotalSeconds; } }
 		internal static void Advance(float dt)

@@ -41,9 +41,6 @@ namespace UnityEngine
 				return p == null || p.gameObject.activeInHierarchy;
 			}
 		}
-		[Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-		public bool isStatic { get; set; }
-		public GameObject scene { get { return null; } }
 
 		public void SetActive(bool value)
 		{
@@ -53,7 +50,6 @@ namespace UnityEngine
 			bool after = activeInHierarchy;
 			if (before != after) Engine.ActiveChanged(this, after);
 		}
-		[Obsolete] public void SetActiveRecursively(bool state) { SetActive(state); }
 
 		public bool CompareTag(string t) { return tag == t; }
 
@@ -81,7 +77,6 @@ namespace UnityEngine
 		public Component GetComponent(string type) { return m_components.FirstOrDefault(c => !c.m_destroyed && c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return m_components.Where(c => !c.m_destroyed && c is T).Cast<T>().ToArray(); }
 		public Component[] GetComponents(Type type) { return m_components.Where(c => !c.m_destroyed && type.IsInstanceOfType(c)).ToArray(); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive)
@@ -107,7 +102,6 @@ namespace UnityEngine
 			foreach (Transform child in go.transform.m_children.ToArray()) Collect(child.gameObject, type, includeInactive, list);
 		}
 		public T GetComponentInParent<T>() { return GetComponentsInParent<T>(false).FirstOrDefault(); }
-		public Component GetComponentInParent(Type type) { return (Component)(object)GetComponentsInParent(type, false).FirstOrDefault(); }
 		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray(); }
 		public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
 		{
@@ -118,16 +112,11 @@ namespace UnityEngine
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			foreach (Component c in m_components.ToArray())
 				if (c is MonoBehaviour && !c.m_destroyed) Engine.Call(c, methodName, value);
 		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
 			foreach (Component c in GetComponentsInChildren(typeof(MonoBehaviour))) Engine.Call(c, methodName, parameter);
@@ -242,26 +231,14 @@ namespace UnityEngine
 		internal GameObject m_gameObject;
 		public GameObject gameObject { get { return m_gameObject; } }
 		public Transform transform { get { return m_gameObject == null ? null : m_gameObject.transform; } }
-		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
-		public bool CompareTag(string t) { return m_gameObject.CompareTag(t); }
 
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-		public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return m_gameObject.GetComponents(type); }
 		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type type) { return m_gameObject.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { m_gameObject.GetComponentsInChildren(includeInactive, result); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return m_gameObject.GetComponentsInChildren(type, includeInactive); }
 		public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInParent<T>(includeInactive); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.BroadcastMessage(methodName, parameter, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.SendMessageUpwards(methodName, value, options); }
 
 		/// <summary>Run on the copy Instantiate makes, for a component to take its own copy of what it holds.</summary>
 		internal virtual void Cloned() { }
@@ -290,10 +267,8 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			var routine = Engine.Call(this, methodName, value) as IEnumerator;
@@ -301,13 +276,9 @@ namespace UnityEngine
 			if (c != null) c.m_methodName = methodName;
 			return c;
 		}
-		[Obsolete] public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.m_routine == routine); }
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.m_methodName == methodName); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
-
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { StartCoroutine(Invoker(methodName, time, repeatRate)).m_methodName = "invoke:" + methodName; }
 		IEnumerator Invoker(string methodName, float time, float repeatRate)
 		{
@@ -319,11 +290,5 @@ namespace UnityEngine
 				yield return new WaitForSeconds(repeatRate);
 			} while (true);
 		}
-		public void CancelInvoke() { Engine.StopCoroutines(this, c => c.m_methodName != null && c.m_methodName.StartsWith("invoke:")); }
-		public void CancelInvoke(string methodName) { Engine.StopCoroutines(this, c => c.m_methodName == "invoke:" + methodName); }
-		public bool IsInvoking(string methodName) { return Engine.HasCoroutine(this, "invoke:" + methodName); }
-		public bool IsInvoking() { return Engine.HasCoroutine(this, null); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -16,8 +16,6 @@ namespace UnityEngine
 		internal bool m_destroyed;
 		public string name { get; set; }
 		public HideFlags hideFlags { get; set; }
-
-		public int GetInstanceID() { return m_id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && m_destroyed); }
 		public override int GetHashCode() { return m_id; }
@@ -45,8 +43,6 @@ namespace UnityEngine
 		internal virtual void DestroyNow() { m_destroyed = true; }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{

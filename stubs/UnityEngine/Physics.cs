@@ -27,7 +27,6 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 		public void MoveRotation(Quaternion r) { rotation = r; }
 	}
@@ -44,7 +43,6 @@ namespace UnityEngine
 	{
 		public float distance;
 		public Collider collider { get; internal set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public static class Physics
@@ -84,7 +82,6 @@ namespace UnityEngine
 	{
 		static readonly string[] s_names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 		int m_mask;
-		public int value { get { return m_mask; } set { m_mask = value; } }
 		public static implicit operator int(LayerMask mask) { return mask.m_mask; }
 		public static implicit operator LayerMask(int intVal) { return new LayerMask { m_mask = intVal }; }
 		/// <summary>The built-in layers keep Unity's numbers; a project layer gets a steady number of its own from 8 on.</summary>
@@ -100,7 +97,6 @@ namespace UnityEngine
 			}
 		}
 		static readonly List<string> s_layers = new List<string>();
-		public static int GetMask(params string[] layerNames) { int m = 0; foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
 	}
 
 	public static class Input

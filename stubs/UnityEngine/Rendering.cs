@@ -97,7 +97,6 @@ namespace UnityEngine
 		public Vector3 center;
 		Vector3 extents;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
 		internal void Encapsulate(Vector3 p) { Vector3 lo = Vector3.Min(min, p), hi = Vector3.Max(max, p); center = (lo + hi) * 0.5f; extents = (hi - lo) * 0.5f; }
@@ -109,7 +108,6 @@ namespace UnityEngine
 		Material[] m_materials = { new Material(Shader.Find("Standard")) };
 		bool m_instanced;
 		public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
-		public bool isVisible { get { return false; } }
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 		public Material sharedMaterial { get { return m_materials.Length == 0 ? null : m_materials[0]; } set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; } }
 		public Material[] sharedMaterials { get { return m_materials; } set { m_materials = value; } }
@@ -129,7 +127,6 @@ namespace UnityEngine
 	{
 		public Mesh sharedMesh = new Mesh();
 		public Transform[] bones = new Transform[0];
-		public Transform rootBone;
 		public SkinQuality quality;
 	}
 	public class LineRenderer : Renderer
@@ -159,7 +156,6 @@ namespace UnityEngine
 	public struct Matrix4x4
 	{
 		public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
-		public static Matrix4x4 identity { get { return new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 }; } }
 		public float this[int row, int column]
 		{
 			get { return row == 0 ? Row(m00, m01, m02, m03, column) : row == 1 ? Row(m10, m11, m12, m13, column) : row == 2 ? Row(m20, m21, m22, m23, column) : Row(m30, m31, m32, m33, column); }
@@ -195,7 +191,6 @@ namespace UnityEngine
 		public Bounds bounds;
 		public int vertexCount { get { return vertices.Length; } }
 		public int subMeshCount { get; set; }
-		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; uv2 = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; boneWeights = new BoneWeight[0]; }
 		public void Optimize() { }
 		public void RecalculateBounds()
 		{
@@ -249,9 +244,6 @@ namespace UnityEngine
 		public void SetColor(string propertyName, Color value) { m_values[propertyName] = value; }
 		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
 		public void SetFloat(string propertyName, float value) { m_values[propertyName] = value; }
-		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
-		public void SetInt(string propertyName, int value) { m_values[propertyName] = value; }
-		public int GetInt(string propertyName) { return Get(propertyName, 0); }
 		public void SetTexture(string propertyName, Texture value) { m_values[propertyName] = value; }
 		Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
 		void SetTextureOffset(string propertyName, Vector2 offset) { m_values[propertyName + "_Offset"] = offset; }
@@ -325,8 +317,6 @@ namespace UnityEngine
 		public float duration = 5f;
 		public bool loop = true;
 		public bool isPlaying { get { return m_playing; } }
-		public bool IsAlive() { return m_playing; }
-		public bool IsAlive(bool withChildren) { return m_playing; }
 		IEnumerable<ParticleSystem> All(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { foreach (ParticleSystem p in All(withChildren)) p.m_playing = true; }
@@ -334,12 +324,10 @@ namespace UnityEngine
 		public void Stop(bool withChildren) { foreach (ParticleSystem p in All(withChildren)) p.m_playing = false; }
 		// No particles are ever emitted, so there are none to clear.
 		public void Clear() { }
-		public void Clear(bool withChildren) { }
 	}
 	public class ParticleSystemRenderer : Renderer
 	{
 		public ParticleSystemRenderMode renderMode;
 		public float lengthScale = 2f;
-		public Mesh mesh;
 	}
 }

@@ -17,9 +17,7 @@ namespace UnityEngine
 		public bool hasChanged { get; set; }
 
 		public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
-		public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
 		public int childCount { get { return m_children.Count; } }
-		public Transform GetChild(int index) { return m_children[index]; }
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
@@ -35,12 +33,7 @@ namespace UnityEngine
 			bool nowActive = gameObject.activeInHierarchy;
 			if (wasActive != nowActive) Engine.ActiveChanged(gameObject, nowActive);
 		}
-		public void DetachChildren() { foreach (Transform c in m_children.ToArray()) c.SetParent(null); }
-		public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
 		public void SetSiblingIndex(int index) { if (m_parent == null) return; m_parent.m_children.Remove(this); m_parent.m_children.Insert(Math.Max(0, Math.Min(index, m_parent.m_children.Count)), this); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { if (m_parent != null) SetSiblingIndex(m_parent.m_children.Count); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
 
 		public Transform Find(string n)
 		{
@@ -80,9 +73,6 @@ namespace UnityEngine
 			set { localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.Affine(TransformPoint); } }
 		public Matrix4x4 worldToLocalMatrix { get { return Matrix4x4.Affine(InverseTransformPoint); } }
@@ -101,24 +91,14 @@ namespace UnityEngine
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
 
 		public void Translate(Vector3 t) { Translate(t, Space.Self); }
 		public void Translate(Vector3 t, Space space) { position += space == Space.Self ? TransformDirection(t) : t; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
 		public void Rotate(Vector3 euler, Space space)
 		{
 			if (space == Space.Self) localRotation = m_localRotation * Quaternion.Euler(euler);
 			else rotation = Quaternion.Euler(euler) * rotation;
-		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 axis, float angle) { localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis); }
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
 		}
 		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }

@@ -83,7 +83,6 @@ namespace UnityEngine
 		public string error { get { return isDone ? m_error : null; } }
 		public byte[] bytes { get { return isDone ? m_bytes : new byte[0]; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
-		public Dictionary<string, string> responseHeaders { get { return isDone ? m_responseHeaders : new Dictionary<string, string>(); } }
 		/// <summary>The bundle the fetched bytes hold (see AssetBundle); null while loading or after an error.</summary>
 		public AssetBundle assetBundle
 		{
@@ -94,10 +93,7 @@ namespace UnityEngine
 			}
 		}
 		public void Dispose() { }
-
-		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url, Caching.FileFor(url, version.ToString())); }
 		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash) { return new WWW(url, Caching.FileFor(url, hash.ToString())); }
-		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash, uint crc) { return LoadFromCacheOrDownload(url, hash); }
 		internal static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
 		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s.Replace("+", " ")); }
 	}
@@ -106,7 +102,6 @@ namespace UnityEngine
 	{
 		readonly List<KeyValuePair<string, string>> m_fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string fieldName, string value) { m_fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 		public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
 		/// <summary>The fields url-encoded, as Unity sends a form without files.</summary>
 		public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", m_fields.Select(f => WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(f.Value)))); } }
@@ -133,6 +128,5 @@ namespace UnityEngine
 			return Path.Combine(Root, name + "@" + version);
 		}
 		public static bool IsVersionCached(string url, Hash128 hash) { return File.Exists(FileFor(url, hash.ToString())); }
-		public static bool IsVersionCached(string url, int version) { return File.Exists(FileFor(url, version.ToString())); }
 	}
 }
