@@ -67,6 +67,8 @@ public class GameMainObject : MonoBehaviour
 		audio.SetActive(false);
 		audio.AddComponent<AudioManager>().m_Mixer = Resources.Load<UnityEngine.Audio.AudioMixer>("AudioMixer");
 		audio.SetActive(true);
+		// The scene's art parameters (colours, shakes) that screens look up by the name ArtParams.
+		if (GameObject.Find("ArtParams") == null) ((GameObject)Instantiate(Resources.Load("ArtParams"))).name = "ArtParams";
 		m_UIManager = new UIManager();
 		Registry.Initialize();
 		WebRequestManager.Setup(gameObject);

@@ -101,6 +101,12 @@ namespace UnityEngine
 			}
 			// A mixer asset ships as its group paths, one a line ("Master/BGM").
 			if (type == typeof(Audio.AudioMixer) && file != null) return Audio.AudioMixer.FromGroupPaths(Path.GetFileName(path), File.ReadAllLines(file));
+			// A prefab view ships as the parts its screen binds: see PrefabView.
+			if (file != null && file.EndsWith(".prefab") && (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
+			{
+				GameObject view = PrefabView.Load(Path.GetFileName(path), File.ReadAllText(file));
+				return type == typeof(Object) || type == typeof(GameObject) ? (Object)view : view.GetComponent(type);
+			}
 			Debug.Log("Resources.Load(" + path + "): a blank placeholder (the project lacks this asset)");
 			return Placeholder.Create(type, Path.GetFileName(path));
 		}

@@ -13,7 +13,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> m_components = new List<Component>();
-		bool m_activeSelf = true;
+		internal bool m_activeSelf = true;
 		internal bool m_placeholder;
 		public string tag = "Untagged";
 		public int layer;
@@ -208,22 +208,42 @@ namespace UnityEngine
 			}
 			return copy;
 		}
-		static void Remap(object o, Dictionary<Object, Object> map)
+		static void Remap(object o, Dictionary<Object, Object> map, int depth = 0)
 		{
-			for (Type t = o.GetType(); t != typeof(Component) && t != null; t = t.BaseType)
+			for (Type t = o.GetType(); t != typeof(Component) && t != typeof(object) && t != null; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					object v = f.GetValue(o);
-					Object u = v as Object; Object n;
-					if (!ReferenceEquals(u, null) && map.TryGetValue(u, out n)) f.SetValue(o, n);
-					else if (v is Object[] && f.FieldType.IsArray)
-					{
-						var arr = (Array)((Array)v).Clone();
-						for (int i = 0; i < arr.Length; i++) { var e = arr.GetValue(i) as Object; if (!ReferenceEquals(e, null) && map.TryGetValue(e, out n)) arr.SetValue(n, i); }
-						f.SetValue(o, arr);
-					}
-				}
+					f.SetValue(o, Copy(f.GetValue(o), map, depth));
 		}
+		/// <summary>What a copy holds: references inside the copied prefab point into the copy, and the lists
+		/// and [Serializable] classes a component serializes are copied with it (to Unity's depth of 10), as Unity's
+		/// Instantiate does.</summary>
+		static object Copy(object v, Dictionary<Object, Object> map, int depth)
+		{
+			Object u = v as Object; Object n;
+			if (!ReferenceEquals(u, null)) return map.TryGetValue(u, out n) ? n : v;
+			if (v == null || v is string || v is Delegate || depth >= 10) return v;
+			Type type = v.GetType();
+			if (type.IsArray && !type.GetElementType().IsValueType)
+			{
+				var arr = (Array)((Array)v).Clone();
+				for (int i = 0; i < arr.Length; i++) arr.SetValue(Copy(arr.GetValue(i), map, depth + 1), i);
+				return arr;
+			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && Serialized(type.GetGenericArguments()[0]))
+			{
+				var list = (IList)Activator.CreateInstance(type);
+				foreach (object e in (IList)v) list.Add(Copy(e, map, depth + 1));
+				return list;
+			}
+			if (!type.IsValueType && type.IsDefined(typeof(SerializableAttribute), false) && Serialized(type))
+			{
+				object c = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
+				Remap(c, map, depth + 1);
+				return c;
+			}
+			return v;
+		}
+		static bool Serialized(Type t) { return typeof(Object).IsAssignableFrom(t) || (t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly); }
 	}
 
 	public class Component : Object
