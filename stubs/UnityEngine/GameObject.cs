@@ -58,7 +58,7 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (Type r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (r != null && GetComponent(r) == null) AddComponent(r);
+					if (r != null && !r.IsAssignableFrom(type) && GetComponent(r) == null) AddComponent(r);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = this;
 			c.name = name;

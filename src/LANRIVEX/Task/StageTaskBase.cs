@@ -3107,7 +3107,7 @@ namespace LANRIVEX.Task
 		/// </summary>
 		public Dictionary<eGOBJID, LanePosInfo> getZakoPosSetting() {
 			TriLogger.Log("mylane:" + m_myLane);
-			if (m_myLane == eLANETYPE.BOSS) {
+			if (m_myLane == eLANETYPE.BOSS || m_myLane == eLANETYPE.NONE) {
 				return new Dictionary<eGOBJID, LanePosInfo>();
 			}
 			//以下自分のレーンに応じて敵ザコを描画する場所を変更する
@@ -3127,7 +3127,7 @@ namespace LANRIVEX.Task
 				eLANEINDEX.LESSER_RIGHT,
 				eLANEINDEX.LESSER_BETWEEN_CR
 			};
-			int offset = ((int)m_myLane - 1 /* LANE BOSS=0 */) * 2;
+			int offset = ((int)m_myLane - 1 /* LANE CENTER=1 */) * 2;
 			
 			Dictionary<eGOBJID, LanePosInfo> zakoPosInfos = new Dictionary<eGOBJID, LanePosInfo>();
 			for (int i = 0; i < eGOBJIDList.Length; i++) {
