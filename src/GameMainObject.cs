@@ -55,12 +55,17 @@ public class GameMainObject : MonoBehaviour
 		if (G.g_uiCamera == null)
 		{
 			G.g_uiCamera = new GameObject("UI Root");
-			new GameObject("UICamera").transform.SetParent(G.g_uiCamera.transform, false);
+			new GameObject("UICamera").AddComponent<Camera>().transform.SetParent(G.g_uiCamera.transform, false);
 		}
 		if (MainCameraGroup == null)
 		{
 			MainCameraGroup = new GameObject("MainCameraGroup");
 			MainCameraGroup.transform.SetParent(transform, false);
+			// The stage's camera (C.CAMERAGROUP_MAINCAMERA_PATH under the group).
+			Transform mainCamera = new GameObject("MainCamera").AddComponent<Camera>().transform;
+			mainCamera.SetParent(new GameObject("DistanceCorrector").transform, false);
+			mainCamera.parent.SetParent(new GameObject("MainCameraPosition").transform, false);
+			mainCamera.parent.parent.SetParent(MainCameraGroup.transform, false);
 		}
 		// The scene's audio object, its mixer set before it wakes.
 		var audio = new GameObject("AudioManager");
