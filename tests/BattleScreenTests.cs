@@ -1,17 +1,38 @@
 // Job 6 on its screens: a normal battle (ZakoTask) loads its battle panels from their views, runs
 // its phases through command input, attack, enemy attack and turn end, and ends in its result.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using LANRIVEX;
+using LANRIVEX.Controller;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;
+using LANRIVEX.Units;
 using UnityEngine;
 using Xunit;
 using static TestGame;
 
 public class BattleScreenTests
 {
+	const BindingFlags Inner = BindingFlags.NonPublic | BindingFlags.Instance;
+
+	/// <summary>The phase the stage's battle is in.</summary>
+	static string Phase(StageTaskBase stage)
+	{
+		if (stage.m_battle == null) return null;
+		object battle = typeof(PhaseController).GetField("m_phase", Inner).GetValue(stage.m_battle);
+		var phases = (IList)battle.GetType().BaseType.GetField("m_phase", Inner).GetValue(battle);
+		int index = (int)battle.GetType().BaseType.GetField("m_currentPhaseIndex", Inner).GetValue(battle);
+		return phases[index].GetType().Name;
+	}
+
+	static void Click(GameObject button)
+	{
+		button.SendMessage("OnClick");
+	}
+
 	[Fact]
 	public void ANormalBattleRunsOnItsScreens()
 	{
@@ -19,23 +40,49 @@ public class BattleScreenTests
 		var errors = new List<string>();
 		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + stack); };
 		Application.logMessageReceived += log;
-		bool listed = false;
-		G.ItemInventory.UpdateInventory((items, type) => listed = true);
-		Assert.True(Wait(() => listed));
-		StageTaskBase before = G.g_stageTask;
-		bool failed = false;
-		new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.ZAKO_BATTLE, G.taskScheduler.GetTask(TaskType.TitleTask), api => failed = true, StageData.Get(1001));
-		Assert.True(Wait(() => failed || (G.g_stageTask is ZakoTask && G.g_stageTask != before)));
-		Assert.False(failed);
-		var stage = (ZakoTask)G.g_stageTask;
-		// The loading screen's part: the stage's data, then the stage joins the scheduler.
-		bool loaded = false;
-		GameMainObject.GetInstance().StartCoroutine(Then(stage.LoadTaskData(), () => loaded = true));
-		Assert.True(Wait(() => loaded));
-		G.taskScheduler.AddTask(stage, 50);
-		Wait(() => errors.Count > 5, 20);
-		Application.logMessageReceived -= log;
-		Console.WriteLine("STATE " + stage + " " + stage.m_stageState + " " + stage.m_directionState);
-		Assert.True(errors.Count == 0, string.Join("\n----\n", errors.Take(5)));
+		try
+		{
+			bool listed = false;
+			G.ItemInventory.UpdateInventory((items, type) => listed = true);
+			Assert.True(Wait(() => listed));
+			StageTaskBase before = G.g_stageTask;
+			bool failed = false;
+			new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.ZAKO_BATTLE, G.taskScheduler.GetTask(TaskType.TitleTask), api => failed = true, StageData.Get(1001));
+			Assert.True(Wait(() => failed || (G.g_stageTask is ZakoTask && G.g_stageTask != before)));
+			Assert.False(failed);
+			var stage = (ZakoTask)G.g_stageTask;
+			// The loading screen's part: the stage's data, then the stage joins the scheduler.
+			bool loaded = false;
+			GameMainObject.GetInstance().StartCoroutine(Then(stage.LoadTaskData(), () => loaded = true));
+			Assert.True(Wait(() => loaded));
+			G.taskScheduler.AddTask(stage, 50);
+
+			// The stage loads its panels, the party runs to the first wave and the command input opens.
+			Assert.True(Wait(() => errors.Count > 0 || Phase(stage) == "PlayerCommandInput", 30), Phase(stage) + " " + stage.m_stageState + " " + stage.m_directionState);
+			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
+			Assert.Equal(1, stage.m_CurrentTurnInfo.m_CurrentTurn);
+			PlayerController party = stage.GetMyPlayerController();
+			GameObject panel = UnityEngine.Object.FindObjectOfType<PnlCommandInputComponent>().gameObject;
+			GameObject decide = panel.transform.Find("list1/button0").gameObject;
+
+			// Deciding before any card is chosen is refused: the turn waits for a command.
+			Click(decide);
+			Assert.Equal(eSKILLBUTTONSTATE.NONE, stage.m_CurrentTurnInfo.m_SkillButtonState);
+
+			// The first character's left card, then the decision.
+			byte caster = party.characters.Keys.First();
+			SkillButtonComponent card = UnityEngine.Object.FindObjectsOfType<SkillButtonComponent>().First(b => b.LocalNpcID == caster && b.Position == Damage.eSKILL_POSITION.LEFT);
+			Click(card.transform.Find("button0").gameObject);
+			Assert.Equal(eSKILLBUTTONSTATE.RESERVED, stage.m_CurrentTurnInfo.m_SkillButtonState);
+			Click(decide);
+			Assert.Equal(eSKILLBUTTONSTATE.DECIDED, stage.m_CurrentTurnInfo.m_SkillButtonState);
+
+			Assert.True(Wait(() => errors.Count > 0 || stage.m_CurrentTurnInfo.m_CurrentTurn == 2, 30), Phase(stage) + " " + stage.m_stageState + " " + stage.m_directionState);
+			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
+		}
+		finally
+		{
+			Application.logMessageReceived -= log;
+		}
 	}
 }
