@@ -27,7 +27,7 @@ namespace UnityEngine
 		{
 			Time.Advance(FrameTime);
 			foreach (Behaviour b in s_behaviours.ToArray())
-				if (!b.m_started && b.isActiveAndEnabled && !b.m_destroyed) { b.m_started = true; CallStart(b); }
+				if (!b.m_started && b.m_awoken && b.isActiveAndEnabled && !b.m_destroyed) { b.m_started = true; CallStart(b); }
 			while (s_fixedTime + Time.fixedDeltaTime <= Time.time)
 			{
 				s_fixedTime += Time.fixedDeltaTime;
