@@ -70,19 +70,52 @@ public class BattleScreenTests
 			Assert.Equal(eSKILLBUTTONSTATE.NONE, stage.m_CurrentTurnInfo.m_SkillButtonState);
 
 			// The first character's left card, then the decision.
+			List<UnitModel> wave = stage.m_enemyGroupList.ToList();
+			Dictionary<UnitModel, uint> hpBefore = wave.Concat(party.characters.Values).ToDictionary(u => u, u => u.Param.Hp);
 			byte caster = party.characters.Keys.First();
+			ushort chosen = party.getSkill(caster, Damage.eSKILL_POSITION.LEFT).m_skillid;
 			SkillButtonComponent card = UnityEngine.Object.FindObjectsOfType<SkillButtonComponent>().First(b => b.LocalNpcID == caster && b.Position == Damage.eSKILL_POSITION.LEFT);
 			Click(card.transform.Find("button0").gameObject);
 			Assert.Equal(eSKILLBUTTONSTATE.RESERVED, stage.m_CurrentTurnInfo.m_SkillButtonState);
 			Click(decide);
 			Assert.Equal(eSKILLBUTTONSTATE.DECIDED, stage.m_CurrentTurnInfo.m_SkillButtonState);
 
+			// The turn's end computes every attack; the players' attacks play, then the enemies'.
+			Assert.True(Wait(() => errors.Count > 0 || Phase(stage) == "PlayerAttack"));
+			List<Command> enemyAttacks = stage.m_DamageInfo.m_zakoCommands.SelectMany(q => q).ToList();
+			Assert.Equal(wave.Count, enemyAttacks.Count);
 			Assert.True(Wait(() => errors.Count > 0 || stage.m_CurrentTurnInfo.m_CurrentTurn == 2, 30), Phase(stage) + " " + stage.m_stageState + " " + stage.m_directionState);
+			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
+
+			// The chosen card and the others' normal attacks hit the wave, the wave hit back, and
+			// each unit lost the hp that Damage computed from the skill table.
+			List<Command> attacks = stage.m_DamageInfo.m_commands.Values.SelectMany(c => c).Where(c => party.characters.ContainsKey(c.m_casterid)).ToList();
+			Assert.Equal(party.characters.Count, attacks.Count);
+			foreach (Command attack in attacks)
+			{
+				Assert.Equal(attack.m_casterid == caster ? chosen : party.characters[attack.m_casterid].GetNormalAttackSkillId(), attack.m_skillid);
+			}
+			List<CommandSkillInfo> hits = attacks.Concat(enemyAttacks).SelectMany(a => a.m_skill[0].m_skillinfos).ToList();
+			Assert.Contains(hits, h => wave.Any(e => e.LocalNpcID == h.m_targetid));
+			Assert.Contains(hits, h => party.characters.ContainsKey(h.m_targetid));
+			foreach (var target in hits.GroupBy(h => h.m_targetid))
+			{
+				UnitModel unit = hpBefore.Keys.First(u => u.LocalNpcID == target.Key);
+				long dealt = target.Sum(h => (long)h.m_skilldamageinfos[0].m_damage);
+				Assert.True(dealt > 0);
+				Assert.Equal(Math.Max(0, hpBefore[unit] - dealt), unit.Param.Hp);
+			}
+
+			// Auto plays the rest: the waves fall, battle/result answers and the result opens.
+			Click(GameObject.Find("Pre_Pnl_BattleFooter(Clone)").transform.Find("button0").gameObject);
+			Assert.True(stage.m_isAuto);
+			Assert.True(Wait(() => errors.Count > 0 || stage.m_stageState == eSTAGESTATE.WAITING_FOR_RELEASE, 120), Phase(stage) + " " + stage.m_stageState + " " + stage.m_directionState + " turn " + stage.m_CurrentTurnInfo.m_CurrentTurn);
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
 		}
 		finally
 		{
 			Application.logMessageReceived -= log;
+			Time.timeScale = 1f;
 		}
 	}
 }
