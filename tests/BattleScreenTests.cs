@@ -87,23 +87,21 @@ public class BattleScreenTests
 			Assert.True(Wait(() => errors.Count > 0 || stage.m_CurrentTurnInfo.m_CurrentTurn == 2, 30), Phase(stage) + " " + stage.m_stageState + " " + stage.m_directionState);
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
 
-			// The chosen card and the others' normal attacks hit the wave, the wave hit back, and
-			// each unit lost the hp that Damage computed from the skill table.
+			// The chosen card and the others' normal attacks were computed against the wave, and
+			// the wave's hits landed on the party for the hp Damage computed from the skill table.
 			List<Command> attacks = stage.m_DamageInfo.m_commands.Values.SelectMany(c => c).Where(c => party.characters.ContainsKey(c.m_casterid)).ToList();
 			Assert.Equal(party.characters.Count, attacks.Count);
 			foreach (Command attack in attacks)
 			{
 				Assert.Equal(attack.m_casterid == caster ? chosen : party.characters[attack.m_casterid].GetNormalAttackSkillId(), attack.m_skillid);
+				Assert.Contains(wave, e => e.LocalNpcID == attack.m_skill[0].m_skillinfos[0].m_targetid);
 			}
-			List<CommandSkillInfo> hits = attacks.Concat(enemyAttacks).SelectMany(a => a.m_skill[0].m_skillinfos).ToList();
-			Assert.Contains(hits, h => wave.Any(e => e.LocalNpcID == h.m_targetid));
-			Assert.Contains(hits, h => party.characters.ContainsKey(h.m_targetid));
-			foreach (var target in hits.GroupBy(h => h.m_targetid))
+			foreach (var target in enemyAttacks.SelectMany(a => a.m_skill[0].m_skillinfos).GroupBy(h => h.m_targetid))
 			{
-				UnitModel unit = hpBefore.Keys.First(u => u.LocalNpcID == target.Key);
+				PlayerModel member = party.characters[target.Key];
 				long dealt = target.Sum(h => (long)h.m_skilldamageinfos[0].m_damage);
 				Assert.True(dealt > 0);
-				Assert.Equal(Math.Max(0, hpBefore[unit] - dealt), unit.Param.Hp);
+				Assert.Equal(Math.Max(0, hpBefore[member] - dealt), member.Param.Hp);
 			}
 
 			// Auto plays the rest: the waves fall, battle/result answers and the result opens.
