@@ -39,7 +39,7 @@ public class UserInfo
     /// inventory stays the single source of the count.
     /// </summary>
     public ReactiveProperty<uint>    rpGold                = new ReactiveProperty<uint>  ();
-    public ReactiveProperty<StoneInfo> rpStone             = new ReactiveProperty<StoneInfo>();
+    public ReactiveProperty<StoneInfo> rpStone             = new ReactiveProperty<StoneInfo>(new StoneInfo());
     public ReactiveProperty<eCLASS>  rpLeaderJobCode      = new ReactiveProperty<eCLASS>();
 
     public UserInfo()

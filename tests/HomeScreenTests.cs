@@ -23,9 +23,39 @@ public class HomeScreenTests : System.IDisposable
 		Engine.Reset();
 	}
 
-	static UILabel Label(string path)
+	/// <summary>The part at the path under the screen's group (found by its name).</summary>
+	static Transform Part(string group, string path)
 	{
-		return GameObject.Find(path).GetComponent<UILabel>();
+		return GameObject.Find(group).transform.Find(path);
+	}
+
+	[Fact]
+	public void HeaderShowsTheSignedInPlayerAndTheFooterMovesToItsTask()
+	{
+		TestGame.SignInWithCommonData();
+		var title = G.taskScheduler.GetTask(TaskType.TitleTask);
+		// The title's panel adds the load task; its login, once signed in, adds the header. The lobby then asks
+		// the area info and refreshes the header.
+		G.taskScheduler.AddTask(new LoadTask(), 50);
+		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
+		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
+		bool loaded = false;
+		new RequestAreaInfo(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.LOBBY, () => loaded = true, null);
+		Assert.True(TestGame.Wait(() => loaded));
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_RefreshHeaderFooter, null);
+		Engine.RunFrames(3);
+
+		Assert.Equal("Player", Part("Grp_header", "Grp_playerName/Lbl_name").GetComponent<UILabel>().text);
+		Assert.Equal("1", Part("Grp_header", "Lbl_level").GetComponent<UILabel>().text);
+		Assert.Equal("10/20", Part("Grp_header", "Lbl_stamina").GetComponent<UILabel>().text);
+		Assert.Equal("1000", Part("Grp_header", "Lbl_gold").GetComponent<UILabel>().text);
+		Assert.Equal(G.UserInfo.stone.GetTotalStone().ToString(), Part("Grp_header", "Lbl_stone").GetComponent<UILabel>().text);
+		// The chat the header starts runs beside it.
+		Assert.True(G.taskScheduler.IsTask(TaskType.ChatTask));
+		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
+
+		Part("Grp_footer", "Btn_gacha").SendMessage("OnClick");
+		Assert.True(TestGame.Wait(() => G.taskScheduler.IsTask(TaskType.GachaTask)));
 	}
 
 	[Fact]
@@ -39,7 +69,6 @@ public class HomeScreenTests : System.IDisposable
 		Engine.RunFrames(2);
 
 		GameObject window = GameObject.Find("Grp_systemModal");
-		Assert.NotNull(window);
 		Assert.EndsWith("メンテナンスのお知らせ", window.transform.Find("Lbl_text").GetComponent<UILabel>().text);
 		// One button: the one-button row shows, captioned "close".
 		Assert.True(window.transform.Find("Grp_buttons1").gameObject.activeSelf);
