@@ -29,13 +29,14 @@ public class HomeScreenTests : System.IDisposable
 		return GameObject.Find(group).transform.Find(path);
 	}
 
-	[Fact]
-	public void HeaderShowsTheSignedInPlayerAndTheFooterMovesToItsTask()
+	/// <summary>
+	/// The home as the sign-in opens it: the title's panel adds the load task, its login (once signed in)
+	/// adds the header over the title; the lobby then asks the area info and refreshes the header.
+	/// </summary>
+	static TaskBase OpenHome()
 	{
 		TestGame.SignInWithCommonData();
 		var title = G.taskScheduler.GetTask(TaskType.TitleTask);
-		// The title's panel adds the load task; its login, once signed in, adds the header. The lobby then asks
-		// the area info and refreshes the header.
 		G.taskScheduler.AddTask(new LoadTask(), 50);
 		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
 		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
@@ -44,6 +45,18 @@ public class HomeScreenTests : System.IDisposable
 		Assert.True(TestGame.Wait(() => loaded));
 		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_RefreshHeaderFooter, null);
 		Engine.RunFrames(3);
+		return title;
+	}
+
+	static void Press(string group, string path)
+	{
+		Part(group, path).SendMessage("OnClick");
+	}
+
+	[Fact]
+	public void HeaderShowsTheSignedInPlayerAndTheFooterMovesToItsTask()
+	{
+		OpenHome();
 
 		Assert.Equal("Player", Part("Grp_header", "Grp_playerName/Lbl_name").GetComponent<UILabel>().text);
 		Assert.Equal("1", Part("Grp_header", "Lbl_level").GetComponent<UILabel>().text);
@@ -54,8 +67,44 @@ public class HomeScreenTests : System.IDisposable
 		Assert.True(G.taskScheduler.IsTask(TaskType.ChatTask));
 		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 
-		Part("Grp_footer", "Btn_gacha").SendMessage("OnClick");
+		Press("Grp_footer", "Btn_gacha");
 		Assert.True(TestGame.Wait(() => G.taskScheduler.IsTask(TaskType.GachaTask)));
+	}
+
+	[Fact]
+	public void BackRunsTheScreensOwnReturnActionUntilTheNextSetting()
+	{
+		TaskBase title = OpenHome();
+		var pressed = new List<string>();
+		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title, true, true, () => pressed.Add("setting")));
+		HeaderFooterTask.SetReturnButton(() => pressed.Add("screen"));
+		Engine.RunFrames(2);
+
+		Press("Grp_header", "Btn_back");
+		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title, true, true, () => pressed.Add("next")));
+		Engine.RunFrames(2);
+		Press("Grp_header", "Btn_back");
+
+		Assert.Equal(new[] { "screen", "next" }, pressed);
+	}
+
+	[Fact]
+	public void ALockedFooterMovesNowhereAndUnlockingKeepsTheFeatureLocks()
+	{
+		OpenHome();
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButtonAll, null);
+		Engine.RunFrames(2);
+
+		Press("Grp_footer", "Btn_gacha");
+		Assert.False(TestGame.Wait(() => G.taskScheduler.IsTask(TaskType.GachaTask), 1));
+		Assert.False(Part("Grp_header", "Btn_back").GetComponent<UIButton>().isEnabled);
+
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, null);
+		Engine.RunFrames(2);
+		Assert.True(Part("Grp_footer", "Btn_gacha").GetComponent<UIButton>().isEnabled);
+		Assert.True(Part("Grp_header", "Btn_back").GetComponent<UIButton>().isEnabled);
+		Assert.Equal(G.RestrictionFeature.IsUnlockArenaFeature, Part("Grp_footer", "Btn_arena").GetComponent<UIButton>().isEnabled);
+		Assert.Equal(!G.RestrictionFeature.IsUnlockArenaFeature, Part("Grp_footer", "Btn_arena/Lock").gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -79,5 +128,22 @@ public class HomeScreenTests : System.IDisposable
 		Assert.True(closed);
 		Assert.True(Engine.RunUntil(() => !window.activeSelf, 30));
 		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
+	}
+
+	[Fact]
+	public void AnOkDialogRunsItsActionOnceItHasClosed()
+	{
+		TestGame.StartTitle();
+		TestGame.LoadCommon();
+		bool ok = false;
+
+		CommonUITask.ShowOkDialog("", "受け取りました", () => ok = true);
+		Engine.RunFrames(2);
+		GameObject window = GameObject.Find("Grp_modal");
+		window.transform.Find("Grp_buttons1/Btn_0").gameObject.SendMessage("OnClick");
+
+		Assert.False(ok);
+		Assert.True(Engine.RunUntil(() => ok, 30));
+		Assert.False(window.activeSelf);
 	}
 }
