@@ -146,4 +146,27 @@ public class HomeScreenTests : System.IDisposable
 		Assert.True(Engine.RunUntil(() => ok, 30));
 		Assert.False(window.activeSelf);
 	}
+
+	[Fact]
+	public void TheNoticeWebViewLoadsItsPageAfterOpeningAndTellsItsCallerWhenClosed()
+	{
+		TestGame.StartTitle();
+		TestGame.LoadCommon();
+		bool closed = false;
+
+		CommonUITask.OpenWebViewDialog(eWEBVIEW_MODE.Infomation, () => closed = true);
+		Engine.RunFrames(2);
+		Transform dialog = GameObject.Find("Grp_webview").transform;
+		var page = dialog.Find("Wgt_page").GetComponent<WebViewController>();
+		Assert.False(page.IsLoading);
+		Assert.True(Engine.RunUntil(() => page.IsLoading, 30));
+		Assert.Equal(G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath["information"], page.GetComponent<UniWebView>().url);
+		Assert.Equal(LANRIVEX.Tables.String.ConvertString(334681u), dialog.Find("Lbl_title").GetComponent<UILabel>().text);
+
+		dialog.Find("Btn_ok").SendMessage("OnClick");
+		Assert.False(closed);
+		Assert.True(Engine.RunUntil(() => closed, 30));
+		Assert.False(dialog.Find("Col_back").gameObject.activeSelf);
+		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
+	}
 }
