@@ -27,8 +27,8 @@ public class HeaderViewComponent : GameObjectListComponentBase
     GameObject lockObjectNode;
 
     /// <summary>
-    /// Unix time, in seconds, at which the next stamina point is granted; Refresh seeds it from the
-    /// user's last stamina update time.
+    /// Unix time, in seconds, at which the next stamina point is granted; Refresh sets it one recovery
+    /// time after the user's last stamina update.
     /// </summary>
     uint nextUpdateTime = 0;
     /// <summary>
@@ -204,7 +204,7 @@ public class HeaderViewComponent : GameObjectListComponentBase
     public void Refresh()
     {        
         staminaUpdateTime = G.configParamHolder.Param<uint>(ConfigParamHolder.eParmeterIndex.STAMINA_RECOVERY_TIME);
-        nextUpdateTime = G.UserInfo.staminaLastUpdateTime;
+        nextUpdateTime = G.UserInfo.staminaLastUpdateTime + staminaUpdateTime;
         lockObjectNode.SetActive(!G.RestrictionFeature.IsUnlockHeaderMenuFeature);
         menuButton.GetComponent<Collider>().enabled = G.RestrictionFeature.IsUnlockHeaderMenuFeature;
     }

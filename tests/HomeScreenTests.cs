@@ -108,6 +108,21 @@ public class HomeScreenTests : System.IDisposable
 	}
 
 	[Fact]
+	public void TheHeaderCountsDownToTheNextStaminaPointFromTheServersLastUpdate()
+	{
+		OpenHome();
+		// Stamina 10 of 20, last updated by the server just now.
+		UILabel stamina = Part("Grp_header", "Lbl_stamina").GetComponent<UILabel>();
+		UILabel countdown = Part("Grp_header", "Lbl_staminaTime").GetComponent<UILabel>();
+
+		Assert.True(Engine.RunUntil(() => !string.IsNullOrEmpty(countdown.text), 90));
+		Engine.RunFrames(45);
+
+		Assert.Equal("10/20", stamina.text);
+		Assert.StartsWith("2:5", countdown.text);
+	}
+
+	[Fact]
 	public void SystemMessageOpensAndItsButtonRunsTheCallback()
 	{
 		TestGame.StartTitle();
