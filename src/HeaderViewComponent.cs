@@ -289,6 +289,6 @@ public class HeaderViewComponent : GameObjectListComponentBase
 
     public void SetNoticeIcon(bool isActive)
     {       
-        NGUITools.SetActive(this.newIcon.gameObject, false);
+        NGUITools.SetActive(this.newIcon.gameObject, isActive);
     }
 }

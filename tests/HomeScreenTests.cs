@@ -63,6 +63,11 @@ public class HomeScreenTests : System.IDisposable
 		Assert.Equal("10/20", Part("Grp_header", "Lbl_stamina").GetComponent<UILabel>().text);
 		Assert.Equal("1000", Part("Grp_header", "Lbl_gold").GetComponent<UILabel>().text);
 		Assert.Equal(G.UserInfo.stone.GetTotalStone().ToString(), Part("Grp_header", "Lbl_stone").GetComponent<UILabel>().text);
+		// Unread service messages light the notice icon, as the message list posts it.
+		Assert.False(Part("Grp_header", "Spr_new").gameObject.activeSelf);
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_SetNoticeIcon, true);
+		Engine.RunFrames(1);
+		Assert.True(Part("Grp_header", "Spr_new").gameObject.activeSelf);
 		// The chat the header starts runs beside it.
 		Assert.True(G.taskScheduler.IsTask(TaskType.ChatTask));
 		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
