@@ -104,10 +104,21 @@ public class BattleScreenTests
 				Assert.Equal(Math.Max(0, hpBefore[member] - dealt), member.Param.Hp);
 			}
 
-			// Auto plays the rest: the waves fall, battle/result answers and the result opens.
+			// Auto plays on to the stage's turn limit (the party's hits land only with a weapon
+			// equipped): battle/result answers the loss and the result screen shows the game-over
+			// logo, then hands on to the quest screen.
 			Click(GameObject.Find("Pre_Pnl_BattleFooter(Clone)").transform.Find("button0").gameObject);
 			Assert.True(stage.m_isAuto);
 			Assert.True(Wait(() => errors.Count > 0 || stage.m_stageState == eSTAGESTATE.WAITING_FOR_RELEASE, 120), Phase(stage) + " " + stage.m_stageState + " " + stage.m_directionState + " turn " + stage.m_CurrentTurnInfo.m_CurrentTurn);
+			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
+			Assert.Equal(eSTAGERESULT.LOSE, stage.m_stageResult);
+			Assert.True(stage.m_CurrentTurnInfo.m_CurrentTurn > stage.LimitTurn);
+			Assert.False(stage.m_result.m_win);
+			GameObject result = UnityEngine.Object.FindObjectOfType<BattleResultStageClearComponent>().gameObject;
+			Assert.True(result.transform.Find("node1").gameObject.activeSelf);
+			Assert.False(result.transform.Find("node0").gameObject.activeSelf);
+			object control = typeof(StageTaskBase).GetField("resultControl", Inner).GetValue(stage);
+			Assert.True(Wait(() => errors.Count > 0 || stage.m_stageState == eSTAGESTATE.NONE), control.GetType().GetField("activeComponent", Inner).GetValue(control) + " " + stage.m_stageState);
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
 		}
 		finally
