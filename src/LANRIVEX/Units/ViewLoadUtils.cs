@@ -287,17 +287,16 @@ namespace LANRIVEX.Units
         yield break;
       }
 
-      // Keeps only the ids whose model id (id/100) also appears in the same list. Example: ids
-      // {12, 1200} load only 1200.
+      // Keeps one weapon per model id (id/100). Example: ids {1200, 1201, 1300} load 1200 and 1300.
       List<uint> existWeaponId = new List<uint>();
-      existWeaponId.AddRange(weaponIds);
 
       var preEquipIds = new List<uint>();
       foreach (var weaponId in weaponIds)
       {
         var modelId = WeaponIdToModelId(weaponId);
-        if (existWeaponId.Exists((uint id) => id == modelId))
+        if (!existWeaponId.Exists((uint id) => id == modelId))
         {
+          existWeaponId.Add(modelId);
           preEquipIds.Add(weaponId);
         }
       }
