@@ -87,36 +87,37 @@ public class BattleScreenTests
 			Assert.True(Wait(() => errors.Count > 0 || stage.m_CurrentTurnInfo.m_CurrentTurn == 2, 30), Phase(stage) + " " + stage.m_stageState + " " + stage.m_directionState);
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
 
-			// The chosen card and the others' normal attacks were computed against the wave, and
-			// the wave's hits landed on the party for the hp Damage computed from the skill table.
+			// The chosen card and the others' normal attacks hit the wave and the wave hit back:
+			// each unit lost the hp that Damage computed from the skill table.
 			List<Command> attacks = stage.m_DamageInfo.m_commands.Values.SelectMany(c => c).Where(c => party.characters.ContainsKey(c.m_casterid)).ToList();
 			Assert.Equal(party.characters.Count, attacks.Count);
 			foreach (Command attack in attacks)
 			{
 				Assert.Equal(attack.m_casterid == caster ? chosen : party.characters[attack.m_casterid].GetNormalAttackSkillId(), attack.m_skillid);
-				Assert.Contains(wave, e => e.LocalNpcID == attack.m_skill[0].m_skillinfos[0].m_targetid);
 			}
-			foreach (var target in enemyAttacks.SelectMany(a => a.m_skill[0].m_skillinfos).GroupBy(h => h.m_targetid))
+			List<CommandSkillInfo> hits = attacks.Concat(enemyAttacks).SelectMany(a => a.m_skill[0].m_skillinfos).ToList();
+			Assert.Contains(hits, h => wave.Any(e => e.LocalNpcID == h.m_targetid));
+			Assert.Contains(hits, h => party.characters.ContainsKey(h.m_targetid));
+			foreach (var target in hits.GroupBy(h => h.m_targetid))
 			{
-				PlayerModel member = party.characters[target.Key];
+				UnitModel unit = hpBefore.Keys.First(u => u.LocalNpcID == target.Key);
 				long dealt = target.Sum(h => (long)h.m_skilldamageinfos[0].m_damage);
 				Assert.True(dealt > 0);
-				Assert.Equal(Math.Max(0, hpBefore[member] - dealt), member.Param.Hp);
+				Assert.Equal(Math.Max(0, hpBefore[unit] - dealt), unit.Param.Hp);
 			}
 
-			// Auto plays on to the stage's turn limit (the party's hits land only with a weapon
-			// equipped): battle/result answers the loss and the result screen shows the game-over
-			// logo, then hands on to the quest screen.
+			// Auto plays the waves out: battle/result answers the win, and the result screen shows
+			// the clear logo and the gold and exp it pays.
 			Click(GameObject.Find("Pre_Pnl_BattleFooter(Clone)").transform.Find("button0").gameObject);
 			Assert.True(stage.m_isAuto);
 			Assert.True(Wait(() => errors.Count > 0 || stage.m_stageState == eSTAGESTATE.WAITING_FOR_RELEASE, 120), Phase(stage) + " " + stage.m_stageState + " " + stage.m_directionState + " turn " + stage.m_CurrentTurnInfo.m_CurrentTurn);
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
-			Assert.Equal(eSTAGERESULT.LOSE, stage.m_stageResult);
-			Assert.True(stage.m_CurrentTurnInfo.m_CurrentTurn > stage.LimitTurn);
-			Assert.False(stage.m_result.m_win);
+			Assert.Equal(eSTAGERESULT.WIN, stage.m_stageResult);
+			Assert.True(stage.m_result.m_win && stage.m_result.m_gold > 0);
 			GameObject result = UnityEngine.Object.FindObjectOfType<BattleResultStageClearComponent>().gameObject;
-			Assert.True(result.transform.Find("node1").gameObject.activeSelf);
-			Assert.False(result.transform.Find("node0").gameObject.activeSelf);
+			Assert.True(result.transform.Find("node0").gameObject.activeSelf);
+			Assert.False(result.transform.Find("node1").gameObject.activeSelf);
+			Assert.True(Wait(() => result.transform.Find("label0").GetComponent<UILabel>().text == stage.m_result.m_gold.ToString("#,0")));
 			object control = typeof(StageTaskBase).GetField("resultControl", Inner).GetValue(stage);
 			Assert.True(Wait(() => errors.Count > 0 || stage.m_stageState == eSTAGESTATE.NONE), control.GetType().GetField("activeComponent", Inner).GetValue(control) + " " + stage.m_stageState);
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
