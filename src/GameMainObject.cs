@@ -44,6 +44,7 @@ public class GameMainObject : MonoBehaviour
 		() => { G.skillParamHolder = new ParamHolder<ushort>(); G.skillParamHolder.LoadFromCSV("skill"); },
 		() => { G.evolvePatternDataParamHolder = new ParamHolder<uint>(); G.evolvePatternDataParamHolder.LoadFromCSV("evolvepatterndata"); },
 		() => { G.skillLevelupProbabilityDataHolder = SkillLevelUpProbability.LoadFromCsv(); },
+		() => { G.skillEffectPlayerHolder = SkillEffectPlayer.LoadFromCsv(); },
 		() => { G.jewelItemParamHolder = new ParamHolder<ushort>(); G.jewelItemParamHolder.LoadFromCSV("jewelitem"); },
 		() => { G.jewelInfoList = JewelTypeListHolder.LoadFromCsv(); },
 		() => { G.jewelEnhancementDataHolder = new MasterDataHolder<JewelEnhancementData>(); G.jewelEnhancementDataHolder.Load(JewelEnhancementData.FileName); },

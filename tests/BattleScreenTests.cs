@@ -40,17 +40,21 @@ public class BattleScreenTests
 		var errors = new List<string>();
 		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + stack); };
 		Application.logMessageReceived += log;
+		ZakoTask stage = null;
 		try
 		{
 			bool listed = false;
 			G.ItemInventory.UpdateInventory((items, type) => listed = true);
 			Assert.True(Wait(() => listed));
+			// The loading screen is not this job's: without a load task the stage is added below as
+			// the load task adds it (its progress strip cannot show an area of two stages).
+			if (G.taskScheduler.IsTask(TaskType.LoadTask)) G.taskScheduler.ReleaseTask(G.taskScheduler.GetTask(TaskType.LoadTask));
 			StageTaskBase before = G.g_stageTask;
 			bool failed = false;
 			new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.ZAKO_BATTLE, G.taskScheduler.GetTask(TaskType.TitleTask), api => failed = true, StageData.Get(1001));
 			Assert.True(Wait(() => failed || (G.g_stageTask is ZakoTask && G.g_stageTask != before)));
 			Assert.False(failed);
-			var stage = (ZakoTask)G.g_stageTask;
+			stage = (ZakoTask)G.g_stageTask;
 			// The loading screen's part: the stage's data, then the stage joins the scheduler.
 			bool loaded = false;
 			GameMainObject.GetInstance().StartCoroutine(Then(stage.LoadTaskData(), () => loaded = true));
@@ -126,6 +130,9 @@ public class BattleScreenTests
 		{
 			Application.logMessageReceived -= log;
 			Time.timeScale = 1f;
+			// The quest screen's load releases the stage; here the test does.
+			if (stage != null) G.taskScheduler.ReleaseTask(stage);
+			Engine.RunFrame();
 		}
 	}
 }
