@@ -122,8 +122,8 @@ public class BattleScreenTests
 			Assert.True(result.transform.Find("node0").gameObject.activeSelf);
 			Assert.False(result.transform.Find("node1").gameObject.activeSelf);
 			Assert.True(Wait(() => result.transform.Find("label0").GetComponent<UILabel>().text == stage.m_result.m_gold.ToString("#,0")));
-			object control = typeof(StageTaskBase).GetField("resultControl", Inner).GetValue(stage);
-			Assert.True(Wait(() => errors.Count > 0 || stage.m_stageState == eSTAGESTATE.NONE), control.GetType().GetField("activeComponent", Inner).GetValue(control) + " " + stage.m_stageState);
+			// The result's panels end and the stage asks for the quest screen.
+			Assert.True(Wait(() => errors.Count > 0 || stage.m_stageState == eSTAGESTATE.NONE));
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
 		}
 		finally
