@@ -1,42 +1,86 @@
 // Job 7 behind the expiry check: an arena result the game-server stand-in records waits unread, and
-// the next login of the same account opens the arena unread-reward screen with it.
-using System.Reflection;
+// the next login of the same account opens the arena unread-reward screen with it; the screen's
+// panels (rate, then the arena point boxes) run through on their own taps and OK button, and it ends
+// in the lobby.
+using System;
+using System.Linq;
 using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class ArenaUnreadTests
 {
 	static readonly GameServer s_server = TestServer.Instance;
 
-	[Fact]
-	public void ArenaResultWaitsUnreadForTheNextLogin()
+	/// <summary>
+	/// The saved account of a player past the tutorial signs in again from the title (its login goes
+	/// on through the account SDK, which the test signs in with a token of its own), and frames run
+	/// until the login opens the given task. The device's tutorial flags are put back afterwards.
+	/// </summary>
+	internal static void LoginAgain(TaskType opens)
 	{
-		TestGame.SignIn();
-		s_server.AddArenaResult(C.loginCode, true);
-
-		// The saved account signs in again (its login goes on through the account SDK, which the
-		// test signs in with a token of its own): login's response_cache carries the result, and
-		// the login task opens the arena unread-reward screen instead of the lobby.
+		int saved = LANRIVEX.Utils.TerminalStorageParamator.Load("tutorial", 0);
 		var auth = (AndroidJavaClass)typeof(G).Assembly.GetType("AndroidJavaUtil").GetMethod("LinkAuth").Invoke(null, null);
-		auth.CallStatic("setLinkAuthToken", null, "arena-test");
+		auth.CallStatic("setLinkAuthToken", null, "unread-test");
 		try
 		{
+			foreach (G.eTUTORIALFLAG flag in Enum.GetValues(typeof(G.eTUTORIALFLAG))) G.TutorialFlagControl.SetVisited(flag);
+			// A new start has no stage task; the one an earlier battle left is not the program's.
+			G.g_stageTask = null;
 			G.UserInfo.FriendCode = null;
-			TestGame.TapTitle(TestGame.StartTitle());
-			Assert.True(TestGame.Wait(() => G.taskScheduler.IsTask(TaskType.ArenaUnreadRewordTask)));
+			TapTitle(StartTitle());
+			Assert.True(Wait(() => G.taskScheduler.IsTask(opens)));
 		}
 		finally
 		{
 			LinkAuth.ClearLinkAuthToken();
+			LANRIVEX.Utils.TerminalStorageParamator.Save("tutorial", saved);
 		}
-		var task = G.taskScheduler.GetTask(TaskType.ArenaUnreadRewordTask);
-		var args = (ArenaUnreadRewordTask.EntryArgs)typeof(ArenaUnreadRewordTask).GetField("args", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(task);
-		ArenaResultData shown = args.ArenaUnreadReword;
-		Assert.True(shown.Info.IsWin);
-		Assert.Equal(1500, shown.Result.ArenaRateBefore);
-		Assert.Equal(1520, shown.Result.ArenaRateAfter);
-		Assert.Equal(10u, shown.Entry.Count);
-		Assert.Equal(20u, shown.Win.Count);
+	}
+
+	/// <summary>The component of the named part of the screen.</summary>
+	internal static T Part<T>(string name) where T : Component
+	{
+		GameObject go = GameObject.Find(name);
+		return go == null ? null : go.GetComponent<T>();
+	}
+
+	/// <summary>A tap on the result screen's tap-to-skip layer.</summary>
+	internal static void TapToSkip()
+	{
+		GameObject.Find("Btn_tapToSkip").SendMessage("OnClick");
+	}
+
+	[Fact]
+	public void ArenaResultWaitsUnreadAndTheNextLoginShowsItsRateAndPoints()
+	{
+		SignIn();
+		s_server.AddArenaResult(C.loginCode, true);
+		LoginAgain(TaskType.ArenaUnreadRewordTask);
+
+		// The rate panel: the title and rank of the rate before, counting up to the rate after.
+		Assert.True(Wait(() => Part<UILabel>("Lbl_rate") != null && Part<UILabel>("Lbl_rate").text == "1,520"));
+		Assert.True(GameObject.Find("Grp_win").activeSelf);
+		Assert.False(GameObject.Find("Grp_lose").activeSelf);
+		Assert.Equal("ico_arena_rank_3", Part<UISprite>("Spr_rankIcon").spriteName);
+		// Rank 3's next rank (2) starts at 1550.
+		Assert.Equal("1,550", Part<UILabel>("Lbl_nextRate").text);
+		TapToSkip();
+
+		// The reward panel: a box for the entry points and one for the win points, opened in turn.
+		Assert.True(Wait(() => GameObject.Find("Btn_ok") != null && GameObject.Find("Btn_ok").activeInHierarchy));
+		var boxes = GameObject.Find("Grid_items").transform.Cast<Transform>().ToList();
+		Assert.Equal(2, boxes.Count);
+		Assert.Equal("txt_rewardItemLabel_take", boxes[0].Find("Spr_title").GetComponent<UISprite>().spriteName);
+		Assert.Equal("10", boxes[0].GetComponentInChildren<EtcItemIconComponent>().transform.Find("Lbl_count").GetComponent<UILabel>().text);
+		Assert.Equal("txt_rewardItemLabel_win", boxes[1].Find("Spr_title").GetComponent<UISprite>().spriteName);
+		Assert.Equal("20", boxes[1].GetComponentInChildren<EtcItemIconComponent>().transform.Find("Lbl_count").GetComponent<UILabel>().text);
+		GameObject.Find("Btn_ok").SendMessage("OnClick");
+
+		// The points collected, the screen goes on to the lobby; the result was read with that login.
+		Assert.True(Wait(() => G.taskScheduler.IsTask(TaskType.QuestTask)));
+		Assert.False(G.taskScheduler.IsTask(TaskType.ArenaUnreadRewordTask));
+		Assert.Null(GameObject.Find("Spr_rankIcon"));
 	}
 }

@@ -1,0 +1,61 @@
+// Job 7, the unread-reward screen of a normal stage: a result the server paid but the player never
+// saw (the app left before its result screen) comes back in the next login's response_cache; the
+// login opens UnreadRewordTask, whose stage clear panel counts up the gold and exp and shows a level
+// gained, and the lobby it goes on to marks the result read at the server.
+using LANRIVEX.Task;
+using LANRIVEX.Tables;
+using UnityEngine;
+using Xunit;
+using static ArenaUnreadTests;
+using static TestGame;
+
+public class UnreadRewardTests
+{
+	static readonly GameServer s_server = TestServer.Instance;
+
+	/// <summary>Sends an API object the way the tasks do and runs frames until it answers.</summary>
+	static T Request<T>(T api) where T : LANRIVEX.Api.ApiBase
+	{
+		bool done = false;
+		api.Initialize(ApiErrorConfig.eSCREENID.ZAKO_BATTLE, data => done = true, (data, action) => done = true);
+		WebRequestManager.WebRequest(api);
+		Assert.True(Wait(() => done));
+		return api;
+	}
+
+	/// <summary>A win of stage 1001 the server pays (55 exp, 110 gold) while its result screen never opens.</summary>
+	static void WinUnseen()
+	{
+		if (!G.taskScheduler.IsTask(TaskType.LoadTask)) G.taskScheduler.AddTask(new LoadTask(), 50);
+		StageTaskBase before = G.g_stageTask;
+		new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.ZAKO_BATTLE, G.taskScheduler.GetTask(TaskType.TitleTask), api => { }, StageData.Get(1001));
+		Assert.True(Wait(() => G.g_stageTask is ZakoTask && G.g_stageTask != before));
+		Request(new LANRIVEX.Api.ApiBattleResult(new LANRIVEX.Api.BattleResultRequest { Win = true, TurnCount = 3, LesserCount = 2, KnockedOutCount = 0 }));
+	}
+
+	[Fact]
+	public void StageResultLeftUnreadIsShownAtTheNextLoginAndReadInTheLobby()
+	{
+		SignInWithCommonData();
+		// The second win's 55 exp on the first's 55 passes level 1's 100: level 2 with 10 exp.
+		WinUnseen();
+		WinUnseen();
+		int read = s_server.Answered("battle/read_stage_result");
+		LoginAgain(TaskType.UnreadRewordTask);
+
+		// The stage clear panel counts up to the paid gold and exp, and the level label passes to 2.
+		Assert.True(Wait(() => Part<UILabel>("Lbl_exp") != null && Part<UILabel>("Lbl_exp").text == "55"));
+		Assert.Equal("110", Part<UILabel>("Lbl_gold").text);
+		Assert.Equal("2", Part<UILabel>("Lbl_level").text);
+		Assert.True(GameObject.Find("Spr_clearLogo").activeSelf);
+		Assert.False(GameObject.Find("Spr_gameOverLogo").activeSelf);
+		// Gauge at level 2's 10 of 200; the level-up information gives max stamina 20 to 22.
+		Assert.Equal(0.05f, Part<UISprite>("Spr_expGauge").fillAmount, 3);
+		Assert.Contains("22", GameObject.Find("Grp_levelupInfo/Lbl_info").GetComponent<UILabel>().text);
+		TapToSkip();
+
+		// On to the lobby, which marks the result read: the next login carries none.
+		Assert.True(Wait(() => s_server.Answered("battle/read_stage_result") > read));
+		Assert.Null(Request(new LANRIVEX.Api.ApiLogin()).ApiResponse.Value.ResponseCache.UnreadStageResult);
+	}
+}
