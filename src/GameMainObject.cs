@@ -59,8 +59,9 @@ public class GameMainObject : MonoBehaviour
 		}
 		if (MainCameraGroup == null)
 		{
-			MainCameraGroup = new GameObject("MainCameraGroup");
-			MainCameraGroup.transform.SetParent(transform, false);
+			// The scene's camera group: the camera position (with the main camera) and target the screens find.
+			MainCameraGroup = (GameObject)Instantiate(Resources.Load("MainCameraGroup"), transform);
+			MainCameraGroup.name = "MainCameraGroup";
 		}
 		// The scene's audio object, its mixer set before it wakes.
 		var audio = new GameObject("AudioManager");
