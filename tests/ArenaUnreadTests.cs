@@ -7,6 +7,7 @@ using System.Linq;
 using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 using static TestGame;
 
 public class ArenaUnreadTests
@@ -29,7 +30,10 @@ public class ArenaUnreadTests
 			// A new start has no stage task; the one an earlier battle left is not the program's.
 			G.g_stageTask = null;
 			G.UserInfo.FriendCode = null;
-			TapTitle(StartTitle());
+			TitleTask title = StartTitle();
+			// The title panel adds the load task; the end-of-service title has none, so the test does.
+			G.taskScheduler.AddTask(new LoadTask(), 50);
+			TapTitle(title);
 			Assert.True(Wait(() => G.taskScheduler.IsTask(opens)));
 		}
 		finally
@@ -39,17 +43,18 @@ public class ArenaUnreadTests
 		}
 	}
 
-	/// <summary>The component of the named part of the screen.</summary>
-	internal static T Part<T>(string name) where T : Component
+	/// <summary>The part at the path in the open panel of the given component, if it is open.</summary>
+	internal static T Part<TPanel, T>(string path) where TPanel : Component where T : Component
 	{
-		GameObject go = GameObject.Find(name);
-		return go == null ? null : go.GetComponent<T>();
+		TPanel panel = Object.FindObjectOfType<TPanel>();
+		Transform part = panel == null ? null : panel.transform.Find(path);
+		return part == null ? null : part.GetComponent<T>();
 	}
 
 	/// <summary>A tap on the result screen's tap-to-skip layer.</summary>
 	internal static void TapToSkip()
 	{
-		GameObject.Find("Btn_tapToSkip").SendMessage("OnClick");
+		Object.FindObjectOfType<BattleResultTapToSkipComponent>().transform.Find("Btn_tapToSkip").SendMessage("OnClick");
 	}
 
 	[Fact]
@@ -60,27 +65,29 @@ public class ArenaUnreadTests
 		LoginAgain(TaskType.ArenaUnreadRewordTask);
 
 		// The rate panel: the title and rank of the rate before, counting up to the rate after.
-		Assert.True(Wait(() => Part<UILabel>("Lbl_rate") != null && Part<UILabel>("Lbl_rate").text == "1,520"));
-		Assert.True(GameObject.Find("Grp_win").activeSelf);
-		Assert.False(GameObject.Find("Grp_lose").activeSelf);
-		Assert.Equal("ico_arena_rank_3", Part<UISprite>("Spr_rankIcon").spriteName);
+		Assert.True(Wait(() => Part<ArenaBattleResultRateComponent, UILabel>("Lbl_rate")?.text == "1,520"));
+		var rate = Object.FindObjectOfType<ArenaBattleResultRateComponent>().transform;
+		Assert.True(rate.Find("Grp_win").gameObject.activeSelf);
+		Assert.False(rate.Find("Grp_lose").gameObject.activeSelf);
+		Assert.Equal("ico_arena_rank_3", rate.Find("Spr_rankIcon").GetComponent<UISprite>().spriteName);
 		// Rank 3's next rank (2) starts at 1550.
-		Assert.Equal("1,550", Part<UILabel>("Lbl_nextRate").text);
+		Assert.Equal("1,550", rate.Find("Lbl_nextRate").GetComponent<UILabel>().text);
 		TapToSkip();
 
 		// The reward panel: a box for the entry points and one for the win points, opened in turn.
-		Assert.True(Wait(() => GameObject.Find("Btn_ok") != null && GameObject.Find("Btn_ok").activeInHierarchy));
-		var boxes = GameObject.Find("Grid_items").transform.Cast<Transform>().ToList();
+		Assert.True(Wait(() => Part<ArenaBattleResultRewardComponent, Transform>("Btn_ok")?.gameObject.activeInHierarchy == true));
+		var reward = Object.FindObjectOfType<ArenaBattleResultRewardComponent>().transform;
+		var boxes = reward.Find("Scroll_items/Grid_items").Cast<Transform>().ToList();
 		Assert.Equal(2, boxes.Count);
 		Assert.Equal("txt_rewardItemLabel_take", boxes[0].Find("Spr_title").GetComponent<UISprite>().spriteName);
 		Assert.Equal("10", boxes[0].GetComponentInChildren<EtcItemIconComponent>().transform.Find("Lbl_count").GetComponent<UILabel>().text);
 		Assert.Equal("txt_rewardItemLabel_win", boxes[1].Find("Spr_title").GetComponent<UISprite>().spriteName);
 		Assert.Equal("20", boxes[1].GetComponentInChildren<EtcItemIconComponent>().transform.Find("Lbl_count").GetComponent<UILabel>().text);
-		GameObject.Find("Btn_ok").SendMessage("OnClick");
+		reward.Find("Btn_ok").SendMessage("OnClick");
 
 		// The points collected, the screen goes on to the lobby; the result was read with that login.
 		Assert.True(Wait(() => G.taskScheduler.IsTask(TaskType.QuestTask)));
 		Assert.False(G.taskScheduler.IsTask(TaskType.ArenaUnreadRewordTask));
-		Assert.Null(GameObject.Find("Spr_rankIcon"));
+		Assert.Null(Object.FindObjectOfType<ArenaBattleResultRewardComponent>());
 	}
 }

@@ -6,6 +6,7 @@ using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 using static ArenaUnreadTests;
 using static TestGame;
 
@@ -44,14 +45,15 @@ public class UnreadRewardTests
 		LoginAgain(TaskType.UnreadRewordTask);
 
 		// The stage clear panel counts up to the paid gold and exp, and the level label passes to 2.
-		Assert.True(Wait(() => Part<UILabel>("Lbl_exp") != null && Part<UILabel>("Lbl_exp").text == "55"));
-		Assert.Equal("110", Part<UILabel>("Lbl_gold").text);
-		Assert.Equal("2", Part<UILabel>("Lbl_level").text);
-		Assert.True(GameObject.Find("Spr_clearLogo").activeSelf);
-		Assert.False(GameObject.Find("Spr_gameOverLogo").activeSelf);
+		Assert.True(Wait(() => Part<BattleResultStageClearComponent, UILabel>("Lbl_exp")?.text == "55"));
+		var panel = Object.FindObjectOfType<BattleResultStageClearComponent>().transform;
+		Assert.Equal("110", panel.Find("Lbl_gold").GetComponent<UILabel>().text);
+		Assert.Equal("2", panel.Find("Lbl_level").GetComponent<UILabel>().text);
+		Assert.True(panel.Find("Spr_clearLogo").gameObject.activeSelf);
+		Assert.False(panel.Find("Spr_gameOverLogo").gameObject.activeSelf);
 		// Gauge at level 2's 10 of 200; the level-up information gives max stamina 20 to 22.
-		Assert.Equal(0.05f, Part<UISprite>("Spr_expGauge").fillAmount, 3);
-		Assert.Contains("22", GameObject.Find("Grp_levelupInfo/Lbl_info").GetComponent<UILabel>().text);
+		Assert.Equal(0.05f, panel.Find("Spr_expGauge").GetComponent<UISprite>().fillAmount, 3);
+		Assert.Contains("22", panel.Find("Grp_levelupInfo/Lbl_info").GetComponent<UILabel>().text);
 		TapToSkip();
 
 		// On to the lobby, which marks the result read: the next login carries none.
