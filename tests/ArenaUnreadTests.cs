@@ -90,4 +90,27 @@ public class ArenaUnreadTests
 		Assert.False(G.taskScheduler.IsTask(TaskType.ArenaUnreadRewordTask));
 		Assert.Null(Object.FindObjectOfType<ArenaBattleResultRewardComponent>());
 	}
+
+	[Fact]
+	public void ArenaLossBelowItsRankShowsTheRankLostAndOnlyTheEntryPoints()
+	{
+		SignIn();
+		s_server.AddArenaResult(C.loginCode, false);
+		LoginAgain(TaskType.ArenaUnreadRewordTask);
+
+		// 1500 to 1480 leaves rank 3 (from 1500) for rank 4: the icon turns to 4 and the rate to
+		// climb back is rank 3's own minimum.
+		Assert.True(Wait(() => Part<ArenaBattleResultRateComponent, UILabel>("Lbl_rate")?.text == "1,480"));
+		var rate = Object.FindObjectOfType<ArenaBattleResultRateComponent>().transform;
+		Assert.True(rate.Find("Grp_lose").gameObject.activeSelf);
+		Assert.False(rate.Find("Grp_win").gameObject.activeSelf);
+		Assert.Equal("ico_arena_rank_4", rate.Find("Spr_rankIcon").GetComponent<UISprite>().spriteName);
+		Assert.Equal("1,500", rate.Find("Lbl_nextRate").GetComponent<UILabel>().text);
+		TapToSkip();
+
+		// A loss earns the entry points alone.
+		Assert.True(Wait(() => Part<ArenaBattleResultRewardComponent, Transform>("Btn_ok")?.gameObject.activeInHierarchy == true));
+		var boxes = Object.FindObjectOfType<ArenaBattleResultRewardComponent>().transform.Find("Scroll_items/Grid_items").Cast<Transform>().ToList();
+		Assert.Equal("txt_rewardItemLabel_take", Assert.Single(boxes).Find("Spr_title").GetComponent<UISprite>().spriteName);
+	}
 }
