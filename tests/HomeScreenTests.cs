@@ -29,13 +29,14 @@ public class HomeScreenTests : System.IDisposable
 		return GameObject.Find(group).transform.Find(path);
 	}
 
-	[Fact]
-	public void HeaderShowsTheSignedInPlayerAndTheFooterMovesToItsTask()
+	/// <summary>
+	/// The home as the sign-in opens it: the title's panel adds the load task, its login (once signed in)
+	/// adds the header over the title; the lobby then asks the area info and refreshes the header.
+	/// </summary>
+	static TaskBase OpenHome()
 	{
 		TestGame.SignInWithCommonData();
 		var title = G.taskScheduler.GetTask(TaskType.TitleTask);
-		// The title's panel adds the load task; its login, once signed in, adds the header. The lobby then asks
-		// the area info and refreshes the header.
 		G.taskScheduler.AddTask(new LoadTask(), 50);
 		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
 		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
@@ -44,18 +45,86 @@ public class HomeScreenTests : System.IDisposable
 		Assert.True(TestGame.Wait(() => loaded));
 		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_RefreshHeaderFooter, null);
 		Engine.RunFrames(3);
+		return title;
+	}
+
+	static void Press(string group, string path)
+	{
+		Part(group, path).SendMessage("OnClick");
+	}
+
+	[Fact]
+	public void HeaderShowsTheSignedInPlayerAndTheFooterMovesToItsTask()
+	{
+		OpenHome();
 
 		Assert.Equal("Player", Part("Grp_header", "Grp_playerName/Lbl_name").GetComponent<UILabel>().text);
 		Assert.Equal("1", Part("Grp_header", "Lbl_level").GetComponent<UILabel>().text);
 		Assert.Equal("10/20", Part("Grp_header", "Lbl_stamina").GetComponent<UILabel>().text);
 		Assert.Equal("1000", Part("Grp_header", "Lbl_gold").GetComponent<UILabel>().text);
 		Assert.Equal(G.UserInfo.stone.GetTotalStone().ToString(), Part("Grp_header", "Lbl_stone").GetComponent<UILabel>().text);
+		// Unread service messages light the notice icon, as the message list posts it.
+		Assert.False(Part("Grp_header", "Spr_new").gameObject.activeSelf);
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_SetNoticeIcon, true);
+		Engine.RunFrames(1);
+		Assert.True(Part("Grp_header", "Spr_new").gameObject.activeSelf);
 		// The chat the header starts runs beside it.
 		Assert.True(G.taskScheduler.IsTask(TaskType.ChatTask));
 		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 
-		Part("Grp_footer", "Btn_gacha").SendMessage("OnClick");
+		Press("Grp_footer", "Btn_gacha");
 		Assert.True(TestGame.Wait(() => G.taskScheduler.IsTask(TaskType.GachaTask)));
+	}
+
+	[Fact]
+	public void BackRunsTheScreensOwnReturnActionUntilTheNextSetting()
+	{
+		TaskBase title = OpenHome();
+		var pressed = new List<string>();
+		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title, true, true, () => pressed.Add("setting")));
+		HeaderFooterTask.SetReturnButton(() => pressed.Add("screen"));
+		Engine.RunFrames(2);
+
+		Press("Grp_header", "Btn_back");
+		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title, true, true, () => pressed.Add("next")));
+		Engine.RunFrames(2);
+		Press("Grp_header", "Btn_back");
+
+		Assert.Equal(new[] { "screen", "next" }, pressed);
+	}
+
+	[Fact]
+	public void ALockedFooterMovesNowhereAndUnlockingKeepsTheFeatureLocks()
+	{
+		OpenHome();
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButtonAll, null);
+		Engine.RunFrames(2);
+
+		Press("Grp_footer", "Btn_gacha");
+		Assert.False(TestGame.Wait(() => G.taskScheduler.IsTask(TaskType.GachaTask), 1));
+		Assert.False(Part("Grp_header", "Btn_back").GetComponent<UIButton>().isEnabled);
+
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, null);
+		Engine.RunFrames(2);
+		Assert.True(Part("Grp_footer", "Btn_gacha").GetComponent<UIButton>().isEnabled);
+		Assert.True(Part("Grp_header", "Btn_back").GetComponent<UIButton>().isEnabled);
+		Assert.Equal(G.RestrictionFeature.IsUnlockArenaFeature, Part("Grp_footer", "Btn_arena").GetComponent<UIButton>().isEnabled);
+		Assert.Equal(!G.RestrictionFeature.IsUnlockArenaFeature, Part("Grp_footer", "Btn_arena/Lock").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheHeaderCountsDownToTheNextStaminaPointFromTheServersLastUpdate()
+	{
+		OpenHome();
+		// Stamina 10 of 20, last updated by the server just now.
+		UILabel stamina = Part("Grp_header", "Lbl_stamina").GetComponent<UILabel>();
+		UILabel countdown = Part("Grp_header", "Lbl_staminaTime").GetComponent<UILabel>();
+
+		Assert.True(Engine.RunUntil(() => !string.IsNullOrEmpty(countdown.text), 90));
+		Engine.RunFrames(45);
+
+		Assert.Equal("10/20", stamina.text);
+		Assert.StartsWith("2:5", countdown.text);
 	}
 
 	[Fact]
@@ -78,6 +147,46 @@ public class HomeScreenTests : System.IDisposable
 		window.transform.Find("Grp_buttons1/Btn_0").gameObject.SendMessage("OnClick");
 		Assert.True(closed);
 		Assert.True(Engine.RunUntil(() => !window.activeSelf, 30));
+		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
+	}
+
+	[Fact]
+	public void AnOkDialogRunsItsActionOnceItHasClosed()
+	{
+		TestGame.StartTitle();
+		TestGame.LoadCommon();
+		bool ok = false;
+
+		CommonUITask.ShowOkDialog("", "受け取りました", () => ok = true);
+		Engine.RunFrames(2);
+		GameObject window = GameObject.Find("Grp_modal");
+		window.transform.Find("Grp_buttons1/Btn_0").gameObject.SendMessage("OnClick");
+
+		Assert.False(ok);
+		Assert.True(Engine.RunUntil(() => ok, 30));
+		Assert.False(window.activeSelf);
+	}
+
+	[Fact]
+	public void TheNoticeWebViewLoadsItsPageAfterOpeningAndTellsItsCallerWhenClosed()
+	{
+		TestGame.StartTitle();
+		TestGame.LoadCommon();
+		bool closed = false;
+
+		CommonUITask.OpenWebViewDialog(eWEBVIEW_MODE.Infomation, () => closed = true);
+		Engine.RunFrames(2);
+		Transform dialog = GameObject.Find("Grp_webview").transform;
+		var page = dialog.Find("Wgt_page").GetComponent<WebViewController>();
+		Assert.False(page.IsLoading);
+		Assert.True(Engine.RunUntil(() => page.IsLoading, 30));
+		Assert.Equal(G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath["information"], page.GetComponent<UniWebView>().url);
+		Assert.Equal(LANRIVEX.Tables.String.ConvertString(334681u), dialog.Find("Lbl_title").GetComponent<UILabel>().text);
+
+		dialog.Find("Btn_ok").SendMessage("OnClick");
+		Assert.False(closed);
+		Assert.True(Engine.RunUntil(() => closed, 30));
+		Assert.False(dialog.Find("Col_back").gameObject.activeSelf);
 		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 	}
 }
