@@ -2161,6 +2161,9 @@ namespace LANRIVEX.Task
             bundles.Add("shaders.unity3d");
             bundles.Add("motion_to_face.unity3d");
             bundles.Add("home_icons.unity3d");
+            // The area and stage screens show the area images and boss icons of these bundles.
+            bundles.Add("level_icons.unity3d");
+            bundles.Add("boss_icons.unity3d");
             return bundles;
         }
 
