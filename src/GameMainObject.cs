@@ -59,9 +59,8 @@ public class GameMainObject : MonoBehaviour
 		}
 		if (MainCameraGroup == null)
 		{
-			// The scene's camera group: the camera position (with the main camera) and target the screens find.
-			MainCameraGroup = (GameObject)Instantiate(Resources.Load("MainCameraGroup"), transform);
-			MainCameraGroup.name = "MainCameraGroup";
+			MainCameraGroup = new GameObject("MainCameraGroup");
+			MainCameraGroup.transform.SetParent(transform, false);
 		}
 		// The scene's audio object, its mixer set before it wakes.
 		var audio = new GameObject("AudioManager");
