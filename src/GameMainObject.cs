@@ -30,6 +30,7 @@ public class GameMainObject : MonoBehaviour
 		() => { var words = new ParamHolder<uint>(); words.LoadFromCSV("ngwordnamingdata"); G.namingDirtyWordManager = new DirtyWordManager(); G.namingDirtyWordManager.Initialize(words); },
 		() => { G.configParamHolder = new ParamHolder<uint>(); G.configParamHolder.LoadFromCSV(new System.Collections.Generic.List<string> { "config", "configparam" }); },
 		() => { G.userBaseDataHolder = UserBaseData.LoadFromCsv(); },
+		() => { G.playerBase = new PlayerBase(); },
 		() => { G.stageDataHolder = StageData.LoadFromCSV(); },
 		() => { G.areaParamHolder = AreaData.LoadFromCsv(); },
 		() => { G.arenaDataHolder = ArenaData.LoadFromCSV(); G.arenaRankDataHolder = ArenaRankData.LoadFromCsv(); },
