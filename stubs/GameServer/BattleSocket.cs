@@ -4,9 +4,12 @@
 // is the one battle/start made for the player: the joining player takes the centre lane with the
 // party held here (Items.cs), the hp and dealt skills its join carries on from the lesser waves,
 // and NPCs fill the other lanes; the boss takes local id 100. First-ready from every player starts
-// the first turn; reserved and decided commands are relayed to the room. Turn resolution (damage)
-// is not served. It answers an arena's join too (the arena queue's port): the two teams its
-// lock-in formed.
+// the first turn; targets and reserved and decided commands are relayed to the room. Once every
+// player has decided, the turn ends: each decided damage skill (an NPC plays its knight's weapon
+// skill) hits the boss for the caster's atk times the skill's power (skill.csv) less half the
+// boss's def, and the boss hits the lane it faces likewise; the next turn's hp, cost and hands
+// follow the players' finish, and the next turn starts when all are ready. It answers an arena's
+// join too (the arena queue's port): the two teams its lock-in formed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,12 +25,19 @@ public partial class GameServer
 	const ushort RequestJoinRoom = 129, ResponseJoinRoom = 130, SendReservedCommand = 133, PushReservedCommands = 134;
 	const ushort SendDecidedCommand = 139, PushDecidedCommands = 140, PushTurnStart = 147, SendFirstReady = 152;
 	const ushort PushFirstTurnStart = 153, PushCommandDecided = 166;
+	const ushort SendSetTarget = 131, PushChangeTarget = 132, SendDecidedTarget = 159, PushDecidedTarget = 160;
+	const ushort PushCommandSelectingStart = 165, PushTurnEnd = 135, SendFinishTurnEnd = 144, PushNextTurn = 145, SendReady = 146;
 	const ushort ArenaRequestJoinRoom = 10, ArenaResponseJoinRoom = 11;
 	const byte LaneCenter = 1, LaneLeft = 2, LaneRight = 3;
 	const byte BossLocalNpcId = 100;
 
 	/// <summary>The raid boss's hp: the stand-in's own figure, as CharacterAttributes is for the party.</summary>
 	const uint RaidBossHp = 100000;
+	/// <summary>The raid boss's attack, defence and skill (its attack in skill.csv), the stand-in's own figures.</summary>
+	const uint RaidBossAtk = 300, RaidBossDef = 40;
+	const ushort RaidBossSkill = 40961;
+	/// <summary>Each player's cost at the start and what each turn adds, at most RaidMaxCost.</summary>
+	const byte RaidStartCost = 3, RaidTurnCost = 1, RaidMaxCost = 10;
 	/// <summary>Each arena team's obelisk hp; obelisks take local ids 100 (team A) and 101 (team B).</summary>
 	const uint ArenaObeliskHp = 100000;
 
@@ -61,6 +71,11 @@ public partial class GameServer
 		public bool FirstReady;
 		/// <summary>The commands decided this turn, by character.</summary>
 		public Dictionary<byte, BattleSkill> Decided = new Dictionary<byte, BattleSkill>();
+		public byte Target = BossLocalNpcId;
+		public bool TargetDecided, FinishedTurnEnd, Ready;
+		public byte Cost = RaidStartCost;
+		/// <summary>Whose items the seat's characters wear.</summary>
+		public Belongings Belongings;
 	}
 
 	class BattleRoom
@@ -68,6 +83,7 @@ public partial class GameServer
 		public uint Id;
 		public int MasterStageId;
 		public byte Turn;
+		public uint BossHp = RaidBossHp;
 		public List<BattleSeat> Seats = new List<BattleSeat>();
 	}
 
@@ -279,7 +295,259 @@ public partial class GameServer
 				{
 					SendBattle(other.Connection, PushDecidedCommands, w => WriteCommands(w, command));
 				}
+				if (connection.Room.Seats.All(s => s.Npc || s.Decided.Count > 0)) EndTurn(connection.Room);
 				break;
+			case SendSetTarget:
+			case SendDecidedTarget:
+				if (connection.Seat == null || reader.ReadByte() != connection.Room.Turn) return;
+				byte target = reader.ReadByte();
+				if (target != BossLocalNpcId) return;
+				connection.Seat.Target = target;
+				foreach (BattleSeat other in connection.Room.Seats.Where(s => s != connection.Seat))
+				{
+					SendBattle(other.Connection, pid == SendSetTarget ? PushChangeTarget : PushDecidedTarget, w =>
+					{
+						w.Write(connection.Seat.Lane);
+						w.Write(target);
+					});
+				}
+				if (pid == SendSetTarget) return;
+				connection.Seat.TargetDecided = true;
+				if (connection.Room.Seats.Any(s => !s.Npc && !s.TargetDecided)) return;
+				foreach (BattleSeat seat in connection.Room.Seats) SendBattle(seat.Connection, PushCommandSelectingStart, w => w.Write(false));
+				break;
+			case SendFinishTurnEnd:
+			case SendReady:
+				if (connection.Seat == null || reader.ReadByte() != connection.Room.Turn) return;
+				if (pid == SendFinishTurnEnd)
+				{
+					connection.Seat.FinishedTurnEnd = true;
+					if (connection.Room.Seats.All(s => s.Npc || s.FinishedTurnEnd)) SendNextTurn(connection.Room);
+					return;
+				}
+				connection.Seat.Ready = true;
+				if (connection.Room.Seats.Any(s => !s.Npc && !s.Ready)) return;
+				connection.Room.Turn++;
+				StartTurn(connection.Room);
+				break;
+		}
+	}
+
+	/// <summary>A skill's effect type, power and cost, read from the skill table the client ships.</summary>
+	static Dictionary<int, int[]> s_skills;
+
+	static int[] SkillRow(int masterSkillId)
+	{
+		if (s_skills == null)
+		{
+			var skills = new Dictionary<int, int[]>();
+			string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources/Data/Tables/skill.csv"));
+			int[] columns = new[] { "effect_type1", "power1", "skill_cost" }.Select(c => Array.IndexOf(lines[0].Split(','), c)).ToArray();
+			foreach (string line in lines.Skip(1))
+			{
+				string[] cols = line.Split(',');
+				skills[int.Parse(cols[0])] = columns.Select(c => int.Parse(cols[c])).ToArray();
+			}
+			s_skills = skills;
+		}
+		int[] row;
+		return s_skills.TryGetValue(masterSkillId, out row) ? row : new[] { 0, 0, 0 };
+	}
+
+	/// <summary>A turn starts: its per-turn flags clear, each NPC decides its knight's weapon skill, and every player is told.</summary>
+	void StartTurn(BattleRoom room)
+	{
+		foreach (BattleSeat seat in room.Seats)
+		{
+			seat.TargetDecided = seat.FinishedTurnEnd = seat.Ready = false;
+			seat.Decided = new Dictionary<byte, BattleSkill>();
+			BattleCharacter knight = seat.Characters.FirstOrDefault(c => c.Hp > 0);
+			if (!seat.Npc || knight == null || seat.Belongings == null) continue;
+			Worn weapon = knight.Owned.Equipment.FirstOrDefault(e => e.Region == RegionWeapon);
+			if (weapon == null) continue;
+			int masterItemId = seat.Belongings.Items.First(i => i.Id == weapon.ItemId).MasterItemId;
+			seat.Decided[knight.LocalNpcId] = new BattleSkill { MasterSkillId = (ushort)MasterSkillId(masterItemId), MasterItemId = (uint)masterItemId, ItemLevel = 1, SkillLevel = 1 };
+		}
+		BattleSeat[] lanes = new[] { LaneCenter, LaneLeft, LaneRight }.Select(l => room.Seats.First(s => s.Lane == l)).ToArray();
+		foreach (BattleSeat seat in room.Seats.Where(s => !s.Npc))
+		{
+			SendBattle(seat.Connection, PushTurnStart, w =>
+			{
+				w.Write(room.Turn);
+				foreach (BattleSeat lane in lanes) w.Write(lane.Npc);
+			});
+		}
+	}
+
+	/// <summary>
+	/// Every player has decided: each decided skill of a living caster is paid for and, if it deals
+	/// damage, hits the boss for atk * power / 100 less half the boss's def (1 at least); then the
+	/// boss, if alive, hits each living character of the lane it faces likewise. The hits go out as
+	/// the turn's end, player commands under the attack scene (8), the boss's under its lane.
+	/// </summary>
+	void EndTurn(BattleRoom room)
+	{
+		Func<uint, uint, int, uint> damage = (atk, def, power) => (uint)Math.Max(1L, atk * power / 100 - def / 2);
+		var attacks = new MemoryStream();
+		var attack = new BinaryWriter(attacks);
+		int attackCount = 0;
+		foreach (BattleSeat seat in room.Seats.OrderBy(s => s.Lane))
+		{
+			foreach (var command in seat.Decided)
+			{
+				BattleCharacter caster = seat.Characters.First(c => c.LocalNpcId == command.Key);
+				if (caster.Hp == 0) continue;
+				int[] skill = SkillRow(command.Value.MasterSkillId);
+				seat.Cost = (byte)Math.Max(0, seat.Cost - skill[2]);
+				var hits = new Dictionary<byte, uint>();
+				if (skill[0] == 1 && room.BossHp > 0)
+				{
+					uint dealt = damage((uint)(int)caster.Attributes["atk"], RaidBossDef, skill[1]);
+					room.BossHp -= Math.Min(room.BossHp, dealt);
+					hits[BossLocalNpcId] = dealt;
+				}
+				WriteSkillDamage(attack, caster.LocalNpcId, command.Value.MasterSkillId, hits);
+				attackCount++;
+			}
+		}
+		BattleSeat faced = room.Seats.First(s => s.Lane == LaneCenter);
+		var bossHits = new Dictionary<byte, uint>();
+		if (room.BossHp > 0)
+		{
+			foreach (BattleCharacter c in faced.Characters.Where(c => c.Hp > 0))
+			{
+				uint dealt = damage(RaidBossAtk, (uint)(int)c.Attributes["def"], SkillRow(RaidBossSkill)[1]);
+				c.Hp -= Math.Min(c.Hp, dealt);
+				bossHits[c.LocalNpcId] = dealt;
+			}
+		}
+		BattleSeat[] lanes = new[] { LaneCenter, LaneLeft, LaneRight }.Select(l => room.Seats.First(s => s.Lane == l)).ToArray();
+		foreach (BattleSeat seat in room.Seats.Where(s => !s.Npc))
+		{
+			SendBattle(seat.Connection, PushTurnEnd, w =>
+			{
+				w.Write(room.Turn);
+				// The commands by scene: the attacks under 8, the other scenes empty.
+				WriteVVal(w, 8);
+				for (byte scene = 1; scene <= 8; scene++)
+				{
+					w.Write(scene);
+					WriteVVal(w, (ushort)(scene == 8 ? attackCount : 0));
+					if (scene == 8) w.Write(attacks.ToArray());
+				}
+				// No combo, no cancel; the boss's attack on its lane, no charge or tier skill.
+				WriteVVal(w, 0);
+				w.Write((byte)0);
+				WriteVVal(w, (ushort)(bossHits.Count > 0 ? 1 : 0));
+				if (bossHits.Count > 0)
+				{
+					w.Write(faced.Lane);
+					WriteSkillDamage(w, BossLocalNpcId, RaidBossSkill, bossHits);
+				}
+				w.Write(false);
+				w.Write(false);
+				// No counters, damage over time, guards, shields (ends, counters, heals, rebirths,
+				// stuns) or lesser enemies' attacks; no faint damage.
+				for (int block = 0; block < 9; block++) WriteVVal(w, 0);
+				w.Write(0u);
+				// No faint; the boss faces the centre; each lane's target and decided skill.
+				w.Write(new byte[] { 0, 0, 0, 0, LaneCenter });
+				foreach (BattleSeat lane in lanes) w.Write(lane.Target);
+				foreach (BattleSeat lane in lanes) WriteSkill(w, lane.Decided.Values.FirstOrDefault() ?? new BattleSkill());
+			});
+		}
+	}
+
+	/// <summary>One caster's skill and its hits, each target taking one direct-damage effect.</summary>
+	static void WriteSkillDamage(BinaryWriter w, byte caster, ushort masterSkillId, Dictionary<byte, uint> hits)
+	{
+		w.Write(caster);
+		w.Write(masterSkillId);
+		WriteVVal(w, (ushort)hits.Count);
+		foreach (var hit in hits)
+		{
+			w.Write(hit.Key);
+			WriteVVal(w, 1);
+			w.Write(hit.Value);
+			w.Write((byte)1);
+			w.Write((byte)0);
+			w.Write(0u);
+			WriteVVal(w, 0);
+		}
+		WriteVVal(w, 0);
+	}
+
+	/// <summary>
+	/// Every player has finished showing the turn's end: the next turn's number, the tier, each
+	/// character's hp, the boss, the cost each turn adds, the joining player's hand and each lane's
+	/// target, name, cost and NPC flag.
+	/// </summary>
+	void SendNextTurn(BattleRoom room)
+	{
+		BattleSeat[] lanes = new[] { LaneCenter, LaneLeft, LaneRight }.Select(l => room.Seats.First(s => s.Lane == l)).ToArray();
+		foreach (BattleSeat seat in lanes) seat.Cost = (byte)Math.Min(RaidMaxCost, seat.Cost);
+		foreach (BattleSeat seat in room.Seats.Where(s => !s.Npc))
+		{
+			SendBattle(seat.Connection, PushNextTurn, w =>
+			{
+				w.Write(room.Turn);
+				w.Write((byte)(room.Turn + 1));
+				w.Write((byte)0);
+				w.Write((byte)1);
+				foreach (BattleCharacter c in lanes.SelectMany(l => l.Characters))
+				{
+					w.Write(c.LocalNpcId);
+					w.Write(c.Hp);
+					w.Write((uint)(int)c.Attributes["max_hp"]);
+					WriteVVal(w, 0);
+					WriteVVal(w, 0);
+				}
+				WriteEnemyInfo(w, room);
+				w.Write(false);
+				// An empty damage info: no commands, combo, cancel, boss, charge or tier skill,
+				// counters, damage over time, guards, shields or lesser attacks; no faint damage.
+				w.Write(new byte[19]);
+				w.Write(RaidTurnCost);
+				WriteHand(w, seat);
+				foreach (BattleSeat lane in lanes)
+				{
+					w.Write(lane.Target);
+					WriteString(w, lane.Npc ? "CPU" : lane.Player.Name);
+					w.Write(lane.Cost);
+					w.Write(lane.Npc);
+				}
+				WriteVVal(w, 0);
+			});
+		}
+	}
+
+	/// <summary>The boss with its hp, no lesser enemies, then tiredness, faint, faint scene, faint turns, facing lane, turns to a direction change and the three broken flags.</summary>
+	static void WriteEnemyInfo(BinaryWriter w, BattleRoom room)
+	{
+		WriteVVal(w, 1);
+		w.Write(BossLocalNpcId);
+		w.Write(room.BossHp);
+		w.Write(RaidBossHp);
+		w.Write((byte)0);
+		WriteVVal(w, 0);
+		WriteVVal(w, 0);
+		WriteVVal(w, 0);
+		w.Write(new byte[] { 0, 0, 0, 0, LaneCenter, 0, 0, 0, 0 });
+	}
+
+	/// <summary>The skills dealt to a player's three characters, no shuffles.</summary>
+	static void WriteHand(BinaryWriter w, BattleSeat seat)
+	{
+		foreach (BattleCharacter c in seat.Characters)
+		{
+			w.Write(c.LocalNpcId);
+			w.Write((byte)c.Dealt.Count);
+			foreach (var dealt in c.Dealt)
+			{
+				w.Write(dealt.Key);
+				WriteSkill(w, dealt.Value);
+			}
+			w.Write((byte)0);
 		}
 	}
 
@@ -327,7 +595,7 @@ public partial class GameServer
 			Progress progress = PlayerProgress(loginCode);
 			foreach (byte lane in new[] { LaneCenter, LaneLeft, LaneRight })
 			{
-				var seat = new BattleSeat { Lane = lane, Npc = lane != LaneCenter, Player = PlayerOf(friendCode), Level = progress.Level };
+				var seat = new BattleSeat { Lane = lane, Npc = lane != LaneCenter, Player = PlayerOf(friendCode), Level = progress.Level, Belongings = m_belongings[loginCode] };
 				foreach (OwnedCharacter owned in m_belongings[loginCode].Characters)
 				{
 					var character = new BattleCharacter { LocalNpcId = (byte)((lane - 1) * 3 + owned.ClassCode), Owned = owned, Attributes = CharacterAttributes(progress.Level, owned.ClassCode) };
@@ -360,29 +628,8 @@ public partial class GameServer
 			w.Write(room.Turn == 1 && !mine.FirstReady);
 			w.Write((byte)1);
 			foreach (BattleSeat seat in room.Seats) WriteUserInfo(w, seat, belongings);
-			// The boss, no lesser enemies, then tiredness, faint, faint scene, faint turns, facing
-			// lane, turns to a direction change and the three broken flags.
-			WriteVVal(w, 1);
-			w.Write(BossLocalNpcId);
-			w.Write(RaidBossHp);
-			w.Write(RaidBossHp);
-			w.Write((byte)0);
-			WriteVVal(w, 0);
-			WriteVVal(w, 0);
-			WriteVVal(w, 0);
-			w.Write(new byte[] { 0, 0, 0, 0, LaneCenter, 0, 0, 0, 0 });
-			// The skills dealt to the joining player's three characters.
-			foreach (BattleCharacter c in mine.Characters)
-			{
-				w.Write(c.LocalNpcId);
-				w.Write((byte)c.Dealt.Count);
-				foreach (var dealt in c.Dealt)
-				{
-					w.Write(dealt.Key);
-					WriteSkill(w, dealt.Value);
-				}
-				w.Write((byte)0);
-			}
+			WriteEnemyInfo(w, room);
+			WriteHand(w, mine);
 			w.Write(new[] { BossLocalNpcId, BossLocalNpcId, BossLocalNpcId });
 		});
 	}
@@ -521,11 +768,7 @@ public partial class GameServer
 					w.Write(lane.Npc);
 				}
 			});
-			SendBattle(seat.Connection, PushTurnStart, w =>
-			{
-				w.Write(room.Turn);
-				foreach (BattleSeat lane in lanes) w.Write(lane.Npc);
-			});
 		}
+		StartTurn(room);
 	}
 }
