@@ -35,7 +35,7 @@ public class BattleTurnTests
 		stage.m_CurrentTurnInfo.Initialize(stage.m_args.m_battleStartInfo);
 		stage.GetRequiredBundles();
 		MethodInfo spawn = typeof(StageTaskBase).GetMethod("SpawnMonster", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(eLANETYPE), typeof(byte) }, null);
-		foreach (byte id in stage.m_dbNpcTable.Keys) stage.m_enemyGroupList.Add((UnitModel)spawn.Invoke(stage, new object[] { eLANETYPE.BOSS, id }));
+		foreach (byte id in stage.m_dbNpcTable.Keys.Where(id => stage.m_dbNpcTable[id].npcType == eNPCTYPE.LESSER)) stage.m_enemyGroupList.Add((UnitModel)spawn.Invoke(stage, new object[] { eLANETYPE.BOSS, id }));
 		PlayerController party = stage.GetMyPlayerController();
 		party.m_target = stage.m_enemyGroupList.Min(m => m.LocalNpcID);
 		stage.m_offlineBattleController = new OfflineBattleController();
