@@ -67,6 +67,8 @@ public class GameMainObject : MonoBehaviour
 			mainCamera.SetParent(new GameObject("DistanceCorrector").transform, false);
 			mainCamera.parent.SetParent(new GameObject("MainCameraPosition").transform, false);
 			mainCamera.parent.parent.SetParent(MainCameraGroup.transform, false);
+			// The point the camera looks at, which the lobby places.
+			new GameObject("MainCameraTarget").transform.SetParent(MainCameraGroup.transform, false);
 		}
 		// The scene's audio object, its mixer set before it wakes.
 		var audio = new GameObject("AudioManager");
