@@ -172,8 +172,8 @@ namespace LANRIVEX.Task
             // お守り通信
             {
                 G.taskScheduler.PostMessage(
-                    TaskType.ChatTask,
-                    ChatTask.MessageID_SetActiveChat,
+                    TaskType.QuestTask,
+                    QuestTask.MessageID_UpdateLobbyPlayerModels,
                     exteriors);
             }
         }
@@ -188,8 +188,8 @@ namespace LANRIVEX.Task
             m_exterior.userName = param.UserName;
 
             G.taskScheduler.PostMessage(
-                            TaskType.ChatTask,
-                            ChatTask.MessageID_SetActiveChatLog,
+                            TaskType.QuestTask,
+                            QuestTask.MessageID_UpdateMyPlayerModels,
                             m_exterior);
         }
 
@@ -232,8 +232,8 @@ namespace LANRIVEX.Task
             else
             {
                 G.taskScheduler.PostMessage(
-                          TaskType.ChatTask,
-                          ChatTask.MessageID_ChangePresetChatMode,
+                          TaskType.QuestTask,
+                          QuestTask.MessageID_UpdateLobbyPlayerActiveTime,
                           new QuestTask.CodeAndExterior(friend_code, m_exteriors[friend_code])
                           );
             }
@@ -312,8 +312,8 @@ namespace LANRIVEX.Task
             if (data.m_errorCode == 1000)
             {
                 G.taskScheduler.PostMessage(
-                        TaskType.ChatTask,
-                        (ushort)20006,
+                        TaskType.QuestTask,
+                        QuestTask.MessageID_ChannelUnconnected,
                         null
                         );
             }
@@ -332,8 +332,8 @@ namespace LANRIVEX.Task
             m_View.SetChannelID(argument.channelId);
 
             G.taskScheduler.SendMessage(
-                            TaskType.ChatTask,
-                            (ushort)ChatTask.MessageID_IsChatDisable,
+                            TaskType.QuestTask,
+                            QuestTask.MessageID_ChannelConnected,
                             null);
         }
 
@@ -358,8 +358,8 @@ namespace LANRIVEX.Task
             m_View.SetChannelID(argument.channelId);
 
             G.taskScheduler.SendMessage(
-                            TaskType.ChatTask,
-                            (ushort)20005,
+                            TaskType.QuestTask,
+                            QuestTask.MessageID_ChannelChange,
                             null);
         }
 
