@@ -1,0 +1,130 @@
+// Job 5 on its screens: the lobby opened by the footer's quest message, the quest top, the area
+// list and the stage list filled from the game-server stand-in's active stages, and the stage
+// detail opened by tapping a stage; a start check with too little stamina stops at its dialog.
+// Each starts the program as the scene does and adds the tasks the title's sign-in adds.
+using System.Collections.Generic;
+using System.Linq;
+using LANRIVEX.Tables;
+using LANRIVEX.Task;
+using UnityEngine;
+using Xunit;
+
+public class QuestScreenTests : System.IDisposable
+{
+	public void Dispose()
+	{
+		Engine.Reset();
+	}
+
+	static T Wait<T>(System.Func<T, bool> ready) where T : Object
+	{
+		T found = null;
+		Assert.True(TestGame.Wait(() => (found = Object.FindObjectOfType<T>()) != null && ready(found), 10), typeof(T).Name);
+		return found;
+	}
+
+	static void Tap(Transform part)
+	{
+		part.gameObject.SendMessage("OnClick");
+	}
+
+	static string Text(Component panel, string path)
+	{
+		return panel.transform.Find(path).GetComponent<UILabel>().text;
+	}
+
+	static List<Transform> Banners(Component panel)
+	{
+		return panel.transform.Find("Scroll_banners/Grid_banners").Cast<Transform>().Where(b => b.gameObject.activeSelf).ToList();
+	}
+
+	/// <summary>
+	/// A player past the tutorial, signed in with the common data, goes to the quest lobby as the
+	/// footer's quest button does, taps the lobby's quest button, free play and the first area.
+	/// </summary>
+	static QuestStageSelectComponent OpenStageList()
+	{
+		TestGame.SignInWithCommonData();
+		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.BATTLE);
+		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER);
+		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.AUTO_EQUIP);
+		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING);
+		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
+		G.taskScheduler.AddTask(new LoadTask(), 50);
+		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
+		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
+		Engine.RunFrames(2);
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToQuest, null);
+		LobbyScreenComponent lobby = Wait<LobbyScreenComponent>(l => l.IsOpened);
+		// The lobby chat joins its channel as the stages do; the lobby then sets the player's
+		// exterior, which reads the characters' equipment the quest button checks.
+		G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChatConnect, null);
+		Assert.True(TestGame.Wait(() => G.charactersEquipmentInfo != null));
+		Engine.RunFrames(10);
+
+		Tap(lobby.transform.Find("Grp_quest/Btn_quest"));
+		QuestPlayStyleSelectConponent top = Wait<QuestPlayStyleSelectConponent>(t => true);
+		Engine.RunFrames(10);
+		Tap(top.transform.Find("Btn_freePlay"));
+		QuestAreaSelectComponent areas = Wait<QuestAreaSelectComponent>(a => Banners(a).Count > 0);
+		Engine.RunFrames(10);
+		Assert.Equal(new[] { "はじまりの森" }, Banners(areas).Select(b => Text(b, "Lbl_areaName")).ToArray());
+		Tap(Banners(areas)[0]);
+		QuestStageSelectComponent stages = Wait<QuestStageSelectComponent>(s => Banners(s).Count > 0);
+		Engine.RunFrames(10);
+		return stages;
+	}
+
+	[Fact]
+	public void TheStageListShowsTheServersStagesAndATapOpensTheStageDetail()
+	{
+		QuestStageSelectComponent stages = OpenStageList();
+
+		// Highest sort order first; 1002 is not among the server's active stages, so it is locked.
+		List<Transform> banners = Banners(stages);
+		Assert.Equal(new[] { "森の奥", "はじまりの森" }, banners.Select(b => Text(b, "Lbl_title")).ToArray());
+		Assert.True(banners[0].Find("Spr_lock").gameObject.activeSelf);
+		Assert.False(banners[0].GetComponent<UIButton>().isEnabled);
+		Assert.True(banners[1].Find("Spr_new").gameObject.activeSelf);
+		Assert.Equal("5", Text(banners[1], "Lbl_stamina"));
+
+		// The locked stage does not answer; the open one passes the start check to its detail.
+		Tap(banners[0]);
+		Engine.RunFrames(10);
+		Assert.Null(Object.FindObjectOfType<QuestStageDetailComponent>());
+		Tap(banners[1]);
+		QuestStageDetailComponent detail = Wait<QuestStageDetailComponent>(d => Text(d, "Grp_stageBanner/Lbl_title").Length > 0);
+
+		StageData stage = StageData.Get(1001);
+		Assert.Equal(stage.name, Text(detail, "Grp_stageBanner/Lbl_title"));
+		Assert.Equal(stage.stamina.ToString(), Text(detail, "Grp_stageBanner/Lbl_stamina"));
+		Assert.Equal("100", Text(detail, "Grp_bossDetail/Lbl_recommendPower"));
+		Assert.Equal(stage.limit_turn.ToString(), Text(detail, "Grp_bossDetail/Lbl_limitTurn"));
+		// Single play: its start button shows, the room's do not.
+		Assert.True(detail.transform.Find("Grp_freePlayButtons").gameObject.activeSelf);
+		Assert.False(detail.transform.Find("Grp_teamPlayButtons").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TooLittleStaminaStopsAtTheStoneShortDialogAndBackReturnsToTheList()
+	{
+		QuestStageSelectComponent stages = OpenStageList();
+		// The player has spent stamina below the stage's 5 and has no stones to refill it.
+		G.UserInfo.stamina = 2;
+
+		Tap(Banners(stages)[1]);
+		Engine.RunFrames(10);
+
+		GameObject dialog = GameObject.Find("Grp_modal");
+		Assert.True(dialog.activeSelf);
+		Assert.EndsWith(String.ConvertString((uint)StringsID.QUEST_158), dialog.transform.Find("Lbl_text").GetComponent<UILabel>().text);
+		Assert.Null(Object.FindObjectOfType<QuestStageDetailComponent>());
+
+		// Back closes the dialog and the start check returns to the stage list.
+		Tap(dialog.transform.Find("Grp_buttons2/Btn_0"));
+		Wait<QuestStageSelectComponent>(s => s != stages && Banners(s).Count == 2);
+		Assert.True(Engine.RunUntil(() => !dialog.activeSelf, 30));
+		Assert.Null(Object.FindObjectOfType<QuestStageDetailComponent>());
+		Assert.Equal((ushort)2, G.UserInfo.stamina);
+	}
+}
