@@ -11,9 +11,33 @@ using static TestGame;
 
 public class MissionScreenTests : System.IDisposable
 {
+	// The item icons' textures are art the stand-ins don't ship (their loads log an error); an exception is a fault.
+	readonly List<string> m_exceptions = new List<string>();
+
 	public void Dispose()
 	{
+		Application.logMessageReceived -= OnLog;
 		Engine.Reset();
+	}
+
+	void OnLog(string text, string stack, LogType type)
+	{
+		if (type == LogType.Exception) m_exceptions.Add(text + stack);
+	}
+
+	/// <summary>QuestTask.OnCreateUIForMissionList, then its open: the list from mission/list, then the open tween.</summary>
+	Transform OpenMissionList()
+	{
+		SignInWithCommonData();
+		Application.logMessageReceived += OnLog;
+		var missions = new MissionTopController();
+		missions.OnInitialize();
+		bool listed = false;
+		new RequestListupMissionList(ApiErrorConfig.eSCREENID.MISSION_TOP, () => { listed = true; missions.UpdateMissionList(G.UserInfo.ActiveMissions); }, null);
+		Assert.True(Wait(() => listed), string.Join("\n", m_exceptions));
+		missions.Open();
+		Assert.True(Wait(() => missions.IsOpend, 5), string.Join("\n", m_exceptions));
+		return Object.FindObjectOfType<MissionTopComponent>().transform;
 	}
 
 	static void Tap(Transform panel, string path)
@@ -21,59 +45,81 @@ public class MissionScreenTests : System.IDisposable
 		panel.Find(path).gameObject.SendMessage("OnClick");
 	}
 
-	static List<Transform> ShownBanners(Transform top)
+	static string[] ShownTitles(Transform top)
 	{
-		return top.Find("Scroll_banner/Grid_banner").Cast<Transform>().Where(b => b.gameObject.activeSelf).ToList();
+		return top.Find("Scroll_banner/Grid_banner").Cast<Transform>().Where(b => b.gameObject.activeSelf).Select(b => b.Find("Lbl_title").GetComponent<UILabel>().text).ToArray();
+	}
+
+	static Transform Banner(Transform top, string title)
+	{
+		return top.Find("Scroll_banner/Grid_banner").Cast<Transform>().Single(b => b.gameObject.activeSelf && b.Find("Lbl_title").GetComponent<UILabel>().text == title);
+	}
+
+	/// <summary>Taps the banner's reward button and waits for the reward panel.</summary>
+	Transform ReceiveReward(Transform banner)
+	{
+		Tap(banner, "Btn_rewardGet");
+		Transform reward = Object.FindObjectOfType<MissionRewardComponent>().transform;
+		Assert.True(Wait(() => reward.Find("Collision").gameObject.activeSelf), string.Join("\n", m_exceptions));
+		return reward;
 	}
 
 	[Fact]
 	public void TheListShowsATabsMissionsAndAClearedOnesRewardIsReceived()
 	{
-		SignInWithCommonData();
-		// The item icons' textures are art the stand-ins don't ship (their loads log an error); an exception is a fault.
-		var errors = new List<string>();
-		Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + stack); };
-		Application.logMessageReceived += onLog;
+		Transform top = OpenMissionList();
+		// The normal tab first: mission 1 is in progress, so no reward button; the daily tab's badge calls.
+		Assert.Equal(new[] { "はじまりの森をクリア" }, ShownTitles(top));
+		Assert.False(Banner(top, "はじまりの森をクリア").Find("Btn_rewardGet").gameObject.activeSelf);
+		Assert.True(top.Find("Grp_tab/Btn_daily/Badge").gameObject.activeSelf);
+
+		Tap(top, "Grp_tab/Btn_daily");
+		Assert.Equal(new[] { "クエストに挑戦" }, ShownTitles(top));
+		Transform banner = Banner(top, "クエストに挑戦");
+		Assert.Equal("50", banner.Find("Grp_reward/Lbl_count").GetComponent<UILabel>().text);
+
+		uint before = G.StackedItemInventory.GetCount(1);
+		Transform reward = ReceiveReward(banner);
+		Assert.Equal(before + 50, G.StackedItemInventory.GetCount(1));
+		Assert.Equal("クエストに挑戦", reward.Find("Lbl_title").GetComponent<UILabel>().text);
+
+		Tap(reward, "Btn_close");
+		Assert.False(reward.Find("Collision").gameObject.activeSelf);
+		Assert.Empty(ShownTitles(top));
+		Assert.False(top.Find("Grp_tab/Btn_daily/Badge").gameObject.activeSelf);
+		// The filter button turns the list to the received missions.
+		Tap(top, "Btn_filter");
+		Assert.Equal(new[] { "クエストに挑戦" }, ShownTitles(top));
+		Assert.True(Banner(top, "クエストに挑戦").Find("Spr_completed").gameObject.activeSelf);
+		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
+	}
+
+	[Fact]
+	public void AnEventMissionStaysHiddenUntilItsPrerequisitesRewardIsReceived()
+	{
+		// Event mission 6 follows 5 in the table (condition_mission_id): 5 is cleared, 6 in progress.
+		var added = new[]
+		{
+			new GameServer.ActiveMission { Id = 5, Type = 3, ConditionType = 3, Current = 1, RewardItemId = 1, RewardAmount = 30 },
+			new GameServer.ActiveMission { Id = 6, Type = 3, ConditionType = 3, RewardItemId = 1, RewardAmount = 30 },
+		};
+		TestServer.Instance.StartMissions.AddRange(added);
 		try
 		{
-			// QuestTask.OnCreateUIForMissionList, then its open: the list from mission/list, then the tween.
-			var missions = new MissionTopController();
-			missions.OnInitialize();
-			bool listed = false;
-			new RequestListupMissionList(ApiErrorConfig.eSCREENID.MISSION_TOP, () => { listed = true; missions.UpdateMissionList(G.UserInfo.ActiveMissions); }, null);
-			Assert.True(Wait(() => listed), string.Join("\n", errors));
-			missions.Open();
-			Assert.True(Wait(() => missions.IsOpend, 5), string.Join("\n", errors));
+			Transform top = OpenMissionList();
+			Tap(top, "Grp_tab/Btn_event");
+			Assert.Equal(new[] { "イベントに参加" }, ShownTitles(top));
 
-			Transform top = Object.FindObjectOfType<MissionTopComponent>().transform;
-			// The normal tab first: mission 1 is in progress, so no reward button; the daily tab's badge calls.
-			List<Transform> banners = ShownBanners(top);
-			Assert.Equal(new[] { "はじまりの森をクリア" }, banners.Select(b => b.Find("Lbl_title").GetComponent<UILabel>().text));
-			Assert.False(banners[0].Find("Btn_rewardGet").gameObject.activeSelf);
-			Assert.True(top.Find("Grp_tab/Btn_daily/Badge").gameObject.activeSelf);
-
-			Tap(top, "Grp_tab/Btn_daily");
-			banners = ShownBanners(top);
-			Assert.Equal(new[] { "クエストに挑戦" }, banners.Select(b => b.Find("Lbl_title").GetComponent<UILabel>().text));
-			Assert.Equal("50", banners[0].Find("Grp_reward/Lbl_count").GetComponent<UILabel>().text);
-
-			uint before = G.StackedItemInventory.GetCount(1);
-			Tap(banners[0], "Btn_rewardGet");
-			Transform reward = Object.FindObjectOfType<MissionRewardComponent>().transform;
-			Assert.True(Wait(() => reward.Find("Collision").gameObject.activeSelf), string.Join("\n", errors));
-			Assert.Equal(before + 50, G.StackedItemInventory.GetCount(1));
-			Assert.Equal("クエストに挑戦", reward.Find("Lbl_title").GetComponent<UILabel>().text);
-
+			// The reward panel names the missions the received one opens.
+			Transform reward = ReceiveReward(Banner(top, "イベントに参加"));
+			Assert.Equal("イベントを続ける", reward.Find("Lbl_openMission").GetComponent<UILabel>().text);
 			Tap(reward, "Btn_close");
-			Assert.False(reward.Find("Collision").gameObject.activeSelf);
-			Assert.Empty(ShownBanners(top));
-			Assert.False(top.Find("Grp_tab/Btn_daily/Badge").gameObject.activeSelf);
-			Assert.True(G.UserInfo.ActiveMissions.Single(m => m.Id == 2).RewardReceived);
+			Assert.Equal(new[] { "イベントを続ける" }, ShownTitles(top));
 		}
 		finally
 		{
-			Application.logMessageReceived -= onLog;
+			foreach (GameServer.ActiveMission m in added) TestServer.Instance.StartMissions.Remove(m);
 		}
-		Assert.True(errors.Count == 0, string.Join("\n----\n", errors));
+		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
 	}
 }
