@@ -1,7 +1,8 @@
 // Job 16 on its screen: the lobby's mission list (MissionTopController, as QuestTask builds it,
 // fills it from mission/list and opens it) shows the missions of the chosen tab as banners; a
 // cleared mission's reward button asks mission/receive_reward, the reward panel shows what came,
-// and closing it moves the mission out of the tab's unachieved list.
+// and closing it moves the mission out of the tab's unachieved list. Missions a battle cleared pop
+// up one after another (MissionClearController), the last leading to the list.
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX.Tables;
@@ -120,6 +121,34 @@ public class MissionScreenTests : System.IDisposable
 		{
 			foreach (GameServer.ActiveMission m in added) TestServer.Instance.StartMissions.Remove(m);
 		}
+		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
+	}
+
+	[Fact]
+	public void ClearedNormalAndEventMissionsShowOneAfterAnotherAndLeadToTheList()
+	{
+		SignInWithCommonData();
+		Application.logMessageReceived += OnLog;
+		// QuestTask.OnCreateUIForMissionClear, then StartMissionClearDisplay with the ids a battle cleared.
+		var clear = new MissionClearController();
+		clear.OnInitialize();
+		clear.StartMissionDisplays(new List<ushort> { 5, 2, 1 });
+		Transform panel = Object.FindObjectOfType<MissionClearComponent>().transform;
+		UILabel title = panel.Find("Grp_dialog/Lbl_title").GetComponent<UILabel>();
+		Assert.True(Wait(() => panel.Find("Collision").gameObject.activeSelf, 5), string.Join("\n", m_exceptions));
+
+		// Daily mission 2 has no popup; the rest come in id order, a tap on the screen moving on.
+		Assert.Equal("はじまりの森をクリア", title.text);
+		Assert.False(panel.Find("Grp_dialog/Grp_last").gameObject.activeSelf);
+		Tap(panel, "Collision");
+		Assert.True(Wait(() => title.text == "イベントに参加", 5));
+		Assert.True(panel.Find("Grp_dialog/Grp_last").gameObject.activeSelf);
+		Assert.False(panel.Find("Grp_tapToSkip").gameObject.activeSelf);
+
+		Tap(panel, "Grp_dialog/Grp_last/Btn_missionList");
+		Assert.False(clear.IsOpen);
+		Assert.True(clear.IsJumpMissionList);
+		Assert.False(panel.Find("Collision").gameObject.activeSelf);
 		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
 	}
 }
