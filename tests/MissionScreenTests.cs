@@ -73,9 +73,12 @@ public class MissionScreenTests : System.IDisposable
 		Assert.Equal(new[] { "はじまりの森をクリア" }, ShownTitles(top));
 		Assert.False(Banner(top, "はじまりの森をクリア").Find("Btn_rewardGet").gameObject.activeSelf);
 		Assert.True(top.Find("Grp_tab/Btn_daily/Badge").gameObject.activeSelf);
+		Assert.Equal("おすすめのクエストなのだ", top.Find("Grp_normalMessage/Lbl_message").GetComponent<UILabel>().text);
 
 		Tap(top, "Grp_tab/Btn_daily");
 		Assert.Equal(new[] { "クエストに挑戦" }, ShownTitles(top));
+		Assert.False(top.Find("Grp_normalMessage").gameObject.activeSelf);
+		Assert.Equal("0時を越えるとクエストリストが更新されます", top.Find("Grp_dailyMessage/Lbl_message").GetComponent<UILabel>().text);
 		Transform banner = Banner(top, "クエストに挑戦");
 		Assert.Equal("50", banner.Find("Grp_reward/Lbl_count").GetComponent<UILabel>().text);
 
