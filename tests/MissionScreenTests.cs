@@ -1,11 +1,12 @@
-// Job 16 on its screen: the lobby's mission list (MissionTopController, as QuestTask builds it,
-// fills it from mission/list and opens it) shows the missions of the chosen tab as banners; a
-// cleared mission's reward button asks mission/receive_reward, the reward panel shows what came,
-// and closing it moves the mission out of the tab's unachieved list. Missions a battle cleared pop
-// up one after another (MissionClearController), the last leading to the list.
+// Job 16 on its screens: the lobby's mission button makes QuestTask fill the mission list from
+// mission/list and open it; the chosen tab's missions show as banners, a cleared mission's reward
+// button asks mission/receive_reward, the reward panel shows what came, and closing it moves the
+// mission out of the tab's unachieved list. Missions a battle cleared pop up one after another,
+// the last leading to the list.
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX.Tables;
+using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
 using static TestGame;
@@ -26,19 +27,38 @@ public class MissionScreenTests : System.IDisposable
 		if (type == LogType.Exception) m_exceptions.Add(text + stack);
 	}
 
-	/// <summary>QuestTask.OnCreateUIForMissionList, then its open: the list from mission/list, then the open tween.</summary>
-	Transform OpenMissionList()
+	/// <summary>A player past the tutorial goes to the quest lobby as the footer's quest button does.</summary>
+	Transform OpenLobby()
 	{
 		SignInWithCommonData();
+		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.BATTLE);
+		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER);
+		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.AUTO_EQUIP);
+		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING);
+		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
+		G.taskScheduler.AddTask(new LoadTask(), 50);
+		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
+		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
+		Engine.RunFrames(2);
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToQuest, null);
+		LobbyScreenComponent lobby = null;
+		Assert.True(Wait(() => (lobby = Object.FindObjectOfType<LobbyScreenComponent>()) != null && lobby.IsOpened));
 		Application.logMessageReceived += OnLog;
-		var missions = new MissionTopController();
-		missions.OnInitialize();
-		bool listed = false;
-		new RequestListupMissionList(ApiErrorConfig.eSCREENID.MISSION_TOP, () => { listed = true; missions.UpdateMissionList(G.UserInfo.ActiveMissions); }, null);
-		Assert.True(Wait(() => listed), string.Join("\n", m_exceptions));
-		missions.Open();
-		Assert.True(Wait(() => missions.IsOpend, 5), string.Join("\n", m_exceptions));
-		return Object.FindObjectOfType<MissionTopComponent>().transform;
+		return lobby.transform;
+	}
+
+	/// <summary>The lobby's mission button: QuestTask asks mission/list and opens the list.</summary>
+	Transform OpenMissionList()
+	{
+		Tap(OpenLobby(), "Btn_mission");
+		return WaitForMissionList();
+	}
+
+	Transform WaitForMissionList()
+	{
+		MissionTopComponent top = null;
+		Assert.True(Wait(() => (top = Object.FindObjectOfType<MissionTopComponent>()) != null && top.IsOpend, 10), string.Join("\n", m_exceptions));
+		return top.transform;
 	}
 
 	static void Tap(Transform panel, string path)
@@ -130,12 +150,10 @@ public class MissionScreenTests : System.IDisposable
 	[Fact]
 	public void ClearedNormalAndEventMissionsShowOneAfterAnotherAndLeadToTheList()
 	{
-		SignInWithCommonData();
-		Application.logMessageReceived += OnLog;
-		// QuestTask.OnCreateUIForMissionClear, then StartMissionClearDisplay with the ids a battle cleared.
-		var clear = new MissionClearController();
-		clear.OnInitialize();
-		clear.StartMissionDisplays(new List<ushort> { 5, 2, 1 });
+		OpenLobby();
+		// Back from a battle that cleared these, QuestTask shows them.
+		G.UserInfo.CleardMissionIds = new List<ushort> { 5, 2, 1 };
+		G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_StartMissionClearDisplay, null);
 		Transform panel = Object.FindObjectOfType<MissionClearComponent>().transform;
 		UILabel title = panel.Find("Grp_dialog/Lbl_title").GetComponent<UILabel>();
 		Assert.True(Wait(() => panel.Find("Collision").gameObject.activeSelf, 5), string.Join("\n", m_exceptions));
@@ -148,10 +166,10 @@ public class MissionScreenTests : System.IDisposable
 		Assert.True(panel.Find("Grp_dialog/Grp_last").gameObject.activeSelf);
 		Assert.False(panel.Find("Grp_tapToSkip").gameObject.activeSelf);
 
+		// The last one's mission button opens the list.
 		Tap(panel, "Grp_dialog/Grp_last/Btn_missionList");
-		Assert.False(clear.IsOpen);
-		Assert.True(clear.IsJumpMissionList);
 		Assert.False(panel.Find("Collision").gameObject.activeSelf);
+		Assert.Equal(new[] { "はじまりの森をクリア" }, ShownTitles(WaitForMissionList()));
 		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
 	}
 }
