@@ -1,8 +1,8 @@
 // Jobs 6 and 7 behind the expiry check: after the title's sign-in and the common master data, a
 // normal stage starts through the game-server stand-in (battle/start), ZakoTask loads and runs its
 // turns of command input, attack, enemy attack and turn end with Damage computing from the skill
-// table, and the result comes back from battle/result; an unread result opens the unread-reward
-// screen at the next login. Damage's own rules are checked through OfflineBattleController.
+// table, and the result comes back from battle/result (UnreadRewardTests opens it unread at the next
+// login). Damage's own rules are checked through OfflineBattleController.
 using System;
 using System.Collections.Generic;
 using LANRIVEX;
@@ -40,7 +40,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void NormalBattleStartsAndItsResultPaysAndWaitsUnread()
+	public void NormalBattleStartsAndItsResultPays()
 	{
 		SignIn();
 		// The title panel adds the load task; the end-of-service title has none, so the test does.
@@ -72,17 +72,6 @@ public class BattleTests
 		var data = new ResultData(1001, result.ApiResponse.Value, true);
 		Assert.True(data.m_first);
 		Assert.True(data.m_gold > 0 && data.m_exp > 0);
-
-		// Unread until read: the next login opens the unread-reward screen with that result.
-		var login = new LANRIVEX.Api.ApiLogin();
-		Request(login);
-		var cache = login.ApiResponse.Value.ResponseCache;
-		Assert.NotNull(cache.UnreadStageResult);
-		Assert.Equal(1001, cache.UnreadStageResult.MasterStageId);
-		Assert.True(cache.UnreadStageResult.Win);
-		Request(new LANRIVEX.Api.ApiBattleReadStageResult());
-		Request(login = new LANRIVEX.Api.ApiLogin());
-		Assert.Null(login.ApiResponse.Value.ResponseCache.UnreadStageResult);
 	}
 
 	[Fact]

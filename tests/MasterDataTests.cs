@@ -1,8 +1,7 @@
-// Jobs 3, 4, 5, 16 and 21 behind the expiry check: the shared master data loading from the shipped
-// files, the home header and a system dialog, the quest lobby's areas and stages from the
-// game-server stand-in with a stage detail, the mission list and a reward, and a scenario playing
-// its lines. Each starts the program as the scene does (the end-of-service title), then loads the
-// shared data as StartupBundleTask does and adds the tasks the way the title's sign-in adds them.
+// Job 3 and the data behind jobs 4 and 16, behind the expiry check: the shared master data loading
+// from the shipped files, the home header's data and the stages cleared missions release (the
+// screens run in HomeScreenTests, QuestScreenTests, MissionScreenTests and ScenarioScreenTests). Each starts the program as the scene does (the end-of-service title), then
+// loads the shared data as StartupBundleTask does.
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX.Api;
@@ -123,47 +122,6 @@ public class MasterDataTests : System.IDisposable
 	}
 
 	[Fact]
-	public void QuestListsTheAreaAndStagesTheServerOpened()
-	{
-		StartWithCommonData();
-		UseStandInServer();
-
-		RunRequest(done => new RequestStageList(ApiErrorConfig.eSCREENID.LOBBY, done, null));
-
-		Assert.Equal(eSTAGE_USERSTATUS.NEW, G.UserInfo.ActiveStages[1001]);
-		var area = new QuestListController.AreaInfo(AreaData.Get(1));
-		List<QuestListController.StageInfo> stages = area.Stages[eSTAGE_DIFFICULTY.EASY];
-		Assert.Equal(new ushort[] { 1002, 1001 }, stages.Select(s => s.Master.boss_stage_id).ToArray());
-		// 1002 is not among the server's active stages, so it stays locked.
-		Assert.True(stages[0].IsLock);
-		Assert.False(stages[1].IsLock);
-		Assert.Equal(eSTAGE_USERSTATUS.NEW, stages[1].status);
-		Assert.Same(stages[1], area.FindStageInfo(1001));
-	}
-
-	[Fact]
-	public void MissionListThenItsReward()
-	{
-		StartWithCommonData();
-		UseStandInServer();
-
-		RunRequest(done => new RequestListupMissionList(ApiErrorConfig.eSCREENID.MISSION_NORMAL, done, null));
-
-		Assert.Equal(new[] { 1, 2 }, G.UserInfo.ActiveMissions.Select(m => m.Id).ToArray());
-		ActiveMasterMission daily = G.UserInfo.ActiveMissions[1];
-		Assert.Equal(ActiveMasterMission.eSTATUS.CLEARED, daily.Status);
-		Assert.Equal(Mission.eTYPE.DAILY, daily.Master.mission_type_for_tab);
-		Assert.Equal(ActiveMasterMission.eSTATUS.INPROGRESS, G.UserInfo.ActiveMissions[0].Status);
-
-		// The banner's reward button calls the controller's reward request.
-		var controller = new MissionTopController();
-		controller.OnInitialize();
-		uint before = G.StackedItemInventory.GetCount(1);
-		typeof(MissionTopController).GetMethod("RequestGetMissionReward", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(controller, new object[] { daily });
-		Assert.True(TestGame.Wait(() => G.StackedItemInventory.GetCount(1) == before + 50, 10));
-	}
-
-	[Fact]
 	public void ClearedMissionsOpenTheStagesTheyRelease()
 	{
 		StartWithCommonData();
@@ -177,29 +135,5 @@ public class MasterDataTests : System.IDisposable
 
 		Assert.Equal(new ushort[] { 1002 }, opened.Select(s => s.boss_stage_id).ToArray());
 		Assert.Contains("CleardMissionIds : Mission data not found : id(99)", errors);
-	}
-
-	[Fact]
-	public void AScenarioPlaysItsLinesInOrder()
-	{
-		StartWithCommonData();
-		var player = new ScenarioPlayer();
-		bool ready = false;
-		List<string> errors = ErrorsWhile(() =>
-		{
-			G.dataloadManager.StartCoroutine(TestGame.Then(player.Setup(G.dataloadManager.TalkSceneDataLoader, new GameObject("talk"), new List<ushort> { 1 }), () => ready = true));
-			TestGame.Wait(() => ready, 10);
-		});
-		Assert.True(ready, string.Join("\n", errors));
-
-		player.Reset(1);
-		var lines = new List<string>();
-		while (!player.IsDone)
-		{
-			Scenario page = player.Pop();
-			lines.Add(page.talking_character_name + ":" + page.message);
-		}
-		Assert.Equal(new[] { "案内人:ようこそ、はじまりの森へ。", "案内人:この先に魔物がいるよ。\n気をつけてね。" }, lines);
-		Assert.Null(player.Pop());
 	}
 }
