@@ -30,6 +30,7 @@ public class GameMainObject : MonoBehaviour
 		() => { var words = new ParamHolder<uint>(); words.LoadFromCSV("ngwordnamingdata"); G.namingDirtyWordManager = new DirtyWordManager(); G.namingDirtyWordManager.Initialize(words); },
 		() => { G.configParamHolder = new ParamHolder<uint>(); G.configParamHolder.LoadFromCSV(new System.Collections.Generic.List<string> { "config", "configparam" }); },
 		() => { G.userBaseDataHolder = UserBaseData.LoadFromCsv(); },
+		() => { G.playerBase = new PlayerBase(); },
 		() => { G.stageDataHolder = StageData.LoadFromCSV(); },
 		() => { G.areaParamHolder = AreaData.LoadFromCsv(); },
 		() => { G.arenaDataHolder = ArenaData.LoadFromCSV(); G.arenaRankDataHolder = ArenaRankData.LoadFromCsv(); },
@@ -67,6 +68,8 @@ public class GameMainObject : MonoBehaviour
 			mainCamera.SetParent(new GameObject("DistanceCorrector").transform, false);
 			mainCamera.parent.SetParent(new GameObject("MainCameraPosition").transform, false);
 			mainCamera.parent.parent.SetParent(MainCameraGroup.transform, false);
+			// The point the camera looks at, which the lobby places.
+			new GameObject("MainCameraTarget").transform.SetParent(MainCameraGroup.transform, false);
 		}
 		// The scene's audio object, its mixer set before it wakes.
 		var audio = new GameObject("AudioManager");

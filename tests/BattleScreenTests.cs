@@ -118,10 +118,10 @@ public class BattleScreenTests
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
 			Assert.Equal(eSTAGERESULT.WIN, stage.m_stageResult);
 			Assert.True(stage.m_result.m_win && stage.m_result.m_gold > 0);
-			GameObject result = UnityEngine.Object.FindObjectOfType<BattleResultStageClearComponent>().gameObject;
-			Assert.True(result.transform.Find("node0").gameObject.activeSelf);
-			Assert.False(result.transform.Find("node1").gameObject.activeSelf);
-			Assert.True(Wait(() => result.transform.Find("label0").GetComponent<UILabel>().text == stage.m_result.m_gold.ToString("#,0")));
+			Art_GameObjectList result = UnityEngine.Object.FindObjectOfType<BattleResultStageClearComponent>().CurrentGameObjectList;
+			Assert.True(result.FindByName("node0").activeSelf);
+			Assert.False(result.FindByName("node1").activeSelf);
+			Assert.True(Wait(() => result.FindByName("label0").GetComponent<UILabel>().text == stage.m_result.m_gold.ToString("#,0")));
 			// The result's panels end and the stage asks for the quest screen.
 			Assert.True(Wait(() => errors.Count > 0 || stage.m_stageState == eSTAGESTATE.NONE));
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
