@@ -130,9 +130,11 @@ public class BattleScreenTests
 		{
 			Application.logMessageReceived -= log;
 			Time.timeScale = 1f;
-			// The quest screen's load releases the stage; here the test does.
+			// The quest screen's load releases the stage; here the test does. The win levelled the
+			// account up, so the tests after this one get a new account as they would at the start.
 			if (stage != null) G.taskScheduler.ReleaseTask(stage);
 			Engine.RunFrame();
+			SignInWithCommonData();
 		}
 	}
 }
