@@ -137,4 +137,16 @@ public class BattleScreenTests
 			SignInWithCommonData();
 		}
 	}
+
+	[Fact]
+	public void ACharactersWeaponsLoadOncePerModel()
+	{
+		BattleTests.SignIn();
+		// A sword, a second sword of the same model (id/100) and a staff: the body holds each model once.
+		var loaded = new List<uint>();
+		bool done = false;
+		GameMainObject.GetInstance().StartCoroutine(Then(ViewLoadUtils.EquipMultipleWeapon(new GameObject("body"), new uint[] { 20480, 20481, 2101248 }, (model, l, r) => loaded.Add(model)), () => done = true));
+		Assert.True(Wait(() => done));
+		Assert.Equal(new uint[] { 204, 21012 }, loaded);
+	}
 }
