@@ -80,19 +80,19 @@ public class QuestScreenTests : System.IDisposable
 	{
 		QuestStageSelectComponent stages = OpenStageList();
 
-		// Highest sort order first; 1002 is not among the server's active stages, so it is locked.
+		// Highest sort order first; 1002 and 1003 are not among the server's active stages, so they are locked.
 		List<Transform> banners = Banners(stages);
-		Assert.Equal(new[] { "森の奥", "はじまりの森" }, banners.Select(b => Text(b, "Lbl_title")).ToArray());
-		Assert.True(banners[0].Find("Spr_lock").gameObject.activeSelf);
-		Assert.False(banners[0].GetComponent<UIButton>().isEnabled);
-		Assert.True(banners[1].Find("Spr_new").gameObject.activeSelf);
-		Assert.Equal("5", Text(banners[1], "Lbl_stamina"));
+		Assert.Equal(new[] { "森のぬし", "森の奥", "はじまりの森" }, banners.Select(b => Text(b, "Lbl_title")).ToArray());
+		Assert.True(banners[1].Find("Spr_lock").gameObject.activeSelf);
+		Assert.False(banners[1].GetComponent<UIButton>().isEnabled);
+		Assert.True(banners[2].Find("Spr_new").gameObject.activeSelf);
+		Assert.Equal("5", Text(banners[2], "Lbl_stamina"));
 
 		// The locked stage does not answer; the open one passes the start check to its detail.
-		Tap(banners[0]);
+		Tap(banners[1]);
 		Engine.RunFrames(10);
 		Assert.Null(Object.FindObjectOfType<QuestStageDetailComponent>());
-		Tap(banners[1]);
+		Tap(banners[2]);
 		QuestStageDetailComponent detail = Wait<QuestStageDetailComponent>(d => Text(d, "Grp_stageBanner/Lbl_title").Length > 0);
 
 		StageData stage = StageData.Get(1001);
@@ -112,7 +112,7 @@ public class QuestScreenTests : System.IDisposable
 		// The player has spent stamina below the stage's 5 and has no stones to refill it.
 		G.UserInfo.stamina = 2;
 
-		Tap(Banners(stages)[1]);
+		Tap(Banners(stages)[2]);
 		Engine.RunFrames(10);
 
 		GameObject dialog = GameObject.Find("Grp_modal");
@@ -122,7 +122,7 @@ public class QuestScreenTests : System.IDisposable
 
 		// Back closes the dialog and the start check returns to the stage list.
 		Tap(dialog.transform.Find("Grp_buttons2/Btn_0"));
-		Wait<QuestStageSelectComponent>(s => s != stages && Banners(s).Count == 2);
+		Wait<QuestStageSelectComponent>(s => s != stages && Banners(s).Count == 3);
 		Assert.True(Engine.RunUntil(() => !dialog.activeSelf, 30));
 		Assert.Null(Object.FindObjectOfType<QuestStageDetailComponent>());
 		Assert.Equal((ushort)2, G.UserInfo.stamina);

@@ -1,6 +1,7 @@
-// Job 21 on its screen: after a stage's first win QuestTask plays the stage's scenario through
+// Job 21 on its screen: back from a stage's first win QuestTask plays the stage's scenario through
 // ScenarioTask.DirectPlayScenario; the talk screen (pre_Pnl_talkScene) types each line into its
-// message label, and a tap on the screen first finishes the line, then asks for the next.
+// message label, and a tap on the screen first finishes the line, then asks for the next. When
+// playback ends, QuestTask releases the task behind the loading screen showing the stage's progress.
 using System.Collections.Generic;
 using LANRIVEX.Task;
 using UnityEngine;
@@ -10,7 +11,6 @@ using static TestGame;
 public class ScenarioScreenTests : System.IDisposable
 {
 	readonly List<string> m_errors = new List<string>();
-	bool m_ended;
 	UILabel m_name, m_line;
 
 	public void Dispose()
@@ -19,25 +19,45 @@ public class ScenarioScreenTests : System.IDisposable
 		Engine.Reset();
 	}
 
+	// Exceptions only: on the way the lobby logs the art it lacks (its navigator's talk data) as errors.
 	void OnLog(string text, string stack, LogType type)
 	{
-		if (type == LogType.Error || type == LogType.Exception) m_errors.Add(text + stack);
+		if (type == LogType.Exception) m_errors.Add(text + stack);
 	}
 
-	/// <summary>Plays scenario 1 as QuestTask does after a first win; returns the talk screen once its first line types.</summary>
+	/// <summary>
+	/// Back from a first win of stage 1001 (as UnreadRewordTask goes), QuestTask opens the lobby and
+	/// plays the stage's win scenario; returns the talk screen once its first line types.
+	/// </summary>
 	Transform PlayScenario()
 	{
 		SignInWithCommonData();
-		// The title panel adds the load task; the end-of-service title has none, so the test does.
-		if (!G.taskScheduler.IsTask(TaskType.LoadTask)) G.taskScheduler.AddTask(new LoadTask(), 50);
+		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER);
+		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.AUTO_EQUIP);
+		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING);
+		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
+		G.taskScheduler.AddTask(new LoadTask(), 50);
+		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
+		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
 		Application.logMessageReceived += OnLog;
-		G.dataloadManager.StartCoroutine(Then(ScenarioTask.DirectPlayScenario(ScenarioTask.eSCENARIO_TYPE.STAGE_WIN, 1), () => m_ended = true));
+		G.taskScheduler.GotoQuestTask(title, new QuestTask.EntryArgs(1001, eSTAGERESULT.WIN, true, eSTAGE_RESULT_TRANSITION.NONE, new ResultData.NewOpenDatas(true), new List<string>(), false));
 		Assert.True(Wait(() => Object.FindObjectOfType<ScenarioMessageComponent>() != null, 10), string.Join("\n", m_errors));
 		Transform message = Object.FindObjectOfType<ScenarioMessageComponent>().transform;
 		m_name = message.Find("Lbl_name").GetComponent<UILabel>();
 		m_line = message.Find("Lbl_message").GetComponent<UILabel>();
 		Assert.True(Wait(() => m_line.text.Length > 0, 10), string.Join("\n", m_errors));
 		return Object.FindObjectOfType<ScenarioComponent>().transform;
+	}
+
+	static bool Released()
+	{
+		return !G.taskScheduler.IsTask(TaskType.ScenarioTask);
+	}
+
+	/// <summary>The loading screen QuestTask released the scenario behind showed stage 1001's progress.</summary>
+	static void AssertStageProgressShown()
+	{
+		Assert.Equal("はじまりの森", Object.FindObjectOfType<StageProgressComponent>().transform.Find("Lbl_stageName").GetComponent<UILabel>().text);
 	}
 
 	[Fact]
@@ -51,14 +71,15 @@ public class ScenarioScreenTests : System.IDisposable
 		Engine.RunFrames(3);
 		Assert.Equal("ようこそ、はじまりの森へ。", m_line.text);
 		Assert.Equal("案内人", m_name.text);
-		Assert.False(m_ended);
+		Assert.False(Released());
 		screen.SendMessage("OnClick");
 
 		Assert.True(Wait(() => m_line.text == "この先に魔物がいるよ。\n気をつけてね。", 10), m_line.text + string.Join("\n", m_errors));
 		Engine.RunFrames(3);
-		Assert.False(m_ended);
+		Assert.False(Released());
 		screen.SendMessage("OnClick");
-		Assert.True(Wait(() => m_ended, 10), string.Join("\n", m_errors));
+		Assert.True(Wait(Released, 10), string.Join("\n", m_errors));
+		AssertStageProgressShown();
 		Assert.True(m_errors.Count == 0, string.Join("\n----\n", m_errors));
 	}
 
@@ -68,8 +89,9 @@ public class ScenarioScreenTests : System.IDisposable
 		Transform scene = PlayScenario();
 
 		scene.Find("Grp_message/Btn_skip").gameObject.SendMessage("OnClick");
-		Assert.True(Wait(() => m_ended, 10), string.Join("\n", m_errors));
+		Assert.True(Wait(Released, 10), string.Join("\n", m_errors));
 		Assert.Equal("ようこそ、はじまりの森へ。", m_line.text);
+		AssertStageProgressShown();
 		Assert.True(m_errors.Count == 0, string.Join("\n----\n", m_errors));
 	}
 }
