@@ -21,9 +21,9 @@ public class SocialTests
 	public void ChatJoinsAChannelAndReceives()
 	{
 		SignInWithCommonData();
-		// The chat panels are blank placeholders, so the task is not added (its view cannot be built);
-		// its messages are handled as the scheduler hands them on. The client's one-second send
-		// interval, which the join packet keeps too, counts from the task's creation.
+		// The task is not added, so its view (the chat panels) is not built here - the home header
+		// tests run it with its panels; its messages are handled as the scheduler hands them on. The
+		// client's one-second send interval, which the join packet keeps too, counts from the task's creation.
 		var chat = new ChatTask();
 		string me = G.UserInfo.FriendCode;
 		IList<string> members = null;
@@ -34,7 +34,7 @@ public class SocialTests
 
 		// As a battle or the lobby asks: the chat/channel answer opens the socket, and the join packet
 		// (friend code, channel, password hash) makes the server list this player on the channel.
-		// (The answer's handler then shows the channel number on the missing panel and stops there.)
+		// (The answer's handler then shows the channel number on the unbuilt view and stops there.)
 		chat.HandleMessage(new LANRIVEX.Task.Message(TaskType.ChatTask, ChatTask.MessageID_ChatConnect, null));
 		Assert.True(Wait(() => members != null && members.Contains(me)));
 		int channel = s_server.ChatChannelOf(me);
@@ -44,7 +44,7 @@ public class SocialTests
 		s_server.SendChat(ann, channel, "hello");
 		Assert.True(Wait(() => received.Contains(new KeyValuePair<string, string>(ann, "hello"))));
 
-		// An empty line is dropped before the send (which would reach the missing panel); a banned
+		// An empty line is dropped before the send (which would reach the unbuilt view); a banned
 		// word is masked as the input's submit does.
 		chat.HandleMessage(new LANRIVEX.Task.Message(TaskType.ChatTask, ChatTask.MessageID_SendMessageToCurrentTab, new ChatMessageArgument(string.Empty, G.UserInfo.username, 0, 0, eCHAT_MESSAGE_TYPE.CHANNEL)));
 		Assert.Equal("you **********", G.chatDirtyWordManager.Convert("you idiot"));
