@@ -23,7 +23,8 @@ public class SocialTests
 		SignInWithCommonData();
 		// The task is not added, so its view (the chat panels) is not built here - the home header
 		// tests run it with its panels; its messages are handled as the scheduler hands them on. The
-		// client's one-second send interval, which the join packet keeps too, counts from the task's creation.
+		// client's one-second send interval, which the join packet keeps too, counts from the task's
+		// creation.
 		var chat = new ChatTask();
 		string me = G.UserInfo.FriendCode;
 		IList<string> members = null;
