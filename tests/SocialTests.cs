@@ -1,7 +1,7 @@
-// Jobs 13, 14, 15 and 18 behind the expiry check: after the title's sign-in, the chat task, the
-// friend and block-list models, the guild model and the gift inbox controller run against the
-// game-server stand-in and its chat WebSocket. The screens' prefabs are blank placeholders here, so
-// each test begins behind the screen, at the task message or model call the screen makes.
+// Jobs 13, 14 and 15 behind the expiry check: after the title's sign-in, the chat task, the friend
+// and block-list models and the guild model run against the game-server stand-in and its chat
+// WebSocket (job 18's gift inbox runs on its screen in LobbyScreenTests). Each test begins behind
+// the screen, at the task message or model call the screen makes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -127,29 +127,5 @@ public class SocialTests
 		G.GuildModel.UpdateCurrentMemberNum(codes => answered = true, LANRIVEX.Tables.ApiErrorConfig.eSCREENID.GUILD_INFO);
 		Assert.True(Wait(() => G.UserInfo.GuildID == 0));
 		Assert.False(answered);
-	}
-
-	[Fact]
-	public void ServiceMessagesListedAndReceived()
-	{
-		SignInWithCommonData();
-		// A stacked item (etc item 1) sent to the player's gift box.
-		ulong id = s_server.SendGift(G.UserInfo.FriendCode, (int)Message.MessageItemType.StackedItem, 1, 3, "Welcome", TimeSpan.FromDays(7));
-		uint before = G.StackedItemInventory.GetCount(1);
-
-		var control = new ServiceMessageController();
-		control.MakeUI();
-		bool? hasMessages = null;
-		control.OnMessageReceiveComplete = (has, alert) => hasMessages = has;
-		control.UpdateInventoryMessages();
-		Assert.True(Wait(() => hasMessages != null));
-		Assert.True(hasMessages.Value);
-
-		// The gift row's accept button hands its message to the controller.
-		var inbox = UnityEngine.Object.FindObjectOfType<ServiceMessageComponent>();
-		var gift = new Message { Id = id, ItemType = Message.MessageItemType.StackedItem, MasterIdNullable = 1, Quantity = 3, Title = "Welcome" };
-		inbox.OnRequestReceiveMessages(new List<MessageItem> { new MessageItem(gift) });
-		// The result dialog that follows needs the scene's ArtParams colours, which the project lacks.
-		Assert.True(Wait(() => G.StackedItemInventory.GetCount(1) == before + 3));
 	}
 }
