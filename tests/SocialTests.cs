@@ -11,7 +11,6 @@ using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
 using static TestGame;
-using Message = LANRIVEX.Api.Message;
 
 public class SocialTests
 {
