@@ -47,7 +47,8 @@ public class BattleScreenTests
 			G.ItemInventory.UpdateInventory((items, type) => listed = true);
 			Assert.True(Wait(() => listed));
 			// The loading screen is not this job's: without a load task the stage is added below as
-			// the load task adds it (its progress strip cannot show an area of two stages).
+			// the load task adds it (its progress strip shows the area's images from the quest
+			// screen's bundle, which a start from the title has not loaded).
 			if (G.taskScheduler.IsTask(TaskType.LoadTask)) G.taskScheduler.ReleaseTask(G.taskScheduler.GetTask(TaskType.LoadTask));
 			StageTaskBase before = G.g_stageTask;
 			bool failed = false;
