@@ -30,6 +30,8 @@ public partial class GameServer
 	const ushort ArenaRequestJoinRoom = 10, ArenaResponseJoinRoom = 11;
 	const byte LaneCenter = 1, LaneLeft = 2, LaneRight = 3;
 	const byte BossLocalNpcId = 100;
+	/// <summary>The boss body's weakness state (the client's eWEAKNESSSTAT): dead, or normal and so a target.</summary>
+	const byte WeaknessDead = 1, WeaknessNormal = 4;
 
 	/// <summary>The raid boss's hp: the stand-in's own figure, as CharacterAttributes is for the party.</summary>
 	const uint RaidBossHp = 100000;
@@ -327,7 +329,6 @@ public partial class GameServer
 				}
 				connection.Seat.Ready = true;
 				if (connection.Room.Seats.Any(s => !s.Npc && !s.Ready)) return;
-				connection.Room.Turn++;
 				StartTurn(connection.Room);
 				break;
 		}
@@ -519,16 +520,18 @@ public partial class GameServer
 				WriteVVal(w, 0);
 			});
 		}
+		// From here the players name the next turn: their ready and its commands.
+		room.Turn++;
 	}
 
-	/// <summary>The boss with its hp, no lesser enemies, then tiredness, faint, faint scene, faint turns, facing lane, turns to a direction change and the three broken flags.</summary>
+	/// <summary>The boss with its hp and weakness state, no lesser enemies, then tiredness, faint, faint scene, faint turns, facing lane, turns to a direction change and the three broken flags.</summary>
 	static void WriteEnemyInfo(BinaryWriter w, BattleRoom room)
 	{
 		WriteVVal(w, 1);
 		w.Write(BossLocalNpcId);
 		w.Write(room.BossHp);
 		w.Write(RaidBossHp);
-		w.Write((byte)0);
+		w.Write(room.BossHp > 0 ? WeaknessNormal : WeaknessDead);
 		WriteVVal(w, 0);
 		WriteVVal(w, 0);
 		WriteVVal(w, 0);
