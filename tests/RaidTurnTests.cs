@@ -27,7 +27,6 @@ public class RaidTurnTests
 		bool listed = false;
 		G.ItemInventory.UpdateInventory((items, type) => listed = true);
 		Assert.True(Wait(() => listed));
-		if (!G.taskScheduler.IsTask(TaskType.LoadTask)) G.taskScheduler.AddTask(new LoadTask(), 50);
 		StageTaskBase before = G.g_stageTask;
 		bool failed = false;
 		new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.ZAKO_BATTLE, G.taskScheduler.GetTask(TaskType.TitleTask), api => failed = true, StageData.Get(1001));
