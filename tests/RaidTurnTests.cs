@@ -61,8 +61,11 @@ public class RaidTurnTests
 			Assert.False(mine.userinfo.isNpc);
 			Assert.True(boss.m_players[eLANETYPE.LEFT].userinfo.isNpc);
 
-			// The command panel holds the skill the lesser waves carried on: its card, then the
-			// decision, through their buttons.
+			// Deciding before any card is chosen is refused; the command panel holds the skill the
+			// lesser waves carried on: its card, then the decision, through their buttons.
+			GameObject decide = Object.FindObjectOfType<PnlCommandInputComponent>().transform.Find("list1/button0").gameObject;
+			decide.SendMessage("OnClick");
+			Assert.Equal(eSKILLBUTTONSTATE.NONE, boss.m_CurrentTurnInfo.m_SkillButtonState);
 			byte caster = mine.characters.Keys.First();
 			PlayerModel carried = zako.GetMyPlayerController().characters.Values.First(c => c.Param.ClassCode == mine.characters[caster].Param.ClassCode);
 			ushort skill = zako.GetMyPlayerController().getSkill(carried.LocalNpcID, Damage.eSKILL_POSITION.LEFT).m_skillid;
@@ -70,7 +73,7 @@ public class RaidTurnTests
 			Assert.Equal(skill, mine.getSkill(caster, Damage.eSKILL_POSITION.LEFT).m_skillid);
 			card.transform.Find("button0").gameObject.SendMessage("OnClick");
 			Assert.Equal(eSKILLBUTTONSTATE.RESERVED, boss.m_CurrentTurnInfo.m_SkillButtonState);
-			Object.FindObjectOfType<PnlCommandInputComponent>().transform.Find("list1/button0").gameObject.SendMessage("OnClick");
+			decide.SendMessage("OnClick");
 			Assert.Equal(eSKILLBUTTONSTATE.DECIDED, boss.m_CurrentTurnInfo.m_SkillButtonState);
 
 			// The turn ends as the server resolved it: the boss loses hp, the centre lane it faces

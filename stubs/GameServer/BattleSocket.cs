@@ -5,8 +5,8 @@
 // party held here (Items.cs), the hp and dealt skills its join carries on from the lesser waves,
 // and NPCs fill the other lanes; the boss takes local id 100. First-ready from every player starts
 // the first turn; targets and reserved and decided commands are relayed to the room. Once every
-// player has decided, the turn ends: each decided damage skill (an NPC plays its knight's weapon
-// skill) hits the boss for the caster's atk times the skill's power (skill.csv) less half the
+// player has decided, the turn ends: each decided damage skill (an NPC plays its first living
+// character's weapon skill) hits the boss for the caster's atk times the skill's power (skill.csv) less half the
 // boss's def, and the boss hits the lane it faces likewise; the next turn's hp, cost and hands
 // follow the players' finish, and the next turn starts when all are ready. It answers an arena's
 // join too (the arena queue's port): the two teams its lock-in formed.
@@ -355,19 +355,19 @@ public partial class GameServer
 		return s_skills.TryGetValue(masterSkillId, out row) ? row : new[] { 0, 0, 0 };
 	}
 
-	/// <summary>A turn starts: its per-turn flags clear, each NPC decides its knight's weapon skill, and every player is told.</summary>
+	/// <summary>A turn starts: its per-turn flags clear, each NPC decides its first living character's weapon skill, and every player is told.</summary>
 	void StartTurn(BattleRoom room)
 	{
 		foreach (BattleSeat seat in room.Seats)
 		{
 			seat.TargetDecided = seat.FinishedTurnEnd = seat.Ready = false;
 			seat.Decided = new Dictionary<byte, BattleSkill>();
-			BattleCharacter knight = seat.Characters.FirstOrDefault(c => c.Hp > 0);
-			if (!seat.Npc || knight == null || seat.Belongings == null) continue;
-			Worn weapon = knight.Owned.Equipment.FirstOrDefault(e => e.Region == RegionWeapon);
+			BattleCharacter first = seat.Characters.FirstOrDefault(c => c.Hp > 0);
+			if (!seat.Npc || first == null || seat.Belongings == null) continue;
+			Worn weapon = first.Owned.Equipment.FirstOrDefault(e => e.Region == RegionWeapon);
 			if (weapon == null) continue;
 			int masterItemId = seat.Belongings.Items.First(i => i.Id == weapon.ItemId).MasterItemId;
-			seat.Decided[knight.LocalNpcId] = new BattleSkill { MasterSkillId = (ushort)MasterSkillId(masterItemId), MasterItemId = (uint)masterItemId, ItemLevel = 1, SkillLevel = 1 };
+			seat.Decided[first.LocalNpcId] = new BattleSkill { MasterSkillId = (ushort)MasterSkillId(masterItemId), MasterItemId = (uint)masterItemId, ItemLevel = 1, SkillLevel = 1 };
 		}
 		BattleSeat[] lanes = new[] { LaneCenter, LaneLeft, LaneRight }.Select(l => room.Seats.First(s => s.Lane == l)).ToArray();
 		foreach (BattleSeat seat in room.Seats.Where(s => !s.Npc))
@@ -480,13 +480,13 @@ public partial class GameServer
 
 	/// <summary>
 	/// Every player has finished showing the turn's end: the next turn's number, the tier, each
-	/// character's hp, the boss, the cost each turn adds, the joining player's hand and each lane's
-	/// target, name, cost and NPC flag.
+	/// character's hp, the boss, the player's cost, the player's hand and each lane's
+	/// target, name, cost and NPC flag. Each player's cost grows by RaidTurnCost, to RaidMaxCost at most.
 	/// </summary>
 	void SendNextTurn(BattleRoom room)
 	{
 		BattleSeat[] lanes = new[] { LaneCenter, LaneLeft, LaneRight }.Select(l => room.Seats.First(s => s.Lane == l)).ToArray();
-		foreach (BattleSeat seat in lanes) seat.Cost = (byte)Math.Min(RaidMaxCost, seat.Cost);
+		foreach (BattleSeat seat in lanes) seat.Cost = (byte)Math.Min(RaidMaxCost, seat.Cost + RaidTurnCost);
 		foreach (BattleSeat seat in room.Seats.Where(s => !s.Npc))
 		{
 			SendBattle(seat.Connection, PushNextTurn, w =>
@@ -508,7 +508,7 @@ public partial class GameServer
 				// An empty damage info: no commands, combo, cancel, boss, charge or tier skill,
 				// counters, damage over time, guards, shields or lesser attacks; no faint damage.
 				w.Write(new byte[19]);
-				w.Write(RaidTurnCost);
+				w.Write(seat.Cost);
 				WriteHand(w, seat);
 				foreach (BattleSeat lane in lanes)
 				{
