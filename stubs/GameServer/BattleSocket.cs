@@ -5,8 +5,8 @@
 // party held here (Items.cs), the hp and dealt skills its join carries on from the lesser waves,
 // and NPCs fill the other lanes; the boss takes local id 100. First-ready from every player starts
 // the first turn; targets and reserved and decided commands are relayed to the room. Once every
-// player has decided, the turn ends: each decided damage skill (an NPC plays its knight's weapon
-// skill) hits the boss for the caster's atk times the skill's power (skill.csv) less half the
+// player has decided, the turn ends: each decided damage skill (an NPC plays its first living
+// character's weapon skill) hits the boss for the caster's atk times the skill's power (skill.csv) less half the
 // boss's def, and the boss hits the lane it faces likewise; the next turn's hp, cost and hands
 // follow the players' finish, and the next turn starts when all are ready. It answers an arena's
 // join too (the arena queue's port): the two teams its lock-in formed.
@@ -30,6 +30,8 @@ public partial class GameServer
 	const ushort ArenaRequestJoinRoom = 10, ArenaResponseJoinRoom = 11;
 	const byte LaneCenter = 1, LaneLeft = 2, LaneRight = 3;
 	const byte BossLocalNpcId = 100;
+	/// <summary>The boss body's weakness state (the client's eWEAKNESSSTAT): dead, or normal and so a target.</summary>
+	const byte WeaknessDead = 1, WeaknessNormal = 4;
 
 	/// <summary>The raid boss's hp: the stand-in's own figure, as CharacterAttributes is for the party.</summary>
 	const uint RaidBossHp = 100000;
@@ -327,7 +329,6 @@ public partial class GameServer
 				}
 				connection.Seat.Ready = true;
 				if (connection.Room.Seats.Any(s => !s.Npc && !s.Ready)) return;
-				connection.Room.Turn++;
 				StartTurn(connection.Room);
 				break;
 		}
@@ -354,19 +355,19 @@ public partial class GameServer
 		return s_skills.TryGetValue(masterSkillId, out row) ? row : new[] { 0, 0, 0 };
 	}
 
-	/// <summary>A turn starts: its per-turn flags clear, each NPC decides its knight's weapon skill, and every player is told.</summary>
+	/// <summary>A turn starts: its per-turn flags clear, each NPC decides its first living character's weapon skill, and every player is told.</summary>
 	void StartTurn(BattleRoom room)
 	{
 		foreach (BattleSeat seat in room.Seats)
 		{
 			seat.TargetDecided = seat.FinishedTurnEnd = seat.Ready = false;
 			seat.Decided = new Dictionary<byte, BattleSkill>();
-			BattleCharacter knight = seat.Characters.FirstOrDefault(c => c.Hp > 0);
-			if (!seat.Npc || knight == null || seat.Belongings == null) continue;
-			Worn weapon = knight.Owned.Equipment.FirstOrDefault(e => e.Region == RegionWeapon);
+			BattleCharacter first = seat.Characters.FirstOrDefault(c => c.Hp > 0);
+			if (!seat.Npc || first == null || seat.Belongings == null) continue;
+			Worn weapon = first.Owned.Equipment.FirstOrDefault(e => e.Region == RegionWeapon);
 			if (weapon == null) continue;
 			int masterItemId = seat.Belongings.Items.First(i => i.Id == weapon.ItemId).MasterItemId;
-			seat.Decided[knight.LocalNpcId] = new BattleSkill { MasterSkillId = (ushort)MasterSkillId(masterItemId), MasterItemId = (uint)masterItemId, ItemLevel = 1, SkillLevel = 1 };
+			seat.Decided[first.LocalNpcId] = new BattleSkill { MasterSkillId = (ushort)MasterSkillId(masterItemId), MasterItemId = (uint)masterItemId, ItemLevel = 1, SkillLevel = 1 };
 		}
 		BattleSeat[] lanes = new[] { LaneCenter, LaneLeft, LaneRight }.Select(l => room.Seats.First(s => s.Lane == l)).ToArray();
 		foreach (BattleSeat seat in room.Seats.Where(s => !s.Npc))
@@ -479,13 +480,13 @@ public partial class GameServer
 
 	/// <summary>
 	/// Every player has finished showing the turn's end: the next turn's number, the tier, each
-	/// character's hp, the boss, the cost each turn adds, the joining player's hand and each lane's
-	/// target, name, cost and NPC flag.
+	/// character's hp, the boss, the player's cost, the player's hand and each lane's
+	/// target, name, cost and NPC flag. Each player's cost grows by RaidTurnCost, to RaidMaxCost at most.
 	/// </summary>
 	void SendNextTurn(BattleRoom room)
 	{
 		BattleSeat[] lanes = new[] { LaneCenter, LaneLeft, LaneRight }.Select(l => room.Seats.First(s => s.Lane == l)).ToArray();
-		foreach (BattleSeat seat in lanes) seat.Cost = (byte)Math.Min(RaidMaxCost, seat.Cost);
+		foreach (BattleSeat seat in lanes) seat.Cost = (byte)Math.Min(RaidMaxCost, seat.Cost + RaidTurnCost);
 		foreach (BattleSeat seat in room.Seats.Where(s => !s.Npc))
 		{
 			SendBattle(seat.Connection, PushNextTurn, w =>
@@ -507,7 +508,7 @@ public partial class GameServer
 				// An empty damage info: no commands, combo, cancel, boss, charge or tier skill,
 				// counters, damage over time, guards, shields or lesser attacks; no faint damage.
 				w.Write(new byte[19]);
-				w.Write(RaidTurnCost);
+				w.Write(seat.Cost);
 				WriteHand(w, seat);
 				foreach (BattleSeat lane in lanes)
 				{
@@ -519,16 +520,18 @@ public partial class GameServer
 				WriteVVal(w, 0);
 			});
 		}
+		// From here the players name the next turn: their ready and its commands.
+		room.Turn++;
 	}
 
-	/// <summary>The boss with its hp, no lesser enemies, then tiredness, faint, faint scene, faint turns, facing lane, turns to a direction change and the three broken flags.</summary>
+	/// <summary>The boss with its hp and weakness state, no lesser enemies, then tiredness, faint, faint scene, faint turns, facing lane, turns to a direction change and the three broken flags.</summary>
 	static void WriteEnemyInfo(BinaryWriter w, BattleRoom room)
 	{
 		WriteVVal(w, 1);
 		w.Write(BossLocalNpcId);
 		w.Write(room.BossHp);
 		w.Write(RaidBossHp);
-		w.Write((byte)0);
+		w.Write(room.BossHp > 0 ? WeaknessNormal : WeaknessDead);
 		WriteVVal(w, 0);
 		WriteVVal(w, 0);
 		WriteVVal(w, 0);
