@@ -21,9 +21,10 @@ public class MasterDataTests : System.IDisposable
 
 	static GameMainObject StartWithCommonData()
 	{
-		Engine.Reset();
-		var main = new GameObject("GameMainObject").AddComponent<GameMainObject>();
-		Engine.RunFrames(3);
+		// Signed in first, as the program loads the common data: the server's constants (the item
+		// rarities the skill effect table keys on) come with the sign-in.
+		TestGame.SignIn();
+		var main = GameMainObject.GetInstance();
 		int steps = 0;
 		List<string> errors = ErrorsWhile(() =>
 		{
