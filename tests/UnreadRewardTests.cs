@@ -38,6 +38,10 @@ public class UnreadRewardTests
 	public void StageResultLeftUnreadIsShownAtTheNextLoginAndReadInTheLobby()
 	{
 		SignInWithCommonData();
+		// A player past the tutorial, whose lobby reads the result (a new one's goes to the tutorial).
+		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER);
+		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.AUTO_EQUIP);
+		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING);
 		// The second win's 55 exp on the first's 55 passes level 1's 100: level 2 with 10 exp.
 		WinUnseen();
 		WinUnseen();
