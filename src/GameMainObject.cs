@@ -78,6 +78,8 @@ public class GameMainObject : MonoBehaviour
 		audio.SetActive(true);
 		// The scene's art parameters (colours, shakes) that screens look up by the name ArtParams.
 		if (GameObject.Find("ArtParams") == null) ((GameObject)Instantiate(Resources.Load("ArtParams"))).name = "ArtParams";
+		// The built-in string table (the first common load), which the title's dialogs read before the common load.
+		s_commonLoads[0]();
 		m_UIManager = new UIManager();
 		Registry.Initialize();
 		WebRequestManager.Setup(gameObject);
@@ -100,6 +102,8 @@ public class GameMainObject : MonoBehaviour
 	public IEnumerator LoadCommon(Action onAction)
 	{
 		G.CreateCachedObjectManager();
+		// The area images every loading screen's stage progress shows, whichever task it moves between.
+		yield return G.GetAssetBundleManager().LoadAssetBundle("level_icons.unity3d");
 		foreach (Action load in s_commonLoads)
 		{
 			load();

@@ -2161,8 +2161,7 @@ namespace LANRIVEX.Task
             bundles.Add("shaders.unity3d");
             bundles.Add("motion_to_face.unity3d");
             bundles.Add("home_icons.unity3d");
-            // The area and stage screens show the area images and boss icons of these bundles.
-            bundles.Add("level_icons.unity3d");
+            // The stage screens show the boss icons of this bundle.
             bundles.Add("boss_icons.unity3d");
             return bundles;
         }
