@@ -1,0 +1,102 @@
+// Job 19 on its screens: the home header's menu button adds the option task, whose top menu opens;
+// its sound button opens the sound panel, whose music slider sets the volume and whose close saves it;
+// its profile button opens the profile panel, where a blank name is put back and a new one goes to
+// the server and into the header; closing all lets the header release the option task.
+using System.Collections.Generic;
+using LANRIVEX.Task;
+using UnityEngine;
+using Xunit;
+using static TestGame;
+
+public class OptionScreenTests : System.IDisposable
+{
+	static readonly GameServer s_server = TestServer.Instance;
+	readonly List<string> m_exceptions = new List<string>();
+
+	public void Dispose()
+	{
+		Application.logMessageReceived -= OnLog;
+		Engine.Reset();
+	}
+
+	void OnLog(string text, string stack, LogType type)
+	{
+		if (type == LogType.Exception) m_exceptions.Add(text + "\n" + stack);
+	}
+
+	/// <summary>The home as the sign-in opens it, then the header's menu button; the top menu is up once its open tween ends.</summary>
+	Transform OpenOptions()
+	{
+		SignInWithCommonData();
+		G.UserInfo.stone = new global::UserInfo.StoneInfo(0, 0, 0);
+		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
+		G.taskScheduler.AddTask(new LoadTask(), 50);
+		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
+		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_RefreshHeaderFooter, null);
+		Engine.RunFrames(3);
+		Application.logMessageReceived += OnLog;
+
+		GameObject.Find("Grp_header").transform.Find("Btn_menu").SendMessage("OnClick");
+		OptionTopComponent top = null;
+		Assert.True(Wait(() => (top = Object.FindObjectOfType<OptionTopComponent>()) != null && top.currentMenuState == OptionTopComponent.eCurrentMenuState.Top && !top.isAnimated, 5),
+			string.Join("\n", m_exceptions));
+		return top.transform;
+	}
+
+	static void Tap(Transform panel, string path)
+	{
+		panel.Find(path).SendMessage("OnClick");
+	}
+
+	[Fact]
+	public void TheMusicSliderSetsTheVolumeAndClosingTheSoundPanelSavesIt()
+	{
+		Transform top = OpenOptions();
+		Tap(top, "Btn_sound");
+		Transform sound = Object.FindObjectOfType<OptionSoundComponent>().transform;
+		Assert.True(Wait(() => sound.Find("Collision").gameObject.activeSelf, 5));
+
+		var slider = sound.Find("Grp_bgm/Sld_volume").GetComponent<UISlider>();
+		Assert.Equal(G.audioManager.ConvertDecibelToLinearValue(eVOLUME.BGM), slider.value, 4);
+		slider.value = 0f;
+		Assert.Equal(AudioManager.MIN_VOLUME, G.audioManager.GetVolume(eVOLUME.BGM));
+		Assert.True(sound.Find("Grp_bgm/Spr_off").gameObject.activeSelf);
+		Assert.False(sound.Find("Grp_bgm/Spr_on").gameObject.activeSelf);
+
+		Tap(sound, "Btn_close");
+		Assert.True(Wait(() => !sound.Find("Collision").gameObject.activeSelf, 5));
+		Assert.Equal(AudioManager.MIN_VOLUME, LANRIVEX.Utils.TerminalStorageParamator.Load("BGMVolume", 0f));
+		Assert.Equal(OptionTopComponent.eCurrentMenuState.Top, top.GetComponent<OptionTopComponent>().currentMenuState);
+		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
+	}
+
+	[Fact]
+	public void ABlankNameIsPutBackAndANewNameGoesToTheServerAndTheHeader()
+	{
+		Transform top = OpenOptions();
+		string me = G.UserInfo.FriendCode;
+		Tap(top, "Btn_profile");
+		OptionProfileComponent profile = Object.FindObjectOfType<OptionProfileComponent>();
+		Assert.True(Wait(() => profile.profile != null && profile.transform.Find("Collision").gameObject.activeSelf, 5));
+		var name = profile.transform.Find("Inp_name").GetComponent<UIInput>();
+		Assert.Equal(G.UserInfo.username, name.label.text);
+
+		name.value = "   ";
+		name.Submit();
+		Assert.Equal(G.UserInfo.username, name.value);
+
+		name.value = "Hero";
+		name.Submit();
+		Assert.True(Wait(() => s_server.Profile(me)[0] == "Hero", 5));
+		Assert.True(Wait(() => GameObject.Find("Grp_header").transform.Find("Grp_playerName/Lbl_name").GetComponent<UILabel>().text == "Hero", 5));
+		Assert.Equal("Hero", G.UserInfo.username);
+
+		// Closing all closes the profile, then the menu, and the header releases the option task.
+		// The menu takes no tap until the profile's open tween has ended.
+		Assert.True(Wait(() => !top.GetComponent<OptionTopComponent>().isAnimated, 5));
+		Tap(top, "Btn_closeAll");
+		Assert.True(Wait(() => !G.taskScheduler.IsTask(TaskType.OptionTask), 5));
+		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
+	}
+}
