@@ -1,7 +1,8 @@
 // Job 19 on its screens: the home header's menu button adds the option task, whose top menu opens;
 // its sound button opens the sound panel, whose music slider sets the volume and whose close saves it;
 // its profile button opens the profile panel, where a blank name is put back and a new one goes to
-// the server and into the header; closing all lets the header release the option task.
+// the server and into the header; closing all lets the header release the option task. Its inquiry
+// button opens the contact page with the player's details, and closing the page returns to the menu.
 using System.Collections.Generic;
 using LANRIVEX.Task;
 using UnityEngine;
@@ -24,7 +25,7 @@ public class OptionScreenTests : System.IDisposable
 		if (type == LogType.Exception) m_exceptions.Add(text + "\n" + stack);
 	}
 
-	/// <summary>The home as the sign-in opens it, then the header's menu button; the top menu is up once its open tween ends.</summary>
+	/// <summary>The home as the sign-in opens it (the lobby's area info gives the player's name), then the header's menu button; the top menu is up once its open tween ends.</summary>
 	Transform OpenOptions()
 	{
 		SignInWithCommonData();
@@ -33,6 +34,9 @@ public class OptionScreenTests : System.IDisposable
 		G.taskScheduler.AddTask(new LoadTask(), 50);
 		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
 		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
+		bool loaded = false;
+		new RequestAreaInfo(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.LOBBY, () => loaded = true, null);
+		Assert.True(Wait(() => loaded));
 		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_RefreshHeaderFooter, null);
 		Engine.RunFrames(3);
 		Application.logMessageReceived += OnLog;
@@ -97,6 +101,25 @@ public class OptionScreenTests : System.IDisposable
 		Assert.True(Wait(() => !top.GetComponent<OptionTopComponent>().isAnimated, 5));
 		Tap(top, "Btn_closeAll");
 		Assert.True(Wait(() => !G.taskScheduler.IsTask(TaskType.OptionTask), 5));
+		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
+	}
+
+	[Fact]
+	public void TheInquiryButtonOpensTheContactPageWithThePlayersDetailsAndClosingItReturnsToTheMenu()
+	{
+		Transform top = OpenOptions();
+		Tap(top, "Btn_inquiry");
+		Assert.True(Wait(() => GameObject.Find("Grp_webview") != null, 5));
+		Transform dialog = GameObject.Find("Grp_webview").transform;
+		var page = dialog.Find("Wgt_page").GetComponent<WebViewController>();
+		Assert.True(Engine.RunUntil(() => page.IsLoading, 30));
+		string url = page.GetComponent<UniWebView>().url;
+		Assert.StartsWith(G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath["contactform"] + "&userid=", url);
+		Assert.True(url.Contains("&username=Player&appversion=1&"), url);
+		Assert.Equal(OptionTopComponent.eCurrentMenuState.Inquiry, top.GetComponent<OptionTopComponent>().currentMenuState);
+
+		dialog.Find("Btn_ok").SendMessage("OnClick");
+		Assert.True(Wait(() => top.GetComponent<OptionTopComponent>().currentMenuState == OptionTopComponent.eCurrentMenuState.Top, 5));
 		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 	}
 }

@@ -63,6 +63,9 @@ namespace UniRx
 
 		public void SetValueAndForceNotify(T value) { m_subject.OnNext(value); }
 
+		/// <summary>The value's text, as UniRx gives it (the option menu's page query reads a name so).</summary>
+		public override string ToString() { return m_subject.Value == null ? "(null)" : m_subject.Value.ToString(); }
+
 		public IDisposable Subscribe(IObserver<T> observer) { return m_subject.Subscribe(observer); }
 
 		/// <summary>Ends the subscriptions: each subscriber hears OnCompleted.</summary>
