@@ -29,7 +29,7 @@ public class MasterDataTests : System.IDisposable
 		List<string> errors = ErrorsWhile(() =>
 		{
 			main.StartCoroutine(main.LoadCommon(() => steps++));
-			Engine.RunUntil(() => steps == main.LoadCommonActionCoun, 100);
+			TestGame.Wait(() => steps == main.LoadCommonActionCoun);
 		});
 		Assert.True(steps == main.LoadCommonActionCoun, string.Join("\n", errors));
 		return main;
