@@ -17,16 +17,12 @@ public class BattleTests
 	static readonly GameServer s_server = TestServer.Instance;
 
 	/// <summary>
-	/// A new account signs in from the title, and the common master data is loaded; a session
-	/// still signed in serves the tests that follow.
+	/// A new account signs in from the title, and the common master data is loaded: each battle
+	/// starts from a new player's level and stages, whatever the tests before it won.
 	/// </summary>
 	internal static void SignIn()
 	{
 		s_server.UseAsProxy();
-		if (GameMainObject.GetInstance() && G.UserInfo.FriendCode != null && G.stageDataHolder != null && G.stageDataHolder.ContainsKey(1001))
-		{
-			return;
-		}
 		SignInWithCommonData();
 	}
 
