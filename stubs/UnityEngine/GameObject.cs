@@ -251,6 +251,8 @@ namespace UnityEngine
 		internal GameObject m_gameObject;
 		public GameObject gameObject { get { return m_gameObject; } }
 		public Transform transform { get { return m_gameObject == null ? null : m_gameObject.transform; } }
+		/// <summary>A component's name is its GameObject's, as in Unity.</summary>
+		public override string name { get { return m_gameObject == null ? base.name : m_gameObject.name; } set { if (m_gameObject == null) base.name = value; else m_gameObject.name = value; } }
 
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }

@@ -14,7 +14,7 @@ namespace UnityEngine
 		static int s_nextId = 1;
 		readonly int m_id = s_nextId++;
 		internal bool m_destroyed;
-		public string name { get; set; }
+		public virtual string name { get; set; }
 		public HideFlags hideFlags { get; set; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && m_destroyed); }
