@@ -8,8 +8,8 @@
 // player has decided, the turn ends: each decided damage skill (an NPC plays its knight's weapon
 // skill) hits the boss for the caster's atk times the skill's power (skill.csv) less half the
 // boss's def, and the boss hits the lane it faces likewise; the next turn's hp, cost and hands
-// follow the players' finish, and the next turn starts when all are ready. It answers an arena's
-// join too (the arena queue's port): the two teams its lock-in formed.
+// follow the players' finish, and the next turn starts when all are ready. An arena's messages (the
+// arena queue's port) are served by its part, ArenaSocket.cs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,8 +38,6 @@ public partial class GameServer
 	const ushort RaidBossSkill = 40961;
 	/// <summary>Each player's cost at the start and what each turn adds, at most RaidMaxCost.</summary>
 	const byte RaidStartCost = 3, RaidTurnCost = 1, RaidMaxCost = 10;
-	/// <summary>Each arena team's obelisk hp; obelisks take local ids 100 (team A) and 101 (team B).</summary>
-	const uint ArenaObeliskHp = 100000;
 
 	/// <summary>One skill as the protocol carries it.</summary>
 	class BattleSkill
@@ -258,6 +256,9 @@ public partial class GameServer
 				break;
 			case ArenaRequestJoinRoom:
 				JoinArenaRoom(connection, reader);
+				break;
+			default:
+				HandleArena(connection, pid, reader);
 				break;
 			case SendFirstReady:
 				if (connection.Seat == null) return;
@@ -631,78 +632,6 @@ public partial class GameServer
 			WriteEnemyInfo(w, room);
 			WriteHand(w, mine);
 			w.Write(new[] { BossLocalNpcId, BossLocalNpcId, BossLocalNpcId });
-		});
-	}
-
-	/// <summary>
-	/// The arena join: the room is the locked-in queue of the named group, whoever names it; team A
-	/// its members in the centre, left and right lanes, NPCs with the owner's party filling the rest,
-	/// team B all NPCs, as the queue's lock-in formed them. No skills are dealt and no turn is
-	/// played. A group with no locked-in queue answers a non-zero result with the group id alone.
-	/// </summary>
-	void JoinArenaRoom(BattleConnection connection, BinaryReader reader)
-	{
-		string friendCode = ReadString(reader);
-		uint groupId = reader.ReadUInt32();
-		ArenaQueue queue = m_arenaQueues.Values.FirstOrDefault(q => q.GroupId == groupId && q.LockedIn);
-		if (queue == null)
-		{
-			SendBattle(connection, ArenaResponseJoinRoom, w =>
-			{
-				w.Write((byte)1);
-				w.Write(groupId);
-			});
-			return;
-		}
-		Func<string, Belongings> belongingsOf = code => m_belongings[m_users.Values.First(u => u.FriendCode == code).LoginCode];
-		var teams = new List<BattleSeat>[] { new List<BattleSeat>(), new List<BattleSeat>() };
-		for (int team = 0; team < 2; team++)
-		{
-			byte[] lanes = new[] { LaneCenter, LaneLeft, LaneRight };
-			for (int i = 0; i < ArenaTeamSize; i++)
-			{
-				string member = team == 0 && i < queue.Members.Count ? queue.Members[i] : null;
-				Player player = PlayerOf(member ?? queue.Owner);
-				var seat = new BattleSeat { Lane = lanes[i], Npc = member == null, Player = player, Level = member == null ? 1 : player.Level };
-				foreach (OwnedCharacter owned in belongingsOf(player.FriendCode).Characters)
-				{
-					var character = new BattleCharacter { LocalNpcId = (byte)(team * 9 + (seat.Lane - 1) * 3 + owned.ClassCode), Owned = owned, Attributes = CharacterAttributes(seat.Level, owned.ClassCode) };
-					character.Hp = (uint)(int)character.Attributes["max_hp"];
-					seat.Characters.Add(character);
-				}
-				teams[team].Add(seat);
-			}
-		}
-		BattleSeat mine = teams[0].FirstOrDefault(s => !s.Npc && s.Player.FriendCode == friendCode) ?? teams[0][0];
-
-		SendBattle(connection, ArenaResponseJoinRoom, w =>
-		{
-			w.Write((byte)0);
-			w.Write(groupId);
-			w.Write((ushort)queue.MasterArenaId);
-			w.Write(true);
-			for (int team = 0; team < 2; team++)
-			{
-				foreach (BattleSeat seat in teams[team]) WriteUserInfo(w, seat, belongingsOf(seat.Player.FriendCode));
-				// The obelisk: local id, hp, max hp, weakness, no buffs or debuffs, then tier,
-				// tiredness, faint, faint turns and the two change flags; then each lane's front.
-				w.Write((byte)(BossLocalNpcId + team));
-				w.Write(ArenaObeliskHp);
-				w.Write(ArenaObeliskHp);
-				w.Write((byte)0);
-				WriteVVal(w, 0);
-				WriteVVal(w, 0);
-				w.Write(new byte[] { 1, 0, 0, 0, 0, 0 });
-				foreach (BattleSeat seat in teams[team]) w.Write(seat.Characters[0].LocalNpcId);
-			}
-			// The joining player's three characters with no skills dealt, then an empty damage info.
-			foreach (BattleCharacter c in mine.Characters)
-			{
-				w.Write(c.LocalNpcId);
-				w.Write((byte)0);
-				w.Write((byte)0);
-			}
-			for (int block = 0; block < 10; block++) WriteVVal(w, 0);
 		});
 	}
 
