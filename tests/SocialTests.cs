@@ -1,7 +1,7 @@
-// Jobs 13, 14, 15 and 18 behind the expiry check: after the title's sign-in, the chat task, the
-// friend and block-list models, the guild model and the gift inbox controller run against the
-// game-server stand-in and its chat WebSocket. The screens' prefabs are blank placeholders here, so
-// each test begins behind the screen, at the task message or model call the screen makes.
+// Jobs 13, 14 and 15 behind the expiry check: after the title's sign-in, the chat task, the friend
+// and block-list models and the guild model run against the game-server stand-in and its chat
+// WebSocket (job 18's gift inbox runs on its screen in LobbyScreenTests). Each test begins behind
+// the screen, at the task message or model call the screen makes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +11,6 @@ using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
 using static TestGame;
-using Message = LANRIVEX.Api.Message;
 
 public class SocialTests
 {
@@ -21,9 +20,10 @@ public class SocialTests
 	public void ChatJoinsAChannelAndReceives()
 	{
 		SignInWithCommonData();
-		// The chat panels are blank placeholders, so the task is not added (its view cannot be built);
-		// its messages are handled as the scheduler hands them on. The client's one-second send
-		// interval, which the join packet keeps too, counts from the task's creation.
+		// The task is not added, so its view (the chat panels) is not built here - the home header
+		// tests run it with its panels; its messages are handled as the scheduler hands them on. The
+		// client's one-second send interval, which the join packet keeps too, counts from the task's
+		// creation.
 		var chat = new ChatTask();
 		string me = G.UserInfo.FriendCode;
 		IList<string> members = null;
@@ -34,7 +34,7 @@ public class SocialTests
 
 		// As a battle or the lobby asks: the chat/channel answer opens the socket, and the join packet
 		// (friend code, channel, password hash) makes the server list this player on the channel.
-		// (The answer's handler then shows the channel number on the missing panel and stops there.)
+		// (The answer's handler then shows the channel number on the unbuilt view and stops there.)
 		chat.HandleMessage(new LANRIVEX.Task.Message(TaskType.ChatTask, ChatTask.MessageID_ChatConnect, null));
 		Assert.True(Wait(() => members != null && members.Contains(me)));
 		int channel = s_server.ChatChannelOf(me);
@@ -44,7 +44,7 @@ public class SocialTests
 		s_server.SendChat(ann, channel, "hello");
 		Assert.True(Wait(() => received.Contains(new KeyValuePair<string, string>(ann, "hello"))));
 
-		// An empty line is dropped before the send (which would reach the missing panel); a banned
+		// An empty line is dropped before the send (which would reach the unbuilt view); a banned
 		// word is masked as the input's submit does.
 		chat.HandleMessage(new LANRIVEX.Task.Message(TaskType.ChatTask, ChatTask.MessageID_SendMessageToCurrentTab, new ChatMessageArgument(string.Empty, G.UserInfo.username, 0, 0, eCHAT_MESSAGE_TYPE.CHANNEL)));
 		Assert.Equal("you **********", G.chatDirtyWordManager.Convert("you idiot"));
@@ -126,29 +126,5 @@ public class SocialTests
 		G.GuildModel.UpdateCurrentMemberNum(codes => answered = true, LANRIVEX.Tables.ApiErrorConfig.eSCREENID.GUILD_INFO);
 		Assert.True(Wait(() => G.UserInfo.GuildID == 0));
 		Assert.False(answered);
-	}
-
-	[Fact]
-	public void ServiceMessagesListedAndReceived()
-	{
-		SignInWithCommonData();
-		// A stacked item (etc item 1) sent to the player's gift box.
-		ulong id = s_server.SendGift(G.UserInfo.FriendCode, (int)Message.MessageItemType.StackedItem, 1, 3, "Welcome", TimeSpan.FromDays(7));
-		uint before = G.StackedItemInventory.GetCount(1);
-
-		var control = new ServiceMessageController();
-		control.MakeUI();
-		bool? hasMessages = null;
-		control.OnMessageReceiveComplete = (has, alert) => hasMessages = has;
-		control.UpdateInventoryMessages();
-		Assert.True(Wait(() => hasMessages != null));
-		Assert.True(hasMessages.Value);
-
-		// The gift row's accept button hands its message to the controller.
-		var inbox = UnityEngine.Object.FindObjectOfType<ServiceMessageComponent>();
-		var gift = new Message { Id = id, ItemType = Message.MessageItemType.StackedItem, MasterIdNullable = 1, Quantity = 3, Title = "Welcome" };
-		inbox.OnRequestReceiveMessages(new List<MessageItem> { new MessageItem(gift) });
-		// The result dialog that follows needs the scene's ArtParams colours, which the project lacks.
-		Assert.True(Wait(() => G.StackedItemInventory.GetCount(1) == before + 3));
 	}
 }
