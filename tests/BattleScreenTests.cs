@@ -47,7 +47,8 @@ public class BattleScreenTests
 			G.ItemInventory.UpdateInventory((items, type) => listed = true);
 			Assert.True(Wait(() => listed));
 			// The loading screen is not this job's: without a load task the stage is added below as
-			// the load task adds it (its progress strip cannot show an area of two stages).
+			// the load task adds it (its progress strip shows the area's images from the quest
+			// screen's bundle, which a start from the title has not loaded).
 			if (G.taskScheduler.IsTask(TaskType.LoadTask)) G.taskScheduler.ReleaseTask(G.taskScheduler.GetTask(TaskType.LoadTask));
 			StageTaskBase before = G.g_stageTask;
 			bool failed = false;
@@ -118,21 +119,35 @@ public class BattleScreenTests
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
 			Assert.Equal(eSTAGERESULT.WIN, stage.m_stageResult);
 			Assert.True(stage.m_result.m_win && stage.m_result.m_gold > 0);
-			GameObject result = UnityEngine.Object.FindObjectOfType<BattleResultStageClearComponent>().gameObject;
-			Assert.True(result.transform.Find("node0").gameObject.activeSelf);
-			Assert.False(result.transform.Find("node1").gameObject.activeSelf);
-			Assert.True(Wait(() => result.transform.Find("label0").GetComponent<UILabel>().text == stage.m_result.m_gold.ToString("#,0")));
-			object control = typeof(StageTaskBase).GetField("resultControl", Inner).GetValue(stage);
-			Assert.True(Wait(() => errors.Count > 0 || stage.m_stageState == eSTAGESTATE.NONE), control.GetType().GetField("activeComponent", Inner).GetValue(control) + " " + stage.m_stageState);
+			Art_GameObjectList result = UnityEngine.Object.FindObjectOfType<BattleResultStageClearComponent>().CurrentGameObjectList;
+			Assert.True(result.FindByName("node0").activeSelf);
+			Assert.False(result.FindByName("node1").activeSelf);
+			Assert.True(Wait(() => result.FindByName("label0").GetComponent<UILabel>().text == stage.m_result.m_gold.ToString("#,0")));
+			// The result's panels end and the stage asks for the quest screen.
+			Assert.True(Wait(() => errors.Count > 0 || stage.m_stageState == eSTAGESTATE.NONE));
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
 		}
 		finally
 		{
 			Application.logMessageReceived -= log;
 			Time.timeScale = 1f;
-			// The quest screen's load releases the stage; here the test does.
+			// The quest screen's load releases the stage; here the test does. The win levelled the
+			// account up, so the tests after this one get a new account as they would at the start.
 			if (stage != null) G.taskScheduler.ReleaseTask(stage);
 			Engine.RunFrame();
+			SignInWithCommonData();
 		}
+	}
+
+	[Fact]
+	public void ACharactersWeaponsLoadOncePerModel()
+	{
+		BattleTests.SignIn();
+		// A sword, a second sword of the same model (id/100) and a staff: the body holds each model once.
+		var loaded = new List<uint>();
+		bool done = false;
+		GameMainObject.GetInstance().StartCoroutine(Then(ViewLoadUtils.EquipMultipleWeapon(new GameObject("body"), new uint[] { 20480, 20481, 2101248 }, (model, l, r) => loaded.Add(model)), () => done = true));
+		Assert.True(Wait(() => done));
+		Assert.Equal(new uint[] { 204, 21012 }, loaded);
 	}
 }
