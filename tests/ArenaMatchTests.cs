@@ -1,17 +1,24 @@
-// Job 17, an arena match behind its screens: a free match queued and locked in on the game-server
+// Job 17, an arena match on its screens: a free match queued and locked in on the game-server
 // stand-in, the arena task joins its group on the battle server (stubs/GameServer) through the
-// program's own socket and protocol handling and takes in the two teams of the lock-in.
+// program's own socket and protocol handling, loads its field and battle panels, plays the entry,
+// takes the player's command for the first turn, plays the turn's end and, an obelisk broken, the
+// battle's end and its result panels.
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using LANRIVEX;
 using LANRIVEX.Api;
+using LANRIVEX.Controller;
 using LANRIVEX.Task;
 using LANRIVEX.Units;
+using UnityEngine;
 using Xunit;
 using static TestGame;
 
 public class ArenaMatchTests
 {
+	const BindingFlags Inner = BindingFlags.NonPublic | BindingFlags.Instance;
 	static readonly GameServer s_server = TestServer.Instance;
 
 	static void Send(ApiBase api)
@@ -42,48 +49,93 @@ public class ArenaMatchTests
 		return match.ApiResponse.Value.QueueInfo;
 	}
 
+	/// <summary>The arena task as the quest screen's ChangeArenaTask makes it, joining the scheduler as the load task adds it.</summary>
+	static ArenaTask Start(QueueInfo info)
+	{
+		var task = new ArenaTask((ushort)info.MasterArenaId, false, new StageChangeArgs(info, false));
+		G.taskScheduler.AddTask(task, 50);
+		return task;
+	}
+
+	/// <summary>The phase the stage's battle is in.</summary>
+	static string Phase(StageTaskBase stage)
+	{
+		if (stage.m_battle == null) return null;
+		object battle = typeof(PhaseController).GetField("m_phase", Inner).GetValue(stage.m_battle);
+		var phases = (IList)battle.GetType().BaseType.GetField("m_phase", Inner).GetValue(battle);
+		int index = (int)battle.GetType().BaseType.GetField("m_currentPhaseIndex", Inner).GetValue(battle);
+		return phases[index].GetType().Name;
+	}
+
+	/// <summary>A part of the result panel on screen, or null while that panel is not.</summary>
+	static T Part<TPanel, T>(string path) where TPanel : Component where T : Component
+	{
+		var panel = Object.FindObjectOfType<TPanel>();
+		return panel == null ? null : panel.transform.Find(path).GetComponent<T>();
+	}
+
 	[Fact]
-	public void TheArenaTaskJoinsItsGroupWithTheTeamsOfTheLockIn()
+	public void AJoinToAnotherPlayersGroupStopsInItsLoadError()
 	{
 		QueueInfo others = LockIn();
-		QueueInfo mine = LockIn();
-		FieldInfo loadState = typeof(StageTaskBase).GetField("m_loadState", BindingFlags.NonPublic | BindingFlags.Instance);
-
-		// The arena task joins the scheduler as the load task adds it, so the socket's connection
-		// events reach it; each frame pushes its load on and ticks its socket. Past the table load,
-		// which needs the scene, it connects to the queue's address and joins the group, and the
-		// join's teams are taken in.
-		System.Func<QueueInfo, ArenaTask> join = info =>
-		{
-			var task = new ArenaTask((ushort)info.MasterArenaId, false, new StageChangeArgs(info, false));
-			G.taskScheduler.AddTask(task, 50);
-			Assert.True(RunUntil(() => G.g_stageTask == task, 10));
-			loadState.SetValue(task, eSTAGELOADSTATE.WAITING_REQUEST_SERVER_CONNECT);
-			Assert.True(Wait(() =>
-			{
-				var now = (eSTAGELOADSTATE)loadState.GetValue(task);
-				return now == eSTAGELOADSTATE.WAITING_LOAD_HIERARCHIE || now == eSTAGELOADSTATE.LOAD_ERROR;
-			}));
-			return task;
-		};
-
-		// Joining another player's group: no team holds the player, and the load stops in error.
-		ArenaTask refused = join(others);
-		Assert.Equal(eSTAGELOADSTATE.LOAD_ERROR, loadState.GetValue(refused));
+		LockIn();
+		ArenaTask refused = Start(others);
+		FieldInfo loadState = typeof(StageTaskBase).GetField("m_loadState", Inner);
+		Assert.True(Wait(() => (eSTAGELOADSTATE)loadState.GetValue(refused) == eSTAGELOADSTATE.LOAD_ERROR));
 		Assert.Equal(eTEAM.NONE, refused.GetMyTeamID());
 		G.taskScheduler.ReleaseTask(refused);
-		UnityEngine.Engine.RunFrame();
+		Engine.RunFrame();
+	}
 
-		ArenaTask arena = join(mine);
-		Assert.Equal(eSTAGELOADSTATE.WAITING_LOAD_HIERARCHIE, loadState.GetValue(arena));
-		Assert.Equal(eTEAM.A, arena.GetMyTeamID());
-		Assert.Equal(eTEAM.B, arena.GetEnemyTeamID());
-		var teams = (Dictionary<eTEAM, TeamInfo>)typeof(ArenaTask).GetField("Teams", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(arena);
-		Assert.Equal(eLANETYPE.CENTER, teams[eTEAM.A].Mine.userinfo.lane);
-		Assert.True(teams[eTEAM.A].Members[eLANETYPE.LEFT].userinfo.isNpc);
-		Assert.All(teams[eTEAM.B].Members.Values, p => Assert.True(p.userinfo.isNpc));
-		Assert.Equal(3, teams[eTEAM.A].Mine.characters.Count);
-		G.taskScheduler.ReleaseTask(arena);
-		UnityEngine.Engine.RunFrame();
+	[Fact]
+	public void AnArenaMatchPlaysItsTurnOnItsScreensAndEndsInItsResult()
+	{
+		var errors = new List<string>();
+		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + stack); };
+		uint obeliskHp = s_server.ArenaObeliskHp;
+		// Obelisks one skill breaks: the match ends with its first turn.
+		s_server.ArenaObeliskHp = 100;
+		ArenaTask arena = Start(LockIn());
+		Application.logMessageReceived += log;
+		try
+		{
+			// The join's teams, the field and panels, the entry, then the first turn's command input.
+			Assert.True(Wait(() => errors.Count > 0 || Phase(arena) == "ArenaCommandSelect", 60), Phase(arena) + " " + arena.m_stageState + " " + arena.m_directionState);
+			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
+			Assert.Equal(eTEAM.A, arena.GetMyTeamID());
+			Assert.All(arena.GetEnemyTeam().Members.Values, p => Assert.True(p.userinfo.isNpc));
+			PlayerController mine = arena.GetMyPlayerController();
+			Assert.Equal(eLANETYPE.CENTER, mine.userinfo.lane);
+
+			// The first character's dealt card, then the decision.
+			byte caster = mine.characters.Keys.First();
+			SkillButtonComponent card = Object.FindObjectsOfType<SkillButtonComponent>().First(b => b.LocalNpcID == caster && b.Position == Damage.eSKILL_POSITION.LEFT);
+			card.transform.Find("button0").SendMessage("OnClick");
+			Object.FindObjectOfType<PnlCommandInputComponent>().transform.Find("list1/button0").SendMessage("OnClick");
+			Assert.Equal(eSKILLBUTTONSTATE.DECIDED, arena.m_CurrentTurnInfo.m_SkillButtonState);
+
+			// The turn's end: the player's skill, first in lane order, breaks the enemy obelisk and
+			// nothing reaches the player's; the battle's end plays the judgement and the win.
+			Assert.True(Wait(() => errors.Count > 0 || arena.m_stageState == eSTAGESTATE.WAITING_FOR_RESULT_ARENA_RESPONSE, 90), Phase(arena) + " " + arena.m_stageState + " " + arena.m_directionState);
+			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
+			Assert.Equal(eSTAGERESULT.WIN, arena.m_stageResult);
+			Assert.Equal(0u, arena.m_units[arena.GetEnemyObelisk()].Param.Hp);
+			Assert.Equal(100u, arena.m_units[arena.GetFriendObelisk()].Param.Hp);
+
+			// The result panels: the win (perfect: the obelisk broken), the rate the server recorded for it, the points' boxes.
+			Assert.True(Wait(() => Part<ArenaBattleResultWinLoseComponent, UILabel>("Lbl_title")?.text == "パーフェクト勝利"));
+			Assert.True(Wait(() => Part<ArenaBattleResultRateComponent, UILabel>("Lbl_rate")?.text == "1,520"));
+			Assert.True(Wait(() => Part<ArenaBattleResultRewardComponent, Transform>("Btn_ok")?.gameObject.activeInHierarchy == true, 30));
+			Part<ArenaBattleResultRewardComponent, Transform>("Btn_ok").SendMessage("OnClick");
+			Assert.True(Wait(() => errors.Count > 0 || arena.m_stageState == eSTAGESTATE.NONE, 30), arena.m_stageState.ToString());
+			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
+		}
+		finally
+		{
+			Application.logMessageReceived -= log;
+			s_server.ArenaObeliskHp = obeliskHp;
+			G.taskScheduler.ReleaseTask(arena);
+			Engine.RunFrame();
+		}
 	}
 }
