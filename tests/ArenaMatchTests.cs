@@ -107,11 +107,15 @@ public class ArenaMatchTests
 			PlayerController mine = arena.GetMyPlayerController();
 			Assert.Equal(eLANETYPE.CENTER, mine.userinfo.lane);
 
-			// The first character's dealt card, then the decision.
+			// Deciding before any card is chosen is refused; then the first character's dealt card
+			// and the decision.
+			Transform decide = Object.FindObjectOfType<PnlCommandInputComponent>().transform.Find("list1/button0");
+			decide.SendMessage("OnClick");
+			Assert.Equal(eSKILLBUTTONSTATE.NONE, arena.m_CurrentTurnInfo.m_SkillButtonState);
 			byte caster = mine.characters.Keys.First();
 			SkillButtonComponent card = Object.FindObjectsOfType<SkillButtonComponent>().First(b => b.LocalNpcID == caster && b.Position == Damage.eSKILL_POSITION.LEFT);
 			card.transform.Find("button0").SendMessage("OnClick");
-			Object.FindObjectOfType<PnlCommandInputComponent>().transform.Find("list1/button0").SendMessage("OnClick");
+			decide.SendMessage("OnClick");
 			Assert.Equal(eSKILLBUTTONSTATE.DECIDED, arena.m_CurrentTurnInfo.m_SkillButtonState);
 
 			// The turn's end: the player's skill, first in lane order, breaks the enemy obelisk and
