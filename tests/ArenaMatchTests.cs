@@ -142,4 +142,37 @@ public class ArenaMatchTests
 			Engine.RunFrame();
 		}
 	}
+
+	[Fact]
+	public void AnArenaTurnWithNoObeliskBrokenGoesOnToTheNextTurn()
+	{
+		var errors = new List<string>();
+		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + stack); };
+		ArenaTask arena = Start(LockIn());
+		Application.logMessageReceived += log;
+		try
+		{
+			Assert.True(Wait(() => errors.Count > 0 || Phase(arena) == "ArenaCommandSelect", 60), Phase(arena) + " " + arena.m_stageState);
+			PlayerController mine = arena.GetMyPlayerController();
+			byte caster = mine.characters.Keys.First();
+			arena.OnPushCommand(caster, Damage.eSKILL_POSITION.LEFT);
+			arena.OnPushCommandDecided();
+			UnitModel enemyObelisk = arena.m_units[arena.GetEnemyObelisk()];
+			uint before = enemyObelisk.Param.Hp;
+
+			// Both obelisks stand after the turn's end: the next turn starts, with the hp the
+			// server's next turn gives the obelisk the players hit.
+			Assert.True(Wait(() => errors.Count > 0 || (arena.m_CurrentTurnInfo.m_CurrentTurn == 2 && Phase(arena) == "ArenaCommandSelect"), 90), Phase(arena) + " " + arena.m_stageState + " turn " + arena.m_CurrentTurnInfo.m_CurrentTurn);
+			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
+			Assert.Equal(eSTAGESTATE.PLAYING, arena.m_stageState);
+			Assert.True(enemyObelisk.Param.Hp < before);
+			Assert.Equal(eSKILLBUTTONSTATE.NONE, arena.m_CurrentTurnInfo.m_SkillButtonState);
+		}
+		finally
+		{
+			Application.logMessageReceived -= log;
+			G.taskScheduler.ReleaseTask(arena);
+			Engine.RunFrame();
+		}
+	}
 }

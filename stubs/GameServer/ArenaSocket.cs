@@ -186,7 +186,6 @@ public partial class GameServer
 				if (reader.ReadByte() != room.Turn) return;
 				seat.Ready = true;
 				if (room.Players.Any(s => !s.Ready)) return;
-				room.Turn++;
 				StartArenaTurn(room);
 				break;
 		}
@@ -341,5 +340,7 @@ public partial class GameServer
 				WriteHand(w, player);
 			});
 		}
+		// The players say they are ready for the turn the push names.
+		room.Turn++;
 	}
 }
