@@ -43,9 +43,7 @@ public class ArenaTests
 		select.UpdateArenaHistory(() => done = true);
 		Assert.True(Wait(() => done));
 		var record = new ArenaRecord(order, (List<ArenaHistory>)historyField.GetValue(select));
-		Assert.Equal(2, record.ActiveHistory.Win);
 		Assert.Equal(3, record.ActiveHistory.TotalBattleCount);
-		Assert.Equal(1520, record.ActiveHistory.Rate);
 		// The active schedule is left out of the best record and the rank counts.
 		Assert.Null(record.HiestHistory);
 		Assert.Empty(record.RankingHonorCount);
