@@ -52,40 +52,55 @@ public class ArenaTests
 	[Fact]
 	public void TheArenaTopOpensAndItsRecordShowsTheActiveHistory()
 	{
-		// What the lobby has in place before its footer opens the arena: the user's area info
-		// (leader and arena rate), the characters' models, and the level icons the title reads.
+		// A player past the tutorial, with the arena unlocked (feature 23), in the quest lobby as the
+		// footer's quest button takes it there.
 		SignInWithCommonData();
-		bool done = false;
-		G.ItemInventory.UpdateInventory((items, type) => done = true);
-		Assert.True(Wait(() => done));
-		done = false;
-		new ApiGetCharacterInfoForEquipmentList().Request(characters => done = true);
-		Assert.True(Wait(() => done));
-		done = false;
-		new RequestAreaInfo(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true, null);
-		Assert.True(Wait(() => done && G.cachedObjectManager.MyCharacters.TrueForAll(m => m.State == LANRIVEX.Units.eUNITSTATE.WAITING)));
-		done = false;
-		G.dataloadManager.StartCoroutine(Then(G.GetAssetBundleManager().LoadAssetBundle("level_icons.unity3d"), () => done = true));
-		Assert.True(Wait(() => done));
-		s_server.AddArenaResult(C.loginCode, true);
-		s_server.AddArenaResult(C.loginCode, false);
+		s_server.UnlockedFeatures.Add(23);
+		try
+		{
+			// The area info the login task asks after sign-in: the user's leader and unlocked features.
+			bool done = false;
+			new RequestAreaInfo(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true, null);
+			Assert.True(Wait(() => done));
+			// The player's characters and their models, as the start's bundle step readies them.
+			done = false;
+			G.dataloadManager.StartCoroutine(Then(G.GetAssetBundleManager().RequestMyCharacterAssetBundles(), () => done = true));
+			Assert.True(Wait(() => done && G.cachedObjectManager.MyCharacters.TrueForAll(m => m.State == LANRIVEX.Units.eUNITSTATE.WAITING)));
+			s_server.AddArenaResult(C.loginCode, true);
+			s_server.AddArenaResult(C.loginCode, false);
+			foreach (G.eTUTORIALFLAG flag in new[] { G.eTUTORIALFLAG.BATTLE, G.eTUTORIALFLAG.QUEST_TO_CHARACTER, G.eTUTORIALFLAG.AUTO_EQUIP, G.eTUTORIALFLAG.QUEST_TO_TRAINING })
+			{
+				G.TutorialFlagControl.SetVisited(flag);
+			}
+			G.taskScheduler.AddTask(new LoadTask(), 50);
+			G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
+			HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(G.taskScheduler.GetTask(TaskType.TitleTask)));
+			Engine.RunFrames(2);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToQuest, null);
+			LobbyScreenComponent lobby = null;
+			FieldInfo state = typeof(QuestTask).GetField("m_State", BindingFlags.NonPublic | BindingFlags.Instance);
+			Assert.True(Wait(() => (lobby = Object.FindObjectOfType<LobbyScreenComponent>()) != null && lobby.IsOpened
+				&& state.GetValue(G.taskScheduler.GetTask(TaskType.QuestTask)).ToString() == "START"));
 
-		var select = new ArenaSelectController();
-		select.Initialize(GameMainObject.GetInstance().m_UIManager);
-		done = false;
-		select.ArenaListUpdateAndOpenArenaTop(() => done = true);
-		Assert.True(Wait(() => done));
-		var top = (ArenaTopComponent)typeof(ArenaSelectController).GetField("arenaTopComponent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(select);
-		Assert.Equal(G.UserInfo.username, top.transform.Find("Grp_playerDetail/Lbl_name").GetComponent<UILabel>().text);
-		Assert.True(top.transform.Find("Grp_arenaTitle/Grp_open").gameObject.activeSelf);
+			// Its open tween ended, the footer's arena button opens the arena top over the lobby.
+			Object.FindObjectOfType<FooterViewComponent>().transform.Find("Btn_arena").SendMessage("OnClick");
+			ArenaTopComponent top = null;
+			Assert.True(Wait(() => (top = Object.FindObjectOfType<ArenaTopComponent>()) != null && top.transform.Find("Grp_playerModel").childCount > 0));
+			Assert.Equal(G.UserInfo.username, top.transform.Find("Grp_playerDetail/Lbl_name").GetComponent<UILabel>().text);
+			Assert.True(top.transform.Find("Grp_arenaTitle/Grp_open").gameObject.activeSelf);
 
-		// The player's record button closes the top and opens the record screen.
-		EventDelegate.Execute(top.transform.Find("Grp_playerDetail/Btn_record").GetComponent<UIButton>().onClick);
-		FieldInfo recordField = typeof(ArenaSelectController).GetField("arenaRecord", BindingFlags.NonPublic | BindingFlags.Instance);
-		Assert.True(Wait(() => recordField.GetValue(select) != null));
-		Transform now = ((ArenaRecordComponent)recordField.GetValue(select)).transform.Find("Grp_now");
-		Assert.Equal("1勝/2戦", now.Find("Lbl_winningCount").GetComponent<UILabel>().text);
-		Assert.Equal("1,500", now.Find("Lbl_rate").GetComponent<UILabel>().text);
-		Assert.Equal("-", ((ArenaRecordComponent)recordField.GetValue(select)).transform.Find("Grp_high/Lbl_rate").GetComponent<UILabel>().text);
+			// The player's record button closes the top and opens the record screen.
+			top.transform.Find("Grp_playerDetail/Btn_record").SendMessage("OnClick");
+			ArenaRecordComponent record = null;
+			Assert.True(Wait(() => (record = Object.FindObjectOfType<ArenaRecordComponent>()) != null));
+			Transform now = record.transform.Find("Grp_now");
+			Assert.Equal("1勝/2戦", now.Find("Lbl_winningCount").GetComponent<UILabel>().text);
+			Assert.Equal("1,500", now.Find("Lbl_rate").GetComponent<UILabel>().text);
+			Assert.Equal("-", record.transform.Find("Grp_high/Lbl_rate").GetComponent<UILabel>().text);
+		}
+		finally
+		{
+			s_server.UnlockedFeatures.Remove(23);
+		}
 	}
 }
