@@ -195,7 +195,8 @@ public class LobbyChatComponent : GameObjectListComponentBase {
     }
 
     public void CleanMessages() {
-        // chatGrid is never assigned in this class, so this relies on a subclass setting it.
-        chatGrid.CleanMessages();
+        foreach(ChatGridComponent grid in messageGridList.Values) {
+            grid.CleanMessages();
+        }
     }
 }

@@ -1,5 +1,5 @@
 // Job 17, an arena match on its screens: a free match queued and locked in on the game-server
-// stand-in, the arena task joins its group on the battle server (stubs/GameServer) through the
+// stand-in starts from the lobby as the arena menu starts it; the arena task joins its group on the battle server (stubs/GameServer) through the
 // program's own socket and protocol handling, loads its field and battle panels, plays the entry,
 // takes the player's command for the first turn, plays the turn's end and, an obelisk broken, the
 // battle's end and its result panels.
@@ -29,16 +29,9 @@ public class ArenaMatchTests
 		Assert.True(Wait(() => done));
 	}
 
-	/// <summary>
-	/// A new account's free match as the lobby and the arena menu make it: its characters listed,
-	/// queued, then matched; the queue locks in at once.
-	/// </summary>
+	/// <summary>A free match as the arena menu makes it: queued, then matched; the queue locks in at once.</summary>
 	static QueueInfo LockIn()
 	{
-		SignInWithCommonData();
-		bool listed = false;
-		G.ItemInventory.UpdateInventory((items, type) => listed = true);
-		Assert.True(Wait(() => listed));
 		int seconds = s_server.ArenaLockInSeconds;
 		s_server.ArenaLockInSeconds = 0;
 		Send(new ApiArenaQueue(new ArenaQueueRequest { MasterArenaId = 1, Type = Arena.MatchingType.Free }));
@@ -49,12 +42,27 @@ public class ArenaMatchTests
 		return match.ApiResponse.Value.QueueInfo;
 	}
 
-	/// <summary>The arena task as the quest screen's ChangeArenaTask makes it, joining the scheduler as the load task adds it.</summary>
-	static ArenaTask Start(QueueInfo info)
+	/// <summary>A new account's free match, its characters listed as the lobby lists them.</summary>
+	static QueueInfo SignInAndLockIn()
 	{
-		var task = new ArenaTask((ushort)info.MasterArenaId, false, new StageChangeArgs(info, false));
-		G.taskScheduler.AddTask(task, 50);
-		return task;
+		SignInWithCommonData();
+		bool listed = false;
+		G.ItemInventory.UpdateInventory((items, type) => listed = true);
+		Assert.True(Wait(() => listed));
+		return LockIn();
+	}
+
+	/// <summary>
+	/// From the lobby, the locked-in match starts as the arena menu starts it (QuestTask's arena
+	/// start: the arena task, loaded by the load task in the lobby's place).
+	/// </summary>
+	static ArenaTask StartFromLobby()
+	{
+		SignInWithCommonData();
+		ArenaTests.OpenLobby();
+		G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_ArenaStart, LockIn());
+		Assert.True(Wait(() => G.g_stageTask is ArenaTask && !G.taskScheduler.IsTask(TaskType.QuestTask)));
+		return (ArenaTask)G.g_stageTask;
 	}
 
 	/// <summary>The phase the stage's battle is in.</summary>
@@ -77,9 +85,10 @@ public class ArenaMatchTests
 	[Fact]
 	public void AJoinToAnotherPlayersGroupStopsInItsLoadError()
 	{
-		QueueInfo others = LockIn();
-		LockIn();
-		ArenaTask refused = Start(others);
+		QueueInfo others = SignInAndLockIn();
+		SignInAndLockIn();
+		var refused = new ArenaTask((ushort)others.MasterArenaId, false, new StageChangeArgs(others, false));
+		G.taskScheduler.AddTask(refused, 50);
 		FieldInfo loadState = typeof(StageTaskBase).GetField("m_loadState", Inner);
 		Assert.True(Wait(() => (eSTAGELOADSTATE)loadState.GetValue(refused) == eSTAGELOADSTATE.LOAD_ERROR));
 		Assert.Equal(eTEAM.NONE, refused.GetMyTeamID());
@@ -95,7 +104,7 @@ public class ArenaMatchTests
 		uint obeliskHp = s_server.ArenaObeliskHp;
 		// Obelisks one skill breaks: the match ends with its first turn.
 		s_server.ArenaObeliskHp = 100;
-		ArenaTask arena = Start(LockIn());
+		ArenaTask arena = StartFromLobby();
 		Application.logMessageReceived += log;
 		try
 		{
@@ -131,7 +140,8 @@ public class ArenaMatchTests
 			Assert.True(Wait(() => Part<ArenaBattleResultRateComponent, UILabel>("Lbl_rate")?.text == "1,520"));
 			Assert.True(Wait(() => Part<ArenaBattleResultRewardComponent, Transform>("Btn_ok")?.gameObject.activeInHierarchy == true, 30));
 			Part<ArenaBattleResultRewardComponent, Transform>("Btn_ok").SendMessage("OnClick");
-			Assert.True(Wait(() => errors.Count > 0 || arena.m_stageState == eSTAGESTATE.NONE, 30), arena.m_stageState.ToString());
+			// The match over, the load task takes the player back to the lobby.
+			Assert.True(Wait(() => errors.Count > 0 || (G.taskScheduler.IsTask(TaskType.QuestTask) && G.g_stageTask == null), 30), arena.m_stageState.ToString());
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
 		}
 		finally
@@ -148,7 +158,7 @@ public class ArenaMatchTests
 	{
 		var errors = new List<string>();
 		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + stack); };
-		ArenaTask arena = Start(LockIn());
+		ArenaTask arena = StartFromLobby();
 		Application.logMessageReceived += log;
 		try
 		{

@@ -49,40 +49,47 @@ public class ArenaTests
 		Assert.Empty(record.RankingHonorCount);
 	}
 
+	/// <summary>
+	/// A signed-in player past the tutorial goes to the quest lobby as the footer's quest button
+	/// takes it there, with what the start readies first: the area info the login task asks (leader,
+	/// unlocked features) and the characters' models. Returns when the lobby's open tween has ended.
+	/// </summary>
+	internal static void OpenLobby()
+	{
+		bool done = false;
+		new RequestAreaInfo(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true, null);
+		Assert.True(Wait(() => done));
+		done = false;
+		G.dataloadManager.StartCoroutine(Then(G.GetAssetBundleManager().RequestMyCharacterAssetBundles(), () => done = true));
+		Assert.True(Wait(() => done && G.cachedObjectManager.MyCharacters.TrueForAll(m => m.State == LANRIVEX.Units.eUNITSTATE.WAITING)));
+		foreach (G.eTUTORIALFLAG flag in new[] { G.eTUTORIALFLAG.BATTLE, G.eTUTORIALFLAG.QUEST_TO_CHARACTER, G.eTUTORIALFLAG.AUTO_EQUIP, G.eTUTORIALFLAG.QUEST_TO_TRAINING })
+		{
+			G.TutorialFlagControl.SetVisited(flag);
+		}
+		G.taskScheduler.AddTask(new LoadTask(), 50);
+		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
+		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(G.taskScheduler.GetTask(TaskType.TitleTask)));
+		Engine.RunFrames(2);
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToQuest, null);
+		LobbyScreenComponent lobby = null;
+		FieldInfo state = typeof(QuestTask).GetField("m_State", BindingFlags.NonPublic | BindingFlags.Instance);
+		Assert.True(Wait(() => (lobby = Object.FindObjectOfType<LobbyScreenComponent>()) != null && lobby.IsOpened
+			&& state.GetValue(G.taskScheduler.GetTask(TaskType.QuestTask)).ToString() == "START"));
+	}
+
 	[Fact]
 	public void TheArenaTopOpensAndItsRecordShowsTheActiveHistory()
 	{
-		// A player past the tutorial, with the arena unlocked (feature 23), in the quest lobby as the
-		// footer's quest button takes it there.
+		// A player with the arena unlocked (feature 23) in the quest lobby.
 		SignInWithCommonData();
 		s_server.UnlockedFeatures.Add(23);
 		try
 		{
-			// The area info the login task asks after sign-in: the user's leader and unlocked features.
-			bool done = false;
-			new RequestAreaInfo(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true, null);
-			Assert.True(Wait(() => done));
-			// The player's characters and their models, as the start's bundle step readies them.
-			done = false;
-			G.dataloadManager.StartCoroutine(Then(G.GetAssetBundleManager().RequestMyCharacterAssetBundles(), () => done = true));
-			Assert.True(Wait(() => done && G.cachedObjectManager.MyCharacters.TrueForAll(m => m.State == LANRIVEX.Units.eUNITSTATE.WAITING)));
+			OpenLobby();
 			s_server.AddArenaResult(C.loginCode, true);
 			s_server.AddArenaResult(C.loginCode, false);
-			foreach (G.eTUTORIALFLAG flag in new[] { G.eTUTORIALFLAG.BATTLE, G.eTUTORIALFLAG.QUEST_TO_CHARACTER, G.eTUTORIALFLAG.AUTO_EQUIP, G.eTUTORIALFLAG.QUEST_TO_TRAINING })
-			{
-				G.TutorialFlagControl.SetVisited(flag);
-			}
-			G.taskScheduler.AddTask(new LoadTask(), 50);
-			G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
-			HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(G.taskScheduler.GetTask(TaskType.TitleTask)));
-			Engine.RunFrames(2);
-			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToQuest, null);
-			LobbyScreenComponent lobby = null;
-			FieldInfo state = typeof(QuestTask).GetField("m_State", BindingFlags.NonPublic | BindingFlags.Instance);
-			Assert.True(Wait(() => (lobby = Object.FindObjectOfType<LobbyScreenComponent>()) != null && lobby.IsOpened
-				&& state.GetValue(G.taskScheduler.GetTask(TaskType.QuestTask)).ToString() == "START"));
 
-			// Its open tween ended, the footer's arena button opens the arena top over the lobby.
+			// The footer's arena button opens the arena top over the lobby.
 			Object.FindObjectOfType<FooterViewComponent>().transform.Find("Btn_arena").SendMessage("OnClick");
 			ArenaTopComponent top = null;
 			Assert.True(Wait(() => (top = Object.FindObjectOfType<ArenaTopComponent>()) != null && top.transform.Find("Grp_playerModel").childCount > 0));
