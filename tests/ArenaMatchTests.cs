@@ -1,8 +1,9 @@
 // Job 17, an arena match on its screens: a free match queued and locked in on the game-server
-// stand-in starts from the lobby as the arena menu starts it; the arena task joins its group on the battle server (stubs/GameServer) through the
-// program's own socket and protocol handling, loads its field and battle panels, plays the entry,
-// takes the player's command for the first turn, plays the turn's end and, an obelisk broken, the
-// battle's end and its result panels.
+// stand-in starts from the lobby as the arena menu starts it; the arena task joins its group on the
+// battle server (stubs/GameServer) through the program's own socket and protocol handling, loads its
+// field and battle panels, plays the entry, takes the player's command for the first turn, plays the
+// turn's end and, an obelisk broken, the battle's end, its result panels and the way back to the
+// lobby; with both obelisks standing, the next turn.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
