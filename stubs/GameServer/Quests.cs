@@ -13,7 +13,6 @@ public partial class GameServer
 		public int Exp;
 		public int Gold = 1000;
 		public int Stamina = 10;
-		public int FreeStone;
 		public Dictionary<int, int> Stages = new Dictionary<int, int> { { 1001, 0 } };
 		public List<ActiveMission> Missions = new List<ActiveMission>();
 		public Dictionary<int, int> StackedItems = new Dictionary<int, int>();
@@ -89,7 +88,7 @@ public partial class GameServer
 			{ "gold", p.Gold },
 			{ "stamina", new Dictionary<string, object> { { "value", p.Stamina }, { "updated_at", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() } } },
 			{ "leader_job_code", 1 },
-			{ "stones", new Dictionary<string, object> { { "free_stone", p.FreeStone }, { "charged_stones", new List<object>() } } },
+			{ "stones", StonesMap(SignedInUser(request)) },
 			{ "item_limit_count", 100 },
 		};
 		return new Dictionary<string, object>

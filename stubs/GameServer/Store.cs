@@ -46,10 +46,11 @@ public partial class GameServer
 		public int Remaining = -1;
 	}
 
-	/// <summary>Draws, products and lineups on offer; tests may change them before the first call.</summary>
+	/// <summary>Draws, products and lineups on offer; tests may change them before the first call. A stone
+	/// draw gives rare (R) items and up: the client plays no result for a lesser one.</summary>
 	public readonly List<Gacha> Gachas = new List<Gacha>
 	{
-		new Gacha { Id = 1, GachaType = 1, ViewType = 1, Price = 5, Pool = { 4096, 8192, 12288 } },
+		new Gacha { Id = 1, GachaType = 1, ViewType = 1, Price = 5, Pool = { 4096, 16384 } },
 	};
 	public readonly List<StoneProduct> Products = new List<StoneProduct>
 	{

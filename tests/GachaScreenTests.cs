@@ -1,0 +1,90 @@
+// Job 11, the gacha screens: the top opened from the home footer's gacha button lists the draws the
+// game server answers, and a draw started from the screen's own button pays its stones and plays the result.
+using System.Collections.Generic;
+using System.Linq;
+using LANRIVEX.Task;
+using UnityEngine;
+using Xunit;
+
+public class GachaScreenTests : System.IDisposable
+{
+	readonly List<string> m_exceptions = new List<string>();
+	readonly Application.LogCallback m_onLog;
+
+	public GachaScreenTests()
+	{
+		m_onLog = (text, stack, type) => { System.IO.File.AppendAllText("/tmp/g2/log.txt", type + ": " + text + "\n"); if (type == LogType.Exception) m_exceptions.Add(text + "\n" + stack); };
+		Application.logMessageReceived += m_onLog;
+	}
+
+	public void Dispose()
+	{
+		Application.logMessageReceived -= m_onLog;
+		Engine.Reset();
+	}
+
+	/// <summary>The active part at the path under the part found by its name ("Grp_x/Btn_y").</summary>
+	static Transform Part(string path)
+	{
+		string[] names = path.Split(new[] { '/' }, 2);
+		GameObject go = GameObject.Find(names[0]);
+		Transform t = go == null || names.Length == 1 ? (go == null ? null : go.transform) : go.transform.Find(names[1]);
+		return t != null && t.gameObject.activeInHierarchy ? t : null;
+	}
+
+	static void Press(string name)
+	{
+		Part(name).SendMessage("OnClick");
+	}
+
+	[Fact]
+	public void TheTopListsTheDrawsAndItsButtonDrawsALotForStones()
+	{
+		TestGame.SignInWithCommonData();
+		string me = G.UserInfo.FriendCode;
+		TestServer.Instance.AddFreeStones(me, 10);
+		// The startup bundle list, as StartupBundleTask loads it after the sign-in; the gacha asks its pc_ bundles.
+		bool listed = false;
+		G.dataloadManager.StartCoroutine(TestGame.Then(G.dataloadManager.LoadStartupBundleList(), () => listed = true));
+		Assert.True(TestGame.Wait(() => listed));
+		var title = G.taskScheduler.GetTask(TaskType.TitleTask);
+		G.taskScheduler.AddTask(new LoadTask(), 50);
+		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
+		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
+		// The lobby's area info: the player's stones and item limit.
+		bool loaded = false;
+		new RequestAreaInfo(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.LOBBY, () => loaded = true, null);
+		Assert.True(TestGame.Wait(() => loaded));
+
+		// The footer's gacha button opens the top over the draws gacha/list answers: one draw of 5 stones.
+		Press("Grp_footer/Btn_gacha");
+		Assert.True(TestGame.Wait(() => Part("Grp_banner") != null));
+		Engine.RunFrames(5);
+		Assert.Equal("10", Part("Grp_consumeItem").Find("Lbl_count").GetComponent<UILabel>().text);
+		Assert.Equal("5", Part("Btn_single").Find("Lbl_price").GetComponent<UILabel>().text);
+		Assert.Equal("2", Part("Btn_single").Find("Grp_count/Lbl_count").GetComponent<UILabel>().text);
+		Assert.True(Part("Btn_single").GetComponent<UIButton>().isEnabled);
+
+		// The single draw asks first; its OK draws one lot for 5 stones, and the result plays.
+		Press("Btn_single");
+		Engine.RunFrames(2);
+		Press("Grp_modal/Grp_buttons2/Btn_1");
+		Assert.True(TestGame.Wait(() => G.UserInfo.stone.free_stone == 5));
+		Assert.Equal(5, TestServer.Instance.FreeStones(me));
+		// Each tap moves the result on: the start, the goddess, the item shown by name, then the list of what was drawn.
+		string shown = null;
+		Assert.True(TestGame.Wait(() =>
+		{
+			if (Part("Lbl_itemName") != null) shown = Part("Lbl_itemName").GetComponent<UILabel>().text;
+			if (Part("Btn_screen") != null) Press("Btn_screen");
+			return Part("Grid_items").Cast<Transform>().Count(icon => icon.gameObject.activeSelf) == 1;
+		}));
+		Assert.Equal(G.ItemInventory.Inventory.Single().Master.name_str_id, shown);
+
+		// Closing the list reloads the draws and the top shows again with the stones left.
+		Press("Btn_close");
+		Assert.True(TestGame.Wait(() => Part("Grp_consumeItem/Lbl_count").GetComponent<UILabel>().text == "5"));
+		Assert.Equal("1", Part("Btn_single/Grp_count/Lbl_count").GetComponent<UILabel>().text);
+		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
+	}
+}
