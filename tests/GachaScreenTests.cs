@@ -13,7 +13,7 @@ public class GachaScreenTests : System.IDisposable
 
 	public GachaScreenTests()
 	{
-		m_onLog = (text, stack, type) => { System.IO.File.AppendAllText("/tmp/g2/log.txt", type + ": " + text + "\n"); if (type == LogType.Exception) m_exceptions.Add(text + "\n" + stack); };
+		m_onLog = (text, stack, type) => { if (type == LogType.Exception) m_exceptions.Add(text + "\n" + stack); };
 		Application.logMessageReceived += m_onLog;
 	}
 
@@ -43,16 +43,20 @@ public class GachaScreenTests : System.IDisposable
 		TestGame.SignInWithCommonData();
 		string me = G.UserInfo.FriendCode;
 		TestServer.Instance.AddFreeStones(me, 10);
-		// The startup bundle list, as StartupBundleTask loads it after the sign-in; the gacha asks its pc_ bundles.
-		bool listed = false;
-		G.dataloadManager.StartCoroutine(TestGame.Then(G.dataloadManager.LoadStartupBundleList(), () => listed = true));
-		Assert.True(TestGame.Wait(() => listed));
+		// As StartupBundleTask goes on after the sign-in: the startup bundle list (the gacha asks its pc_
+		// bundles), then the player's items and characters (the icons of the draw's result read them).
+		bool loaded = false;
+		G.dataloadManager.StartCoroutine(TestGame.Then(G.dataloadManager.LoadStartupBundleList(), () => loaded = true));
+		Assert.True(TestGame.Wait(() => loaded));
+		loaded = false;
+		G.dataloadManager.StartCoroutine(TestGame.Then(G.GetAssetBundleManager().RequestMyCharacterAssetBundles(), () => loaded = true));
+		Assert.True(TestGame.Wait(() => loaded));
 		var title = G.taskScheduler.GetTask(TaskType.TitleTask);
 		G.taskScheduler.AddTask(new LoadTask(), 50);
 		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
 		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
 		// The lobby's area info: the player's stones and item limit.
-		bool loaded = false;
+		loaded = false;
 		new RequestAreaInfo(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.LOBBY, () => loaded = true, null);
 		Assert.True(TestGame.Wait(() => loaded));
 
@@ -66,6 +70,7 @@ public class GachaScreenTests : System.IDisposable
 		Assert.True(Part("Btn_single").GetComponent<UIButton>().isEnabled);
 
 		// The single draw asks first; its OK draws one lot for 5 stones, and the result plays.
+		var owned = G.ItemInventory.Inventory.Select(item => item.Id).ToList();
 		Press("Btn_single");
 		Engine.RunFrames(2);
 		Press("Grp_modal/Grp_buttons2/Btn_1");
@@ -79,10 +84,10 @@ public class GachaScreenTests : System.IDisposable
 			if (Part("Btn_screen") != null) Press("Btn_screen");
 			return Part("Grid_items").Cast<Transform>().Count(icon => icon.gameObject.activeSelf) == 1;
 		}));
-		Assert.Equal(G.ItemInventory.Inventory.Single().Master.name_str_id, shown);
+		Assert.Equal(G.ItemInventory.Inventory.Single(item => !owned.Contains(item.Id)).Master.name_str_id, shown);
 
 		// Closing the list reloads the draws and the top shows again with the stones left.
-		Press("Btn_close");
+		Press("Btn_closeResult");
 		Assert.True(TestGame.Wait(() => Part("Grp_consumeItem/Lbl_count").GetComponent<UILabel>().text == "5"));
 		Assert.Equal("1", Part("Btn_single/Grp_count/Lbl_count").GetComponent<UILabel>().text);
 		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
