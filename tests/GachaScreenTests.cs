@@ -37,12 +37,15 @@ public class GachaScreenTests : System.IDisposable
 		Part(name).SendMessage("OnClick");
 	}
 
-	[Fact]
-	public void TheTopListsTheDrawsAndItsButtonDrawsALotForStones()
+	/// <summary>
+	/// The home as the sign-in opens it, with the player's stones given on the server; then the footer's
+	/// gacha button, and frames until the top's banner shows.
+	/// </summary>
+	static string OpenGachaTop(int stones)
 	{
 		TestGame.SignInWithCommonData();
 		string me = G.UserInfo.FriendCode;
-		TestServer.Instance.AddFreeStones(me, 10);
+		TestServer.Instance.AddFreeStones(me, stones);
 		// As StartupBundleTask goes on after the sign-in: the startup bundle list (the gacha asks its pc_
 		// bundles), then the player's items and characters (the icons of the draw's result read them).
 		bool loaded = false;
@@ -60,13 +63,20 @@ public class GachaScreenTests : System.IDisposable
 		new RequestAreaInfo(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.LOBBY, () => loaded = true, null);
 		Assert.True(TestGame.Wait(() => loaded));
 
-		// The footer's gacha button opens the top over the draws gacha/list answers: one draw of 5 stones.
 		Press("Grp_footer/Btn_gacha");
 		Assert.True(TestGame.Wait(() => Part("Grp_banner") != null));
 		Engine.RunFrames(5);
-		Assert.Equal("10", Part("Grp_consumeItem").Find("Lbl_count").GetComponent<UILabel>().text);
-		Assert.Equal("5", Part("Btn_single").Find("Lbl_price").GetComponent<UILabel>().text);
-		Assert.Equal("2", Part("Btn_single").Find("Grp_count/Lbl_count").GetComponent<UILabel>().text);
+		return me;
+	}
+
+	[Fact]
+	public void TheTopListsTheDrawsAndItsButtonDrawsALotForStones()
+	{
+		// The footer's gacha button opens the top over the draws gacha/list answers: one draw of 5 stones.
+		string me = OpenGachaTop(10);
+		Assert.Equal("10", Part("Grp_consumeItem/Lbl_count").GetComponent<UILabel>().text);
+		Assert.Equal("5", Part("Btn_single/Lbl_price").GetComponent<UILabel>().text);
+		Assert.Equal("2", Part("Btn_single/Grp_count/Lbl_count").GetComponent<UILabel>().text);
 		Assert.True(Part("Btn_single").GetComponent<UIButton>().isEnabled);
 
 		// The single draw asks first; its OK draws one lot for 5 stones, and the result plays.
@@ -91,5 +101,25 @@ public class GachaScreenTests : System.IDisposable
 		Assert.True(TestGame.Wait(() => Part("Grp_consumeItem/Lbl_count").GetComponent<UILabel>().text == "5"));
 		Assert.Equal("1", Part("Btn_single/Grp_count/Lbl_count").GetComponent<UILabel>().text);
 		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
+	}
+
+	[Fact]
+	public void TheTopShowsTheItemsTheDrawFeatures()
+	{
+		GameServer.Gacha gacha = TestServer.Instance.Gachas.Single();
+		gacha.Pickup.Add(16384);
+		try
+		{
+			OpenGachaTop(0);
+			var featured = new LANRIVEX.Tables.Item(16384);
+			Assert.True(TestGame.Wait(() => Part("Grp_pickup/Lbl_name") != null && Part("Grp_pickup/Lbl_name").GetComponent<UILabel>().text == featured.name_str_id));
+			Assert.Equal(featured.atk.ToString(), Part("Grp_pickup/Lbl_attack").GetComponent<UILabel>().text);
+			Engine.RunFrames(30);
+			Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
+		}
+		finally
+		{
+			gacha.Pickup.Clear();
+		}
 	}
 }
