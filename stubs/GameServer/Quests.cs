@@ -79,6 +79,9 @@ public partial class GameServer
 	object AreaInfo(Request request)
 	{
 		Progress p = PlayerProgress(request);
+		// The stones the account holds (none where the progress is a player's without an account).
+		User user;
+		m_users.TryGetValue(request.Header("X-OSG-LOGIN-CODE") ?? string.Empty, out user);
 		var userInfo = new Dictionary<string, object>
 		{
 			{ "name", "Player" },
@@ -88,7 +91,7 @@ public partial class GameServer
 			{ "gold", p.Gold },
 			{ "stamina", new Dictionary<string, object> { { "value", p.Stamina }, { "updated_at", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() } } },
 			{ "leader_job_code", 1 },
-			{ "stones", StonesMap(SignedInUser(request)) },
+			{ "stones", StonesMap(user ?? new User()) },
 			{ "item_limit_count", 100 },
 		};
 		return new Dictionary<string, object>
