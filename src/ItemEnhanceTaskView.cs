@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ItemEnhanceTaskUI;
 using LANRIVEX.ItemUI;
+using LANRIVEX.Task;
 
 /// <summary>
 /// 強化画面のView: 状態ごとのパネル(ベース選択, 詳細, 素材選択, 演出, 結果)を開閉する
@@ -33,6 +34,9 @@ public class ItemEnhanceTaskView
 		var composition = uiManager.getGameObject(uiManager.addPanel(CompositionResultPrefabPath)).AddComponent<UICompositionResultController>();
 		animationPanel = uiManager.getGameObject(uiManager.addPanel(CommonSkipButtonPanelComponent.PrefabPath)).AddComponent<EnhanceAnimationPanelComponent>();
 		animationPanel.Initialize(composition);
+		// The movie's end (or its skip button) shows the result panel.
+		animationPanel.OnEndAnimation = () => G.taskScheduler.PostMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ShowResultPanel, null);
+		animationPanel.OnSkipAnimation = () => G.taskScheduler.PostMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SkipResultAnimationAndShowResultPanel, null);
 		resultPanel = uiManager.getGameObject(uiManager.addPanel(EnhanceResultPanelComponent.PrefabPath)).AddComponent<EnhanceResultPanelComponent>();
 
 		statePanels = new List<IItemEnhanceStatePanelComponent>() { mixBaseItemSelectPanel, detailPanel, selectMaterialPanel, animationPanel, resultPanel };

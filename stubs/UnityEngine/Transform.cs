@@ -24,6 +24,8 @@ namespace UnityEngine
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == m_parent) return;
+			// The engine refuses a parent that is the transform itself or one of its children (it logs why).
+			for (Transform t = p; t != null; t = t.m_parent) if (t == this) { Debug.LogError("Can't set the parent of " + name + " to itself or a child of it"); return; }
 			bool wasActive = gameObject.activeInHierarchy;
 			Vector3 pos = position; Quaternion rot = rotation;
 			if (m_parent != null) m_parent.m_children.Remove(this); else Engine.Roots.Remove(gameObject);
