@@ -36,22 +36,8 @@ public class ItemScreenTests : System.IDisposable
 	[Fact]
 	public void ABaseAndAMaterialPickedOnTheScreenAreEnhanced()
 	{
-		SignInWithCommonData();
-		Application.logMessageReceived += OnLog;
-		TestServer.Instance.RenewStartingKit(C.loginCode);
-		// The player's gold, the items and what each character wears, as the lobby and the character
-		// menu read them before the menu's enhance button.
-		bool listed = false;
-		G.ItemInventory.UpdateInventory((items, response) => new RequestAreaInfo(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.UNSUPPORTED,
-			() => new ApiGetCharacterInfoForEquipmentList().Request(characters => listed = true), null));
-		Check(Wait(() => listed));
-		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
-		G.taskScheduler.AddTask(new LoadTask(), 50);
-		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
-		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
-		Engine.RunFrames(2);
 		// A mission's enhance link: the screen opens on the base-item list.
-		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToCharacterEnhanceFromMission, null);
+		OpenFromHeaderFooter(HeaderFooterTask.MessageID_GoToCharacterEnhanceFromMission);
 		ItemEnhanceTask task = null;
 		Check(Wait(() => (task = G.taskScheduler.GetTask(TaskType.ItemEnhance) as ItemEnhanceTask) != null
 			&& Object.FindObjectsOfType<EnhanceBaseSelectItemIconComponent>().Any(icon => icon.currentItemInfo.MasterItemId == LongSword)));
@@ -95,12 +81,67 @@ public class ItemScreenTests : System.IDisposable
 		Check(m_exceptions.Count == 0);
 	}
 
+	[Fact]
+	public void AJewelPickedOnTheScreenIsEnhanced()
+	{
+		// The header/footer's jewel button: the base-item list first; a tap on the sword opens its jewels.
+		OpenFromHeaderFooter(HeaderFooterTask.MessageID_GoToJewelTop);
+		Check(Wait(() => Object.FindObjectsOfType<ItemIconComponent>().Any(icon => icon.currentItemInfo != null && icon.currentItemInfo.MasterItemId == LongSword)));
+		Tap(Object.FindObjectsOfType<ItemIconComponent>().First(icon => icon.currentItemInfo != null && icon.currentItemInfo.MasterItemId == LongSword));
+		Engine.RunFrames(5);
+
+		// The diamond in the jewel list, then the selected jewel's enhance button and the confirmation's.
+		Transform top = Object.FindObjectOfType<JewelEquipmentTopPanelComponent>().transform;
+		JewelIconComponent diamond = top.Find("Grp_list/Scroll_gem/Grid_gem").GetComponentsInChildren<JewelIconComponent>().First(icon => icon.currentInfo.MasterJewelId == 2);
+		diamond.gameObject.SendMessage("OnClick");
+		Engine.RunFrames(2);
+		Assert.Equal("1", JewelLevel(top, "Grp_item/Grp_selected/Grp_icon"));
+		top.Find("Grp_item/Grp_selected/Btn_enhance").gameObject.SendMessage("OnClick");
+		Transform confirm = Object.FindObjectOfType<ConfirmJewelEnhancementPanelComponent>().transform;
+		Assert.Equal("100", Label(confirm, "Lbl_cost"));
+		int enhanced = TestServer.Instance.Answered("jewel/enhance");
+		confirm.Find("Btn_enhance").gameObject.SendMessage("OnClick");
+		// The answer: the confirmation and the selected jewel show level 2, the gold paid.
+		Check(Wait(() => TestServer.Instance.Answered("jewel/enhance") == enhanced + 1 && JewelLevel(confirm, "Grp_jewel/Grp_icon") == "2"));
+		Assert.Equal("2", JewelLevel(top, "Grp_item/Grp_selected/Grp_icon"));
+		Assert.Equal((uint)TestServer.Instance.StartGold - 100, G.UserInfo.gold);
+		Check(m_exceptions.Count == 0);
+	}
+
+	/// <summary>
+	/// A signed-in player with the gold, items, jewels and characters' equipment the lobby and the
+	/// character menu read; the header/footer's message opens the screen.
+	/// </summary>
+	void OpenFromHeaderFooter(ushort message)
+	{
+		SignInWithCommonData();
+		Application.logMessageReceived += OnLog;
+		TestServer.Instance.RenewStartingKit(C.loginCode);
+		bool listed = false, jewels = false;
+		G.JewelInventory.UpdateInventory((list, response) => jewels = true);
+		G.ItemInventory.UpdateInventory((items, response) => new RequestAreaInfo(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.UNSUPPORTED,
+			() => new ApiGetCharacterInfoForEquipmentList().Request(characters => listed = true), null));
+		Check(Wait(() => listed && jewels));
+		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
+		G.taskScheduler.AddTask(new LoadTask(), 50);
+		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
+		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
+		Engine.RunFrames(2);
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, message, null);
+	}
+
 	/// <summary>A short tap as NGUI delivers it: pressed, then released a little later.</summary>
 	static void Tap(Component icon)
 	{
 		icon.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		Thread.Sleep(30);
 		icon.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>The level the jewel icon under the path shows.</summary>
+	static string JewelLevel(Transform panel, string path)
+	{
+		return Label(panel.Find(path).GetComponentInChildren<JewelIconComponent>().transform, "Lbl_level");
 	}
 
 	static string Label(Transform panel, string path)
