@@ -1,7 +1,7 @@
 // Jobs 8, 9 and 10 behind the expiry check: after sign-in, the character, item and jewel tasks and
 // models run against the game-server stand-in's starting kit (Items.cs) over HTTP, each with one
-// mistake the program itself checks for. The screens have no prefabs here, so where a task redraws
-// its lists after an answer, that answer is the last call of the test.
+// mistake the program itself checks for (the enhance and jewel enhance screens run in
+// ItemScreenTests). Where a task redraws its lists after an answer, that answer is the test's last call.
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX.Tables;

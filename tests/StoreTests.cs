@@ -1,7 +1,7 @@
-// Jobs 11, 12, 19 and 20 behind the expiry check: after the title's sign-in, the draw controller,
-// the store task and its buy and exchange routines, the option task's sound and profile panels and
-// its account link run against the game-server stand-in and the Android bridge stand-in, whose
-// billing SDK never pays and whose account SDK is not signed in.
+// Jobs 12 and 20 behind the expiry check: after the title's sign-in, the store task and its buy and
+// exchange routines and the option task's account link run against the game-server stand-in and
+// the Android bridge stand-in, whose billing SDK never pays and whose account SDK is not signed in
+// (the draw and the options run on their screens in GachaScreenTests and OptionScreenTests).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,32 +20,6 @@ public class StoreTests
 	static T Field<T>(object target, string name)
 	{
 		return (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
-	}
-
-	[Fact]
-	public void GachaListsItsDrawsAndALotIsPaidInStones()
-	{
-		SignInWithCommonData();
-		string me = G.UserInfo.FriendCode;
-		s_server.AddFreeStones(me, 10);
-		G.UserInfo.stone = new global::UserInfo.StoneInfo(10, 0, 0);
-		// The list and the pickups, as GachaTask's loading asks them.
-		var controller = new GachaController();
-		bool listed = false, failed = false;
-		GameMainObject.GetInstance().StartCoroutine(Then(controller.RequestActiveGachaList(() => failed = true), () => listed = true));
-		Assert.True(Wait(() => listed));
-		Assert.False(failed);
-		var groups = Field<List<IGachaViewData>>(controller, "contentInfoList");
-		var gacha = (GachaTypeGroupData)groups.Single();
-		Assert.Equal(1, gacha.GachaType);
-
-		// A single draw as its button starts it; the confirm dialog (a blank panel here) opens, and
-		// its OK draws as DrawGacha does: gacha/lot takes 5 stones and gives one item.
-		gacha.DrawingSingle();
-		var drawing = Field<GachaData>(controller, "drawingGachaInfo");
-		typeof(GachaController).GetMethod("DrawGacha", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, new object[] { drawing.Master, (byte)1 });
-		Assert.True(Wait(() => G.UserInfo.stone.free_stone == 5));
-		Assert.Equal(5, s_server.FreeStones(me));
 	}
 
 	[Fact]
@@ -112,48 +86,6 @@ public class StoreTests
 	static KeyValuePair<string, Type> Part(string name, Type component)
 	{
 		return new KeyValuePair<string, Type>(name, component);
-	}
-
-	[Fact]
-	public void OptionsChangeTheSoundVolumeAndTheCommentAndRefuseAnEmptyName()
-	{
-		SignInWithCommonData();
-		string me = G.UserInfo.FriendCode;
-		G.UserInfo.stone = new global::UserInfo.StoneInfo(0, 0, 0);
-		G.taskScheduler.AddTask(new OptionTask(), 50);
-		Engine.RunFrames(2);
-
-		// The sound panel's music slider writes the volume; the option task saves it.
-		var slider = new GameObject("slider").AddComponent<UISlider>();
-		var music = new GameObject("BGM_objectList").AddComponent<Art_GameObjectList>();
-		foreach (GameObject part in new[] { slider.gameObject, new GameObject("ico_off"), new GameObject("ico_on") }) music.GameObjectList.Add(new GameObjectData(part.name, part));
-		var sound = new GameObject("sound").AddComponent<Art_GameObjectList>();
-		var close = new GameObject("button0");
-		close.AddComponent<UIButton>();
-		foreach (GameObject part in new[] { music.gameObject, close }) sound.GameObjectList.Add(new GameObjectData(part.name, part));
-		sound.gameObject.AddComponent<OptionSoundComponent>();
-		slider.value = 0.3f;
-		float bgm = G.audioManager.ConvertLinearValueToDecibel(eVOLUME.BGM, 0.3f);
-		Assert.Equal(bgm, G.audioManager.GetVolume(eVOLUME.BGM));
-		G.taskScheduler.SendMessage(TaskType.OptionTask, OptionTask.MessageID_SaveSoundSettings, null);
-		Assert.Equal(bgm, LANRIVEX.Utils.TerminalStorageParamator.Load("BGMVolume", 0f));
-
-		// The profile panel: a blank name is put back without a call, a comment is sent.
-		var profile = Panel<OptionProfileComponent>(Part("button0", typeof(UIInput)), Part("button1", typeof(UIInput)), Part("button2", typeof(UIButton)),
-			Part("text2", typeof(UILabel)), Part("text3", typeof(UILabel)), Part("text4", typeof(UILabel)));
-		foreach (UIInput input in profile.GetComponentsInChildren<UIInput>()) input.label = input.gameObject.AddComponent<UILabel>();
-		Assert.True(Wait(() => profile.profile != null));
-		string name = s_server.Profile(me)[0];
-		UIInput nameInput = profile.CurrentGameObjectList.FindByName("button0").GetComponent<UIInput>();
-		nameInput.value = "   ";
-		nameInput.Submit();
-		Assert.Equal(G.UserInfo.username, nameInput.value);
-		UIInput commentInput = profile.CurrentGameObjectList.FindByName("button1").GetComponent<UIInput>();
-		commentInput.value = "hello there";
-		commentInput.Submit();
-		Assert.True(Wait(() => G.UserInfo.usercomment == "hello there"));
-		Assert.Equal("hello there", s_server.Profile(me)[1]);
-		Assert.Equal(name, s_server.Profile(me)[0]);
 	}
 
 	[Fact]
