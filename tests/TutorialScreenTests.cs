@@ -1,0 +1,75 @@
+// Job 5, the tutorial's first quest step on its screen: a new device's lobby (tutorial flags not
+// visited) opens the tutorial quest task, whose quest-to-character step shows its messages, waits
+// for taps and the clip's button, then marks its flag visited and opens the character menu.
+using System.Collections.Generic;
+using LANRIVEX.Task;
+using UnityEngine;
+using Xunit;
+using static TestGame;
+
+public class TutorialScreenTests : System.IDisposable
+{
+	readonly List<string> m_exceptions = new List<string>();
+
+	public void Dispose()
+	{
+		Application.logMessageReceived -= OnLog;
+		Engine.Reset();
+	}
+
+	void OnLog(string text, string stack, LogType type)
+	{
+		if (type == LogType.Exception) m_exceptions.Add(text + stack);
+	}
+
+	[Fact]
+	public void ANewPlayersLobbyShowsTheQuestToCharacterStepAndItsClipOpensTheCharacterMenu()
+	{
+		int saved = LANRIVEX.Utils.TerminalStorageParamator.Load("tutorial", 0);
+		try
+		{
+			SignInWithCommonData();
+			LANRIVEX.Utils.TerminalStorageParamator.Save("tutorial", 0);
+			TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
+			G.taskScheduler.AddTask(new LoadTask(), 50);
+			G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
+			HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
+			Application.logMessageReceived += OnLog;
+			Engine.RunFrames(2);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToQuest, null);
+			TutorialMessageComponent message = null;
+			Assert.True(Wait(() => (message = Object.FindObjectOfType<TutorialMessageComponent>()) != null), string.Join("\n", m_exceptions));
+			Assert.IsType<TutorialQuestTask>(G.taskScheduler.GetTask(TaskType.QuestTask));
+
+			// The first message, at the bottom anchor with its triangle; a tap anywhere shows the second.
+			Transform box = message.transform.Find("Grp_bottom/Grp_message");
+			Assert.Equal("ここからクエストに出発できるのだ", box.Find("Lbl_text").GetComponent<UILabel>().text);
+			Assert.True(box.Find("Spr_triangle").gameObject.activeSelf);
+			Engine.RunFrames(30);
+			GameObject tapAll = Object.FindObjectOfType<TutorialTapAllComponent>().transform.Find("Btn_tapAll").gameObject;
+			tapAll.SendMessage("OnClick");
+			Assert.Equal("でもその前に、キャラクターを強くしておくのだ", box.Find("Lbl_text").GetComponent<UILabel>().text);
+
+			// The next tap fades the black in; then the clip opens and the third message, without triangle, waits on it.
+			tapAll.SendMessage("OnClick");
+			TutorialClipComponent clip = null;
+			Assert.True(Wait(() => (clip = Object.FindObjectOfType<TutorialClipComponent>()) != null), string.Join("\n", m_exceptions));
+			Assert.True(Wait(() => box.Find("Lbl_text").GetComponent<UILabel>().text == "キャラクターボタンをタップするのだ"), string.Join("\n", m_exceptions));
+			Assert.False(box.Find("Spr_triangle").gameObject.activeSelf);
+			Assert.False(G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER));
+
+			// The clip's button closes the step: the flag is visited, the panels go and the character menu opens.
+			clip.transform.Find("Btn_clip").gameObject.SendMessage("OnClick");
+			Assert.True(Wait(() => G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER)), string.Join("\n", m_exceptions));
+			Assert.False(G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.AUTO_EQUIP));
+			Assert.True(Wait(() => G.taskScheduler.GetTask(TaskType.CharacterMenuTask) is TutorialCharacterMenuTask), string.Join("\n", m_exceptions));
+			Engine.RunFrames(10);
+			Assert.True(message == null);
+			Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
+		}
+		finally
+		{
+			LANRIVEX.Utils.TerminalStorageParamator.Save("tutorial", saved);
+		}
+	}
+}
