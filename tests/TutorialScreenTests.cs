@@ -22,21 +22,31 @@ public class TutorialScreenTests : System.IDisposable
 		if (type == LogType.Exception) m_exceptions.Add(text + stack);
 	}
 
+	/// <summary>
+	/// A player whose device holds the given tutorial flags goes to the lobby as the footer's quest
+	/// button does; the device's own flags are put back after the step.
+	/// </summary>
+	void OpenLobby(params G.eTUTORIALFLAG[] visited)
+	{
+		SignInWithCommonData();
+		LANRIVEX.Utils.TerminalStorageParamator.Save("tutorial", 0);
+		foreach (G.eTUTORIALFLAG flag in visited) G.TutorialFlagControl.SetVisited(flag);
+		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
+		G.taskScheduler.AddTask(new LoadTask(), 50);
+		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
+		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
+		Application.logMessageReceived += OnLog;
+		Engine.RunFrames(2);
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToQuest, null);
+	}
+
 	[Fact]
 	public void ANewPlayersLobbyShowsTheQuestToCharacterStepAndItsClipOpensTheCharacterMenu()
 	{
 		int saved = LANRIVEX.Utils.TerminalStorageParamator.Load("tutorial", 0);
 		try
 		{
-			SignInWithCommonData();
-			LANRIVEX.Utils.TerminalStorageParamator.Save("tutorial", 0);
-			TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
-			G.taskScheduler.AddTask(new LoadTask(), 50);
-			G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
-			HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
-			Application.logMessageReceived += OnLog;
-			Engine.RunFrames(2);
-			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToQuest, null);
+			OpenLobby();
 			TutorialMessageComponent message = null;
 			Assert.True(Wait(() => (message = Object.FindObjectOfType<TutorialMessageComponent>()) != null), string.Join("\n", m_exceptions));
 			Assert.IsType<TutorialQuestTask>(G.taskScheduler.GetTask(TaskType.QuestTask));
@@ -65,6 +75,43 @@ public class TutorialScreenTests : System.IDisposable
 			Assert.True(Wait(() => G.taskScheduler.GetTask(TaskType.CharacterMenuTask) is TutorialCharacterMenuTask), string.Join("\n", m_exceptions));
 			Engine.RunFrames(10);
 			Assert.True(message == null);
+			Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
+		}
+		finally
+		{
+			LANRIVEX.Utils.TerminalStorageParamator.Save("tutorial", saved);
+		}
+	}
+
+	[Fact]
+	public void TrainingStep()
+	{
+		int saved = LANRIVEX.Utils.TerminalStorageParamator.Load("tutorial", 0);
+		try
+		{
+			OpenLobby(G.eTUTORIALFLAG.QUEST_TO_CHARACTER, G.eTUTORIALFLAG.AUTO_EQUIP);
+			// The first win's story plays first; its skip button ends it.
+			Assert.True(Wait(() => Object.FindObjectOfType<ScenarioMessageComponent>()?.transform.Find("Lbl_message").GetComponent<UILabel>().text.Length > 0, 10), string.Join("\n", m_exceptions));
+			Object.FindObjectOfType<ScenarioComponent>().transform.Find("Grp_message/Btn_skip").gameObject.SendMessage("OnClick");
+			TutorialMessageComponent message = null;
+			Assert.True(Wait(() => (message = Object.FindObjectOfType<TutorialMessageComponent>()) != null), G.taskScheduler.IsTask(TaskType.ScenarioTask) + " " + G.taskScheduler.IsTask(TaskType.LoadTask) + string.Join("\n", m_exceptions));
+			UILabel text = message.transform.Find("Grp_bottom/Grp_message/Lbl_text").GetComponent<UILabel>();
+			Assert.Equal("つぎはクエストに出てキャラクターを鍛えるのだ", text.text);
+			Engine.RunFrames(30);
+			Object.FindObjectOfType<TutorialTapAllComponent>().transform.Find("Btn_tapAll").gameObject.SendMessage("OnClick");
+
+			// Each clip points at the quest screen's next button; its tap has the quest task open that screen.
+			string[] steps = { "クエストボタンをタップするのだ", "ひとりで遊ぶをタップするのだ", "エリアをタップするのだ", "ステージをタップするのだ", "出発ボタンをタップするのだ" };
+			TutorialClipComponent clip = null;
+			foreach (string step in steps)
+			{
+				TutorialClipComponent before = clip;
+				Assert.True(Wait(() => (clip = Object.FindObjectOfType<TutorialClipComponent>()) != null && clip != before && text.text == step), step + ": " + text.text + string.Join("\n", m_exceptions));
+				Engine.RunFrames(30);
+				clip.transform.Find("Btn_clip").gameObject.SendMessage("OnClick");
+			}
+			Assert.True(Wait(() => G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING)), string.Join("\n", m_exceptions));
+			Engine.RunFrames(30);
 			Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
 		}
 		finally
