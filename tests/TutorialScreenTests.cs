@@ -29,7 +29,9 @@ public class TutorialScreenTests : System.IDisposable
 	void OpenLobby(params G.eTUTORIALFLAG[] visited)
 	{
 		SignInWithCommonData();
+		// Past the battle tutorial, as a player who reaches the lobby is.
 		LANRIVEX.Utils.TerminalStorageParamator.Save("tutorial", 0);
+		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.BATTLE);
 		foreach (G.eTUTORIALFLAG flag in visited) G.TutorialFlagControl.SetVisited(flag);
 		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
 		G.taskScheduler.AddTask(new LoadTask(), 50);
@@ -84,7 +86,7 @@ public class TutorialScreenTests : System.IDisposable
 	}
 
 	[Fact]
-	public void TrainingStep()
+	public void AfterTheAutoEquipStepTheLobbyLeadsThroughTheQuestScreensToTheTrainingStage()
 	{
 		int saved = LANRIVEX.Utils.TerminalStorageParamator.Load("tutorial", 0);
 		try
@@ -94,24 +96,34 @@ public class TutorialScreenTests : System.IDisposable
 			Assert.True(Wait(() => Object.FindObjectOfType<ScenarioMessageComponent>()?.transform.Find("Lbl_message").GetComponent<UILabel>().text.Length > 0, 10), string.Join("\n", m_exceptions));
 			Object.FindObjectOfType<ScenarioComponent>().transform.Find("Grp_message/Btn_skip").gameObject.SendMessage("OnClick");
 			TutorialMessageComponent message = null;
-			Assert.True(Wait(() => (message = Object.FindObjectOfType<TutorialMessageComponent>()) != null), G.taskScheduler.IsTask(TaskType.ScenarioTask) + " " + G.taskScheduler.IsTask(TaskType.LoadTask) + string.Join("\n", m_exceptions));
+			Assert.True(Wait(() => (message = Object.FindObjectOfType<TutorialMessageComponent>()) != null), string.Join("\n", m_exceptions));
 			UILabel text = message.transform.Find("Grp_bottom/Grp_message/Lbl_text").GetComponent<UILabel>();
 			Assert.Equal("つぎはクエストに出てキャラクターを鍛えるのだ", text.text);
+			// The lobby chat joins its channel as the stages do; the lobby then reads the characters' equipment.
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChatConnect, null);
+			Assert.True(Wait(() => G.charactersEquipmentInfo != null));
 			Engine.RunFrames(30);
 			Object.FindObjectOfType<TutorialTapAllComponent>().transform.Find("Btn_tapAll").gameObject.SendMessage("OnClick");
 
 			// Each clip points at the quest screen's next button; its tap has the quest task open that screen.
 			string[] steps = { "クエストボタンをタップするのだ", "ひとりで遊ぶをタップするのだ", "エリアをタップするのだ", "ステージをタップするのだ", "出発ボタンをタップするのだ" };
+			System.Type[] screens = { typeof(QuestPlayStyleSelectConponent), typeof(QuestAreaSelectComponent), typeof(QuestStageSelectComponent), typeof(QuestStageDetailComponent) };
 			TutorialClipComponent clip = null;
-			foreach (string step in steps)
+			for (int i = 0; i < steps.Length; i++)
 			{
 				TutorialClipComponent before = clip;
-				Assert.True(Wait(() => (clip = Object.FindObjectOfType<TutorialClipComponent>()) != null && clip != before && text.text == step), step + ": " + text.text + string.Join("\n", m_exceptions));
+				Assert.True(Wait(() => (clip = Object.FindObjectOfType<TutorialClipComponent>()) != null && clip != before && text.text == steps[i]), steps[i] + ": " + text.text + string.Join("\n", m_exceptions));
+				Assert.False(G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING));
 				Engine.RunFrames(30);
 				clip.transform.Find("Btn_clip").gameObject.SendMessage("OnClick");
+				if (i < screens.Length) Assert.True(Wait(() => Object.FindObjectOfType(screens[i]) != null), screens[i].Name + string.Join("\n", m_exceptions));
 			}
+			// The stage detail shows the tutorial's training stage.
+			Assert.Equal("はじめての修行", Object.FindObjectOfType<QuestStageDetailComponent>().transform.Find("Grp_stageBanner/Lbl_title").GetComponent<UILabel>().text);
+
+			// The last clip fades the step out: the flag is visited as the quest task starts the stage.
+			// (Its battle start, battle/start_training, has no answer in the server stand-in yet.)
 			Assert.True(Wait(() => G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING)), string.Join("\n", m_exceptions));
-			Engine.RunFrames(30);
 			Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
 		}
 		finally

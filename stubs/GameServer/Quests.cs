@@ -13,7 +13,8 @@ public partial class GameServer
 		public int Exp;
 		public int Gold = 1000;
 		public int Stamina = 10;
-		public Dictionary<int, int> Stages = new Dictionary<int, int> { { 1001, 0 } };
+		// The first stage and the tutorial's training stage (area 255), which the lobby's tutorial starts.
+		public Dictionary<int, int> Stages = new Dictionary<int, int> { { 1001, 0 }, { 65284, 0 } };
 		public List<ActiveMission> Missions = new List<ActiveMission>();
 		public Dictionary<int, int> StackedItems = new Dictionary<int, int>();
 	}
