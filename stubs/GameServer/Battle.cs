@@ -5,7 +5,9 @@
 // the arena results recorded here; the arena queues (a free match, or a portal owner's room others
 // join by its code) that lock in three against three, NPCs filling the places; the last arena
 // result, with its rate and arena points (stacked item pvp), waits in login's response_cache until
-// the next login has shown it. State lives in memory per login code, like Quests.cs.
+// the next login has shown it; party rooms (battle/open_portal) a stage's owner opens, listed when
+// published, found by their code and joined up to three, their members and the boss start polled by
+// the matching state. State lives in memory per login code, like Quests.cs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +19,18 @@ public partial class GameServer
 		public int Id;
 		public int MasterStageId;
 		public bool Finished;
+		/// <summary>A portal (party room): its code, owner, whether the room list shows it, and its members' friend codes.</summary>
+		public string Code;
+		public string Owner;
+		public bool Published;
+		public int ExpiresAt;
+		public bool Boss;
+		public List<string> Members = new List<string>();
+		public HashSet<string> Ready = new HashSet<string>();
 	}
+
+	/// <summary>A party room holds the three players the stage detail shows.</summary>
+	const int RoomMemberMax = 3;
 
 	/// <summary>One arena result: the schedule it belongs to and whether it was won.</summary>
 	public class ArenaRecord
@@ -55,6 +68,12 @@ public partial class GameServer
 		Handle("battle/give_up_zako", BattleGiveUpZako);
 		Handle("battle/result", BattleResult);
 		Handle("battle/read_stage_result", BattleReadStageResult);
+		Handle("battle/open_portal", BattleOpenPortal);
+		Handle("battle/room_list", BattleRoomList);
+		Handle("battle/join_room", BattleJoinRoom);
+		Handle("battle/matching_state", BattleMatchingState);
+		Handle("battle/ready", BattleReady);
+		Handle("battle/match", request => new Dictionary<string, object> { { "room_id", CurrentRoom(PlayerBattle(request)).Id }, { "room_changed", false } });
 		Handle("arena/list", ArenaList);
 		Handle("arena/history", ArenaHistory);
 		Handle("arena/queue", ArenaQueueEnter);
@@ -203,6 +222,117 @@ public partial class GameServer
 		return new Dictionary<string, object> { { "battle_start_info", info } };
 	}
 
+	/// <summary>
+	/// A party room: the stage started as battle/start starts it (stamina paid), with a five-digit
+	/// code the room code dialog takes, the owner its first member; published rooms are listed.
+	/// </summary>
+	object BattleOpenPortal(Request request)
+	{
+		var start = (Dictionary<string, object>)BattleStart(request);
+		Room room = PlayerBattle(request).Room;
+		room.Code = room.Id.ToString("D5");
+		room.Owner = Me(request).FriendCode;
+		room.Published = request.Body.ContainsKey("published") && Convert.ToBoolean(request.Body["published"]);
+		room.ExpiresAt = Now() + 3600;
+		room.Members.Add(room.Owner);
+		var info = (Dictionary<string, object>)start["battle_start_info"];
+		info["room_code"] = room.Code;
+		info["room_expires_at"] = room.ExpiresAt;
+		return start;
+	}
+
+	/// <summary>The party rooms still waiting for their battle.</summary>
+	IEnumerable<Room> OpenRooms()
+	{
+		return m_battles.Values.Select(b => b.Room).Where(r => r != null && r.Code != null && !r.Boss && r.Members.Count > 0).Distinct();
+	}
+
+	/// <summary>Rooms by code (any room), else the published ones, of the stage when one is asked.</summary>
+	object BattleRoomList(Request request)
+	{
+		string code = request.String("room_code");
+		int stageId = (int)request.Long("master_stage_id");
+		var rooms = OpenRooms().Where(r => code != null ? r.Code == code : r.Published).Where(r => stageId == 0 || r.MasterStageId == stageId);
+		return new Dictionary<string, object> { { "rooms", rooms.Select(r => (object)RoomMap(r)).ToList() } };
+	}
+
+	Dictionary<string, object> RoomMap(Room room)
+	{
+		return new Dictionary<string, object>
+		{
+			{ "id", room.Id },
+			{ "code", room.Code },
+			{ "members", RoomMembers(room) },
+			{ "owner_friend_code", room.Owner },
+			{ "master_stage_id", room.MasterStageId },
+			{ "expires_at", room.ExpiresAt },
+		};
+	}
+
+	List<object> RoomMembers(Room room)
+	{
+		return room.Members.Select(code => PlayerOf(code)).Select(p => (object)new Dictionary<string, object>
+		{
+			{ "friend_code", p.FriendCode },
+			{ "name", p.Name },
+			{ "ready", room.Ready.Contains(p.FriendCode) },
+			{ "total_power", 300 * p.Level },
+			{ "level", p.Level },
+			{ "leader", new Dictionary<string, object> { { "job_code", p.JobCode }, { "hair_code", p.HairCode }, { "face_code", p.FaceCode } } },
+		}).ToList();
+	}
+
+	/// <summary>Joins the room of the id; a code sent must be the room's; a full room refuses.</summary>
+	object BattleJoinRoom(Request request)
+	{
+		int id = (int)request.Long("room_id");
+		string code = request.String("room_code");
+		Room room = OpenRooms().FirstOrDefault(r => r.Id == id && (code == null || r.Code == code));
+		if (room == null)
+		{
+			throw new ApiError(ErrorCode("room_not_found"), "room not found");
+		}
+		string me = Me(request).FriendCode;
+		if (!room.Members.Contains(me))
+		{
+			if (room.Members.Count >= RoomMemberMax)
+			{
+				throw new ApiError(ErrorCode("room_is_full"), "room is full");
+			}
+			room.Members.Add(me);
+		}
+		PlayerBattle(request).Room = room;
+		return new Dictionary<string, object>();
+	}
+
+	object BattleMatchingState(Request request)
+	{
+		Room room = CurrentRoom(PlayerBattle(request));
+		return new Dictionary<string, object>
+		{
+			{ "room_id", room.Id },
+			{ "room_code", room.Code },
+			{ "master_stage_id", room.MasterStageId },
+			{ "boss", room.Boss },
+			{ "room_members", room.Code == null ? new List<object>() : RoomMembers(room) },
+		};
+	}
+
+	object BattleReady(Request request)
+	{
+		Room room = CurrentRoom(PlayerBattle(request));
+		string me = Me(request).FriendCode;
+		if (request.Body.ContainsKey("ready") && Convert.ToBoolean(request.Body["ready"]))
+		{
+			room.Ready.Add(me);
+		}
+		else
+		{
+			room.Ready.Remove(me);
+		}
+		return new Dictionary<string, object>();
+	}
+
 	/// <summary>Knight, healer and hunter stats growing with the level: the knight has the most hp and def, the hunter the most atk.</summary>
 	static Dictionary<string, object> CharacterAttributes(int level, int job)
 	{
@@ -234,13 +364,14 @@ public partial class GameServer
 	object BattleFinishZako(Request request)
 	{
 		Room room = CurrentRoom(PlayerBattle(request));
+		room.Boss = true;
 		return new Dictionary<string, object> { { "room_id", room.Id }, { "master_stage_id", room.MasterStageId }, { "boss", false } };
 	}
 
 	object BattleGiveUpZako(Request request)
 	{
 		BattleState state = PlayerBattle(request);
-		CurrentRoom(state);
+		CurrentRoom(state).Members.Remove(Me(request).FriendCode);
 		state.Room = null;
 		return new Dictionary<string, object>();
 	}

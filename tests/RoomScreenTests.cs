@@ -1,0 +1,151 @@
+// Job 5's party play on its screens: one player opens a room for a boss stage (battle/open_portal,
+// as the stage select's open-portal step sends it); another, from the quest top's room code button,
+// enters the code, is shown the room's stage (battle/room_list), joins it (battle/join_room) and
+// reaches the member's stage detail polling the room's members (battle/matching_state). A code no
+// room holds stops at the not-found dialog.
+using System.Linq;
+using LANRIVEX.Api;
+using LANRIVEX.Task;
+using UnityEngine;
+using Xunit;
+
+public class RoomScreenTests : System.IDisposable
+{
+	static readonly GameServer s_server = TestServer.Instance;
+
+	public void Dispose()
+	{
+		Engine.Reset();
+	}
+
+	static T Wait<T>(System.Func<T, bool> ready) where T : Object
+	{
+		T found = null;
+		Assert.True(TestGame.Wait(() => (found = Object.FindObjectOfType<T>()) != null && ready(found), 10), typeof(T).Name);
+		return found;
+	}
+
+	static void Tap(Transform part)
+	{
+		part.gameObject.SendMessage("OnClick");
+	}
+
+	static string Text(Component panel, string path)
+	{
+		return panel.transform.Find(path).GetComponent<UILabel>().text;
+	}
+
+	static void Send(ApiBase api)
+	{
+		bool done = false;
+		api.Initialize(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.ZAKO_BATTLE, data => done = true, (data, action) => done = true);
+		WebRequestManager.WebRequest(api);
+		Assert.True(TestGame.Wait(() => done));
+	}
+
+	/// <summary>A new player who has won the first stage as the battle reports it, which opens the boss stage 1002.</summary>
+	static void SignInPastTheFirstStage()
+	{
+		TestGame.SignInWithCommonData();
+		Send(new ApiBattleStart(new BattleStartRequest { MasterStageId = 1001 }));
+		Send(new ApiBattleResult(new BattleResultRequest { Win = true, TurnCount = 3, LesserCount = 2 }));
+	}
+
+	/// <summary>The quest top (play-style choice), reached from the lobby as QuestScreenTests reaches it.</summary>
+	static QuestPlayStyleSelectConponent OpenQuestTop()
+	{
+		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.BATTLE);
+		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER);
+		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.AUTO_EQUIP);
+		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING);
+		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
+		G.taskScheduler.AddTask(new LoadTask(), 50);
+		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
+		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
+		Engine.RunFrames(2);
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToQuest, null);
+		LobbyScreenComponent lobby = Wait<LobbyScreenComponent>(l => l.IsOpened);
+		G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChatConnect, null);
+		Assert.True(TestGame.Wait(() => G.charactersEquipmentInfo != null));
+		Engine.RunFrames(10);
+		Tap(lobby.transform.Find("Grp_quest/Btn_quest"));
+		QuestPlayStyleSelectConponent top = Wait<QuestPlayStyleSelectConponent>(t => true);
+		Engine.RunFrames(10);
+		return top;
+	}
+
+	/// <summary>The quest top's room code button, the code typed and OK tapped.</summary>
+	static QuestRoomCodeInputComponent EnterRoomCode(QuestPlayStyleSelectConponent top, string code)
+	{
+		Tap(top.transform.Find("Btn_roomCode"));
+		QuestRoomCodeInputComponent input = Wait<QuestRoomCodeInputComponent>(i => true);
+		Engine.RunFrames(10);
+		Assert.Equal(G.stringsParamHolder.Param<string>(86553, 1), Text(input, "Lbl_text"));
+		Assert.Equal("00000", input.transform.Find("Input_code").GetComponent<UIInput>().value);
+		input.transform.Find("Input_code").GetComponent<UIInput>().value = code;
+		Tap(input.transform.Find("Btn_ok"));
+		return input;
+	}
+
+	/// <summary>The stage title on the search result's banner.</summary>
+	static string StageShown(QuestRoomSearchResultComponent result)
+	{
+		return Text(result.GetComponentInChildren<QuestStageBannerComponent>(), "Lbl_title") ?? string.Empty;
+	}
+
+	/// <summary>The member slot's profile line on the stage detail.</summary>
+	static PartyOneLineComponent Member(QuestStageDetailComponent detail, int slot)
+	{
+		return detail.transform.Find("Grp_teamDetail/Grp_member" + slot).gameObject.GetComponentInChildren<PartyOneLineComponent>(true);
+	}
+
+	[Fact]
+	public void TheRoomCodeFindsTheOwnersRoomAndTheJoinedMemberSeesItsMembers()
+	{
+		// The owner opens an invite-only room for the boss stage, paying its stamina.
+		SignInPastTheFirstStage();
+		string owner = G.UserInfo.FriendCode;
+		var portal = new ApiBattleOpenPortal(new BattleOpenPortalRequest { MasterStageId = 1002 });
+		Send(portal);
+		string code = portal.ApiResponse.Value.BattleStartInfo.RoomCode;
+		Assert.Equal(5, code.Length);
+
+		// Another player types the code without its leading zeros; the dialog pads it to five digits.
+		SignInPastTheFirstStage();
+		int joins = s_server.Answered("battle/join_room");
+		QuestRoomCodeInputComponent input = EnterRoomCode(OpenQuestTop(), code.TrimStart('0'));
+		Assert.Equal(code, input.transform.Find("Input_code").GetComponent<UIInput>().value);
+		QuestRoomSearchResultComponent result = Wait<QuestRoomSearchResultComponent>(r => StageShown(r).Length > 0);
+		Assert.Equal("森の奥", StageShown(result));
+
+		// Joining opens the member's stage detail: the room code, the member's buttons, and the
+		// two members as the matching state lists them, the owner first and marked.
+		Tap(result.transform.Find("Btn_ok"));
+		// The matching state fills the slots the opened detail cleared.
+		QuestStageDetailComponent detail = Wait<QuestStageDetailComponent>(d => !Member(d, 2).gameObject.activeSelf && Member(d, 1).gameObject.activeSelf);
+		Assert.Equal(joins + 1, s_server.Answered("battle/join_room"));
+		Assert.Equal(code, Text(detail, "Grp_roomCode/Lbl_roomCode"));
+		Assert.Equal("森の奥", Text(detail, "Grp_stageBanner/Lbl_title"));
+		Assert.True(detail.transform.Find("Grp_teamPlayButtons").gameObject.activeSelf);
+		Assert.False(detail.transform.Find("Grp_freePlayButtons").gameObject.activeSelf);
+		Assert.True(Member(detail, 0).transform.Find("Spr_owner").gameObject.activeSelf);
+		Assert.False(Member(detail, 1).transform.Find("Spr_owner").gameObject.activeSelf);
+		Assert.Equal("300", Text(Member(detail, 1), "Lbl_totalPower"));
+		Assert.NotEqual(owner, G.UserInfo.FriendCode);
+	}
+
+	[Fact]
+	public void ACodeNoRoomHoldsStopsAtTheNotFoundDialog()
+	{
+		SignInPastTheFirstStage();
+		int lists = s_server.Answered("battle/room_list");
+		EnterRoomCode(OpenQuestTop(), "99999");
+
+		GameObject dialog = null;
+		Assert.True(TestGame.Wait(() => (dialog = GameObject.Find("Grp_modal")) != null && dialog.activeSelf));
+		Assert.EndsWith(G.stringsParamHolder.Param<string>(86549, 1), dialog.transform.Find("Lbl_text").GetComponent<UILabel>().text);
+		Assert.Equal(lists + 1, s_server.Answered("battle/room_list"));
+		Assert.Equal(string.Empty, StageShown(Object.FindObjectOfType<QuestRoomSearchResultComponent>()));
+		Assert.Null(Object.FindObjectOfType<QuestStageDetailComponent>());
+	}
+}
