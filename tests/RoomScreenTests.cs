@@ -134,6 +134,55 @@ public class RoomScreenTests : System.IDisposable
 		Assert.NotEqual(owner, G.UserInfo.FriendCode);
 	}
 
+	static System.Collections.Generic.List<Transform> Banners(Component panel)
+	{
+		return panel.transform.Find("Scroll_banners/Grid_banners").Cast<Transform>().Where(b => b.gameObject.activeSelf).ToList();
+	}
+
+	[Fact]
+	public void TheOwnerOpensARoomFromTheStageListAndItsStartPostsTheBossStage()
+	{
+		// The quest top's room creation, public, lists only the boss stages reached: 1002.
+		SignInPastTheFirstStage();
+		QuestPlayStyleSelectConponent top = OpenQuestTop();
+		Tap(top.transform.Find("Btn_createRoom"));
+		Tap(Wait<QuestMultiOpenRangeComponent>(r => true).transform.Find("Btn_public"));
+		QuestAreaSelectComponent areas = Wait<QuestAreaSelectComponent>(a => Banners(a).Count > 0);
+		Engine.RunFrames(10);
+		Tap(Banners(areas)[0]);
+		QuestStageSelectComponent stages = Wait<QuestStageSelectComponent>(s => Banners(s).Count > 0);
+		Engine.RunFrames(10);
+		Assert.Equal(new[] { "森の奥" }, Banners(stages).Select(b => Text(b, "Lbl_title")).ToArray());
+
+		// The start check passes and battle/open_portal opens the room: the owner's detail shows
+		// its code, the start button, and the owner alone.
+		int portals = s_server.Answered("battle/open_portal");
+		Tap(Banners(stages)[0]);
+		QuestStageDetailComponent detail = Wait<QuestStageDetailComponent>(d => !Member(d, 1).gameObject.activeSelf && Member(d, 0).gameObject.activeSelf);
+		Assert.Equal(portals + 1, s_server.Answered("battle/open_portal"));
+		string code = Text(detail, "Grp_roomCode/Lbl_roomCode");
+		Assert.Equal(5, code.Length);
+		Assert.True(Member(detail, 0).transform.Find("Spr_owner").gameObject.activeSelf);
+		Assert.True(detail.transform.Find("Grp_teamPlayButtons/Btn_start").gameObject.activeSelf);
+		Assert.False(detail.transform.Find("Grp_teamPlayButtons/Btn_standby").gameObject.activeSelf);
+		// Published, the room is listed for its stage.
+		var list = new ApiBattleRoomList(new BattleRoomListRequest { MasterStageIdNullable = 1002 });
+		Send(list);
+		Assert.Contains(code, list.ApiResponse.Value.Rooms.Select(r => r.Code));
+
+		// Fewer than three: the start asks first; OK posts the start, which finishes the lesser
+		// waves on the server and loads the boss stage.
+		Tap(detail.transform.Find("Grp_teamPlayButtons/Btn_start"));
+		GameObject dialog = null;
+		Assert.True(TestGame.Wait(() => (dialog = GameObject.Find("Grp_modal")) != null && dialog.activeSelf));
+		Assert.EndsWith(G.stringsParamHolder.Param<string>((uint)StringsID.QUEST_148, 1), dialog.transform.Find("Lbl_text").GetComponent<UILabel>().text);
+		int finishes = s_server.Answered("battle/finish_zako");
+		Tap(dialog.transform.Find("Grp_buttons2/Btn_1"));
+		Assert.True(TestGame.Wait(() => G.g_stageTask is BossTask));
+		Assert.Equal(finishes + 1, s_server.Answered("battle/finish_zako"));
+		Assert.Equal(1002, G.g_stageTask.m_args.m_battleStartInfo.MasterStageId);
+	}
+
 	[Fact]
 	public void ACodeNoRoomHoldsStopsAtTheNotFoundDialog()
 	{

@@ -73,6 +73,7 @@ public partial class GameServer
 		Handle("battle/join_room", BattleJoinRoom);
 		Handle("battle/matching_state", BattleMatchingState);
 		Handle("battle/ready", BattleReady);
+		Handle("battle/dismiss", BattleDismiss);
 		Handle("battle/match", request => new Dictionary<string, object> { { "room_id", CurrentRoom(PlayerBattle(request)).Id }, { "room_changed", false } });
 		Handle("arena/list", ArenaList);
 		Handle("arena/history", ArenaHistory);
@@ -305,9 +306,14 @@ public partial class GameServer
 		return new Dictionary<string, object>();
 	}
 
+	/// <summary>The room as its members poll it; a party room left or dismissed is not found.</summary>
 	object BattleMatchingState(Request request)
 	{
 		Room room = CurrentRoom(PlayerBattle(request));
+		if (room.Code != null && !room.Members.Contains(Me(request).FriendCode))
+		{
+			throw new ApiError(ErrorCode("room_not_found"), "room not found");
+		}
 		return new Dictionary<string, object>
 		{
 			{ "room_id", room.Id },
@@ -330,6 +336,15 @@ public partial class GameServer
 		{
 			room.Ready.Remove(me);
 		}
+		return new Dictionary<string, object>();
+	}
+
+	/// <summary>The owner's dismissal empties the room, which the list then no longer shows.</summary>
+	object BattleDismiss(Request request)
+	{
+		BattleState state = PlayerBattle(request);
+		CurrentRoom(state).Members.Clear();
+		state.Room = null;
 		return new Dictionary<string, object>();
 	}
 
