@@ -184,6 +184,38 @@ public class RoomScreenTests : System.IDisposable
 	}
 
 	[Fact]
+	public void AFullRoomInTheRoomSearchRefusesTheFourthPlayerAndTheListComesBack()
+	{
+		// A published room that two more players have joined by its id and code.
+		SignInPastTheFirstStage();
+		var portal = new ApiBattleOpenPortal(new BattleOpenPortalRequest { MasterStageId = 1002, Published = true });
+		Send(portal);
+		var join = new BattleJoinRoomRequest { RoomId = portal.ApiResponse.Value.BattleStartInfo.RoomId, RoomCodeNullable = portal.ApiResponse.Value.BattleStartInfo.RoomCode };
+		for (int i = 0; i < 2; i++)
+		{
+			TestGame.SignInWithCommonData();
+			Send(new ApiBattleJoinRoom(join));
+		}
+
+		// A fourth finds it among all rooms: its stage, three of three.
+		SignInPastTheFirstStage();
+		Tap(OpenQuestTop().transform.Find("Btn_findRoom"));
+		Tap(Wait<QuestRoomSearchMenuComponent>(m => true).transform.Find("Btn_allRooms"));
+		QuestRoomSelectComponent list = Wait<QuestRoomSelectComponent>(l => Banners(l).Any(b => Text(b, "Lbl_memberCount") == "3/3"));
+		Engine.RunFrames(10);
+		Transform full = Banners(list).First(b => Text(b, "Lbl_memberCount") == "3/3");
+		Assert.Equal("森の奥", Text(full, "Lbl_title"));
+
+		// The join is refused (room_is_full): the join controller goes back to a new room list,
+		// and no stage detail opens.
+		int joins = s_server.Answered("battle/join_room");
+		Tap(full);
+		Wait<QuestRoomSelectComponent>(l => l != list && Banners(l).Any(b => Text(b, "Lbl_memberCount") == "3/3"));
+		Assert.Equal(joins + 1, s_server.Answered("battle/join_room"));
+		Assert.Null(Object.FindObjectOfType<QuestStageDetailComponent>());
+	}
+
+	[Fact]
 	public void ACodeNoRoomHoldsStopsAtTheNotFoundDialog()
 	{
 		SignInPastTheFirstStage();
