@@ -1,8 +1,10 @@
-// Job 5's party play on its screens: one player opens a room for a boss stage (battle/open_portal,
-// as the stage select's open-portal step sends it); another, from the quest top's room code button,
-// enters the code, is shown the room's stage (battle/room_list), joins it (battle/join_room) and
-// reaches the member's stage detail polling the room's members (battle/matching_state). A code no
-// room holds stops at the not-found dialog.
+// Job 5's party play on its screens, against the game-server stand-in's rooms: an owner creates a
+// public room from the quest top (open range, the boss stages reached, the start check,
+// battle/open_portal), sees its code and itself in the detail the matching state polls, and its start
+// (a confirm while fewer than three) finishes the lesser waves and loads the boss stage; another
+// player enters a room's code, is shown its stage (battle/room_list), joins (battle/join_room) and
+// sees both members; a code no room holds stops at the not-found dialog; a full room found in the
+// room search refuses a fourth player and the list comes back.
 using System.Linq;
 using LANRIVEX.Api;
 using LANRIVEX.Task;
