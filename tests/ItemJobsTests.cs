@@ -53,7 +53,7 @@ public class ItemJobsTests
 	}
 
 	[Fact]
-	public void ItemIsEvolvedThenAnotherIsEnhanced()
+	public void ItemIsEvolvedAtItsLevelCapAndALevelledMaterialIsWarnedAbout()
 	{
 		SignInAndLoadInventories();
 		bool stacked = false;
@@ -71,23 +71,8 @@ public class ItemJobsTests
 		Assert.True(G.StackedItemInventory.HaveNotEnoghMaterial(Owned(KnightSword)));
 		Assert.Equal((uint)s_server.StartGold - 5000, G.UserInfo.gold);
 
-		// Enhance: a level-30 material is one the task warns about; two level-1 swords give one level.
-		ItemInfo baseItem = Owned(LongSword);
-		Assert.True(new ItemEnhanceTaskModel().ContainsImportantToMaterial(baseItem, new[] { Owned(KnightSword) }));
-		ulong shortSword = Owned(ShortSword).Id;
-		// The task keeps (and later clears) the list it is given.
-		var materials = new List<ulong> { shortSword, Owned(BroadSword).Id };
-		G.taskScheduler.AddTask(new ItemEnhanceTask(), 10);
-		Engine.RunFrames(30);
-		// Posted as the screen's buttons post them, a frame apart.
-		G.taskScheduler.PostMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetEnhanceBase, baseItem.Id);
-		Engine.RunFrames(2);
-		G.taskScheduler.PostMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetMaterials, materials);
-		Engine.RunFrames(2);
-		G.taskScheduler.PostMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ExecEnhance, null);
-		Assert.True(RunUntil(() => Owned(LongSword).Level == 2, 600));
-		Assert.Null(G.ItemInventory.GetItemInfoById(shortSword));
-		Assert.Equal((uint)s_server.StartGold - 5000 - 200, G.UserInfo.gold);
+		// Enhance (its screen runs in ItemScreenTests): a level-30 material is one the task warns about.
+		Assert.True(new ItemEnhanceTaskModel().ContainsImportantToMaterial(Owned(LongSword), new[] { Owned(KnightSword) }));
 	}
 
 	[Fact]
