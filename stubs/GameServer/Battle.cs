@@ -38,8 +38,11 @@ public partial class GameServer
 	const int ExpPerLevel = 100;
 	/// <summary>The weapon region as the client writes and reads it (its eEQUIPMENT_REGION.WEAPON).</summary>
 	const int RegionWeapon = 0;
-	/// <summary>An arena schedule runs a week; its open hours are 12:00-13:00 and 19:00-23:00 UTC each day.</summary>
+	/// <summary>An arena schedule runs a week; its open hours are ArenaOpenHours (UTC) each day.</summary>
 	const int ArenaWeek = 7 * 24 * 3600;
+
+	/// <summary>The arena's open hours each day, UTC: from and to, in hours.</summary>
+	public int[][] ArenaOpenHours = { new[] { 12, 13 }, new[] { 19, 23 } };
 
 	readonly Dictionary<string, BattleState> m_battles = new Dictionary<string, BattleState>();
 	int m_nextRoomId = 1;
@@ -363,8 +366,10 @@ public partial class GameServer
 		var zones = new List<object>();
 		for (long day = today; day <= today + 86400; day += 86400)
 		{
-			zones.Add(new List<object> { (int)(day + 12 * 3600), (int)(day + 13 * 3600) });
-			zones.Add(new List<object> { (int)(day + 19 * 3600), (int)(day + 23 * 3600) });
+			foreach (int[] hours in ArenaOpenHours)
+			{
+				zones.Add(new List<object> { (int)(day + hours[0] * 3600), (int)(day + hours[1] * 3600) });
+			}
 		}
 		var arena = new Dictionary<string, object>
 		{

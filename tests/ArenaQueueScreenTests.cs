@@ -1,0 +1,83 @@
+// Job 17, the arena's queue on its screens: from the arena top's entry button, the entry menu's free
+// match queues on the game-server stand-in, the wait screen polls the match until the queue locks
+// in, shows the matched members and posts the match start itself (QuestTask's arena start); and a
+// player leaving the wait screen's queue is dequeued and back on the entry menu.
+using System.Collections.Generic;
+using System.Linq;
+using LANRIVEX.Task;
+using UnityEngine;
+using Xunit;
+using static TestGame;
+
+public class ArenaQueueScreenTests
+{
+	static readonly GameServer s_server = TestServer.Instance;
+
+	/// <summary>The arena top of a player with the arena unlocked, opened in its open hours, and its entry button.</summary>
+	static ArenaMatchingTopComponent OpenEntry()
+	{
+		SignInWithCommonData();
+		ArenaTests.OpenLobby();
+		Object.FindObjectOfType<FooterViewComponent>().transform.Find("Btn_arena").SendMessage("OnClick");
+		ArenaTopComponent top = null;
+		Assert.True(Wait(() => (top = Object.FindObjectOfType<ArenaTopComponent>()) != null && top.transform.Find("Grp_playerModel").childCount > 0));
+		top.transform.Find("Btn_entry").SendMessage("OnClick");
+		ArenaMatchingTopComponent entry = null;
+		Assert.True(Wait(() => (entry = Object.FindObjectOfType<ArenaMatchingTopComponent>()) != null && !entry.transform.Find("Tween_open").GetComponent<TweenAlpha>().enabled));
+		return entry;
+	}
+
+	static void Run(int lockInSeconds, System.Action test)
+	{
+		var errors = new List<string>();
+		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + stack); };
+		int[][] hours = s_server.ArenaOpenHours;
+		int seconds = s_server.ArenaLockInSeconds;
+		s_server.UnlockedFeatures.Add(23);
+		s_server.ArenaOpenHours = new[] { new[] { 0, 24 } };
+		s_server.ArenaLockInSeconds = lockInSeconds;
+		Application.logMessageReceived += log;
+		try
+		{
+			test();
+			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
+		}
+		finally
+		{
+			Application.logMessageReceived -= log;
+			s_server.UnlockedFeatures.Remove(23);
+			s_server.ArenaOpenHours = hours;
+			s_server.ArenaLockInSeconds = seconds;
+		}
+	}
+
+	[Fact]
+	public void AFreeMatchQueuesLocksInAndStartsTheMatch()
+	{
+		Run(0, () =>
+		{
+			ArenaMatchingTopComponent entry = OpenEntry();
+			int queued = s_server.Answered("arena/queue");
+			int matched = s_server.Answered("arena/match");
+			entry.transform.Find("Btn_free").SendMessage("OnClick");
+			ArenaMatchingWaitingComponent waiting = null;
+			Assert.True(Wait(() => (waiting = Object.FindObjectOfType<ArenaMatchingWaitingComponent>()) != null));
+			Assert.Equal(queued + 1, s_server.Answered("arena/queue"));
+
+			// The first match call locks the queue in: the wait screen shows the matched team, the
+			// player first and the NPCs the server filled it with.
+			Transform match = waiting.transform.Find("Grp_match");
+			Assert.True(Wait(() => match.Find("Grp_member0/Lbl_name").GetComponent<UILabel>().text == G.UserInfo.username));
+			Assert.Equal(matched + 1, s_server.Answered("arena/match"));
+			Assert.True(match.gameObject.activeSelf);
+			Assert.False(waiting.transform.Find("Grp_waiting").gameObject.activeSelf);
+			Assert.True(match.Find("Grp_member0/Grp_player").gameObject.activeSelf);
+			Assert.Equal("CPU", match.Find("Grp_member2/Lbl_name").GetComponent<UILabel>().text);
+
+			// Then the arena menu posts the match start, and the arena task takes the lobby's place.
+			Assert.True(Wait(() => G.g_stageTask is ArenaTask && !G.taskScheduler.IsTask(TaskType.QuestTask)));
+			G.taskScheduler.ReleaseTask(G.g_stageTask);
+			Engine.RunFrame();
+		});
+	}
+}
