@@ -80,4 +80,32 @@ public class ArenaQueueScreenTests
 			Engine.RunFrame();
 		});
 	}
+
+	[Fact]
+	public void LeavingTheWaitScreenDequeuesAndReturnsToTheEntryMenu()
+	{
+		Run(30, () =>
+		{
+			ArenaMatchingTopComponent entry = OpenEntry();
+			int matched = s_server.Answered("arena/match");
+			entry.transform.Find("Btn_free").SendMessage("OnClick");
+			ArenaMatchingWaitingComponent waiting = null;
+			Assert.True(Wait(() => (waiting = Object.FindObjectOfType<ArenaMatchingWaitingComponent>()) != null));
+
+			// Not locked in yet: the wait screen counts down to the lock-in with the player queued alone.
+			Transform members = waiting.transform.Find("Grp_waiting/Grp_members");
+			Assert.True(Wait(() => s_server.Answered("arena/match") > matched));
+			Assert.True(Wait(() => members.Find("Lbl_now").GetComponent<UILabel>().text == "1"));
+			Assert.InRange(int.Parse(members.Find("Lbl_countDown").GetComponent<UILabel>().text), 20, 30);
+			Assert.True(waiting.transform.Find("Grp_waiting").gameObject.activeSelf);
+
+			// The back button leaves the queue: the entry menu again, and the server dequeues the player.
+			int dequeued = s_server.Answered("arena/dequeue");
+			waiting.transform.Find("Btn_back").SendMessage("OnClick");
+			Assert.True(Wait(() => s_server.Answered("arena/dequeue") == dequeued + 1));
+			Assert.NotNull(Object.FindObjectOfType<ArenaMatchingTopComponent>());
+			Assert.Null(Object.FindObjectOfType<ArenaMatchingWaitingComponent>());
+			Assert.False(G.g_stageTask is ArenaTask);
+		});
+	}
 }
