@@ -108,4 +108,42 @@ public class ArenaQueueScreenTests
 			Assert.False(G.g_stageTask is ArenaTask);
 		});
 	}
+
+	[Fact]
+	public void AnOwnersRoomClosesOnStartAndLocksIn()
+	{
+		Run(0, () =>
+		{
+			ArenaMatchingTopComponent entry = OpenEntry();
+			int queued = s_server.Answered("arena/queue");
+			entry.transform.Find("Btn_createParty").SendMessage("OnClick");
+			ArenaMatchingDetailComponent room = null;
+			Assert.True(Wait(() => (room = Object.FindObjectOfType<ArenaMatchingDetailComponent>()) != null));
+			Assert.Equal(queued + 1, s_server.Answered("arena/queue"));
+
+			// The room shows the code the server gave it, and the owner in its first row.
+			Assert.Matches("^[0-9]{6}$", room.transform.Find("Lbl_roomCode").GetComponent<UILabel>().text);
+			Transform owner = room.transform.Find("Grp_member0").gameObject.GetComponentInChildren<PartyOneLineComponent>(true).transform;
+			Assert.Equal(G.UserInfo.username, owner.Find("Lbl_name").GetComponent<UILabel>().text);
+			Assert.False(room.transform.Find("Grp_member1").gameObject.GetComponentInChildren<PartyOneLineComponent>(true).gameObject.activeSelf);
+			int polled = s_server.Answered("arena/matching_state");
+			Assert.True(Wait(() => s_server.Answered("arena/matching_state") > polled));
+			Assert.True(owner.Find("Spr_owner").gameObject.activeSelf);
+
+			// Start with fewer than three asks first; its OK closes the room and the wait screen's
+			// match call locks it in with NPCs, and the arena menu posts the match start.
+			int closed = s_server.Answered("arena/change_queue_state");
+			room.transform.Find("Btn_right").SendMessage("OnClick");
+			Engine.RunFrames(10);
+			GameObject dialog = GameObject.Find("Grp_modal");
+			Assert.True(dialog.activeSelf);
+			Assert.Equal(closed, s_server.Answered("arena/change_queue_state"));
+			dialog.transform.Find("Grp_buttons2/Btn_1").SendMessage("OnClick");
+			Assert.True(Wait(() => s_server.Answered("arena/change_queue_state") == closed + 1));
+			Assert.True(Wait(() => G.g_stageTask is ArenaTask && !G.taskScheduler.IsTask(TaskType.QuestTask)));
+			Assert.Null(Object.FindObjectOfType<ArenaMatchingDetailComponent>());
+			G.taskScheduler.ReleaseTask(G.g_stageTask);
+			Engine.RunFrame();
+		});
+	}
 }
