@@ -22,7 +22,7 @@ public class ArenaMatchTests
 	const BindingFlags Inner = BindingFlags.NonPublic | BindingFlags.Instance;
 	static readonly GameServer s_server = TestServer.Instance;
 
-	static void Send(ApiBase api)
+	internal static void Send(ApiBase api)
 	{
 		bool done = false;
 		api.Initialize(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.ARENA, data => done = true, (data, action) => done = true);

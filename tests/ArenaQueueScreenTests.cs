@@ -1,9 +1,12 @@
 // Job 17, the arena's queue on its screens: from the arena top's entry button, the entry menu's free
 // match queues on the game-server stand-in, the wait screen polls the match until the queue locks
-// in, shows the matched members and posts the match start itself (QuestTask's arena start); and a
-// player leaving the wait screen's queue is dequeued and back on the entry menu.
+// in, shows the matched members and posts the match start itself (QuestTask's arena start); a
+// player leaving the wait screen's queue is dequeued and back on the entry menu; an owner's room
+// shows its code and, closed on start, locks in likewise; a member finds a room by its code, joins
+// it and gets ready; a full room refuses the join.
 using System.Collections.Generic;
 using System.Linq;
+using LANRIVEX.Api;
 using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
@@ -25,6 +28,36 @@ public class ArenaQueueScreenTests
 		ArenaMatchingTopComponent entry = null;
 		Assert.True(Wait(() => (entry = Object.FindObjectOfType<ArenaMatchingTopComponent>()) != null && !entry.transform.Find("Tween_open").GetComponent<TweenAlpha>().enabled));
 		return entry;
+	}
+
+	/// <summary>Another player's room, opened and joined by others on the server; its code.</summary>
+	static string RoomOfOthers(int joiners)
+	{
+		SignIn();
+		var queue = new ApiArenaQueue(new ArenaQueueRequest { MasterArenaId = 1, Type = Arena.MatchingType.Portal });
+		ArenaMatchTests.Send(queue);
+		string code = queue.ApiResponse.Value.QueueInfo.Code;
+		for (int i = 0; i < joiners; i++)
+		{
+			SignIn();
+			ArenaMatchTests.Send(new ApiArenaJoinQueue(new ArenaJoinQueueRequest { QueueCode = code }));
+		}
+		return code;
+	}
+
+	/// <summary>The entry menu's party code: the code typed in and sent, and the room found.</summary>
+	static ArenaMatchingFoundComponent FindRoom(string code)
+	{
+		OpenEntry().transform.Find("Btn_partyCode").SendMessage("OnClick");
+		QuestRoomCodeInputComponent input = null;
+		Assert.True(Wait(() => (input = Object.FindObjectOfType<QuestRoomCodeInputComponent>()) != null));
+		input.transform.Find("Input_code").GetComponent<UIInput>().value = code;
+		int found = s_server.Answered("arena/find_queue");
+		input.transform.Find("Btn_ok").SendMessage("OnClick");
+		Assert.True(Wait(() => s_server.Answered("arena/find_queue") == found + 1));
+		var room = Object.FindObjectOfType<ArenaMatchingFoundComponent>();
+		Assert.True(Wait(() => room.transform.Find("Grp_title/Grp_player/Lbl_name").GetComponent<UILabel>().text != ""));
+		return room;
 	}
 
 	static void Run(int lockInSeconds, System.Action test)
@@ -122,7 +155,7 @@ public class ArenaQueueScreenTests
 			Assert.Equal(queued + 1, s_server.Answered("arena/queue"));
 
 			// The room shows the code the server gave it, and the owner in its first row.
-			Assert.Matches("^[0-9]{6}$", room.transform.Find("Lbl_roomCode").GetComponent<UILabel>().text);
+			Assert.Matches("^[0-9]{5}$", room.transform.Find("Lbl_roomCode").GetComponent<UILabel>().text);
 			Transform owner = room.transform.Find("Grp_member0").gameObject.GetComponentInChildren<PartyOneLineComponent>(true).transform;
 			Assert.Equal(G.UserInfo.username, owner.Find("Lbl_name").GetComponent<UILabel>().text);
 			Assert.False(room.transform.Find("Grp_member1").gameObject.GetComponentInChildren<PartyOneLineComponent>(true).gameObject.activeSelf);
@@ -144,6 +177,55 @@ public class ArenaQueueScreenTests
 			Assert.Null(Object.FindObjectOfType<ArenaMatchingDetailComponent>());
 			G.taskScheduler.ReleaseTask(G.g_stageTask);
 			Engine.RunFrame();
+		});
+	}
+
+	[Fact]
+	public void AMemberJoinsARoomByItsCodeAndGetsReady()
+	{
+		Run(30, () =>
+		{
+			string code = RoomOfOthers(0);
+			string owner = G.UserInfo.username;
+			ArenaMatchingFoundComponent found = FindRoom(code);
+			Transform title = found.transform.Find("Grp_title");
+			Assert.Equal("1", title.Find("Lbl_memberNow").GetComponent<UILabel>().text);
+			Assert.Equal("3", title.Find("Lbl_memberMax").GetComponent<UILabel>().text);
+
+			// Joining: the room with the owner and the player, ready off until its button.
+			found.transform.Find("Btn_decide").SendMessage("OnClick");
+			ArenaMatchingDetailComponent room = null;
+			Assert.True(Wait(() => (room = Object.FindObjectOfType<ArenaMatchingDetailComponent>()) != null));
+			Assert.Equal(code, room.transform.Find("Lbl_roomCode").GetComponent<UILabel>().text);
+			Transform me = room.transform.Find("Grp_member1").gameObject.GetComponentInChildren<PartyOneLineComponent>(true).transform;
+			Assert.True(Wait(() => me.gameObject.activeSelf && me.Find("Lbl_name").GetComponent<UILabel>().text == G.UserInfo.username));
+			Assert.Equal(owner, room.transform.Find("Grp_member0/" + me.name + "/Lbl_name").GetComponent<UILabel>().text);
+			Assert.False(me.Find("Spr_ready").gameObject.activeSelf);
+
+			// Ready: the server marks it and the room, polled again, shows it and locks leaving.
+			int readied = s_server.Answered("arena/ready");
+			room.transform.Find("Btn_right").SendMessage("OnClick");
+			Assert.True(Wait(() => s_server.Answered("arena/ready") == readied + 1));
+			Assert.True(Wait(() => me.Find("Spr_ready").gameObject.activeSelf && room.transform.Find("Spr_ready").gameObject.activeSelf));
+			Assert.False(room.transform.Find("Btn_left").GetComponent<UIButton>().isEnabled);
+		});
+	}
+
+	[Fact]
+	public void AFullRoomRefusesTheJoin()
+	{
+		Run(30, () =>
+		{
+			ArenaMatchingFoundComponent found = FindRoom(RoomOfOthers(2));
+			Assert.Equal("3", found.transform.Find("Grp_title/Lbl_memberNow").GetComponent<UILabel>().text);
+
+			// The server refuses the join: no room opens, the found panel stays.
+			int joined = s_server.Answered("arena/join_queue");
+			found.transform.Find("Btn_decide").SendMessage("OnClick");
+			Assert.True(Wait(() => s_server.Answered("arena/join_queue") == joined + 1));
+			Engine.RunFrames(30);
+			Assert.Null(Object.FindObjectOfType<ArenaMatchingDetailComponent>());
+			Assert.Same(found, Object.FindObjectOfType<ArenaMatchingFoundComponent>());
 		});
 	}
 }

@@ -452,7 +452,7 @@ public partial class GameServer
 		if (request.String("type") == "portal")
 		{
 			queue.GroupId = m_nextArenaGroupId++;
-			queue.Code = queue.GroupId.ToString("D6");
+			queue.Code = queue.GroupId.ToString("D5");
 			queue.Joinable = true;
 		}
 		else
