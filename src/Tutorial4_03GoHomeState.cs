@@ -44,6 +44,7 @@ internal class Tutorial4_03GoHomeState : Tutorial4_03State
 		// at most once.
 		if (currentState == eState.Wait) {
 			currentState = eState.Out;
+			G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.AUTO_EQUIP);
 			G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, LANRIVEX.Task.HeaderFooterTask.MessageID_GoToQuest, null);
 			clipComponent.PlayTween(TutorialClipComponent.eAnimationType.CLOSE, OnPlayTweenFinished);
 			bgComponent.PlayTween(TutorialBgComponent.eAnimationType.CLOSE);

@@ -1,8 +1,10 @@
 // Job 5, the tutorial's quest steps on their screens. A new player's lobby (past the battle tutorial,
 // the quest tutorial flags not visited) opens the tutorial quest task, whose quest-to-character step
 // shows its messages, waits for taps and the clip's button, then marks its flag visited and opens the
-// character menu. Once the character steps are visited, the lobby plays the first-win story and the
-// quest-to-training step leads through the quest screens to the tutorial's training stage.
+// character menu, whose auto-equip step opens the recommend-equip dialog, has the recommended equipment
+// put on through the server and marks its flag visited on the way back to the quests. Once the
+// character steps are visited, the lobby plays the first-win story and the quest-to-training step
+// leads through the quest screens to the tutorial's training stage.
 using System.Collections.Generic;
 using LANRIVEX.Task;
 using UnityEngine;
@@ -49,7 +51,7 @@ public class TutorialScreenTests : System.IDisposable
 	}
 
 	[Fact]
-	public void ANewPlayersLobbyShowsTheQuestToCharacterStepAndItsClipOpensTheCharacterMenu()
+	public void ANewPlayersLobbyShowsTheQuestToCharacterStepAndTheCharacterMenusAutoEquipStep()
 	{
 		OpenLobby();
 		TutorialMessageComponent message = null;
@@ -80,6 +82,38 @@ public class TutorialScreenTests : System.IDisposable
 		Assert.True(Wait(() => G.taskScheduler.GetTask(TaskType.CharacterMenuTask) is TutorialCharacterMenuTask), string.Join("\n", m_exceptions));
 		Engine.RunFrames(10);
 		Assert.True(message == null);
+
+		// The auto-equip step over the character menu: its first clip opens the recommend-equip dialog.
+		Assert.True(Wait(() => Object.FindObjectOfType<CharacterMenuTaskComponent>() != null && (message = Object.FindObjectOfType<TutorialMessageComponent>()) != null), string.Join("\n", m_exceptions));
+		UILabel text = message.transform.Find("Grp_top/Grp_message/Lbl_text").GetComponent<UILabel>();
+		TutorialClipComponent[] clips = new TutorialClipComponent[4];
+		int equips = TestServer.Instance.Answered("character/equip");
+		GameObject dialog = null;
+		string[] steps = { "おすすめ装備ボタンをタップするのだ", "OKボタンをタップするのだ", "戦闘力も上がっているのだ", "クエストボタンをタップしてクエストに戻るのだ" };
+		for (int i = 0; i < 4; i++)
+		{
+			if (i == 2)
+			{
+				// The second clip, over the dialog's OK, has the equipment changed on the server; a tap changes the message.
+				Assert.True(Wait(() => text.text == "いちばん強い装備をそろえたのだ"), text.text + string.Join("\n", m_exceptions));
+				Assert.Equal(equips + 1, TestServer.Instance.Answered("character/equip"));
+				Assert.True(Wait(() => !dialog.activeSelf));
+				Engine.RunFrames(30);
+				Object.FindObjectOfType<TutorialTapAllComponent>().transform.Find("Btn_tapAll").gameObject.SendMessage("OnClick");
+			}
+			Assert.True(Wait(() => (clips[i] = Object.FindObjectOfType<TutorialClipComponent>()) != null && (i == 0 || clips[i] != clips[i - 1]) && text.text == steps[i]), steps[i] + ": " + text.text + string.Join("\n", m_exceptions));
+			Engine.RunFrames(30);
+			Assert.False(G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.AUTO_EQUIP));
+			clips[i].transform.Find("Btn_clip").gameObject.SendMessage("OnClick");
+			if (i == 0)
+			{
+				Assert.True(Wait(() => (dialog = GameObject.Find("Grp_modal")) != null && dialog.activeSelf));
+				Assert.EndsWith("おすすめの装備に変更しますか？", dialog.transform.Find("Lbl_text").GetComponent<UILabel>().text);
+			}
+		}
+		// The last clip marks the step visited and goes back to the quest screen.
+		Assert.True(G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.AUTO_EQUIP));
+		Assert.True(Wait(() => G.taskScheduler.GetTask(TaskType.QuestTask) != null), string.Join("\n", m_exceptions));
 		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
 	}
 

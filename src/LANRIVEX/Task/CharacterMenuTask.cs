@@ -10,6 +10,7 @@ namespace LANRIVEX.Task
 	{
 		public const string PrefabPath = "UI/Common/Component/pre_Pnl_CharacterMenu";
 
+		public const ushort MessageID_OpenRecommendEquip	= 102;	// おすすめ装備の確認ダイアログ
 		public const ushort MessageID_GoToItemEnhance	= 10001;	// 強化
 		public const ushort MessageID_GoToItemEvolve	= 10002;	// 進化
 		public const ushort MessageID_GoToItemSell		= 10003;	// 売却
@@ -61,7 +62,7 @@ namespace LANRIVEX.Task
 		{
 			uiManager = new UIManager();
 			ushort panel = uiManager.addPanel(PrefabPath);
-			menuComponent = uiManager.getGameObject(panel).AddComponent<CharacterMenuTaskComponent>();
+			menuComponent = uiManager.getGameObject(panel).GetComponent<CharacterMenuTaskComponent>();
 			menuComponent.Initialize(currentClassCode);
 			loadingFlag = LoadingUITask.Hide(loadingFlag);
 		}
@@ -80,6 +81,9 @@ namespace LANRIVEX.Task
 			base.HandleMessage(message);
 			switch (message.ID)
 			{
+				case MessageID_OpenRecommendEquip:
+					EventDelegate.Execute(menuComponent.reccomendEquipButton.onClick);
+					break;
 				case MessageID_GoToItemEnhance:
 					LoadTaskManager.Load(new LoadTask.LoadSetting(this, new ItemEnhanceTask()));
 					break;
@@ -101,7 +105,7 @@ namespace LANRIVEX.Task
 				case MessageID_RecommendEquip:
 					{
 						CharacterInfoForEquipment recommend = CharacterUtil.GetRecommendEquipment(currentClassCode);
-						CharacterUtil.ApiChangeEquipment((int)recommend.Id, recommend.Equipment);
+						CharacterUtil.ApiChangeEquipment((int)recommend.Id, recommend.Equipment, message.param as System.Action);
 					}
 					break;
 				case MessageID_ChangeCharacter:
