@@ -118,6 +118,33 @@ public class TutorialScreenTests : System.IDisposable
 	}
 
 	[Fact]
+	public void PastTheAutoEquipStepTheRecommendEquipDialogsOkPutsOnTheRecommendedEquipment()
+	{
+		// A player past the tutorial goes from the lobby to the character menu by the footer's button.
+		OpenLobby(G.eTUTORIALFLAG.QUEST_TO_CHARACTER, G.eTUTORIALFLAG.AUTO_EQUIP, G.eTUTORIALFLAG.QUEST_TO_TRAINING);
+		LobbyScreenComponent lobby = null;
+		Assert.True(Wait(() => (lobby = Object.FindObjectOfType<LobbyScreenComponent>()) != null && lobby.IsOpened), string.Join("\n", m_exceptions));
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToAreaCharacter, null);
+		CharacterMenuTaskComponent menu = null;
+		Assert.True(Wait(() => (menu = Object.FindObjectOfType<CharacterMenuTaskComponent>()) != null), string.Join("\n", m_exceptions));
+		Assert.IsType<CharacterMenuTask>(G.taskScheduler.GetTask(TaskType.CharacterMenuTask));
+		UILabel power = menu.transform.Find("Lbl_totalPower").GetComponent<UILabel>();
+		string before = power.text;
+		int equips = TestServer.Instance.Answered("character/equip");
+
+		// The menu's recommend button asks first; the dialog's OK has the server put the equipment on.
+		menu.transform.Find("Btn_recommendEquip").gameObject.SendMessage("OnClick");
+		GameObject dialog = null;
+		Assert.True(Wait(() => (dialog = GameObject.Find("Grp_modal")) != null && dialog.activeSelf));
+		dialog.transform.Find("Grp_buttons2/Btn_1").gameObject.SendMessage("OnClick");
+		Assert.True(Wait(() => TestServer.Instance.Answered("character/equip") == equips + 1 && !dialog.activeSelf), string.Join("\n", m_exceptions));
+		// The strongest items the class owns raise the party's total power.
+		Assert.True(Wait(() => power.text != before), before);
+		Assert.True(long.Parse(power.text) > long.Parse(before), before + " " + power.text);
+		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
+	}
+
+	[Fact]
 	public void AfterTheAutoEquipStepTheLobbyLeadsThroughTheQuestScreensToTheTrainingStage()
 	{
 		OpenLobby(G.eTUTORIALFLAG.QUEST_TO_CHARACTER, G.eTUTORIALFLAG.AUTO_EQUIP);
