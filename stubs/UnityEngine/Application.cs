@@ -125,7 +125,8 @@ namespace UnityEngine
 			string dir = Path.GetDirectoryName(Path.Combine(Root, path));
 			if (!Directory.Exists(dir)) return null;
 			string name = Path.GetFileName(path);
-			return Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name || Path.GetFileName(f) == name);
+			// Unity finds resources whatever the case of the path (pre_Btn_ItemIcon_other loads pre_Btn_ItemIcon_Other).
+			return Directory.GetFiles(dir).FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase) || string.Equals(Path.GetFileName(f), name, StringComparison.OrdinalIgnoreCase));
 		}
 	}
 	public class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
