@@ -56,6 +56,15 @@ public class ItemEvolveSellScreenTests : System.IDisposable
 		Check(Wait(() => TestServer.Instance.Answered("item/evolve") == evolved + 1 && Label(detail, "Grp_level/Lbl_levelMax") == "50"));
 		Assert.Equal(1, (int)G.ItemInventory.Inventory.First(item => item.MasterItemId == KnightSword).Evolution);
 		Assert.Equal((uint)TestServer.Instance.StartGold - 5000, G.UserInfo.gold);
+
+		// The list's material button opens the evolve materials held: four rows of three, the last
+		// row's only the middle one; the player holds none of them.
+		Object.FindObjectOfType<EvolveBaseSelectItemListPanelComponent>().transform.Find("Btn_evolveMaterial").gameObject.SendMessage("OnClick");
+		EvolveItemInventoryComponent materials = null;
+		Check(Wait(() => G.taskScheduler.GetTask(TaskType.EvolveItemInventory) != null && (materials = Object.FindObjectOfType<EvolveItemInventoryComponent>()) != null));
+		EvolveItemCountIconComponent[] shown = materials.GetComponentsInChildren<EvolveItemCountIconComponent>();
+		Assert.Equal(10, shown.Length);
+		Assert.All(shown, icon => Assert.Equal("0", Label(icon.transform, "Lbl_count")));
 		Check(m_exceptions.Count == 0);
 	}
 
