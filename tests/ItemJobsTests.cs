@@ -53,25 +53,10 @@ public class ItemJobsTests
 	}
 
 	[Fact]
-	public void ItemIsEvolvedAtItsLevelCapAndALevelledMaterialIsWarnedAbout()
+	public void ALevelledMaterialIsOneTheEnhanceTaskWarnsAbout()
 	{
+		// The evolve and enhance themselves run on their screens (ItemEvolveSellScreenTests, ItemScreenTests).
 		SignInAndLoadInventories();
-		bool stacked = false;
-		G.StackedItemInventory.UpdateInventory((items, response) => stacked = true);
-		Assert.True(RunUntil(() => stacked, 600));
-
-		// Evolve: the mistake first, an item below its level cap cannot evolve.
-		Assert.False(Owned(LongSword).CanEvolve());
-		ItemInfo knightSword = Owned(KnightSword);
-		Assert.True(knightSword.CanEvolve());
-		Assert.False(G.StackedItemInventory.HaveNotEnoghMaterial(knightSword));
-		new ItemEvolveTask().HandleMessage(new Message(TaskType.ItemEvolve, BackgroundTaskType.GetEvolveItemInfo, knightSword.Id));
-		Assert.True(RunUntil(() => Owned(KnightSword).Evolution == 1, 600));
-		Assert.False(Owned(KnightSword).CanEvolve());
-		Assert.True(G.StackedItemInventory.HaveNotEnoghMaterial(Owned(KnightSword)));
-		Assert.Equal((uint)s_server.StartGold - 5000, G.UserInfo.gold);
-
-		// Enhance (its screen runs in ItemScreenTests): a level-30 material is one the task warns about.
 		Assert.True(new ItemEnhanceTaskModel().ContainsImportantToMaterial(Owned(LongSword), new[] { Owned(KnightSword) }));
 	}
 
