@@ -171,7 +171,8 @@ public partial class GameServer
 		Progress p = PlayerProgress(request);
 		BattleState state = PlayerBattle(request);
 		int stageId = (int)request.Long("master_stage_id");
-		if (!p.Stages.ContainsKey(stageId))
+		// The first battle, the tutorial's stage 1, is open to every player.
+		if (!p.Stages.ContainsKey(stageId) && stageId != 1)
 		{
 			throw new ApiError(ErrorCode("stage_not_active"), "stage not active");
 		}

@@ -1,0 +1,85 @@
+// Job 6, the tutorial battle on its screens: the title's first battle (stage 1, a tutorial stage)
+// starts a TutorialZakoTask whose guided phases play the story, show their messages and point at
+// the target and the card, and resolve the first turn through the normal attack phases.
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using LANRIVEX;
+using LANRIVEX.Controller;
+using LANRIVEX.Task;
+using LANRIVEX.Tables;
+using UnityEngine;
+using Xunit;
+using static TestGame;
+
+public class TutorialBattleTests
+{
+	const BindingFlags Inner = BindingFlags.NonPublic | BindingFlags.Instance;
+
+	/// <summary>The phase the stage's battle is in.</summary>
+	static string Phase(StageTaskBase stage)
+	{
+		if (stage.m_battle == null) return null;
+		object battle = typeof(PhaseController).GetField("m_phase", Inner).GetValue(stage.m_battle);
+		var phases = (IList)battle.GetType().BaseType.GetField("m_phase", Inner).GetValue(battle);
+		int index = (int)battle.GetType().BaseType.GetField("m_currentPhaseIndex", Inner).GetValue(battle);
+		return phases[index].GetType().Name;
+	}
+
+	static void Click(Component panel, string button)
+	{
+		panel.transform.Find(button).gameObject.SendMessage("OnClick");
+	}
+
+	[Fact]
+	public void TheTutorialBattleGuidesTheFirstTurnThroughItsPanels()
+	{
+		int saved = LANRIVEX.Utils.TerminalStorageParamator.Load("tutorial", 0);
+		BattleTests.SignIn();
+		var errors = new List<string>();
+		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + stack); };
+		Application.logMessageReceived += log;
+		TutorialZakoTask stage = null;
+		try
+		{
+			// The title starts stage 1 for a player who has not had the battle tutorial; the stage
+			// is added below as the load task adds it.
+			if (G.taskScheduler.IsTask(TaskType.LoadTask)) G.taskScheduler.ReleaseTask(G.taskScheduler.GetTask(TaskType.LoadTask));
+			bool failed = false;
+			new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.TUTORIAL_ZAKOBATTLE, G.taskScheduler.GetTask(TaskType.TitleTask), api => failed = true, StageData.Get(1));
+			Assert.True(Wait(() => failed || G.g_stageTask is TutorialZakoTask));
+			Assert.False(failed);
+			stage = (TutorialZakoTask)G.g_stageTask;
+			bool loaded = false;
+			GameMainObject.GetInstance().StartCoroutine(Then(stage.LoadTaskData(), () => loaded = true));
+			Assert.True(Wait(() => loaded));
+			G.taskScheduler.AddTask(stage, 50);
+
+			// The story plays first: two scenarios, each ended by taps on its screen.
+			Assert.True(Wait(() => errors.Count > 0 || Phase(stage) == "Tutorial_2_01", 30), Phase(stage) + " " + stage.m_stageState + " " + string.Join("\n", errors.Take(2)));
+			for (int i = 0; i < 20 && errors.Count == 0 && (Phase(stage) == "Tutorial_2_01" || Phase(stage) == "Tutorial_2_02"); i++)
+			{
+				ScenarioComponent scene = Object.FindObjectOfType<ScenarioComponent>();
+				if (scene != null) Click(scene, "Btn_screen");
+				Engine.RunFrames(10);
+			}
+
+			// The enemies come, the tutorial's start panel plays, and the first message asks for a target.
+			TutorialMessageComponent message = null;
+			Assert.True(Wait(() => errors.Count > 0 || (message = Object.FindObjectOfType<TutorialMessageComponent>()) != null, 30), Phase(stage) + " " + string.Join("\n", errors.Take(2)));
+			Assert.Equal("Tutorial_2_03_4", Phase(stage));
+			UILabel text = message.transform.Find("Grp_top/Grp_message/Lbl_text").GetComponent<UILabel>();
+			Assert.Equal("まずは攻撃する敵を選ぶのだ", text.text);
+			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
+		}
+		finally
+		{
+			Application.logMessageReceived -= log;
+			Time.timeScale = 1f;
+			if (stage != null) G.taskScheduler.ReleaseTask(stage);
+			Engine.RunFrame();
+			LANRIVEX.Utils.TerminalStorageParamator.Save("tutorial", saved);
+		}
+	}
+}
