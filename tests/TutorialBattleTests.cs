@@ -32,6 +32,14 @@ public class TutorialBattleTests
 		panel.transform.Find(button).gameObject.SendMessage("OnClick");
 	}
 
+	/// <summary>Waits for the guide's message (and its tweens) before the next tap.</summary>
+	static void Guide(List<string> errors, UILabel text, string expected)
+	{
+		if (text != null) Assert.True(Wait(() => errors.Count > 0 || text.text == expected), text.text + " " + string.Join("\n", errors.Take(2)));
+		Engine.RunFrames(30);
+		Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
+	}
+
 	[Fact]
 	public void TheTutorialBattleGuidesTheFirstTurnThroughItsPanels()
 	{
@@ -71,6 +79,55 @@ public class TutorialBattleTests
 			Assert.Equal("Tutorial_2_03_4", Phase(stage));
 			UILabel text = message.transform.Find("Grp_top/Grp_message/Lbl_text").GetComponent<UILabel>();
 			Assert.Equal("まずは攻撃する敵を選ぶのだ", text.text);
+			Assert.True(Wait(() => errors.Count > 0 || Object.FindObjectOfType<TutorialTapAllComponent>() != null));
+			Component tapAll = Object.FindObjectOfType<TutorialTapAllComponent>();
+			Engine.RunFrames(30);
+
+			// A tap anywhere dims the screen; the clip points at the enemy, and its button picks it,
+			// then decides it.
+			Click(tapAll, "Btn_tapAll");
+			Guide(errors, text, "敵をタップするのだ");
+			Assert.Equal(eTARGETBUTTONSTATE.NONE, stage.m_CurrentTurnInfo.m_TargetButtonState);
+			Click(Object.FindObjectOfType<TutorialClipComponent>(), "Btn_clip");
+			Assert.Equal(eTARGETBUTTONSTATE.RESERVED, stage.m_CurrentTurnInfo.m_TargetButtonState);
+			Assert.Equal(12, stage.GetMyPlayerController().m_target);
+			Guide(errors, text, "もう一度タップして決定するのだ");
+			Click(Object.FindObjectOfType<TutorialClipComponent>(), "Btn_clip");
+			Assert.Equal(eTARGETBUTTONSTATE.DECIDED, stage.m_CurrentTurnInfo.m_TargetButtonState);
+
+			// The card step: taps lead through the cards and the cost to the right card's clip.
+			Assert.True(Wait(() => errors.Count > 0 || Phase(stage) == "Tutorial_2_04"), Phase(stage) + " " + string.Join("\n", errors.Take(2)));
+			Guide(errors, null, null);
+			message = Object.FindObjectOfType<TutorialMessageComponent>();
+			text = message.transform.Find("Grp_top/Grp_message/Lbl_text").GetComponent<UILabel>();
+			Assert.Equal("つぎは使うスキルを選ぶのだ", text.text);
+			tapAll = Object.FindObjectOfType<TutorialTapAllComponent>();
+			Click(tapAll, "Btn_tapAll");
+			Guide(errors, text, "これがスキルカードなのだ");
+			Click(tapAll, "Btn_tapAll");
+			Guide(errors, text, "カードごとにコストがかかるのだ");
+			Click(tapAll, "Btn_tapAll");
+			Guide(errors, text, "右のカードをタップするのだ");
+			// The card is taken only through the clip: a tap elsewhere leaves the command open.
+			Click(tapAll, "Btn_tapAll");
+			Assert.Equal(eSKILLBUTTONSTATE.NONE, stage.m_CurrentTurnInfo.m_SkillButtonState);
+			Click(Object.FindObjectOfType<TutorialClipComponent>(), "Btn_clip");
+			Assert.Equal(eSKILLBUTTONSTATE.RESERVED, stage.m_CurrentTurnInfo.m_SkillButtonState);
+			Guide(errors, text, "使うカードが決まったのだ");
+			Click(tapAll, "Btn_tapAll");
+			Guide(errors, text, "決定ボタンをタップするのだ");
+			Click(Object.FindObjectOfType<TutorialClipComponent>(), "Btn_clip");
+			Assert.Equal(eSKILLBUTTONSTATE.DECIDED, stage.m_CurrentTurnInfo.m_SkillButtonState);
+
+			// The turn resolves: the knight's right card hits the chosen enemy, the closing message
+			// waits for a tap, and the second turn begins.
+			Assert.True(Wait(() => errors.Count > 0 || Phase(stage) == "Tutorial_2_05", 30), Phase(stage) + " " + string.Join("\n", errors.Take(2)));
+			Guide(errors, null, null);
+			text = Object.FindObjectOfType<TutorialMessageComponent>().transform.Find("Grp_top/Grp_message/Lbl_text").GetComponent<UILabel>();
+			Assert.Equal("敵を倒すまで続けるのだ", text.text);
+			Assert.Equal(1, stage.m_CurrentTurnInfo.m_CurrentTurn);
+			Click(Object.FindObjectOfType<TutorialTapAllComponent>(), "Btn_tapAll");
+			Assert.True(Wait(() => errors.Count > 0 || stage.m_CurrentTurnInfo.m_CurrentTurn == 2, 30), Phase(stage) + " " + string.Join("\n", errors.Take(2)));
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
 		}
 		finally
