@@ -9,6 +9,7 @@ using LANRIVEX;
 using LANRIVEX.Controller;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;
+using LANRIVEX.Units;
 using UnityEngine;
 using Xunit;
 using static TestGame;
@@ -66,6 +67,9 @@ public class TutorialBattleTests
 
 			// The story plays first: two scenarios, each ended by taps on its screen.
 			Assert.True(Wait(() => errors.Count > 0 || Phase(stage) == "Tutorial_2_01", 30), Phase(stage) + " " + stage.m_stageState + " " + string.Join("\n", errors.Take(2)));
+			ScenarioMessageComponent line = null;
+			Assert.True(Wait(() => errors.Count > 0 || (line = Object.FindObjectOfType<ScenarioMessageComponent>()) != null && line.transform.Find("Lbl_message").GetComponent<UILabel>().text.Length > 0), string.Join("\n", errors.Take(2)));
+			Assert.StartsWith(line.transform.Find("Lbl_message").GetComponent<UILabel>().text, "戦いの案内 1");
 			for (int i = 0; i < 20 && errors.Count == 0 && (Phase(stage) == "Tutorial_2_01" || Phase(stage) == "Tutorial_2_02"); i++)
 			{
 				ScenarioComponent scene = Object.FindObjectOfType<ScenarioComponent>();
@@ -118,6 +122,8 @@ public class TutorialBattleTests
 			Guide(errors, text, "決定ボタンをタップするのだ");
 			Click(Object.FindObjectOfType<TutorialClipComponent>(), "Btn_clip");
 			Assert.Equal(eSKILLBUTTONSTATE.DECIDED, stage.m_CurrentTurnInfo.m_SkillButtonState);
+			UnitModel enemy = stage.m_units[12];
+			uint hp = enemy.Param.Hp;
 
 			// The turn resolves: the knight's right card hits the chosen enemy, the closing message
 			// waits for a tap, and the second turn begins.
@@ -126,6 +132,7 @@ public class TutorialBattleTests
 			text = Object.FindObjectOfType<TutorialMessageComponent>().transform.Find("Grp_top/Grp_message/Lbl_text").GetComponent<UILabel>();
 			Assert.Equal("敵を倒すまで続けるのだ", text.text);
 			Assert.Equal(1, stage.m_CurrentTurnInfo.m_CurrentTurn);
+			Assert.True(enemy.Param.Hp < hp, enemy.Param.Hp + " of " + hp);
 			Click(Object.FindObjectOfType<TutorialTapAllComponent>(), "Btn_tapAll");
 			Assert.True(Wait(() => errors.Count > 0 || stage.m_CurrentTurnInfo.m_CurrentTurn == 2, 30), Phase(stage) + " " + string.Join("\n", errors.Take(2)));
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
