@@ -88,9 +88,10 @@ public class BattleScreenTests
 			// The turn's end computes every attack; the players' attacks play, then the enemies'.
 			Assert.True(Wait(() => errors.Count > 0 || Phase(stage) == "PlayerAttack"));
 			List<Command> enemyAttacks = stage.m_DamageInfo.m_zakoCommands.SelectMany(q => q).ToList();
-			Assert.Equal(wave.Count, enemyAttacks.Count);
 			Assert.True(Wait(() => errors.Count > 0 || stage.m_CurrentTurnInfo.m_CurrentTurn == 2, 30), Phase(stage) + " " + stage.m_stageState + " " + stage.m_directionState);
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
+			// Each enemy the party's hits (random within the skill's range) left standing attacked.
+			Assert.Equal(wave.Count(e => e.Param.Hp > 0), enemyAttacks.Count);
 
 			// The chosen card and the others' normal attacks hit the wave and the wave hit back:
 			// each unit lost the hp that Damage computed from the skill table.
@@ -102,7 +103,7 @@ public class BattleScreenTests
 			}
 			List<CommandSkillInfo> hits = attacks.Concat(enemyAttacks).SelectMany(a => a.m_skill[0].m_skillinfos).ToList();
 			Assert.Contains(hits, h => wave.Any(e => e.LocalNpcID == h.m_targetid));
-			Assert.Contains(hits, h => party.characters.ContainsKey(h.m_targetid));
+			if (enemyAttacks.Count > 0) Assert.Contains(hits, h => party.characters.ContainsKey(h.m_targetid));
 			foreach (var target in hits.GroupBy(h => h.m_targetid))
 			{
 				UnitModel unit = hpBefore.Keys.First(u => u.LocalNpcID == target.Key);
