@@ -19,7 +19,7 @@ public class BattleScreenTests
 	const BindingFlags Inner = BindingFlags.NonPublic | BindingFlags.Instance;
 
 	/// <summary>The phase the stage's battle is in.</summary>
-	static string Phase(StageTaskBase stage)
+	internal static string Phase(StageTaskBase stage)
 	{
 		if (stage.m_battle == null) return null;
 		object battle = typeof(PhaseController).GetField("m_phase", Inner).GetValue(stage.m_battle);

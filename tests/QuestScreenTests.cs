@@ -16,19 +16,19 @@ public class QuestScreenTests : System.IDisposable
 		Engine.Reset();
 	}
 
-	static T Wait<T>(System.Func<T, bool> ready) where T : Object
+	internal static T Wait<T>(System.Func<T, bool> ready) where T : Object
 	{
 		T found = null;
 		Assert.True(TestGame.Wait(() => (found = Object.FindObjectOfType<T>()) != null && ready(found), 10), typeof(T).Name);
 		return found;
 	}
 
-	static void Tap(Transform part)
+	internal static void Tap(Transform part)
 	{
 		part.gameObject.SendMessage("OnClick");
 	}
 
-	static string Text(Component panel, string path)
+	internal static string Text(Component panel, string path)
 	{
 		return panel.transform.Find(path).GetComponent<UILabel>().text;
 	}

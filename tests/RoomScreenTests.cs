@@ -10,6 +10,7 @@ using LANRIVEX.Api;
 using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
+using static QuestScreenTests;
 
 public class RoomScreenTests : System.IDisposable
 {
@@ -18,23 +19,6 @@ public class RoomScreenTests : System.IDisposable
 	public void Dispose()
 	{
 		Engine.Reset();
-	}
-
-	static T Wait<T>(System.Func<T, bool> ready) where T : Object
-	{
-		T found = null;
-		Assert.True(TestGame.Wait(() => (found = Object.FindObjectOfType<T>()) != null && ready(found), 10), typeof(T).Name);
-		return found;
-	}
-
-	static void Tap(Transform part)
-	{
-		part.gameObject.SendMessage("OnClick");
-	}
-
-	static string Text(Component panel, string path)
-	{
-		return panel.transform.Find(path).GetComponent<UILabel>().text;
 	}
 
 	static void Send(ApiBase api)

@@ -1,10 +1,8 @@
 // Job 6, the tutorial battle on its screens: the title's first battle (stage 1, a tutorial stage)
 // starts a TutorialZakoTask whose guided phases play the story, show their messages and point at
 // the target and the card, and resolve the first turn through the normal attack phases.
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using LANRIVEX;
 using LANRIVEX.Controller;
 using LANRIVEX.Task;
@@ -13,21 +11,10 @@ using LANRIVEX.Units;
 using UnityEngine;
 using Xunit;
 using static TestGame;
+using static BattleScreenTests;
 
 public class TutorialBattleTests
 {
-	const BindingFlags Inner = BindingFlags.NonPublic | BindingFlags.Instance;
-
-	/// <summary>The phase the stage's battle is in.</summary>
-	static string Phase(StageTaskBase stage)
-	{
-		if (stage.m_battle == null) return null;
-		object battle = typeof(PhaseController).GetField("m_phase", Inner).GetValue(stage.m_battle);
-		var phases = (IList)battle.GetType().BaseType.GetField("m_phase", Inner).GetValue(battle);
-		int index = (int)battle.GetType().BaseType.GetField("m_currentPhaseIndex", Inner).GetValue(battle);
-		return phases[index].GetType().Name;
-	}
-
 	static void Click(Component panel, string button)
 	{
 		panel.transform.Find(button).gameObject.SendMessage("OnClick");
