@@ -3127,7 +3127,7 @@ namespace LANRIVEX.Task
 				eLANEINDEX.LESSER_RIGHT,
 				eLANEINDEX.LESSER_BETWEEN_CR
 			};
-			int offset = ((int)m_myLane - 1 /* LANE CENTER=1 */) * 2;
+			int offset = ((int)m_myLane - 1 /* LANE BOSS=0 */) * 2;
 			
 			Dictionary<eGOBJID, LanePosInfo> zakoPosInfos = new Dictionary<eGOBJID, LanePosInfo>();
 			for (int i = 0; i < eGOBJIDList.Length; i++) {
