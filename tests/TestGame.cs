@@ -32,6 +32,30 @@ public static class TestGame
 		typeof(TitleTask).GetMethod("OnPushTitle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
 	}
 
+	/// <summary>
+	/// A saved account past the tutorial signs in from the title and the program goes on by itself,
+	/// through LoginTask, to the home (QuestTask's lobby). The account is one the server signed up;
+	/// the device keeps its codes and the tutorial's flags, as the device of a returning player does.
+	/// Returns the player's friend code.
+	/// </summary>
+	public static string SignInToHome(string name = "Player")
+	{
+		// A new start has no stage task; the one an earlier test left is not the program's.
+		G.g_stageTask = null;
+		TitleTask title = StartTitle();
+		string friendCode = TestServer.Instance.AddPlayer(name);
+		string[] account = TestServer.Instance.AccountOf(friendCode);
+		C.RegisterNewUserInformation(account[0], account[1], account[2]);
+		foreach (G.eTUTORIALFLAG flag in Enum.GetValues(typeof(G.eTUTORIALFLAG))) G.TutorialFlagControl.SetVisited(flag);
+		// The login title's createUI adds the load task; the end-of-service title has none.
+		G.taskScheduler.AddTask(new LoadTask(), 50);
+		TapTitle(title);
+		Assert.True(Wait(() => G.taskScheduler.IsTask(TaskType.QuestTask) && UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>() != null
+			&& UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>().IsOpened, 30), "the home did not open");
+		Engine.RunFrames(10);
+		return friendCode;
+	}
+
 	/// <summary>A new account (no saved user) signs in from the title.</summary>
 	public static void SignIn()
 	{

@@ -118,6 +118,17 @@ public partial class GameServer
 		}
 	}
 
+	/// <summary>Test switch: the sign-in codes a device keeps for the player (login code, password, confirmation code).</summary>
+	public string[] AccountOf(string friendCode)
+	{
+		lock (m_lock)
+		{
+			foreach (User user in m_users.Values)
+				if (user.FriendCode == friendCode) return new[] { user.LoginCode, user.Password, user.ConfirmationCode };
+			return null;
+		}
+	}
+
 	/// <summary>Test switch: the player with friend code "from" sends a friend request to "to".</summary>
 	public void RequestFriendship(string from, string to)
 	{

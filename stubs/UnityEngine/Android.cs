@@ -1,9 +1,12 @@
 // Stand-in for the Unity engine's Android bridge (UnityEngine.AndroidJavaObject, AndroidJavaClass,
 // AndroidJavaProxy) and the device behind it. There is no Java here: the Java classes the program
-// calls are played by the small table in AndroidDevice. The account SDK answers not signed in and
-// the billing SDK unpaid: each listener the program hands over is answered on its failure path
-// (restore finds nothing to restore). Only a caller that sets a token itself (setLinkAuthToken)
-// is seen as signed in. The app's registry values are kept in PlayerPrefs, as a device keeps them.
+// calls are played by the small table in AndroidDevice. The account SDK is a sign-in service and
+// not rebuilt: asked for a token it creates the LINK user when the device holds none and answers the
+// device's token (kept in PlayerPrefs, as the device keeps it); connecting records that token for
+// the provider account (outside the device, for this process), and a restore on any device answers
+// it (cancelled when nothing was connected). The billing SDK answers unpaid: each listener the
+// program hands over is answered on its failure path (restore finds nothing to restore).
+// The app's registry values are kept in PlayerPrefs, as a device keeps them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -64,7 +67,8 @@ namespace UnityEngine
 		const string NotSignedIn = "ERROR_LINKUSER_NOT_FOUND", Unpaid = "ERROR_EXTERNAL_SERVICE_UNAVAILABLE";
 		static AndroidJavaProxy s_buyListener;
 		static readonly AndroidJavaObject s_activity = new AndroidJavaObject("android.app.Activity");
-		static string s_linkAuthToken;
+		static string s_providerToken;
+		static string LinkAuthToken { get { return PlayerPrefs.GetString("LinkAuth.token", null); } }
 		static bool s_debugEnabled;
 
 		internal static void Construct(AndroidJavaObject o, object[] args)
@@ -119,13 +123,19 @@ namespace UnityEngine
 				case Registry + "#getRuntimeTotalMemory": return GC.GetGCMemoryInfo().HeapSizeBytes;
 				case Registry + "#getRuntimeFreeMemory": return Math.Max(0L, GC.GetGCMemoryInfo().HeapSizeBytes - GC.GetTotalMemory(false));
 
-				// Account SDK: not signed in, unless a caller set a token itself.
-				case Auth + "#getLinkAuthToken": return s_linkAuthToken;
-				case Auth + "#setLinkAuthToken": s_linkAuthToken = string.IsNullOrEmpty((string)args[1]) ? null : (string)args[1]; return null;
+				// Account SDK: the device's token, created with its LINK user when there is none.
+				case Auth + "#getLinkAuthToken": return LinkAuthToken;
+				case Auth + "#setLinkAuthToken":
+					if (string.IsNullOrEmpty((string)args[1])) PlayerPrefs.DeleteKey("LinkAuth.token"); else PlayerPrefs.SetString("LinkAuth.token", (string)args[1]);
+					return null;
 				case Auth + "#requestLinkAuthToken":
-					return s_linkAuthToken != null ? Answer(args, "onSuccess", s_linkAuthToken) : Answer(args, "onFailure", Enum(NotSignedIn), "not signed in");
-				case Auth + "#restoreLinkAuthToken": return Answer(args, "onEndUi", Enum(NotSignedIn), null);
-				case Auth + "#connectLinkAuthToken": return Answer(args, "onEndUi");
+					if (LinkAuthToken == null) PlayerPrefs.SetString("LinkAuth.token", Guid.NewGuid().ToString("N"));
+					return Answer(args, "onSuccess", LinkAuthToken);
+				case Auth + "#restoreLinkAuthToken":
+					if (s_providerToken == null) return Answer(args, "onEndUi", Enum("CANCELED"), null);
+					PlayerPrefs.SetString("LinkAuth.token", s_providerToken);
+					return Answer(args, "onEndUi", Enum("SUCCESS"), s_providerToken);
+				case Auth + "#connectLinkAuthToken": s_providerToken = LinkAuthToken; return Answer(args, "onEndUi");
 				case Auth + "#deleteAccount": return Answer(args, "onFailure", Enum(NotSignedIn), "not signed in");
 				case Auth + "#onResume":
 				case Auth + "#onPause":
