@@ -115,8 +115,9 @@ public class GameMainObject : MonoBehaviour
 	/// <summary>チュートリアル共有データのロード</summary>
 	public IEnumerator LoadTutoralCommon()
 	{
-		G.CreateCachedObjectManager();
-		yield break;
+		// A new account goes from the title straight to the tutorial battle, before StartupBundleTask's
+		// LoadCommon: the battle reads the same master data (items, skills, strings).
+		yield return LoadCommon(() => { });
 	}
 
 	/// <summary>共有データの解放</summary>

@@ -196,6 +196,7 @@ public class RoomScreenTests : System.IDisposable
 		// and no stage detail opens.
 		int joins = s_server.Answered("battle/join_room");
 		Tap(full);
+		Assert.EndsWith("ルームが満員です", TestGame.CloseErrorDialog());
 		Wait<QuestRoomSelectComponent>(l => l != list && Banners(l).Any(b => Text(b, "Lbl_memberCount") == "3/3"));
 		Assert.Equal(joins + 1, s_server.Answered("battle/join_room"));
 		Assert.Null(Object.FindObjectOfType<QuestStageDetailComponent>());

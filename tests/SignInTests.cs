@@ -1,8 +1,10 @@
-// Job 2, sign-in, behind the expiry check: the title's tap asks destination/info, then TitleTask's
-// login runs WebRequestManager -> WebRequester -> HTTP -> the game-server stand-in -> ApiLogin, and
-// its completion handler stores the account; an error_code answer takes WebRequestManager's normal
-// or fatal error path.
-using System.Linq;
+// Job 2, sign-in, and job 20, the transfer: the title's tap asks destination/info, then TitleTask's
+// login runs WebRequestManager -> WebRequester -> HTTP -> the game-server stand-in -> ApiLogin; an
+// error_code answer takes WebRequestManager's fatal path, or its normal path, which shows the error
+// table's (api_error_config) dialog. The transfer: the options' account link records the device's
+// link token for the account, and a fresh device's title transfer button restores it and signs in
+// as the old account.
+using System.Reflection;
 using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
@@ -11,27 +13,6 @@ using static TestGame;
 public class SignInTests
 {
 	readonly GameServer m_server = TestServer.Instance;
-
-	[Fact]
-	public void NewAccountThenSavedAccountSignInOverHttp()
-	{
-		SignIn();
-
-		// ApiNewLoginComplete stored the new account, the friend code and the hash header value.
-		Assert.True(C.LoadUserInformation());
-		Assert.False(string.IsNullOrEmpty(C.password));
-		string friendCode = G.UserInfo.FriendCode;
-		Assert.False(string.IsNullOrEmpty(friendCode));
-		Assert.Equal(64, C.passwordHash.Length);
-
-		// The saved account signs in again: the server knows the login code the client sent.
-		G.UserInfo.FriendCode = null;
-		C.passwordHash = null;
-		TapTitle(StartTitle());
-		Assert.True(RunUntil(() => G.UserInfo.FriendCode != null, 600));
-		Assert.Equal(friendCode, G.UserInfo.FriendCode);
-		Assert.Equal(64, C.passwordHash.Length);
-	}
 
 	[Fact]
 	public void MaintenanceAnswerTakesTheFatalPathAndStopsSending()
@@ -51,21 +32,53 @@ public class SignInTests
 	}
 
 	[Fact]
-	public void NormalErrorLeavesTheTitleAbleToSignInAgain()
+	public void AnErrorAnswerShowsItsDialogAndTheHomeGoesOn()
 	{
-		TitleTask title = StartTitle();
-		C.ClearUserInformation();
-		G.UserInfo.FriendCode = null;
-		int answered = m_server.Answered("login");
-		m_server.FailNext("login", 242, "link account not found");
-		TapTitle(title);
-		Assert.True(RunUntil(() => m_server.Answered("login") > answered, 600));
-		Engine.RunFrames(20);
-		Assert.False(WebRequestManager.IsEmergenceFatalApiError);
-		Assert.Null(G.UserInfo.FriendCode);
+		SignInToHome();
+		Transform lobby = Object.FindObjectOfType<LobbyScreenComponent>().transform;
+		m_server.FailNext("mission/list", 220, "invalid parameters");
+		lobby.Find("Btn_mission").SendMessage("OnClick");
+		Assert.EndsWith("リクエストが正しくありません", CloseErrorDialog());
 
-		// TitleTask's error handler stopped waiting, so the next login request is handled.
-		G.taskScheduler.PostMessage(TaskType.TitleTask, TitleTask.MessageID_LoginRequest);
-		Assert.True(RunUntil(() => G.UserInfo.FriendCode != null, 600));
+		// Closed, the lobby's button asks again and the list opens.
+		Assert.True(Wait(() => Object.FindObjectOfType<LobbyScreenComponent>().IsOpened));
+		lobby.Find("Btn_mission").SendMessage("OnClick");
+		Assert.True(Wait(() => Object.FindObjectOfType<MissionTopComponent>() != null && Object.FindObjectOfType<MissionTopComponent>().IsOpend));
+	}
+
+	[Fact]
+	public void AnAccountLinkedInTheOptionsSignsInOnAFreshDeviceByTheTitlesTransferButton()
+	{
+		string friendCode = SignInToHome("Mover");
+		string loginCode = m_server.AccountOf(friendCode)[0];
+		int flags = LANRIVEX.Utils.TerminalStorageParamator.Load("tutorial", 0);
+		try
+		{
+			// The header's menu opens the options; its account link registers and connects the device's token.
+			GameObject.Find("Grp_header").transform.Find("Btn_menu").SendMessage("OnClick");
+			OptionTopComponent top = null;
+			Assert.True(Wait(() => (top = Object.FindObjectOfType<OptionTopComponent>()) != null && top.currentMenuState == OptionTopComponent.eCurrentMenuState.Top && !top.isAnimated));
+			int links = m_server.Answered("user/register_link");
+			top.transform.Find("Btn_accountLink").SendMessage("OnClick");
+			Assert.True(Wait(() => m_server.Answered("user/register_link") > links));
+			Engine.RunFrames(10);
+
+			// A fresh device: no saved user, no tutorial flags. Its title's transfer button restores the link.
+			TitleTask title = StartTitle();
+			C.ClearUserInformation();
+			LANRIVEX.Utils.TerminalStorageParamator.Save("tutorial", 0);
+			typeof(TitleTask).GetMethod("onTransferButtonClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(title, null);
+			Assert.True(Wait(() => C.LoadUserInformation() && C.loginCode == loginCode));
+
+			// The title's tap signs in as the old account.
+			G.UserInfo.FriendCode = null;
+			TapTitle(title);
+			Assert.True(Wait(() => G.UserInfo.FriendCode != null));
+			Assert.Equal(friendCode, G.UserInfo.FriendCode);
+		}
+		finally
+		{
+			LANRIVEX.Utils.TerminalStorageParamator.Save("tutorial", flags);
+		}
 	}
 }

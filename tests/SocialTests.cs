@@ -124,6 +124,7 @@ public class SocialTests
 		G.UserInfo.GuildID = s_server.CreateGuild(s_server.AddPlayer("Dave"), "Expellers");
 		bool answered = false;
 		G.GuildModel.UpdateCurrentMemberNum(codes => answered = true, LANRIVEX.Tables.ApiErrorConfig.eSCREENID.GUILD_INFO);
+		Assert.EndsWith("ギルドのメンバーではありません", CloseErrorDialog());
 		Assert.True(Wait(() => G.UserInfo.GuildID == 0));
 		Assert.False(answered);
 	}

@@ -61,6 +61,7 @@ public class StoreTests
 
 		// The lineup allows one exchange: the second answers limit_exchange on the error path.
 		new BuyExchangeRoutine(lineup, ok => second = ok).Run();
+		Assert.EndsWith("交換できる上限に達しています", CloseErrorDialog());
 		Assert.True(Wait(() => second.HasValue));
 		Assert.False(second.Value);
 	}

@@ -56,6 +56,17 @@ public static class TestGame
 		return friendCode;
 	}
 
+	/// <summary>Waits for the system dialog an API error opens, taps its close button and returns its text.</summary>
+	public static string CloseErrorDialog()
+	{
+		GameObject dialog = null;
+		Assert.True(Wait(() => (dialog = GameObject.Find("Grp_systemModal")) != null && dialog.activeInHierarchy), "no error dialog");
+		string text = dialog.transform.Find("Lbl_text").GetComponent<UILabel>().text;
+		Engine.RunFrames(20);
+		dialog.transform.Find("Grp_buttons1/Btn_0").gameObject.SendMessage("OnClick");
+		return text;
+	}
+
 	/// <summary>A new account (no saved user) signs in from the title.</summary>
 	public static void SignIn()
 	{

@@ -7,9 +7,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using MessagePack;
@@ -150,8 +152,9 @@ public partial class GameServer : IDisposable
 				if (request == null) return;
 				if (request.Url == "CONNECT") { ServeTunnel(stream); return; }
 				if (string.Equals(request.Header("Upgrade"), "websocket", StringComparison.OrdinalIgnoreCase)) { ServeChat(stream, request); return; }
-				byte[] body = MessagePackSerializer.Serialize<object>(Answer(request), s_options);
-				var head = "HTTP/1.1 200 OK\r\nContent-Type: application/x-msgpack\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n";
+				bool file = request.Url.StartsWith("assetbundle/", StringComparison.Ordinal);
+				byte[] body = file ? AssetBundleFile(request.Url) : MessagePackSerializer.Serialize<object>(Answer(request), s_options);
+				var head = "HTTP/1.1 200 OK\r\nContent-Type: application/" + (file ? "octet-stream" : "x-msgpack") + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n";
 				byte[] headBytes = Encoding.ASCII.GetBytes(head);
 				stream.Write(headBytes, 0, headBytes.Length);
 				stream.Write(body, 0, body.Length);
@@ -187,6 +190,32 @@ public partial class GameServer : IDisposable
 			answer["message"] = e.Message;
 		}
 		return answer;
+	}
+
+	/// <summary>The bundles every player downloads before the home (LoadTask's startup list).</summary>
+	static readonly string[] s_startupBundles = { "shaders.unity3d", "motion_to_face.unity3d", "pc_base.unity3d", "level_icons.unity3d" };
+
+	/// <summary>
+	/// destination/info's asset-bundle host (assetbundle/{platform}/...): the startup list (a name a
+	/// line), the manifest bundle (AssetBundle-{platform}, its AssetBundleManifest entry a line a
+	/// bundle: name, hash) and the bundles, each a zip of its assets; there is no art, so none holds any.
+	/// </summary>
+	static byte[] AssetBundleFile(string path)
+	{
+		string name = path.Substring(path.LastIndexOf('/') + 1);
+		if (name == "startup_bundles.txt") return Encoding.UTF8.GetBytes(string.Join("\n", s_startupBundles) + "\n");
+		using (var data = new MemoryStream())
+		{
+			using (var zip = new ZipArchive(data, ZipArchiveMode.Create, true))
+			{
+				if (name.StartsWith("AssetBundle-", StringComparison.Ordinal))
+				{
+					using (var entry = new StreamWriter(zip.CreateEntry("AssetBundleManifest").Open()))
+						foreach (string bundle in s_startupBundles) entry.WriteLine(bundle + " " + Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(bundle))).ToLowerInvariant());
+				}
+			}
+			return data.ToArray();
+		}
 	}
 
 	static Request ReadRequest(Stream stream)
