@@ -1,6 +1,7 @@
-// Job 6, the tutorial battle on its screens: the title's first battle (stage 1, a tutorial stage)
-// starts a TutorialZakoTask whose guided phases play the story, show their messages and point at
-// the target and the card, and resolve the first turn through the normal attack phases.
+// Job 6, the tutorial battle on its screens: a new account's first tap on the title (a fresh
+// device) leads by itself to the tutorial battle (stage 1), whose guided phases play the story, show
+// their messages and point at the target and the cards, through its three turns to the battle's end,
+// where the stage changes to the boss's.
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX;
@@ -28,29 +29,52 @@ public class TutorialBattleTests
 		Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
 	}
 
+	/// <summary>
+	/// Taps where each guided step points until done holds (for up to 90 s): a message with its
+	/// triangle waits for a tap anywhere, else the clip's button, else the story's screen, else
+	/// anywhere. Returns the guide's messages in the order shown; phases gets the phases passed.
+	/// </summary>
+	static List<string> TapThrough(List<string> errors, System.Func<bool> done, List<string> phases)
+	{
+		var shown = new List<string>();
+		System.DateTime until = System.DateTime.UtcNow.AddSeconds(90);
+		while (errors.Count == 0 && !done() && System.DateTime.UtcNow < until)
+		{
+			string phase = Phase(G.g_stageTask);
+			if (phases.LastOrDefault() != phase) phases.Add(phase);
+			TutorialMessageComponent guide = Object.FindObjectOfType<TutorialMessageComponent>();
+			UILabel said = guide == null ? null : guide.GetComponentsInChildren<UILabel>().FirstOrDefault(l => l.name == "Lbl_text" && l.gameObject.activeInHierarchy);
+			if (said != null && said.text.Length > 0 && shown.LastOrDefault() != said.text) shown.Add(said.text);
+			Transform triangle = said == null ? null : said.transform.parent.Find("Spr_triangle");
+			Component target = triangle != null && triangle.gameObject.activeSelf ? null : (Component)Object.FindObjectOfType<TutorialClipComponent>() ?? Object.FindObjectOfType<ScenarioComponent>();
+			target = target ?? Object.FindObjectOfType<TutorialTapAllComponent>();
+			if (target != null) Click(target, target is TutorialClipComponent ? "Btn_clip" : target is ScenarioComponent ? "Btn_screen" : "Btn_tapAll");
+			Wait(() => done(), 1);
+		}
+		return shown;
+	}
+
 	[Fact]
-	public void TheTutorialBattleGuidesTheFirstTurnThroughItsPanels()
+	public void ANewAccountIsGuidedFromTheTitleThroughTheTutorialBattle()
 	{
 		int saved = LANRIVEX.Utils.TerminalStorageParamator.Load("tutorial", 0);
-		BattleTests.SignIn();
 		var errors = new List<string>();
 		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + stack); };
-		Application.logMessageReceived += log;
 		TutorialZakoTask stage = null;
 		try
 		{
-			// The title starts stage 1 for a player who has not had the battle tutorial; the stage
-			// is added below as the load task adds it.
-			if (G.taskScheduler.IsTask(TaskType.LoadTask)) G.taskScheduler.ReleaseTask(G.taskScheduler.GetTask(TaskType.LoadTask));
-			bool failed = false;
-			new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.TUTORIAL_ZAKOBATTLE, G.taskScheduler.GetTask(TaskType.TitleTask), api => failed = true, StageData.Get(1));
-			Assert.True(Wait(() => failed || G.g_stageTask is TutorialZakoTask));
-			Assert.False(failed);
+			// A fresh device (no saved user, no tutorial flags): the title's tap signs up a new
+			// account, and the program goes on by itself to the tutorial battle (stage 1).
+			G.g_stageTask = null;
+			TitleTask title = StartTitle();
+			C.ClearUserInformation();
+			LANRIVEX.Utils.TerminalStorageParamator.Save("tutorial", 0);
+			Application.logMessageReceived += log;
+			// The login title's createUI adds the load task; the end-of-service title has none.
+			G.taskScheduler.AddTask(new LoadTask(), 50);
+			TapTitle(title);
+			Assert.True(Wait(() => errors.Count > 0 || G.g_stageTask is TutorialZakoTask && G.taskScheduler.IsTask(TaskType.StageTask), 30), string.Join("\n", errors.Take(2)));
 			stage = (TutorialZakoTask)G.g_stageTask;
-			bool loaded = false;
-			GameMainObject.GetInstance().StartCoroutine(Then(stage.LoadTaskData(), () => loaded = true));
-			Assert.True(Wait(() => loaded));
-			G.taskScheduler.AddTask(stage, 50);
 
 			// The story plays first: two scenarios, each ended by taps on its screen.
 			Assert.True(Wait(() => errors.Count > 0 || Phase(stage) == "Tutorial_2_01", 30), Phase(stage) + " " + stage.m_stageState + " " + string.Join("\n", errors.Take(2)));
@@ -123,6 +147,14 @@ public class TutorialBattleTests
 			Click(Object.FindObjectOfType<TutorialTapAllComponent>(), "Btn_tapAll");
 			Assert.True(Wait(() => errors.Count > 0 || stage.m_CurrentTurnInfo.m_CurrentTurn == 2, 30), Phase(stage) + " " + string.Join("\n", errors.Take(2)));
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
+
+			// The later guided turns, to the battle's end: the stage changes to the boss's.
+			var phases = new List<string>();
+			List<string> shown = TapThrough(errors, () => G.g_stageTask != stage, phases);
+			Assert.True(errors.Count == 0, string.Join(",", phases) + "\n" + string.Join("\n", errors.Take(2)));
+			Assert.Equal(new[] { "ターンが変わると新しいカードが配られるのだ", "コストはターンごとに回復するのだ", "回復スキルのカードをタップするのだ", "決定ボタンをタップするのだ",
+				"回復スキルで仲間のHPが回復したのだ", "仲間と力を合わせて敵を倒すのだ", "反撃のチャンスなのだ！カードをタップするのだ", "決定ボタンをタップするのだ", "敵を倒したのだ！先へ進むのだ" }, shown);
+			Assert.True(Wait(() => G.g_stageTask is TutorialBossTask, 30), string.Join("\n", errors.Take(2)));
 		}
 		finally
 		{
