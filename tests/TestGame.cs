@@ -40,18 +40,26 @@ public static class TestGame
 	/// </summary>
 	public static string SignInToHome(string name = "Player")
 	{
+		return SignInToHome(name, new G.eTUTORIALFLAG[0]);
+	}
+
+	/// <summary>As SignInToHome, the device holding every tutorial flag but the given ones (a player between the tutorial's steps).</summary>
+	public static string SignInToHome(string name, params G.eTUTORIALFLAG[] unvisited)
+	{
 		// A new start has no stage task; the one an earlier test left is not the program's.
 		G.g_stageTask = null;
 		TitleTask title = StartTitle();
 		string friendCode = TestServer.Instance.AddPlayer(name);
 		string[] account = TestServer.Instance.AccountOf(friendCode);
 		C.RegisterNewUserInformation(account[0], account[1], account[2]);
-		foreach (G.eTUTORIALFLAG flag in Enum.GetValues(typeof(G.eTUTORIALFLAG))) G.TutorialFlagControl.SetVisited(flag);
+		LANRIVEX.Utils.TerminalStorageParamator.Save("tutorial", 0);
+		foreach (G.eTUTORIALFLAG flag in Enum.GetValues(typeof(G.eTUTORIALFLAG))) if (Array.IndexOf(unvisited, flag) < 0) G.TutorialFlagControl.SetVisited(flag);
 		// The login title's createUI adds the load task; the end-of-service title has none.
 		G.taskScheduler.AddTask(new LoadTask(), 50);
 		TapTitle(title);
-		Assert.True(Wait(() => G.taskScheduler.IsTask(TaskType.QuestTask) && UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>() != null
-			&& UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>().IsOpened, 30), "the home did not open");
+		// The home's lobby opens, or first plays the story a tutorial step leads with.
+		Assert.True(Wait(() => G.taskScheduler.IsTask(TaskType.QuestTask) && (UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>() != null
+			&& UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>().IsOpened || UnityEngine.Object.FindObjectOfType<ScenarioComponent>() != null), 30), "the home did not open");
 		Engine.RunFrames(10);
 		return friendCode;
 	}

@@ -1,4 +1,4 @@
-// Job 5, the tutorial's quest steps on their screens. A new player's lobby (past the battle tutorial,
+// Job 5, the tutorial's quest steps on their screens. A player signed in between the steps (past the battle tutorial,
 // the quest tutorial flags not visited) opens the tutorial quest task, whose quest-to-character step
 // shows its messages, waits for taps and the clip's button, then marks its flag visited and opens the
 // character menu, whose auto-equip step opens the recommend-equip dialog, has the recommended equipment
@@ -30,30 +30,20 @@ public class TutorialScreenTests : System.IDisposable
 	}
 
 	/// <summary>
-	/// A player whose device holds the given tutorial flags goes to the lobby as the footer's quest
-	/// button does; the device's own flags are put back after the test.
+	/// A player whose device holds every tutorial flag but the given ones signs in to the home; the
+	/// device's own flags are put back after the test.
 	/// </summary>
-	void OpenLobby(params G.eTUTORIALFLAG[] visited)
+	void SignInBetweenSteps(params G.eTUTORIALFLAG[] unvisited)
 	{
 		m_savedFlags = LANRIVEX.Utils.TerminalStorageParamator.Load("tutorial", 0);
-		SignInWithCommonData();
-		// Past the battle tutorial, as a player who reaches the lobby is.
-		LANRIVEX.Utils.TerminalStorageParamator.Save("tutorial", 0);
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.BATTLE);
-		foreach (G.eTUTORIALFLAG flag in visited) G.TutorialFlagControl.SetVisited(flag);
-		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
-		G.taskScheduler.AddTask(new LoadTask(), 50);
-		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
-		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
 		Application.logMessageReceived += OnLog;
-		Engine.RunFrames(2);
-		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToQuest, null);
+		SignInToHome("Player", unvisited);
 	}
 
 	[Fact]
 	public void ANewPlayersLobbyShowsTheQuestToCharacterStepAndTheCharacterMenusAutoEquipStep()
 	{
-		OpenLobby();
+		SignInBetweenSteps(G.eTUTORIALFLAG.QUEST_TO_CHARACTER, G.eTUTORIALFLAG.AUTO_EQUIP, G.eTUTORIALFLAG.QUEST_TO_TRAINING);
 		TutorialMessageComponent message = null;
 		Assert.True(Wait(() => (message = Object.FindObjectOfType<TutorialMessageComponent>()) != null), string.Join("\n", m_exceptions));
 		Assert.IsType<TutorialQuestTask>(G.taskScheduler.GetTask(TaskType.QuestTask));
@@ -120,11 +110,9 @@ public class TutorialScreenTests : System.IDisposable
 	[Fact]
 	public void PastTheAutoEquipStepTheRecommendEquipDialogsOkPutsOnTheRecommendedEquipment()
 	{
-		// A player past the tutorial goes from the lobby to the character menu by the footer's button.
-		OpenLobby(G.eTUTORIALFLAG.QUEST_TO_CHARACTER, G.eTUTORIALFLAG.AUTO_EQUIP, G.eTUTORIALFLAG.QUEST_TO_TRAINING);
-		LobbyScreenComponent lobby = null;
-		Assert.True(Wait(() => (lobby = Object.FindObjectOfType<LobbyScreenComponent>()) != null && lobby.IsOpened), string.Join("\n", m_exceptions));
-		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToAreaCharacter, null);
+		// A player past the tutorial goes from the home to the character menu by the footer's button.
+		SignInBetweenSteps();
+		GameObject.Find("Grp_footer").transform.Find("Btn_character").SendMessage("OnClick");
 		CharacterMenuTaskComponent menu = null;
 		Assert.True(Wait(() => (menu = Object.FindObjectOfType<CharacterMenuTaskComponent>()) != null), string.Join("\n", m_exceptions));
 		Assert.IsType<CharacterMenuTask>(G.taskScheduler.GetTask(TaskType.CharacterMenuTask));
@@ -147,7 +135,7 @@ public class TutorialScreenTests : System.IDisposable
 	[Fact]
 	public void AfterTheAutoEquipStepTheLobbyLeadsThroughTheQuestScreensToTheTrainingStage()
 	{
-		OpenLobby(G.eTUTORIALFLAG.QUEST_TO_CHARACTER, G.eTUTORIALFLAG.AUTO_EQUIP);
+		SignInBetweenSteps(G.eTUTORIALFLAG.QUEST_TO_TRAINING);
 		// The first win's story plays first; its skip button ends it.
 		Assert.True(Wait(() => Object.FindObjectOfType<ScenarioMessageComponent>()?.transform.Find("Lbl_message").GetComponent<UILabel>().text.Length > 0, 10), string.Join("\n", m_exceptions));
 		Object.FindObjectOfType<ScenarioComponent>().transform.Find("Grp_message/Btn_skip").gameObject.SendMessage("OnClick");
@@ -155,8 +143,7 @@ public class TutorialScreenTests : System.IDisposable
 		Assert.True(Wait(() => (message = Object.FindObjectOfType<TutorialMessageComponent>()) != null), string.Join("\n", m_exceptions));
 		UILabel text = message.transform.Find("Grp_bottom/Grp_message/Lbl_text").GetComponent<UILabel>();
 		Assert.Equal("つぎはクエストに出てキャラクターを鍛えるのだ", text.text);
-		// The lobby chat joins its channel as the stages do; the lobby then reads the characters' equipment.
-		G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChatConnect, null);
+		// The lobby reads the characters' equipment.
 		Assert.True(Wait(() => G.charactersEquipmentInfo != null));
 		Engine.RunFrames(30);
 		Object.FindObjectOfType<TutorialTapAllComponent>().transform.Find("Btn_tapAll").gameObject.SendMessage("OnClick");
