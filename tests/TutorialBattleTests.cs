@@ -40,7 +40,7 @@ public class TutorialBattleTests
 		System.DateTime until = System.DateTime.UtcNow.AddSeconds(90);
 		while (errors.Count == 0 && !done() && System.DateTime.UtcNow < until)
 		{
-			string phase = Phase(G.g_stageTask);
+			string phase = G.g_stageTask == null ? null : Phase(G.g_stageTask);
 			if (phases.LastOrDefault() != phase) phases.Add(phase);
 			TutorialMessageComponent guide = Object.FindObjectOfType<TutorialMessageComponent>();
 			UILabel said = guide == null ? null : guide.GetComponentsInChildren<UILabel>().FirstOrDefault(l => l.name == "Lbl_text" && l.gameObject.activeInHierarchy);
@@ -155,6 +155,18 @@ public class TutorialBattleTests
 			Assert.Equal(new[] { "ターンが変わると新しいカードが配られるのだ", "コストはターンごとに回復するのだ", "回復スキルのカードをタップするのだ", "決定ボタンをタップするのだ",
 				"回復スキルで仲間のHPが回復したのだ", "仲間と力を合わせて敵を倒すのだ", "反撃のチャンスなのだ！カードをタップするのだ", "決定ボタンをタップするのだ", "敵を倒したのだ！先へ進むのだ" }, shown);
 			Assert.True(Wait(() => G.g_stageTask is TutorialBossTask, 30), string.Join("\n", errors.Take(2)));
+			// The boss's stage: its guided turns, the team's finishing combo and the battle's result,
+			// then the tutorial's flag and the character creation.
+			var bossPhases = new List<string>();
+			int results = TestServer.Instance.Answered("battle/result");
+			shown = TapThrough(errors, () => G.taskScheduler.IsTask(TaskType.CharacterCreateTask), bossPhases);
+			Assert.True(errors.Count == 0, string.Join(",", bossPhases) + "\n" + string.Join("\n", errors.Take(2)));
+			Assert.Equal(new[] { "ボスの部位をタップしてねらうのだ", "スキルカードをタップするのだ", "ボスに攻撃が当たったのだ", "ボスは強いから仲間と力を合わせるのだ",
+				"ボスの様子が変わったのだ", "ボスをこかすチャンスなのだ", "こかすスキルのカードをタップするのだ", "決定ボタンをタップするのだ", "ボスがたおれて動けなくなったのだ",
+				"チームのカードをタップするのだ", "決定ボタンをタップするのだ", "みんなの力でボスを倒したのだ！" }, shown);
+			Assert.True(G.taskScheduler.IsTask(TaskType.CharacterCreateTask), string.Join(",", bossPhases));
+			Assert.True(G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.BATTLE));
+			Assert.Equal(results + 1, TestServer.Instance.Answered("battle/result"));
 		}
 		finally
 		{

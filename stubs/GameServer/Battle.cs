@@ -425,11 +425,15 @@ public partial class GameServer
 				p.Exp -= p.Level * ExpPerLevel;
 				p.Level += 1;
 			}
-			first = p.Stages[room.MasterStageId] == 0;
-			p.Stages[room.MasterStageId] += 1;
-			if (!p.Stages.ContainsKey(room.MasterStageId + 1))
+			// The tutorial's stage 1, open to every player, is not in the list and opens no next stage.
+			first = !p.Stages.ContainsKey(room.MasterStageId) || p.Stages[room.MasterStageId] == 0;
+			if (p.Stages.ContainsKey(room.MasterStageId))
 			{
-				p.Stages[room.MasterStageId + 1] = 0;
+				p.Stages[room.MasterStageId] += 1;
+				if (!p.Stages.ContainsKey(room.MasterStageId + 1))
+				{
+					p.Stages[room.MasterStageId + 1] = 0;
+				}
 			}
 		}
 		var reward = new Dictionary<string, object>
