@@ -1,7 +1,8 @@
-// Job 6, the tutorial battle on its screens: a new account's first tap on the title (a fresh
+// Job 6, the tutorial battles on their screens: a new account's first tap on the title (a fresh
 // device) leads by itself to the tutorial battle (stage 1), whose guided phases play the story, show
-// their messages and point at the target and the cards, through its three turns to the battle's end,
-// where the stage changes to the boss's.
+// their messages and point at the target and the cards through its three turns, then to the boss's
+// stage, its guided turns and finishing combo, the battle's result and the tutorial's flag, and through
+// the character creation to the home, where the tutorial's quest step begins.
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX;
@@ -55,7 +56,7 @@ public class TutorialBattleTests
 	}
 
 	[Fact]
-	public void ANewAccountIsGuidedFromTheTitleThroughTheTutorialBattle()
+	public void ANewAccountIsGuidedFromTheTitleThroughTheTutorialBattlesToTheHome()
 	{
 		int saved = LANRIVEX.Utils.TerminalStorageParamator.Load("tutorial", 0);
 		var errors = new List<string>();
@@ -167,6 +168,12 @@ public class TutorialBattleTests
 			Assert.True(G.taskScheduler.IsTask(TaskType.CharacterCreateTask), string.Join(",", bossPhases));
 			Assert.True(G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.BATTLE));
 			Assert.Equal(results + 1, TestServer.Instance.Answered("battle/result"));
+
+			// The character creation leads to the home, where the tutorial's quest step begins.
+			TutorialMessageComponent first = null;
+			Assert.True(Wait(() => errors.Count > 0 || G.taskScheduler.GetTask(TaskType.QuestTask) is TutorialQuestTask && (first = Object.FindObjectOfType<TutorialMessageComponent>()) != null, 30), string.Join("\n", errors.Take(2)));
+			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
+			Assert.True(Wait(() => first.transform.Find("Grp_bottom/Grp_message/Lbl_text").GetComponent<UILabel>().text == "ここからクエストに出発できるのだ"));
 		}
 		finally
 		{

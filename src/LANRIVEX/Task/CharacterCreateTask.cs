@@ -1,3 +1,5 @@
+using System.Collections;
+
 namespace LANRIVEX.Task
 {
 	/// <summary>
@@ -12,12 +14,17 @@ namespace LANRIVEX.Task
 		public override void OnInitialize()
 		{
 			base.OnInitialize();
-			// ApiGetCharacterInfoForEquipmentList refreshes the character models from the list
-			// before it calls back.
-			new ApiGetCharacterInfoForEquipmentList().Request(characters =>
-			{
-				LoadTaskManager.Load(new LoadTask.LoadSetting(this, new TutorialQuestTask()));
-			});
+			G.dataloadManager.StartCoroutine(CreateCharacters());
+		}
+
+		/// <summary>
+		/// The characters are dressed in the player's items: the item inventory comes first, then the
+		/// character list and the characters' bundles, as StartupBundleTask has them for a saved account.
+		/// </summary>
+		IEnumerator CreateCharacters()
+		{
+			yield return G.dataloadManager.StartCoroutine(G.GetAssetBundleManager().RequestMyCharacterAssetBundles());
+			LoadTaskManager.Load(new LoadTask.LoadSetting(this, new TutorialQuestTask()));
 		}
 	}
 }
