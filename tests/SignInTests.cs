@@ -32,6 +32,22 @@ public class SignInTests
 	}
 
 	[Fact]
+	public void ASavedAccountTheServerDoesNotKnowIsOfferedTheTransferOrANewStart()
+	{
+		TitleTask title = StartTitle();
+		C.RegisterNewUserInformation("unknownlogincode", "password", "code0000");
+		TapTitle(title);
+
+		// user_not_found (139) on the login screen: no error table dialog, TitleTask's own choice.
+		GameObject dialog = null;
+		Assert.True(Wait(() => (dialog = GameObject.Find("Grp_modal")) != null && dialog.activeInHierarchy));
+		Assert.EndsWith(G.stringsParamHolder.Param<string>(393319, 1), dialog.transform.Find("Lbl_text").GetComponent<UILabel>().text);
+		Assert.Equal("データ引き継ぎ", dialog.transform.Find("Grp_buttons2/Btn_0/Lbl_caption").GetComponent<UILabel>().text);
+		Assert.Equal("はじめから", dialog.transform.Find("Grp_buttons2/Btn_1/Lbl_caption").GetComponent<UILabel>().text);
+		Assert.Null(GameObject.Find("Grp_systemModal"));
+	}
+
+	[Fact]
 	public void AnErrorAnswerShowsItsDialogAndTheHomeGoesOn()
 	{
 		SignInToHome();
