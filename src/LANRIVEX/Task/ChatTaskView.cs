@@ -159,7 +159,7 @@ namespace LANRIVEX.Task
 			}
 			else
 			{
-				m_PnlChatComponent.SetChanngel(m_channelid);
+				SetChannelID(m_channelid);
 			}
 		}
 

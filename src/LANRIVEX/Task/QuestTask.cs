@@ -1804,13 +1804,14 @@ namespace LANRIVEX.Task
             //他のプレイヤーを見えるようにする
             if (UseChannelConnect)
             {
-                G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_UpdateExterior, null);
+                G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChatConnect, null);
             }
             else
             {
                 UpdateLobbyExteriors();
                 SetExterior();
             }
+            G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_GuildChatConnect, null);
 
             // 自分を見えるようにする
             G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_UpdateExterior, null);
@@ -2527,6 +2528,9 @@ namespace LANRIVEX.Task
             }
 
             G.taskScheduler.SendMessage(TaskType.ChatTask, 10004, null);
+            // The lobby shows the chat and its log as a battle does.
+            G.taskScheduler.SendMessage(TaskType.ChatTask, 20000, true);
+            G.taskScheduler.SendMessage(TaskType.ChatTask, 20001, true);
             G.taskScheduler.SendMessage(TaskType.ChatTask, 20100, ePRESETTYPE.LOBBY);
 
             ushort pnlOtherProfile = m_UIManager.addPanel("UI/Common/Component/pre_Pnl_OtherProfileDialog");

@@ -105,6 +105,8 @@ namespace LANRIVEX.Task
             TriLogger.Log("websocket open: webSocket.OnMessage = " + ((webSocket.OnMessage == null) ? "NULL" : "OK"));
             // A successful open ends the retry cycle before the join callback runs.
             this.retry.Stop();
+            // The join packet opens the socket's sends; the one-second interval counts from it.
+            this.lastSendTime = DateTime.MinValue;
             this.onJoinChannel(this);
         }
 
