@@ -13,6 +13,8 @@ public class QuestScreenTests : System.IDisposable
 {
 	public void Dispose()
 	{
+		TestServer.Instance.StartStamina = 10;
+		TestServer.Instance.StartFreeStones = 0;
 		Engine.Reset();
 	}
 
@@ -39,29 +41,13 @@ public class QuestScreenTests : System.IDisposable
 	}
 
 	/// <summary>
-	/// A player past the tutorial, signed in with the common data, goes to the quest lobby as the
-	/// footer's quest button does, taps the lobby's quest button, free play and the first area.
+	/// A player past the tutorial signs in to the home, taps the lobby's quest button, free play and
+	/// the first area.
 	/// </summary>
 	static QuestStageSelectComponent OpenStageList()
 	{
-		TestGame.SignInWithCommonData();
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.BATTLE);
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER);
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.AUTO_EQUIP);
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING);
-		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
-		G.taskScheduler.AddTask(new LoadTask(), 50);
-		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
-		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
-		Engine.RunFrames(2);
-		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToQuest, null);
+		TestGame.SignInToHome();
 		LobbyScreenComponent lobby = Wait<LobbyScreenComponent>(l => l.IsOpened);
-		// The lobby chat joins its channel as the stages do; the lobby then sets the player's
-		// exterior, which reads the characters' equipment the quest button checks.
-		G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChatConnect, null);
-		Assert.True(TestGame.Wait(() => G.charactersEquipmentInfo != null));
-		Engine.RunFrames(10);
-
 		Tap(lobby.transform.Find("Grp_quest/Btn_quest"));
 		QuestPlayStyleSelectConponent top = Wait<QuestPlayStyleSelectConponent>(t => true);
 		Engine.RunFrames(10);
@@ -108,9 +94,9 @@ public class QuestScreenTests : System.IDisposable
 	[Fact]
 	public void TooLittleStaminaStopsAtTheStoneShortDialogAndBackReturnsToTheList()
 	{
-		QuestStageSelectComponent stages = OpenStageList();
 		// The player has spent stamina below the stage's 5 and has no stones to refill it.
-		G.UserInfo.stamina = 2;
+		TestServer.Instance.StartStamina = 2;
+		QuestStageSelectComponent stages = OpenStageList();
 
 		Tap(Banners(stages)[2]);
 		Engine.RunFrames(10);
@@ -126,5 +112,31 @@ public class QuestScreenTests : System.IDisposable
 		Assert.True(Engine.RunUntil(() => !dialog.activeSelf, 30));
 		Assert.Null(Object.FindObjectOfType<QuestStageDetailComponent>());
 		Assert.Equal((ushort)2, G.UserInfo.stamina);
+	}
+
+	[Fact]
+	public void ShortStaminaWithEnoughStonesIsRefilledForStonesAndTheStageDetailOpens()
+	{
+		TestServer.Instance.StartStamina = 2;
+		TestServer.Instance.StartFreeStones = 5;
+		QuestStageSelectComponent stages = OpenStageList();
+		string me = G.UserInfo.FriendCode;
+
+		Tap(Banners(stages)[2]);
+		Engine.RunFrames(10);
+		GameObject ask = GameObject.Find("Grp_stoneModal");
+		Assert.True(ask.activeSelf);
+		Assert.Equal("5", ask.transform.Find("Lbl_stone").GetComponent<UILabel>().text);
+		Assert.EndsWith(String.ConvertString((uint)StringsID.QUEST_153), Text(ask.transform, "Lbl_text"));
+
+		// Its OK pays the stones for the stamina; the result's OK goes on to the stage detail.
+		Tap(ask.transform.Find("Grp_buttons2/Btn_1"));
+		GameObject result = null;
+		Assert.True(TestGame.Wait(() => (result = GameObject.Find("Grp_modal")) != null
+			&& Text(result.transform, "Lbl_text").EndsWith(String.ConvertString((uint)StringsID.QUEST_157))));
+		Tap(result.transform.Find("Grp_buttons1/Btn_0"));
+		Wait<QuestStageDetailComponent>(d => Text(d, "Grp_stageBanner/Lbl_title").Length > 0);
+		Assert.True(TestServer.Instance.FreeStones(me) < 5);
+		Assert.True(G.UserInfo.stamina >= StageData.Get(1001).stamina);
 	}
 }

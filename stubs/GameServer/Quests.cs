@@ -45,6 +45,9 @@ public partial class GameServer
 		new ActiveMission { Id = 3, Type = 4, ConditionType = 1, Target = 1, RewardItemId = 1, RewardAmount = 10 },
 	};
 
+	/// <summary>The stamina each new player starts with; tests may lower it before the player's first call.</summary>
+	public int StartStamina = 10;
+
 	readonly Dictionary<string, Progress> m_progress = new Dictionary<string, Progress>();
 
 	void AddQuestHandlers()
@@ -67,7 +70,7 @@ public partial class GameServer
 		Progress progress;
 		if (!m_progress.TryGetValue(loginCode, out progress))
 		{
-			progress = new Progress();
+			progress = new Progress { Stamina = StartStamina };
 			foreach (ActiveMission m in StartMissions)
 			{
 				progress.Missions.Add(new ActiveMission { Id = m.Id, Type = m.Type, ConditionType = m.ConditionType, Current = m.Current, Target = m.Target, RewardItemId = m.RewardItemId, RewardAmount = m.RewardAmount });

@@ -106,12 +106,15 @@ public partial class GameServer
 		Handle("message/receive", ReceiveMessages);
 	}
 
+	/// <summary>The free stones each player that AddPlayer signs up starts with; tests may set it before.</summary>
+	public int StartFreeStones;
+
 	/// <summary>Test switch: signs up another player and returns its friend code.</summary>
 	public string AddPlayer(string name)
 	{
 		lock (m_lock)
 		{
-			var user = new User { LoginCode = NewCode(16), Password = NewCode(16), ConfirmationCode = NewCode(8), FriendCode = (100000000 + m_users.Count + 1).ToString() };
+			var user = new User { LoginCode = NewCode(16), Password = NewCode(16), ConfirmationCode = NewCode(8), FriendCode = (100000000 + m_users.Count + 1).ToString(), FreeStone = StartFreeStones };
 			m_users[user.LoginCode] = user;
 			PlayerOf(user.FriendCode).Name = name;
 			return user.FriendCode;
