@@ -25,20 +25,12 @@ public class OptionScreenTests : System.IDisposable
 		if (type == LogType.Exception) m_exceptions.Add(text + "\n" + stack);
 	}
 
-	/// <summary>The home as the sign-in opens it (the lobby's area info gives the player's name), then the header's menu button; the top menu is up once its open tween ends.</summary>
+	/// <summary>The home the sign-in reaches, then the header's menu button; the top menu is up once its open tween ends.</summary>
 	Transform OpenOptions()
 	{
-		SignInWithCommonData();
-		G.UserInfo.stone = new global::UserInfo.StoneInfo(0, 0, 0);
-		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
-		G.taskScheduler.AddTask(new LoadTask(), 50);
-		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
-		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
-		bool loaded = false;
-		new RequestAreaInfo(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.LOBBY, () => loaded = true, null);
-		Assert.True(Wait(() => loaded));
-		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_RefreshHeaderFooter, null);
-		Engine.RunFrames(3);
+		SignInToHome();
+		// The player's own figure stands in the lobby once its exterior is in.
+		Assert.True(Wait(() => ((QuestTask)G.taskScheduler.GetTask(TaskType.QuestTask)).GetMyRoomMemberInfo()?.Component != null));
 		Application.logMessageReceived += OnLog;
 
 		GameObject.Find("Grp_header").transform.Find("Btn_menu").SendMessage("OnClick");
@@ -95,6 +87,12 @@ public class OptionScreenTests : System.IDisposable
 		Assert.True(Wait(() => s_server.Profile(me)[0] == "Hero", 5));
 		Assert.True(Wait(() => GameObject.Find("Grp_header").transform.Find("Grp_playerName/Lbl_name").GetComponent<UILabel>().text == "Hero", 5));
 		Assert.Equal("Hero", G.UserInfo.username);
+		// The lobby's own profile shows it too, and a later comment still reaches the server.
+		Assert.True("Hero" == Object.FindObjectOfType<LobbyPlayerProfileComponent>().transform.Find("Grp_profile/Lbl_name").GetComponent<UILabel>().text, string.Join("\n", m_exceptions));
+		var comment = profile.transform.Find("Inp_comment").GetComponent<UIInput>();
+		comment.value = "Hello";
+		comment.Submit();
+		Assert.True(Wait(() => s_server.Profile(me)[1] == "Hello", 5));
 
 		// Closing all closes the profile, then the menu, and the header releases the option task.
 		// The menu takes no tap until the profile's open tween has ended.
