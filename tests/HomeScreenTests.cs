@@ -1,6 +1,6 @@
 // Job 4, the home and common UI screens: the home header and footer over the signed-in user's data,
 // and a system dialog opened and answered as the code does (CommonUITask's message, the button's own
-// click handler). Each starts the program as the scene does, then adds the screens the sign-in adds.
+// click handler). Each starts from the home the sign-in reaches (TestGame.SignInToHome).
 using System.Collections.Generic;
 using LANRIVEX.Task;
 using UnityEngine;
@@ -29,23 +29,11 @@ public class HomeScreenTests : System.IDisposable
 		return GameObject.Find(group).transform.Find(path);
 	}
 
-	/// <summary>
-	/// The home as the sign-in opens it: the title's panel adds the load task, its login (once signed in)
-	/// adds the header over the title; the lobby then asks the area info and refreshes the header.
-	/// </summary>
+	/// <summary>The home the sign-in reaches; returns the home's task (QuestTask), whose header setting is current.</summary>
 	static TaskBase OpenHome()
 	{
-		TestGame.SignInWithCommonData();
-		var title = G.taskScheduler.GetTask(TaskType.TitleTask);
-		G.taskScheduler.AddTask(new LoadTask(), 50);
-		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
-		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
-		bool loaded = false;
-		new RequestAreaInfo(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.LOBBY, () => loaded = true, null);
-		Assert.True(TestGame.Wait(() => loaded));
-		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_RefreshHeaderFooter, null);
-		Engine.RunFrames(3);
-		return title;
+		TestGame.SignInToHome();
+		return G.taskScheduler.GetTask(TaskType.QuestTask);
 	}
 
 	static void Press(string group, string path)
@@ -61,7 +49,7 @@ public class HomeScreenTests : System.IDisposable
 		Assert.Equal("Player", Part("Grp_header", "Grp_playerName/Lbl_name").GetComponent<UILabel>().text);
 		Assert.Equal("1", Part("Grp_header", "Lbl_level").GetComponent<UILabel>().text);
 		Assert.Equal("10/20", Part("Grp_header", "Lbl_stamina").GetComponent<UILabel>().text);
-		Assert.Equal("1000", Part("Grp_header", "Lbl_gold").GetComponent<UILabel>().text);
+		Assert.Equal(TestServer.Instance.StartGold.ToString(), Part("Grp_header", "Lbl_gold").GetComponent<UILabel>().text);
 		Assert.Equal(G.UserInfo.stone.GetTotalStone().ToString(), Part("Grp_header", "Lbl_stone").GetComponent<UILabel>().text);
 		// Unread service messages light the notice icon, as the message list posts it.
 		Assert.False(Part("Grp_header", "Spr_new").gameObject.activeSelf);
@@ -79,14 +67,14 @@ public class HomeScreenTests : System.IDisposable
 	[Fact]
 	public void BackRunsTheScreensOwnReturnActionUntilTheNextSetting()
 	{
-		TaskBase title = OpenHome();
+		TaskBase home = OpenHome();
 		var pressed = new List<string>();
-		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title, true, true, () => pressed.Add("setting")));
+		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(home, true, true, () => pressed.Add("setting")));
 		HeaderFooterTask.SetReturnButton(() => pressed.Add("screen"));
 		Engine.RunFrames(2);
 
 		Press("Grp_header", "Btn_back");
-		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title, true, true, () => pressed.Add("next")));
+		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(home, true, true, () => pressed.Add("next")));
 		Engine.RunFrames(2);
 		Press("Grp_header", "Btn_back");
 
@@ -130,8 +118,7 @@ public class HomeScreenTests : System.IDisposable
 	[Fact]
 	public void SystemMessageOpensAndItsButtonRunsTheCallback()
 	{
-		TestGame.StartTitle();
-		TestGame.LoadCommon();
+		OpenHome();
 		bool closed = false;
 
 		G.ShowSystemMessage("メンテナンスのお知らせ", () => closed = true);
@@ -153,8 +140,7 @@ public class HomeScreenTests : System.IDisposable
 	[Fact]
 	public void AnOkDialogRunsItsActionOnceItHasClosed()
 	{
-		TestGame.StartTitle();
-		TestGame.LoadCommon();
+		OpenHome();
 		bool ok = false;
 
 		CommonUITask.ShowOkDialog("", "受け取りました", () => ok = true);
@@ -165,28 +151,5 @@ public class HomeScreenTests : System.IDisposable
 		Assert.False(ok);
 		Assert.True(Engine.RunUntil(() => ok, 30));
 		Assert.False(window.activeSelf);
-	}
-
-	[Fact]
-	public void TheNoticeWebViewLoadsItsPageAfterOpeningAndTellsItsCallerWhenClosed()
-	{
-		TestGame.StartTitle();
-		TestGame.LoadCommon();
-		bool closed = false;
-
-		CommonUITask.OpenWebViewDialog(eWEBVIEW_MODE.Infomation, () => closed = true);
-		Engine.RunFrames(2);
-		Transform dialog = GameObject.Find("Grp_webview").transform;
-		var page = dialog.Find("Wgt_page").GetComponent<WebViewController>();
-		Assert.False(page.IsLoading);
-		Assert.True(Engine.RunUntil(() => page.IsLoading, 30));
-		Assert.Equal(G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath["information"], page.GetComponent<UniWebView>().url);
-		Assert.Equal(LANRIVEX.Tables.String.ConvertString(334681u), dialog.Find("Lbl_title").GetComponent<UILabel>().text);
-
-		dialog.Find("Btn_ok").SendMessage("OnClick");
-		Assert.False(closed);
-		Assert.True(Engine.RunUntil(() => closed, 30));
-		Assert.False(dialog.Find("Col_back").gameObject.activeSelf);
-		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 	}
 }

@@ -1,5 +1,6 @@
-// Job 18 on its screen: the lobby's message button opens the service message list, which shows the
-// gifts the game-server stand-in holds for the player, and a row's accept button receives its gift.
+// Jobs 4, 13 and 18 from the home the sign-in reaches: the lobby joins its chat channel by itself and
+// another player's line arrives in the lobby's chat log; the lobby's message button opens the service
+// message list with the gifts the game-server stand-in holds, and a row's accept button receives one.
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX.Task;
@@ -12,6 +13,11 @@ public class LobbyScreenTests : System.IDisposable
 	static readonly GameServer s_server = TestServer.Instance;
 	readonly List<string> m_exceptions = new List<string>();
 
+	public LobbyScreenTests()
+	{
+		Application.logMessageReceived += OnLog;
+	}
+
 	public void Dispose()
 	{
 		Application.logMessageReceived -= OnLog;
@@ -21,25 +27,6 @@ public class LobbyScreenTests : System.IDisposable
 	void OnLog(string text, string stack, LogType type)
 	{
 		if (type == LogType.Exception) m_exceptions.Add(text + stack);
-	}
-
-	/// <summary>A player past the tutorial goes to the lobby as the footer's quest button does.</summary>
-	LobbyScreenComponent OpenLobby()
-	{
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER);
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.AUTO_EQUIP);
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING);
-		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
-		G.taskScheduler.AddTask(new LoadTask(), 50);
-		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
-		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
-		Application.logMessageReceived += OnLog;
-		Engine.RunFrames(2);
-		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToQuest, null);
-		LobbyScreenComponent lobby = null;
-		Assert.True(Wait(() => (lobby = Object.FindObjectOfType<LobbyScreenComponent>()) != null && lobby.IsOpened), string.Join("\n", m_exceptions));
-		Engine.RunFrames(10);
-		return lobby;
 	}
 
 	static List<Transform> Rows(ServiceMessageComponent list)
@@ -53,29 +40,46 @@ public class LobbyScreenTests : System.IDisposable
 	}
 
 	[Fact]
+	public void TheHomeJoinsALobbyChannelAndAnotherPlayersLineArrivesInTheChatLog()
+	{
+		string me = SignInToHome();
+		Assert.True(Wait(() => s_server.ChatChannelOf(me) > 0), string.Join("\n", m_exceptions));
+		int channel = s_server.ChatChannelOf(me);
+		// The chat's channel field shows the channel joined.
+		Assert.True(Wait(() => Object.FindObjectsOfType<UIInput>().Any(i => i.name == "Input_channel" && i.value == channel.ToString())));
+
+		string ann = s_server.AddPlayer("Ann");
+		s_server.SendChat(ann, channel, "hello");
+		Assert.True(Wait(() => Object.FindObjectsOfType<UILabel>().Any(l => l.name == "Lbl_message" && l.text == "hello"
+			&& l.transform.parent.Find("Lbl_name").GetComponent<UILabel>().text == "Ann")), string.Join("\n", m_exceptions));
+		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
+	}
+
+	[Fact]
 	public void TheMessageButtonListsTheServersGiftsAndARowsAcceptReceivesIt()
 	{
-		SignInWithCommonData();
-		// A stacked item (etc item 1) in the player's gift box.
-		s_server.SendGift(G.UserInfo.FriendCode, (int)LANRIVEX.Api.Message.MessageItemType.StackedItem, 1, 3, "Welcome", System.TimeSpan.FromDays(7));
-		uint before = G.StackedItemInventory.GetCount(1);
-		LobbyScreenComponent lobby = OpenLobby();
+		string me = SignInToHome();
+		// Gold in the player's gift box.
+		s_server.SendGift(me, (int)LANRIVEX.Api.Message.MessageItemType.Gold, 0, 300, "Welcome", System.TimeSpan.FromDays(7));
+		uint before = G.UserInfo.gold;
+		LobbyScreenComponent lobby = Object.FindObjectOfType<LobbyScreenComponent>();
 
 		lobby.transform.Find("Btn_message").gameObject.SendMessage("OnClick");
 		ServiceMessageComponent list = Object.FindObjectOfType<ServiceMessageComponent>();
 		Assert.True(Wait(() => list.IsOpend && Rows(list).Count == 1), string.Join("\n", m_exceptions));
 		Transform row = Rows(list)[0];
 		Assert.Equal("Welcome", Text(row, "Lbl_info"));
-		Assert.Equal("etc_name_1", Text(row, "Lbl_name"));
+		Assert.Equal("ゴールド", Text(row, "Lbl_name"));
 		Assert.Equal("1", Text(list, "Lbl_count"));
 		Assert.Equal("1", Text(list, "Lbl_all"));
 
 		// The received gift is named in the result dialog; its OK fetches the list again, now empty.
 		row.Find("Btn_accept").gameObject.SendMessage("OnClick");
-		Assert.True(Wait(() => G.StackedItemInventory.GetCount(1) == before + 3), string.Join("\n", m_exceptions));
+		Assert.True(Wait(() => G.UserInfo.gold == before + 300), string.Join("\n", m_exceptions));
 		GameObject dialog = GameObject.Find("Grp_modal");
 		Assert.True(Wait(() => dialog.activeSelf));
-		Assert.Contains("etc_name_1", Text(dialog.transform, "Lbl_text"));
+		Assert.Contains(LANRIVEX.Tables.String.ConvertString(393517u), Text(dialog.transform, "Lbl_text"));
+		Assert.Contains("ゴールド×300", Text(dialog.transform, "Lbl_text"));
 		dialog.transform.Find("Grp_buttons1/Btn_0").gameObject.SendMessage("OnClick");
 		Assert.True(Wait(() => Rows(list).Count == 0 && Text(list, "Lbl_count") == "0"), string.Join("\n", m_exceptions));
 		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));

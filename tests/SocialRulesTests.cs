@@ -231,16 +231,17 @@ public class SocialRulesTests
 	{
 		s_server.UseAsProxy();
 		Engine.Reset();
-		const string packet = "{\"id\":0}";
+		const string packet = "{\"id\":2,\"friend_code\":\"\"}";
 		bool? sentAtOpen = null;
 		var client = new WebSocketClient(socket => sentAtOpen = socket.Send(packet), (socket, text) => { });
 		Assert.False(client.Send(packet));
 
 		client.Connect(s_server.ProxyUrl.Replace("http://", "ws://"), 5);
 		Assert.Equal(5u, client.ChannelId);
-		// The first second counts from the client's creation.
+		// The join at the open is the socket's first send; the second counts from it.
 		Assert.True(Wait(() => sentAtOpen != null));
-		Assert.False(sentAtOpen.Value);
+		Assert.True(sentAtOpen.Value);
+		Assert.False(client.Send(packet));
 		Thread.Sleep(1100);
 		Assert.True(client.Send(packet));
 		Assert.False(client.Send(packet));
