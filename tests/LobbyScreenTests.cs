@@ -39,17 +39,35 @@ public class LobbyScreenTests : System.IDisposable
 		return part.transform.Find(path).GetComponent<UILabel>().text;
 	}
 
+	static List<UIInput> ChannelFields()
+	{
+		return Object.FindObjectsOfType<UIInput>().Where(i => i.name == "Input_channel").ToList();
+	}
+
 	[Fact]
-	public void TheHomeJoinsALobbyChannelAndAnotherPlayersLineArrivesInTheChatLog()
+	public void TheHomeJoinsALobbyChannelATypedChannelIsJoinedAndAnotherPlayersLineArrivesInTheChatLog()
 	{
 		string me = SignInToHome();
 		Assert.True(Wait(() => s_server.ChatChannelOf(me) > 0), string.Join("\n", m_exceptions));
-		int channel = s_server.ChatChannelOf(me);
-		// The chat's channel field shows the channel joined.
-		Assert.True(Wait(() => Object.FindObjectsOfType<UIInput>().Any(i => i.name == "Input_channel" && i.value == channel.ToString())));
+		string joined = s_server.ChatChannelOf(me).ToString();
+		Assert.True(Wait(() => ChannelFields().Count > 0 && ChannelFields().All(i => i.value == joined)));
+
+		// A typed channel is joined (a channel of this test's own, away from earlier tests' players);
+		// a refused "0" puts every channel field back to it.
+		UIInput field = ChannelFields()[0];
+		field.value = "42";
+		field.Submit();
+		Assert.True(Wait(() => s_server.ChatChannelOf(me) == 42), string.Join("\n", m_exceptions));
+		Assert.True(Wait(() => ChannelFields().All(i => i.value == "42")));
+		foreach (UIInput typed in ChannelFields())
+		{
+			typed.value = "0";
+			typed.Submit();
+		}
+		Assert.True(ChannelFields().All(i => i.value == "42"));
 
 		string ann = s_server.AddPlayer("Ann");
-		s_server.SendChat(ann, channel, "hello");
+		s_server.SendChat(ann, 42, "hello");
 		Assert.True(Wait(() => Object.FindObjectsOfType<UILabel>().Any(l => l.name == "Lbl_message" && l.text == "hello"
 			&& l.transform.parent.Find("Lbl_name").GetComponent<UILabel>().text == "Ann")), string.Join("\n", m_exceptions));
 		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));

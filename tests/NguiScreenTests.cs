@@ -1,55 +1,29 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Screens of the program driven through the NGUI stand-in: the end-of-service title panel and the tab control.</summary>
+/// <summary>Screens of the program driven through the NGUI stand-in: the end-of-service title panel from the program's start, and the tab control.</summary>
 public class NguiScreenTests
 {
-	static GameObject Child(GameObject parent, string name)
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
-	}
-
 	[Fact]
-	public void TitleEndPanelAnswersItsButtonAndPlaysItsTweens()
+	public void TheEndOfServiceTitleOpensAndItsButtonOpensTheSite()
 	{
-		Engine.Reset();
-		var root = new GameObject("pnl_title_end");
-		var list = root.AddComponent<Art_GameObjectList>();
-		GameObject button = Child(root, "button0"), collision = Child(root, "collision"), open = Child(root, "tween0"), close = Child(root, "tween1");
-		button.AddComponent<UIButton>();
-		collision.SetActive(false);
-		var sprite = Child(root, "bg").AddComponent<UISprite>();
-		var fadeIn = sprite.gameObject.AddComponent<TweenAlpha>();
-		fadeIn.from = 0f; fadeIn.to = 1f; fadeIn.duration = 0.5f; fadeIn.tweenGroup = 99; fadeIn.enabled = false;
-		var fadeOut = Child(root, "fg").AddComponent<TweenAlpha>();
-		fadeOut.duration = 0.2f; fadeOut.tweenGroup = 99; fadeOut.enabled = false;
-		open.AddComponent<Art_UIPlayTweens>().targetObject = sprite.gameObject;
-		close.AddComponent<Art_UIPlayTweens>().targetObject = fadeOut.gameObject;
-		foreach (GameObject go in new[] { button, collision, open, close }) list.GameObjectList.Add(new GameObjectData(go.name, go));
-		var panel = root.AddComponent<PnlTitleEndComponent>();
+		// The program's start shows the end-of-service title; its panel opens with its tween.
+		TestGame.StartTitle();
+		var panel = Object.FindObjectOfType<PnlTitleEndComponent>();
+		Transform collision = panel.transform.Find("Col_back");
+		Assert.True(collision.gameObject.activeSelf);
+		Assert.True(Engine.RunUntil(() => !panel.transform.Find("Tween_open").GetComponent<TweenAlpha>().enabled, 60));
 
-		UIButton pressed = null;
-		panel.PushAction = () => pressed = UIButton.current;
-		button.SendMessage("OnClick");
-		Assert.Same(button.GetComponent<UIButton>(), pressed);
+		Application.OpenedUrls.Clear();
+		panel.transform.Find("Btn_open").SendMessage("OnClick");
+		Assert.Equal(new[] { "https://www.sample-games.example/preregister/" }, Application.OpenedUrls);
 		Assert.Null(UIButton.current);
-
-		bool opened = false;
-		panel.PlayTween(PnlTitleEndComponent.eAnimationType.OPEN, () => opened = true);
-		Assert.True(collision.activeSelf);
-		Engine.RunFrames(5);
-		Assert.False(opened);
-		Assert.InRange(sprite.alpha, 0.1f, 0.9f);
-		Assert.True(Engine.RunUntil(() => opened, 30));
-		Assert.Equal(1f, sprite.alpha);
-		Assert.False(fadeIn.enabled);
 
 		bool closed = false;
 		panel.PlayTween(PnlTitleEndComponent.eAnimationType.CLOSE, () => closed = true);
-		Assert.True(Engine.RunUntil(() => closed, 10));
-		Assert.False(collision.activeSelf);
+		Assert.True(Engine.RunUntil(() => closed, 30));
+		Assert.False(collision.gameObject.activeSelf);
+		Engine.Reset();
 	}
 
 	[Fact]

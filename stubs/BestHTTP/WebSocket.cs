@@ -43,6 +43,18 @@ namespace BestHTTP
 
 		internal static void Enqueue(Action callback) { s_callbacks.Enqueue(callback); }
 
+		static readonly ConcurrentDictionary<WebSocket.WebSocket, bool> s_sockets = new ConcurrentDictionary<WebSocket.WebSocket, bool>();
+		internal static void Opened(WebSocket.WebSocket socket) { s_sockets[socket] = true; }
+
+		/// <summary>The engine's reset ends the program: its sockets drop, as a process's do when it ends.</summary>
+		void OnDestroy()
+		{
+			foreach (WebSocket.WebSocket socket in s_sockets.Keys) socket.Abort();
+			s_sockets.Clear();
+			Action callback;
+			while (s_callbacks.TryDequeue(out callback)) { }
+		}
+
 		void Update()
 		{
 			Action callback;
@@ -95,6 +107,7 @@ namespace BestHTTP.WebSocket
 		public void Open()
 		{
 			HTTPUpdateDelegator.CheckInstance();
+			HTTPUpdateDelegator.Opened(this);
 			Task.Run(Run);
 		}
 
@@ -189,6 +202,12 @@ namespace BestHTTP.WebSocket
 			{
 				m_sending = m_sending.ContinueWith(_ => m_socket.SendAsync(new ArraySegment<byte>(data), WebSocketMessageType.Text, true, m_cancel.Token)).Unwrap();
 			}
+		}
+
+		internal void Abort()
+		{
+			m_cancel.Cancel();
+			m_socket.Abort();
 		}
 
 		/// <summary>Sends the close frame; OnClosed follows on the frame loop.</summary>
