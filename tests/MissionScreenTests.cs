@@ -27,24 +27,12 @@ public class MissionScreenTests : System.IDisposable
 		if (type == LogType.Exception) m_exceptions.Add(text + stack);
 	}
 
-	/// <summary>A player past the tutorial goes to the quest lobby as the footer's quest button does.</summary>
+	/// <summary>The home the sign-in reaches: the lobby.</summary>
 	Transform OpenLobby()
 	{
-		SignInWithCommonData();
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.BATTLE);
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER);
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.AUTO_EQUIP);
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING);
-		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
-		G.taskScheduler.AddTask(new LoadTask(), 50);
-		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
-		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
-		Engine.RunFrames(2);
-		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToQuest, null);
-		LobbyScreenComponent lobby = null;
-		Assert.True(Wait(() => (lobby = Object.FindObjectOfType<LobbyScreenComponent>()) != null && lobby.IsOpened));
+		SignInToHome();
 		Application.logMessageReceived += OnLog;
-		return lobby.transform;
+		return Object.FindObjectOfType<LobbyScreenComponent>().transform;
 	}
 
 	/// <summary>The lobby's mission button: QuestTask asks mission/list and opens the list.</summary>

@@ -16,32 +16,25 @@ public class OptionRulesTests
 	[Fact]
 	public void AOneLetterNameIsPutBackAndALongCommentLosesItsLineFeedsAndIsCutToTwenty()
 	{
-		SignInWithCommonData();
-		string me = G.UserInfo.FriendCode;
-		G.UserInfo.stone = new global::UserInfo.StoneInfo(0, 0, 0);
-		// The profile panel as its prefab lists its parts.
-		var root = new GameObject("profile");
-		var parts = root.AddComponent<Art_GameObjectList>();
-		var types = new[] { typeof(UIInput), typeof(UIInput), typeof(UIButton), typeof(UILabel), typeof(UILabel), typeof(UILabel) };
-		var names = new[] { "button0", "button1", "button2", "text2", "text3", "text4" };
-		for (int i = 0; i < names.Length; i++)
-		{
-			var child = new GameObject(names[i]);
-			child.transform.SetParent(root.transform, false);
-			child.AddComponent(types[i]);
-			parts.GameObjectList.Add(new GameObjectData(names[i], child));
-		}
-		var profile = root.AddComponent<OptionProfileComponent>();
-		foreach (UIInput input in profile.GetComponentsInChildren<UIInput>()) input.label = input.gameObject.AddComponent<UILabel>();
-		Assert.True(Wait(() => profile.profile != null));
+		// The profile panel from the home: the header's menu button, then the menu's profile button.
+		string me = SignInToHome();
+		GameObject.Find("Grp_header").transform.Find("Btn_menu").SendMessage("OnClick");
+		OptionTopComponent top = null;
+		Assert.True(Wait(() => (top = UnityEngine.Object.FindObjectOfType<OptionTopComponent>()) != null && top.currentMenuState == OptionTopComponent.eCurrentMenuState.Top && !top.isAnimated, 5));
+		int asked = s_server.Answered("user/profile");
+		top.transform.Find("Btn_profile").SendMessage("OnClick");
+		OptionProfileComponent profile = UnityEngine.Object.FindObjectOfType<OptionProfileComponent>();
+		// The panel asks the profile as it starts and as it opens; both answers fill the comment field.
+		Assert.True(Wait(() => s_server.Answered("user/profile") >= asked + 2 && profile.transform.Find("Collision").gameObject.activeSelf, 5));
+		Engine.RunFrames(5);
 		string name = s_server.Profile(me)[0];
 
-		UIInput nameInput = parts.FindByName("button0").GetComponent<UIInput>();
+		UIInput nameInput = profile.transform.Find("Inp_name").GetComponent<UIInput>();
 		nameInput.value = "A";
 		nameInput.Submit();
 		Assert.Equal(G.UserInfo.username, nameInput.value);
 
-		UIInput commentInput = parts.FindByName("button1").GetComponent<UIInput>();
+		UIInput commentInput = profile.transform.Find("Inp_comment").GetComponent<UIInput>();
 		commentInput.value = "abcdefghij\nklmnopqrst\nuvw";
 		commentInput.Submit();
 		Assert.True(Wait(() => G.UserInfo.usercomment == "abcdefghijklmnopqrst"));

@@ -35,7 +35,7 @@ public class QuestScreenTests : System.IDisposable
 		return panel.transform.Find(path).GetComponent<UILabel>().text;
 	}
 
-	static List<Transform> Banners(Component panel)
+	internal static List<Transform> Banners(Component panel)
 	{
 		return panel.transform.Find("Scroll_banners/Grid_banners").Cast<Transform>().Where(b => b.gameObject.activeSelf).ToList();
 	}
@@ -44,7 +44,7 @@ public class QuestScreenTests : System.IDisposable
 	/// A player past the tutorial signs in to the home, taps the lobby's quest button, free play and
 	/// the first area.
 	/// </summary>
-	static QuestStageSelectComponent OpenStageList()
+	internal static QuestStageSelectComponent OpenStageList()
 	{
 		TestGame.SignInToHome();
 		LobbyScreenComponent lobby = Wait<LobbyScreenComponent>(l => l.IsOpened);

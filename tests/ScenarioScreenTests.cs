@@ -1,7 +1,7 @@
-// Job 21 on its screen: back from a stage's first win QuestTask plays the stage's scenario through
-// ScenarioTask.DirectPlayScenario; the talk screen (pre_Pnl_talkScene) types each line into its
-// message label, and a tap on the screen first finishes the line, then asks for the next. When
-// playback ends, QuestTask releases the task behind the loading screen showing the stage's progress.
+// Job 21 on its screen: from the home, the first start of stage 1001 (its detail's start button) plays
+// the stage's scenario through ScenarioTask; the talk screen (pre_Pnl_talkScene) types each line into
+// its message label, and a tap on the screen first finishes the line, then asks for the next. When
+// playback ends, the task is released behind the loading screen showing the stage's progress.
 using System.Collections.Generic;
 using LANRIVEX.Task;
 using UnityEngine;
@@ -26,21 +26,17 @@ public class ScenarioScreenTests : System.IDisposable
 	}
 
 	/// <summary>
-	/// Back from a first win of stage 1001 (as UnreadRewordTask goes), QuestTask opens the lobby and
-	/// plays the stage's win scenario; returns the talk screen once its first line types.
+	/// From the home, the first stage's detail and its start button: the stage's first start plays its
+	/// scenario before the battle; returns the talk screen once its first line types.
 	/// </summary>
 	Transform PlayScenario()
 	{
-		SignInWithCommonData();
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER);
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.AUTO_EQUIP);
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING);
-		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
-		G.taskScheduler.AddTask(new LoadTask(), 50);
-		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
-		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
+		QuestStageSelectComponent stages = QuestScreenTests.OpenStageList();
 		Application.logMessageReceived += OnLog;
-		G.taskScheduler.GotoQuestTask(title, new QuestTask.EntryArgs(1001, eSTAGERESULT.WIN, true, eSTAGE_RESULT_TRANSITION.NONE, new ResultData.NewOpenDatas(true), new List<string>(), false));
+		QuestScreenTests.Tap(QuestScreenTests.Banners(stages)[2]);
+		QuestStageDetailComponent detail = QuestScreenTests.Wait<QuestStageDetailComponent>(d => true);
+		Engine.RunFrames(10);
+		QuestScreenTests.Tap(detail.transform.Find("Grp_freePlayButtons/Btn_start"));
 		Assert.True(Wait(() => Object.FindObjectOfType<ScenarioMessageComponent>() != null, 10), string.Join("\n", m_errors));
 		Transform message = Object.FindObjectOfType<ScenarioMessageComponent>().transform;
 		m_name = message.Find("Lbl_name").GetComponent<UILabel>();
