@@ -29,30 +29,25 @@ public class RoomScreenTests : System.IDisposable
 		Assert.True(TestGame.Wait(() => done));
 	}
 
-	/// <summary>A new player who has won the first stage as the battle reports it, which opens the boss stage 1002.</summary>
+	/// <summary>A player signed in to the home who has won the first stage as the battle reports it, which opens the boss stage 1002.</summary>
 	static void SignInPastTheFirstStage()
 	{
-		TestGame.SignInWithCommonData();
+		TestGame.SignInToHome();
 		Send(new ApiBattleStart(new BattleStartRequest { MasterStageId = 1001 }));
 		Send(new ApiBattleResult(new BattleResultRequest { Win = true, TurnCount = 3, LesserCount = 2 }));
 	}
 
-	/// <summary>The quest top (play-style choice), reached from the lobby as QuestScreenTests reaches it.</summary>
+	/// <summary>
+	/// The quest top: the player goes home again (the footer's gacha, then its lobby button), so the
+	/// home's stages hold the win, and taps the lobby's quest button.
+	/// </summary>
 	static QuestPlayStyleSelectConponent OpenQuestTop()
 	{
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.BATTLE);
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER);
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.AUTO_EQUIP);
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING);
-		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
-		G.taskScheduler.AddTask(new LoadTask(), 50);
-		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
-		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
-		Engine.RunFrames(2);
-		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToQuest, null);
+		GameObject.Find("Grp_footer").transform.Find("Btn_gacha").SendMessage("OnClick");
+		Assert.True(TestGame.Wait(() => G.taskScheduler.IsTask(TaskType.GachaTask) && !G.taskScheduler.IsTask(TaskType.QuestTask)));
+		Engine.RunFrames(10);
+		GameObject.Find("Grp_footer").transform.Find("Btn_lobby").SendMessage("OnClick");
 		LobbyScreenComponent lobby = Wait<LobbyScreenComponent>(l => l.IsOpened);
-		G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChatConnect, null);
-		Assert.True(TestGame.Wait(() => G.charactersEquipmentInfo != null));
 		Engine.RunFrames(10);
 		Tap(lobby.transform.Find("Grp_quest/Btn_quest"));
 		QuestPlayStyleSelectConponent top = Wait<QuestPlayStyleSelectConponent>(t => true);
@@ -179,7 +174,7 @@ public class RoomScreenTests : System.IDisposable
 		var join = new BattleJoinRoomRequest { RoomId = portal.ApiResponse.Value.BattleStartInfo.RoomId, RoomCodeNullable = portal.ApiResponse.Value.BattleStartInfo.RoomCode };
 		for (int i = 0; i < 2; i++)
 		{
-			TestGame.SignInWithCommonData();
+			TestGame.SignInToHome("Member" + i);
 			Send(new ApiBattleJoinRoom(join));
 		}
 
