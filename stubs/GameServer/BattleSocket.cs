@@ -8,7 +8,9 @@
 // player has decided, the turn ends: each decided damage skill (an NPC plays its first living
 // character's weapon skill) hits the boss for the caster's atk times the skill's power (skill.csv) less half the
 // boss's def, and the boss hits the lane it faces likewise; the next turn's hp, cost and hands
-// follow the players' finish, and the next turn starts when all are ready. An arena's messages (the
+// follow the players' finish, and the next turn starts when all are ready. The battle ends when the
+// boss falls (a win) or at the stage's limit turn (a loss), each player's result paid as battle/result
+// pays it and carried by the battle's end. An arena's messages (the
 // arena queue's port) are served by its part, ArenaSocket.cs.
 using System;
 using System.Collections.Generic;
@@ -18,13 +20,14 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using MessagePack;
 
 public partial class GameServer
 {
 	/// <summary>Message ids of the battle protocol (the client's PID) that the stand-in reads or writes.</summary>
 	const ushort RequestJoinRoom = 129, ResponseJoinRoom = 130, SendReservedCommand = 133, PushReservedCommands = 134;
 	const ushort SendDecidedCommand = 139, PushDecidedCommands = 140, PushTurnStart = 147, SendFirstReady = 152;
-	const ushort PushFirstTurnStart = 153, PushCommandDecided = 166;
+	const ushort PushFirstTurnStart = 153, PushCommandDecided = 166, PushBattleEnd = 136;
 	const ushort SendSetTarget = 131, PushChangeTarget = 132, SendDecidedTarget = 159, PushDecidedTarget = 160;
 	const ushort PushCommandSelectingStart = 165, PushTurnEnd = 135, SendFinishTurnEnd = 144, PushNextTurn = 145, SendReady = 146;
 	const ushort ArenaRequestJoinRoom = 10, ArenaResponseJoinRoom = 11;
@@ -33,8 +36,8 @@ public partial class GameServer
 	/// <summary>The boss body's weakness state (the client's eWEAKNESSSTAT): dead, or normal and so a target.</summary>
 	const byte WeaknessDead = 1, WeaknessNormal = 4;
 
-	/// <summary>The raid boss's hp: the stand-in's own figure, as CharacterAttributes is for the party.</summary>
-	const uint RaidBossHp = 100000;
+	/// <summary>The raid boss's hp: the stand-in's own figure, as CharacterAttributes is for the party; a test may lower it.</summary>
+	public uint RaidBossHp = 100000;
 	/// <summary>The raid boss's attack, defence and skill (its attack in skill.csv), the stand-in's own figures.</summary>
 	const uint RaidBossAtk = 300, RaidBossDef = 40;
 	const ushort RaidBossSkill = 40961;
@@ -83,7 +86,7 @@ public partial class GameServer
 		public uint Id;
 		public int MasterStageId;
 		public byte Turn;
-		public uint BossHp = RaidBossHp;
+		public uint BossHp, BossMaxHp;
 		public List<BattleSeat> Seats = new List<BattleSeat>();
 	}
 
@@ -458,6 +461,38 @@ public partial class GameServer
 				foreach (BattleSeat lane in lanes) WriteSkill(w, lane.Decided.Values.FirstOrDefault() ?? new BattleSkill());
 			});
 		}
+		if (room.BossHp == 0 || room.Turn >= StageLimitTurn(room.MasterStageId)) EndRaid(room);
+	}
+
+	/// <summary>A stage's limit turn, read from the stage table the client ships.</summary>
+	static int StageLimitTurn(int masterStageId)
+	{
+		string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources/Data/System/stagedata.csv"));
+		int column = Array.IndexOf(lines[0].Split(','), "limit_turn");
+		return lines.Skip(1).Select(l => l.Split(',')).Where(c => c[0] == masterStageId.ToString()).Select(c => int.Parse(c[column])).FirstOrDefault();
+	}
+
+	/// <summary>
+	/// The boss has fallen (a win) or the limit turn has passed (a loss): each player's result is
+	/// paid as battle/result pays it and its answer carried by the battle's end; the room closes.
+	/// </summary>
+	void EndRaid(BattleRoom room)
+	{
+		bool win = room.BossHp == 0;
+		foreach (BattleSeat seat in room.Seats.Where(s => !s.Npc))
+		{
+			var request = new Request { Url = "battle/result" };
+			request.Headers["X-OSG-LOGIN-CODE"] = m_users.Values.First(u => u.FriendCode == seat.Player.FriendCode).LoginCode;
+			request.Body["win"] = win;
+			byte[] result = MessagePackSerializer.Serialize<object>(Answer(request), s_options);
+			SendBattle(seat.Connection, PushBattleEnd, w =>
+			{
+				w.Write(win);
+				WriteVVal(w, (ushort)result.Length);
+				w.Write(result);
+			});
+		}
+		m_battleRooms.Remove(room.Id);
 	}
 
 	/// <summary>One caster's skill and its hits, each target taking one direct-damage effect.</summary>
@@ -531,7 +566,7 @@ public partial class GameServer
 		WriteVVal(w, 1);
 		w.Write(BossLocalNpcId);
 		w.Write(room.BossHp);
-		w.Write(RaidBossHp);
+		w.Write(room.BossMaxHp);
 		w.Write(room.BossHp > 0 ? WeaknessNormal : WeaknessDead);
 		WriteVVal(w, 0);
 		WriteVVal(w, 0);
@@ -595,7 +630,7 @@ public partial class GameServer
 		BattleRoom room;
 		if (!m_battleRooms.TryGetValue(roomId, out room))
 		{
-			room = new BattleRoom { Id = roomId, MasterStageId = state.Room.MasterStageId, Turn = 1 };
+			room = new BattleRoom { Id = roomId, MasterStageId = state.Room.MasterStageId, Turn = 1, BossHp = RaidBossHp, BossMaxHp = RaidBossHp };
 			Progress progress = PlayerProgress(loginCode);
 			foreach (byte lane in new[] { LaneCenter, LaneLeft, LaneRight })
 			{

@@ -45,6 +45,9 @@ public partial class GameServer
 		new ActiveMission { Id = 3, Type = 4, ConditionType = 1, Target = 1, RewardItemId = 1, RewardAmount = 10 },
 	};
 
+	/// <summary>Stages a new player finds open beyond the first (each is opened by a win of the one before); tests may add their own before the first call.</summary>
+	public readonly List<int> StartStages = new List<int>();
+
 	readonly Dictionary<string, Progress> m_progress = new Dictionary<string, Progress>();
 
 	void AddQuestHandlers()
@@ -72,6 +75,7 @@ public partial class GameServer
 			{
 				progress.Missions.Add(new ActiveMission { Id = m.Id, Type = m.Type, ConditionType = m.ConditionType, Current = m.Current, Target = m.Target, RewardItemId = m.RewardItemId, RewardAmount = m.RewardAmount });
 			}
+			foreach (int stage in StartStages) progress.Stages[stage] = 0;
 			m_progress[loginCode] = progress;
 		}
 		return progress;
