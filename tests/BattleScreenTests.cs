@@ -1,5 +1,6 @@
-// Job 6 on its screens: a normal battle (ZakoTask) loads its battle panels from their views, runs
-// its phases through command input, attack, enemy attack and turn end, and ends in its result.
+// Job 6 on its screens: from the home a player starts stage 1001 from the quest screens (the stage
+// list, its detail's start); the normal battle (ZakoTask) loads its battle panels from their views,
+// runs its phases through command input, attack, enemy attack and turn end, and ends in its result.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,6 +14,7 @@ using LANRIVEX.Units;
 using UnityEngine;
 using Xunit;
 using static TestGame;
+using static QuestScreenTests;
 
 public class BattleScreenTests
 {
@@ -33,34 +35,55 @@ public class BattleScreenTests
 		button.SendMessage("OnClick");
 	}
 
+	static List<Transform> Banners(Component panel)
+	{
+		return panel.transform.Find("Scroll_banners/Grid_banners").Cast<Transform>().Where(b => b.gameObject.activeSelf).ToList();
+	}
+
+	/// <summary>
+	/// From the home, as a player goes to battle: the lobby's quest button, free play, the first
+	/// area, the named stage's banner and its detail's start; a first play's story is skipped once
+	/// its first line shows. Returns the stage once the loading screen has handed it to the scheduler.
+	/// </summary>
+	internal static StageTaskBase StartStage(string name)
+	{
+		Tap(UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>().transform.Find("Grp_quest/Btn_quest"));
+		Tap(QuestScreenTests.Wait<QuestPlayStyleSelectConponent>(t => true).transform.Find("Btn_freePlay"));
+		Engine.RunFrames(10);
+		Tap(Banners(QuestScreenTests.Wait<QuestAreaSelectComponent>(a => Banners(a).Count > 0))[0]);
+		Engine.RunFrames(10);
+		Tap(Banners(QuestScreenTests.Wait<QuestStageSelectComponent>(s => Banners(s).Count > 0)).First(b => Text(b, "Lbl_title") == name));
+		Engine.RunFrames(10);
+		Tap(QuestScreenTests.Wait<QuestStageDetailComponent>(d => true).transform.Find("Grp_freePlayButtons/Btn_start"));
+		Func<ScenarioMessageComponent> story = () => UnityEngine.Object.FindObjectOfType<ScenarioMessageComponent>();
+		Assert.True(TestGame.Wait(() => G.g_stageTask != null || (story() != null && Text(story(), "Lbl_message").Length > 0)));
+		if (G.g_stageTask == null) Tap(UnityEngine.Object.FindObjectOfType<ScenarioComponent>().transform.Find("Grp_message/Btn_skip"));
+		Assert.True(TestGame.Wait(() => G.g_stageTask != null && G.taskScheduler.IsTask(TaskType.StageTask)));
+		return G.g_stageTask;
+	}
+
+	/// <summary>The battle footer's auto button.</summary>
+	internal static void PushAuto()
+	{
+		Click(GameObject.Find("Pre_Pnl_BattleFooter(Clone)").transform.Find("button0").gameObject);
+	}
+
 	[Fact]
 	public void ANormalBattleRunsOnItsScreens()
 	{
-		BattleTests.SignIn();
 		var errors = new List<string>();
 		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + stack); };
 		Application.logMessageReceived += log;
-		ZakoTask stage = null;
 		try
 		{
-			bool listed = false;
-			G.ItemInventory.UpdateInventory((items, type) => listed = true);
-			Assert.True(Wait(() => listed));
-			// The loading screen is not this job's: without a load task the stage is added below as
-			// the load task adds it (its progress strip shows the area's images from the quest
-			// screen's bundle, which a start from the title has not loaded).
-			if (G.taskScheduler.IsTask(TaskType.LoadTask)) G.taskScheduler.ReleaseTask(G.taskScheduler.GetTask(TaskType.LoadTask));
-			StageTaskBase before = G.g_stageTask;
-			bool failed = false;
-			new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.ZAKO_BATTLE, G.taskScheduler.GetTask(TaskType.TitleTask), api => failed = true, StageData.Get(1001));
-			Assert.True(Wait(() => failed || (G.g_stageTask is ZakoTask && G.g_stageTask != before)));
-			Assert.False(failed);
-			stage = (ZakoTask)G.g_stageTask;
-			// The loading screen's part: the stage's data, then the stage joins the scheduler.
-			bool loaded = false;
-			GameMainObject.GetInstance().StartCoroutine(Then(stage.LoadTaskData(), () => loaded = true));
-			Assert.True(Wait(() => loaded));
-			G.taskScheduler.AddTask(stage, 50);
+			SignInToHome();
+			ushort stamina = G.UserInfo.stamina;
+			var stage = (ZakoTask)StartStage("はじまりの森");
+			// battle/start paid the stage's stamina, and each character came holding its weapon.
+			LANRIVEX.Api.BattleStartInfo startInfo = stage.m_args.m_battleStartInfo;
+			Assert.True(startInfo.UserBattleInfo.Stamina < stamina);
+			Assert.Equal(startInfo.UserBattleInfo.Stamina, G.UserInfo.stamina);
+			Assert.All(startInfo.UserBattleInfo.CharacterBattleInfos, c => Assert.NotEqual(0ul, new CharacterRecord(c).Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.WEAPON1)));
 
 			// The stage loads its panels, the party runs to the first wave and the command input opens.
 			Assert.True(Wait(() => errors.Count > 0 || Phase(stage) == "PlayerCommandInput", 30), Phase(stage) + " " + stage.m_stageState + " " + stage.m_directionState);
@@ -114,7 +137,7 @@ public class BattleScreenTests
 
 			// Auto plays the waves out: battle/result answers the win, and the result screen shows
 			// the clear logo and the gold and exp it pays.
-			Click(GameObject.Find("Pre_Pnl_BattleFooter(Clone)").transform.Find("button0").gameObject);
+			PushAuto();
 			Assert.True(stage.m_isAuto);
 			Assert.True(Wait(() => errors.Count > 0 || stage.m_stageState == eSTAGESTATE.WAITING_FOR_RELEASE, 120), Phase(stage) + " " + stage.m_stageState + " " + stage.m_directionState + " turn " + stage.m_CurrentTurnInfo.m_CurrentTurn);
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
@@ -132,18 +155,13 @@ public class BattleScreenTests
 		{
 			Application.logMessageReceived -= log;
 			Time.timeScale = 1f;
-			// The quest screen's load releases the stage; here the test does. The win levelled the
-			// account up, so the tests after this one get a new account as they would at the start.
-			if (stage != null) G.taskScheduler.ReleaseTask(stage);
-			Engine.RunFrame();
-			SignInWithCommonData();
 		}
 	}
 
 	[Fact]
 	public void ACharactersWeaponsLoadOncePerModel()
 	{
-		BattleTests.SignIn();
+		SignInToHome();
 		// A sword, a second sword of the same model (id/100) and a staff: the body holds each model once.
 		var loaded = new List<uint>();
 		bool done = false;

@@ -1,13 +1,9 @@
-// Jobs 6 and 7 behind the expiry check: after the title's sign-in and the common master data, a
-// normal stage starts through the game-server stand-in (battle/start), ZakoTask loads and runs its
-// turns of command input, attack, enemy attack and turn end with Damage computing from the skill
-// table, and the result comes back from battle/result (UnreadRewardTests opens it unread at the next
-// login). Damage's own rules are checked through OfflineBattleController.
+// Jobs 6 and 17 behind the expiry check: the arena schedule the battle menu reads opens in the
+// game-server stand-in's hours and closes when its list fails. (The normal battle from battle/start
+// to its paid result runs on its screens in BattleScreenTests; Damage's own rules are in DamageTests.)
 using System;
-using System.Collections.Generic;
 using LANRIVEX;
 using LANRIVEX.Task;
-using LANRIVEX.Tables;
 using UnityEngine;
 using Xunit;
 using static TestGame;
@@ -17,8 +13,8 @@ public class BattleTests
 	static readonly GameServer s_server = TestServer.Instance;
 
 	/// <summary>
-	/// A new account signs in from the title, and the common master data is loaded: each battle
-	/// starts from a new player's level and stages, whatever the tests before it won.
+	/// A new account signs in from the title, and the common master data is loaded (the tutorial
+	/// battle's test starts so).
 	/// </summary>
 	internal static void SignIn()
 	{
@@ -26,54 +22,10 @@ public class BattleTests
 		SignInWithCommonData();
 	}
 
-	/// <summary>Sends an API object the way the tasks do and runs frames until it answers.</summary>
-	static void Request(LANRIVEX.Api.ApiBase api)
-	{
-		bool done = false;
-		api.Initialize(ApiErrorConfig.eSCREENID.ZAKO_BATTLE, data => done = true, (data, action) => done = true);
-		WebRequestManager.WebRequest(api);
-		Assert.True(Wait(() => done));
-	}
-
-	[Fact]
-	public void NormalBattleStartsAndItsResultPays()
-	{
-		SignIn();
-		// The title panel adds the load task; the end-of-service title has none, so the test does.
-		if (!G.taskScheduler.IsTask(TaskType.LoadTask)) G.taskScheduler.AddTask(new LoadTask(), 50);
-		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
-
-		// The stage select's start: battle/start builds the stage task from the server's answer.
-		StageTaskBase before = G.g_stageTask;
-		bool failed = false;
-		new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.ZAKO_BATTLE, title, api => failed = true, StageData.Get(1001));
-		Assert.True(Wait(() => failed || (G.g_stageTask is ZakoTask && G.g_stageTask != before)));
-		Assert.False(failed);
-		LANRIVEX.Api.BattleStartInfo startInfo = G.g_stageTask.m_args.m_battleStartInfo;
-		// The stage's stamina is paid from a new account's 10, and the client takes the new value.
-		Assert.True(startInfo.UserBattleInfo.Stamina < 10);
-		Assert.Equal(startInfo.UserBattleInfo.Stamina, G.UserInfo.stamina);
-		Assert.Equal(1001, startInfo.MasterStageId);
-		Assert.Equal(3, startInfo.UserBattleInfo.CharacterBattleInfos.Count);
-		// Each character comes as a battle record holding its weapon from the player's inventory.
-		foreach (var character in startInfo.UserBattleInfo.CharacterBattleInfos)
-		{
-			var record = new CharacterRecord(character);
-			Assert.NotEqual(0ul, record.Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.WEAPON1));
-		}
-
-		// The battle's end as ZakoTask sends it: a win pays gold and exp.
-		var result = new LANRIVEX.Api.ApiBattleResult(new LANRIVEX.Api.BattleResultRequest { Win = true, TurnCount = 3, LesserCount = 2, KnockedOutCount = 0 });
-		Request(result);
-		var data = new ResultData(1001, result.ApiResponse.Value, true);
-		Assert.True(data.m_first);
-		Assert.True(data.m_gold > 0 && data.m_exp > 0);
-	}
-
 	[Fact]
 	public void ArenaScheduleOpensInTheServersHoursAndClosesWhenTheListFails()
 	{
-		SignIn();
+		SignInToHome();
 		var schedule = new LANRIVEX.Controller.ArenaScheduleController();
 		bool done = false;
 		schedule.UpdateArenaList(() => done = true);

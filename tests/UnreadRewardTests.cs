@@ -24,24 +24,20 @@ public class UnreadRewardTests
 		return api;
 	}
 
-	/// <summary>A win of stage 1001 the server pays (55 exp, 110 gold) while its result screen never opens.</summary>
+	/// <summary>
+	/// A win of stage 1001 the server pays (55 exp, 110 gold) while its result screen never opens:
+	/// the app sends battle/start and battle/result as the stage does, then leaves.
+	/// </summary>
 	static void WinUnseen()
 	{
-		if (!G.taskScheduler.IsTask(TaskType.LoadTask)) G.taskScheduler.AddTask(new LoadTask(), 50);
-		StageTaskBase before = G.g_stageTask;
-		new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.ZAKO_BATTLE, G.taskScheduler.GetTask(TaskType.TitleTask), api => { }, StageData.Get(1001));
-		Assert.True(Wait(() => G.g_stageTask is ZakoTask && G.g_stageTask != before));
+		Request(new LANRIVEX.Api.ApiBattleStart(new LANRIVEX.Api.BattleStartRequest { MasterStageId = 1001 }));
 		Request(new LANRIVEX.Api.ApiBattleResult(new LANRIVEX.Api.BattleResultRequest { Win = true, TurnCount = 3, LesserCount = 2, KnockedOutCount = 0 }));
 	}
 
 	[Fact]
 	public void StageResultLeftUnreadIsShownAtTheNextLoginAndReadInTheLobby()
 	{
-		SignInWithCommonData();
-		// A player past the tutorial, whose lobby reads the result (a new one's goes to the tutorial).
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER);
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.AUTO_EQUIP);
-		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING);
+		SignInToHome();
 		// The second win's 55 exp on the first's 55 passes level 1's 100: level 2 with 10 exp.
 		WinUnseen();
 		WinUnseen();
