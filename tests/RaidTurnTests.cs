@@ -82,6 +82,14 @@ public class RaidTurnTests
 			Assert.True(result.FindByName("node0").activeSelf);
 			Assert.True(Wait(() => result.FindByName("label0").GetComponent<UILabel>().text == boss.m_result.m_gold.ToString("#,0")));
 			Assert.True(Wait(() => errors.Count > 0 || boss.m_stageState == eSTAGESTATE.NONE, 60), boss.m_stageState.ToString());
+
+			// Back in the lobby the result's transition shows the stage's progress; its close ends it.
+			Assert.True(Wait(() => errors.Count > 0 || Object.FindObjectOfType<BattleResultTransitionComponent>() != null, 60));
+			Assert.True(errors.Count == 0, string.Join("\n----\n", errors.Take(3)));
+			var transition = Object.FindObjectOfType<BattleResultTransitionComponent>();
+			Assert.Equal("森の奥", QuestScreenTests.Text(transition, "Grp_progress/pre_Grp_stageProgress(Clone)/Lbl_stageName"));
+			QuestScreenTests.Tap(transition.transform.Find("Btn_close"));
+			Assert.True(Wait(() => errors.Count > 0 || transition == null));
 			Assert.True(errors.Count == 0, string.Join("\n----\n", errors.Take(3)));
 		}
 		finally
