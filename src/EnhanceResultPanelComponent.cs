@@ -242,6 +242,12 @@ public class EnhanceResultPanelComponent : GameObjectListComponentBase, IItemEnh
 		LANRIVEX.Tables.Skill skillMaster = new LANRIVEX.Tables.Skill (currentItem.Master.skill1);
 		SetSkillUI (skillMaster, currentItem.Skill1Lv);
 
+		// Tells the item facility to turn off its out-game display while this panel is open.
+		G.taskScheduler.PostMessage(
+			LANRIVEX.Task.TaskType.ItemFacility,
+			(ushort)ItemFacilityMenu.ItemFacilityUIMessage.SetOutGame,
+			false
+		);
 	}
 		
 	public void SetBeforeItemInfoUI(ItemInfo item)

@@ -322,6 +322,7 @@ public class ItemEnhanceTask : TaskBase
     LANRIVEX.Api.ApiItemEnhance request = (LANRIVEX.Api.ApiItemEnhance)api;
     LANRIVEX.Api.ItemEnhanceRequest requestValues = request.Request;
     G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, true);
+    G.taskScheduler.PostMessage(TaskType.NoTouch, NoTouchTask.MessageID_RemoveTask, false);
     // The price is computed from the pre-enhance base item and the material count, then deducted.
     // It is overwritten a few lines later by the gold value from the server.
     uint soul = ItemTaskUtils.CalcItemEnhancePrice(ItemInfoExtentions.GetItemInfoById(G.ItemInventory.Inventory, (uint)requestValues.BaseItemId), (uint)requestValues.MaterialItemIds.Count);

@@ -72,6 +72,7 @@ namespace LANRIVEX {
             {
                 LoadTaskManager.FadeIn(null);
 
+                /// генерация первый UITask
                 G.taskScheduler.PostMessage(TaskType.StartupBundleTask, 10000);
                 G.taskScheduler.PostMessage(TaskType.StartupBundleTask, 10010);
              }

@@ -36,6 +36,11 @@ namespace LANRIVEX.Task
 		{
 			base.OnInitialize();
 			taskView.Initialize();
+
+			//アイテムソートをアイテム強化専に
+			G.taskScheduler.PostMessage(TaskType.EquipmentSetting, (ushort)PageChangerTask.ePAGE.EQUIPMENT_EVOLVE_ITEM_SORT, (System.Action)null);
+
+			G.taskScheduler.PostMessage(TaskType.EquipmentSetting, (ushort)EquipmentSetting.MessageId.EVOLVEITEM_INVENTORY_TASK_INITIALIZE, true);
 		}
 
 		public override void OnRelease()

@@ -68,6 +68,9 @@ namespace LANRIVEX.Task {
 		CompanyTask,
 		ProfileCardTask,
 		PROCESS_HIGHT,
+		ItemFacility,
+		EquipmentSetting,
+		NoTouch,
 	}
 
 	/// <summary>
