@@ -159,7 +159,7 @@ public class ParamHolder<T> {
     }
 
     // 指定したIDのレコードから指定した列の値を取り出す
-    public U Param<U>(T id, int cidx = 1) {
+    public U Param<U>(T id, int cidx) {
         return ParamHolder<T>.Column<U>(Record(id), cidx);
     }
 

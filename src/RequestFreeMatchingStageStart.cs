@@ -94,7 +94,7 @@ public class RequestFreeMatchingStageStart
         }
 
         // The flag passed here is false only for zako raid stages.
-        LoadTaskManager.Load( new LANRIVEX.Task.LoadTask.LoadSetting( this.beforeTask, G.g_stageTask, nextStage.boss_stage_id, nextStage.stage_type != eSTAGETYPE.ZAKO_RAID, Tips.eSTAGESTATE.START ) );
+        LoadTaskManager.Load( new LANRIVEX.Task.LoadTask.LoadSetting( this.beforeTask, G.g_stageTask, nextStage.boss_stage_id, nextStage.stage_type != eSTAGETYPE.ZAKO_RAID, Tips.eSTAGESTATE.BATTLE ) );
     }
 
     private void ApiBattleStartTrainingComplete( LANRIVEX.Api.ApiBase data )
@@ -109,7 +109,7 @@ public class RequestFreeMatchingStageStart
             G.g_stageTask = new BossTask( nextStage.boss_stage_id, false, new StageChangeArgs( api ) );
 
             ushort stageID = nextStage.boss_stage_id;
-            LoadTaskManager.Load( new LANRIVEX.Task.LoadTask.LoadSetting( this.beforeTask, G.g_stageTask, stageID, Tips.eSTAGESTATE.START ) );
+            LoadTaskManager.Load( new LANRIVEX.Task.LoadTask.LoadSetting( this.beforeTask, G.g_stageTask, stageID, Tips.eSTAGESTATE.BATTLE ) );
         }
     }
 

@@ -33,7 +33,7 @@ public class RequestPortalMatchingStageStart
 
         //ボスステージSTART!
         G.g_stageTask = new BossTask((ushort)api.ApiResponse.Value.MasterStageId, true, new PortalMatchingArgs(nowStage.boss_stage_id, battleStartInfo));
-        LoadTaskManager.Load(new LANRIVEX.Task.LoadTask.LoadSetting(this.beforeTask, G.g_stageTask, nowStage.boss_stage_id, false, Tips.eSTAGESTATE.START));
+        LoadTaskManager.Load(new LANRIVEX.Task.LoadTask.LoadSetting(this.beforeTask, G.g_stageTask, nowStage.boss_stage_id, false, Tips.eSTAGESTATE.BATTLE));
     }
 
     private void ApiBattleFinishZakoError(LANRIVEX.Api.ApiBase api, LANRIVEX.Tables.ApiErrorConfig.eACTION reaction)

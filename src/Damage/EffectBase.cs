@@ -514,7 +514,7 @@ if (target.IsPlayer())
 
 // The config id is the base plus the damage scale for the skill's mark category; the stored value
 // is a percentage.
-return G.configParamHolder.Param<uint>(ConfigId.DamageScaleBase + (byte)zakoTarget.DamageScale.getDamageScale(skillParameter.MarkCategoryForCorrection), 1) / 100.0;
+return G.configParamHolder.Param<uint>(ConfigId.DamageScaleBase + (byte)zakoTarget.DamageScale.getDamageScale(skillParameter.MarkCategoryForCorrection)) / 100.0;
 }
 
 /// <summary>

@@ -85,7 +85,7 @@ namespace LANRIVEX {
                 {
                     G.g_stageTask = new ArenaTask((ushort)args.ArenaRejoinInfo.MasterArenaId, false, new StageChangeArgs(this.args.ArenaRejoinInfo, true));
                     var master_stage_id = (ushort)args.ArenaRejoinInfo.MasterArenaId;
-                    LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, master_stage_id, Tips.eSTAGESTATE.START));
+                    LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, master_stage_id, Tips.eSTAGESTATE.BATTLE));
                 }
                 else
                 {
@@ -93,7 +93,7 @@ namespace LANRIVEX {
                     // stage is loaded.
                     var masterData = StageData.Get((ushort)args.RejoinInfo.MasterStageId);
                     G.g_stageTask = new BossTask(masterData.boss_stage_id, false, new StageChangeArgs(this.args.RejoinInfo, true));
-                    LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, masterData.boss_stage_id, Tips.eSTAGESTATE.START));
+                    LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, masterData.boss_stage_id, Tips.eSTAGESTATE.BATTLE));
                 }
             }
 

@@ -2283,14 +2283,14 @@ namespace LANRIVEX.Task
         {
             StageData stage = StageData.Get((ushort)m_BattleStartBoss.MasterStageId);
             G.g_stageTask = new BossTask(stage.boss_stage_id, false, new StageChangeArgs(m_BattleStartBoss, false));
-            LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, stage.boss_stage_id, Tips.eSTAGESTATE.START));
+            LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, stage.boss_stage_id, Tips.eSTAGESTATE.BATTLE));
         }
 
         private void GotoArena(QueueInfo arena)
         {
             G.g_stageTask = new ArenaTask((ushort)arena.MasterArenaId, false, new StageChangeArgs(arena, true));
             var arenaId = (ushort)arena.MasterArenaId;
-            LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, arenaId, Tips.eSTAGESTATE.START));
+            LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, arenaId, Tips.eSTAGESTATE.BATTLE));
         }
 
         private void ApiAreaInfoComplete()
@@ -2771,7 +2771,7 @@ namespace LANRIVEX.Task
             var nextArenaTask = G.g_stageTask = new ArenaTask((ushort)queueInfo.MasterArenaId, false, new StageChangeArgs(queueInfo, false));
 
             var arenaId = (ushort)queueInfo.MasterArenaId;
-            LoadTaskManager.Load(new LoadTask.LoadSetting(this, nextArenaTask, arenaId, Tips.eSTAGESTATE.START));
+            LoadTaskManager.Load(new LoadTask.LoadSetting(this, nextArenaTask, arenaId, Tips.eSTAGESTATE.BATTLE));
         }
 
         private void OpenArenaMenu()
@@ -3295,7 +3295,7 @@ namespace LANRIVEX.Task
         {
             ushort stageId = (ushort)joinedRoom.MasterStageId;
             G.g_stageTask = new BossTask(stageId, true, new PortalMatchingArgs(stageId, (uint)joinedRoom.Id));
-            LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, stageId, false, Tips.eSTAGESTATE.START));
+            LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, stageId, false, Tips.eSTAGESTATE.BATTLE));
         }
 
         private IEnumerator StartStageTransition(bool isPortalMatching, System.Action jumpDirectPortalMatchig, System.Action jumpCharacterTop, bool isWin)
