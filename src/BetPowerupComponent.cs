@@ -59,7 +59,7 @@ public class BetPowerupComponent : GameObjectListComponentBase
 		Tweens[type].Play(action);
 	}
 
-	public void SetPowerup(LANRIVEX.Tables.Skill skill, byte betnum)
+	public void SetPowerup(Skill skill, byte betnum)
 	{
 		// Must be called after setup has found "icon0" and "text0", or these fields are still
 		// null.
@@ -109,7 +109,7 @@ public class BetPowerupComponent : GameObjectListComponentBase
 		return "txt_betPowerUp_other";
 	}
 
-	private string GetEffectPower(LANRIVEX.Tables.Skill skill, byte betnum)
+	private string GetEffectPower(Skill skill, byte betnum)
 	{
 		// Only the first effect entry of the skill decides the text; a skill with no effect
 		// entries would fail here.

@@ -203,7 +203,7 @@ public class EnhanceDetailAndConfirmPanelComponent : GameObjectListComponentBase
 		EnableEnhancedStatus(materialIds != null && materialIds.Count > 0);
 		itemEnhancedLevel.text = enhancedLevel.ToString();
 		baseItemIcon.Initialize(currentItem);
-		LANRIVEX.Tables.Skill skill1 = new LANRIVEX.Tables.Skill(currentItem.Master.skill1);
+		Skill skill1 = new Skill(currentItem.Master.skill1);
 		skillOutlineComponent.SetSkill(skill1, currentItem.Skill1Lv);
 		UpdateMaterialIcons(materialIds);
 		uint needMoney = ItemTaskUtils.CalcItemEnhancePrice(currentItem, (uint)((materialIds != null) ? materialIds.Count : 0));
@@ -284,7 +284,7 @@ public class EnhanceDetailAndConfirmPanelComponent : GameObjectListComponentBase
 		}
 		else if (baseItemIcon.currentItemInfo != null)
 		{
-			LANRIVEX.Tables.Skill skill1 = new LANRIVEX.Tables.Skill(baseItemIcon.currentItemInfo.Master.skill1);
+			Skill skill1 = new Skill(baseItemIcon.currentItemInfo.Master.skill1);
 			skillOutlineComponent.SetSkill(skill1, baseItemIcon.currentItemInfo.Skill1Lv);
 		}
 	}

@@ -239,7 +239,7 @@ public class EnhanceResultPanelComponent : GameObjectListComponentBase, IItemEnh
 		SetAfterItemInfoUI (expectedStatus);
 
 		baseItemIcon.Initialize (currentItem);
-		LANRIVEX.Tables.Skill skillMaster = new LANRIVEX.Tables.Skill (currentItem.Master.skill1);
+		Skill skillMaster = new Skill (currentItem.Master.skill1);
 		SetSkillUI (skillMaster, currentItem.Skill1Lv);
 
 		// Tells the item facility to turn off its out-game display while this panel is open.
@@ -276,7 +276,7 @@ public class EnhanceResultPanelComponent : GameObjectListComponentBase, IItemEnh
 		enhancedAccuracy.text = enhancedStatus.GetStatus (Item.eStatus.Accuracy).ToString ();
 	}
 
-	public void SetSkillUI(LANRIVEX.Tables.Skill skill, byte level)
+	public void SetSkillUI(Skill skill, byte level)
 	{
 		skillOutlineComponent.SetSkill (skill, level);
 	}

@@ -14,7 +14,7 @@ public class EnhanceSkillLevelupAnimation : MonoBehaviour {
 	Action OnComplete;
 	int beforeLevel = 0;
 	ItemInfo afterItemInfo;
-	LANRIVEX.Tables.Skill skillMaster;
+	Skill skillMaster;
 
 	public void Initialize (
 		UILabel levelLabel,
@@ -31,7 +31,7 @@ public class EnhanceSkillLevelupAnimation : MonoBehaviour {
 		beforeLevel = before;
 		afterItemInfo = after;
 		OnComplete = onComplete;
-		skillMaster = new LANRIVEX.Tables.Skill (afterItemInfo.Master.skill1);
+		skillMaster = new Skill (afterItemInfo.Master.skill1);
 		LevelUp ();
 	}
 

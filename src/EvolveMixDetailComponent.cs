@@ -265,7 +265,7 @@ public class EvolveMixDetailComponent : GameObjectListComponentBase
 
 		public void Set(ItemInfo itemInfo)
 		{
-			LANRIVEX.Tables.Skill skillParam = new LANRIVEX.Tables.Skill(itemInfo.Master.skill1);
+			Skill skillParam = new Skill(itemInfo.Master.skill1);
 			elementSprite.spriteName = "ico_skills_element_" + (byte)skillParam.sub_attribute;
 			skillSprite.spriteName = "ico_skills_mark_" + (byte)skillParam.mark_category;
 			skillNameLabel.text = skillParam.oneLineSkillName;

@@ -81,7 +81,7 @@ public class ItemOutlineBannerComponent : GameObjectListComponentBase, IItemInfo
         // The callback is replaced on every call, so only the latest listener is kept.
         OnItemOutlineBanner = onItemOutlineBanner;
         
-        SetSkillUI(new LANRIVEX.Tables.Skill(_currentItemMaster.skill1), currentItemInfo);
+        SetSkillUI(new Skill(_currentItemMaster.skill1), currentItemInfo);
         
         // Sockets are hidden for an empty banner, so they must be shown again for each item.
         this.smallJewelSocket.gameObject.SetActive(true);
@@ -98,7 +98,7 @@ public class ItemOutlineBannerComponent : GameObjectListComponentBase, IItemInfo
     }
 
     // 表示スキルの設定
-    private void SetSkillUI(LANRIVEX.Tables.Skill skill, ItemInfo itemInfo) {
+    private void SetSkillUI(Skill skill, ItemInfo itemInfo) {
         this.skillDetailComponent.SetSkillUI(skill,itemInfo);
     }
 

@@ -134,7 +134,7 @@ public class ItemSimpleOutlineComponent : GameObjectListComponentBase, IItemInfo
 		defenceCurrent.text = defence;
 
 		// Skill level falls back to 0 when there is no item, matching the skill id 0 used above.
-		skill1Component.SetData(new LANRIVEX.Tables.Skill(skill1), info != null ? info.Skill1Lv : (byte)0);
+		skill1Component.SetData(new Skill(skill1), info != null ? info.Skill1Lv : (byte)0);
 
 		// The callback is replaced on every SetData rather than added to.
 		OnTapOutlineButtonDelegate = onTap;

@@ -17,7 +17,7 @@ public class ItemSkillOutlineComponent : ItemInfoComponent
 	public override void SetItemInfo(ItemInfo info)
 	{
 		// info must be non-null; Master and Skill1Lv are read without a check.
-		var skill1 = new LANRIVEX.Tables.Skill(info.Master.skill1);
+		var skill1 = new Skill(info.Master.skill1);
 		skillOutline1.SetSkill(skill1, info.Skill1Lv);
 	}
 

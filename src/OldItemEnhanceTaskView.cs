@@ -4,7 +4,9 @@ using UnityEngine;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using LANRIVEX.ItemUI;
+using NY.Skill.SkillTooltip;
 using LANRIVEX.UITemplate.Panel;
+using LANRIVEX.UITemplate.Controller;
 
 public class OldItemEnhanceTaskView
 {
@@ -439,7 +441,7 @@ public class OldItemEnhanceTaskView
 		var tempItem = new Item(baseItemInfo.MasterItemId);
 
 		if (number == 1)
-			skillDetailDialog.Show(new LANRIVEX.Tables.Skill(tempItem.skill1), baseItemInfo.Skill1Lv);
+			skillDetailDialog.Show(new Skill(tempItem.skill1), baseItemInfo.Skill1Lv);
 	}
 	#endregion
 }

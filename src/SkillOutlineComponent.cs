@@ -17,14 +17,14 @@ public class SkillOutlineComponent : GameObjectListComponentBase
 	public  UILabel  detailLabel;
 	private UIButton detailButton;
 
-	private LANRIVEX.Tables.Skill currentSkill;
+	private Skill currentSkill;
 	private byte skillLevel;
 
 	/// <summary>
 	/// A skill_id of 0 hides the whole object and keeps the previous skill and level, so the detail
 	/// button still opens the old one.
 	/// </summary>
-	public void SetSkill(LANRIVEX.Tables.Skill skill, byte level)
+	public void SetSkill(Skill skill, byte level)
 	{
 		bool flag = skill.skill_id != 0;
 		base.gameObject.SetActive(flag);

@@ -39,7 +39,7 @@ public class SkillSelector
         PlayerSkillAndSkillParams = new List<PlayerSkillAndSkillParam>();
         foreach (var item in skills)
         {
-            PlayerSkillAndSkillParams.Add(new PlayerSkillAndSkillParam(item, new LANRIVEX.Tables.Skill(item.m_skillid)));
+            PlayerSkillAndSkillParams.Add(new PlayerSkillAndSkillParam(item, new Skill(item.m_skillid)));
         }
         PlayerSkillAndSkillParams.Sort();
     }
@@ -62,14 +62,14 @@ public class SkillSelector
 
     public class PlayerSkillAndSkillParam : IComparable<PlayerSkillAndSkillParam>
     {
-        public PlayerSkillAndSkillParam(PlayerSkill playerSkill, LANRIVEX.Tables.Skill skillParam)
+        public PlayerSkillAndSkillParam(PlayerSkill playerSkill, Skill skillParam)
         {
             PlayerSkill = playerSkill;
             SkillParam = skillParam;
         }
 
         public PlayerSkill PlayerSkill { get; private set; }
-        public LANRIVEX.Tables.Skill SkillParam { get; private set; }
+        public Skill SkillParam { get; private set; }
 
         /// <summary>
         /// Orders by weight only, so skills with equal weight may end up in any relative order.

@@ -27,7 +27,7 @@ public class SkillSimpleOutlineComponent : GameObjectListComponentBase
 		}
 	}
 
-	public void SetData(LANRIVEX.Tables.Skill skill, byte level)
+	public void SetData(Skill skill, byte level)
 	{
 		// The object is hidden for skill_id 0, but the widgets are still filled from that skill.
 		base.gameObject.SetActive(skill.skill_id != 0);

@@ -18,7 +18,7 @@ namespace LANRIVEX.Controller
 		public byte m_itemlv;
 		public byte m_evolutionStage;
 		public byte m_skilllv;
-		public Tables.Skill skillParam;
+		public Skill skillParam;
 
 		public PlayerSkill(ushort skillid, uint itemid)
 		{
@@ -27,7 +27,7 @@ namespace LANRIVEX.Controller
 			this.m_itemlv = (byte)0;
 			m_evolutionStage = 0;
 			this.m_skilllv = 1;
-			this.skillParam = new Tables.Skill(skillid);
+			this.skillParam = new Skill(skillid);
 		}
 
 		public PlayerSkill(ushort skillid, uint itemid, byte itemlv, byte evolutionStage, byte skilllv)
@@ -37,7 +37,7 @@ namespace LANRIVEX.Controller
 			this.m_itemlv = itemlv;
 			m_evolutionStage = evolutionStage;
 			this.m_skilllv = skilllv;
-			this.skillParam = new Tables.Skill(skillid);
+			this.skillParam = new Skill(skillid);
 		}
 
 		public string GetSkillLvString()
@@ -431,8 +431,8 @@ namespace LANRIVEX.Controller
 		public class ChoiceSkill
 		{
 			public Damage.eSKILL_POSITION pos;
-			public Tables.Skill skillParam;
-			public ChoiceSkill(Damage.eSKILL_POSITION pos, Tables.Skill skillParam)
+			public Skill skillParam;
+			public ChoiceSkill(Damage.eSKILL_POSITION pos, Skill skillParam)
 			{
 				this.pos = pos;
 				this.skillParam = skillParam;
@@ -464,7 +464,7 @@ namespace LANRIVEX.Controller
 				List<ChoiceSkill> DAMlist = new List<ChoiceSkill>();
 				List<ChoiceSkill> list = new List<ChoiceSkill>();
 				foreach (KeyValuePair<Damage.eSKILL_POSITION, PlayerSkill> pair in Skills[model.LocalNpcID]) {
-					Tables.Skill skill = new Tables.Skill(pair.Value.m_skillid);
+					Skill skill = new Skill(pair.Value.m_skillid);
 					// Skills costing more than the current cost pool are left out, so with NowCost
 					// 0 only zero-cost skills remain.
 					if (skill.skill_cost > NowCost) {

@@ -1274,9 +1274,9 @@ namespace LANRIVEX.Task
 		{
 			if(m_units[Obelisk].IsFaint())
 			{
-				var center = new Tables.Skill(info.targetAndSkills.center.skill.masterSkillId);
-				var left = new Tables.Skill(info.targetAndSkills.left.skill.masterSkillId);
-				var right = new Tables.Skill(info.targetAndSkills.right.skill.masterSkillId);
+				var center = new Skill(info.targetAndSkills.center.skill.masterSkillId);
+				var left = new Skill(info.targetAndSkills.left.skill.masterSkillId);
+				var right = new Skill(info.targetAndSkills.right.skill.masterSkillId);
 				if((center.SameMark == eMARKCATEGORY.SLASH && left.SameMark == eMARKCATEGORY.SLASH && right.SameMark == eMARKCATEGORY.SLASH) ||
 					(center.SameMark == eMARKCATEGORY.SPEAR && left.SameMark == eMARKCATEGORY.SPEAR && right.SameMark == eMARKCATEGORY.SPEAR) ||
 					(center.SameMark == eMARKCATEGORY.SMASH && left.SameMark == eMARKCATEGORY.SMASH && right.SameMark == eMARKCATEGORY.SMASH))
@@ -2185,7 +2185,7 @@ namespace LANRIVEX.Task
 			{
 				return;
 			}
-			Tables.Skill skill = new Tables.Skill(command.m_skillid);
+			Skill skill = new Skill(command.m_skillid);
 			skill.DebugLog();
 			G.audioManager.PlaySE(skill.sound_id, eSOUNDPRIORITY.SKILL_SE);
 			// 攻撃時のカメラ演出
@@ -2432,7 +2432,7 @@ namespace LANRIVEX.Task
 			{
 				return;
 			}
-			Tables.Skill skill = new Tables.Skill(command.m_skillid);
+			Skill skill = new Skill(command.m_skillid);
 			skill.DebugLog();
 
 			G.audioManager.PlaySE(skill.sound_id, eSOUNDPRIORITY.SKILL_SE);
@@ -2580,7 +2580,7 @@ namespace LANRIVEX.Task
 			{
 				return;
 			}
-			Tables.Skill skill = new Tables.Skill(skillid);
+			Skill skill = new Skill(skillid);
 			Dictionary<byte, uint> guarddamages = new Dictionary<byte, uint>();
 			Dictionary<byte, uint> supportdamages = new Dictionary<byte, uint>();
 			// 初撃攻撃者への処理

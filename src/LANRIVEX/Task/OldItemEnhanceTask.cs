@@ -4,7 +4,6 @@ using System.Linq;
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
 using UnityEngine;
-using Item = LANRIVEX.Tables.Item;
 
 namespace LANRIVEX.Task
 {
@@ -582,7 +581,7 @@ namespace LANRIVEX.Task
             // ロード開始
             G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, 20013, true);
             //ロード中はデリゲートを隠す
-            G.taskScheduler.PostMessage(TaskType.ItemEnhance, 20000, false);
+            G.taskScheduler.PostMessage(TaskType.ItemEnhanceTask, 20000, false);
 
             // 強化処理
             var api = new ApiItemEnhance(itemEnhanceRequest);
@@ -733,7 +732,7 @@ namespace LANRIVEX.Task
             return
                 baseItem.IsLevelMax() && 
                 !baseItem.IsLevelMaxSkill1() && 
-                (materials.Any(item => item.subCategory == (byte)Item.eSubCategory.SkillUpMaterial) || materials.Any(item => item.item_id == baseItem.Master.item_id));
+                (materials.Any(item => item.subCategory == (byte)eSUB_CATEGORY.SKILL) || materials.Any(item => item.item_id == baseItem.Master.item_id));
         }
 
         // レベルもスキルもMAXだがスキルが一致した素材を含んでいるかをチェック

@@ -718,7 +718,7 @@ public class PlayerModel : UnitModel {
         return data[0] == 7;
     }
 
-    private void ShowUseCommand(Tables.Skill skillInfo) {
+    private void ShowUseCommand(Skill skillInfo) {
         ushort id = G.g_stageTask.m_uiManager.addGroup("UI/Battle/Component/Pre_Grp_PlayerSkill3D", G.g_stageTask.m_uiids[LANRIVEX.Task.eUIID.GRP_DAMAGES]);//UIの追加
         if (id == 0) {
             return;
@@ -802,7 +802,7 @@ public class PlayerModel : UnitModel {
         // コマンドをセットする
         this.m_command = null;
 
-        Tables.Skill skillInfo = new Tables.Skill(command.m_skillid);
+        Skill skillInfo = new Skill(command.m_skillid);
 
         TriLogger.Log(
             "use command:" + command.m_skillid
@@ -927,7 +927,7 @@ public class PlayerModel : UnitModel {
         this.m_command = command;
     }
 
-    private void PlayPatk(Tables.Skill skillParam)
+    private void PlayPatk(Skill skillParam)
     {
         ShowUseCommand(skillParam);
         if (G.g_stageTask.m_units.ContainsKey(G.g_stageTask.GetPlayerController(this.LocalNpcID).m_target))
@@ -949,7 +949,7 @@ public class PlayerModel : UnitModel {
 
     private void ArenaPatk(Command command)
     {
-        Tables.Skill skillInfo = new Tables.Skill(command.m_skillid);
+        Skill skillInfo = new Skill(command.m_skillid);
         bool isBack = false;
         if (G.g_stageTask.IsMyTeamMember(LocalNpcID))
         {
@@ -1966,7 +1966,7 @@ public class PlayerModel : UnitModel {
             m_walktime -= Time.deltaTime;
             if (m_walktime <= 0.0f)
             {
-                Tables.Skill skillInfo = new Tables.Skill(m_command.m_skillid);
+                Skill skillInfo = new Skill(m_command.m_skillid);
                 PlayPatk(skillInfo);
                 State = eUNITSTATE.PATKWAIT;
             }
@@ -2099,7 +2099,7 @@ public class PlayerModel : UnitModel {
     public override void WeaponReady() {
         ushort skillid = m_NowSkill.m_skillid;
         uint itemid = m_NowSkill.m_itemid;
-        Tables.Skill skillParam = new Tables.Skill(skillid);
+        Skill skillParam = new Skill(skillid);
 
         switch (skillParam.motion_id) {
         case eUNITMOTION.HEAL: // 回復支援
@@ -2134,7 +2134,7 @@ public class PlayerModel : UnitModel {
 
         ushort skillid = original.m_NowSkill.m_skillid;
         uint   itemid = original.m_NowSkill.m_itemid;
-        Tables.Skill skillParam = new Tables.Skill(skillid);
+        Skill skillParam = new Skill(skillid);
 
         switch (skillParam.motion_id) {
         case eUNITMOTION.HEAL: // 回復支援
@@ -2381,7 +2381,7 @@ public class PlayerModel : UnitModel {
                 return 0;
             }
         }
-        Tables.Skill skillinfo = this.GetSkill(m_NowSkill.m_skillid);
+        Skill skillinfo = this.GetSkill(m_NowSkill.m_skillid);
         byte category = GetWeaponCategory(m_NowSkill.m_itemid);
         switch (category) {
         case 0: // 片方剣

@@ -264,7 +264,7 @@ namespace LANRIVEX.Units
         /// </summary>
         protected void RegesterSkill( ushort skillid )
         {
-            usingSkills.Add( new Tables.Skill( skillid ) );
+            usingSkills.Add( new Skill( skillid ) );
         }
 
         /// <summary>
@@ -272,14 +272,14 @@ namespace LANRIVEX.Units
         /// </summary>
         /// <param name="skillid"></param>
         /// <returns></returns>
-        protected Tables.Skill GetSkill( ushort skillid )
+        protected Skill GetSkill( ushort skillid )
         {
             // Skills are cached per id, so repeated lookups return the same instance.
             // RegesterSkill adds without this check and can create duplicates.
-            Tables.Skill skill = usingSkills.Find( item => { return item.skill_id == skillid; } );
+            Skill skill = usingSkills.Find( item => { return item.skill_id == skillid; } );
             if ( skill == null )
             {
-                skill = new Tables.Skill( skillid );
+                skill = new Skill( skillid );
                 if ( skill != null )
                 {
                     usingSkills.Add( skill );
@@ -291,7 +291,7 @@ namespace LANRIVEX.Units
         /// <summary>
         /// スキルリスト
         /// </summary>
-        private List<Tables.Skill> usingSkills = new List<Tables.Skill>();
+        private List<Skill> usingSkills = new List<Skill>();
 
         /// <summary>
         /// モデルの状態チェック
