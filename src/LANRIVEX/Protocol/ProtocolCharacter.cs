@@ -6,7 +6,7 @@ using Damage;
 namespace LANRIVEX.Protocol
 {
     /// <summary>
-    /// One party character's full data. This type can only be read, not written.
+    /// One party character's full data.
     /// </summary>
     public class ProtocolCharacter
     {

@@ -2751,8 +2751,6 @@ namespace LANRIVEX.Task
 				// 強制的に消す
 				m_effectManager.CleanUp();
 				m_spriteEffectManager.CleanUp();
-				// It removes BATTLE_UI without checking, so the subclass must have registered that
-				// id.
 				m_uiManager.remove(m_uiids[eUIID.PNL_NONELAYOUT]);
 				PlayerHpBuffGauge.CleanUp();
 				

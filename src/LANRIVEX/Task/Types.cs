@@ -330,7 +330,7 @@ namespace LANRIVEX.Task {
 	}
 
 	/// <summary>
-	/// NONE is last, not 0, so a default zero value is WAITING_FOR_LOAD rather than NONE.
+	/// NONE is last, not 0.
 	/// </summary>
 	public enum eSTAGESTATE : byte {
 		WAITING_FOR_LOAD,               //ロード中
