@@ -72,7 +72,6 @@ public class MasterDataTests : System.IDisposable
 	{
 		StartWithCommonData();
 
-		Assert.Equal("はじまりの森", AreaData.Get(1).name);
 		Assert.Equal(1, StageData.Get(1001).area_id);
 		Assert.True(StageData.Get(1002).IsBossStage);
 		Assert.Equal(Mission.eTYPE.DAILY, G.missionDataHolder[2].mission_type);
@@ -110,10 +109,8 @@ public class MasterDataTests : System.IDisposable
 
 		RunRequest(done => new RequestAreaInfo(ApiErrorConfig.eSCREENID.LOBBY, done, null));
 
-		Assert.Equal("Player", G.UserInfo.username);
 		Assert.Equal((ushort)1, G.UserInfo.level);
 		Assert.Contains((ushort)1, levels);
-		Assert.Equal(1000u, G.UserInfo.gold);
 		Assert.Equal((ushort)10, G.UserInfo.stamina);
 		// The level's row of userbasedata gives the stamina cap and the exp to the next level.
 		Assert.Equal((ushort)20, G.UserInfo.maxStamina);

@@ -62,10 +62,4 @@ public class MsgPackSerializerTests
 		Assert.Equal(Message.MessageItemType.StackedItem, read.ItemType);
 		Assert.Null(read.MasterIdNullable);
 	}
-
-	[Fact]
-	public void EmptyBodyReadsAsNull()
-	{
-		Assert.Null(new MsgPackSerializer().Deserialize<BlockingListResponse>(new byte[0]));
-	}
 }

@@ -65,29 +65,6 @@ public class StoreTests
 		Assert.False(second.Value);
 	}
 
-	/// <summary>
-	/// A panel as its prefab lists its parts (Art_GameObjectList): one child per name, with the
-	/// component the panel reads from it; the panel component is added last, as the prefab holds it.
-	/// </summary>
-	static T Panel<T>(params KeyValuePair<string, Type>[] parts) where T : Component
-	{
-		var root = new GameObject(typeof(T).Name);
-		var list = root.AddComponent<Art_GameObjectList>();
-		foreach (var part in parts)
-		{
-			var child = new GameObject(part.Key);
-			child.transform.SetParent(root.transform, false);
-			child.AddComponent(part.Value);
-			list.GameObjectList.Add(new GameObjectData(part.Key, child));
-		}
-		return root.AddComponent<T>();
-	}
-
-	static KeyValuePair<string, Type> Part(string name, Type component)
-	{
-		return new KeyValuePair<string, Type>(name, component);
-	}
-
 	[Fact]
 	public void AccountLinkStopsAtTheNotSignedInAnswer()
 	{
