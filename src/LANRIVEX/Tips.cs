@@ -90,6 +90,7 @@ namespace LANRIVEX
 				WIN = 2,
 				LOSE = 3,
 				BATTLE = START,
+				MAINSTORY = START,
 			};
 
 			/// <summary>

@@ -41,7 +41,7 @@ namespace LANRIVEX.Phase
             {
                 G.g_stageTask.m_stageState = eSTAGESTATE.NONE;
 				G.TutorialFlagControl.SetVisited( G.eTUTORIALFLAG.BATTLE );
-				LoadTaskManager.Load(new LoadTask.LoadSetting(G.g_stageTask, new CharacterCreateTask(), G.g_stageTask.m_stageid, LANRIVEX.Tables.Tips.eSTAGESTATE.START));
+				LoadTaskManager.Load(new LoadTask.LoadSetting(G.g_stageTask, new CharacterCreateTask(), G.g_stageTask.m_stageid, LANRIVEX.Tables.Tips.eSTAGESTATE.MAINSTORY));
                 return false;
             }
             return false;
