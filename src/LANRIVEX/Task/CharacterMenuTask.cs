@@ -40,12 +40,14 @@ namespace LANRIVEX.Task
 		{
 			base.OnAddTask();
 			loadingFlag = LoadingUITask.Show();
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButton, HeaderFooterTask.FooterButtonType.CharacterTop);
 		}
 
 		public override void OnInitialize()
 		{
 			base.OnInitialize();
-			HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(this, true, true));
+			// The header's back returns to the home.
+			HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(this, true, true, () => G.taskScheduler.GotoQuestTask(this, null)));
 
 			// The menu shows the characters' equipment, so the inventories and the character list
 			// are read before the screen is built.
