@@ -85,6 +85,8 @@ public partial class GameServer
 	/// <summary>Jewel master ids each new player starts with.</summary>
 	public readonly List<int> StartJewels = new List<int> { 1, 2, 3 };
 	public int StartGold = 100000;
+	/// <summary>Stacked items (master id, count) each new player starts with; tests may add to it before the player's first call.</summary>
+	public readonly List<int[]> StartStackedItems = new List<int[]>();
 
 	readonly Dictionary<string, Belongings> m_belongings = new Dictionary<string, Belongings>();
 
@@ -143,6 +145,7 @@ public partial class GameServer
 			Progress p = PlayerProgress(request);
 			p.Gold = StartGold;
 			p.StackedItems[EvolveMaterialId] = EvolveMaterialCount;
+			foreach (int[] stacked in StartStackedItems) p.StackedItems[stacked[0]] = stacked[1];
 			m_belongings[loginCode] = b;
 		}
 		return b;
