@@ -1,41 +1,23 @@
-// Job 9's evolve and multiple-sell screens: HeaderFooterTask's mission links open ItemEvolveTask's
-// base-item list and ItemMultipleSellTask's item list; taps on the list's own icons pick the items,
+// Job 9's evolve and multiple-sell screens, from the home: the footer's character button, then the
+// menu's evolve and sell buttons open ItemEvolveTask's base-item list and ItemMultipleSellTask's item
+// list; taps on the list's own icons pick the items (a second tap drops one),
 // the screens' evolve and sell buttons send item/evolve and item/sell, and what the code refuses
 // (evolving an item below its level cap, selling an equipped item) sends nothing.
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
 using static TestGame;
 
-public class ItemEvolveSellScreenTests : System.IDisposable
+public class ItemEvolveSellScreenTests : CharacterMenuScreenTests
 {
 	const uint LongSword = 4096, ShortSword = 8192, BroadSword = 12288, KnightSword = 16384, KnightArmour = 6819840;
-
-	readonly List<string> m_exceptions = new List<string>();
-
-	public void Dispose()
-	{
-		Application.logMessageReceived -= OnLog;
-		Engine.Reset();
-	}
-
-	void OnLog(string text, string stack, LogType type)
-	{
-		if (type == LogType.Exception) m_exceptions.Add(text + stack);
-	}
-
-	void Check(bool condition)
-	{
-		Assert.True(condition, string.Join("\n", m_exceptions.Take(2)));
-	}
 
 	[Fact]
 	public void AnItemAtItsLevelCapIsEvolvedOnTheScreenAndOneBelowItCannotBe()
 	{
-		OpenFromHeaderFooter(HeaderFooterTask.MessageID_GoToCharacterEvolutionFromMission);
+		OpenFromCharacterMenu("Grp_menu/Btn_evolve");
 		Check(Wait(() => Icon<EvolveBaseSelectItemIconComponent>(KnightSword) != null));
 		Transform detail = Object.FindObjectOfType<EvolveMixDetailComponent>().transform;
 
@@ -71,7 +53,7 @@ public class ItemEvolveSellScreenTests : System.IDisposable
 	[Fact]
 	public void TwoItemsTappedOnTheListAreSoldAndAnEquippedOneCannotBeChosen()
 	{
-		OpenFromHeaderFooter(HeaderFooterTask.MessageID_GoToCharacterInventoryFromMission);
+		OpenFromCharacterMenu("Grp_menu/Btn_sell");
 		ItemMultipleSellTask task = null;
 		Check(Wait(() => (task = G.taskScheduler.GetTask(TaskType.ItemSell) as ItemMultipleSellTask) != null
 			&& Icon<SellSelectItemIconComponent>(ShortSword) != null));
@@ -80,11 +62,14 @@ public class ItemEvolveSellScreenTests : System.IDisposable
 		// The refusal: the armour the knight wears is shown but its icon takes no tap.
 		SellSelectItemIconComponent armour = Icon<SellSelectItemIconComponent>(KnightArmour, item => item.IsEquiped());
 		Assert.False(armour.IsEnabled);
-		foreach (uint master in new[] { ShortSword, BroadSword })
+		foreach (uint master in new[] { ShortSword, BroadSword, LongSword })
 		{
 			Tap(Icon<SellSelectItemIconComponent>(master));
 			Check(Wait(() => task.Properties.SelectedItems.Any(item => item.MasterItemId == master)));
 		}
+		// A second tap takes the long sword out of the selection.
+		Tap(Icon<SellSelectItemIconComponent>(LongSword));
+		Check(Wait(() => !task.Properties.SelectedItems.Any(item => item.MasterItemId == LongSword)));
 		// The price shown is the items' master cost; the gold paid is what the server answers.
 		Assert.Equal(task.Properties.SelectedItems.Sum(item => (int)item.Master.cost).ToString(), Label(list, "Btn_sell/Lbl_price"));
 
@@ -101,41 +86,10 @@ public class ItemEvolveSellScreenTests : System.IDisposable
 		Check(m_exceptions.Count == 0);
 	}
 
-	/// <summary>A signed-in player with the starting kit's items; the header/footer's message opens the screen.</summary>
-	void OpenFromHeaderFooter(ushort message)
-	{
-		SignInWithCommonData();
-		Application.logMessageReceived += OnLog;
-		TestServer.Instance.RenewStartingKit(C.loginCode);
-		bool listed = false;
-		G.ItemInventory.UpdateInventory((items, response) => new RequestAreaInfo(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.UNSUPPORTED,
-			() => new ApiGetCharacterInfoForEquipmentList().Request(characters => listed = true), null));
-		Check(Wait(() => listed));
-		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
-		G.taskScheduler.AddTask(new LoadTask(), 50);
-		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
-		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
-		Engine.RunFrames(2);
-		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, message, null);
-	}
-
 	/// <summary>The shown icon of an item of that master id (and, if given, that kind), or null.</summary>
 	static T Icon<T>(uint master, System.Func<ItemInfo, bool> which = null) where T : ItemIconComponent
 	{
 		return Object.FindObjectsOfType<T>().FirstOrDefault(icon => icon.gameObject.activeInHierarchy && icon.currentItemInfo != null
 			&& icon.currentItemInfo.MasterItemId == master && (which == null || which(icon.currentItemInfo)));
-	}
-
-	/// <summary>A short tap as NGUI delivers it: pressed, then released a little later.</summary>
-	static void Tap(Component icon)
-	{
-		icon.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		Thread.Sleep(30);
-		icon.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-	}
-
-	static string Label(Transform panel, string path)
-	{
-		return panel.Find(path).GetComponent<UILabel>().text;
 	}
 }

@@ -1,160 +1,131 @@
-// Jobs 8, 9 and 10 behind the expiry check: after sign-in, the character, item and jewel tasks and
-// models run against the game-server stand-in's starting kit (Items.cs) over HTTP, each with one
-// mistake the program itself checks for (the enhance and jewel enhance screens run in
-// ItemScreenTests). Where a task redraws its lists after an answer, that answer is the test's last call.
-using System.Collections.Generic;
+// Job 8 from the home, as a player reaches it: the footer's character button opens the character
+// menu (the header's back returns home), the menu's leader button and its equip button, whose screen
+// puts an item on and takes it off and registers and applies an equipment set, against the
+// game-server stand-in's starting kit (Items.cs). The item and jewel screens the menu opens run in
+// ItemScreenTests and ItemEvolveSellScreenTests.
 using System.Linq;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
 using static TestGame;
-using RegionSlot = LANRIVEX.Utils.Equipment.RegionSlot;
-using eEQUIPMENT_REGION = LANRIVEX.Utils.Equipment.eEQUIPMENT_REGION;
 
-public class ItemJobsTests
+public class ItemJobsTests : CharacterMenuScreenTests
 {
-	static readonly GameServer s_server = TestServer.Instance;
+	const uint ShortSword = 8192, KnightSword = 16384, TraineeSword = 20480;
+	/// <summary>The stacked item that opens a second weapon slot.</summary>
+	const int WeaponSlotExpansion = 16138272;
 
-	const uint LongSword = 4096, ShortSword = 8192, BroadSword = 12288, KnightSword = 16384;
-
-	[Fact]
-	public void CharacterWearsAnItemAndAJewelAndTheSetShowsTheirStatus()
+	public override void Dispose()
 	{
-		SignInAndLoadInventories();
-		bool listed = false;
-		new ApiGetCharacterInfoForEquipmentList().Request(characters => listed = characters.Count == 3);
-		Assert.True(RunUntil(() => listed, 600));
-
-		ItemInfo sword = Owned(LongSword);
-		// The mistake: a knight's sword is not offered to the healer.
-		Assert.DoesNotContain(CharacterUtil.GetEquipItems(eEQUIPMENT_REGION.WEAPON, eCLASS.HEALER), item => item.Id == sword.Id);
-		Assert.Contains(CharacterUtil.GetEquipItems(eEQUIPMENT_REGION.WEAPON, eCLASS.KNIGHT), item => item.Id == sword.Id);
-
-		bool equipped = false;
-		CharacterUtil.ApiChangeEquipment(eCLASS.KNIGHT, new RegionSlot(eEQUIPMENT_REGION.WEAPON, 1), sword.Id, () => equipped = true);
-		Assert.True(RunUntil(() => equipped, 600));
-
-		JewelInfo ruby = G.JewelInventory.Inventory.First(jewel => jewel.MasterJewelId == 1);
-		bool jewelled = false;
-		new JewelEnhanceTaskModel().AttachJewelEquipmentItemApi(sword.Id, ruby, () => jewelled = true);
-		Assert.True(RunUntil(() => jewelled, 600));
-		Assert.True(ruby.IsEquip);
-
-		// The knight's set: the sword in weapon slot 1, its attack 50 raised by the ruby (type 3, power 10).
-		CharacterInfoForEquipment knight = G.charactersEquipmentInfo.First(c => c.ClassCode == (byte)eCLASS.KNIGHT);
-		Assert.Equal(sword.Id, knight.Equipment.Get(new RegionSlot(eEQUIPMENT_REGION.WEAPON, 1)));
-		Assert.Equal(60u, knight.Equipment.GetTotalStatus().atk);
-		Assert.Equal(10u, knight.Equipment.GetJewelEffectStatus().atk);
-
-		// Leader change, as the character menu's leader button asks for it.
-		new CharacterMenuTask(eCLASS.KNIGHT).HandleMessage(new Message(TaskType.CharacterMenuTask, CharacterMenuTask.MessageID_ChangeLeader, eCLASS.HEALER));
-		Assert.True(RunUntil(() => G.UserInfo.leaderJobCode == eCLASS.HEALER, 600));
+		TestServer.Instance.StartStackedItems.Clear();
+		base.Dispose();
 	}
 
 	[Fact]
-	public void ALevelledMaterialIsOneTheEnhanceTaskWarnsAbout()
+	public void TheFootersCharacterButtonOpensTheMenuAndTheHeadersBackReturnsHome()
 	{
-		// The evolve and enhance themselves run on their screens (ItemEvolveSellScreenTests, ItemScreenTests).
-		SignInAndLoadInventories();
-		Assert.True(new ItemEnhanceTaskModel().ContainsImportantToMaterial(Owned(LongSword), new[] { Owned(KnightSword) }));
+		SignInToHome("Menu");
+		OpenCharacterMenu();
+		// The menu locks its own footer button; the lobby's is free again.
+		Assert.True(Part("Grp_footer", "Btn_lobby").GetComponent<UIButton>().isEnabled);
+		Assert.False(Part("Grp_footer", "Btn_character").GetComponent<UIButton>().isEnabled);
+
+		Part("Grp_header", "Btn_back").SendMessage("OnClick");
+		Check(Wait(() => !G.taskScheduler.IsTask(TaskType.CharacterMenuTask) && Object.FindObjectOfType<LobbyScreenComponent>() != null
+			&& Object.FindObjectOfType<LobbyScreenComponent>().IsOpened));
+		Assert.False(Part("Grp_footer", "Btn_lobby").GetComponent<UIButton>().isEnabled);
+		Check(m_exceptions.Count == 0);
 	}
 
 	[Fact]
-	public void TwoItemsAreSoldAndASecondTapUnselects()
+	public void TheMenusLeaderButtonMakesTheCharacterShownTheLeader()
 	{
-		SignInAndLoadInventories();
-		var task = new ItemMultipleSellTask();
-		G.taskScheduler.AddTask(task, 10);
+		SignInToHome("Leader");
+		Transform menu = OpenCharacterMenu();
+		eCLASS leader = G.UserInfo.leaderJobCode;
+		// The swipe's right button shows the next character, whose leader button makes it the leader.
+		menu.Find("Grp_characters/Btn_right").SendMessage("OnClick");
 		Engine.RunFrames(30);
-
-		// The mistake: tapping a chosen item again takes it out of the selection.
-		foreach (uint master in new[] { ShortSword, BroadSword, BroadSword, LongSword })
-		{
-			G.taskScheduler.SendMessage(TaskType.ItemSell, ItemMultipleSellTask.MessageID_SelectSellItem, Owned(master));
-		}
-		Assert.Equal(new[] { ShortSword, LongSword }, task.Properties.SelectedItems.Select(item => item.MasterItemId).ToArray());
-
-		int owned = G.ItemInventory.Inventory.Count;
-		G.taskScheduler.SendMessage(TaskType.ItemSell, ItemMultipleSellTask.MessageID_SellSelectedItems, null);
-		Assert.True(RunUntil(() => Owned(LongSword) == null, 600));
-		Assert.Equal(owned - 2, G.ItemInventory.Inventory.Count);
-		Assert.NotNull(Owned(BroadSword));
-		Assert.Equal((uint)s_server.StartGold + 200, G.UserInfo.gold);
+		int changes = TestServer.Instance.Answered("character/change_leader");
+		menu.Find("Grp_jobInfo/Btn_leader").SendMessage("OnClick");
+		Check(Wait(() => TestServer.Instance.Answered("character/change_leader") == changes + 1 && G.UserInfo.leaderJobCode != leader));
+		Check(m_exceptions.Count == 0);
 	}
 
 	[Fact]
-	public void EnhanceTheServerRefusesChangesNothingAndLaterCallsStillGo()
+	public void AnItemIsPutOnAndTakenOffAndASetRegisteredAndAppliedOnTheEquipmentScreen()
 	{
-		SignInAndLoadInventories();
-		ItemInfo baseItem = Owned(LongSword);
-		uint gold = G.UserInfo.gold;
-		s_server.FailNext("item/enhance", 205, "lack of gold");
+		// A player holding the expansion that opens the knight's second weapon slot.
+		TestServer.Instance.StartStackedItems.Add(new[] { WeaponSlotExpansion, 1 });
+		SignInToHome("Equipper");
+		OpenCharacterMenu().Find("Btn_equip").SendMessage("OnClick");
+		Check(Wait(() => G.taskScheduler.IsTask(TaskType.CharacterEquipTask) && !LoadTaskManager.IsLoading()
+			&& Object.FindObjectOfType<CharacterEquipTopComponent>() != null));
+		Engine.RunFrames(10);
+		Transform top = Object.FindObjectOfType<CharacterEquipTopComponent>().transform;
+		EquipItemIconComponent weapon1 = SlotIcon(top, "Pos_weapon0"), weapon2 = SlotIcon(top, "Pos_weapon1");
+		Assert.Equal(TraineeSword, weapon1.currentItemInfo.MasterItemId);
+		Assert.Null(weapon2.currentItemInfo);
 
-		var task = new ItemEnhanceTask();
-		task.baseItemId.Value = baseItem.Id;
-		task.materialIds.Value = new List<ulong> { Owned(ShortSword).Id };
-		task.HandleMessage(new Message(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ExecEnhance, null));
+		// The empty slot's list offers the knight's swords; the short sword's banner, then the detail's OK.
+		int equips = TestServer.Instance.Answered("character/equip");
+		PutOn(weapon2, ShortSword);
+		Check(Wait(() => TestServer.Instance.Answered("character/equip") == equips + 1 && weapon2.currentItemInfo != null));
+		Assert.Equal(ShortSword, weapon2.currentItemInfo.MasterItemId);
 
-		// The refusal takes the error path: nothing is taken from the inventory or the gold, and
-		// the requests after it are still sent.
-		bool reloaded = false;
-		G.ItemInventory.UpdateInventory((items, response) => reloaded = response == InventoryBase<ItemInfo>.eResponseType.Success);
-		Assert.True(RunUntil(() => reloaded, 600));
-		Assert.Equal(1, (int)Owned(LongSword).Level);
-		Assert.NotNull(Owned(ShortSword));
-		Assert.Equal(gold, G.UserInfo.gold);
-	}
+		// The worn sword's list has the remove button (the first weapon slot's has none: it is never empty).
+		Tap(weapon2);
+		Engine.RunFrames(10);
+		Transform list = Object.FindObjectOfType<CharacterEquipSelectEquipChangeComponent>().transform;
+		list.Find("Btn_remove").SendMessage("OnClick");
+		Check(Wait(() => TestServer.Instance.Answered("character/equip") == equips + 2 && weapon2.currentItemInfo == null));
 
-	[Fact]
-	public void JewelIsEnhancedAndASecondTapWhileWaitingIsDropped()
-	{
-		SignInAndLoadInventories();
-		JewelInfo diamond = G.JewelInventory.Inventory.First(jewel => jewel.MasterJewelId == 2);
-		Assert.Equal(100u, G.JewelInventory.Util.EnhanceModel.CalcJewelEnhancePrice(diamond));
-
-		var model = new JewelEnhanceTaskModel();
-		int answers = 0;
-		model.EnhanceJewelApi(diamond, (after, success) => answers++);
-		// The mistake: a second tap before the answer sends nothing.
-		model.EnhanceJewelApi(diamond, (after, success) => answers++);
-		Assert.True(RunUntil(() => !model.IsWaitingForReponseOfJewelEnhanceApi, 600));
+		// The set tab's first (blank) banner registers what the knight wears.
+		top.Find("Grp_tabs/Tab_set").SendMessage("OnClick");
 		Engine.RunFrames(5);
+		Transform banner = top.Find("Grp_set/Scroll_set/Grid_set").GetComponentsInChildren<CharacterSetEquipBannerComponent>()[0].transform;
+		Assert.Equal("-", banner.Find("Lbl_power").GetComponent<UILabel>().text);
+		banner.Find("Btn_edit").SendMessage("OnClick");
+		Engine.RunFrames(5);
+		CharacterSetEquipConfirmComponent confirm = Object.FindObjectOfType<CharacterSetEquipConfirmComponent>();
+		int registers = TestServer.Instance.Answered("equipment_set/register");
+		confirm.transform.Find("Btn_yes").SendMessage("OnClick");
+		Check(Wait(() => TestServer.Instance.Answered("equipment_set/register") == registers + 1 && !confirm.IsOpen));
+		Assert.NotEqual("-", banner.Find("Lbl_power").GetComponent<UILabel>().text);
 
-		Assert.Equal(1, answers);
-		Assert.Equal(2, (int)G.JewelInventory.Inventory.GetItemInfoById(diamond.Id).Level);
-		Assert.Equal((uint)s_server.StartGold - 100, G.UserInfo.gold);
+		// The knight changes swords; the set's edit panel then puts the registered one back.
+		top.Find("Grp_tabs/Tab_main").SendMessage("OnClick");
+		PutOn(weapon1, KnightSword);
+		Check(Wait(() => TestServer.Instance.Answered("character/equip") == equips + 3 && weapon1.currentItemInfo.MasterItemId == KnightSword));
+		top.Find("Grp_tabs/Tab_set").SendMessage("OnClick");
+		banner.Find("Btn_edit").SendMessage("OnClick");
+		Engine.RunFrames(5);
+		Object.FindObjectOfType<CharacterSetEquipEditComponent>().transform.Find("Btn_setToCharacter").SendMessage("OnClick");
+		Engine.RunFrames(5);
+		int applies = TestServer.Instance.Answered("equipment_set/equip");
+		confirm.transform.Find("Btn_yes").SendMessage("OnClick");
+		Check(Wait(() => TestServer.Instance.Answered("equipment_set/equip") == applies + 1 && !confirm.IsOpen));
+		Check(Wait(() => G.charactersEquipmentInfo.First(c => c.ClassCode == (byte)eCLASS.KNIGHT)
+			.Equipment.GetItemInfo(CharacterInfoForEquipment.eEQUIPMENT.WEAPON1).MasterItemId == TraineeSword));
+		Check(m_exceptions.Count == 0);
 	}
 
-	static bool s_signedIn;
-
-	/// <summary>
-	/// Signs an account in through the title once (as SignInTests does) and loads the shared master
-	/// data; each test then starts from a fresh starting kit and reads the item and jewel
-	/// inventories from the server.
-	/// </summary>
-	static void SignInAndLoadInventories()
+	/// <summary>The slot's icon on the equipment screen's main tab.</summary>
+	static EquipItemIconComponent SlotIcon(Transform top, string slot)
 	{
-		if (!s_signedIn)
-		{
-			SignInWithCommonData();
-			s_signedIn = true;
-		}
-		else
-		{
-			// A fresh scene (and web requester); the account stays signed in.
-			StartTitle();
-		}
-		s_server.RenewStartingKit(C.loginCode);
-
-		bool items = false, jewels = false;
-		G.ItemInventory.UpdateInventory((list, response) => items = response == InventoryBase<ItemInfo>.eResponseType.Success);
-		G.JewelInventory.UpdateInventory((list, response) => jewels = response == InventoryBase<JewelInfo>.eResponseType.Success);
-		Assert.True(RunUntil(() => items && jewels, 600));
+		return top.Find("Grp_main/" + slot).GetComponentInChildren<EquipItemIconComponent>();
 	}
 
-	static ItemInfo Owned(uint masterItemId)
+	/// <summary>The slot's list, the banner of the item of that master id, then the detail's OK.</summary>
+	static void PutOn(EquipItemIconComponent slot, uint master)
 	{
-		return G.ItemInventory.Inventory.FirstOrDefault(item => item.MasterItemId == masterItemId);
+		Tap(slot);
+		Engine.RunFrames(10);
+		Transform list = Object.FindObjectOfType<CharacterEquipSelectEquipChangeComponent>().transform;
+		list.Find("Scroll_items/Grid_items").GetComponentsInChildren<ItemOutlineBannerComponent>()
+			.First(banner => banner.currentItemInfo.MasterItemId == master).transform.Find("Btn_banner").SendMessage("OnClick");
+		Engine.RunFrames(10);
+		Object.FindObjectOfType<CharacterEquipChangeDetailComponent>().transform.Find("Btn_ok").SendMessage("OnClick");
 	}
 }

@@ -1,8 +1,8 @@
 // The rules the item, jewel and equipment jobs rest on, through the program's own classes: evolve
 // stages and price, enhance experience and the level it gives, level growth and the sub-equip
 // ratio, material recommendation, skill level-up weight and the sort order, jewel power and
-// bonuses, set status and slots. Master data comes from the shipped files (LoadCommon); the
-// server constants (rarities) from one sign-in through the title.
+// bonuses, set status and slots. Master data comes from the shipped files and the server constants
+// (rarities), both as one sign-in to the home loads them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,21 +22,18 @@ public class ItemRulesTests
 
 	static bool s_signedIn;
 
-	/// <summary>Constants from one sign-in, then a fresh scene with the shared master data.</summary>
+	/// <summary>
+	/// One sign-in to the home, as a returning player, gives the server constants (rarities) and the
+	/// shared master data the program loads; each test starts with no character wearing anything.
+	/// </summary>
 	internal static void LoadData()
 	{
 		if (!s_signedIn)
 		{
-			TestGame.SignIn();
-			TestGame.Wait(() => Constants.ITEM_RARITY_R != 0);
+			TestGame.SignInToHome("Rules");
 			Assert.NotEqual(0, Constants.ITEM_RARITY_R);
 			s_signedIn = true;
 		}
-		Engine.Reset();
-		var main = new GameObject("GameMainObject").AddComponent<GameMainObject>();
-		Engine.RunFrames(3);
-		var load = main.LoadCommon(() => { });
-		while (load.MoveNext()) { }
 		G.charactersEquipmentInfo = new List<CharacterInfoForEquipment>();
 	}
 
@@ -189,10 +186,11 @@ public class ItemRulesTests
 		var model = new ItemEnhanceTaskModel();
 		Assert.Equal(new ulong[] { 30, 10, 11, 12, 13, 14, 15, 16 }, model.ChoiceRecommendedMaterials(1, materials));
 
-		// A jewelled material, or a base already at its cap, is warned of.
+		// A jewelled or levelled material, or a base already at its cap, is warned of.
 		ItemInfo jewelled = Item(ShortSword, 1, 0, 34);
 		jewelled.JewelIds[0] = 7;
 		Assert.True(model.ContainsImportantToMaterial(baseItem, new[] { jewelled }));
+		Assert.True(model.ContainsImportantToMaterial(baseItem, new[] { Item(KnightSword, 30, 0, 37) }));
 		Assert.True(model.ContainsImportantToMaterial(Item(LongSword, 30, 0, 35), new[] { Item(ShortSword, 1, 0, 36) }));
 	}
 

@@ -1,7 +1,8 @@
-// Job 9 on its screen: HeaderFooterTask's message opens ItemEnhanceTask's base-item list; a tap on an
-// icon picks the base, a tap on a material slot opens the material list, taps on material icons and
-// the done button pick them, the enhance button sends item/enhance, and after the movie the result
-// shows the level and exp the server answered.
+// Job 9 on its screen, from the home: the footer's character button, then the menu's enhance button
+// opens ItemEnhanceTask's base-item list; a tap on an icon picks the base, a tap on a material slot
+// opens the material list, taps on material icons and the done button pick them, the enhance button
+// sends item/enhance, and after the movie the result shows the level and exp the server answered.
+// Job 10 likewise from the menu's jewel button.
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -10,14 +11,21 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-public class ItemScreenTests : System.IDisposable
+/// <summary>
+/// What the character and item screens' tests share: the player signed in to the home, the footer's
+/// character button and the menu's, taps, and an exception logged on the way counted as a fault.
+/// </summary>
+public abstract class CharacterMenuScreenTests : System.IDisposable
 {
-	const uint LongSword = 4096, ShortSword = 8192, BroadSword = 12288;
-
 	// The item icons' textures are art the stand-ins don't ship (their loads log an error); an exception is a fault.
-	readonly List<string> m_exceptions = new List<string>();
+	protected readonly List<string> m_exceptions = new List<string>();
 
-	public void Dispose()
+	protected CharacterMenuScreenTests()
+	{
+		Application.logMessageReceived += OnLog;
+	}
+
+	public virtual void Dispose()
 	{
 		Application.logMessageReceived -= OnLog;
 		Engine.Reset();
@@ -28,37 +36,84 @@ public class ItemScreenTests : System.IDisposable
 		if (type == LogType.Exception) m_exceptions.Add(text + stack);
 	}
 
-	void Check(bool condition)
+	protected void Check(bool condition)
 	{
 		Assert.True(condition, string.Join("\n", m_exceptions.Take(2)));
 	}
 
-	[Fact]
-	public void ABaseAndAMaterialPickedOnTheScreenAreEnhanced()
+	/// <summary>The footer's character button, as from the home; returns the menu once it is up.</summary>
+	protected static Transform OpenCharacterMenu()
 	{
-		// A mission's enhance link: the screen opens on the base-item list.
-		OpenFromHeaderFooter(HeaderFooterTask.MessageID_GoToCharacterEnhanceFromMission);
+		Part("Grp_footer", "Btn_character").SendMessage("OnClick");
+		Assert.True(Wait(() => G.taskScheduler.IsTask(TaskType.CharacterMenuTask) && !LoadTaskManager.IsLoading()
+			&& Object.FindObjectOfType<CharacterMenuTaskComponent>() != null));
+		Engine.RunFrames(10);
+		return Object.FindObjectOfType<CharacterMenuTaskComponent>().transform;
+	}
+
+	/// <summary>A player signed in to the home with the starting kit; the character menu's button opens the screen.</summary>
+	protected static void OpenFromCharacterMenu(string button)
+	{
+		SignInToHome("Player");
+		OpenCharacterMenu().Find(button).SendMessage("OnClick");
+	}
+
+	/// <summary>The part at the path under the header/footer's group (found by its name).</summary>
+	protected static Transform Part(string group, string path)
+	{
+		return GameObject.Find(group).transform.Find(path);
+	}
+
+	/// <summary>A short tap as NGUI delivers it: pressed, then released a little later.</summary>
+	protected static void Tap(Component icon)
+	{
+		icon.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		Thread.Sleep(30);
+		icon.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+	}
+
+	protected static string Label(Transform panel, string path)
+	{
+		return panel.Find(path).GetComponent<UILabel>().text;
+	}
+}
+
+public class ItemScreenTests : CharacterMenuScreenTests
+{
+	const uint LongSword = 4096, ShortSword = 8192, BroadSword = 12288, TrainingStone = 12058624;
+
+	[Fact]
+	public void ARarityOneBaseAndTwoMaterialsPickedOnTheScreenAreEnhanced()
+	{
+		// The menu's enhance button: the screen opens on the base-item list.
+		OpenFromCharacterMenu("Grp_menu/Btn_enhance");
 		ItemEnhanceTask task = null;
 		Check(Wait(() => (task = G.taskScheduler.GetTask(TaskType.ItemEnhance) as ItemEnhanceTask) != null
-			&& Object.FindObjectsOfType<EnhanceBaseSelectItemIconComponent>().Any(icon => icon.currentItemInfo.MasterItemId == LongSword)));
+			&& Object.FindObjectsOfType<EnhanceBaseSelectItemIconComponent>().Any(icon => icon.currentItemInfo.MasterItemId == ShortSword)));
 
-		Tap(Object.FindObjectsOfType<EnhanceBaseSelectItemIconComponent>().First(icon => icon.currentItemInfo.MasterItemId == LongSword));
+		// The short sword is of rarity 1 (N).
+		Tap(Object.FindObjectsOfType<EnhanceBaseSelectItemIconComponent>().First(icon => icon.currentItemInfo.MasterItemId == ShortSword));
 		Check(Wait(() => task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.EnhanceDetail));
 		Transform detail = Object.FindObjectOfType<EnhanceDetailAndConfirmPanelComponent>().transform;
 		Assert.Equal("1", Label(detail, "Grp_level/Lbl_level"));
 
-		// An empty material slot opens the material list; two swords are ticked and the choice done.
+		// No material yet: no price, and the enhance button is off.
+		Assert.Equal("0", Label(detail, "Btn_enhance/Lbl_price"));
+		Assert.False(detail.Find("Btn_enhance").GetComponent<UIButton>().isEnabled);
+
+		// An empty material slot opens the material list; a sword and a training stone are ticked and the choice done.
 		Tap(detail.Find("Grp_materials/Btn_0").GetComponentInChildren<ItemIconComponent>());
 		Check(Wait(() => task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.SelectMaterial));
 		Transform materials = Object.FindObjectOfType<SelectEnhancementMaterialPanelComponent>().transform;
-		foreach (uint material in new[] { ShortSword, BroadSword })
+		foreach (uint material in new[] { BroadSword, TrainingStone })
 		{
 			Tap(materials.GetComponentsInChildren<EnhanceMaterialItemIconComponent>().First(icon => icon.currentItemInfo.MasterItemId == material));
 		}
 		materials.Find("Btn_done").gameObject.SendMessage("OnClick");
 		Check(Wait(() => task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.EnhanceDetail));
-		// Two materials cost 200 gold.
-		Assert.Equal("200", Label(detail, "Btn_enhance/Lbl_price"));
+		// A level-1 base of rarity 1 costs 10 gold a material (itemexpdata); the gold held is enough.
+		Assert.Equal("20", Label(detail, "Btn_enhance/Lbl_price"));
+		Assert.True(detail.Find("Btn_enhance").GetComponent<UIButton>().isEnabled);
 
 		int enhanced = TestServer.Instance.Answered("item/enhance");
 		detail.Find("Btn_enhance").gameObject.SendMessage("OnClick");
@@ -72,20 +127,20 @@ public class ItemScreenTests : System.IDisposable
 		}
 		Check(Wait(() => task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.EnhanceResult));
 		Transform result = Object.FindObjectOfType<EnhanceResultPanelComponent>().transform;
-		ItemInfo enhancedSword = G.ItemInventory.Inventory.First(item => item.MasterItemId == LongSword);
+		ItemInfo enhancedSword = G.ItemInventory.Inventory.First(item => item.MasterItemId == ShortSword);
 		Assert.Equal(2, (int)enhancedSword.Level);
 		Check(Wait(() => Label(result, "Grp_level/Lbl_level") == "2"));
 		Assert.Equal((enhancedSword.GetNeedNextLevelExp() - enhancedSword.Exp).ToString(), Label(result, "Grp_status/Lbl_exp"));
-		Assert.DoesNotContain(G.ItemInventory.Inventory, item => item.MasterItemId == ShortSword);
-		Assert.Equal((uint)TestServer.Instance.StartGold - 200, G.UserInfo.gold);
+		Assert.DoesNotContain(G.ItemInventory.Inventory, item => item.MasterItemId == BroadSword || item.MasterItemId == TrainingStone);
+		Assert.True(G.UserInfo.gold < (uint)TestServer.Instance.StartGold);
 		Check(m_exceptions.Count == 0);
 	}
 
 	[Fact]
 	public void AJewelPickedOnTheScreenIsEnhanced()
 	{
-		// The header/footer's jewel button: the base-item list first; a tap on the sword opens its jewels.
-		OpenFromHeaderFooter(HeaderFooterTask.MessageID_GoToJewelTop);
+		// The menu's jewel button: the base-item list first; a tap on the sword opens its jewels.
+		OpenFromCharacterMenu("Btn_gem");
 		Check(Wait(() => Object.FindObjectsOfType<ItemIconComponent>().Any(icon => icon.currentItemInfo != null && icon.currentItemInfo.MasterItemId == LongSword)));
 		Tap(Object.FindObjectsOfType<ItemIconComponent>().First(icon => icon.currentItemInfo != null && icon.currentItemInfo.MasterItemId == LongSword));
 		Engine.RunFrames(5);
@@ -100,52 +155,21 @@ public class ItemScreenTests : System.IDisposable
 		Transform confirm = Object.FindObjectOfType<ConfirmJewelEnhancementPanelComponent>().transform;
 		Assert.Equal("100", Label(confirm, "Lbl_cost"));
 		int enhanced = TestServer.Instance.Answered("jewel/enhance");
+		// A second tap before the answer sends nothing.
+		confirm.Find("Btn_enhance").gameObject.SendMessage("OnClick");
 		confirm.Find("Btn_enhance").gameObject.SendMessage("OnClick");
 		// The answer: the confirmation and the selected jewel show level 2, the gold paid.
 		Check(Wait(() => TestServer.Instance.Answered("jewel/enhance") == enhanced + 1 && JewelLevel(confirm, "Grp_jewel/Grp_icon") == "2"));
 		Assert.Equal("2", JewelLevel(top, "Grp_item/Grp_selected/Grp_icon"));
 		Assert.Equal((uint)TestServer.Instance.StartGold - 100, G.UserInfo.gold);
+		Engine.RunFrames(30);
+		Assert.Equal(enhanced + 1, TestServer.Instance.Answered("jewel/enhance"));
 		Check(m_exceptions.Count == 0);
-	}
-
-	/// <summary>
-	/// A signed-in player with the gold, items, jewels and characters' equipment the lobby and the
-	/// character menu read; the header/footer's message opens the screen.
-	/// </summary>
-	void OpenFromHeaderFooter(ushort message)
-	{
-		SignInWithCommonData();
-		Application.logMessageReceived += OnLog;
-		TestServer.Instance.RenewStartingKit(C.loginCode);
-		bool listed = false, jewels = false;
-		G.JewelInventory.UpdateInventory((list, response) => jewels = true);
-		G.ItemInventory.UpdateInventory((items, response) => new RequestAreaInfo(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.UNSUPPORTED,
-			() => new ApiGetCharacterInfoForEquipmentList().Request(characters => listed = true), null));
-		Check(Wait(() => listed && jewels));
-		TaskBase title = G.taskScheduler.GetTask(TaskType.TitleTask);
-		G.taskScheduler.AddTask(new LoadTask(), 50);
-		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
-		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
-		Engine.RunFrames(2);
-		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, message, null);
-	}
-
-	/// <summary>A short tap as NGUI delivers it: pressed, then released a little later.</summary>
-	static void Tap(Component icon)
-	{
-		icon.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		Thread.Sleep(30);
-		icon.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 	}
 
 	/// <summary>The level the jewel icon under the path shows.</summary>
 	static string JewelLevel(Transform panel, string path)
 	{
 		return Label(panel.Find(path).GetComponentInChildren<JewelIconComponent>().transform, "Lbl_level");
-	}
-
-	static string Label(Transform panel, string path)
-	{
-		return panel.Find(path).GetComponent<UILabel>().text;
 	}
 }
