@@ -137,7 +137,7 @@ public class ItemScreenTests : CharacterMenuScreenTests
 	}
 
 	[Fact]
-	public void AJewelPickedOnTheScreenIsEnhanced()
+	public void AJewelPickedOnTheScreenIsEnhancedSetInTheSwordAndTakenOut()
 	{
 		// The menu's jewel button: the base-item list first; a tap on the sword opens its jewels.
 		OpenFromCharacterMenu("Btn_gem");
@@ -164,6 +164,25 @@ public class ItemScreenTests : CharacterMenuScreenTests
 		Assert.Equal((uint)TestServer.Instance.StartGold - 100, G.UserInfo.gold);
 		Engine.RunFrames(30);
 		Assert.Equal(enhanced + 1, TestServer.Instance.Answered("jewel/enhance"));
+		confirm.Find("Btn_close").gameObject.SendMessage("OnClick");
+		Engine.RunFrames(5);
+
+		// The selected jewel's set button and the change panel's OK put it in the sword.
+		int equipped = TestServer.Instance.Answered("item/equip_jewel");
+		top.Find("Grp_item/Grp_selected/Btn_set").gameObject.SendMessage("OnClick");
+		Engine.RunFrames(5);
+		Object.FindObjectOfType<Pnl_GemChangeComponent>().transform.Find("Btn_ok").gameObject.SendMessage("OnClick");
+		Check(Wait(() => TestServer.Instance.Answered("item/equip_jewel") == equipped + 1 && G.JewelInventory.Inventory.First(jewel => jewel.MasterJewelId == 2).IsEquip));
+
+		// Its socket's tap selects the worn jewel, whose remove button asks first, with the price; the OK takes it out.
+		top.Find("Grp_item/Grp_sockets").GetComponentsInChildren<JewelIconComponent>()[1].gameObject.SendMessage("OnClick");
+		Engine.RunFrames(2);
+		int released = TestServer.Instance.Answered("item/release_jewel");
+		top.Find("Grp_item/Grp_equipped/Btn_remove").gameObject.SendMessage("OnClick");
+		Check(Wait(() => GameObject.Find("Grp_modal") != null && GameObject.Find("Grp_modal").activeInHierarchy));
+		Assert.EndsWith(G.stringsParamHolder.Param<string>(394322, 1), Label(GameObject.Find("Grp_modal").transform, "Lbl_text"));
+		GameObject.Find("Grp_modal").transform.Find("Grp_buttons2/Btn_1").gameObject.SendMessage("OnClick");
+		Check(Wait(() => TestServer.Instance.Answered("item/release_jewel") == released + 1 && !G.JewelInventory.Inventory.First(jewel => jewel.MasterJewelId == 2).IsEquip));
 		Check(m_exceptions.Count == 0);
 	}
 
