@@ -1,8 +1,8 @@
 // Job 9 on its screen, from the home: the footer's character button, then the menu's enhance button
 // opens ItemEnhanceTask's base-item list; a tap on an icon picks the base, a tap on a material slot
 // opens the material list, taps on material icons and the done button pick them, the enhance button
-// sends item/enhance, and after the movie the result shows the level and exp the server answered.
-// Job 10 likewise from the menu's jewel button.
+// sends item/enhance, and after the movie the result shows the level and exp the server answered;
+// a price above the gold held leaves the button off. Job 10 likewise from the menu's jewel button.
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -82,35 +82,19 @@ public class ItemScreenTests : CharacterMenuScreenTests
 {
 	const uint LongSword = 4096, ShortSword = 8192, BroadSword = 12288, TrainingStone = 12058624;
 
+	readonly int m_startGold = TestServer.Instance.StartGold;
+
+	public override void Dispose()
+	{
+		TestServer.Instance.StartGold = m_startGold;
+		base.Dispose();
+	}
+
 	[Fact]
 	public void ARarityOneBaseAndTwoMaterialsPickedOnTheScreenAreEnhanced()
 	{
-		// The menu's enhance button: the screen opens on the base-item list.
-		OpenFromCharacterMenu("Grp_menu/Btn_enhance");
-		ItemEnhanceTask task = null;
-		Check(Wait(() => (task = G.taskScheduler.GetTask(TaskType.ItemEnhance) as ItemEnhanceTask) != null
-			&& Object.FindObjectsOfType<EnhanceBaseSelectItemIconComponent>().Any(icon => icon.currentItemInfo.MasterItemId == ShortSword)));
-
-		// The short sword is of rarity 1 (N).
-		Tap(Object.FindObjectsOfType<EnhanceBaseSelectItemIconComponent>().First(icon => icon.currentItemInfo.MasterItemId == ShortSword));
-		Check(Wait(() => task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.EnhanceDetail));
+		ItemEnhanceTask task = OpenEnhanceDetailWithTwoMaterials();
 		Transform detail = Object.FindObjectOfType<EnhanceDetailAndConfirmPanelComponent>().transform;
-		Assert.Equal("1", Label(detail, "Grp_level/Lbl_level"));
-
-		// No material yet: no price, and the enhance button is off.
-		Assert.Equal("0", Label(detail, "Btn_enhance/Lbl_price"));
-		Assert.False(detail.Find("Btn_enhance").GetComponent<UIButton>().isEnabled);
-
-		// An empty material slot opens the material list; a sword and a training stone are ticked and the choice done.
-		Tap(detail.Find("Grp_materials/Btn_0").GetComponentInChildren<ItemIconComponent>());
-		Check(Wait(() => task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.SelectMaterial));
-		Transform materials = Object.FindObjectOfType<SelectEnhancementMaterialPanelComponent>().transform;
-		foreach (uint material in new[] { BroadSword, TrainingStone })
-		{
-			Tap(materials.GetComponentsInChildren<EnhanceMaterialItemIconComponent>().First(icon => icon.currentItemInfo.MasterItemId == material));
-		}
-		materials.Find("Btn_done").gameObject.SendMessage("OnClick");
-		Check(Wait(() => task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.EnhanceDetail));
 		// A level-1 base of rarity 1 costs 10 gold a material (itemexpdata); the gold held is enough.
 		Assert.Equal("20", Label(detail, "Btn_enhance/Lbl_price"));
 		Assert.True(detail.Find("Btn_enhance").GetComponent<UIButton>().isEnabled);
@@ -134,6 +118,54 @@ public class ItemScreenTests : CharacterMenuScreenTests
 		Assert.DoesNotContain(G.ItemInventory.Inventory, item => item.MasterItemId == BroadSword || item.MasterItemId == TrainingStone);
 		Assert.True(G.UserInfo.gold < (uint)TestServer.Instance.StartGold);
 		Check(m_exceptions.Count == 0);
+	}
+
+	[Fact]
+	public void AnEnhanceThePlayerCannotPayForIsNotSent()
+	{
+		// A player holding 15 gold: two materials cost 20.
+		TestServer.Instance.StartGold = 15;
+		OpenEnhanceDetailWithTwoMaterials();
+		Transform detail = Object.FindObjectOfType<EnhanceDetailAndConfirmPanelComponent>().transform;
+		Assert.Equal("20", Label(detail, "Btn_enhance/Lbl_price"));
+		Assert.Equal(Color.red, detail.Find("Btn_enhance/Lbl_price").GetComponent<UILabel>().color);
+		Assert.False(detail.Find("Btn_enhance").GetComponent<UIButton>().isEnabled);
+		int enhanced = TestServer.Instance.Answered("item/enhance");
+		detail.Find("Btn_enhance").gameObject.SendMessage("OnClick");
+		Engine.RunFrames(30);
+		Assert.Equal(enhanced, TestServer.Instance.Answered("item/enhance"));
+		Check(m_exceptions.Count == 0);
+	}
+
+	/// <summary>
+	/// The menu's enhance button opens the base-item list; the short sword (rarity 1, N) is the base,
+	/// and its first material slot's list picks a sword and a training stone.
+	/// </summary>
+	ItemEnhanceTask OpenEnhanceDetailWithTwoMaterials()
+	{
+		OpenFromCharacterMenu("Grp_menu/Btn_enhance");
+		ItemEnhanceTask task = null;
+		Check(Wait(() => (task = G.taskScheduler.GetTask(TaskType.ItemEnhance) as ItemEnhanceTask) != null
+			&& Object.FindObjectsOfType<EnhanceBaseSelectItemIconComponent>().Any(icon => icon.currentItemInfo.MasterItemId == ShortSword)));
+		Tap(Object.FindObjectsOfType<EnhanceBaseSelectItemIconComponent>().First(icon => icon.currentItemInfo.MasterItemId == ShortSword));
+		Check(Wait(() => task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.EnhanceDetail));
+		Transform detail = Object.FindObjectOfType<EnhanceDetailAndConfirmPanelComponent>().transform;
+		Assert.Equal("1", Label(detail, "Grp_level/Lbl_level"));
+
+		// No material yet: no price, and the enhance button is off.
+		Assert.Equal("0", Label(detail, "Btn_enhance/Lbl_price"));
+		Assert.False(detail.Find("Btn_enhance").GetComponent<UIButton>().isEnabled);
+
+		Tap(detail.Find("Grp_materials/Btn_0").GetComponentInChildren<ItemIconComponent>());
+		Check(Wait(() => task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.SelectMaterial));
+		Transform materials = Object.FindObjectOfType<SelectEnhancementMaterialPanelComponent>().transform;
+		foreach (uint material in new[] { BroadSword, TrainingStone })
+		{
+			Tap(materials.GetComponentsInChildren<EnhanceMaterialItemIconComponent>().First(icon => icon.currentItemInfo.MasterItemId == material));
+		}
+		materials.Find("Btn_done").gameObject.SendMessage("OnClick");
+		Check(Wait(() => task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.EnhanceDetail));
+		return task;
 	}
 
 	[Fact]
