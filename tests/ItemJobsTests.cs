@@ -1,6 +1,7 @@
 // Job 8 from the home, as a player reaches it: the footer's character button opens the character
 // menu (the header's back returns home), the menu's leader button and its equip button, whose screen
-// puts an item on and takes it off and registers and applies an equipment set, against the
+// puts an item on and takes it off and registers and applies an equipment set (its back returns to
+// the menu), against the
 // game-server stand-in's starting kit (Items.cs). The item and jewel screens the menu opens run in
 // ItemScreenTests and ItemEvolveSellScreenTests.
 using System.Linq;
@@ -108,6 +109,10 @@ public class ItemJobsTests : CharacterMenuScreenTests
 		Check(Wait(() => TestServer.Instance.Answered("equipment_set/equip") == applies + 1 && !confirm.IsOpen));
 		Check(Wait(() => G.charactersEquipmentInfo.First(c => c.ClassCode == (byte)eCLASS.KNIGHT)
 			.Equipment.GetItemInfo(CharacterInfoForEquipment.eEQUIPMENT.WEAPON1).MasterItemId == TraineeSword));
+
+		// The header's back returns to the character menu.
+		Part("Grp_header", "Btn_back").SendMessage("OnClick");
+		Check(Wait(() => G.taskScheduler.IsTask(TaskType.CharacterMenuTask) && !G.taskScheduler.IsTask(TaskType.CharacterEquipTask)));
 		Check(m_exceptions.Count == 0);
 	}
 

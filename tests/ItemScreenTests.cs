@@ -2,7 +2,7 @@
 // opens ItemEnhanceTask's base-item list; a tap on an icon picks the base, a tap on a material slot
 // opens the material list, taps on material icons and the done button pick them, the enhance button
 // sends item/enhance, and after the movie the result shows the level and exp the server answered;
-// a price above the gold held leaves the button off. Job 10 likewise from the menu's jewel button.
+// a price above the gold held leaves the button off, and a refused enhance changes nothing. Job 10 likewise from the menu's jewel button.
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -134,6 +134,30 @@ public class ItemScreenTests : CharacterMenuScreenTests
 		detail.Find("Btn_enhance").gameObject.SendMessage("OnClick");
 		Engine.RunFrames(30);
 		Assert.Equal(enhanced, TestServer.Instance.Answered("item/enhance"));
+		Check(m_exceptions.Count == 0);
+	}
+
+	[Fact]
+	public void AnEnhanceTheServerRefusesChangesNothingAndTheNextTapStillGoes()
+	{
+		ItemEnhanceTask task = OpenEnhanceDetailWithTwoMaterials();
+		Transform detail = Object.FindObjectOfType<EnhanceDetailAndConfirmPanelComponent>().transform;
+		uint gold = G.UserInfo.gold;
+		TestServer.Instance.FailNext("item/enhance", 205, "lack of gold");
+		int enhanced = TestServer.Instance.Answered("item/enhance");
+		detail.Find("Btn_enhance").gameObject.SendMessage("OnClick");
+		Check(Wait(() => TestServer.Instance.Answered("item/enhance") == enhanced + 1));
+		Engine.RunFrames(30);
+
+		// The refusal leaves the detail, the gold and the materials as they were.
+		Assert.Equal((int)ItemEnhanceTask.UIStateType.EnhanceDetail, task.CurrentUIState.Value);
+		Assert.Equal(gold, G.UserInfo.gold);
+		Assert.Equal(2, G.ItemInventory.Inventory.Count(item => item.MasterItemId == BroadSword || item.MasterItemId == TrainingStone));
+		// The button takes one tap a second; the next tap is sent and enhances.
+		Thread.Sleep(1100);
+		detail.Find("Btn_enhance").gameObject.SendMessage("OnClick");
+		Check(Wait(() => TestServer.Instance.Answered("item/enhance") == enhanced + 2
+			&& task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.EnhanceAnimation));
 		Check(m_exceptions.Count == 0);
 	}
 

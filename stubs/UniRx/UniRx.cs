@@ -222,13 +222,9 @@ namespace UniRx
 			}
 		}
 
-		public virtual void OnDestroy()
-		{
-			if (m_update != null)
-			{
-				m_update.OnCompleted();
-			}
-		}
+		// As UniRx's, the update stream is not completed on destroy: it only stops (a First still
+		// waiting on it would otherwise fail as an empty sequence).
+		public virtual void OnDestroy() { }
 
 		public IObservable<Unit> UpdateAsObservable()
 		{
