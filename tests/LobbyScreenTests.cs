@@ -70,6 +70,8 @@ public class LobbyScreenTests : System.IDisposable
 		s_server.SendChat(ann, 42, "hello");
 		Assert.True(Wait(() => Object.FindObjectsOfType<UILabel>().Any(l => l.name == "Lbl_message" && l.text == "hello"
 			&& l.transform.parent.Find("Lbl_name").GetComponent<UILabel>().text == "Ann")), string.Join("\n", m_exceptions));
+		// Ann stands in the lobby.
+		Assert.True(Wait(() => Object.FindObjectsOfType<LobbyNpcComponent>().Any(n => n.FriendCode == ann)), string.Join("\n", m_exceptions));
 		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
 	}
 
