@@ -97,7 +97,10 @@ public partial class GameServer
 	{
 		byte[] established = Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n");
 		stream.Write(established, 0, established.Length);
-		Request request = ReadRequest(stream);
+		Request request;
+		// A tunnel the client drops before its request is whole (the program's end) ends here.
+		try { request = ReadRequest(stream); }
+		catch (UriFormatException) { return; }
 		if (request != null && string.Equals(request.Header("Upgrade"), "websocket", StringComparison.OrdinalIgnoreCase))
 		{
 			ServeChat(stream, request);
