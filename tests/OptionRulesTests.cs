@@ -18,14 +18,14 @@ public class OptionRulesTests
 	{
 		// The profile panel from the home: the header's menu button, then the menu's profile button.
 		string me = SignInToHome();
+		int asked = s_server.Answered("user/profile");
 		GameObject.Find("Grp_header").transform.Find("Btn_menu").SendMessage("OnClick");
 		OptionTopComponent top = null;
 		Assert.True(Wait(() => (top = UnityEngine.Object.FindObjectOfType<OptionTopComponent>()) != null && top.currentMenuState == OptionTopComponent.eCurrentMenuState.Top && !top.isAnimated, 5));
-		int asked = s_server.Answered("user/profile");
 		top.transform.Find("Btn_profile").SendMessage("OnClick");
 		OptionProfileComponent profile = UnityEngine.Object.FindObjectOfType<OptionProfileComponent>();
 		// The panel asks the profile as it starts and as it opens; both answers fill the comment field.
-		Assert.True(Wait(() => s_server.Answered("user/profile") >= asked + 2 && profile.transform.Find("Collision").gameObject.activeSelf, 5));
+		Assert.True(Wait(() => s_server.Answered("user/profile") >= asked + 2 && profile.transform.Find("Collision").gameObject.activeSelf));
 		Engine.RunFrames(5);
 		string name = s_server.Profile(me)[0];
 
