@@ -43,27 +43,27 @@ public class ArenaMatchTests
 		return match.ApiResponse.Value.QueueInfo;
 	}
 
-	/// <summary>A new account's free match, its characters listed as the lobby lists them.</summary>
+	/// <summary>A player in the home, its free match locked in.</summary>
 	static QueueInfo SignInAndLockIn()
 	{
-		SignInWithCommonData();
-		bool listed = false;
-		G.ItemInventory.UpdateInventory((items, type) => listed = true);
-		Assert.True(Wait(() => listed));
+		SignInToHome();
 		return LockIn();
 	}
 
 	/// <summary>
-	/// From the lobby, the locked-in match starts as the arena menu starts it (QuestTask's arena
-	/// start: the arena task, loaded by the load task in the lobby's place).
+	/// From the home, the arena entry's free match: locked in at once, the arena menu starts it
+	/// (the arena task, loaded by the load task in the lobby's place).
 	/// </summary>
 	static ArenaTask StartFromLobby()
 	{
-		SignInWithCommonData();
-		ArenaTests.OpenLobby();
-		G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_ArenaStart, LockIn());
-		Assert.True(Wait(() => G.g_stageTask is ArenaTask && !G.taskScheduler.IsTask(TaskType.QuestTask)));
-		return (ArenaTask)G.g_stageTask;
+		ArenaTask arena = null;
+		ArenaQueueScreenTests.Run(0, () =>
+		{
+			ArenaQueueScreenTests.OpenEntry().transform.Find("Btn_free").SendMessage("OnClick");
+			Assert.True(Wait(() => G.g_stageTask is ArenaTask && !G.taskScheduler.IsTask(TaskType.QuestTask)));
+			arena = (ArenaTask)G.g_stageTask;
+		});
+		return arena;
 	}
 
 	/// <summary>The phase the stage's battle is in.</summary>

@@ -17,10 +17,9 @@ public class ArenaQueueScreenTests
 	static readonly GameServer s_server = TestServer.Instance;
 
 	/// <summary>The arena top of a player with the arena unlocked, opened in its open hours, and its entry button.</summary>
-	static ArenaMatchingTopComponent OpenEntry()
+	internal static ArenaMatchingTopComponent OpenEntry()
 	{
-		SignInWithCommonData();
-		ArenaTests.OpenLobby();
+		SignInToHome();
 		Object.FindObjectOfType<FooterViewComponent>().transform.Find("Btn_arena").SendMessage("OnClick");
 		ArenaTopComponent top = null;
 		Assert.True(Wait(() => (top = Object.FindObjectOfType<ArenaTopComponent>()) != null && top.transform.Find("Grp_playerModel").childCount > 0));
@@ -33,13 +32,13 @@ public class ArenaQueueScreenTests
 	/// <summary>Another player's room, opened and joined by others on the server; its code.</summary>
 	static string RoomOfOthers(int joiners)
 	{
-		SignIn();
+		SignInToHome();
 		var queue = new ApiArenaQueue(new ArenaQueueRequest { MasterArenaId = 1, Type = Arena.MatchingType.Portal });
 		ArenaMatchTests.Send(queue);
 		string code = queue.ApiResponse.Value.QueueInfo.Code;
 		for (int i = 0; i < joiners; i++)
 		{
-			SignIn();
+			SignInToHome();
 			ArenaMatchTests.Send(new ApiArenaJoinQueue(new ArenaJoinQueueRequest { QueueCode = code }));
 		}
 		return code;
@@ -60,13 +59,14 @@ public class ArenaQueueScreenTests
 		return room;
 	}
 
-	static void Run(int lockInSeconds, System.Action test)
+	/// <summary>Runs the test with the arena unlocked for new players, open all day, and the lock-in wait given.</summary>
+	internal static void Run(int lockInSeconds, System.Action test)
 	{
 		var errors = new List<string>();
 		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + stack); };
 		int[][] hours = s_server.ArenaOpenHours;
 		int seconds = s_server.ArenaLockInSeconds;
-		s_server.UnlockedFeatures.Add(23);
+		s_server.StartFeatures.Add(23);
 		s_server.ArenaOpenHours = new[] { new[] { 0, 24 } };
 		s_server.ArenaLockInSeconds = lockInSeconds;
 		Application.logMessageReceived += log;
@@ -78,7 +78,7 @@ public class ArenaQueueScreenTests
 		finally
 		{
 			Application.logMessageReceived -= log;
-			s_server.UnlockedFeatures.Remove(23);
+			s_server.StartFeatures.Remove(23);
 			s_server.ArenaOpenHours = hours;
 			s_server.ArenaLockInSeconds = seconds;
 		}

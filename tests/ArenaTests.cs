@@ -1,4 +1,4 @@
-// Job 17 behind the expiry check: after the title's sign-in, the arena schedule from the list, and
+// Job 17: from the home a saved account signs in to, the arena schedule from the list, and
 // the arena results the game-server stand-in records as the history and records the arena menu
 // tallies for the active schedule; the arena top opened as the lobby's footer opens it, and its
 // record screen showing that history.
@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using LANRIVEX.Api;
 using LANRIVEX.Controller;
-using LANRIVEX.Task;
 using Xunit;
 using UnityEngine;
 using static TestGame;
@@ -18,7 +17,7 @@ public class ArenaTests
 	[Fact]
 	public void ArenaHistoryTalliedForTheActiveSchedule()
 	{
-		SignIn();
+		SignInToHome();
 		var schedule = new ArenaScheduleController();
 		bool listed = false;
 		schedule.UpdateArenaList(() => listed = true);
@@ -49,43 +48,14 @@ public class ArenaTests
 		Assert.Empty(record.RankingHonorCount);
 	}
 
-	/// <summary>
-	/// A signed-in player past the tutorial goes to the quest lobby as the footer's quest button
-	/// takes it there, with what the start readies first: the area info the login task asks (leader,
-	/// unlocked features) and the characters' models. Returns when the lobby's open tween has ended.
-	/// </summary>
-	internal static void OpenLobby()
-	{
-		bool done = false;
-		new RequestAreaInfo(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true, null);
-		Assert.True(Wait(() => done));
-		done = false;
-		G.dataloadManager.StartCoroutine(Then(G.GetAssetBundleManager().RequestMyCharacterAssetBundles(), () => done = true));
-		Assert.True(Wait(() => done && G.cachedObjectManager.MyCharacters.TrueForAll(m => m.State == LANRIVEX.Units.eUNITSTATE.WAITING)));
-		foreach (G.eTUTORIALFLAG flag in new[] { G.eTUTORIALFLAG.BATTLE, G.eTUTORIALFLAG.QUEST_TO_CHARACTER, G.eTUTORIALFLAG.AUTO_EQUIP, G.eTUTORIALFLAG.QUEST_TO_TRAINING })
-		{
-			G.TutorialFlagControl.SetVisited(flag);
-		}
-		G.taskScheduler.AddTask(new LoadTask(), 50);
-		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
-		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(G.taskScheduler.GetTask(TaskType.TitleTask)));
-		Engine.RunFrames(2);
-		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToQuest, null);
-		LobbyScreenComponent lobby = null;
-		FieldInfo state = typeof(QuestTask).GetField("m_State", BindingFlags.NonPublic | BindingFlags.Instance);
-		Assert.True(Wait(() => (lobby = Object.FindObjectOfType<LobbyScreenComponent>()) != null && lobby.IsOpened
-			&& state.GetValue(G.taskScheduler.GetTask(TaskType.QuestTask)).ToString() == "START"));
-	}
-
 	[Fact]
 	public void TheArenaTopOpensAndItsRecordShowsTheActiveHistory()
 	{
-		// A player with the arena unlocked (feature 23) in the quest lobby.
-		SignInWithCommonData();
-		s_server.UnlockedFeatures.Add(23);
+		// A player with the arena unlocked (feature 23) from the start, in the home.
+		s_server.StartFeatures.Add(23);
 		try
 		{
-			OpenLobby();
+			SignInToHome();
 			s_server.AddArenaResult(C.loginCode, true);
 			s_server.AddArenaResult(C.loginCode, false);
 
@@ -107,7 +77,7 @@ public class ArenaTests
 		}
 		finally
 		{
-			s_server.UnlockedFeatures.Remove(23);
+			s_server.StartFeatures.Remove(23);
 		}
 	}
 }

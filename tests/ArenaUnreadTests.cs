@@ -15,15 +15,13 @@ public class ArenaUnreadTests
 	static readonly GameServer s_server = TestServer.Instance;
 
 	/// <summary>
-	/// The saved account of a player past the tutorial signs in again from the title (its login goes
-	/// on through the account SDK, which the test signs in with a token of its own), and frames run
-	/// until the login opens the given task. The device's tutorial flags are put back afterwards.
+	/// The saved account signs in again from the title, a second login of the same device past the
+	/// tutorial, and frames run until the login opens the given task. The device's tutorial flags are
+	/// put back afterwards.
 	/// </summary>
 	internal static void LoginAgain(TaskType opens)
 	{
 		int saved = LANRIVEX.Utils.TerminalStorageParamator.Load("tutorial", 0);
-		var auth = (AndroidJavaClass)typeof(G).Assembly.GetType("AndroidJavaUtil").GetMethod("LinkAuth").Invoke(null, null);
-		auth.CallStatic("setLinkAuthToken", null, "unread-test");
 		try
 		{
 			foreach (G.eTUTORIALFLAG flag in Enum.GetValues(typeof(G.eTUTORIALFLAG))) G.TutorialFlagControl.SetVisited(flag);
@@ -31,14 +29,13 @@ public class ArenaUnreadTests
 			G.g_stageTask = null;
 			G.UserInfo.FriendCode = null;
 			TitleTask title = StartTitle();
-			// The title panel adds the load task; the end-of-service title has none, so the test does.
+			// The login title's createUI adds the load task; the end-of-service title has none.
 			G.taskScheduler.AddTask(new LoadTask(), 50);
 			TapTitle(title);
 			Assert.True(Wait(() => G.taskScheduler.IsTask(opens)));
 		}
 		finally
 		{
-			LinkAuth.ClearLinkAuthToken();
 			LANRIVEX.Utils.TerminalStorageParamator.Save("tutorial", saved);
 		}
 	}
@@ -60,7 +57,20 @@ public class ArenaUnreadTests
 	[Fact]
 	public void ArenaResultWaitsUnreadAndTheNextLoginShowsItsRateAndPoints()
 	{
-		SignIn();
+		s_server.StartFeatures.Add(23);
+		try
+		{
+			ResultAndPoints();
+		}
+		finally
+		{
+			s_server.StartFeatures.Remove(23);
+		}
+	}
+
+	static void ResultAndPoints()
+	{
+		SignInToHome();
 		s_server.AddArenaResult(C.loginCode, true);
 		LoginAgain(TaskType.ArenaUnreadRewordTask);
 
@@ -89,12 +99,23 @@ public class ArenaUnreadTests
 		Assert.True(Wait(() => G.taskScheduler.IsTask(TaskType.QuestTask)));
 		Assert.False(G.taskScheduler.IsTask(TaskType.ArenaUnreadRewordTask));
 		Assert.Null(Object.FindObjectOfType<ArenaBattleResultRewardComponent>());
+
+		// The arena top, from the home's footer, holds the points the result gave (10 + 20): the
+		// home's answers (the stones among them) leave the arena points as they are.
+		Transform arena = null;
+		Assert.True(Wait(() => Object.FindObjectOfType<LobbyScreenComponent>()?.IsOpened == true
+			&& (arena = Object.FindObjectOfType<FooterViewComponent>()?.transform.Find("Btn_arena")) != null && arena.GetComponent<UIButton>().isEnabled));
+		Engine.RunFrames(10);
+		arena.SendMessage("OnClick");
+		ArenaTopComponent top = null;
+		Assert.True(Wait(() => (top = Object.FindObjectOfType<ArenaTopComponent>()) != null && top.transform.Find("Grp_playerModel").childCount > 0));
+		Assert.Equal("30", top.transform.Find("Lbl_arenaPoint").GetComponent<UILabel>().text);
 	}
 
 	[Fact]
 	public void ArenaLossBelowItsRankShowsTheRankLostAndOnlyTheEntryPoints()
 	{
-		SignIn();
+		SignInToHome();
 		s_server.AddArenaResult(C.loginCode, false);
 		LoginAgain(TaskType.ArenaUnreadRewordTask);
 

@@ -47,8 +47,6 @@ public partial class GameServer
 		public Dictionary<string, object> UnreadArenaResult;
 	}
 
-	/// <summary>Exp needed for each level; the gold and exp of a win follow the stage id.</summary>
-	const int ExpPerLevel = 100;
 	/// <summary>The weapon region as the client writes and reads it (its eEQUIPMENT_REGION.WEAPON).</summary>
 	const int RegionWeapon = 0;
 	/// <summary>An arena schedule runs a week; its open hours are ArenaOpenHours (UTC) each day.</summary>
@@ -67,6 +65,7 @@ public partial class GameServer
 	{
 		Handle("battle/start", BattleStart);
 		Handle("battle/info", BattleInfo);
+		Handle("battle/start_training", BattleStartTraining);
 		Handle("battle/finish_zako", BattleFinishZako);
 		Handle("battle/give_up_zako", BattleGiveUpZako);
 		Handle("battle/result", BattleResult);
@@ -176,11 +175,13 @@ public partial class GameServer
 		{
 			throw new ApiError(ErrorCode("stage_not_active"), "stage not active");
 		}
-		if (p.Stamina <= 0)
+		// The stage costs its stamina (stagedata), as the client's start check counts it.
+		int stamina = TableInt(TableRow("System/stagedata", stageId), "stamina");
+		if (p.Stamina < stamina)
 		{
 			throw new ApiError(ErrorCode("lack_of_stamina"), "lack of stamina");
 		}
-		p.Stamina -= 1;
+		p.Stamina -= stamina;
 		state.Room = new Room { Id = m_nextRoomId++, MasterStageId = stageId };
 
 		// The player's three characters as they are equipped (Items.cs); one that wears no weapon
@@ -208,7 +209,7 @@ public partial class GameServer
 		}
 		var userBattleInfo = new Dictionary<string, object>
 		{
-			{ "name", "Player" },
+			{ "name", Me(request).Name },
 			{ "level", p.Level },
 			{ "login_code", request.Header("X-OSG-LOGIN-CODE") ?? string.Empty },
 			{ "total_power", characters.Count * 100 * p.Level },
@@ -225,6 +226,22 @@ public partial class GameServer
 			{ "user_battle_info", userBattleInfo },
 		};
 		return new Dictionary<string, object> { { "battle_start_info", info } };
+	}
+
+	/// <summary>
+	/// The tutorial's training (a boss stage open to the player, no stamina taken: the answer carries
+	/// none for the client to show): a room for it, served by the battle server as battle/info tells.
+	/// </summary>
+	object BattleStartTraining(Request request)
+	{
+		int stageId = (int)request.Long("master_stage_id");
+		if (!PlayerProgress(request).Stages.ContainsKey(stageId))
+		{
+			throw new ApiError(ErrorCode("stage_not_active"), "stage not active");
+		}
+		PlayerBelongings(request);
+		PlayerBattle(request).Room = new Room { Id = m_nextRoomId++, MasterStageId = stageId, Boss = true };
+		return BattleInfo(request);
 	}
 
 	/// <summary>
@@ -396,8 +413,11 @@ public partial class GameServer
 	}
 
 	/// <summary>
-	/// A win pays gold and exp by the stage id and opens the next stage; the first clear of a stage is
-	/// flagged. The result stays unread (login's response_cache) until battle/read_stage_result.
+	/// A win pays the stage's exp and gold (stagedata: each lesser wave's and the boss's), its clear
+	/// drops (drop_stageclear*, clearitemdrop) and its region drops (drop_id*, regionitemdrop: up to
+	/// drop_max*, each at drop_ratio* percent), raises the level by userbasedata's next level exp and
+	/// opens the next stage; the first clear of a stage is flagged. The result stays unread (login's
+	/// response_cache) until battle/read_stage_result.
 	/// </summary>
 	object BattleResult(Request request)
 	{
@@ -414,16 +434,51 @@ public partial class GameServer
 		var before = new Dictionary<string, object> { { "level", p.Level }, { "exp", p.Exp } };
 		int gold = 0, exp = 0;
 		bool first = false;
+		var items = new List<object>();
+		var stackedItems = new List<object>();
 		if (win)
 		{
-			gold = 100 + room.MasterStageId % 1000 * 10;
-			exp = 50 + room.MasterStageId % 1000 * 5;
+			Dictionary<string, string> stage = TableRow("System/stagedata", room.MasterStageId);
+			int waves = TableInt(stage, "lesser_battle_num");
+			gold = TableInt(stage, "gold_lesser") * waves + TableInt(stage, "gold_boss");
+			exp = TableInt(stage, "experience_point_lesser") * waves + TableInt(stage, "experience_point_boss");
 			p.Gold += gold;
 			p.Exp += exp;
-			while (p.Exp >= p.Level * ExpPerLevel)
+			while (TableRow("Tables/userbasedata", p.Level + 1) != null && p.Exp >= TableInt(TableRow("Tables/userbasedata", p.Level), "user_next_level_exp"))
 			{
-				p.Exp -= p.Level * ExpPerLevel;
+				p.Exp -= TableInt(TableRow("Tables/userbasedata", p.Level), "user_next_level_exp");
 				p.Level += 1;
+			}
+			var drops = new List<int>();
+			foreach (string column in new[] { "drop_stageclear1", "drop_stageclear2", "drop_stageclear3" })
+			{
+				drops.AddRange(TableRows("Tables/clearitemdrop").Where(r => TableInt(stage, column) != 0 && r["drop_id"] == stage[column]).Select(r => int.Parse(r["item_id"])));
+			}
+			foreach (string n in new[] { "1", "2" })
+			{
+				for (int i = 0; i < TableInt(stage, "drop_max" + n); i++)
+				{
+					if (m_random.Next(100) >= TableInt(stage, "drop_ratio" + n)) continue;
+					drops.AddRange(TableRows("Tables/regionitemdrop").Where(r => TableInt(stage, "drop_id" + n) != 0 && r["drop_id"] == stage["drop_id" + n]).Select(r => int.Parse(r["item_id"])));
+				}
+			}
+			Belongings b = PlayerBelongings(request);
+			foreach (var drop in drops.GroupBy(id => id))
+			{
+				if (TableRow("Tables/etcitemdata", drop.Key) != null)
+				{
+					int held;
+					p.StackedItems.TryGetValue(drop.Key, out held);
+					p.StackedItems[drop.Key] = held + drop.Count();
+					stackedItems.Add(StackedItem(drop.Key, drop.Count()));
+					continue;
+				}
+				foreach (int id in drop)
+				{
+					var item = new OwnedItem { Id = b.NextId++, MasterItemId = id };
+					b.Items.Add(item);
+					items.Add(ItemMap(item));
+				}
 			}
 			first = p.Stages[room.MasterStageId] == 0;
 			p.Stages[room.MasterStageId] += 1;
@@ -440,8 +495,8 @@ public partial class GameServer
 			{ "exp", exp },
 			{ "stamina", p.Stamina },
 			{ "first", first },
-			{ "items", new List<object>() },
-			{ "stacked_items", new List<object>() },
+			{ "items", items },
+			{ "stacked_items", stackedItems },
 			{ "monolith", new List<object>() },
 			{ "gem", new List<object>() },
 		};

@@ -104,7 +104,7 @@ public partial class GameServer
 		Handle("character/list", request => new Dictionary<string, object> { { "characters", PlayerBelongings(request).Characters.Select(CharacterMap).ToList() } });
 		Handle("character/equip", CharacterEquip);
 		Handle("character/equip_all", CharacterEquipAll);
-		Handle("character/change_leader", request => { PlayerBelongings(request); return new Dictionary<string, object>(); });
+		Handle("character/change_leader", ChangeLeader);
 		Handle("equipment_set/list", request => new Dictionary<string, object> { { "equipment_sets", PlayerBelongings(request).EquipmentSets.Select(EquipmentSetMap).ToList() } });
 		Handle("equipment_set/register", EquipmentSetRegister);
 		Handle("equipment_set/equip", EquipmentSetEquip);
@@ -122,7 +122,11 @@ public partial class GameServer
 
 	Belongings PlayerBelongings(Request request)
 	{
-		string loginCode = request.Header("X-OSG-LOGIN-CODE") ?? string.Empty;
+		return PlayerBelongings(request.Header("X-OSG-LOGIN-CODE") ?? string.Empty);
+	}
+
+	Belongings PlayerBelongings(string loginCode)
+	{
 		Belongings b;
 		if (!m_belongings.TryGetValue(loginCode, out b))
 		{
@@ -140,7 +144,7 @@ public partial class GameServer
 				character.Equipment.Add(new Worn { Region = RegionBody, Slot = 1, ItemId = body.Id });
 				b.Characters.Add(character);
 			}
-			Progress p = PlayerProgress(request);
+			Progress p = PlayerProgress(loginCode);
 			p.Gold = StartGold;
 			p.StackedItems[EvolveMaterialId] = EvolveMaterialCount;
 			m_belongings[loginCode] = b;
@@ -148,25 +152,46 @@ public partial class GameServer
 		return b;
 	}
 
-	static Dictionary<int, int> s_itemSkills;
+	static readonly Dictionary<string, List<Dictionary<string, string>>> s_tables = new Dictionary<string, List<Dictionary<string, string>>>();
+
+	/// <summary>
+	/// The rows of a table the client ships (Resources/Data/{path}.csv), each by its header's names;
+	/// a first column headed "//" is "id", a header "//rarity" is "rarity".
+	/// </summary>
+	static List<Dictionary<string, string>> TableRows(string path)
+	{
+		lock (s_tables)
+		{
+			List<Dictionary<string, string>> rows;
+			if (!s_tables.TryGetValue(path, out rows))
+			{
+				string[] lines = System.IO.File.ReadAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources/Data/" + path + ".csv"));
+				string[] names = lines[0].Split(',').Select(n => n.TrimStart('/')).ToArray();
+				if (names[0].Length == 0) names[0] = "id";
+				rows = lines.Skip(1).Where(l => l.Length > 0 && !l.StartsWith("//")).Select(l => l.Split(','))
+					.Select(cols => names.Zip(cols, (n, c) => new KeyValuePair<string, string>(n, c)).GroupBy(pair => pair.Key).ToDictionary(g => g.Key, g => g.First().Value)).ToList();
+				s_tables[path] = rows;
+			}
+			return rows;
+		}
+	}
+
+	/// <summary>The row of the table whose column (its id unless named) holds the value, or null.</summary>
+	static Dictionary<string, string> TableRow(string path, int value, string column = "id")
+	{
+		return TableRows(path).FirstOrDefault(r => r.ContainsKey(column) && r[column] == value.ToString());
+	}
+
+	/// <summary>A number of a table row; 0 where there is no row.</summary>
+	static int TableInt(Dictionary<string, string> row, string column)
+	{
+		return row == null ? 0 : int.Parse(row[column]);
+	}
 
 	/// <summary>An item's skill is its master's skill1, read from the item table the client ships.</summary>
 	static int MasterSkillId(int masterItemId)
 	{
-		if (s_itemSkills == null)
-		{
-			var skills = new Dictionary<int, int>();
-			string[] lines = System.IO.File.ReadAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources/Data/Tables/itemdata.csv"));
-			int column = Array.IndexOf(lines[0].Split(','), "skill1");
-			foreach (string line in lines.Skip(1))
-			{
-				string[] cols = line.Split(',');
-				if (cols.Length > column) skills[int.Parse(cols[0])] = int.Parse(cols[column]);
-			}
-			s_itemSkills = skills;
-		}
-		int skill;
-		return s_itemSkills.TryGetValue(masterItemId, out skill) ? skill : 0;
+		return TableInt(TableRow("Tables/itemdata", masterItemId), "skill1");
 	}
 
 	static Dictionary<string, object> ItemMap(OwnedItem item)
@@ -265,8 +290,12 @@ public partial class GameServer
 	}
 
 	/// <summary>
-	/// Each material gives 50 exp per level; a level takes 100 exp times the level, up to the cap
-	/// of the item's evolution. Costs 100 gold per material; materials and their jewels are used up.
+	/// Each material gives the exp the client's enhance screen counts (ItemInfoExtentions.GetExperience:
+	/// its rarity's ratio in configparam, 61602 on or 61609 on for an enhancement material, grown 8%
+	/// a level, half as much again for a material of the base's kind); a level takes its next_exp of
+	/// itemexpdata, up to the cap of the item's evolution. Costs the base's level's cost (itemexpdata)
+	/// per material, as the client prices it (ItemTaskUtils.CalcItemEnhancePrice); materials and their
+	/// jewels are used up.
 	/// </summary>
 	object ItemEnhance(Request request)
 	{
@@ -279,13 +308,15 @@ public partial class GameServer
 		List<OwnedItem> materials = materialIds.Select(id => FindItem(b, id, "invalid_material_item")).ToList();
 		if (materials.Any(m => IsEquipped(b, m.Id))) throw new ApiError(ErrorCode("material_items_include_equipping_item"), "equipped material");
 		if (baseItem.Level >= LevelCap(baseItem)) throw new ApiError(ErrorCode("cannot_enhancable_for_max_level"), "max level");
-		int cost = 100 * materials.Count;
+		int rarity = TableInt(TableRow("Tables/itemdata", baseItem.MasterItemId), "rarity");
+		Func<int, Dictionary<string, string>> expRow = level => TableRows("Tables/itemexpdata").FirstOrDefault(r => r["rarity"] == rarity.ToString() && r["level"] == level.ToString());
+		int cost = TableInt(expRow(baseItem.Level), "cost") * materials.Count;
 		Pay(p, cost);
 
-		baseItem.Exp += materials.Sum(m => 50 * m.Level);
-		while (baseItem.Level < LevelCap(baseItem) && baseItem.Exp >= 100 * baseItem.Level)
+		baseItem.Exp += materials.Sum(m => EnhanceExp(baseItem, m));
+		while (baseItem.Level < LevelCap(baseItem) && expRow(baseItem.Level) != null && baseItem.Exp >= TableInt(expRow(baseItem.Level), "next_exp"))
 		{
-			baseItem.Exp -= 100 * baseItem.Level;
+			baseItem.Exp -= TableInt(expRow(baseItem.Level), "next_exp");
 			baseItem.Level++;
 		}
 		foreach (OwnedItem m in materials)
@@ -294,6 +325,23 @@ public partial class GameServer
 			b.Jewels.RemoveAll(j => m.Sockets.ContainsValue(j.Id));
 		}
 		return new Dictionary<string, object> { { "excellent", false }, { "item", ItemMap(baseItem) }, { "cost", cost }, { "gold", p.Gold } };
+	}
+
+	int EnhanceExp(OwnedItem baseItem, OwnedItem material)
+	{
+		Dictionary<string, string> master = TableRow("Tables/itemdata", material.MasterItemId);
+		int rarity = TableInt(master, "rarity");
+		bool enhancementMaterial = TableInt(master, "item_type") == int.Parse(Constant("item.main_category.enhancement_material"));
+		double ratio = TableInt(TableRow("Tables/configparam", (enhancementMaterial ? 61609 : 61602) + Math.Min(rarity, 7) - 1), "value");
+		double bonus = FakeItemType(baseItem.MasterItemId) == FakeItemType(material.MasterItemId) ? 1.5 : 1.0;
+		return (int)Math.Floor((ratio + ratio * 0.08 * material.Level) * bonus);
+	}
+
+	/// <summary>The kind of an item as the client's Item.FakeItemType reads its id: the sub category, or an enhancement material's (23) model.</summary>
+	static int FakeItemType(int masterItemId)
+	{
+		int sub = masterItemId >> 19;
+		return sub == 23 ? (masterItemId >> 12) & 127 : sub;
 	}
 
 	/// <summary>
@@ -317,7 +365,7 @@ public partial class GameServer
 		return new Dictionary<string, object> { { "cost", cost }, { "gold", p.Gold } };
 	}
 
-	/// <summary>100 gold per level of each item sold; equipped or guarded items cannot be sold.</summary>
+	/// <summary>Each item sold pays its cost (itemdata), as the sell screen shows it; equipped or guarded items cannot be sold.</summary>
 	object ItemSell(Request request)
 	{
 		Belongings b = PlayerBelongings(request);
@@ -328,7 +376,7 @@ public partial class GameServer
 		if (items.Any(i => IsEquipped(b, i.Id) || i.Guard)) throw new ApiError(ErrorCode("invalid_parameters"), "equipped or guarded item");
 		foreach (OwnedItem item in items)
 		{
-			p.Gold += 100 * item.Level;
+			p.Gold += TableInt(TableRow("Tables/itemdata", item.MasterItemId), "cost");
 			b.Items.Remove(item);
 			b.Jewels.RemoveAll(j => item.Sockets.ContainsValue(j.Id));
 		}
@@ -344,14 +392,19 @@ public partial class GameServer
 		return new Dictionary<string, object>();
 	}
 
-	/// <summary>The jewel leaves any item that held it and replaces what was in the socket.</summary>
+	/// <summary>
+	/// A jewel goes in its own socket (jewelitem's socket) of an equipment item; it leaves any item
+	/// that held it and replaces what was in the socket.
+	/// </summary>
 	object ItemEquipJewel(Request request)
 	{
 		Belongings b = PlayerBelongings(request);
 		OwnedItem item = FindItem(b, (ulong)request.Long("item_id"), "item_not_found");
 		OwnedJewel jewel = FindJewel(b, (ulong)request.Long("jewel_id"));
 		int socket = (int)request.Long("socket");
-		if (socket < 1 || socket > 6) throw new ApiError(ErrorCode("invalid_jewel_socket"), "invalid socket");
+		Dictionary<string, string> master = TableRow("Tables/itemdata", item.MasterItemId);
+		if (socket != TableInt(TableRow("Tables/jewelitem", jewel.MasterJewelId), "socket") || master == null
+			|| TableInt(master, "item_type") > int.Parse(Constant("item.main_category.equipment"))) throw new ApiError(ErrorCode("invalid_jewel_socket"), "invalid socket");
 		foreach (OwnedItem other in b.Items)
 		{
 			foreach (int s in other.Sockets.Where(x => x.Value == jewel.Id).Select(x => x.Key).ToList()) other.Sockets.Remove(s);
@@ -444,6 +497,15 @@ public partial class GameServer
 		{
 			foreach (object entry in list) Equip(b, entry);
 		}
+		return new Dictionary<string, object>();
+	}
+
+	/// <summary>The leader is the class of one of the player's characters; area info and the player's avatar show it.</summary>
+	object ChangeLeader(Request request)
+	{
+		int job = (int)request.Long("job_code");
+		if (!PlayerBelongings(request).Characters.Any(c => c.ClassCode == job)) throw new ApiError(ErrorCode("invalid_parameters"), "no character of the class");
+		Me(request).JobCode = job;
 		return new Dictionary<string, object>();
 	}
 

@@ -17,6 +17,8 @@ public partial class GameServer
 		public Dictionary<int, int> Stages = new Dictionary<int, int> { { 1001, 0 }, { 65284, 0 } };
 		public List<ActiveMission> Missions = new List<ActiveMission>();
 		public Dictionary<int, int> StackedItems = new Dictionary<int, int>();
+		/// <summary>The features released to the player (the client's RestrictionFeatureModel ids).</summary>
+		public List<int> Features = new List<int>();
 	}
 
 	/// <summary>A mission the player holds and the reward it gives (a stacked item and its count).</summary>
@@ -29,13 +31,15 @@ public partial class GameServer
 		public int Target = 1;
 		public bool Viewed;
 		public bool RewardReceived;
+		/// <summary>The reward's kind (master_mission.reward_type): 2 a stacked item, 3 a stage, the *_release kinds a feature.</summary>
+		public int RewardType = 2;
 		public int RewardItemId;
 		public int RewardAmount;
 		public bool Completed { get { return Current >= Target; } }
 	}
 
-	/// <summary>Feature ids unlocked for every player: lobby menu, stage select, header menu.</summary>
-	public readonly List<int> UnlockedFeatures = new List<int> { 14, 20, 21 };
+	/// <summary>Feature ids a new player starts with (header menu, lobby menu, stage select); tests may change it before the first call.</summary>
+	public readonly List<int> StartFeatures = new List<int> { 14, 20, 21 };
 
 	/// <summary>Missions each new player starts with; tests may add their own before the first call.</summary>
 	public readonly List<ActiveMission> StartMissions = new List<ActiveMission>
@@ -67,10 +71,10 @@ public partial class GameServer
 		Progress progress;
 		if (!m_progress.TryGetValue(loginCode, out progress))
 		{
-			progress = new Progress();
+			progress = new Progress { Features = new List<int>(StartFeatures) };
 			foreach (ActiveMission m in StartMissions)
 			{
-				progress.Missions.Add(new ActiveMission { Id = m.Id, Type = m.Type, ConditionType = m.ConditionType, Current = m.Current, Target = m.Target, RewardItemId = m.RewardItemId, RewardAmount = m.RewardAmount });
+				progress.Missions.Add(new ActiveMission { Id = m.Id, Type = m.Type, ConditionType = m.ConditionType, Current = m.Current, Target = m.Target, RewardType = m.RewardType, RewardItemId = m.RewardItemId, RewardAmount = m.RewardAmount });
 			}
 			m_progress[loginCode] = progress;
 		}
@@ -83,22 +87,23 @@ public partial class GameServer
 		// The stones the account holds (none where the progress is a player's without an account).
 		User user;
 		m_users.TryGetValue(request.Header("X-OSG-LOGIN-CODE") ?? string.Empty, out user);
+		Player player = user == null ? new Player() : PlayerOf(user.FriendCode);
 		var userInfo = new Dictionary<string, object>
 		{
-			{ "name", "Player" },
-			{ "friend_code", request.Header("X-OSG-LOGIN-CODE") ?? string.Empty },
+			{ "name", player.Name },
+			{ "friend_code", player.FriendCode ?? string.Empty },
 			{ "level", p.Level },
 			{ "exp", p.Exp },
 			{ "gold", p.Gold },
 			{ "stamina", new Dictionary<string, object> { { "value", p.Stamina }, { "updated_at", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() } } },
-			{ "leader_job_code", 1 },
+			{ "leader_job_code", player.JobCode },
 			{ "stones", StonesMap(user ?? new User()) },
 			{ "item_limit_count", 100 },
 		};
 		return new Dictionary<string, object>
 		{
 			{ "user_info", userInfo },
-			{ "features", UnlockedFeatures.Select(id => (object)new Dictionary<string, object> { { "id", id }, { "viewed", true } }).ToList() },
+			{ "features", p.Features.Select(id => (object)new Dictionary<string, object> { { "id", id }, { "viewed", true } }).ToList() },
 		};
 	}
 
@@ -158,7 +163,11 @@ public partial class GameServer
 		return new Dictionary<string, object>();
 	}
 
-	/// <summary>Gives a completed mission's reward once.</summary>
+	/// <summary>
+	/// Gives a completed mission's reward once: a stacked item, a stage, or a feature for a release
+	/// reward (the *_release kinds and the client's feature ids run in step: character_release 4 is
+	/// feature 11, menu_release 7 the header menu's 14, arena_release 16 the arena's 23).
+	/// </summary>
 	object MissionReceiveReward(Request request)
 	{
 		Progress p = PlayerProgress(request);
@@ -169,16 +178,28 @@ public partial class GameServer
 			throw new ApiError(ErrorCode("mission_not_active"), "mission reward not receivable");
 		}
 		mission.RewardReceived = true;
-		int count;
-		p.StackedItems.TryGetValue(mission.RewardItemId, out count);
-		p.StackedItems[mission.RewardItemId] = count + mission.RewardAmount;
+		bool stacked = mission.RewardType == int.Parse(Constant("master_mission.reward_type.stacked_item"));
+		if (stacked)
+		{
+			int count;
+			p.StackedItems.TryGetValue(mission.RewardItemId, out count);
+			p.StackedItems[mission.RewardItemId] = count + mission.RewardAmount;
+		}
+		else if (mission.RewardType == int.Parse(Constant("master_mission.reward_type.stage_release")))
+		{
+			if (!p.Stages.ContainsKey(mission.RewardItemId)) p.Stages[mission.RewardItemId] = 0;
+		}
+		else if (Constants().Any(c => c.Key.StartsWith("i:master_mission.reward_type.") && c.Key.EndsWith("_release") && c.Value == mission.RewardType.ToString()) && !p.Features.Contains(mission.RewardType + 7))
+		{
+			p.Features.Add(mission.RewardType + 7);
+		}
 		return new Dictionary<string, object>
 		{
 			{ "abstract_item", new Dictionary<string, object>
 				{
 					{ "items", new List<object>() },
 					{ "jewels", new List<object>() },
-					{ "stacked_item", new Dictionary<string, object> { { "master_stacked_item_id", mission.RewardItemId }, { "count", mission.RewardAmount } } },
+					{ "stacked_item", stacked ? new Dictionary<string, object> { { "master_stacked_item_id", mission.RewardItemId }, { "count", mission.RewardAmount } } : null },
 				}
 			},
 		};

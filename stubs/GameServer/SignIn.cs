@@ -72,6 +72,7 @@ public partial class GameServer
 			throw new ApiError(ErrorCode("user_not_found"), "user not found");
 		}
 		user.Hashkey = NewCode(16);
+		PlayerOf(user.FriendCode).LatestLoggedInAt = Now();
 
 		var response = new Dictionary<string, object>
 		{

@@ -114,6 +114,8 @@ public partial class GameServer
 			var user = new User { LoginCode = NewCode(16), Password = NewCode(16), ConfirmationCode = NewCode(8), FriendCode = (100000000 + m_users.Count + 1).ToString() };
 			m_users[user.LoginCode] = user;
 			PlayerOf(user.FriendCode).Name = name;
+			// Signing up signs the player in.
+			PlayerOf(user.FriendCode).LatestLoggedInAt = Now();
 			return user.FriendCode;
 		}
 	}
@@ -139,6 +141,18 @@ public partial class GameServer
 	public int CreateGuild(string ownerFriendCode, string name)
 	{
 		lock (m_lock) return CreateGuild(PlayerOf(ownerFriendCode), name).Id;
+	}
+
+	/// <summary>Test switch: the player applies to the guild as guild_membership_request/apply does.</summary>
+	public void ApplyToGuild(string friendCode, int guildId)
+	{
+		lock (m_lock) ApplyToGuild(PlayerOf(friendCode), GuildOf(guildId));
+	}
+
+	/// <summary>Test switch: the player accepts the guild's invitation as guild_membership_invitation/accept does.</summary>
+	public void AcceptGuildInvitation(string friendCode, int guildId)
+	{
+		lock (m_lock) AcceptGuildInvitation(PlayerOf(friendCode), GuildOf(guildId));
 	}
 
 	/// <summary>Test switch: puts a gift in the player's inbox; returns its id.</summary>
@@ -316,11 +330,20 @@ public partial class GameServer
 			{ "name", p.Name },
 			{ "hair_code", p.HairCode },
 			{ "face_code", p.FaceCode },
-			{ "weapon_master_item_id", 0 },
+			{ "weapon_master_item_id", LeaderWeapon(p) },
 			{ "head_master_item_id", 0 },
 			{ "body_master_item_id", 0 },
 		}).ToList();
 		return new Dictionary<string, object> { { "avatars", avatars } };
+	}
+
+	/// <summary>The master item id of the weapon the player's leader wears, 0 for none.</summary>
+	int LeaderWeapon(Player p)
+	{
+		Belongings b = PlayerBelongings(m_users.Values.First(u => u.FriendCode == p.FriendCode).LoginCode);
+		OwnedCharacter leader = b.Characters.FirstOrDefault(c => c.ClassCode == p.JobCode);
+		Worn weapon = leader == null ? null : leader.Equipment.FirstOrDefault(e => e.Region == RegionWeapon);
+		return weapon == null ? 0 : b.Items.First(i => i.Id == weapon.ItemId).MasterItemId;
 	}
 
 	GuildRecord GuildOf(int id)
@@ -523,8 +546,11 @@ public partial class GameServer
 	/// <summary>A guild open to anyone takes the player at once; one by approval keeps the request.</summary>
 	object ApplyToGuild(Request request)
 	{
-		Player me = Me(request);
-		GuildRecord guild = GuildOf((int)request.Long("guild_id"));
+		return ApplyToGuild(Me(request), GuildOf((int)request.Long("guild_id")));
+	}
+
+	Dictionary<string, object> ApplyToGuild(Player me, GuildRecord guild)
+	{
 		if (me.GuildId != 0)
 		{
 			throw new ApiError(ErrorCode("already_guild_member"), "already a guild member");
@@ -583,8 +609,11 @@ public partial class GameServer
 
 	object AcceptGuildInvitation(Request request)
 	{
-		Player me = Me(request);
-		GuildRecord guild = GuildOf((int)request.Long("guild_id"));
+		return AcceptGuildInvitation(Me(request), GuildOf((int)request.Long("guild_id")));
+	}
+
+	Dictionary<string, object> AcceptGuildInvitation(Player me, GuildRecord guild)
+	{
 		if (!guild.Invited.Contains(me.FriendCode))
 		{
 			throw new ApiError(ErrorCode("invalid_parameters"), "not invited");

@@ -128,7 +128,11 @@ public partial class GameServer
 		return new Dictionary<string, object> { { "pickup_items", items } };
 	}
 
-	/// <summary>Takes the draw's price per draw from the player's free stones and draws that many items from its pool.</summary>
+	/// <summary>
+	/// Takes the draw's price per draw from the player's free stones and draws that many items from
+	/// its pool, gacha.multiple_num items a draw for a 10x lineup (view type multiple10, which the
+	/// client draws once).
+	/// </summary>
 	object GachaLot(Request request)
 	{
 		Gacha gacha = Gachas.FirstOrDefault(g => g.Id == request.Long("gacha_id"));
@@ -140,6 +144,7 @@ public partial class GameServer
 
 		Belongings b = PlayerBelongings(request);
 		var result = new List<object>();
+		if (gacha.ViewType == int.Parse(Constant("gacha.view_type.multiple10"))) times *= int.Parse(Constant("gacha.multiple_num"));
 		for (int i = 0; i < times; i++)
 		{
 			var item = new OwnedItem { Id = b.NextId++, MasterItemId = gacha.Pool[m_random.Next(gacha.Pool.Count)] };
@@ -207,24 +212,45 @@ public partial class GameServer
 		};
 	}
 
+	/// <summary>
+	/// The player's profile card from the player's state: level, the last stage cleared, guild, the
+	/// characters with their attributes and equipment, the items and jewels they hold, the bags.
+	/// </summary>
 	object UserProfile(Request request)
 	{
 		Me(request);
 		Player player = PlayerOf(request.String("friend_code"));
 		string comment;
 		m_comments.TryGetValue(player.FriendCode, out comment);
-		return new Dictionary<string, object> { { "friend_code", player.FriendCode }, { "name", player.Name }, { "comment", comment ?? string.Empty } };
+		string loginCode = m_users.Values.First(u => u.FriendCode == player.FriendCode).LoginCode;
+		Belongings b = PlayerBelongings(loginCode);
+		Progress p = PlayerProgress(loginCode);
+		GuildRecord guild;
+		m_guilds.TryGetValue(player.GuildId, out guild);
+		return new Dictionary<string, object>
+		{
+			{ "login_code", string.Empty }, { "friend_code", player.FriendCode }, { "name", player.Name }, { "comment", comment ?? string.Empty },
+			{ "last_master_stage_id", p.Stages.Where(s => s.Value > 0).Select(s => s.Key).DefaultIfEmpty(0).Max() },
+			{ "level", p.Level }, { "guild_id", guild == null ? (object)null : guild.Id }, { "guild_name", guild == null ? null : guild.Name },
+			{ "character_attribute_infos", b.Characters.Select(c => (object)new Dictionary<string, object> { { "character", CharacterMap(c) }, { "attribute_info", CharacterAttributes(p.Level, c.ClassCode) } }).ToList() },
+			{ "items", b.Items.Select(ItemMap).ToList() },
+			{ "jewels", b.Jewels.Select(JewelMap).ToList() },
+			{ "bags", p.StackedItems.Select(s => (object)StackedItem(s.Key, s.Value)).ToList() },
+		};
 	}
 
-	/// <summary>Refills the player's stamina to its maximum for the constant's count of free stones.</summary>
+	/// <summary>
+	/// Refills the player's stamina to the maximum of the player's level (userbasedata) for the free
+	/// stones the client's config asks (4098, the quest recovery stones).
+	/// </summary>
 	object StaminaHeal(Request request)
 	{
 		User user = SignedInUser(request);
-		int cost = int.Parse(Constant("stamina.heal"));
+		int cost = TableInt(TableRow("Tables/config", 4098), "value");
 		if (user.FreeStone < cost) throw new ApiError(ErrorCode("lack_of_stone"), "lack of stone");
 		user.FreeStone -= cost;
 		Progress p = PlayerProgress(request);
-		p.Stamina = int.Parse(Constant("stamina.max.initial_value"));
+		p.Stamina = TableInt(TableRow("Tables/userbasedata", p.Level), "max_stamina");
 		return new Dictionary<string, object>
 		{
 			{ "stones", StonesMap(user) },
