@@ -54,6 +54,13 @@ public class ArenaUnreadTests
 		Object.FindObjectOfType<BattleResultTapToSkipComponent>().transform.Find("Btn_tapToSkip").SendMessage("OnClick");
 	}
 
+	/// <summary>The stage result's reward panel (the drops' boxes): its OK button, once it shows, tapped.</summary>
+	internal static void TapRewardOk()
+	{
+		Assert.True(Wait(() => Part<BattleResultRewardComponent, Transform>("Btn_ok")?.gameObject.activeInHierarchy == true, 30));
+		Part<BattleResultRewardComponent, Transform>("Btn_ok").SendMessage("OnClick");
+	}
+
 	[Fact]
 	public void ArenaResultWaitsUnreadAndTheNextLoginShowsItsRateAndPoints()
 	{

@@ -124,7 +124,8 @@ public class BattleScreenTests
 			Assert.True(result.FindByName("node0").activeSelf);
 			Assert.False(result.FindByName("node1").activeSelf);
 			Assert.True(Wait(() => result.FindByName("label0").GetComponent<UILabel>().text == stage.m_result.m_gold.ToString("#,0")));
-			// The result's panels end and the stage asks for the quest screen.
+			// The result's panels end (the drops' boxes on their OK) and the stage asks for the quest screen.
+			ArenaUnreadTests.TapRewardOk();
 			Assert.True(Wait(() => errors.Count > 0 || stage.m_stageState == eSTAGESTATE.NONE));
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
 		}

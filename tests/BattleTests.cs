@@ -50,8 +50,8 @@ public class BattleTests
 		Assert.True(Wait(() => failed || (G.g_stageTask is ZakoTask && G.g_stageTask != before)));
 		Assert.False(failed);
 		LANRIVEX.Api.BattleStartInfo startInfo = G.g_stageTask.m_args.m_battleStartInfo;
-		// The stage's stamina is paid from a new account's 10, and the client takes the new value.
-		Assert.True(startInfo.UserBattleInfo.Stamina < 10);
+		// The stage's stamina is paid from a new account's full 20 (userbasedata), and the client takes the new value.
+		Assert.True(startInfo.UserBattleInfo.Stamina < 20);
 		Assert.Equal(startInfo.UserBattleInfo.Stamina, G.UserInfo.stamina);
 		Assert.Equal(1001, startInfo.MasterStageId);
 		Assert.Equal(3, startInfo.UserBattleInfo.CharacterBattleInfos.Count);

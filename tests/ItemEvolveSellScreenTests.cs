@@ -86,7 +86,8 @@ public class ItemEvolveSellScreenTests : System.IDisposable
 			Check(Wait(() => task.Properties.SelectedItems.Any(item => item.MasterItemId == master)));
 		}
 		// The price shown is the items' master cost; the gold paid is what the server answers.
-		Assert.Equal(task.Properties.SelectedItems.Sum(item => (int)item.Master.cost).ToString(), Label(list, "Btn_sell/Lbl_price"));
+		int price = task.Properties.SelectedItems.Sum(item => (int)item.Master.cost);
+		Assert.Equal(price.ToString(), Label(list, "Btn_sell/Lbl_price"));
 
 		// The sell button asks first; its OK sends item/sell and the list loses the two swords.
 		int sold = TestServer.Instance.Answered("item/sell");
@@ -96,7 +97,7 @@ public class ItemEvolveSellScreenTests : System.IDisposable
 		Check(Wait(() => TestServer.Instance.Answered("item/sell") == sold + 1 && Icon<SellSelectItemIconComponent>(ShortSword) == null));
 		Assert.Null(Icon<SellSelectItemIconComponent>(BroadSword));
 		Assert.NotNull(Icon<SellSelectItemIconComponent>(LongSword));
-		Assert.Equal((uint)TestServer.Instance.StartGold + 200, G.UserInfo.gold);
+		Assert.Equal((uint)(TestServer.Instance.StartGold + price), G.UserInfo.gold);
 		Assert.Equal("0", Label(list, "Btn_sell/Lbl_price"));
 		Check(m_exceptions.Count == 0);
 	}

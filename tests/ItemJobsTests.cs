@@ -80,7 +80,8 @@ public class ItemJobsTests
 		Assert.True(RunUntil(() => Owned(LongSword) == null, 600));
 		Assert.Equal(owned - 2, G.ItemInventory.Inventory.Count);
 		Assert.NotNull(Owned(BroadSword));
-		Assert.Equal((uint)s_server.StartGold + 200, G.UserInfo.gold);
+		// Each item sold pays its master's cost.
+		Assert.Equal((uint)(s_server.StartGold + new LANRIVEX.Tables.Item(ShortSword).cost + new LANRIVEX.Tables.Item(LongSword).cost), G.UserInfo.gold);
 	}
 
 	[Fact]

@@ -60,6 +60,9 @@ public class ItemScreenTests : System.IDisposable
 		// Two materials cost 200 gold.
 		Assert.Equal("200", Label(detail, "Btn_enhance/Lbl_price"));
 
+		// The level the exp of the materials reaches, as the client counts it (the server counts alike).
+		ItemInfo sword = G.ItemInventory.Inventory.First(item => item.MasterItemId == LongSword);
+		byte level = sword.CalcLevelAddExp((uint)G.ItemInventory.Inventory.Where(item => item.MasterItemId == ShortSword || item.MasterItemId == BroadSword).Sum(item => sword.GetExperience(item)));
 		int enhanced = TestServer.Instance.Answered("item/enhance");
 		detail.Find("Btn_enhance").gameObject.SendMessage("OnClick");
 		Check(Wait(() => TestServer.Instance.Answered("item/enhance") == enhanced + 1 && task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.EnhanceAnimation));
@@ -73,8 +76,8 @@ public class ItemScreenTests : System.IDisposable
 		Check(Wait(() => task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.EnhanceResult));
 		Transform result = Object.FindObjectOfType<EnhanceResultPanelComponent>().transform;
 		ItemInfo enhancedSword = G.ItemInventory.Inventory.First(item => item.MasterItemId == LongSword);
-		Assert.Equal(2, (int)enhancedSword.Level);
-		Check(Wait(() => Label(result, "Grp_level/Lbl_level") == "2"));
+		Assert.Equal(level, enhancedSword.Level);
+		Check(Wait(() => Label(result, "Grp_level/Lbl_level") == level.ToString()));
 		Assert.Equal((enhancedSword.GetNeedNextLevelExp() - enhancedSword.Exp).ToString(), Label(result, "Grp_status/Lbl_exp"));
 		Assert.DoesNotContain(G.ItemInventory.Inventory, item => item.MasterItemId == ShortSword);
 		Assert.Equal((uint)TestServer.Instance.StartGold - 200, G.UserInfo.gold);

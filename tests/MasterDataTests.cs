@@ -114,9 +114,10 @@ public class MasterDataTests : System.IDisposable
 		Assert.Equal((ushort)1, G.UserInfo.level);
 		Assert.Contains((ushort)1, levels);
 		Assert.Equal(1000u, G.UserInfo.gold);
-		Assert.Equal((ushort)10, G.UserInfo.stamina);
-		// The level's row of userbasedata gives the stamina cap and the exp to the next level.
+		// The level's row of userbasedata gives the stamina cap and the exp to the next level; a new
+		// player starts with its stamina full.
 		Assert.Equal((ushort)20, G.UserInfo.maxStamina);
+		Assert.Equal(G.UserInfo.maxStamina, G.UserInfo.stamina);
 		Assert.Equal(100u, G.UserInfo.nextExp);
 		Assert.True(G.RestrictionFeature.IsUnlockHeaderMenuFeature);
 		Assert.False(LANRIVEX.Tables.Mission.IsCassNavigation());

@@ -24,7 +24,7 @@ public class UnreadRewardTests
 		return api;
 	}
 
-	/// <summary>A win of stage 1001 the server pays (55 exp, 110 gold) while its result screen never opens.</summary>
+	/// <summary>A win of stage 1001 the server pays (its stagedata exp and gold) while its result screen never opens.</summary>
 	static void WinUnseen()
 	{
 		if (!G.taskScheduler.IsTask(TaskType.LoadTask)) G.taskScheduler.AddTask(new LoadTask(), 50);
@@ -42,23 +42,29 @@ public class UnreadRewardTests
 		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER);
 		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.AUTO_EQUIP);
 		G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING);
-		// The second win's 55 exp on the first's 55 passes level 1's 100: level 2 with 10 exp.
+		// Stage 1001 pays its lesser waves' and boss's exp and gold (stagedata); the second win's exp
+		// on the first's passes level 1's 100: level 2.
+		StageData stage = StageData.Get(1001);
+		long exp = stage.experience_point_lesser * stage.lesser_battle_num + stage.experience_point_boss;
+		long gold = stage.gold_lesser * stage.lesser_battle_num + stage.gold_boss;
 		WinUnseen();
 		WinUnseen();
 		int read = s_server.Answered("battle/read_stage_result");
 		LoginAgain(TaskType.UnreadRewordTask);
 
 		// The stage clear panel counts up to the paid gold and exp, and the level label passes to 2.
-		Assert.True(Wait(() => Part<BattleResultStageClearComponent, UILabel>("Lbl_exp")?.text == "55"));
+		Assert.True(Wait(() => Part<BattleResultStageClearComponent, UILabel>("Lbl_exp")?.text == exp.ToString()));
 		var panel = Object.FindObjectOfType<BattleResultStageClearComponent>().transform;
-		Assert.Equal("110", panel.Find("Lbl_gold").GetComponent<UILabel>().text);
+		Assert.Equal(gold.ToString(), panel.Find("Lbl_gold").GetComponent<UILabel>().text);
 		Assert.Equal("2", panel.Find("Lbl_level").GetComponent<UILabel>().text);
 		Assert.True(panel.Find("Spr_clearLogo").gameObject.activeSelf);
 		Assert.False(panel.Find("Spr_gameOverLogo").gameObject.activeSelf);
-		// Gauge at level 2's 10 of 200; the level-up information gives max stamina 20 to 22.
-		Assert.Equal(0.05f, panel.Find("Spr_expGauge").GetComponent<UISprite>().fillAmount, 3);
+		// Gauge at level 2's exp past 100 of 200; the level-up information gives max stamina 20 to 22.
+		Assert.Equal((2 * exp - 100) / 200f, panel.Find("Spr_expGauge").GetComponent<UISprite>().fillAmount, 3);
 		Assert.Contains("22", panel.Find("Grp_levelupInfo/Lbl_info").GetComponent<UILabel>().text);
 		TapToSkip();
+		// The stage's drops in their boxes, then OK.
+		TapRewardOk();
 
 		// On to the lobby, which marks the result read: the next login carries none.
 		Assert.True(Wait(() => s_server.Answered("battle/read_stage_result") > read));

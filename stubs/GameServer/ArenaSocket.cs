@@ -6,9 +6,10 @@
 // skill. Once every player has decided, the turn ends: lane by lane (centre, left, right), team A's
 // seat then team B's, each decided damage skill hits the other team's obelisk for the caster's atk
 // times the skill's power (skill.csv) less half the obelisk's def, until an obelisk breaks. When every
-// player has shown the turn's end, a broken obelisk ends the battle (its team loses; the result is
-// recorded as the arena's result, rate and points, and carried by the battle's end), else the next
-// turn's hp, obelisks and hands follow and the next turn starts when all are ready.
+// player has shown the turn's end, a broken obelisk or arenadata's limit turn ends the battle (the
+// team with the less obelisk hp loses; the result is recorded as the arena's result, rate and points,
+// and carried by the battle's end), else the next turn's hp, obelisks, costs and hands follow and the
+// next turn starts when all are ready.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,6 +33,8 @@ public partial class GameServer
 	{
 		public uint GroupId;
 		public byte Turn;
+		/// <summary>The turn after which the battle ends (arenadata's limit_turn).</summary>
+		public int LimitTurn;
 		public List<BattleSeat>[] Teams = { new List<BattleSeat>(), new List<BattleSeat>() };
 		public uint[] ObeliskHp = new uint[2];
 		/// <summary>The damage each seat has dealt, for the battle's MVP.</summary>
@@ -98,7 +101,7 @@ public partial class GameServer
 	/// <summary>The two teams of the queue's lock-in; team B's characters take local ids from 201.</summary>
 	ArenaRoom FormArenaRoom(ArenaQueue queue)
 	{
-		var room = new ArenaRoom { GroupId = (uint)queue.GroupId };
+		var room = new ArenaRoom { GroupId = (uint)queue.GroupId, LimitTurn = TableInt(TableRow("Tables/arenadata", queue.MasterArenaId), "limit_turn") };
 		byte[] lanes = new[] { LaneCenter, LaneLeft, LaneRight };
 		for (int team = 0; team < 2; team++)
 		{
@@ -113,10 +116,7 @@ public partial class GameServer
 				{
 					var character = new BattleCharacter { LocalNpcId = (byte)(team * 200 + (seat.Lane - 1) * 3 + owned.ClassCode), Owned = owned, Attributes = CharacterAttributes(seat.Level, owned.ClassCode) };
 					character.Hp = (uint)(int)character.Attributes["max_hp"];
-					// The weapon's skill, or its class's first weapon's where it wears none.
-					Worn weapon = owned.Equipment.FirstOrDefault(e => e.Region == RegionWeapon);
-					int masterItemId = weapon != null ? seat.Belongings.Items.First(it => it.Id == weapon.ItemId).MasterItemId : 4096 * owned.ClassCode;
-					character.Dealt[1] = new BattleSkill { MasterSkillId = (ushort)MasterSkillId(masterItemId), MasterItemId = (uint)masterItemId, ItemLevel = 1, SkillLevel = 1 };
+					character.Dealt[1] = WeaponSkill(seat.Belongings, owned);
 					seat.Characters.Add(character);
 				}
 				room.Teams[team].Add(seat);
@@ -179,7 +179,7 @@ public partial class GameServer
 				if (reader.ReadByte() != room.Turn) return;
 				seat.FinishedTurnEnd = true;
 				if (room.Players.Any(s => !s.FinishedTurnEnd)) return;
-				if (room.ObeliskHp.Any(hp => hp == 0)) EndArenaBattle(room);
+				if (room.ObeliskHp.Any(hp => hp == 0) || room.Turn >= room.LimitTurn) EndArenaBattle(room);
 				else SendArenaNextTurn(room);
 				break;
 			case ArenaSendReady:
@@ -266,17 +266,18 @@ public partial class GameServer
 	}
 
 	/// <summary>
-	/// An obelisk is broken: its team loses. Each player's result is recorded (rate and arena points)
+	/// An obelisk is broken, or the limit turn has passed: the team whose obelisk has the less hp
+	/// left loses (both at even). Each player's result is recorded (rate and arena points)
 	/// and carried by the battle's end instead of waiting unread; the lane that dealt a team's most
 	/// damage is its MVP. The room closes.
 	/// </summary>
 	void EndArenaBattle(ArenaRoom room)
 	{
-		int winner = room.ObeliskHp[1] == 0 ? 0 : 1;
+		int winner = room.ObeliskHp[0] > room.ObeliskHp[1] ? 0 : room.ObeliskHp[1] > room.ObeliskHp[0] ? 1 : -1;
 		foreach (BattleSeat player in room.Players)
 		{
 			string loginCode = m_users.Values.First(u => u.FriendCode == player.Player.FriendCode).LoginCode;
-			bool win = room.Teams[winner].Contains(player);
+			bool win = winner >= 0 && room.Teams[winner].Contains(player);
 			AddArenaResult(loginCode, win);
 			BattleState state = m_battles[loginCode];
 			var response = new Dictionary<string, object> { { "error_code", 0 }, { "message", string.Empty }, { "response", state.UnreadArenaResult } };
@@ -336,7 +337,8 @@ public partial class GameServer
 					w.Write(new byte[3]);
 				}
 				for (int block = 0; block < 10; block++) WriteVVal(w, 0);
-				w.Write(RaidTurnCost);
+				// The player's cost for the next turn, which the client takes as its cost (ArenaWaitPushTurnStart).
+				w.Write(player.Cost);
 				WriteHand(w, player);
 			});
 		}

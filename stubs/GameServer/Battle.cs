@@ -421,16 +421,20 @@ public partial class GameServer
 	/// </summary>
 	object BattleResult(Request request)
 	{
-		Progress p = PlayerProgress(request);
-		BattleState state = PlayerBattle(request);
-		Room room = CurrentRoom(state);
+		Room room = CurrentRoom(PlayerBattle(request));
 		if (room.Finished)
 		{
 			throw new ApiError(ErrorCode("room_already_finished"), "room already finished");
 		}
 		room.Finished = true;
-		bool win = request.Body.ContainsKey("win") && Convert.ToBoolean(request.Body["win"]);
+		return StageResult(request.Header("X-OSG-LOGIN-CODE") ?? string.Empty, room, request.Body.ContainsKey("win") && Convert.ToBoolean(request.Body["win"]));
+	}
 
+	/// <summary>The player's result of the room's stage, paid and kept unread; the answer battle/result gives (and the raid's end carries).</summary>
+	Dictionary<string, object> StageResult(string loginCode, Room room, bool win)
+	{
+		Progress p = PlayerProgress(loginCode);
+		BattleState state = m_battles[loginCode];
 		var before = new Dictionary<string, object> { { "level", p.Level }, { "exp", p.Exp } };
 		int gold = 0, exp = 0;
 		bool first = false;
@@ -462,7 +466,7 @@ public partial class GameServer
 					drops.AddRange(TableRows("Tables/regionitemdrop").Where(r => TableInt(stage, "drop_id" + n) != 0 && r["drop_id"] == stage["drop_id" + n]).Select(r => int.Parse(r["item_id"])));
 				}
 			}
-			Belongings b = PlayerBelongings(request);
+			Belongings b = PlayerBelongings(loginCode);
 			foreach (var drop in drops.GroupBy(id => id))
 			{
 				if (TableRow("Tables/etcitemdata", drop.Key) != null)

@@ -1,14 +1,16 @@
 // Stand-in for the real-time battle server of a raid (not rebuilt): a TCP listener on 127.0.0.1 that
 // battle/info hands out. Each message is framed as the client's ClientSock writes it: payload size
 // and message id as variable-length values, then the payload in the client's binary layout. A room
-// is the one battle/start made for the player: the joining player takes the centre lane with the
-// party held here (Items.cs), the hp and dealt skills its join carries on from the lesser waves,
-// and NPCs fill the other lanes; the boss takes local id 100. First-ready from every player starts
+// is the one battle/start (or a party room, or the training start) made: its members take the lanes
+// in their order with the party held here (Items.cs), NPCs the other lanes, each character dealt its
+// weapon's skill, a joining player's characters the hp and cards carried on from the lesser waves;
+// the boss, local id 100, is its stage's npc table's. First-ready from every player starts
 // the first turn; targets and reserved and decided commands are relayed to the room. Once every
 // player has decided, the turn ends: each decided damage skill (an NPC plays its first living
-// character's weapon skill) hits the boss for the caster's atk times the skill's power (skill.csv) less half the
-// boss's def, and the boss hits the lane it faces likewise; the next turn's hp, cost and hands
-// follow the players' finish, and the next turn starts when all are ready. An arena's messages (the
+// character's card) hits the boss for the caster's atk times the skill's power (skill.csv) less half the
+// boss's def, and the boss hits the lane it faces likewise; once all have shown it, the boss fallen
+// or the stage's limit turn past ends the raid with each player's stage result, else the next
+// turn's hp, cost and hands follow, and the next turn starts when all are ready. An arena's messages (the
 // arena queue's port) are served by its part, ArenaSocket.cs.
 using System;
 using System.Collections.Generic;
@@ -26,20 +28,24 @@ public partial class GameServer
 	const ushort SendDecidedCommand = 139, PushDecidedCommands = 140, PushTurnStart = 147, SendFirstReady = 152;
 	const ushort PushFirstTurnStart = 153, PushCommandDecided = 166;
 	const ushort SendSetTarget = 131, PushChangeTarget = 132, SendDecidedTarget = 159, PushDecidedTarget = 160;
-	const ushort PushCommandSelectingStart = 165, PushTurnEnd = 135, SendFinishTurnEnd = 144, PushNextTurn = 145, SendReady = 146;
+	const ushort PushCommandSelectingStart = 165, PushTurnEnd = 135, SendFinishTurnEnd = 144, PushNextTurn = 145, SendReady = 146, PushBattleEnd = 136;
 	const ushort ArenaRequestJoinRoom = 10, ArenaResponseJoinRoom = 11;
 	const byte LaneCenter = 1, LaneLeft = 2, LaneRight = 3;
 	const byte BossLocalNpcId = 100;
 	/// <summary>The boss body's weakness state (the client's eWEAKNESSSTAT): dead, or normal and so a target.</summary>
 	const byte WeaknessDead = 1, WeaknessNormal = 4;
 
-	/// <summary>The raid boss's hp: the stand-in's own figure, as CharacterAttributes is for the party.</summary>
+	/// <summary>
+	/// The raid boss's hp, attack, defence and skill (its attack in skill.csv): the boss (local id
+	/// 100) of its stage's npc table (Stages/{stage}/nt{stage}.csv), else these, the same figures.
+	/// </summary>
 	const uint RaidBossHp = 100000;
-	/// <summary>The raid boss's attack, defence and skill (its attack in skill.csv), the stand-in's own figures.</summary>
 	const uint RaidBossAtk = 300, RaidBossDef = 40;
 	const ushort RaidBossSkill = 40961;
-	/// <summary>Each player's cost at the start and what each turn adds, at most RaidMaxCost.</summary>
-	const byte RaidStartCost = 3, RaidTurnCost = 1, RaidMaxCost = 10;
+	/// <summary>The raid boss's hp at a room's start where a test lowers it (ArenaObeliskHp's like), else its table's.</summary>
+	public uint? RaidBossStartHp;
+	/// <summary>Each player's cost at the start and what each turn adds, at most RaidMaxCost, as the client's lesser waves count it (ZakoTask: 3 more a turn, 10 at most).</summary>
+	const byte RaidStartCost = 3, RaidTurnCost = 3, RaidMaxCost = 10;
 
 	/// <summary>One skill as the protocol carries it.</summary>
 	class BattleSkill
@@ -83,7 +89,8 @@ public partial class GameServer
 		public uint Id;
 		public int MasterStageId;
 		public byte Turn;
-		public uint BossHp = RaidBossHp;
+		public uint BossHp = RaidBossHp, BossMaxHp = RaidBossHp, BossAtk = RaidBossAtk, BossDef = RaidBossDef;
+		public ushort BossSkill = RaidBossSkill;
 		public List<BattleSeat> Seats = new List<BattleSeat>();
 	}
 
@@ -127,7 +134,8 @@ public partial class GameServer
 			{ "drop_num2", 0 },
 			{ "ip_address", "127.0.0.1" },
 			{ "port", BattlePort },
-			{ "lane", LaneCenter },
+			// A party room's members take the lanes in their order; a player alone the centre.
+			{ "lane", LaneCenter + Math.Max(0, room.Members.IndexOf(Me(request).FriendCode)) },
 		};
 		return new Dictionary<string, object> { { "battle_start_boss", info } };
 	}
@@ -325,7 +333,9 @@ public partial class GameServer
 				if (pid == SendFinishTurnEnd)
 				{
 					connection.Seat.FinishedTurnEnd = true;
-					if (connection.Room.Seats.All(s => s.Npc || s.FinishedTurnEnd)) SendNextTurn(connection.Room);
+					if (!connection.Room.Seats.All(s => s.Npc || s.FinishedTurnEnd)) return;
+					if (connection.Room.BossHp == 0 || connection.Room.Turn >= TableInt(TableRow("System/stagedata", connection.Room.MasterStageId), "limit_turn")) EndRaid(connection.Room);
+					else SendNextTurn(connection.Room);
 					return;
 				}
 				connection.Seat.Ready = true;
@@ -364,11 +374,7 @@ public partial class GameServer
 			seat.TargetDecided = seat.FinishedTurnEnd = seat.Ready = false;
 			seat.Decided = new Dictionary<byte, BattleSkill>();
 			BattleCharacter first = seat.Characters.FirstOrDefault(c => c.Hp > 0);
-			if (!seat.Npc || first == null || seat.Belongings == null) continue;
-			Worn weapon = first.Owned.Equipment.FirstOrDefault(e => e.Region == RegionWeapon);
-			if (weapon == null) continue;
-			int masterItemId = seat.Belongings.Items.First(i => i.Id == weapon.ItemId).MasterItemId;
-			seat.Decided[first.LocalNpcId] = new BattleSkill { MasterSkillId = (ushort)MasterSkillId(masterItemId), MasterItemId = (uint)masterItemId, ItemLevel = 1, SkillLevel = 1 };
+			if (seat.Npc && first != null) seat.Decided[first.LocalNpcId] = first.Dealt[1];
 		}
 		BattleSeat[] lanes = new[] { LaneCenter, LaneLeft, LaneRight }.Select(l => room.Seats.First(s => s.Lane == l)).ToArray();
 		foreach (BattleSeat seat in room.Seats.Where(s => !s.Npc))
@@ -404,7 +410,7 @@ public partial class GameServer
 				var hits = new Dictionary<byte, uint>();
 				if (skill[0] == 1 && room.BossHp > 0)
 				{
-					uint dealt = damage((uint)(int)caster.Attributes["atk"], RaidBossDef, skill[1]);
+					uint dealt = damage((uint)(int)caster.Attributes["atk"], room.BossDef, skill[1]);
 					room.BossHp -= Math.Min(room.BossHp, dealt);
 					hits[BossLocalNpcId] = dealt;
 				}
@@ -418,7 +424,7 @@ public partial class GameServer
 		{
 			foreach (BattleCharacter c in faced.Characters.Where(c => c.Hp > 0))
 			{
-				uint dealt = damage(RaidBossAtk, (uint)(int)c.Attributes["def"], SkillRow(RaidBossSkill)[1]);
+				uint dealt = damage(room.BossAtk, (uint)(int)c.Attributes["def"], SkillRow(room.BossSkill)[1]);
 				c.Hp -= Math.Min(c.Hp, dealt);
 				bossHits[c.LocalNpcId] = dealt;
 			}
@@ -444,7 +450,7 @@ public partial class GameServer
 				if (bossHits.Count > 0)
 				{
 					w.Write(faced.Lane);
-					WriteSkillDamage(w, BossLocalNpcId, RaidBossSkill, bossHits);
+					WriteSkillDamage(w, BossLocalNpcId, room.BossSkill, bossHits);
 				}
 				w.Write(false);
 				w.Write(false);
@@ -531,7 +537,7 @@ public partial class GameServer
 		WriteVVal(w, 1);
 		w.Write(BossLocalNpcId);
 		w.Write(room.BossHp);
-		w.Write(RaidBossHp);
+		w.Write(room.BossMaxHp);
 		w.Write(room.BossHp > 0 ? WeaknessNormal : WeaknessDead);
 		WriteVVal(w, 0);
 		WriteVVal(w, 0);
@@ -595,33 +601,22 @@ public partial class GameServer
 		BattleRoom room;
 		if (!m_battleRooms.TryGetValue(roomId, out room))
 		{
-			room = new BattleRoom { Id = roomId, MasterStageId = state.Room.MasterStageId, Turn = 1 };
-			Progress progress = PlayerProgress(loginCode);
-			foreach (byte lane in new[] { LaneCenter, LaneLeft, LaneRight })
-			{
-				var seat = new BattleSeat { Lane = lane, Npc = lane != LaneCenter, Player = PlayerOf(friendCode), Level = progress.Level, Belongings = m_belongings[loginCode] };
-				foreach (OwnedCharacter owned in m_belongings[loginCode].Characters)
-				{
-					var character = new BattleCharacter { LocalNpcId = (byte)((lane - 1) * 3 + owned.ClassCode), Owned = owned, Attributes = CharacterAttributes(progress.Level, owned.ClassCode) };
-					character.Hp = (uint)(int)character.Attributes["max_hp"];
-					Tuple<uint, BattleSkill, BattleSkill> carried;
-					if (!seat.Npc && inherited.TryGetValue(owned.ClassCode, out carried) && carried.Item2.MasterSkillId != 0)
-					{
-						if (carried.Item1 != 0) character.Hp = carried.Item1;
-						character.Dealt[1] = carried.Item2;
-						character.Dealt[2] = carried.Item3;
-					}
-					seat.Characters.Add(character);
-				}
-				room.Seats.Add(seat);
-			}
+			room = NewBattleRoom(roomId, state.Room, friendCode);
 			m_battleRooms[roomId] = room;
 		}
-		BattleSeat mine = room.Seats.First(s => s.Lane == LaneCenter);
+		BattleSeat mine = room.Seats.FirstOrDefault(s => !s.Npc && s.Player.FriendCode == friendCode) ?? room.Seats.First(s => s.Lane == LaneCenter);
+		// The joining player's characters keep the hp and cards carried on from the lesser waves.
+		foreach (BattleCharacter character in mine.Characters)
+		{
+			Tuple<uint, BattleSkill, BattleSkill> carried;
+			if (room.Turn != 1 || mine.FirstReady || !inherited.TryGetValue(character.Owned.ClassCode, out carried) || carried.Item2.MasterSkillId == 0) continue;
+			if (carried.Item1 != 0) character.Hp = carried.Item1;
+			character.Dealt[1] = carried.Item2;
+			character.Dealt[2] = carried.Item3;
+		}
 		connection.Room = room;
 		connection.Seat = mine;
 		mine.Connection = connection;
-		Belongings belongings = m_belongings[loginCode];
 
 		SendBattle(connection, ResponseJoinRoom, w =>
 		{
@@ -631,11 +626,89 @@ public partial class GameServer
 			w.Write(mine.Lane);
 			w.Write(room.Turn == 1 && !mine.FirstReady);
 			w.Write((byte)1);
-			foreach (BattleSeat seat in room.Seats) WriteUserInfo(w, seat, belongings);
+			foreach (BattleSeat seat in room.Seats) WriteUserInfo(w, seat, seat.Belongings);
 			WriteEnemyInfo(w, room);
 			WriteHand(w, mine);
 			w.Write(new[] { BossLocalNpcId, BossLocalNpcId, BossLocalNpcId });
 		});
+	}
+
+	/// <summary>
+	/// A raid room: the party room's members in the lanes in their order (the joining player alone
+	/// in the centre), NPCs playing the first member's party in the others; each character dealt its
+	/// weapon's skill (its class's first weapon's where it wears none), as the arena deals; the boss
+	/// of the stage's npc table.
+	/// </summary>
+	BattleRoom NewBattleRoom(uint roomId, Room stageRoom, string friendCode)
+	{
+		var room = new BattleRoom { Id = roomId, MasterStageId = stageRoom.MasterStageId, Turn = 1 };
+		string stage = "Stages/" + StageName(stageRoom.MasterStageId) + "/nt" + StageName(stageRoom.MasterStageId);
+		if (File.Exists(Path.Combine(AppContext.BaseDirectory, "Resources/Data/" + stage + ".csv")) && TableRow(stage, BossLocalNpcId) != null)
+		{
+			Dictionary<string, string> boss = TableRow(stage, BossLocalNpcId);
+			room.BossMaxHp = (uint)TableInt(boss, "max_hp");
+			room.BossAtk = (uint)TableInt(boss, "atk");
+			room.BossDef = (uint)TableInt(boss, "def");
+			room.BossSkill = (ushort)TableInt(boss, "skill1");
+		}
+		room.BossHp = room.BossMaxHp = RaidBossStartHp ?? room.BossMaxHp;
+		List<string> members = stageRoom.Members.Count > 0 ? stageRoom.Members : new List<string> { friendCode };
+		byte[] lanes = { LaneCenter, LaneLeft, LaneRight };
+		for (int i = 0; i < lanes.Length; i++)
+		{
+			string member = i < members.Count ? members[i] : null;
+			string loginCode = m_users.Values.First(u => u.FriendCode == (member ?? members[0])).LoginCode;
+			Progress progress = PlayerProgress(loginCode);
+			var seat = new BattleSeat { Lane = lanes[i], Npc = member == null, Player = PlayerOf(member ?? members[0]), Level = progress.Level, Belongings = PlayerBelongings(loginCode) };
+			foreach (OwnedCharacter owned in seat.Belongings.Characters)
+			{
+				var character = new BattleCharacter { LocalNpcId = (byte)((seat.Lane - 1) * 3 + owned.ClassCode), Owned = owned, Attributes = CharacterAttributes(progress.Level, owned.ClassCode) };
+				character.Hp = (uint)(int)character.Attributes["max_hp"];
+				character.Dealt[1] = WeaponSkill(seat.Belongings, owned);
+				seat.Characters.Add(character);
+			}
+			room.Seats.Add(seat);
+		}
+		return room;
+	}
+
+	/// <summary>The skill of the character's weapon, or of its class's first weapon (4096 * class) where it wears none.</summary>
+	static BattleSkill WeaponSkill(Belongings belongings, OwnedCharacter owned)
+	{
+		Worn weapon = owned.Equipment.FirstOrDefault(e => e.Region == RegionWeapon);
+		int masterItemId = weapon != null ? belongings.Items.First(it => it.Id == weapon.ItemId).MasterItemId : 4096 * owned.ClassCode;
+		return new BattleSkill { MasterSkillId = (ushort)MasterSkillId(masterItemId), MasterItemId = (uint)masterItemId, ItemLevel = 1, SkillLevel = 1 };
+	}
+
+	/// <summary>A stage's folder name as the client's NyIDParser.StageStringFromID writes it (8, 3 and 5 bits).</summary>
+	static string StageName(int stageId)
+	{
+		return (stageId >> 8 & 255).ToString("D3") + "_" + (stageId >> 5 & 7) + "_" + (stageId & 31).ToString("D2");
+	}
+
+	/// <summary>
+	/// The raid is over (the boss fallen, or its stage's limit turn past): each player's stage result
+	/// (StageResult, paid and kept unread as battle/result keeps it), a win if the boss fell, goes out
+	/// in the battle's end, as battle/result's answer. The room closes.
+	/// </summary>
+	void EndRaid(BattleRoom room)
+	{
+		bool win = room.BossHp == 0;
+		foreach (BattleSeat seat in room.Seats.Where(s => !s.Npc))
+		{
+			string loginCode = m_users.Values.First(u => u.FriendCode == seat.Player.FriendCode).LoginCode;
+			BattleState state = m_battles[loginCode];
+			var response = new Dictionary<string, object> { { "error_code", 0 }, { "message", string.Empty }, { "response", StageResult(loginCode, state.Room, win) } };
+			state.Room.Finished = true;
+			byte[] result = MessagePack.MessagePackSerializer.Serialize<object>(response, s_options);
+			SendBattle(seat.Connection, PushBattleEnd, w =>
+			{
+				w.Write(win);
+				WriteVVal(w, (ushort)result.Length);
+				w.Write(result);
+			});
+		}
+		m_battleRooms.Remove(room.Id);
 	}
 
 	/// <summary>One player as the protocol carries it: who, the lane, and each character with its hp, attributes and equipment.</summary>

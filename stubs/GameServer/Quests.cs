@@ -12,7 +12,7 @@ public partial class GameServer
 		public int Level = 1;
 		public int Exp;
 		public int Gold = 1000;
-		public int Stamina = 10;
+		public int Stamina;
 		// The first stage and the tutorial's training stage (area 255), which the lobby's tutorial starts.
 		public Dictionary<int, int> Stages = new Dictionary<int, int> { { 1001, 0 }, { 65284, 0 } };
 		public List<ActiveMission> Missions = new List<ActiveMission>();
@@ -71,7 +71,9 @@ public partial class GameServer
 		Progress progress;
 		if (!m_progress.TryGetValue(loginCode, out progress))
 		{
+			// A new player starts with the stamina of its level's maximum (userbasedata).
 			progress = new Progress { Features = new List<int>(StartFeatures) };
+			progress.Stamina = TableInt(TableRow("Tables/userbasedata", progress.Level), "max_stamina");
 			foreach (ActiveMission m in StartMissions)
 			{
 				progress.Missions.Add(new ActiveMission { Id = m.Id, Type = m.Type, ConditionType = m.ConditionType, Current = m.Current, Target = m.Target, RewardType = m.RewardType, RewardItemId = m.RewardItemId, RewardAmount = m.RewardAmount });
