@@ -178,6 +178,11 @@ public class ArenaMatchTests
 			Assert.Equal(eSTAGESTATE.PLAYING, arena.m_stageState);
 			Assert.True(enemyObelisk.Param.Hp < before);
 			Assert.Equal(eSKILLBUTTONSTATE.NONE, arena.m_CurrentTurnInfo.m_SkillButtonState);
+			// The second turn's cost (what the first turn's card left and a turn adds, as the server
+			// counts it) pays the card again, and the decision goes.
+			arena.OnPushCommand(caster, Damage.eSKILL_POSITION.LEFT);
+			arena.OnPushCommandDecided();
+			Assert.Equal(eSKILLBUTTONSTATE.DECIDED, arena.m_CurrentTurnInfo.m_SkillButtonState);
 		}
 		finally
 		{

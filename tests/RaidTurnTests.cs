@@ -21,7 +21,7 @@ public class RaidTurnTests
 	const BindingFlags Inner = BindingFlags.NonPublic | BindingFlags.Instance;
 
 	/// <summary>A normal stage from battle/start whose lesser waves hand on their hp and skills, as the stage change does.</summary>
-	static ZakoTask LesserWaves(out ProtocolInheritance inheritance)
+	internal static ZakoTask LesserWaves(out ProtocolInheritance inheritance)
 	{
 		BattleTests.SignIn();
 		bool listed = false;
