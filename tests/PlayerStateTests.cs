@@ -1,6 +1,7 @@
 // The game-server stand-in answers from the player's state and the client's tables, as the screens
 // show them from the home a saved account signs in to: the header's name and the leader set in the
-// character menu (area info), the stage start's stamina (stagedata), the arena's second turn's cost.
+// character menu (area info), the stage start's stamina (stagedata), a raid dealt its weapon's card
+// and ended with its stage's reward when the boss falls.
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX;
@@ -91,5 +92,39 @@ public class PlayerStateTests : System.IDisposable
 			Application.logMessageReceived -= log;
 			s_server.RaidBossStartHp = null;
 		}
+	}
+
+	[Fact]
+	public void AStageStartedFromItsDetailTakesTheStaminaItsTableAsks()
+	{
+		SignInToHome();
+		ushort before = G.UserInfo.stamina;
+		// The lobby's quest button, free play, the first area and its first stage (はじまりの森).
+		LobbyScreenComponent lobby = Object.FindObjectOfType<LobbyScreenComponent>();
+		QuestScreenTests.Tap(lobby.transform.Find("Grp_quest/Btn_quest"));
+		QuestPlayStyleSelectConponent top = QuestScreenTests.Wait<QuestPlayStyleSelectConponent>(t => true);
+		Engine.RunFrames(10);
+		QuestScreenTests.Tap(top.transform.Find("Btn_freePlay"));
+		QuestAreaSelectComponent areas = QuestScreenTests.Wait<QuestAreaSelectComponent>(a => a.transform.Find("Scroll_banners/Grid_banners").Cast<Transform>().Any(b => b.gameObject.activeSelf));
+		Engine.RunFrames(10);
+		QuestScreenTests.Tap(areas.transform.Find("Scroll_banners/Grid_banners").Cast<Transform>().First(b => b.gameObject.activeSelf));
+		StageData stage = StageData.Get(1001);
+		QuestStageSelectComponent stages = QuestScreenTests.Wait<QuestStageSelectComponent>(l => l.transform.Find("Scroll_banners/Grid_banners").Cast<Transform>().Any(b => b.gameObject.activeSelf && QuestScreenTests.Text(b, "Lbl_title") == stage.name));
+		Engine.RunFrames(10);
+		QuestScreenTests.Tap(stages.transform.Find("Scroll_banners/Grid_banners").Cast<Transform>().First(b => b.gameObject.activeSelf && QuestScreenTests.Text(b, "Lbl_title") == stage.name));
+		QuestStageDetailComponent detail = QuestScreenTests.Wait<QuestStageDetailComponent>(d => QuestScreenTests.Text(d, "Grp_stageBanner/Lbl_title") == stage.name);
+		Engine.RunFrames(10);
+
+		// The start: the server takes the stage's stamina (stagedata), the client the value it answers.
+		StageTaskBase previous = G.g_stageTask;
+		int started = s_server.Answered("battle/start");
+		QuestScreenTests.Tap(detail.transform.Find("Grp_freePlayButtons/Btn_start"));
+		// The stage's first start plays its scenario (scenario_timing), skipped by its button.
+		ScenarioComponent scenario = QuestScreenTests.Wait<ScenarioComponent>(c => Object.FindObjectOfType<ScenarioMessageComponent>()?.transform.Find("Lbl_message").GetComponent<UILabel>().text.Length > 0);
+		scenario.transform.Find("Grp_message/Btn_skip").SendMessage("OnClick");
+		Assert.True(Wait(() => s_server.Answered("battle/start") == started + 1 && G.g_stageTask != previous && G.g_stageTask != null));
+		Assert.Equal(before - stage.stamina, (int)G.UserInfo.stamina);
+		G.taskScheduler.ReleaseTask(G.g_stageTask);
+		Engine.RunFrame();
 	}
 }
