@@ -127,4 +127,37 @@ public class PlayerStateTests : System.IDisposable
 		G.taskScheduler.ReleaseTask(G.g_stageTask);
 		Engine.RunFrame();
 	}
+
+	[Fact]
+	public void AMissionsReleaseRewardUnlocksItsFeatureAtTheNextAreaInfo()
+	{
+		// A cleared daily mission whose reward releases the arena (arena_release; mission.csv 7).
+		var release = new GameServer.ActiveMission { Id = 7, Type = 2, ConditionType = 2, Current = 1, Target = 1, RewardType = 16 };
+		s_server.StartMissions.Add(release);
+		try
+		{
+			SignInToHome();
+			Assert.True(Part("Grp_footer", "Btn_arena/Lock").gameObject.activeSelf);
+
+			// The lobby's mission button, the daily tab, the mission's reward button, then the panel's close.
+			Object.FindObjectOfType<LobbyScreenComponent>().transform.Find("Btn_mission").SendMessage("OnClick");
+			MissionTopComponent top = QuestScreenTests.Wait<MissionTopComponent>(t => t.IsOpend);
+			top.transform.Find("Grp_tab/Btn_daily").SendMessage("OnClick");
+			Transform banner = top.transform.Find("Scroll_banner/Grid_banner").Cast<Transform>().Single(b => b.gameObject.activeSelf && b.Find("Lbl_title").GetComponent<UILabel>().text == "アリーナを開放");
+			int received = s_server.Answered("mission/receive_reward");
+			banner.Find("Btn_rewardGet").SendMessage("OnClick");
+			Assert.True(Wait(() => s_server.Answered("mission/receive_reward") == received + 1));
+
+			// The next sign-in's area info carries the feature: the footer's arena button is unlocked.
+			ArenaUnreadTests.LoginAgain(TaskType.QuestTask);
+			Assert.True(Wait(() => Object.FindObjectOfType<LobbyScreenComponent>()?.IsOpened == true));
+			Engine.RunFrames(10);
+			Assert.False(Part("Grp_footer", "Btn_arena/Lock").gameObject.activeSelf);
+			Assert.True(G.RestrictionFeature.IsUnlockArenaFeature);
+		}
+		finally
+		{
+			s_server.StartMissions.Remove(release);
+		}
+	}
 }
