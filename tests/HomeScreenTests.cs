@@ -60,8 +60,9 @@ public class HomeScreenTests : System.IDisposable
 
 		Assert.Equal("Player", Part("Grp_header", "Grp_playerName/Lbl_name").GetComponent<UILabel>().text);
 		Assert.Equal("1", Part("Grp_header", "Lbl_level").GetComponent<UILabel>().text);
-		Assert.Equal("10/20", Part("Grp_header", "Lbl_stamina").GetComponent<UILabel>().text);
-		Assert.Equal("1000", Part("Grp_header", "Lbl_gold").GetComponent<UILabel>().text);
+		// The stamina and gold the server's area info gives (a new player's full stamina less its first battle's).
+		Assert.Equal(G.UserInfo.stamina + "/20", Part("Grp_header", "Lbl_stamina").GetComponent<UILabel>().text);
+		Assert.Equal(G.UserInfo.gold.ToString(), Part("Grp_header", "Lbl_gold").GetComponent<UILabel>().text);
 		Assert.Equal(G.UserInfo.stone.GetTotalStone().ToString(), Part("Grp_header", "Lbl_stone").GetComponent<UILabel>().text);
 		// Unread service messages light the notice icon, as the message list posts it.
 		Assert.False(Part("Grp_header", "Spr_new").gameObject.activeSelf);
@@ -116,14 +117,14 @@ public class HomeScreenTests : System.IDisposable
 	public void TheHeaderCountsDownToTheNextStaminaPointFromTheServersLastUpdate()
 	{
 		OpenHome();
-		// Stamina 10 of 20, last updated by the server just now.
+		// Stamina below its 20, last updated by the server just now.
 		UILabel stamina = Part("Grp_header", "Lbl_stamina").GetComponent<UILabel>();
 		UILabel countdown = Part("Grp_header", "Lbl_staminaTime").GetComponent<UILabel>();
 
 		Assert.True(Engine.RunUntil(() => !string.IsNullOrEmpty(countdown.text), 90));
 		Engine.RunFrames(45);
 
-		Assert.Equal("10/20", stamina.text);
+		Assert.Equal(G.UserInfo.stamina + "/20", stamina.text);
 		Assert.StartsWith("2:5", countdown.text);
 	}
 

@@ -78,7 +78,8 @@ public class ItemScreenTests : System.IDisposable
 		ItemInfo enhancedSword = G.ItemInventory.Inventory.First(item => item.MasterItemId == LongSword);
 		Assert.Equal(level, enhancedSword.Level);
 		Check(Wait(() => Label(result, "Grp_level/Lbl_level") == level.ToString()));
-		Assert.Equal((enhancedSword.GetNeedNextLevelExp() - enhancedSword.Exp).ToString(), Label(result, "Grp_status/Lbl_exp"));
+		// The gauge rolls on to the exp past the level.
+		Check(Wait(() => Label(result, "Grp_status/Lbl_exp") == (enhancedSword.GetNeedNextLevelExp() - enhancedSword.Exp).ToString()));
 		Assert.DoesNotContain(G.ItemInventory.Inventory, item => item.MasterItemId == ShortSword);
 		Assert.Equal((uint)TestServer.Instance.StartGold - 200, G.UserInfo.gold);
 		Check(m_exceptions.Count == 0);
