@@ -177,9 +177,12 @@ public class TutorialScreenTests : System.IDisposable
 		// The stage detail shows the tutorial's training stage.
 		Assert.Equal("はじめての修行", Object.FindObjectOfType<QuestStageDetailComponent>().transform.Find("Grp_stageBanner/Lbl_title").GetComponent<UILabel>().text);
 
-		// The last clip fades the step out: the flag is visited as the quest task starts the stage.
-		// (Its battle start, battle/start_training, has no answer in the server stand-in yet.)
+		// The last clip fades the step out: the flag is visited as the quest task starts the stage,
+		// whose battle/start_training answers the training room: the boss stage takes the lobby's place.
 		Assert.True(Wait(() => G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING)), string.Join("\n", m_exceptions));
+		Assert.True(Wait(() => G.g_stageTask is BossTask && G.g_stageTask.m_stageid == 65284, 30), G.g_stageTask + string.Join("\n", m_exceptions));
 		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
+		G.taskScheduler.ReleaseTask(G.g_stageTask);
+		Engine.RunFrame();
 	}
 }
