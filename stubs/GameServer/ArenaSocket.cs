@@ -179,7 +179,7 @@ public partial class GameServer
 				if (reader.ReadByte() != room.Turn) return;
 				seat.FinishedTurnEnd = true;
 				if (room.Players.Any(s => !s.FinishedTurnEnd)) return;
-				if (room.ObeliskHp.Any(hp => hp == 0) || room.Turn >= room.LimitTurn) EndArenaBattle(room);
+				if (room.ObeliskHp.Any(hp => hp == 0) || (room.LimitTurn > 0 && room.Turn >= room.LimitTurn)) EndArenaBattle(room);
 				else SendArenaNextTurn(room);
 				break;
 			case ArenaSendReady:

@@ -484,8 +484,11 @@ public partial class GameServer
 					items.Add(ItemMap(item));
 				}
 			}
-			first = p.Stages[room.MasterStageId] == 0;
-			p.Stages[room.MasterStageId] += 1;
+			// A party member may win a stage of another's list.
+			int cleared;
+			p.Stages.TryGetValue(room.MasterStageId, out cleared);
+			first = cleared == 0;
+			p.Stages[room.MasterStageId] = cleared + 1;
 			if (!p.Stages.ContainsKey(room.MasterStageId + 1))
 			{
 				p.Stages[room.MasterStageId + 1] = 0;

@@ -334,7 +334,8 @@ public partial class GameServer
 				{
 					connection.Seat.FinishedTurnEnd = true;
 					if (!connection.Room.Seats.All(s => s.Npc || s.FinishedTurnEnd)) return;
-					if (connection.Room.BossHp == 0 || connection.Room.Turn >= TableInt(TableRow("System/stagedata", connection.Room.MasterStageId), "limit_turn")) EndRaid(connection.Room);
+					int limitTurn = TableInt(TableRow("System/stagedata", connection.Room.MasterStageId), "limit_turn");
+					if (connection.Room.BossHp == 0 || (limitTurn > 0 && connection.Room.Turn >= limitTurn)) EndRaid(connection.Room);
 					else SendNextTurn(connection.Room);
 					return;
 				}
