@@ -1,7 +1,8 @@
 // The game-server stand-in answers from the player's state and the client's tables, as the screens
 // show them from the home a saved account signs in to: the header's name and the leader set in the
 // character menu (area info), the stage start's stamina (stagedata), a raid dealt its weapon's card
-// and ended with its stage's reward when the boss falls.
+// and ended with its stage's reward when the boss falls, a mission's release reward, and a room
+// member's profile card (user/profile).
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX;
@@ -159,5 +160,53 @@ public class PlayerStateTests : System.IDisposable
 		{
 			s_server.StartMissions.Remove(release);
 		}
+	}
+
+	[Fact]
+	public void ARoomMembersTapOnTheOwnersSlotShowsTheOwnersProfileCard()
+	{
+		// The owner, past the first stage, opens a room for the boss stage that opened.
+		SignInToHome("オーナー");
+		ArenaMatchTests.Send(new LANRIVEX.Api.ApiBattleStart(new LANRIVEX.Api.BattleStartRequest { MasterStageId = 1001 }));
+		ArenaMatchTests.Send(new LANRIVEX.Api.ApiBattleResult(new LANRIVEX.Api.BattleResultRequest { Win = true, TurnCount = 3, LesserCount = 2 }));
+		ArenaMatchTests.Send(new LANRIVEX.Api.ApiBattleReadStageResult());
+		var portal = new LANRIVEX.Api.ApiBattleOpenPortal(new LANRIVEX.Api.BattleOpenPortalRequest { MasterStageId = 1002 });
+		ArenaMatchTests.Send(portal);
+		string code = portal.ApiResponse.Value.BattleStartInfo.RoomCode;
+		ushort level = G.UserInfo.level;
+
+		// Another player past the first stage (its next sign-in's home lists the boss stage): the
+		// lobby's quest button, the room code, the room found and joined.
+		SignInToHome();
+		ArenaMatchTests.Send(new LANRIVEX.Api.ApiBattleStart(new LANRIVEX.Api.BattleStartRequest { MasterStageId = 1001 }));
+		ArenaMatchTests.Send(new LANRIVEX.Api.ApiBattleResult(new LANRIVEX.Api.BattleResultRequest { Win = true, TurnCount = 3, LesserCount = 2 }));
+		ArenaMatchTests.Send(new LANRIVEX.Api.ApiBattleReadStageResult());
+		ArenaUnreadTests.LoginAgain(TaskType.QuestTask);
+		Assert.True(Wait(() => Object.FindObjectOfType<LobbyScreenComponent>()?.IsOpened == true));
+		Engine.RunFrames(10);
+		QuestScreenTests.Tap(Object.FindObjectOfType<LobbyScreenComponent>().transform.Find("Grp_quest/Btn_quest"));
+		QuestPlayStyleSelectConponent top = QuestScreenTests.Wait<QuestPlayStyleSelectConponent>(t => true);
+		Engine.RunFrames(10);
+		QuestScreenTests.Tap(top.transform.Find("Btn_roomCode"));
+		QuestRoomCodeInputComponent input = QuestScreenTests.Wait<QuestRoomCodeInputComponent>(i => true);
+		Engine.RunFrames(10);
+		input.transform.Find("Input_code").GetComponent<UIInput>().value = code;
+		QuestScreenTests.Tap(input.transform.Find("Btn_ok"));
+		QuestRoomSearchResultComponent found = QuestScreenTests.Wait<QuestRoomSearchResultComponent>(r => r.GetComponentInChildren<QuestStageBannerComponent>() != null && QuestScreenTests.Text(r.GetComponentInChildren<QuestStageBannerComponent>(), "Lbl_title").Length > 0);
+		Engine.RunFrames(10);
+		QuestScreenTests.Tap(found.transform.Find("Btn_ok"));
+		QuestStageDetailComponent detail = QuestScreenTests.Wait<QuestStageDetailComponent>(d => d.transform.Find("Grp_teamDetail/Grp_member1").gameObject.GetComponentInChildren<PartyOneLineComponent>(true).gameObject.activeSelf);
+
+		// Once the room's matching state has come (the members the slot taps read), the owner's slot:
+		// the card shows the owner's name, level and power from user/profile.
+		int polled = s_server.Answered("battle/matching_state");
+		Assert.True(Wait(() => s_server.Answered("battle/matching_state") > polled));
+		Engine.RunFrames(10);
+		int asked = s_server.Answered("user/profile");
+		detail.transform.Find("Grp_teamDetail/Grp_member0").gameObject.GetComponentInChildren<PartyOneLineComponent>(true).transform.Find("Col_trigger").SendMessage("OnClick");
+		Assert.True(Wait(() => s_server.Answered("user/profile") == asked + 1));
+		OtherCharacterProfileComponent card = QuestScreenTests.Wait<OtherCharacterProfileComponent>(c => c.transform.Find("Grp_user/Grp_name/Lbl_name").GetComponent<UILabel>().text == "オーナー");
+		Assert.Equal(level.ToString(), card.transform.Find("Grp_user/Grp_name/Lbl_level").GetComponent<UILabel>().text);
+		Assert.NotEqual("0", card.transform.Find("Grp_user/Lbl_power").GetComponent<UILabel>().text);
 	}
 }
