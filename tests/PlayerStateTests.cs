@@ -1,8 +1,8 @@
 // The game-server stand-in answers from the player's state and the client's tables, as the screens
 // show them from the home a saved account signs in to: the header's name and the leader set in the
 // character menu (area info), the stage start's stamina (stagedata), a raid dealt its weapon's card
-// and ended with its stage's reward when the boss falls, a mission's release reward, and a room
-// member's profile card (user/profile).
+// and ended with its stage's reward when the boss falls, a mission's release reward, a room
+// member's profile card (user/profile), a 10x draw's items (gacha.multiple_num).
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX;
@@ -208,5 +208,51 @@ public class PlayerStateTests : System.IDisposable
 		OtherCharacterProfileComponent card = QuestScreenTests.Wait<OtherCharacterProfileComponent>(c => c.transform.Find("Grp_user/Grp_name/Lbl_name").GetComponent<UILabel>().text == "オーナー");
 		Assert.Equal(level.ToString(), card.transform.Find("Grp_user/Grp_name/Lbl_level").GetComponent<UILabel>().text);
 		Assert.NotEqual("0", card.transform.Find("Grp_user/Lbl_power").GetComponent<UILabel>().text);
+	}
+
+	/// <summary>The active part at the path under the part found by its name, or null.</summary>
+	static Transform Shown(string path)
+	{
+		string[] names = path.Split(new[] { '/' }, 2);
+		GameObject go = GameObject.Find(names[0]);
+		Transform t = go == null ? null : names.Length == 1 ? go.transform : go.transform.Find(names[1]);
+		return t != null && t.gameObject.activeInHierarchy ? t : null;
+	}
+
+	[Fact]
+	public void ATenTimesDrawGivesTheConstantsCountOfItemsForItsPrice()
+	{
+		// A 10x lineup (view type multiple10) beside the single draw, and the stones for it.
+		var multiple = new GameServer.Gacha { Id = 2, GachaType = 1, ViewType = 2, Price = 45, Pool = { 4096, 16384 } };
+		s_server.Gachas.Add(multiple);
+		try
+		{
+			string me = SignInToHome();
+			s_server.AddFreeStones(me, multiple.Price);
+			ArenaUnreadTests.LoginAgain(TaskType.QuestTask);
+			Assert.True(Wait(() => Object.FindObjectOfType<LobbyScreenComponent>()?.IsOpened == true));
+			Engine.RunFrames(10);
+
+			Part("Grp_footer", "Btn_gacha").SendMessage("OnClick");
+			Assert.True(Wait(() => Shown("Btn_multiple") != null));
+			Engine.RunFrames(5);
+			Assert.Equal("45", Shown("Btn_multiple/Lbl_price").GetComponent<UILabel>().text);
+			var owned = G.ItemInventory.Inventory.Select(item => item.Id).ToList();
+			Shown("Btn_multiple").SendMessage("OnClick");
+			Engine.RunFrames(2);
+			Shown("Grp_modal/Grp_buttons2/Btn_1").SendMessage("OnClick");
+			Assert.True(Wait(() => s_server.FreeStones(me) == 0));
+			// The result plays on taps up to the list of what was drawn: gacha.multiple_num items.
+			Assert.True(Wait(() =>
+			{
+				if (Shown("Btn_screen") != null) Shown("Btn_screen").SendMessage("OnClick");
+				return Shown("Grid_items") != null && Shown("Grid_items").Cast<Transform>().Count(icon => icon.gameObject.activeSelf) == Constants.GACHA_MULTIPLE_NUM;
+			}, 30));
+			Assert.Equal(Constants.GACHA_MULTIPLE_NUM, G.ItemInventory.Inventory.Count(item => !owned.Contains(item.Id)));
+		}
+		finally
+		{
+			s_server.Gachas.Remove(multiple);
+		}
 	}
 }
