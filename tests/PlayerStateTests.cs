@@ -1,7 +1,8 @@
 // The game-server stand-in answers from the player's state and the client's tables, as the screens
 // show them from the home a saved account signs in to: the header's name and the leader set in the
-// character menu (area info), the stage start's stamina (stagedata), a raid dealt its weapon's card
-// and ended with its stage's reward when the boss falls, a mission's release reward, a room
+// character menu (area info), the stage start's stamina (stagedata), a raid joined with no card
+// carried dealt its weapon's card (its end with the stage's reward runs in RaidTurnTests), a
+// mission's release reward, a room
 // member's profile card (user/profile), a 10x draw's items (gacha.multiple_num).
 using System.Collections.Generic;
 using System.Linq;
@@ -56,16 +57,31 @@ public class PlayerStateTests : System.IDisposable
 		Assert.Equal(chosen, G.UserInfo.leaderJobCode);
 	}
 
-	[Fact]
-	public void ARaidWithNoCardCarriedDealsTheWeaponsSkillAndEndsWithTheStagesRewardWhenTheBossFalls()
+	/// <summary>A normal stage from battle/start whose lesser waves hand on their hp and skills, as the stage change does.</summary>
+	static ZakoTask LesserWaves()
 	{
-		ProtocolInheritance carried;
-		ZakoTask zako = RaidTurnTests.LesserWaves(out carried);
+		BattleTests.SignIn();
+		bool listed = false;
+		G.ItemInventory.UpdateInventory((items, type) => listed = true);
+		Assert.True(Wait(() => listed));
+		StageTaskBase before = G.g_stageTask;
+		bool failed = false;
+		new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.ZAKO_BATTLE, G.taskScheduler.GetTask(TaskType.TitleTask), api => failed = true, StageData.Get(1001));
+		Assert.True(Wait(() => failed || (G.g_stageTask is ZakoTask && G.g_stageTask != before)));
+		Assert.False(failed);
+		var zako = (ZakoTask)G.g_stageTask;
+		zako.OnAddTask();
+		zako.m_CurrentTurnInfo.Initialize(zako.m_args.m_battleStartInfo);
+		return zako;
+	}
+
+	[Fact]
+	public void ARaidJoinedWithNoCardCarriedDealsTheWeaponsSkill()
+	{
+		ZakoTask zako = LesserWaves();
 		var errors = new List<string>();
 		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + stack); };
 		Application.logMessageReceived += log;
-		// A boss one card fells.
-		s_server.RaidBossStartHp = 1;
 		try
 		{
 			// No card carried on from the lesser waves, as a player who comes from a party room.
@@ -76,22 +92,16 @@ public class PlayerStateTests : System.IDisposable
 			PlayerController mine = boss.GetMyPlayerController();
 			byte caster = mine.characters.Keys.First();
 			Assert.NotEqual(0, (int)mine.getSkill(caster, Damage.eSKILL_POSITION.LEFT).m_skillid);
+			// Its card is played: chosen, then decided.
 			Object.FindObjectsOfType<SkillButtonComponent>().First(b => b.LocalNpcID == caster && b.Position == Damage.eSKILL_POSITION.LEFT).transform.Find("button0").SendMessage("OnClick");
 			Object.FindObjectOfType<PnlCommandInputComponent>().transform.Find("list1/button0").SendMessage("OnClick");
 			Assert.Equal(eSKILLBUTTONSTATE.DECIDED, boss.m_CurrentTurnInfo.m_SkillButtonState);
-
-			// The boss falls in the turn's end; the battle's end carries the win and the stage's gold (stagedata).
-			Assert.True(Wait(() => errors.Count > 0 || boss.m_stageResult == eSTAGERESULT.WIN, 90), boss.m_stageState + " " + boss.m_CurrentTurnInfo.m_NowPhase + " turn " + boss.m_CurrentTurnInfo.m_CurrentTurn);
-			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
-			StageData stage = StageData.Get(zako.m_stageid);
-			Assert.Equal(stage.gold_lesser * stage.lesser_battle_num + stage.gold_boss, (int)boss.m_result.m_gold);
 			G.taskScheduler.ReleaseTask(boss);
 			Engine.RunFrame();
 		}
 		finally
 		{
 			Application.logMessageReceived -= log;
-			s_server.RaidBossStartHp = null;
 		}
 	}
 
