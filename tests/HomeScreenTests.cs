@@ -48,7 +48,8 @@ public class HomeScreenTests : System.IDisposable
 
 		Assert.Equal("Player", Part("Grp_header", "Grp_playerName/Lbl_name").GetComponent<UILabel>().text);
 		Assert.Equal("1", Part("Grp_header", "Lbl_level").GetComponent<UILabel>().text);
-		Assert.Equal("10/20", Part("Grp_header", "Lbl_stamina").GetComponent<UILabel>().text);
+		// A new player's full stamina (userbasedata's level 1) and the server's starting gold.
+		Assert.Equal("20/20", Part("Grp_header", "Lbl_stamina").GetComponent<UILabel>().text);
 		Assert.Equal(TestServer.Instance.StartGold.ToString(), Part("Grp_header", "Lbl_gold").GetComponent<UILabel>().text);
 		Assert.Equal(G.UserInfo.stone.GetTotalStone().ToString(), Part("Grp_header", "Lbl_stone").GetComponent<UILabel>().text);
 		// Unread service messages light the notice icon, as the message list posts it.
@@ -104,14 +105,14 @@ public class HomeScreenTests : System.IDisposable
 	public void TheHeaderCountsDownToTheNextStaminaPointFromTheServersLastUpdate()
 	{
 		OpenHome();
-		// Stamina 10 of 20, last updated by the server just now.
+		// Stamina below its 20, last updated by the server just now.
 		UILabel stamina = Part("Grp_header", "Lbl_stamina").GetComponent<UILabel>();
 		UILabel countdown = Part("Grp_header", "Lbl_staminaTime").GetComponent<UILabel>();
 
 		Assert.True(Engine.RunUntil(() => !string.IsNullOrEmpty(countdown.text), 90));
 		Engine.RunFrames(45);
 
-		Assert.Equal("10/20", stamina.text);
+		Assert.Equal(G.UserInfo.stamina + "/20", stamina.text);
 		Assert.StartsWith("2:5", countdown.text);
 	}
 

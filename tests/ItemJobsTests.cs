@@ -1,9 +1,9 @@
 // Job 8 from the home, as a player reaches it: the footer's character button opens the character
-// menu (the header's back returns home), the menu's leader button and its equip button, whose screen
+// menu (the header's back returns home), and its equip button, whose screen
 // puts an item on and takes it off and registers and applies an equipment set (its back returns to
 // the menu), against the
 // game-server stand-in's starting kit (Items.cs). The item and jewel screens the menu opens run in
-// ItemScreenTests and ItemEvolveSellScreenTests.
+// ItemScreenTests and ItemEvolveSellScreenTests; the menu's leader button in PlayerStateTests.
 using System.Linq;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
@@ -36,21 +36,6 @@ public class ItemJobsTests : CharacterMenuScreenTests
 		Check(Wait(() => !G.taskScheduler.IsTask(TaskType.CharacterMenuTask) && Object.FindObjectOfType<LobbyScreenComponent>() != null
 			&& Object.FindObjectOfType<LobbyScreenComponent>().IsOpened));
 		Assert.False(Part("Grp_footer", "Btn_lobby").GetComponent<UIButton>().isEnabled);
-		Check(m_exceptions.Count == 0);
-	}
-
-	[Fact]
-	public void TheMenusLeaderButtonMakesTheCharacterShownTheLeader()
-	{
-		SignInToHome("Leader");
-		Transform menu = OpenCharacterMenu();
-		eCLASS leader = G.UserInfo.leaderJobCode;
-		// The swipe's right button shows the next character, whose leader button makes it the leader.
-		menu.Find("Grp_characters/Btn_right").SendMessage("OnClick");
-		Engine.RunFrames(30);
-		int changes = TestServer.Instance.Answered("character/change_leader");
-		menu.Find("Grp_jobInfo/Btn_leader").SendMessage("OnClick");
-		Check(Wait(() => TestServer.Instance.Answered("character/change_leader") == changes + 1 && G.UserInfo.leaderJobCode != leader));
 		Check(m_exceptions.Count == 0);
 	}
 

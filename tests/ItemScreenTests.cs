@@ -99,6 +99,10 @@ public class ItemScreenTests : CharacterMenuScreenTests
 		Assert.Equal("20", Label(detail, "Btn_enhance/Lbl_price"));
 		Assert.True(detail.Find("Btn_enhance").GetComponent<UIButton>().isEnabled);
 
+		uint price = uint.Parse(Label(detail, "Btn_enhance/Lbl_price"));
+		// The level the exp of the materials reaches, as the client counts it (the server counts alike).
+		ItemInfo sword = G.ItemInventory.Inventory.First(item => item.MasterItemId == ShortSword);
+		byte level = sword.CalcLevelAddExp((uint)G.ItemInventory.Inventory.Where(item => item.MasterItemId == BroadSword || item.MasterItemId == TrainingStone).Sum(item => sword.GetExperience(item)));
 		int enhanced = TestServer.Instance.Answered("item/enhance");
 		detail.Find("Btn_enhance").gameObject.SendMessage("OnClick");
 		Check(Wait(() => TestServer.Instance.Answered("item/enhance") == enhanced + 1 && task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.EnhanceAnimation));
@@ -112,11 +116,13 @@ public class ItemScreenTests : CharacterMenuScreenTests
 		Check(Wait(() => task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.EnhanceResult));
 		Transform result = Object.FindObjectOfType<EnhanceResultPanelComponent>().transform;
 		ItemInfo enhancedSword = G.ItemInventory.Inventory.First(item => item.MasterItemId == ShortSword);
-		Assert.Equal(2, (int)enhancedSword.Level);
-		Check(Wait(() => Label(result, "Grp_level/Lbl_level") == "2"));
-		Assert.Equal((enhancedSword.GetNeedNextLevelExp() - enhancedSword.Exp).ToString(), Label(result, "Grp_status/Lbl_exp"));
+		Assert.Equal(level, enhancedSword.Level);
+		Check(Wait(() => Label(result, "Grp_level/Lbl_level") == level.ToString()));
+		// The gauge rolls on to the exp past the level.
+		Check(Wait(() => Label(result, "Grp_status/Lbl_exp") == (enhancedSword.GetNeedNextLevelExp() - enhancedSword.Exp).ToString()));
 		Assert.DoesNotContain(G.ItemInventory.Inventory, item => item.MasterItemId == BroadSword || item.MasterItemId == TrainingStone);
-		Assert.True(G.UserInfo.gold < (uint)TestServer.Instance.StartGold);
+		// The server takes the price the detail showed.
+		Assert.Equal((uint)TestServer.Instance.StartGold - price, G.UserInfo.gold);
 		Check(m_exceptions.Count == 0);
 	}
 

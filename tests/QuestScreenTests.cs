@@ -13,7 +13,7 @@ public class QuestScreenTests : System.IDisposable
 {
 	public void Dispose()
 	{
-		TestServer.Instance.StartStamina = 10;
+		TestServer.Instance.StartStamina = null;
 		TestServer.Instance.StartFreeStones = 0;
 		Engine.Reset();
 	}

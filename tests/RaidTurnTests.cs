@@ -9,6 +9,7 @@ using System.Linq;
 using LANRIVEX;
 using LANRIVEX.Controller;
 using LANRIVEX.Task;
+using LANRIVEX.Tables;
 using LANRIVEX.Units;
 using UnityEngine;
 using Xunit;
@@ -26,7 +27,7 @@ public class RaidTurnTests
 		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + stack); };
 		// A player whose first win opened stage 1002; its boss falls to two turns of hits.
 		s_server.StartStages.Add(1002);
-		s_server.RaidBossHp = 1000;
+		s_server.RaidBossStartHp = 1000;
 		try
 		{
 			SignInToHome();
@@ -71,16 +72,20 @@ public class RaidTurnTests
 			Assert.All(mine.characters.Values, c => Assert.True(c.Param.Hp < c.Param.Attributes.max_hp));
 			Assert.All(boss.m_players[eLANETYPE.LEFT].characters.Values, c => Assert.Equal(c.Param.Attributes.max_hp, c.Param.Hp));
 
-			// The battle's end carries the win's reward: the result screen shows the clear and the
-			// gold, and the stage asks for the quest screen.
+			// The battle's end carries the win's reward, the stage's gold (stagedata): the result screen
+			// shows the clear and the gold, and the stage asks for the quest screen.
 			Assert.True(boss.m_IsPushGameEndReceive);
 			Assert.True(Wait(() => errors.Count > 0 || Object.FindObjectOfType<BattleResultStageClearComponent>() != null, 60), boss.m_stageState + " " + boss.m_directionState);
 			Assert.Equal(eSTAGERESULT.WIN, boss.m_stageResult);
 			Assert.Equal(0u, bossUnit.Param.Hp);
-			Assert.True(boss.m_result.m_win && boss.m_result.m_gold > 0);
+			Assert.True(boss.m_result.m_win);
+			StageData stage = StageData.Get(zako.m_stageid);
+			Assert.Equal(stage.gold_lesser * stage.lesser_battle_num + stage.gold_boss, (int)boss.m_result.m_gold);
 			Art_GameObjectList result = Object.FindObjectOfType<BattleResultStageClearComponent>().CurrentGameObjectList;
 			Assert.True(result.FindByName("node0").activeSelf);
 			Assert.True(Wait(() => result.FindByName("label0").GetComponent<UILabel>().text == boss.m_result.m_gold.ToString("#,0")));
+			// The stage's clear drop in its box, then OK.
+			ArenaUnreadTests.TapRewardOk();
 			Assert.True(Wait(() => errors.Count > 0 || boss.m_stageState == eSTAGESTATE.NONE, 60), boss.m_stageState.ToString());
 
 			// Back in the lobby the result's transition shows the stage's progress; its close ends it.
@@ -96,7 +101,7 @@ public class RaidTurnTests
 		{
 			Application.logMessageReceived -= log;
 			s_server.StartStages.Remove(1002);
-			s_server.RaidBossHp = 100000;
+			s_server.RaidBossStartHp = null;
 		}
 	}
 }
