@@ -1804,13 +1804,14 @@ namespace LANRIVEX.Task
             //他のプレイヤーを見えるようにする
             if (UseChannelConnect)
             {
-                G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_UpdateExterior, null);
+                G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChatConnect, null);
             }
             else
             {
                 UpdateLobbyExteriors();
                 SetExterior();
             }
+            G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_GuildChatConnect, null);
 
             // 自分を見えるようにする
             G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_UpdateExterior, null);
@@ -2283,14 +2284,14 @@ namespace LANRIVEX.Task
         {
             StageData stage = StageData.Get((ushort)m_BattleStartBoss.MasterStageId);
             G.g_stageTask = new BossTask(stage.boss_stage_id, false, new StageChangeArgs(m_BattleStartBoss, false));
-            LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, stage.boss_stage_id, Tips.eSTAGESTATE.START));
+            LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, stage.boss_stage_id, Tips.eSTAGESTATE.BATTLE));
         }
 
         private void GotoArena(QueueInfo arena)
         {
             G.g_stageTask = new ArenaTask((ushort)arena.MasterArenaId, false, new StageChangeArgs(arena, true));
             var arenaId = (ushort)arena.MasterArenaId;
-            LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, arenaId, Tips.eSTAGESTATE.START));
+            LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, arenaId, Tips.eSTAGESTATE.BATTLE));
         }
 
         private void ApiAreaInfoComplete()
@@ -2527,6 +2528,9 @@ namespace LANRIVEX.Task
             }
 
             G.taskScheduler.SendMessage(TaskType.ChatTask, 10004, null);
+            // The lobby shows the chat and its log as a battle does.
+            G.taskScheduler.SendMessage(TaskType.ChatTask, 20000, true);
+            G.taskScheduler.SendMessage(TaskType.ChatTask, 20001, true);
             G.taskScheduler.SendMessage(TaskType.ChatTask, 20100, ePRESETTYPE.LOBBY);
 
             ushort pnlOtherProfile = m_UIManager.addPanel("UI/Common/Component/pre_Pnl_OtherProfileDialog");
@@ -2771,7 +2775,7 @@ namespace LANRIVEX.Task
             var nextArenaTask = G.g_stageTask = new ArenaTask((ushort)queueInfo.MasterArenaId, false, new StageChangeArgs(queueInfo, false));
 
             var arenaId = (ushort)queueInfo.MasterArenaId;
-            LoadTaskManager.Load(new LoadTask.LoadSetting(this, nextArenaTask, arenaId, Tips.eSTAGESTATE.START));
+            LoadTaskManager.Load(new LoadTask.LoadSetting(this, nextArenaTask, arenaId, Tips.eSTAGESTATE.BATTLE));
         }
 
         private void OpenArenaMenu()
@@ -3295,7 +3299,7 @@ namespace LANRIVEX.Task
         {
             ushort stageId = (ushort)joinedRoom.MasterStageId;
             G.g_stageTask = new BossTask(stageId, true, new PortalMatchingArgs(stageId, (uint)joinedRoom.Id));
-            LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, stageId, false, Tips.eSTAGESTATE.START));
+            LoadTaskManager.Load(new LoadTask.LoadSetting(this, G.g_stageTask, stageId, false, Tips.eSTAGESTATE.BATTLE));
         }
 
         private IEnumerator StartStageTransition(bool isPortalMatching, System.Action jumpDirectPortalMatchig, System.Action jumpCharacterTop, bool isWin)
