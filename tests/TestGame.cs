@@ -57,9 +57,9 @@ public static class TestGame
 		// The login title's createUI adds the load task; the end-of-service title has none.
 		G.taskScheduler.AddTask(new LoadTask(), 50);
 		TapTitle(title);
-		// The home's lobby opens, or first plays the story a tutorial step leads with.
+		// The home's lobby opens (between the tutorial's steps it may first play the story a step leads with).
 		Assert.True(Wait(() => G.taskScheduler.IsTask(TaskType.QuestTask) && (UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>() != null
-			&& UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>().IsOpened || UnityEngine.Object.FindObjectOfType<ScenarioComponent>() != null), 30), "the home did not open");
+			&& UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>().IsOpened || unvisited.Length > 0 && UnityEngine.Object.FindObjectOfType<ScenarioComponent>() != null), 30), "the home did not open");
 		Engine.RunFrames(10);
 		return friendCode;
 	}
