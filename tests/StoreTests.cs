@@ -1,7 +1,8 @@
-// Jobs 12 and 20 behind the expiry check: after the title's sign-in, the store task and its buy and
-// exchange routines and the option task's account link run against the game-server stand-in and
-// the Android bridge stand-in, whose billing SDK never pays and whose account SDK is not signed in
-// (the draw and the options run on their screens in GachaScreenTests and OptionScreenTests).
+// Jobs 12 and 20 from the home: the lobby's store buttons open the store, whose products pass the
+// billing SDK's store check and whose purchase ends on the program's failure path (the billing
+// stand-in never pays), and an exchange of the material tab; the option task's account link runs
+// against the account SDK stand-in (the draw and the options run on their screens in
+// GachaScreenTests and OptionScreenTests).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,56 +14,132 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-public class StoreTests
+public class StoreTests : IDisposable
 {
 	static readonly GameServer s_server = TestServer.Instance;
+	readonly List<string> m_exceptions = new List<string>();
+	readonly Application.LogCallback m_onLog;
 
-	static T Field<T>(object target, string name)
+	public StoreTests()
 	{
-		return (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+		m_onLog = (text, stack, type) => { if (type == LogType.Exception) m_exceptions.Add(text + "\n" + stack); };
+		Application.logMessageReceived += m_onLog;
+	}
+
+	public void Dispose()
+	{
+		Application.logMessageReceived -= m_onLog;
+	}
+
+	/// <summary>Presses the button at the path under the object of that name, when it is shown.</summary>
+	static void Press(string root, string path)
+	{
+		Assert.True(Wait(() => Shown(root, path)), root + "/" + path + " is not shown");
+		GameObject.Find(root).transform.Find(path).SendMessage("OnClick");
+	}
+
+	static bool Shown(string root, string path)
+	{
+		GameObject go = GameObject.Find(root);
+		Transform t = go == null ? null : go.transform.Find(path);
+		return t != null && t.gameObject.activeInHierarchy;
+	}
+
+	static string Text(string root, string path)
+	{
+		return GameObject.Find(root).transform.Find(path).GetComponent<UILabel>().text;
+	}
+
+	// The server's store.store_category.limited and exchange_store_category.accessory (the client
+	// reads its constants only once signed in).
+	const int LimitedCategory = 100, AccessoryCategory = 2;
+	const string Lobby = "pre_Pnl_LobbyScreen(Clone)", Store = "pre_Pnl_Store_Top(Clone)";
+
+	[Fact]
+	public void StoreListsTheStoneProductsTheBillingSdkConfirmsAndAPurchaseEndsUnpaid()
+	{
+		var offer = new GameServer.StoneProduct { ProductCode = "stone_pack", Name = "Stone pack", StoreCategory = LimitedCategory, Price = 980, Charged = 80 };
+		s_server.Products.Add(offer);
+		try
+		{
+			string me = SignInToHome("Buyer");
+			// The lobby's lineup (the game's products) shows the limited offer's button.
+			Assert.True(Wait(() => Shown(Lobby, "Btn_limitedStore")));
+
+			// The limited offer's buy: the billing SDK answers unavailable, the routine stops and says so.
+			Press(Lobby, "Btn_limitedStore");
+			const string limited = "pre_Pnl_Limited_Store(Clone)";
+			Assert.True(Wait(() => Shown(limited, "Collision")));
+			Press(limited, "Btn_buy");
+			Assert.True(Wait(() => Shown("Grp_systemModal", "Grp_buttons1/Btn_0")));
+			Assert.EndsWith(LANRIVEX.Tables.String.ConvertString(393822u), Text("Grp_systemModal", "Lbl_text"));
+			Press("Grp_systemModal", "Grp_buttons1/Btn_0");
+			Press(limited, "Btn_close");
+			Assert.True(Wait(() => !Shown(limited, "Collision") && Shown(Lobby, "Btn_store")));
+
+			// The store's stone tab lists what the platform store confirms: the billing SDK fetches none.
+			int listed = s_server.Answered("product/list");
+			Press(Lobby, "Btn_store");
+			Assert.True(Wait(() => Shown(Store, "Collision") && s_server.Answered("product/list") > listed));
+			Engine.RunFrames(5);
+			Assert.False(GameObject.Find(Store).transform.Find("Grp_tab/Btn_stone").GetComponent<UIButton>().isEnabled);
+			Assert.DoesNotContain(GameObject.Find(Store).transform.Find("Scroll_items/Grp_stone/Grid_items").Cast<Transform>(), banner => banner.gameObject.activeSelf);
+			Assert.Equal(0, s_server.FreeStones(me));
+			Assert.Equal(0, G.UserInfo.stone.GetTotalStone());
+			Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
+		}
+		finally
+		{
+			s_server.Products.Remove(offer);
+		}
 	}
 
 	[Fact]
-	public void StoreListsProductsAndAnUnpaidPurchaseGrantsNoStones()
+	public void TheMaterialTabExchangesForStorePointsAndARefusalLeavesThePoints()
 	{
-		SignInWithCommonData();
-		string me = G.UserInfo.FriendCode;
-		G.taskScheduler.AddTask(new StoreTask(), 50);
-		Engine.RunFrames(2);
+		// The server's stacked_item.master_id.store_point.hero.
+		const int points = 1;
+		var lineup = new GameServer.Lineup { LineupId = 2, StoreCategory = AccessoryCategory, MasterItemId = 4096, CurrencyId = points, Cost = 10 };
+		s_server.Lineups.Add(lineup);
+		s_server.StartStackedItems[points] = 10;
+		try
+		{
+			int listed = s_server.Answered("product/list");
+			SignInToHome("Trader");
+			// Once the lobby's lineup is in, the store asks its own.
+			Assert.True(Wait(() => s_server.Answered("product/list") > listed));
+			Engine.RunFrames(5);
+			Press(Lobby, "Btn_store");
+			Assert.True(Wait(() => Shown(Store, "Collision")));
+			Assert.True(Wait(() => Shown(Store, "Scroll_items/Grp_other/Grid_items/pre_Grp_store_banner(Clone)")), "no lineup");
+			Assert.Equal("10", Text(Store, "Grp_consumeItem/Lbl_count"));
 
-		// The lineup the lobby asks for: exchange lineups, then the products of product/list.
-		bool updated = false;
-		G.taskScheduler.SendMessage(TaskType.StoreTask, StoreTask.MessageID_UpdateStoreLineup, (Action)(() => updated = true));
-		Assert.True(Wait(() => updated));
-		Assert.True((bool)G.taskScheduler.SendMessage(TaskType.StoreTask, StoreTask.MessageID_ActiveStoreAlert, (int)eSTORE_TYPE.STONE));
+			// The server refuses the first exchange (lack of amount): the detail closes, the tab's lineup
+			// is asked again, and nothing is taken.
+			const string banner = "Scroll_items/Grp_other/Grid_items/pre_Grp_store_banner(Clone)/Btn_banner", detail = "pre_Pnl_Store_Check(Clone)";
+			Press(Store, banner);
+			Assert.True(Wait(() => Shown(detail, "Collision")));
+			s_server.FailNext("exchange_store/exchange", 272, "lack of amount");
+			int asked = s_server.Answered("exchange_store/lineups");
+			Press(detail, "Btn_buy");
+			Assert.True(Wait(() => !Shown(detail, "Collision") && s_server.Answered("exchange_store/lineups") > asked));
+			Assert.Equal(10u, G.StackedItemInventory.GetCount((uint)points));
 
-		// A purchase: the billing SDK answers unavailable, so BuyRoutine stops and shows its error.
-		G.UserInfo.stone = new global::UserInfo.StoneInfo(0, 0, 0);
-		var product = new Product { ProductCode = "stone_10", ProductVersion = 1, Name = "Stone x10", StoreCategory = 1, Charged = 10, BonusItems = new List<MasterAbstractItem>() };
-		var routine = new BuyRoutine(product, ok => { });
-		routine.Run();
-		// The routine stops at the first check and keeps its failure text, which it shows.
-		Assert.True(Wait(() => Field<bool>(routine, "m_stopBuying")));
-		Engine.RunFrames(5);
-		Assert.Equal(LANRIVEX.Tables.String.ConvertString(393822u), Field<string>(routine, "m_buyErrorMessage"));
-		Assert.Equal(0, s_server.FreeStones(me));
-		Assert.Equal(0, G.UserInfo.stone.GetTotalStone());
-	}
-
-	[Fact]
-	public void ExchangeTakesTheCurrencyAndSoldOutLineupIsRefused()
-	{
-		SignInWithCommonData();
-		var lineup = new ExchangeStoreLineup { LineupId = 1, StoreCategory = 1 };
-		bool? first = null, second = null;
-		new BuyExchangeRoutine(lineup, ok => first = ok).Run();
-		Assert.True(Wait(() => first.HasValue));
-		Assert.True(first.Value);
-
-		// The lineup allows one exchange: the second answers limit_exchange on the error path.
-		new BuyExchangeRoutine(lineup, ok => second = ok).Run();
-		Assert.True(Wait(() => second.HasValue));
-		Assert.False(second.Value);
+			// The exchange itself: the points are paid, the item is the player's, and the OK dialog says so.
+			Press(Store, banner);
+			Press(detail, "Btn_buy");
+			Assert.True(Wait(() => Shown("Grp_modal", "Grp_buttons1/Btn_0")));
+			Assert.EndsWith(LANRIVEX.Tables.String.ConvertString(393830u), Text("Grp_modal", "Lbl_text"));
+			Assert.Equal(0u, G.StackedItemInventory.GetCount((uint)points));
+			Press("Grp_modal", "Grp_buttons1/Btn_0");
+			Assert.True(Wait(() => Text(Store, "Grp_consumeItem/Lbl_count") == "0"));
+			Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
+		}
+		finally
+		{
+			s_server.Lineups.Remove(lineup);
+			s_server.StartStackedItems.Remove(points);
+		}
 	}
 
 	/// <summary>

@@ -143,6 +143,7 @@ public partial class GameServer
 			Progress p = PlayerProgress(request);
 			p.Gold = StartGold;
 			p.StackedItems[EvolveMaterialId] = EvolveMaterialCount;
+			foreach (KeyValuePair<int, int> start in StartStackedItems) p.StackedItems[start.Key] = start.Value;
 			m_belongings[loginCode] = b;
 		}
 		return b;

@@ -134,8 +134,9 @@ namespace LANRIVEX.Task
 			headerView = go.AddComponent<HeaderViewComponent> ();
             headerView.GetNewMessageAlert();
 
-            // The chat lives beside the header and footer across screens (nothing else starts it).
+            // The chat and the store live beside the header and footer across screens (nothing else starts them).
             G.taskScheduler.AddTask(new ChatTask(), 50);
+            G.taskScheduler.AddTask(new StoreTask(), 50);
         }
 
         public override void OnInitialize()

@@ -682,6 +682,8 @@ namespace LANRIVEX.Task
 
 			TriLogger.LogD("============= PurchaseInitialize Start.");
 
+			// The purchase wrappers post their results and wait on the LINK system object.
+			LinkSystem.Initialize();
 			LinkPurchase.PurchaseInitialize(global::LANRIVEX.Tables.String.ConvertString(66173));
 
 			// もし、リストア実施中なら待つ.
