@@ -12,9 +12,22 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-public class SocialTests
+public class SocialTests : IDisposable
 {
 	static readonly GameServer s_server = TestServer.Instance;
+	readonly List<string> m_exceptions = new List<string>();
+	readonly Application.LogCallback m_onLog;
+
+	public SocialTests()
+	{
+		m_onLog = (text, stack, type) => { if (type == LogType.Exception) m_exceptions.Add(text + "\n" + stack); };
+		Application.logMessageReceived += m_onLog;
+	}
+
+	public void Dispose()
+	{
+		Application.logMessageReceived -= m_onLog;
+	}
 
 	[Fact]
 	public void ChatJoinsAChannelAndReceives()
@@ -50,40 +63,82 @@ public class SocialTests
 		Assert.Equal("you **********", G.chatDirtyWordManager.Convert("you idiot"));
 	}
 
-	[Fact]
-	public void FriendRequestAcceptedAndUserBlocked()
+	// The feature ids of the fellowship screens (the footer's fellow button) and the other player's profile.
+	static readonly int[] s_companyFeatures = { 17, 16 };
+
+	/// <summary>The home, with the company screens unlocked on the server.</summary>
+	static string SignInToCompanyHome(string name)
 	{
-		SignInWithCommonData();
-		string me = G.UserInfo.FriendCode;
+		s_server.StartFeatures.AddRange(s_companyFeatures);
+		try
+		{
+			return SignInToHome(name);
+		}
+		finally
+		{
+			foreach (int id in s_companyFeatures) s_server.StartFeatures.Remove(id);
+		}
+	}
+
+	/// <summary>The footer's fellow button opens the company screens on the friend list.</summary>
+	static void OpenCompany()
+	{
+		Press("Pnl_HeaderFooter(Clone)", "Grp_footer/Btn_fellow");
+		Assert.True(Wait(() => G.taskScheduler.IsTask(TaskType.CompanyTask) && Shown(Company, "Grp_friendList")));
+	}
+
+	const string Company = "pre_Pnl_CompanyTop(Clone)";
+
+	static void Press(string root, string path)
+	{
+		Assert.True(Wait(() => Shown(root, path)), root + "/" + path + " is not shown");
+		GameObject.Find(root).transform.Find(path).SendMessage("OnClick");
+	}
+
+	static bool Shown(string root, string path)
+	{
+		GameObject go = GameObject.Find(root);
+		Transform t = go == null ? null : go.transform.Find(path);
+		return t != null && t.gameObject.activeInHierarchy;
+	}
+
+	/// <summary>The names on the shown banners under the grid at the path.</summary>
+	static List<string> Names(string root, string grid)
+	{
+		return GameObject.Find(root).transform.Find(grid).Cast<Transform>().Where(banner => banner.gameObject.activeSelf)
+			.Select(banner => banner.GetComponent<FriendBannerComponent>().CurrentFriend.Name).ToList();
+	}
+
+	[Fact]
+	public void FriendRequestAcceptedAndUserBlockedOnTheCompanyScreens()
+	{
 		string ann = s_server.AddPlayer("Ann");
-		string bob = s_server.AddPlayer("Bob");
+		string me = SignInToCompanyHome("Friendly");
 		s_server.RequestFriendship(ann, me);
+		OpenCompany();
+		const string friends = "Grp_friendList/pre_Grp_company_friendList(Clone)", requests = "pre_Pnl_Friend_Request(Clone)";
 
-		List<Friend> approval = null, friends = null, blocked = null;
-		G.FriendModel.UpdateApprovalFriends(list => approval = list);
-		Assert.True(Wait(() => approval != null));
-		G.FriendModel.UpdateCurrentFriends(list => friends = list);
-		Assert.True(Wait(() => friends != null));
-		Assert.Empty(friends);
-		Friend request = Assert.Single(approval);
-		Assert.Equal("Ann", request.Name);
-
-		bool accepted = false;
-		G.FriendModel.SendFriendAccept(request, () => accepted = true);
-		Assert.True(Wait(() => accepted));
-		Assert.Empty(G.FriendModel.ApprovalFriends.Value);
-		friends = null;
-		G.FriendModel.UpdateCurrentFriends(list => friends = list);
-		Assert.True(Wait(() => friends != null));
-		Assert.Equal(ann, Assert.Single(friends).FriendCode);
+		// The request panel's approval tab lists Ann; its approve button accepts.
+		Press(Company, friends + "/Btn_request");
+		Assert.True(Wait(() => Names(requests, "Grp_approval/Scroll_users/Grid_users").Contains("Ann")));
+		Press(requests, "Grp_approval/Scroll_users/Grid_users/pre_Grp_friend_banner(Clone)/Btn_1");
+		Assert.True(Wait(() => Names(Company, friends + "/Scroll_friends/Grid_friends").SequenceEqual(new[] { "Ann" })));
 		Assert.True(G.FriendModel.IsFriend(ann));
+		Press(requests, "Btn_close");
 
-		bool done = false;
-		G.BlockListModel.UserBlockUser(bob, () => done = true);
-		Assert.True(Wait(() => done));
-		G.BlockListModel.UpdateBlockingUsers(list => blocked = list);
-		Assert.True(Wait(() => blocked != null));
-		Assert.Equal("Bob", Assert.Single(blocked).Name);
+		// Ann's banner opens her profile; its block button asks, and OK blocks her.
+		Press(Company, friends + "/Scroll_friends/Grid_friends/pre_Grp_friend_banner(Clone)/Btn_banner");
+		const string profile = "pre_Pnl_OtherProfileDialog(Clone)";
+		Assert.True(Wait(() => GameObject.Find(profile).transform.Find("Grp_user/Grp_name/Lbl_name").GetComponent<UILabel>().text == "Ann"));
+		Press(profile, "Grp_user/Grp_menu/Btn_block");
+		Press("Grp_modal", "Grp_buttons2/Btn_1");
+		Assert.True(Wait(() => G.BlockListModel.BlockingUsers.Value.Any(user => user.FriendCode == ann)));
+		Press(profile, "Btn_close");
+
+		// The block tab lists her.
+		Press(Company, "Grp_tab/Btn_block");
+		Assert.True(Wait(() => Names(Company, "Grp_block/pre_Grp_company_block(Clone)/Scroll_users/Grid_users").SequenceEqual(new[] { "Ann" })));
+		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 	}
 
 	[Fact]

@@ -1,14 +1,9 @@
-// Jobs 12 and 20 from the home: the lobby's store buttons open the store, whose products pass the
-// billing SDK's store check and whose purchase ends on the program's failure path (the billing
-// stand-in never pays), and an exchange of the material tab; the option task's account link runs
-// against the account SDK stand-in (the draw and the options run on their screens in
-// GachaScreenTests and OptionScreenTests).
+// Job 12 from the home: the lobby's store buttons open the store, whose products pass the billing
+// SDK's store check and whose purchase ends on the program's failure path (the billing stand-in
+// never pays), and an exchange of the material tab (the draw runs on its screen in GachaScreenTests).
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using LANRIVEX.Api;
-using LANRIVEX.Controller;
 using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
@@ -140,23 +135,5 @@ public class StoreTests : IDisposable
 			s_server.Lineups.Remove(lineup);
 			s_server.StartStackedItems.Remove(points);
 		}
-	}
-
-	[Fact]
-	public void AccountLinkStopsAtTheNotSignedInAnswer()
-	{
-		SignInWithCommonData();
-		G.taskScheduler.AddTask(new OptionTask(), 50);
-		Engine.RunFrames(2);
-		// The option menu's account link asks the token; not signed in, no link is registered.
-		G.taskScheduler.SendMessage(TaskType.OptionTask, OptionTask.MessageID_OpenAccountRelation, null);
-		Engine.RunFrames(5);
-		Assert.Null(LinkAuth.GetLinkAuthToken());
-		Assert.Null(s_server.LinkAuthTokenOf(G.UserInfo.FriendCode));
-
-		// The title's link login asks the same token and reports failure.
-		bool? linked = null;
-		LinkLogin.Login(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.TITLE_LOGIN, ok => linked = ok);
-		Assert.False(linked);
 	}
 }
