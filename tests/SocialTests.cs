@@ -91,7 +91,7 @@ public class SocialTests : IDisposable
 
 	static void Press(string root, string path)
 	{
-		Assert.True(Wait(() => Shown(root, path)), root + "/" + path + " is not shown");
+		Assert.True(Wait(() => Shown(root, path)), root + "/" + path + " is not shown ");
 		GameObject.Find(root).transform.Find(path).SendMessage("OnClick");
 	}
 
@@ -105,8 +105,7 @@ public class SocialTests : IDisposable
 	/// <summary>The names on the shown banners under the grid at the path.</summary>
 	static List<string> Names(string root, string grid)
 	{
-		return GameObject.Find(root).transform.Find(grid).Cast<Transform>().Where(banner => banner.gameObject.activeSelf)
-			.Select(banner => banner.GetComponent<FriendBannerComponent>().CurrentFriend.Name).ToList();
+		return GameObject.Find(root).transform.Find(grid).gameObject.GetComponentsInChildren<FriendBannerComponent>().Select(banner => banner.CurrentFriend.Name).ToList();
 	}
 
 	[Fact]
@@ -141,34 +140,62 @@ public class SocialTests : IDisposable
 		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 	}
 
-	[Fact]
-	public void GuildSearchedCreatedAndLeft()
+	const string Guild = "Grp_guild/pre_Grp_company_guild(Clone)/";
+
+	/// <summary>The joined top's guild banner opens the guild's info; its leave button asks, and OK leaves.</summary>
+	static void LeaveOnTheInfoPanel(string group)
 	{
-		SignInWithCommonData();
-		string carol = s_server.AddPlayer("Carol");
-		s_server.CreateGuild(carol, "Knights of Carol");
-		var screen = LANRIVEX.Tables.ApiErrorConfig.eSCREENID.GUILD_INFO;
+		int panels = UnityEngine.Object.FindObjectsOfType<PnlGuildInfoComponent>().Length;
+		Press(Company, Guild + "Grp_join/Grp_banner/Btn_info");
+		// The info panel opens anew each time (an earlier one stays closed).
+		Assert.True(Wait(() => UnityEngine.Object.FindObjectsOfType<PnlGuildInfoComponent>().Length > panels));
+		Transform info = UnityEngine.Object.FindObjectsOfType<PnlGuildInfoComponent>().Last().transform;
+		Assert.True(info.Find(group).gameObject.activeSelf);
+		info.Find(group + "/Btn_withdraw").SendMessage("OnClick");
+		Press("Grp_modal", "Grp_buttons2/Btn_1");
+		Assert.True(Wait(() => G.UserInfo.GuildID == 0 && Shown(Company, Guild + "Grp_notJoin")));
+	}
 
-		List<GuildSummary> found = null;
-		G.GuildModel.SearchGuild("Knights", -1, -1, list => found = list, screen);
-		Assert.True(Wait(() => found != null));
-		Assert.Equal("Knights of Carol", Assert.Single(found).Name);
+	[Fact]
+	public void GuildCreatedJoinedAndLeftOnTheCompanyScreens()
+	{
+		int knights = s_server.CreateGuild(s_server.AddPlayer("Carol"), "Knights of Carol");
+		string me = SignInToCompanyHome("Guildsman");
+		OpenCompany();
+		Press(Company, "Grp_tab/Btn_guild");
 
-		Guild created = null;
-		G.GuildModel.CreateGuild("Wanderers", guild => created = guild, error => { }, screen);
-		Assert.True(Wait(() => created != null));
-		Assert.Equal(G.UserInfo.FriendCode, created.OwnerFriendCode);
-		// As the guild screen does once the guild is made.
-		G.UserInfo.GuildID = created.Id;
+		// Not in a guild: the create button's panel makes one with the name typed in.
+		Press(Company, Guild + "Grp_notJoin/Btn_create");
+		const string make = "pre_Pnl_Guild_Make(Clone)";
+		Assert.True(Wait(() => Shown(make, "Input_name")));
+		GameObject.Find(make).transform.Find("Input_name").GetComponent<UIInput>().value = "Wanderers";
+		Press(make, "Btn_create");
+		Press("Grp_modal", "Grp_buttons1/Btn_0");
+		Assert.True(Wait(() => Shown(Company, Guild + "Grp_join") && GameObject.Find(Company).transform.Find(Guild + "Grp_join/Grp_banner/Lbl_name").GetComponent<UILabel>().text == "Wanderers"));
+		int wanderers = G.UserInfo.GuildID;
+		Assert.NotEqual(0, wanderers);
+		Assert.Equal(G.UserInfo.FriendCode, G.GuildModel.Guild.OwnerFriendCode);
 
-		bool left = false;
-		G.GuildModel.LeaveGuild(() => left = true, screen);
-		Assert.True(Wait(() => left));
-		Assert.Equal(0, G.UserInfo.GuildID);
-		found = null;
-		G.GuildModel.SearchGuild("Wanderers", -1, -1, list => found = list, screen);
-		Assert.True(Wait(() => found != null));
-		Assert.Empty(found);
+		// Home and back: the home's area info keeps the player in the guild.
+		Press("Pnl_HeaderFooter(Clone)", "Grp_header/Btn_back");
+		Assert.True(Wait(() => !G.taskScheduler.IsTask(TaskType.CompanyTask) && UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>() != null
+			&& UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>().IsOpened, 30));
+		Assert.Equal(wanderers, G.UserInfo.GuildID);
+		OpenCompany();
+		Press(Company, "Grp_tab/Btn_guild");
+		Assert.True(Wait(() => Shown(Company, Guild + "Grp_join") && GameObject.Find(Company).transform.Find(Guild + "Grp_join/Grp_banner/Lbl_name").GetComponent<UILabel>().text == "Wanderers"));
+		LeaveOnTheInfoPanel("Grp_master");
+
+		// The recommended list offers Carol's guild, which takes anyone: its request button joins it.
+		GrpGuildBigBannerComponent offer = null;
+		Assert.True(Wait(() => (offer = GameObject.Find(Company).transform.Find(Guild + "Grp_notJoin/Scroll_list/Grid_list").gameObject
+			.GetComponentsInChildren<GrpGuildBigBannerComponent>().FirstOrDefault(banner => banner.guildID == knights)) != null));
+		offer.transform.Find("Grp_request/Btn_request").SendMessage("OnClick");
+		Assert.True(Wait(() => G.UserInfo.GuildID == knights));
+		Press("Grp_modal", "Grp_buttons1/Btn_0");
+		Assert.True(Wait(() => GameObject.Find(Company).transform.Find(Guild + "Grp_join/Grp_banner/Lbl_name").GetComponent<UILabel>().text == "Knights of Carol"));
+		LeaveOnTheInfoPanel("Grp_member");
+		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 	}
 
 	[Fact]

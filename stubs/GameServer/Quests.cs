@@ -1,4 +1,4 @@
-// Stand-in for the game server's home, quest and mission endpoints: area info (the player's status
+// Stand-in for the game server's home, quest and mission endpoints: area info (the player's status, guild
 // and unlocked features), the active stages, and the mission list with viewing, completing and
 // receiving rewards. Progress lives in memory for the server's lifetime, one record per login code.
 using System;
@@ -99,6 +99,8 @@ public partial class GameServer
 			{ "leader_job_code", player.JobCode },
 			{ "stones", StonesMap(user ?? new User()) },
 			{ "item_limit_count", 100 },
+			// The home's area info sets the client's guild from this (none when absent).
+			{ "guild_id", player.GuildId == 0 ? null : (object)player.GuildId },
 		};
 		return new Dictionary<string, object>
 		{
