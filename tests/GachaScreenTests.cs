@@ -1,5 +1,6 @@
 // Job 11, the gacha screens: the top opened from the home footer's gacha button lists the draws the
-// game server answers, and a draw started from the screen's own button pays its stones and plays the result.
+// game server answers, and a draw started from the screen's own button pays its stones and plays the
+// result; without stones it offers the stone store.
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX.Task;
@@ -38,31 +39,21 @@ public class GachaScreenTests : System.IDisposable
 	}
 
 	/// <summary>
-	/// The home as the sign-in opens it, with the player's stones given on the server; then the footer's
-	/// gacha button, and frames until the top's banner shows.
+	/// The home as the sign-in opens it for a player the server gave stones; then the footer's gacha
+	/// button, and frames until the top's banner shows.
 	/// </summary>
 	static string OpenGachaTop(int stones)
 	{
-		TestGame.SignInWithCommonData();
-		string me = G.UserInfo.FriendCode;
-		TestServer.Instance.AddFreeStones(me, stones);
-		// As StartupBundleTask goes on after the sign-in: the startup bundle list (the gacha asks its pc_
-		// bundles), then the player's items and characters (the icons of the draw's result read them).
-		bool loaded = false;
-		G.dataloadManager.StartCoroutine(TestGame.Then(G.dataloadManager.LoadStartupBundleList(), () => loaded = true));
-		Assert.True(TestGame.Wait(() => loaded));
-		loaded = false;
-		G.dataloadManager.StartCoroutine(TestGame.Then(G.GetAssetBundleManager().RequestMyCharacterAssetBundles(), () => loaded = true));
-		Assert.True(TestGame.Wait(() => loaded));
-		var title = G.taskScheduler.GetTask(TaskType.TitleTask);
-		G.taskScheduler.AddTask(new LoadTask(), 50);
-		G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
-		HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(title));
-		// The lobby's area info: the player's stones and item limit.
-		loaded = false;
-		new RequestAreaInfo(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.LOBBY, () => loaded = true, null);
-		Assert.True(TestGame.Wait(() => loaded));
-
+		TestServer.Instance.StartFreeStones = stones;
+		string me;
+		try
+		{
+			me = TestGame.SignInToHome("Drawer");
+		}
+		finally
+		{
+			TestServer.Instance.StartFreeStones = 0;
+		}
 		Press("Grp_footer/Btn_gacha");
 		Assert.True(TestGame.Wait(() => Part("Grp_banner") != null));
 		Engine.RunFrames(5);
@@ -114,6 +105,18 @@ public class GachaScreenTests : System.IDisposable
 			var featured = new LANRIVEX.Tables.Item(16384);
 			Assert.True(TestGame.Wait(() => Part("Grp_pickup/Lbl_name") != null && Part("Grp_pickup/Lbl_name").GetComponent<UILabel>().text == featured.name_str_id));
 			Assert.Equal(featured.atk.ToString(), Part("Grp_pickup/Lbl_attack").GetComponent<UILabel>().text);
+
+			// Without stones the draw's OK says so, and the dialog's shop button opens the stone store.
+			Press("Btn_single");
+			Engine.RunFrames(2);
+			Press("Grp_modal/Grp_buttons2/Btn_1");
+			string shortOfStones = G.stringsParamHolder.Param<string>(95559, 1);
+			Assert.False(string.IsNullOrEmpty(shortOfStones));
+			Assert.True(TestGame.Wait(() => Part("Grp_modal/Lbl_text") != null && Part("Grp_modal/Lbl_text").GetComponent<UILabel>().text.EndsWith(shortOfStones)));
+			Press("Grp_modal/Grp_buttons2/Btn_1");
+			Transform store = GameObject.Find("pre_Pnl_Store_Top_NoTab(Clone)").transform;
+			Assert.True(TestGame.Wait(() => store.Find("Collision").gameObject.activeSelf));
+			Assert.Equal("0", store.Find("Grp_currency/Lbl_count").GetComponent<UILabel>().text);
 			Engine.RunFrames(30);
 			Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 		}

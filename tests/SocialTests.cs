@@ -66,13 +66,15 @@ public class SocialTests : IDisposable
 	// The feature ids of the fellowship screens (the footer's fellow button) and the other player's profile.
 	static readonly int[] s_companyFeatures = { 17, 16 };
 
-	/// <summary>The home, with the company screens unlocked on the server.</summary>
-	static string SignInToCompanyHome(string name)
+	/// <summary>The home, with the company screens unlocked on the server (what an earlier test left logs no more).</summary>
+	string SignInToCompanyHome(string name)
 	{
 		s_server.StartFeatures.AddRange(s_companyFeatures);
 		try
 		{
-			return SignInToHome(name);
+			string me = SignInToHome(name);
+			m_exceptions.Clear();
+			return me;
 		}
 		finally
 		{

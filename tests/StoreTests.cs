@@ -77,8 +77,8 @@ public class StoreTests : IDisposable
 			Press(Lobby, "Btn_store");
 			Assert.True(Wait(() => Shown(Store, "Collision") && s_server.Answered("product/list") > listed));
 			Engine.RunFrames(5);
-			Assert.False(GameObject.Find(Store).transform.Find("Grp_tab/Btn_stone").GetComponent<UIButton>().isEnabled);
-			Assert.DoesNotContain(GameObject.Find(Store).transform.Find("Scroll_items/Grp_stone/Grid_items").Cast<Transform>(), banner => banner.gameObject.activeSelf);
+			Assert.False(GameObject.Find(Store).transform.Find("Grp_storeTab/Btn_stone").GetComponent<UIButton>().isEnabled);
+			Assert.DoesNotContain(GameObject.Find(Store).transform.Find("Scroll_store/Grp_stone/Grid_banners").Cast<Transform>(), banner => banner.gameObject.activeSelf);
 			Assert.Equal(0, s_server.FreeStones(me));
 			Assert.Equal(0, G.UserInfo.stone.GetTotalStone());
 			Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
@@ -106,12 +106,12 @@ public class StoreTests : IDisposable
 			Engine.RunFrames(5);
 			Press(Lobby, "Btn_store");
 			Assert.True(Wait(() => Shown(Store, "Collision")));
-			Assert.True(Wait(() => Shown(Store, "Scroll_items/Grp_other/Grid_items/pre_Grp_store_banner(Clone)")), "no lineup");
-			Assert.Equal("10", Text(Store, "Grp_consumeItem/Lbl_count"));
+			Assert.True(Wait(() => Shown(Store, "Scroll_store/Grp_other/Grid_banners/pre_Grp_store_banner(Clone)")), "no lineup");
+			Assert.Equal("10", Text(Store, "Grp_currency/Lbl_count"));
 
 			// The server refuses the first exchange (lack of amount): the detail closes, the tab's lineup
 			// is asked again, and nothing is taken.
-			const string banner = "Scroll_items/Grp_other/Grid_items/pre_Grp_store_banner(Clone)/Btn_banner", detail = "pre_Pnl_Store_Check(Clone)";
+			const string banner = "Scroll_store/Grp_other/Grid_banners/pre_Grp_store_banner(Clone)/Btn_banner", detail = "pre_Pnl_Store_Check(Clone)";
 			Press(Store, banner);
 			Assert.True(Wait(() => Shown(detail, "Collision")));
 			s_server.FailNext("exchange_store/exchange", 272, "lack of amount");
@@ -127,7 +127,7 @@ public class StoreTests : IDisposable
 			Assert.EndsWith(LANRIVEX.Tables.String.ConvertString(393830u), Text("Grp_modal", "Lbl_text"));
 			Assert.Equal(0u, G.StackedItemInventory.GetCount((uint)points));
 			Press("Grp_modal", "Grp_buttons1/Btn_0");
-			Assert.True(Wait(() => Text(Store, "Grp_consumeItem/Lbl_count") == "0"));
+			Assert.True(Wait(() => Text(Store, "Grp_currency/Lbl_count") == "0"));
 			Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 		}
 		finally

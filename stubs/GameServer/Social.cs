@@ -111,7 +111,7 @@ public partial class GameServer
 	{
 		lock (m_lock)
 		{
-			var user = new User { LoginCode = NewCode(16), Password = NewCode(16), ConfirmationCode = NewCode(8), FriendCode = (100000000 + m_users.Count + 1).ToString() };
+			var user = new User { LoginCode = NewCode(16), Password = NewCode(16), ConfirmationCode = NewCode(8), FriendCode = (100000000 + m_users.Count + 1).ToString(), FreeStone = StartFreeStones };
 			m_users[user.LoginCode] = user;
 			PlayerOf(user.FriendCode).Name = name;
 			// Signing up signs the player in.

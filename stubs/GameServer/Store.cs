@@ -62,6 +62,9 @@ public partial class GameServer
 		new Lineup { LineupId = 1, StoreCategory = 1, MasterItemId = 16384, CurrencyId = EvolveMaterialId, Cost = 1, Remaining = 1 },
 	};
 
+	/// <summary>Free stones each player the tests add starts with; tests may change it before adding one.</summary>
+	public int StartFreeStones;
+
 	/// <summary>Stacked items (master id, count) each new player starts with beside the kit's; tests may change it before the first call.</summary>
 	public readonly Dictionary<int, int> StartStackedItems = new Dictionary<int, int>();
 
