@@ -96,7 +96,8 @@ public class StoreTests : IDisposable
 		const int points = 1;
 		var lineup = new GameServer.Lineup { LineupId = 2, StoreCategory = AccessoryCategory, MasterItemId = 4096, CurrencyId = points, Cost = 10 };
 		s_server.Lineups.Add(lineup);
-		s_server.StartStackedItems[points] = 10;
+		int[] start = { points, 10 };
+		s_server.StartStackedItems.Add(start);
 		try
 		{
 			int listed = s_server.Answered("product/list");
@@ -133,7 +134,7 @@ public class StoreTests : IDisposable
 		finally
 		{
 			s_server.Lineups.Remove(lineup);
-			s_server.StartStackedItems.Remove(points);
+			s_server.StartStackedItems.Remove(start);
 		}
 	}
 }

@@ -65,9 +65,6 @@ public partial class GameServer
 	/// <summary>Free stones each player the tests add starts with; tests may change it before adding one.</summary>
 	public int StartFreeStones;
 
-	/// <summary>Stacked items (master id, count) each new player starts with beside the kit's; tests may change it before the first call.</summary>
-	public readonly Dictionary<int, int> StartStackedItems = new Dictionary<int, int>();
-
 	readonly Dictionary<string, string> m_comments = new Dictionary<string, string>();
 	readonly Random m_random = new Random();
 
