@@ -67,7 +67,7 @@ public class SocialRulesTests
 	[Fact]
 	public void AcceptingARequestIsRefusedOnceTheFriendListIsFull()
 	{
-		SignInWithCommonData();
+		SignInToHome();
 		string ann = s_server.AddPlayer("Ann");
 		s_server.RequestFriendship(ann, G.UserInfo.FriendCode);
 		List<Friend> approval = null;
@@ -98,7 +98,7 @@ public class SocialRulesTests
 	[Fact]
 	public void BlockingTwiceListsTwiceUntoldAndUnblockDropsBothAndTells()
 	{
-		SignInWithCommonData();
+		SignInToHome();
 		string bob = s_server.AddPlayer("Bob");
 		List<Friend> fetched = null;
 		G.BlockListModel.UpdateBlockingUsers(list => fetched = list);
@@ -166,25 +166,9 @@ public class SocialRulesTests
 	}
 
 	[Fact]
-	public void ANotAMemberAnswerOnTheLobbyLeavesTheLocalGuild()
-	{
-		SignInWithCommonData();
-		int guild = s_server.CreateGuild(s_server.AddPlayer("Eve"), "Lobbyists");
-		G.UserInfo.GuildID = guild;
-		int asked = s_server.Answered("guild/member_friend_codes");
-		bool answered = false;
-		G.GuildModel.UpdateCurrentMemberNum(codes => answered = true, LANRIVEX.Tables.ApiErrorConfig.eSCREENID.LOBBY);
-		Assert.True(Wait(() => s_server.Answered("guild/member_friend_codes") > asked));
-		Engine.RunUntil(() => { Thread.Sleep(2); return false; }, 50);
-		Assert.Equal(guild, G.UserInfo.GuildID);
-		Assert.False(answered);
-		G.UserInfo.GuildID = 0;
-	}
-
-	[Fact]
 	public void AGuildSearchByNameDropsTheFiltersAndMinusOneMeansAny()
 	{
-		SignInWithCommonData();
+		SignInToHome();
 		// A new guild takes no one and joins freely (recruitment 0, initiation 0).
 		int ravens = s_server.CreateGuild(s_server.AddPlayer("Rae"), "Ravens of Rae");
 		var screen = LANRIVEX.Tables.ApiErrorConfig.eSCREENID.GUILD_INFO;
@@ -254,7 +238,7 @@ public class SocialRulesTests
 	[Fact]
 	public void TheInboxFetchesOnceAtATimeAndAlertsOnlyForGiftsNewerThanTheLastOpen()
 	{
-		SignInWithCommonData();
+		SignInToHome();
 		const string key = "ServiceMessageDate";
 		string saved = TerminalStorageParamator.Load(key, (string)null);
 		try

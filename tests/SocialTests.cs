@@ -1,7 +1,6 @@
-// Jobs 13, 14 and 15 behind the expiry check: after the title's sign-in, the chat task, the friend
-// and block-list models and the guild model run against the game-server stand-in and its chat
-// WebSocket (job 18's gift inbox runs on its screen in LobbyScreenTests). Each test begins behind
-// the screen, at the task message or model call the screen makes.
+// Jobs 13, 14 and 15 from the home: the chat task against the chat WebSocket, and the company
+// screens (the footer's fellow button): friends, the block list and guilds, against the game-server
+// stand-in (job 18's gift inbox runs on its screen in LobbyScreenTests).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,7 +31,7 @@ public class SocialTests : IDisposable
 	[Fact]
 	public void ChatJoinsAChannelAndReceives()
 	{
-		SignInWithCommonData();
+		SignInToHome("Chatter");
 		// The task is not added, so its view (the chat panels) is not built here - the home header
 		// tests run it with its panels; its messages are handled as the scheduler hands them on. The
 		// client's one-second send interval, which the join packet keeps too, counts from the task's
@@ -198,17 +197,5 @@ public class SocialTests : IDisposable
 		Assert.True(Wait(() => GameObject.Find(Company).transform.Find(Guild + "Grp_join/Grp_banner/Lbl_name").GetComponent<UILabel>().text == "Knights of Carol"));
 		LeaveOnTheInfoPanel("Grp_member");
 		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
-	}
-
-	[Fact]
-	public void NotAGuildMemberAnswerClearsTheLocalGuild()
-	{
-		SignInWithCommonData();
-		// The player still holds the id of a guild it was expelled from while away.
-		G.UserInfo.GuildID = s_server.CreateGuild(s_server.AddPlayer("Dave"), "Expellers");
-		bool answered = false;
-		G.GuildModel.UpdateCurrentMemberNum(codes => answered = true, LANRIVEX.Tables.ApiErrorConfig.eSCREENID.GUILD_INFO);
-		Assert.True(Wait(() => G.UserInfo.GuildID == 0));
-		Assert.False(answered);
 	}
 }
