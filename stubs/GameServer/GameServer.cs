@@ -161,6 +161,8 @@ public partial class GameServer : IDisposable
 				}
 			}
 			catch (IOException) { }
+			// A tunnel to an https page (a web view's) carries TLS, which the stand-in does not speak.
+			catch (UriFormatException) { }
 		}
 	}
 
