@@ -92,7 +92,7 @@ public class SocialTests : IDisposable
 
 	static void Press(string root, string path)
 	{
-		Assert.True(Wait(() => Shown(root, path)), root + "/" + path + " is not shown ");
+		Assert.True(Wait(() => Shown(root, path)), root + "/" + path + " is not shown");
 		GameObject.Find(root).transform.Find(path).SendMessage("OnClick");
 	}
 
