@@ -131,6 +131,8 @@ public class SocialTests : IDisposable
 		const string profile = "pre_Pnl_OtherProfileDialog(Clone)";
 		Assert.True(Wait(() => GameObject.Find(profile).transform.Find("Grp_user/Grp_name/Lbl_name").GetComponent<UILabel>().text == "Ann"));
 		Press(profile, "Grp_user/Grp_menu/Btn_block");
+		Assert.True(Wait(() => Shown("Grp_modal", "Grp_buttons2/Btn_1")));
+		Assert.EndsWith(G.stringsParamHolder.Param<string>(393936, 1), GameObject.Find("Grp_modal").transform.Find("Lbl_text").GetComponent<UILabel>().text);
 		Press("Grp_modal", "Grp_buttons2/Btn_1");
 		Assert.True(Wait(() => G.BlockListModel.BlockingUsers.Value.Any(user => user.FriendCode == ann)));
 		Press(profile, "Btn_close");
@@ -171,6 +173,8 @@ public class SocialTests : IDisposable
 		Assert.True(Wait(() => Shown(make, "Input_name")));
 		GameObject.Find(make).transform.Find("Input_name").GetComponent<UIInput>().value = "Wanderers";
 		Press(make, "Btn_create");
+		Assert.True(Wait(() => Shown("Grp_modal", "Grp_buttons1/Btn_0")));
+		Assert.EndsWith(LANRIVEX.Tables.String.ConvertString(394227u), GameObject.Find("Grp_modal").transform.Find("Lbl_text").GetComponent<UILabel>().text);
 		Press("Grp_modal", "Grp_buttons1/Btn_0");
 		Assert.True(Wait(() => Shown(Company, Guild + "Grp_join") && GameObject.Find(Company).transform.Find(Guild + "Grp_join/Grp_banner/Lbl_name").GetComponent<UILabel>().text == "Wanderers"));
 		int wanderers = G.UserInfo.GuildID;
