@@ -20,6 +20,7 @@ public class HomeScreenTests : System.IDisposable
 	public void Dispose()
 	{
 		Application.logMessageReceived -= m_onLog;
+		TestServer.Instance.StartStamina = null;
 		Engine.Reset();
 	}
 
@@ -104,8 +105,9 @@ public class HomeScreenTests : System.IDisposable
 	[Fact]
 	public void TheHeaderCountsDownToTheNextStaminaPointFromTheServersLastUpdate()
 	{
-		OpenHome();
 		// Stamina below its 20, last updated by the server just now.
+		TestServer.Instance.StartStamina = 10;
+		OpenHome();
 		UILabel stamina = Part("Grp_header", "Lbl_stamina").GetComponent<UILabel>();
 		UILabel countdown = Part("Grp_header", "Lbl_staminaTime").GetComponent<UILabel>();
 
