@@ -62,9 +62,6 @@ public partial class GameServer
 		new Lineup { LineupId = 1, StoreCategory = 1, MasterItemId = 16384, CurrencyId = EvolveMaterialId, Cost = 1, Remaining = 1 },
 	};
 
-	/// <summary>Free stones each player the tests add starts with; tests may change it before adding one.</summary>
-	public int StartFreeStones;
-
 	readonly Dictionary<string, string> m_comments = new Dictionary<string, string>();
 	readonly Random m_random = new Random();
 
