@@ -118,6 +118,7 @@ public class StoreTests : IDisposable
 			s_server.FailNext("exchange_store/exchange", 272, "lack of amount");
 			int asked = s_server.Answered("exchange_store/lineups");
 			Press(detail, "Btn_buy");
+			Assert.EndsWith("交換に必要なアイテムが足りません", CloseErrorDialog());
 			Assert.True(Wait(() => !Shown(detail, "Collision") && s_server.Answered("exchange_store/lineups") > asked));
 			Assert.Equal(10u, G.StackedItemInventory.GetCount((uint)points));
 
