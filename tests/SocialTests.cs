@@ -1,11 +1,10 @@
-// Jobs 13, 14 and 15 from the home: the chat task against the chat WebSocket, and the company
-// screens (the footer's fellow button): friends, the block list and guilds, against the game-server
-// stand-in (job 18's gift inbox runs on its screen in LobbyScreenTests).
+// Jobs 13, 14 and 15 from the home: a whisper from the home's chat to a friend picked in its player
+// select, and the company screens (the footer's fellow button): friends, the block list, guilds and
+// the guild's chat channel, against the game-server and chat stand-ins (job 18's gift inbox runs on
+// its screen in LobbyScreenTests).
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
-using LANRIVEX.Api;
 using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
@@ -28,38 +27,48 @@ public class SocialTests : IDisposable
 		Application.logMessageReceived -= m_onLog;
 	}
 
-	[Fact]
-	public void ChatJoinsAChannelAndReceives()
+	const string Chat = "pre_Pnl_ChatNew(Clone)", Tabs = "Grp_lobby/Grp_tabs/pre_Grp_tabs(Clone)/";
+
+	/// <summary>Says the line each second and a half until it is heard.</summary>
+	static bool SayUntil(Action say, Func<bool> heard)
 	{
-		SignInToHome("Chatter");
-		// The task is not added, so its view (the chat panels) is not built here - the home header
-		// tests run it with its panels; its messages are handled as the scheduler hands them on. The
-		// client's one-second send interval, which the join packet keeps too, counts from the task's
-		// creation.
-		var chat = new ChatTask();
-		string me = G.UserInfo.FriendCode;
-		IList<string> members = null;
-		var received = new List<KeyValuePair<string, string>>();
-		chat.channelMembersReceivedCallback += codes => members = codes;
-		chat.chatMessageReceiveCallback += (code, name, hair, face, msg, type, time) => received.Add(new KeyValuePair<string, string>(code, msg));
-		Thread.Sleep(1100);
+		DateTime next = DateTime.MinValue;
+		return Wait(() =>
+		{
+			if (DateTime.UtcNow > next) { say(); next = DateTime.UtcNow.AddSeconds(1.5); }
+			return heard();
+		});
+	}
 
-		// As a battle or the lobby asks: the chat/channel answer opens the socket, and the join packet
-		// (friend code, channel, password hash) makes the server list this player on the channel.
-		// (The answer's handler then shows the channel number on the unbuilt view and stops there.)
-		chat.HandleMessage(new LANRIVEX.Task.Message(TaskType.ChatTask, ChatTask.MessageID_ChatConnect, null));
-		Assert.True(Wait(() => members != null && members.Contains(me)));
-		int channel = s_server.ChatChannelOf(me);
-		Assert.True(channel > 0);
-
+	[Fact]
+	public void WhisperToAFriendPickedInTheHomesChat()
+	{
 		string ann = s_server.AddPlayer("Ann");
-		s_server.SendChat(ann, channel, "hello");
-		Assert.True(Wait(() => received.Contains(new KeyValuePair<string, string>(ann, "hello"))));
+		string me = SignInToHome("Whisperer");
+		s_server.RequestFriendship(me, ann);
+		s_server.RequestFriendship(ann, me);
+		// Ann is on a lobby channel of her own.
+		List<string> heard = s_server.ListenToChat(ann, 43);
+		m_exceptions.Clear();
 
-		// An empty line is dropped before the send (which would reach the unbuilt view); a banned
-		// word is masked as the input's submit does.
-		chat.HandleMessage(new LANRIVEX.Task.Message(TaskType.ChatTask, ChatTask.MessageID_SendMessageToCurrentTab, new ChatMessageArgument(string.Empty, G.UserInfo.username, 0, 0, eCHAT_MESSAGE_TYPE.CHANNEL)));
-		Assert.Equal("you **********", G.chatDirtyWordManager.Convert("you idiot"));
+		// The home's chat: the whisper tab shows the player select button, whose picker lists the friends online.
+		Press(Chat, Tabs + "Btn_whisper");
+		Press(Chat, Tabs + "Btn_playerSelect");
+		const string picker = "pre_Pnl_ChatPlayerSelect(Clone)";
+		// (The lobby's players active on the channel come first; Ann is the friend.)
+		WhisperChatTargetComponent row = null;
+		Assert.True(Wait(() => (row = GameObject.Find(picker).GetComponentsInChildren<WhisperChatTargetComponent>()
+			.FirstOrDefault(r => r.transform.Find("Lbl_name").GetComponent<UILabel>().text == "Ann" && r.transform.Find("Spr_friend").gameObject.activeSelf)) != null));
+		row.transform.Find("Btn_select").SendMessage("OnClick");
+		Assert.True(Wait(() => GameObject.Find(Chat).transform.Find(Tabs + "Btn_playerSelect/Lbl_name").GetComponent<UILabel>().text == "Ann"));
+
+		// A typed line goes to her alone, a banned word masked as the input's submit does (once the
+		// player stands in the lobby, where the line pops up over the player's head).
+		Assert.True(Wait(() => UnityEngine.Object.FindObjectsOfType<LobbyNpcComponent>().Any(n => n.FriendCode == me && n.Model.UnitObject != null)));
+		// (The chat socket sends once a second at most, dropping a line typed sooner, which the player types again.)
+		UIInput input = GameObject.Find(Chat).transform.Find("Grp_lobby/Input_freeWord").GetComponent<UIInput>();
+		Assert.True(SayUntil(() => { input.value = "you idiot"; input.Submit(); }, () => heard.Contains("you **********")), string.Join("\n", m_exceptions));
+		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 	}
 
 	// The feature ids of the fellowship screens (the footer's fellow button) and the other player's profile.
@@ -145,50 +154,60 @@ public class SocialTests : IDisposable
 
 	const string Guild = "Grp_guild/pre_Grp_company_guild(Clone)/";
 
-	/// <summary>The joined top's guild banner opens the guild's info; its leave button asks, and OK leaves.</summary>
-	static void LeaveOnTheInfoPanel(string group)
+	/// <summary>The joined top's guild banner opens the guild's info panel.</summary>
+	static Transform OpenGuildInfo()
 	{
 		int panels = UnityEngine.Object.FindObjectsOfType<PnlGuildInfoComponent>().Length;
 		Press(Company, Guild + "Grp_join/Grp_banner/Btn_info");
 		// The info panel opens anew each time (an earlier one stays closed).
 		Assert.True(Wait(() => UnityEngine.Object.FindObjectsOfType<PnlGuildInfoComponent>().Length > panels));
-		Transform info = UnityEngine.Object.FindObjectsOfType<PnlGuildInfoComponent>().Last().transform;
+		return UnityEngine.Object.FindObjectsOfType<PnlGuildInfoComponent>().Last().transform;
+	}
+
+	/// <summary>The guild's info panel: its leave button asks, and OK leaves.</summary>
+	static void LeaveOnTheInfoPanel(string group)
+	{
+		Transform info = OpenGuildInfo();
 		Assert.True(info.Find(group).gameObject.activeSelf);
 		info.Find(group + "/Btn_withdraw").SendMessage("OnClick");
 		Press("Grp_modal", "Grp_buttons2/Btn_1");
 		Assert.True(Wait(() => G.UserInfo.GuildID == 0 && Shown(Company, Guild + "Grp_notJoin")));
 	}
 
-	[Fact]
-	public void GuildCreatedJoinedAndLeftOnTheCompanyScreens()
+	/// <summary>On the company screens' guild tab, not in a guild: the create button's panel makes one with the name typed in.</summary>
+	static int CreateGuildOnTheScreens(string name)
 	{
-		int knights = s_server.CreateGuild(s_server.AddPlayer("Carol"), "Knights of Carol");
-		string me = SignInToCompanyHome("Guildsman");
 		OpenCompany();
 		Press(Company, "Grp_tab/Btn_guild");
-
-		// Not in a guild: the create button's panel makes one with the name typed in.
 		Press(Company, Guild + "Grp_notJoin/Btn_create");
 		const string make = "pre_Pnl_Guild_Make(Clone)";
 		Assert.True(Wait(() => Shown(make, "Input_name")));
-		GameObject.Find(make).transform.Find("Input_name").GetComponent<UIInput>().value = "Wanderers";
+		GameObject.Find(make).transform.Find("Input_name").GetComponent<UIInput>().value = name;
 		Press(make, "Btn_create");
 		Assert.True(Wait(() => Shown("Grp_modal", "Grp_buttons1/Btn_0")));
 		Assert.EndsWith(LANRIVEX.Tables.String.ConvertString(394227u), GameObject.Find("Grp_modal").transform.Find("Lbl_text").GetComponent<UILabel>().text);
 		Press("Grp_modal", "Grp_buttons1/Btn_0");
-		Assert.True(Wait(() => Shown(Company, Guild + "Grp_join") && GameObject.Find(Company).transform.Find(Guild + "Grp_join/Grp_banner/Lbl_name").GetComponent<UILabel>().text == "Wanderers"));
-		int wanderers = G.UserInfo.GuildID;
-		Assert.NotEqual(0, wanderers);
+		Assert.True(Wait(() => Shown(Company, Guild + "Grp_join") && GameObject.Find(Company).transform.Find(Guild + "Grp_join/Grp_banner/Lbl_name").GetComponent<UILabel>().text == name));
+		Assert.NotEqual(0, G.UserInfo.GuildID);
 		Assert.Equal(G.UserInfo.FriendCode, G.GuildModel.Guild.OwnerFriendCode);
+		return G.UserInfo.GuildID;
+	}
 
-		// Home and back: the home's area info keeps the player in the guild.
-		Press("Pnl_HeaderFooter(Clone)", "Grp_header/Btn_back");
-		Assert.True(Wait(() => !G.taskScheduler.IsTask(TaskType.CompanyTask) && UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>() != null
-			&& UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>().IsOpened, 30));
-		Assert.Equal(wanderers, G.UserInfo.GuildID);
-		OpenCompany();
-		Press(Company, "Grp_tab/Btn_guild");
-		Assert.True(Wait(() => Shown(Company, Guild + "Grp_join") && GameObject.Find(Company).transform.Find(Guild + "Grp_join/Grp_banner/Lbl_name").GetComponent<UILabel>().text == "Wanderers"));
+	/// <summary>The shown guild banner of the named player on the panel, once listed.</summary>
+	static Transform Banner(string root, string name)
+	{
+		GuildFriendBigBannerComponent banner = null;
+		Assert.True(Wait(() => GameObject.Find(root) != null && (banner = GameObject.Find(root).GetComponentsInChildren<GuildFriendBigBannerComponent>()
+			.FirstOrDefault(b => b.GetComponentInChildren<FriendBannerComponent>().CurrentFriend.Name == name)) != null), name + " is not listed");
+		return banner.transform;
+	}
+
+	[Fact]
+	public void GuildCreatedLeftJoinedAndLeftOnTheCompanyScreens()
+	{
+		int knights = s_server.CreateGuild(s_server.AddPlayer("Carol"), "Knights of Carol");
+		SignInToCompanyHome("Guildsman");
+		CreateGuildOnTheScreens("Wanderers");
 		LeaveOnTheInfoPanel("Grp_master");
 
 		// The recommended list offers Carol's guild, which takes anyone: its request button joins it.
@@ -200,6 +219,49 @@ public class SocialTests : IDisposable
 		Press("Grp_modal", "Grp_buttons1/Btn_0");
 		Assert.True(Wait(() => GameObject.Find(Company).transform.Find(Guild + "Grp_join/Grp_banner/Lbl_name").GetComponent<UILabel>().text == "Knights of Carol"));
 		LeaveOnTheInfoPanel("Grp_member");
+		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
+	}
+
+	[Fact]
+	public void GuildRequestAcceptedOwnerHandedOnAndGuildChatOnTheScreens()
+	{
+		string dora = s_server.AddPlayer("Dora");
+		string me = SignInToCompanyHome("Founder");
+		int guild = CreateGuildOnTheScreens("Founders");
+
+		// The owner's info panel: the initiation popup set to approval saves the guild's status.
+		Transform info = OpenGuildInfo();
+		int saved = s_server.Answered("guild/update_status");
+		info.Find("Grp_master/Popup_initiation").GetComponent<UIPopupList>().value = PnlGuildInfoComponent.initiationLabels[1];
+		Assert.True(Wait(() => s_server.Answered("guild/update_status") > saved), string.Join("\n", m_exceptions));
+		info.Find("Btn_close").SendMessage("OnClick");
+		s_server.ApplyToGuild(dora, guild);
+
+		// The request button's panel lists Dora; the banner's right button accepts her.
+		Press(Company, Guild + "Btn_request");
+		const string requests = "pre_Pnl_Guild_Application(Clone)";
+		Banner(requests, "Dora").Find("Grp_double/Btn_right").SendMessage("OnClick");
+		Assert.True(Wait(() => s_server.GuildStateOf(guild).Value.Contains(dora)), string.Join("\n", m_exceptions));
+		Press(requests, "Btn_close");
+
+		// The guild's info: the master change button lists the members; Dora's banner asks, and OK hands her the guild.
+		// (once the top's banner counts her).
+		Assert.True(Wait(() => GameObject.Find(Company).transform.Find(Guild + "Grp_join/Grp_banner/Lbl_member").GetComponent<UILabel>().text == "2"));
+		OpenGuildInfo().Find("Grp_master/Btn_masterChange").SendMessage("OnClick");
+		Banner("pre_Pnl_Guild_MasterChange(Clone)", "Dora").Find("Grp_single/Btn_center").SendMessage("OnClick");
+		Press("Grp_modal", "Grp_buttons2/Btn_1");
+		Assert.True(Wait(() => s_server.GuildStateOf(guild).Key == dora), string.Join("\n", m_exceptions));
+		Assert.Contains(me, s_server.GuildStateOf(guild).Value);
+
+		// Home: the area info keeps the player in the guild, whose chat channel the home joins; Dora's line shows on the chat's guild tab.
+		Press("Pnl_HeaderFooter(Clone)", "Grp_header/Btn_back");
+		Assert.True(Wait(() => !G.taskScheduler.IsTask(TaskType.CompanyTask) && UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>() != null
+			&& UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>().IsOpened, 30));
+		Assert.Equal(guild, G.UserInfo.GuildID);
+		Press(Chat, Tabs + "Btn_guild");
+		// (She speaks again until the home's guild socket has joined.)
+		Assert.True(SayUntil(() => s_server.SendChat(dora, guild, "welcome home"), () => GameObject.Find(Chat).transform.Find("Grp_lobby")
+			.GetComponentsInChildren<UILabel>().Any(l => l.name == "Lbl_message" && l.text == "welcome home")), string.Join("\n", m_exceptions));
 		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 	}
 }

@@ -21,6 +21,8 @@ public partial class GameServer
 		public string FriendCode;
 		public int Channel;
 		public WebSocket Socket;
+		// A test's listener (no socket): the texts it receives.
+		public List<string> Heard;
 	}
 
 	// Packet ids, as the client's ChatTask.eCHATID and eRECVID number them.
@@ -42,13 +44,22 @@ public partial class GameServer
 		Handle("chat/guild_channel", request => ChatChannel(request, MyGuild(request).Id));
 	}
 
-	/// <summary>Test switch: the player says something on a channel, as if from its own socket.</summary>
+	/// <summary>Test switch: the player says something on a channel (a guild's channel: on the guild's), as if from its own socket.</summary>
 	public void SendChat(string friendCode, int channel, string text)
 	{
 		Player player;
 		lock (m_lock) player = PlayerOf(friendCode);
-		var values = new object[] { text, player.Name, (long)player.HairCode, (long)player.FaceCode, friendCode, ChatTypeChannel, Now() };
-		DeliverChat(new ChatMember { FriendCode = friendCode, Channel = channel }, ChatTypeChannel, new List<string>(), JsonSerializer.Serialize(new Dictionary<string, object> { { "id", ChatReceiveMessage }, { "params", values } }));
+		int type = channel >= FirstGuildId ? ChatTypeGuild : ChatTypeChannel;
+		var values = new object[] { text, player.Name, (long)player.HairCode, (long)player.FaceCode, friendCode, type, Now() };
+		DeliverChat(new ChatMember { FriendCode = friendCode, Channel = channel }, type, new List<string>(), JsonSerializer.Serialize(new Dictionary<string, object> { { "id", ChatReceiveMessage }, { "params", values } }));
+	}
+
+	/// <summary>Test switch: the player joins the lobby channel as if from its own socket; the list gathers the texts it receives.</summary>
+	public List<string> ListenToChat(string friendCode, int channel)
+	{
+		var member = new ChatMember { Heard = new List<string>() };
+		JoinChat(member, friendCode, channel);
+		return member.Heard;
 	}
 
 	/// <summary>Test switch: the lobby channel the player's socket has joined, 0 for none.</summary>
@@ -262,6 +273,12 @@ public partial class GameServer
 		byte[] data = Encoding.UTF8.GetBytes(packet);
 		lock (member)
 		{
+			if (member.Heard != null)
+			{
+				JsonElement received = JsonDocument.Parse(packet).RootElement;
+				if (received.GetProperty("id").GetInt32() == ChatReceiveMessage) member.Heard.Add(received.GetProperty("params")[0].GetString());
+				return;
+			}
 			try
 			{
 				member.Socket.SendAsync(new ArraySegment<byte>(data), WebSocketMessageType.Text, true, CancellationToken.None).GetAwaiter().GetResult();

@@ -158,6 +158,12 @@ public partial class GameServer
 		lock (m_lock) AcceptGuildInvitation(PlayerOf(friendCode), GuildOf(guildId));
 	}
 
+	/// <summary>Test switch: the guild's owner and its members' friend codes.</summary>
+	public KeyValuePair<string, List<string>> GuildStateOf(int guildId)
+	{
+		lock (m_lock) return new KeyValuePair<string, List<string>>(GuildOf(guildId).OwnerFriendCode, GuildOf(guildId).Members.ToList());
+	}
+
 	/// <summary>Test switch: puts a gift in the player's inbox; returns its id.</summary>
 	public ulong SendGift(string friendCode, int itemType, int masterId, int quantity, string title, TimeSpan expiresIn)
 	{
