@@ -2,7 +2,8 @@
 // mission/list and open it; the chosen tab's missions show as banners, a cleared mission's reward
 // button asks mission/receive_reward, the reward panel shows what came, and closing it moves the
 // mission out of the tab's unachieved list. Missions a battle cleared pop up one after another,
-// the last leading to the list.
+// the last leading to the list: a stage won from the quest screens clears them at the server, whose
+// answer notifies them.
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX.Tables;
@@ -47,6 +48,14 @@ public class MissionScreenTests : System.IDisposable
 		MissionTopComponent top = null;
 		Assert.True(Wait(() => (top = Object.FindObjectOfType<MissionTopComponent>()) != null && top.IsOpend, 10), string.Join("\n", m_exceptions));
 		return top.transform;
+	}
+
+	/// <summary>Back home after a win that cleared one normal mission, QuestTask's popup shows it; its close button ends it.</summary>
+	internal static void CloseMissionClear()
+	{
+		MissionClearComponent clear = null;
+		Assert.True(Wait(() => (clear = Object.FindObjectOfType<MissionClearComponent>()) != null && clear.transform.Find("Collision").gameObject.activeSelf, 30), "no mission clear popup");
+		Tap(clear.transform, "Grp_dialog/Grp_last/Btn_close");
 	}
 
 	static void Tap(Transform panel, string path)
@@ -136,17 +145,41 @@ public class MissionScreenTests : System.IDisposable
 	}
 
 	[Fact]
-	public void ClearedNormalAndEventMissionsShowOneAfterAnotherAndLeadToTheList()
+	public void MissionsAStageWinClearsShowOneAfterAnotherAndLeadToTheList()
 	{
-		OpenLobby();
-		// Back from a battle that cleared these, QuestTask shows them.
-		G.UserInfo.CleardMissionIds = new List<ushort> { 5, 2, 1 };
-		G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_StartMissionClearDisplay, null);
-		Transform panel = Object.FindObjectOfType<MissionClearComponent>().transform;
+		// Beside normal mission 1 (a win of はじまりの森), daily 7 and event 5 each want a quest's play
+		// (the mission table's clear_type 2): the win clears all three at the server.
+		var added = new[]
+		{
+			new GameServer.ActiveMission { Id = 7, Type = 2, RewardItemId = 1, RewardAmount = 10 },
+			new GameServer.ActiveMission { Id = 5, Type = 3, RewardItemId = 1, RewardAmount = 30 },
+		};
+		TestServer.Instance.StartMissions.AddRange(added);
+		try
+		{
+			OpenLobby();
+			StageTaskBase stage = BattleScreenTests.StartStage("はじまりの森");
+			Assert.True(Wait(() => m_exceptions.Count > 0 || BattleScreenTests.Phase(stage) == "PlayerCommandInput", 30), string.Join("\n", m_exceptions));
+			BattleScreenTests.PushAuto();
+			Assert.True(Wait(() => m_exceptions.Count > 0 || stage.m_stageState == eSTAGESTATE.WAITING_FOR_RELEASE, 120), string.Join("\n", m_exceptions));
+			ArenaUnreadTests.TapRewardOk();
+		}
+		finally
+		{
+			foreach (GameServer.ActiveMission m in added) TestServer.Instance.StartMissions.Remove(m);
+		}
+		// Back in the lobby the first win's story, skipped once its first line shows, then QuestTask
+		// shows what battle/result's notifications named.
+		MissionClearComponent clear = null;
+		System.Func<bool> opened = () => (clear = Object.FindObjectOfType<MissionClearComponent>()) != null && clear.transform.Find("Collision").gameObject.activeSelf;
+		System.Func<ScenarioMessageComponent> story = () => Object.FindObjectOfType<ScenarioMessageComponent>();
+		Assert.True(Wait(() => opened() || (story() != null && QuestScreenTests.Text(story(), "Lbl_message").Length > 0), 60), string.Join("\n", m_exceptions));
+		if (!opened()) Tap(Object.FindObjectOfType<ScenarioComponent>().transform, "Grp_message/Btn_skip");
+		Assert.True(Wait(opened, 60), string.Join("\n", m_exceptions));
+		Transform panel = clear.transform;
 		UILabel title = panel.Find("Grp_dialog/Lbl_title").GetComponent<UILabel>();
-		Assert.True(Wait(() => panel.Find("Collision").gameObject.activeSelf, 5), string.Join("\n", m_exceptions));
 
-		// Daily mission 2 has no popup; the rest come in id order, a tap on the screen moving on.
+		// Daily mission 7 has no popup; the rest come in id order, a tap on the screen moving on.
 		Assert.Equal("はじまりの森をクリア", title.text);
 		Assert.False(panel.Find("Grp_dialog/Grp_last").gameObject.activeSelf);
 		Tap(panel, "Collision");
@@ -154,10 +187,12 @@ public class MissionScreenTests : System.IDisposable
 		Assert.True(panel.Find("Grp_dialog/Grp_last").gameObject.activeSelf);
 		Assert.False(panel.Find("Grp_tapToSkip").gameObject.activeSelf);
 
-		// The last one's mission button opens the list.
+		// The last one's mission button opens the list, where the cleared mission's reward waits.
 		Tap(panel, "Grp_dialog/Grp_last/Btn_missionList");
 		Assert.False(panel.Find("Collision").gameObject.activeSelf);
-		Assert.Equal(new[] { "はじまりの森をクリア" }, ShownTitles(WaitForMissionList()));
+		Transform top = WaitForMissionList();
+		Assert.Equal(new[] { "はじまりの森をクリア" }, ShownTitles(top));
+		Assert.True(Banner(top, "はじまりの森をクリア").Find("Btn_rewardGet").gameObject.activeSelf);
 		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
 	}
 }

@@ -192,6 +192,8 @@ public class PlayerStateTests : System.IDisposable
 		ArenaMatchTests.Send(new LANRIVEX.Api.ApiBattleResult(new LANRIVEX.Api.BattleResultRequest { Win = true, TurnCount = 3, LesserCount = 2 }));
 		ArenaMatchTests.Send(new LANRIVEX.Api.ApiBattleReadStageResult());
 		ArenaUnreadTests.LoginAgain(TaskType.QuestTask);
+		// The win cleared mission 1 (はじまりの森をクリア), which the home shows first.
+		MissionScreenTests.CloseMissionClear();
 		Assert.True(Wait(() => Object.FindObjectOfType<LobbyScreenComponent>()?.IsOpened == true));
 		Engine.RunFrames(10);
 		QuestScreenTests.Tap(Object.FindObjectOfType<LobbyScreenComponent>().transform.Find("Grp_quest/Btn_quest"));

@@ -47,6 +47,8 @@ public class RoomScreenTests : System.IDisposable
 		Assert.True(TestGame.Wait(() => G.taskScheduler.IsTask(TaskType.GachaTask) && !G.taskScheduler.IsTask(TaskType.QuestTask)));
 		Engine.RunFrames(10);
 		GameObject.Find("Grp_footer").transform.Find("Btn_lobby").SendMessage("OnClick");
+		// The win cleared mission 1 (はじまりの森をクリア), which the home shows first.
+		MissionScreenTests.CloseMissionClear();
 		LobbyScreenComponent lobby = Wait<LobbyScreenComponent>(l => l.IsOpened);
 		Engine.RunFrames(10);
 		Tap(lobby.transform.Find("Grp_quest/Btn_quest"));

@@ -42,6 +42,8 @@ public static class TestGame
 	{
 		// A new start has no stage task; the one an earlier test left is not the program's.
 		G.g_stageTask = null;
+		// Nor missions cleared: those an earlier test's player was notified of are not this one's.
+		G.UserInfo.CleardMissionIds.Clear();
 		TitleTask title = StartTitle();
 		string friendCode = TestServer.Instance.AddPlayer(name);
 		string[] account = TestServer.Instance.AccountOf(friendCode);

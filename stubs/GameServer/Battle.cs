@@ -494,6 +494,7 @@ public partial class GameServer
 				p.Stages[room.MasterStageId + 1] = 0;
 			}
 		}
+		AdvanceStageMissions(p, room.MasterStageId, win);
 		var reward = new Dictionary<string, object>
 		{
 			{ "before", before },

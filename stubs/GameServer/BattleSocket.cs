@@ -700,6 +700,7 @@ public partial class GameServer
 			string loginCode = m_users.Values.First(u => u.FriendCode == seat.Player.FriendCode).LoginCode;
 			BattleState state = m_battles[loginCode];
 			var response = new Dictionary<string, object> { { "error_code", 0 }, { "message", string.Empty }, { "response", StageResult(loginCode, state.Room, win) } };
+			AddMissionNotice(response, loginCode);
 			state.Room.Finished = true;
 			byte[] result = MessagePack.MessagePackSerializer.Serialize<object>(response, s_options);
 			SendBattle(seat.Connection, PushBattleEnd, w =>

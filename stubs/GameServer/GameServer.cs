@@ -178,6 +178,7 @@ public partial class GameServer : IDisposable
 				Queue<ApiError> failures;
 				if (m_failures.TryGetValue(request.Url, out failures) && failures.Count > 0) throw failures.Dequeue();
 				response = m_handlers.TryGetValue(request.Url, out handler) ? handler(request) : new Dictionary<string, object>();
+				AddMissionNotice(answer, request.Header("X-OSG-LOGIN-CODE"));
 			}
 			answer["error_code"] = 0;
 			answer["message"] = string.Empty;

@@ -1,6 +1,8 @@
 // Stand-in for the game server's home, quest and mission endpoints: area info (the player's status, guild
 // and unlocked features), the active stages, and the mission list with viewing, completing and
-// receiving rewards. Progress lives in memory for the server's lifetime, one record per login code.
+// receiving rewards; a mission a stage's result or mission/complete fulfils is cleared, and the
+// player's next answer notifies it once (GameServer.cs, BattleSocket.cs). Progress lives in memory
+// for the server's lifetime, one record per login code.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +18,8 @@ public partial class GameServer
 		// The first stage and the tutorial's training stage (area 255), which the lobby's tutorial starts.
 		public Dictionary<int, int> Stages = new Dictionary<int, int> { { 1001, 0 }, { 65284, 0 } };
 		public List<ActiveMission> Missions = new List<ActiveMission>();
+		/// <summary>Missions completed since the player's last answer, which the next answer's notifications carry once.</summary>
+		public List<int> ClearedMissionIds = new List<int>();
 		public Dictionary<int, int> StackedItems = new Dictionary<int, int>();
 		/// <summary>The features released to the player (the client's RestrictionFeatureModel ids).</summary>
 		public List<int> Features = new List<int>();
@@ -170,8 +174,39 @@ public partial class GameServer
 	{
 		Progress p = PlayerProgress(request);
 		int conditionType = (int)request.Long("condition_type");
-		foreach (ActiveMission m in p.Missions.Where(m => m.ConditionType == conditionType && !m.Completed)) m.Current++;
+		foreach (ActiveMission m in p.Missions.Where(m => m.ConditionType == conditionType && !m.Completed)) Advance(p, m);
 		return new Dictionary<string, object>();
+	}
+
+	/// <summary>The mission table's clear_type: a win of its clear_stage_id, or a play of any quest.</summary>
+	const int ClearTypeStage = 1;
+	const int ClearTypePlay = 2;
+
+	/// <summary>Counts one step of the mission; one it completes is cleared for the next notice.</summary>
+	static void Advance(Progress p, ActiveMission m)
+	{
+		m.Current++;
+		if (m.Completed) p.ClearedMissionIds.Add(m.Id);
+	}
+
+	/// <summary>Counts a stage's result for the player's missions by their conditions in the mission table.</summary>
+	static void AdvanceStageMissions(Progress p, int stageId, bool win)
+	{
+		foreach (ActiveMission m in p.Missions.Where(m => !m.Completed).ToList())
+		{
+			Dictionary<string, string> master = TableRow("Tables/mission", m.Id);
+			int clearType = TableInt(master, "clear_type");
+			if (clearType == ClearTypePlay || (clearType == ClearTypeStage && win && TableInt(master, "clear_stage_id") == stageId)) Advance(p, m);
+		}
+	}
+
+	/// <summary>An answer to the player carries the missions cleared since the last one (notifications.cleared_master_mission_ids), once.</summary>
+	void AddMissionNotice(Dictionary<string, object> answer, string loginCode)
+	{
+		Progress p;
+		if (loginCode == null || !m_progress.TryGetValue(loginCode, out p) || p.ClearedMissionIds.Count == 0) return;
+		answer["notifications"] = new Dictionary<string, object> { { "cleared_master_mission_ids", p.ClearedMissionIds.Select(id => (object)id).ToList() } };
+		p.ClearedMissionIds.Clear();
 	}
 
 	/// <summary>
