@@ -251,7 +251,10 @@ public class SocialRulesTests
 			var alerts = new List<bool>();
 			control.OnMessageReceiveComplete = (has, alert) => alerts.Add(alert);
 
-			int asked = s_server.Answered("inventory/messages");
+			// The home's own fetch at its open is answered before this controller asks.
+			int asked;
+			do { asked = s_server.Answered("inventory/messages"); Thread.Sleep(200); Engine.RunFrames(5); }
+			while (asked != s_server.Answered("inventory/messages"));
 			control.UpdateInventoryMessages();
 			control.UpdateInventoryMessages();
 			Assert.True(Wait(() => alerts.Count == 1));

@@ -1,6 +1,6 @@
-// Job 12 from the home: the lobby's store buttons open the store, whose products pass the billing
-// SDK's store check and whose purchase ends on the program's failure path (the billing stand-in
-// never pays), and an exchange of the material tab (the draw runs on its screen in GachaScreenTests).
+// Job 12 from the home: the lobby's store button opens the store, whose stone tab lists the game's
+// products and whose purchase ends on the program's failure path (the billing stand-in never
+// pays), and an exchange of the material tab (the draw runs on its screen in GachaScreenTests).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -45,48 +45,36 @@ public class StoreTests : IDisposable
 		return GameObject.Find(root).transform.Find(path).GetComponent<UILabel>().text;
 	}
 
-	// The server's store.store_category.limited and exchange_store_category.accessory (the client
-	// reads its constants only once signed in).
-	const int LimitedCategory = 100, AccessoryCategory = 2;
+	// The server's exchange_store_category.accessory (the client reads its constants only once signed in).
+	const int AccessoryCategory = 2;
 	const string Lobby = "pre_Pnl_LobbyScreen(Clone)", Store = "pre_Pnl_Store_Top(Clone)";
 
 	[Fact]
-	public void StoreListsTheStoneProductsTheBillingSdkConfirmsAndAPurchaseEndsUnpaid()
+	public void TheStoneTabListsTheGamesProductsAndAPurchaseEndsUnpaid()
 	{
-		var offer = new GameServer.StoneProduct { ProductCode = "stone_pack", Name = "Stone pack", StoreCategory = LimitedCategory, Price = 980, Charged = 80 };
-		s_server.Products.Add(offer);
-		try
-		{
-			string me = SignInToHome("Buyer");
-			// The lobby's lineup (the game's products) shows the limited offer's button.
-			Assert.True(Wait(() => Shown(Lobby, "Btn_limitedStore")));
-
-			// The limited offer's buy: the billing SDK answers unavailable, the routine stops and says so.
-			Press(Lobby, "Btn_limitedStore");
-			const string limited = "pre_Pnl_Limited_Store(Clone)";
-			Assert.True(Wait(() => Shown(limited, "Collision")));
-			Press(limited, "Btn_buy");
-			Assert.True(Wait(() => Shown("Grp_systemModal", "Grp_buttons1/Btn_0")));
-			Assert.EndsWith(LANRIVEX.Tables.String.ConvertString(393822u), Text("Grp_systemModal", "Lbl_text"));
-			Press("Grp_systemModal", "Grp_buttons1/Btn_0");
-			Press(limited, "Btn_close");
-			Assert.True(Wait(() => !Shown(limited, "Collision") && Shown(Lobby, "Btn_store")));
-
-			// The store's stone tab lists what the platform store confirms: the billing SDK fetches none.
-			int listed = s_server.Answered("product/list");
-			Press(Lobby, "Btn_store");
-			Assert.True(Wait(() => Shown(Store, "Collision") && s_server.Answered("product/list") > listed));
-			Engine.RunFrames(5);
-			Assert.False(GameObject.Find(Store).transform.Find("Grp_storeTab/Btn_stone").GetComponent<UIButton>().isEnabled);
-			Assert.DoesNotContain(GameObject.Find(Store).transform.Find("Scroll_store/Grp_stone/Grid_banners").Cast<Transform>(), banner => banner.gameObject.activeSelf);
-			Assert.Equal(0, s_server.FreeStones(me));
-			Assert.Equal(0, G.UserInfo.stone.GetTotalStone());
-			Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
-		}
-		finally
-		{
-			s_server.Products.Remove(offer);
-		}
+		string me = SignInToHome("Buyer");
+		// The store's stone tab lists the game's stone products; buying one ends unpaid.
+		int listed = s_server.Answered("product/list");
+		Press(Lobby, "Btn_store");
+		Assert.True(Wait(() => Shown(Store, "Collision") && s_server.Answered("product/list") > listed));
+		Assert.True(Wait(() => GameObject.Find(Store).transform.Find("Grp_storeTab/Btn_stone").GetComponent<UIButton>().isEnabled));
+		Engine.RunFrames(5);
+		Transform[] banners = GameObject.Find(Store).transform.Find("Scroll_store/Grp_stone/Grid_banners").Cast<Transform>().Where(b => b.gameObject.activeSelf).ToArray();
+		Assert.Equal(s_server.Products.Select(p => p.Name).ToArray(), banners.Select(b => b.Find("Grp_single/Lbl_name").GetComponent<UILabel>().text).ToArray());
+		banners[0].Find("Btn_banner").SendMessage("OnClick");
+		const string check = "pre_Pnl_Store_Check(Clone)";
+		Assert.True(Wait(() => Shown(check, "Collision")));
+		listed = s_server.Answered("product/list");
+		Press(check, "Btn_buy");
+		Assert.True(Wait(() => Shown("Grp_systemModal", "Grp_buttons1/Btn_0")));
+		Assert.EndsWith(LANRIVEX.Tables.String.ConvertString(393822u), Text("Grp_systemModal", "Lbl_text"));
+		Press("Grp_systemModal", "Grp_buttons1/Btn_0");
+		// The store lists its products again after the failed purchase.
+		Assert.True(Wait(() => s_server.Answered("product/list") > listed));
+		Engine.RunFrames(10);
+		Assert.Equal(0, s_server.FreeStones(me));
+		Assert.Equal(0, G.UserInfo.stone.GetTotalStone());
+		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 	}
 
 	[Fact]
