@@ -14,32 +14,6 @@ public class ArenaUnreadTests
 {
 	static readonly GameServer s_server = TestServer.Instance;
 
-	/// <summary>
-	/// The saved account signs in again from the title, a second login of the same device past the
-	/// tutorial, and frames run until the login opens the given task. The device's tutorial flags are
-	/// put back afterwards.
-	/// </summary>
-	internal static void LoginAgain(TaskType opens)
-	{
-		int saved = LANRIVEX.Utils.TerminalStorageParamator.Load("tutorial", 0);
-		try
-		{
-			foreach (G.eTUTORIALFLAG flag in Enum.GetValues(typeof(G.eTUTORIALFLAG))) G.TutorialFlagControl.SetVisited(flag);
-			// A new start has no stage task; the one an earlier battle left is not the program's.
-			G.g_stageTask = null;
-			G.UserInfo.FriendCode = null;
-			TitleTask title = StartTitle();
-			// The login title's createUI adds the load task; the end-of-service title has none.
-			G.taskScheduler.AddTask(new LoadTask(), 50);
-			TapTitle(title);
-			Assert.True(Wait(() => G.taskScheduler.IsTask(opens)));
-		}
-		finally
-		{
-			LANRIVEX.Utils.TerminalStorageParamator.Save("tutorial", saved);
-		}
-	}
-
 	/// <summary>The part at the path in the open panel of the given component, if it is open.</summary>
 	internal static T Part<TPanel, T>(string path) where TPanel : Component where T : Component
 	{
@@ -79,7 +53,7 @@ public class ArenaUnreadTests
 	{
 		SignInToHome();
 		s_server.AddArenaResult(C.loginCode, true);
-		LoginAgain(TaskType.ArenaUnreadRewordTask);
+		SignInAgain(TaskType.ArenaUnreadRewordTask);
 
 		// The rate panel: the title and rank of the rate before, counting up to the rate after.
 		Assert.True(Wait(() => Part<ArenaBattleResultRateComponent, UILabel>("Lbl_rate")?.text == "1,520"));
@@ -124,7 +98,7 @@ public class ArenaUnreadTests
 	{
 		SignInToHome();
 		s_server.AddArenaResult(C.loginCode, false);
-		LoginAgain(TaskType.ArenaUnreadRewordTask);
+		SignInAgain(TaskType.ArenaUnreadRewordTask);
 
 		// 1500 to 1480 leaves rank 3 (from 1500) for rank 4: the icon turns to 4 and the rate to
 		// climb back is rank 3's own minimum.

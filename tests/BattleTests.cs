@@ -12,16 +12,6 @@ public class BattleTests
 {
 	static readonly GameServer s_server = TestServer.Instance;
 
-	/// <summary>
-	/// A new account signs in from the title, and the common master data is loaded (the tutorial
-	/// battle's test starts so).
-	/// </summary>
-	internal static void SignIn()
-	{
-		s_server.UseAsProxy();
-		SignInWithCommonData();
-	}
-
 	[Fact]
 	public void ArenaScheduleOpensInTheServersHoursAndClosesWhenTheListFails()
 	{

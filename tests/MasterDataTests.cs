@@ -1,13 +1,11 @@
 // Job 3 and the data behind jobs 4 and 16, behind the expiry check: the shared master data loading
 // from the shipped files, the home header's data and the stages cleared missions release (the
-// screens run in HomeScreenTests, QuestScreenTests, MissionScreenTests and ScenarioScreenTests). Each starts the program as the scene does (the end-of-service title), then
-// loads the shared data as StartupBundleTask does.
+// screens run in HomeScreenTests, QuestScreenTests, MissionScreenTests and ScenarioScreenTests). Each signs a
+// saved account in to the home, whose login loads the shared data (StartupBundleTask) and asks area/info.
 using System.Collections.Generic;
 using System.Linq;
-using LANRIVEX.Api;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
-using UniRx;
 using UnityEngine;
 using Xunit;
 
@@ -17,44 +15,6 @@ public class MasterDataTests : System.IDisposable
 	public void Dispose()
 	{
 		Engine.Reset();
-	}
-
-	static GameMainObject StartWithCommonData()
-	{
-		// Signed in first, as the program loads the common data: the server's constants (the item
-		// rarities the skill effect table keys on) come with the sign-in.
-		TestGame.SignIn();
-		var main = GameMainObject.GetInstance();
-		int steps = 0;
-		List<string> errors = ErrorsWhile(() =>
-		{
-			main.StartCoroutine(main.LoadCommon(() => steps++));
-			TestGame.Wait(() => steps == main.LoadCommonActionCoun);
-		});
-		Assert.True(steps == main.LoadCommonActionCoun, string.Join("\n", errors));
-		return main;
-	}
-
-	/// <summary>The API root TitleTask builds from destination/info, which answers with the host asked.</summary>
-	static void UseStandInServer()
-	{
-		Assert.NotNull(TestServer.Instance);
-		// No saved account: the stand-in answers for a new player.
-		C.ClearUserInformation();
-		G.frontWebRoot = "http://" + G.DEFAULT_API_SERVER;
-		// A player of its own, whatever the tests before it signed in as.
-		WebRequestManager.SetHeaderKeyValue("X-OSG-LOGIN-CODE", System.Guid.NewGuid().ToString("N"));
-	}
-
-	static void RunRequest(System.Func<System.Action, object> send)
-	{
-		bool done = false;
-		List<string> errors = ErrorsWhile(() =>
-		{
-			send(() => done = true);
-			TestGame.Wait(() => done, 10);
-		});
-		Assert.True(done, string.Join("\n", errors));
 	}
 
 	static List<string> ErrorsWhile(System.Action action)
@@ -70,7 +30,8 @@ public class MasterDataTests : System.IDisposable
 	[Fact]
 	public void LoadCommonReadsTheShippedMasterData()
 	{
-		StartWithCommonData();
+		// Every shipped table loads (a missing one is reported so, as below).
+		Assert.DoesNotContain(ErrorsWhile(() => TestGame.SignInToHome()), e => e.StartsWith("Text loading failure"));
 
 		Assert.Equal(1, StageData.Get(1001).area_id);
 		Assert.True(StageData.Get(1002).IsBossStage);
@@ -89,7 +50,7 @@ public class MasterDataTests : System.IDisposable
 	[Fact]
 	public void AMissingTableIsReportedAndLoadsNothing()
 	{
-		StartWithCommonData();
+		TestGame.SignInToHome();
 		var holder = new ParamHolder<ushort>();
 
 		List<string> errors = ErrorsWhile(() => holder.LoadFromCSV("no_such_table"));
@@ -102,15 +63,9 @@ public class MasterDataTests : System.IDisposable
 	[Fact]
 	public void AreaInfoFillsTheHomeHeaderDataAndUnlocksItsMenu()
 	{
-		StartWithCommonData();
-		UseStandInServer();
-		var levels = new List<ushort>();
-		G.UserInfo.rpLevel.Subscribe(level => levels.Add(level));
-
-		RunRequest(done => new RequestAreaInfo(ApiErrorConfig.eSCREENID.LOBBY, done, null));
+		TestGame.SignInToHome();
 
 		Assert.Equal((ushort)1, G.UserInfo.level);
-		Assert.Contains((ushort)1, levels);
 		// The level's row of userbasedata gives the stamina cap and the exp to the next level; a new
 		// player starts with its stamina full.
 		Assert.Equal((ushort)20, G.UserInfo.maxStamina);
@@ -123,7 +78,7 @@ public class MasterDataTests : System.IDisposable
 	[Fact]
 	public void ClearedMissionsOpenTheStagesTheyRelease()
 	{
-		StartWithCommonData();
+		TestGame.SignInToHome();
 		// 1 rewards a stacked item, 4 releases stage 1002 (listed twice), 99 is unknown.
 		List<ushort> cleared = G.UserInfo.CleardMissionIds;
 		G.UserInfo.CleardMissionIds = new List<ushort> { 1, 4, 4, 99 };

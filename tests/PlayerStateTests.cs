@@ -1,17 +1,13 @@
 // The game-server stand-in answers from the player's state and the client's tables, as the screens
 // show them from the home a saved account signs in to: the header's name and the leader set in the
-// character menu (area info), the stage start's stamina (stagedata), a raid joined with no card
-// carried dealt its weapon's card (its end with the stage's reward runs in RaidTurnTests), a
-// mission's release reward, a room
+// character menu (area info), the stage start's stamina (stagedata), a mission's release reward, a room
 // member's profile card (user/profile), a 10x draw's items (gacha.multiple_num).
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX;
 using LANRIVEX.Controller;
-using LANRIVEX.Protocol;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
-using LANRIVEX.Units;
 using UnityEngine;
 using Xunit;
 using static TestGame;
@@ -51,58 +47,10 @@ public class PlayerStateTests : System.IDisposable
 
 		// The next sign-in asks the area info again (LoginTask): the leader is the one chosen.
 		int asked = s_server.Answered("area/info");
-		ArenaUnreadTests.LoginAgain(TaskType.QuestTask);
+		SignInAgain(TaskType.QuestTask);
 		Assert.True(Wait(() => s_server.Answered("area/info") > asked && Object.FindObjectOfType<LobbyScreenComponent>()?.IsOpened == true));
 		Engine.RunFrames(10);
 		Assert.Equal(chosen, G.UserInfo.leaderJobCode);
-	}
-
-	/// <summary>A normal stage from battle/start whose lesser waves hand on their hp and skills, as the stage change does.</summary>
-	static ZakoTask LesserWaves()
-	{
-		BattleTests.SignIn();
-		bool listed = false;
-		G.ItemInventory.UpdateInventory((items, type) => listed = true);
-		Assert.True(Wait(() => listed));
-		StageTaskBase before = G.g_stageTask;
-		bool failed = false;
-		new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.ZAKO_BATTLE, G.taskScheduler.GetTask(TaskType.TitleTask), api => failed = true, StageData.Get(1001));
-		Assert.True(Wait(() => failed || (G.g_stageTask is ZakoTask && G.g_stageTask != before)));
-		Assert.False(failed);
-		var zako = (ZakoTask)G.g_stageTask;
-		zako.OnAddTask();
-		zako.m_CurrentTurnInfo.Initialize(zako.m_args.m_battleStartInfo);
-		return zako;
-	}
-
-	[Fact]
-	public void ARaidJoinedWithNoCardCarriedDealsTheWeaponsSkill()
-	{
-		ZakoTask zako = LesserWaves();
-		var errors = new List<string>();
-		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + stack); };
-		Application.logMessageReceived += log;
-		try
-		{
-			// No card carried on from the lesser waves, as a player who comes from a party room.
-			var boss = new BossTask(zako.m_stage.boss_stage_id, true, new StageChangeArgs(zako.m_stageid, zako.m_args.m_roomid, 0, 0, 0, new ProtocolInheritance()));
-			G.taskScheduler.AddTask(boss, 50);
-			Assert.True(Wait(() => errors.Count > 0 || (boss.m_stageState == eSTAGESTATE.PLAYING && boss.m_CurrentTurnInfo.m_NowPhase == ePHASE.COMMAND_INPUT), 60), boss.m_stageState + " " + boss.m_CurrentTurnInfo.m_NowPhase);
-			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
-			PlayerController mine = boss.GetMyPlayerController();
-			byte caster = mine.characters.Keys.First();
-			Assert.NotEqual(0, (int)mine.getSkill(caster, Damage.eSKILL_POSITION.LEFT).m_skillid);
-			// Its card is played: chosen, then decided.
-			Object.FindObjectsOfType<SkillButtonComponent>().First(b => b.LocalNpcID == caster && b.Position == Damage.eSKILL_POSITION.LEFT).transform.Find("button0").SendMessage("OnClick");
-			Object.FindObjectOfType<PnlCommandInputComponent>().transform.Find("list1/button0").SendMessage("OnClick");
-			Assert.Equal(eSKILLBUTTONSTATE.DECIDED, boss.m_CurrentTurnInfo.m_SkillButtonState);
-			G.taskScheduler.ReleaseTask(boss);
-			Engine.RunFrame();
-		}
-		finally
-		{
-			Application.logMessageReceived -= log;
-		}
 	}
 
 	[Fact]
@@ -160,7 +108,7 @@ public class PlayerStateTests : System.IDisposable
 			Assert.True(Wait(() => s_server.Answered("mission/receive_reward") == received + 1));
 
 			// The next sign-in's area info carries the feature: the footer's arena button is unlocked.
-			ArenaUnreadTests.LoginAgain(TaskType.QuestTask);
+			SignInAgain(TaskType.QuestTask);
 			Assert.True(Wait(() => Object.FindObjectOfType<LobbyScreenComponent>()?.IsOpened == true));
 			Engine.RunFrames(10);
 			Assert.False(Part("Grp_footer", "Btn_arena/Lock").gameObject.activeSelf);
@@ -191,7 +139,7 @@ public class PlayerStateTests : System.IDisposable
 		ArenaMatchTests.Send(new LANRIVEX.Api.ApiBattleStart(new LANRIVEX.Api.BattleStartRequest { MasterStageId = 1001 }));
 		ArenaMatchTests.Send(new LANRIVEX.Api.ApiBattleResult(new LANRIVEX.Api.BattleResultRequest { Win = true, TurnCount = 3, LesserCount = 2 }));
 		ArenaMatchTests.Send(new LANRIVEX.Api.ApiBattleReadStageResult());
-		ArenaUnreadTests.LoginAgain(TaskType.QuestTask);
+		SignInAgain(TaskType.QuestTask);
 		Assert.True(Wait(() => Object.FindObjectOfType<LobbyScreenComponent>()?.IsOpened == true));
 		Engine.RunFrames(10);
 		QuestScreenTests.Tap(Object.FindObjectOfType<LobbyScreenComponent>().transform.Find("Grp_quest/Btn_quest"));
@@ -239,7 +187,7 @@ public class PlayerStateTests : System.IDisposable
 		{
 			string me = SignInToHome();
 			s_server.AddFreeStones(me, multiple.Price);
-			ArenaUnreadTests.LoginAgain(TaskType.QuestTask);
+			SignInAgain(TaskType.QuestTask);
 			Assert.True(Wait(() => Object.FindObjectOfType<LobbyScreenComponent>()?.IsOpened == true));
 			Engine.RunFrames(10);
 

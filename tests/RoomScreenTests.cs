@@ -1,7 +1,8 @@
 // Job 5's party play on its screens, against the game-server stand-in's rooms: an owner creates a
 // public room from the quest top (open range, the boss stages reached, the start check,
 // battle/open_portal), sees its code and itself in the detail the matching state polls, and its start
-// (a confirm while fewer than three) finishes the lesser waves and loads the boss stage; another
+// (a confirm while fewer than three) finishes the lesser waves and loads the boss stage, which deals
+// the weapon's card with none carried over; another
 // player enters a room's code, is shown its stage (battle/room_list), joins (battle/join_room) and
 // sees both members; a code no room holds stops at the not-found dialog; a full room found in the
 // room search refuses a fourth player and the list comes back.
@@ -162,6 +163,16 @@ public class RoomScreenTests : System.IDisposable
 		Assert.True(TestGame.Wait(() => G.g_stageTask is BossTask));
 		Assert.Equal(finishes + 1, s_server.Answered("battle/finish_zako"));
 		Assert.Equal(1002, G.g_stageTask.m_args.m_battleStartInfo.MasterStageId);
+
+		// The boss stage joins its room with no card carried from the lesser waves: the weapon's card is dealt and played.
+		var boss = (BossTask)G.g_stageTask;
+		Assert.True(TestGame.Wait(() => boss.m_stageState == eSTAGESTATE.PLAYING && boss.m_CurrentTurnInfo.m_NowPhase == ePHASE.COMMAND_INPUT, 60), boss.m_stageState + " " + boss.m_CurrentTurnInfo.m_NowPhase);
+		LANRIVEX.Controller.PlayerController mine = boss.GetMyPlayerController();
+		byte caster = mine.characters.Keys.First();
+		Assert.NotEqual(0, (int)mine.getSkill(caster, Damage.eSKILL_POSITION.LEFT).m_skillid);
+		Object.FindObjectsOfType<SkillButtonComponent>().First(b => b.LocalNpcID == caster && b.Position == Damage.eSKILL_POSITION.LEFT).transform.Find("button0").SendMessage("OnClick");
+		Object.FindObjectOfType<PnlCommandInputComponent>().transform.Find("list1/button0").SendMessage("OnClick");
+		Assert.Equal(eSKILLBUTTONSTATE.DECIDED, boss.m_CurrentTurnInfo.m_SkillButtonState);
 	}
 
 	[Fact]

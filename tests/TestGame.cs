@@ -1,5 +1,5 @@
-// The steps the job tests share: the game started as the scene does, a new account signed in from
-// the title's tap, the common master data loaded, and frames run until a condition holds while the
+// The steps the job tests share: the game started as the scene does, a saved account signed in from
+// the title's tap to the home (or its next login), and frames run until a condition holds while the
 // game-server stand-in answers in real time.
 using System;
 using System.Reflection;
@@ -15,6 +15,8 @@ public static class TestGame
 	{
 		// The game-server stand-in answers as the proxy from the first request on.
 		TestServer.Instance.UseAsProxy();
+		// A new start has no stage task; the one an earlier test left is not the program's.
+		G.g_stageTask = null;
 		Engine.Reset();
 		new GameObject("GameMainObject").AddComponent<GameMainObject>();
 		Assert.True(Engine.RunUntil(() => G.taskScheduler.IsTask(TaskType.TitleTask), 300));
@@ -46,22 +48,32 @@ public static class TestGame
 	/// <summary>As SignInToHome, the device holding every tutorial flag but the given ones (a player between the tutorial's steps).</summary>
 	public static string SignInToHome(string name, params G.eTUTORIALFLAG[] unvisited)
 	{
-		// A new start has no stage task; the one an earlier test left is not the program's.
-		G.g_stageTask = null;
 		TitleTask title = StartTitle();
 		string friendCode = TestServer.Instance.AddPlayer(name);
 		string[] account = TestServer.Instance.AccountOf(friendCode);
 		C.RegisterNewUserInformation(account[0], account[1], account[2]);
 		LANRIVEX.Utils.TerminalStorageParamator.Save("tutorial", 0);
 		foreach (G.eTUTORIALFLAG flag in Enum.GetValues(typeof(G.eTUTORIALFLAG))) if (Array.IndexOf(unvisited, flag) < 0) G.TutorialFlagControl.SetVisited(flag);
-		// The login title's createUI adds the load task; the end-of-service title has none.
-		G.taskScheduler.AddTask(new LoadTask(), 50);
-		TapTitle(title);
+		Login(title);
 		// The home's lobby opens (between the tutorial's steps it may first play the story a step leads with).
 		Assert.True(Wait(() => G.taskScheduler.IsTask(TaskType.QuestTask) && (UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>() != null
 			&& UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>().IsOpened || unvisited.Length > 0 && UnityEngine.Object.FindObjectOfType<ScenarioComponent>() != null), 30), "the home did not open");
 		Engine.RunFrames(10);
 		return friendCode;
+	}
+
+	/// <summary>The same account's next login: the program started again, the title's tap, and frames run until the login opens the given task.</summary>
+	public static void SignInAgain(TaskType opens)
+	{
+		Login(StartTitle());
+		Assert.True(Wait(() => G.taskScheduler.IsTask(opens)), "the login did not open " + opens);
+	}
+
+	/// <summary>The title's tap as the login title takes it: its createUI adds the load task; the end-of-service title has none.</summary>
+	public static void Login(TitleTask title)
+	{
+		G.taskScheduler.AddTask(new LoadTask(), 50);
+		TapTitle(title);
 	}
 
 	/// <summary>Waits for the system dialog an API error opens, taps its close button and returns its text.</summary>
@@ -73,32 +85,6 @@ public static class TestGame
 		Engine.RunFrames(20);
 		dialog.transform.Find("Grp_buttons1/Btn_0").gameObject.SendMessage("OnClick");
 		return text;
-	}
-
-	/// <summary>A new account (no saved user) signs in from the title.</summary>
-	public static void SignIn()
-	{
-		TitleTask title = StartTitle();
-		C.ClearUserInformation();
-		G.UserInfo.FriendCode = null;
-		TapTitle(title);
-		Assert.True(Wait(() => G.UserInfo.FriendCode != null && C.LoadUserInformation()));
-	}
-
-	/// <summary>A new account signed in from the title with the common master data loaded.</summary>
-	public static void SignInWithCommonData()
-	{
-		SignIn();
-		LoadCommon();
-	}
-
-	/// <summary>The common master data, loaded as a coroutine of the game's main object.</summary>
-	public static void LoadCommon()
-	{
-		var main = GameMainObject.GetInstance();
-		bool loaded = false;
-		main.StartCoroutine(Then(main.LoadCommon(() => { }), () => loaded = true));
-		Assert.True(Wait(() => loaded));
 	}
 
 	/// <summary>Runs the routine, then the action when it has ended.</summary>

@@ -66,14 +66,11 @@ public class TutorialBattleTests
 		{
 			// A fresh device (no saved user, no tutorial flags): the title's tap signs up a new
 			// account, and the program goes on by itself to the tutorial battle (stage 1).
-			G.g_stageTask = null;
 			TitleTask title = StartTitle();
 			C.ClearUserInformation();
 			LANRIVEX.Utils.TerminalStorageParamator.Save("tutorial", 0);
 			Application.logMessageReceived += log;
-			// The login title's createUI adds the load task; the end-of-service title has none.
-			G.taskScheduler.AddTask(new LoadTask(), 50);
-			TapTitle(title);
+			Login(title);
 			Assert.True(Wait(() => errors.Count > 0 || G.g_stageTask is TutorialZakoTask && G.taskScheduler.IsTask(TaskType.StageTask), 30), string.Join("\n", errors.Take(2)));
 			stage = (TutorialZakoTask)G.g_stageTask;
 

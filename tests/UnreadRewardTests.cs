@@ -46,7 +46,7 @@ public class UnreadRewardTests
 		WinUnseen();
 		WinUnseen();
 		int read = s_server.Answered("battle/read_stage_result");
-		LoginAgain(TaskType.UnreadRewordTask);
+		SignInAgain(TaskType.UnreadRewordTask);
 
 		// The stage clear panel counts up to the paid gold and exp, and the level label passes to 2.
 		Assert.True(Wait(() => Part<BattleResultStageClearComponent, UILabel>("Lbl_exp")?.text == exp.ToString()));
