@@ -79,10 +79,14 @@ public class LobbyScreenTests : System.IDisposable
 	public void TheMessageButtonListsTheServersGiftsAndARowsAcceptReceivesIt()
 	{
 		string me = SignInToHome();
-		// Gold in the player's gift box.
+		// Gold in the player's gift box; the next login's home lists the box and shows its button.
 		s_server.SendGift(me, (int)LANRIVEX.Api.Message.MessageItemType.Gold, 0, 300, "Welcome", System.TimeSpan.FromDays(7));
+		int lists = s_server.Answered("inventory/messages");
+		SignInAgain(TaskType.QuestTask);
 		uint before = G.UserInfo.gold;
-		LobbyScreenComponent lobby = Object.FindObjectOfType<LobbyScreenComponent>();
+		LobbyScreenComponent lobby = null;
+		Assert.True(Wait(() => s_server.Answered("inventory/messages") > lists && (lobby = Object.FindObjectOfType<LobbyScreenComponent>()) != null
+			&& lobby.IsOpened && lobby.transform.Find("Btn_message").gameObject.activeSelf), string.Join("\n", m_exceptions));
 
 		lobby.transform.Find("Btn_message").gameObject.SendMessage("OnClick");
 		ServiceMessageComponent list = Object.FindObjectOfType<ServiceMessageComponent>();
