@@ -1,7 +1,6 @@
 // Job 11, the gacha screens: the top opened from the home footer's gacha button lists the draws the
 // game server answers, and a draw started from the screen's own button pays its stones and plays the
 // result; without stones it offers the stone store.
-using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX.Task;
 using UnityEngine;
@@ -9,18 +8,11 @@ using Xunit;
 
 public class GachaScreenTests : System.IDisposable
 {
-	readonly List<string> m_exceptions = new List<string>();
-	readonly Application.LogCallback m_onLog;
-
-	public GachaScreenTests()
-	{
-		m_onLog = (text, stack, type) => { if (type == LogType.Exception) m_exceptions.Add(text + "\n" + stack); };
-		Application.logMessageReceived += m_onLog;
-	}
+	readonly ExceptionLog m_exceptions = new ExceptionLog();
 
 	public void Dispose()
 	{
-		Application.logMessageReceived -= m_onLog;
+		m_exceptions.Dispose();
 		Engine.Reset();
 	}
 

@@ -8,18 +8,11 @@ using Xunit;
 
 public class HomeScreenTests : System.IDisposable
 {
-	readonly List<string> m_exceptions = new List<string>();
-	readonly Application.LogCallback m_onLog;
-
-	public HomeScreenTests()
-	{
-		m_onLog = (text, stack, type) => { if (type == LogType.Exception) m_exceptions.Add(text + "\n" + stack); };
-		Application.logMessageReceived += m_onLog;
-	}
+	readonly ExceptionLog m_exceptions = new ExceptionLog();
 
 	public void Dispose()
 	{
-		Application.logMessageReceived -= m_onLog;
+		m_exceptions.Dispose();
 		TestServer.Instance.StartStamina = null;
 		Engine.Reset();
 	}

@@ -18,22 +18,12 @@ using static TestGame;
 public abstract class CharacterMenuScreenTests : System.IDisposable
 {
 	// The item icons' textures are art the stand-ins don't ship (their loads log an error); an exception is a fault.
-	protected readonly List<string> m_exceptions = new List<string>();
-
-	protected CharacterMenuScreenTests()
-	{
-		Application.logMessageReceived += OnLog;
-	}
+	protected readonly ExceptionLog m_exceptions = new ExceptionLog();
 
 	public virtual void Dispose()
 	{
-		Application.logMessageReceived -= OnLog;
+		m_exceptions.Dispose();
 		Engine.Reset();
-	}
-
-	void OnLog(string text, string stack, LogType type)
-	{
-		if (type == LogType.Exception) m_exceptions.Add(text + stack);
 	}
 
 	protected void Check(bool condition)

@@ -11,22 +11,12 @@ using static TestGame;
 public class LobbyScreenTests : System.IDisposable
 {
 	static readonly GameServer s_server = TestServer.Instance;
-	readonly List<string> m_exceptions = new List<string>();
-
-	public LobbyScreenTests()
-	{
-		Application.logMessageReceived += OnLog;
-	}
+	readonly ExceptionLog m_exceptions = new ExceptionLog();
 
 	public void Dispose()
 	{
-		Application.logMessageReceived -= OnLog;
+		m_exceptions.Dispose();
 		Engine.Reset();
-	}
-
-	void OnLog(string text, string stack, LogType type)
-	{
-		if (type == LogType.Exception) m_exceptions.Add(text + stack);
 	}
 
 	static List<Transform> Rows(ServiceMessageComponent list)

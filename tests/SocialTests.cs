@@ -13,18 +13,11 @@ using static TestGame;
 public class SocialTests : IDisposable
 {
 	static readonly GameServer s_server = TestServer.Instance;
-	readonly List<string> m_exceptions = new List<string>();
-	readonly Application.LogCallback m_onLog;
-
-	public SocialTests()
-	{
-		m_onLog = (text, stack, type) => { if (type == LogType.Exception) m_exceptions.Add(text + "\n" + stack); };
-		Application.logMessageReceived += m_onLog;
-	}
+	readonly ExceptionLog m_exceptions = new ExceptionLog();
 
 	public void Dispose()
 	{
-		Application.logMessageReceived -= m_onLog;
+		m_exceptions.Dispose();
 	}
 
 	const string Chat = "pre_Pnl_ChatNew(Clone)", Tabs = "Grp_lobby/Grp_tabs/pre_Grp_tabs(Clone)/";

@@ -2,7 +2,6 @@
 // products and whose purchase ends on the program's failure path (the billing stand-in never
 // pays), and an exchange of the material tab (the draw runs on its screen in GachaScreenTests).
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX.Task;
 using UnityEngine;
@@ -12,18 +11,11 @@ using static TestGame;
 public class StoreTests : IDisposable
 {
 	static readonly GameServer s_server = TestServer.Instance;
-	readonly List<string> m_exceptions = new List<string>();
-	readonly Application.LogCallback m_onLog;
-
-	public StoreTests()
-	{
-		m_onLog = (text, stack, type) => { if (type == LogType.Exception) m_exceptions.Add(text + "\n" + stack); };
-		Application.logMessageReceived += m_onLog;
-	}
+	readonly ExceptionLog m_exceptions = new ExceptionLog();
 
 	public void Dispose()
 	{
-		Application.logMessageReceived -= m_onLog;
+		m_exceptions.Dispose();
 	}
 
 	/// <summary>Presses the button at the path under the object of that name, when it is shown.</summary>

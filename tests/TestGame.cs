@@ -121,3 +121,20 @@ public static class TestGame
 		return condition();
 	}
 }
+
+/// <summary>The exceptions the engine logs from the log's creation until it is disposed (a test class's life).</summary>
+public sealed class ExceptionLog : System.Collections.Generic.List<string>, IDisposable
+{
+	readonly Application.LogCallback m_onLog;
+
+	public ExceptionLog()
+	{
+		m_onLog = (text, stack, type) => { if (type == LogType.Exception) Add(text + "\n" + stack); };
+		Application.logMessageReceived += m_onLog;
+	}
+
+	public void Dispose()
+	{
+		Application.logMessageReceived -= m_onLog;
+	}
+}
