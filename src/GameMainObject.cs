@@ -104,6 +104,8 @@ public class GameMainObject : MonoBehaviour
 		G.CreateCachedObjectManager();
 		// The area images every loading screen's stage progress shows, whichever task it moves between.
 		yield return G.GetAssetBundleManager().LoadAssetBundle("level_icons.unity3d");
+		// The feature guide's pages, which it loads at once wherever it opens (FeatureGuideComponent.LoadGuideTextures).
+		yield return G.GetAssetBundleManager().LoadAssetBundle("guide_images.unity3d");
 		foreach (Action load in s_commonLoads)
 		{
 			load();

@@ -98,4 +98,30 @@ public class LobbyScreenTests : System.IDisposable
 		Assert.True(Wait(() => Rows(list).Count == 0 && Text(list, "Lbl_count") == "0"), string.Join("\n", m_exceptions));
 		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
 	}
+	[Fact]
+	public void ThePresetButtonFirstShowsTheChatGuideWhosePagesTurnToTheLastAndItsCloseOpensThePresets()
+	{
+		// A device that has not seen the chat guide.
+		LANRIVEX.Utils.TerminalStorageParamator.Save("feautureguide", 0);
+		SignInToHome();
+		PresetChatComponent presets = Object.FindObjectOfType<PresetChatComponent>();
+		presets.transform.Find("Btn_preset").SendMessage("OnClick");
+		FeatureGuideComponent guide = null;
+		Assert.True(Wait(() => (guide = Object.FindObjectOfType<FeatureGuideComponent>()) != null && guide.transform.Find("Btn_next").GetComponent<UIButton>().isEnabled), string.Join("\n", m_exceptions));
+		UIButton next = guide.transform.Find("Btn_next").GetComponent<UIButton>(), close = guide.transform.Find("Btn_close").GetComponent<UIButton>();
+		UITexture page = guide.transform.Find("Tex_guide").GetComponent<UITexture>();
+
+		// The guide's three pages, turned to the last, which lets it close.
+		var pages = new List<string> { page.mainTexture.name };
+		for (; next.isEnabled; pages.Add(page.mainTexture.name))
+		{
+			Assert.False(close.isEnabled);
+			next.gameObject.SendMessage("OnClick");
+		}
+		Assert.Equal(new[] { "guidepop001_1", "guidepop001_2", "guidepop001_3" }, pages);
+		close.gameObject.SendMessage("OnClick");
+		Assert.True(Wait(() => !G.taskScheduler.IsTask(TaskType.FeatureGuideTask) && presets.IsOpend), string.Join("\n", m_exceptions));
+		Assert.True(FeatureGuideTask.GuideFlagControl.IsVisited(FeatureGuideTask.eGUIDEID.CHAT));
+		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
+	}
 }

@@ -196,12 +196,16 @@ public partial class GameServer : IDisposable
 	}
 
 	/// <summary>The bundles every player downloads before the home (LoadTask's startup list).</summary>
-	static readonly string[] s_startupBundles = { "shaders.unity3d", "motion_to_face.unity3d", "pc_base.unity3d", "level_icons.unity3d" };
+	static readonly string[] s_startupBundles = { "shaders.unity3d", "motion_to_face.unity3d", "pc_base.unity3d", "level_icons.unity3d", "guide_images.unity3d" };
+
+	/// <summary>The feature guides (FeatureGuideTask.eGUIDEID) whose pages guide_images holds, three blank pages each.</summary>
+	static readonly int[] s_guides = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 101, 102, 103, 104 };
 
 	/// <summary>
 	/// destination/info's asset-bundle host (assetbundle/{platform}/...): the startup list (a name a
 	/// line), the manifest bundle (AssetBundle-{platform}, its AssetBundleManifest entry a line a
-	/// bundle: name, hash) and the bundles, each a zip of its assets; there is no art, so none holds any.
+	/// bundle: name, hash) and the bundles, each a zip of its assets; there is no art, so none holds any
+	/// but the feature guides' pages (GuideImages/guidepopNNN_i), which the guide counts.
 	/// </summary>
 	static byte[] AssetBundleFile(string path)
 	{
@@ -215,6 +219,11 @@ public partial class GameServer : IDisposable
 				{
 					using (var entry = new StreamWriter(zip.CreateEntry("AssetBundleManifest").Open()))
 						foreach (string bundle in s_startupBundles) entry.WriteLine(bundle + " " + Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(bundle))).ToLowerInvariant());
+				}
+				else if (name == "guide_images.unity3d")
+				{
+					foreach (int guide in s_guides)
+						for (int page = 1; page <= 3; page++) zip.CreateEntry(string.Format("assets/resources/GuideImages/guidepop{0:d3}_{1}.png", guide, page));
 				}
 			}
 			return data.ToArray();

@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): AssetBundle, AssetBundleRequest and
 // AssetBundleManifest. A bundle file here is a zip archive of the asset files, each entry named by
-// its asset path (for example "assets/tables/item.txt"); text and data load for real. An asset it
-// lacks of another kind (prefab, model, texture, sound) loads as a blank placeholder, and so does
-// every such asset of a bundle whose bytes are no zip. The manifest is an entry named
+// its asset path (for example "assets/tables/item.txt"); text and data load for real, an entry of
+// another kind (prefab, model, texture, sound) as a blank placeholder. A bundle that holds assets
+// has only those (another loads as null, as in Unity); every asset of one that holds none (no art
+// here) or whose bytes are no zip loads as a blank placeholder. The manifest is an entry named
 // "AssetBundleManifest" with one line per bundle: name, hash, then the names it depends on.
 using System;
 using System.Collections.Generic;
@@ -49,7 +50,7 @@ namespace UnityEngine
 			if (type == typeof(AssetBundleManifest)) return new AssetBundleManifest(key == null ? "" : Encoding.UTF8.GetString(m_files[key])) { name = title };
 			if (typeof(TextAsset).IsAssignableFrom(type) || (type == typeof(Object) && key != null && !key.EndsWith(".prefab")))
 				return key == null ? null : new TextAsset(m_files[key]) { name = title };
-			return Placeholder.Create(type, title);
+			return key == null && m_files.Count > 0 ? null : Placeholder.Create(type, title);
 		}
 		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }
 		AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest { asset = LoadAsset(name, type), isDone = true }; }
