@@ -103,16 +103,26 @@ public partial class GameServer
 		};
 	}
 
-	/// <summary>Answers a CONNECT from the proxy setting and serves the request that follows in it.</summary>
-	void ServeTunnel(Stream stream)
+	/// <summary>
+	/// Answers a CONNECT to host:port from the proxy setting and serves the request that follows in
+	/// it: the chat's WebSocket, or through TLS (port 443) a web portal page (WebPortal.cs).
+	/// </summary>
+	void ServeTunnel(Stream stream, string host)
 	{
 		byte[] established = Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n");
 		stream.Write(established, 0, established.Length);
+		bool page = host.EndsWith(":443", StringComparison.Ordinal);
+		if (page) stream = OpenTls(stream, host);
 		Request request;
 		// A tunnel the client drops before its request is whole (the program's end) ends here.
 		try { request = ReadRequest(stream); }
 		catch (UriFormatException) { return; }
-		if (request != null && string.Equals(request.Header("Upgrade"), "websocket", StringComparison.OrdinalIgnoreCase))
+		if (request == null) return;
+		if (page)
+		{
+			ServePage(stream, request);
+		}
+		else if (string.Equals(request.Header("Upgrade"), "websocket", StringComparison.OrdinalIgnoreCase))
 		{
 			ServeChat(stream, request);
 		}

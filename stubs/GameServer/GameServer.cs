@@ -11,6 +11,7 @@ using System.IO.Compression;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Security.Authentication;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -90,12 +91,14 @@ public partial class GameServer : IDisposable
 
 	/// <summary>
 	/// Points this process's HTTP client at the stand-in: http_proxy for clients made from now on,
-	/// and HttpClient.DefaultProxy in case it was already read.
+	/// and HttpClient.DefaultProxy in case it was already read; and has it trust the stand-in's
+	/// certificates for the https pages it answers (WebPortal.cs).
 	/// </summary>
 	public GameServer UseAsProxy()
 	{
 		Environment.SetEnvironmentVariable("http_proxy", ProxyUrl);
 		HttpClient.DefaultProxy = new WebProxy(ProxyUrl);
+		TrustAuthority();
 		return this;
 	}
 
@@ -128,6 +131,7 @@ public partial class GameServer : IDisposable
 	{
 		m_stopped = true;
 		m_listener.Stop();
+		if (m_authorityFile != null) File.Delete(m_authorityFile);
 	}
 
 	void Serve()
@@ -150,22 +154,30 @@ public partial class GameServer : IDisposable
 			{
 				Request request = ReadRequest(stream);
 				if (request == null) return;
-				if (request.Url == "CONNECT") { ServeTunnel(stream); return; }
+				if (request.Url == "CONNECT") { ServeTunnel(stream, request.Host); return; }
 				if (string.Equals(request.Header("Upgrade"), "websocket", StringComparison.OrdinalIgnoreCase)) { ServeChat(stream, request); return; }
 				bool file = request.Url.StartsWith("assetbundle/", StringComparison.Ordinal);
 				byte[] body = file ? AssetBundleFile(request.Url) : MessagePackSerializer.Serialize<object>(Answer(request), s_options);
-				var head = "HTTP/1.1 200 OK\r\nContent-Type: application/" + (file ? "octet-stream" : "x-msgpack") + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n";
-				byte[] headBytes = Encoding.ASCII.GetBytes(head);
-				stream.Write(headBytes, 0, headBytes.Length);
-				stream.Write(body, 0, body.Length);
-				lock (m_lock)
-				{
-					m_answered[request.Url] = Answered(request.Url) + 1;
-				}
+				Respond(stream, request, "200 OK", "application/" + (file ? "octet-stream" : "x-msgpack"), body);
 			}
 			catch (IOException) { }
-			// A tunnel to an https page (a web view's) carries TLS, which the stand-in does not speak.
 			catch (UriFormatException) { }
+			// A client that refuses or drops a tunnel's TLS (WebPortal.cs) ends here.
+			catch (AuthenticationException) { }
+		}
+	}
+
+	/// <summary>Writes the answer and counts it for Answered.</summary>
+	void Respond(Stream stream, Request request, string status, string contentType, byte[] body)
+	{
+		var head = "HTTP/1.1 " + status + "\r\nContent-Type: " + contentType + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n";
+		byte[] headBytes = Encoding.ASCII.GetBytes(head);
+		stream.Write(headBytes, 0, headBytes.Length);
+		stream.Write(body, 0, body.Length);
+		stream.Flush();
+		lock (m_lock)
+		{
+			m_answered[request.Url] = Answered(request.Url) + 1;
 		}
 	}
 
@@ -250,8 +262,9 @@ public partial class GameServer : IDisposable
 		}
 		// "POST http://host/api/v1/login HTTP/1.1" through the proxy setting, "/api/v1/login" otherwise.
 		string target = lines[0].Split(' ')[1];
-		// The proxy setting opens the chat's WebSocket as a CONNECT tunnel (Chat.cs).
-		if (lines[0].StartsWith("CONNECT ")) { request.Url = "CONNECT"; return request; }
+		// The proxy setting opens the chat's WebSocket and the web views' https pages as a CONNECT
+		// tunnel to host:port (Chat.cs).
+		if (lines[0].StartsWith("CONNECT ")) { request.Url = "CONNECT"; request.Host = target; return request; }
 		Uri uri = target.StartsWith("/") ? new Uri("http://" + request.Header("Host") + target) : new Uri(target);
 		request.Host = uri.IsDefaultPort ? uri.Host : uri.Host + ":" + uri.Port;
 		string path = uri.AbsolutePath;
