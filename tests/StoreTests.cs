@@ -44,9 +44,13 @@ public class StoreTests : IDisposable
 	[Fact]
 	public void TheStoneTabListsTheGamesProductsAndAPurchaseEndsUnpaid()
 	{
-		string me = SignInToHome("Buyer");
-		// The store's stone tab lists the game's stone products; buying one ends unpaid.
 		int listed = s_server.Answered("product/list");
+		string me = SignInToHome("Buyer");
+		// Pressed after the home's own listing has ended, the store's stone tab lists the game's stone
+		// products that the platform store sells; buying one ends unpaid.
+		Assert.True(Wait(() => s_server.Answered("product/list") > listed));
+		Engine.RunFrames(30);
+		listed = s_server.Answered("product/list");
 		Press(Lobby, "Btn_store");
 		Assert.True(Wait(() => Shown(Store, "Collision") && s_server.Answered("product/list") > listed));
 		Assert.True(Wait(() => GameObject.Find(Store).transform.Find("Grp_storeTab/Btn_stone").GetComponent<UIButton>().isEnabled));
@@ -86,7 +90,8 @@ public class StoreTests : IDisposable
 			Assert.True(Wait(() => s_server.Answered("product/list") > listed));
 			Engine.RunFrames(5);
 			Press(Lobby, "Btn_store");
-			Assert.True(Wait(() => Shown(Store, "Collision")));
+			Assert.True(Wait(() => Shown(Store, "Collision") && GameObject.Find(Store).transform.Find("Grp_storeTab/Btn_material").GetComponent<UIButton>().isEnabled));
+			Press(Store, "Grp_storeTab/Btn_material");
 			Assert.True(Wait(() => Shown(Store, "Scroll_store/Grp_other/Grid_banners/pre_Grp_store_banner(Clone)")), "no lineup");
 			Assert.Equal("10", Text(Store, "Grp_currency/Lbl_count"));
 
@@ -102,11 +107,11 @@ public class StoreTests : IDisposable
 			Assert.True(Wait(() => !Shown(detail, "Collision") && s_server.Answered("exchange_store/lineups") > asked));
 			Assert.Equal(10u, G.StackedItemInventory.GetCount((uint)points));
 
-			// The exchange itself: the points are paid, the item is the player's, and the OK dialog says so.
+			// The exchange itself: the points are paid, the item is the player's, and the OK dialog names it.
 			Press(Store, banner);
 			Press(detail, "Btn_buy");
 			Assert.True(Wait(() => Shown("Grp_modal", "Grp_buttons1/Btn_0")));
-			Assert.EndsWith(LANRIVEX.Tables.String.ConvertString(393830u), Text("Grp_modal", "Lbl_text"));
+			Assert.EndsWith("ロングソード" + LANRIVEX.Tables.String.ConvertString(393830u), Text("Grp_modal", "Lbl_text"));
 			Assert.Equal(0u, G.StackedItemInventory.GetCount((uint)points));
 			Press("Grp_modal", "Grp_buttons1/Btn_0");
 			Assert.True(Wait(() => Text(Store, "Grp_currency/Lbl_count") == "0"));

@@ -5,7 +5,9 @@
 // device's token (kept in PlayerPrefs, as the device keeps it); connecting records that token for
 // the provider account (outside the device, for this process), and a restore on any device answers
 // it (cancelled when nothing was connected). The billing SDK answers unpaid: each listener the
-// program hands over is answered on its failure path (restore finds nothing to restore).
+// program hands over is answered on its failure path (restore finds nothing to restore), except
+// the product listing, which answers the codes asked that the platform store sells (s_storePrices):
+// listing is not paying.
 // The app's registry values are kept in PlayerPrefs, as a device keeps them.
 using System;
 using System.Collections.Generic;
@@ -70,6 +72,10 @@ namespace UnityEngine
 		static string s_providerToken;
 		static string LinkAuthToken { get { return PlayerPrefs.GetString("LinkAuth.token", null); } }
 		static bool s_debugEnabled;
+		const string StoreProduct = "com.aiming.link.purchase.StoreProduct";
+		static readonly string[] s_storeProductFields = { "productId", "price", "title", "description" };
+		/// <summary>The platform store's products and their prices, as its console lists them (the game server stand-in's stone products).</summary>
+		static readonly Dictionary<string, string> s_storePrices = new Dictionary<string, string> { { "stone_10", "¥120" }, { "stone_50", "¥600" } };
 
 		internal static void Construct(AndroidJavaObject o, object[] args)
 		{
@@ -81,6 +87,7 @@ namespace UnityEngine
 		internal static object Field(AndroidJavaObject o, string name)
 		{
 			if (o.m_className == "com.unity3d.player.UnityPlayer" && name == "currentActivity") return s_activity;
+			if (o.m_className == StoreProduct && Array.IndexOf(s_storeProductFields, name) >= 0) return o.m_list[Array.IndexOf(s_storeProductFields, name)];
 			throw new AndroidJavaException("java.lang.NoSuchFieldError: " + o.m_className + "." + name);
 		}
 
@@ -142,14 +149,21 @@ namespace UnityEngine
 				case Auth + "#onActivityResult": return null;
 
 				// Billing SDK: unpaid; nothing is bought, restored or consumed. Buy and restore
-				// answer on the listener handed over at initialize.
+				// answer on the listener handed over at initialize. The listing answers the codes
+				// asked that the store sells, at its price.
 				case Purchase + "#initialize": s_buyListener = (AndroidJavaProxy)args[1]; return Answer(args, "onInitializeFailure", "billing not available");
 				case Purchase + "#onActivityResult": return false;
 				case Purchase + "#checkAvailableBySetting":
 				case Purchase + "#checkAvailableByAge":
 				case Purchase + "#inputAge": return Answer(args, "onResult", Enum(Unpaid));
 				case Purchase + "#requestBirthDate": return Answer(args, "onFailure", Enum("ERROR_NOT_REGISTERED"), "no birth date");
-				case Purchase + "#fetchStoreProducts": return Answer(args, "onFailure", "billing not available");
+				case Purchase + "#fetchStoreProducts":
+					return Answer(args, "onSuccess", List(((AndroidJavaObject)args[1]).m_list.Cast<string>().Where(s_storePrices.ContainsKey).Select(code =>
+					{
+						var product = new AndroidJavaObject(StoreProduct);
+						product.m_list.AddRange(new object[] { code, s_storePrices[code], code, code });
+						return (object)product;
+					}).ToArray()));
 				case Purchase + "#buyProduct": return BuyListener().Invoke("onBuyFailure", new object[] { Enum(Unpaid), "billing not available" });
 				case Purchase + "#restoreProducts": return BuyListener().Invoke("onRestoreFinished", new object[] { Enum("ERROR_NO_NEED_TO_RESTORE"), "", List(), List() });
 				case Utility + "#forceConsumePurchasedItem": return o.m_list.OfType<AndroidJavaProxy>().Last().Invoke("onConsumeResult", new object[] { "", "FAIL" });
