@@ -1,5 +1,5 @@
 // Job 8 from the home, as a player reaches it: the footer's character button opens the character
-// menu (the header's back returns home), and its equip button, whose screen
+// menu (the header's back returns home) with a running campaign's balloon, and its equip button, whose screen
 // puts an item on and takes it off and registers and applies an equipment set (its back returns to
 // the menu), against the
 // game-server stand-in's starting kit (Items.cs). The item and jewel screens the menu opens run in
@@ -20,14 +20,20 @@ public class ItemJobsTests : CharacterMenuScreenTests
 	public override void Dispose()
 	{
 		TestServer.Instance.StartStackedItems.Clear();
+		TestServer.Instance.Campaigns.Clear();
 		base.Dispose();
 	}
 
 	[Fact]
-	public void TheFootersCharacterButtonOpensTheMenuAndTheHeadersBackReturnsHome()
+	public void TheFootersCharacterButtonOpensTheMenuWithTheRunningCampaignsBalloonAndTheHeadersBackReturnsHome()
 	{
+		// The server's campaign.item_enhancement_exp_up, doubling the exp: the enhance button's balloon tells it.
+		TestServer.Instance.Campaigns.Add(new GameServer.Campaign { Id = 1, Type = 7, EffectRate = 200 });
 		SignInToHome("Menu");
-		OpenCharacterMenu();
+		Transform menu = OpenCharacterMenu();
+		Assert.Equal("強化経験値2.0倍キャンペーン中！", Label(menu, "Grp_campaign/Grp_enhance/Lbl_text"));
+		Assert.True(menu.Find("Grp_campaign/Grp_enhance/Spr_balloon").gameObject.activeInHierarchy);
+		Assert.False(menu.Find("Grp_campaign/Grp_gem/Spr_balloon").gameObject.activeSelf);
 		// The menu locks its own footer button; the lobby's is free again.
 		Assert.True(Part("Grp_footer", "Btn_lobby").GetComponent<UIButton>().isEnabled);
 		Assert.False(Part("Grp_footer", "Btn_character").GetComponent<UIButton>().isEnabled);

@@ -2,8 +2,8 @@
 // and their pickups, a draw paid in free stones that adds the drawn items to the player's items,
 // the stone products (listed and validated only: with the billing stand-in nothing is ever paid,
 // so no product is delivered), the exchange lineups and an exchange paid in a stacked item, the
-// stamina refill paid in free stones, and the player's name, comment and profile. All of it lives in memory
-// for the server's lifetime.
+// stamina refill paid in free stones, the running campaigns, and the player's name, comment and
+// profile. All of it lives in memory for the server's lifetime.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -46,6 +46,17 @@ public partial class GameServer
 		public int Remaining = -1;
 	}
 
+	/// <summary>A campaign running on the server: its type (the server's campaign.* constants) and effect rate, on any day.</summary>
+	public class Campaign
+	{
+		public int Id;
+		public int Type;
+		public int EffectRate;
+	}
+
+	/// <summary>The campaigns running now, each from an hour ago to a day ahead; none unless a test adds one.</summary>
+	public readonly List<Campaign> Campaigns = new List<Campaign>();
+
 	/// <summary>Draws, products and lineups on offer; tests may change them before the first call. A stone
 	/// draw gives rare (R) items and up: the client plays no result for a lesser one.</summary>
 	public readonly List<Gacha> Gachas = new List<Gacha>
@@ -75,8 +86,7 @@ public partial class GameServer
 		Handle("exchange_store/lineups", request => new Dictionary<string, object> { { "exchange_store_lineups", Lineups.Where(l => !request.Body.ContainsKey("store_category") || request.Body["store_category"] == null || l.StoreCategory == request.Long("store_category")).Select(LineupMap).ToList() } });
 		Handle("exchange_store/exchange", Exchange);
 		Handle("stamina/heal", StaminaHeal);
-		// No campaign runs on the stand-in.
-		Handle("campaign/list", request => new Dictionary<string, object> { { "campaigns", new List<object>() } });
+		Handle("campaign/list", request => new Dictionary<string, object> { { "campaigns", Campaigns.Select(CampaignMap).ToList() } });
 		Handle("user/name", request => { Me(request).Name = request.String("name"); return Empty(); });
 		Handle("user/comment", request => { m_comments[Me(request).FriendCode] = request.String("comment"); return Empty(); });
 		Handle("user/profile", UserProfile);
@@ -126,6 +136,15 @@ public partial class GameServer
 		var items = Gachas.Where(g => g.GachaType == request.Long("gacha_type") && g.Pickup.Count > 0)
 			.Select(g => (object)new Dictionary<string, object> { { "pickup_order", 1 }, { "job", 1 }, { "master_item_ids", g.Pickup.Cast<object>().ToList() } }).ToList();
 		return new Dictionary<string, object> { { "pickup_items", items } };
+	}
+
+	static object CampaignMap(Campaign c)
+	{
+		return new Dictionary<string, object>
+		{
+			{ "id", c.Id }, { "type", c.Type }, { "start_at", Now() - 3600 }, { "end_at", Now() + 86400 }, { "day_of_weeks", new List<object>() },
+			{ "effect_rate", c.EffectRate }, { "rate_numerator", null }, { "rate_denominator", null }, { "target_ids", null },
+		};
 	}
 
 	/// <summary>
@@ -264,9 +283,12 @@ public partial class GameServer
 		return new Dictionary<string, object> { { "items", items }, { "jewels", new List<object>() }, { "stacked_item", stacked } };
 	}
 
+	/// <summary>A master item named as the client's tables name it (an item by itemdata, a stacked item by etcitemdata), unnamed where they hold no row.</summary>
 	static Dictionary<string, object> MasterItem(string itemType, int id, int count)
 	{
-		return new Dictionary<string, object> { { "item_type", itemType }, { "id", id }, { "count", count }, { "name", "item" + id } };
+		Dictionary<string, string> row = TableRow(itemType == "item" ? "Tables/itemdata" : "Tables/etcitemdata", id);
+		string name = row == null ? string.Empty : row["name_str_id"];
+		return new Dictionary<string, object> { { "item_type", itemType }, { "id", id }, { "count", count }, { "name", name } };
 	}
 
 	static Dictionary<string, object> StonesMap(User user)
