@@ -1,5 +1,5 @@
 // Jobs 4, 13 and 18 from the home the sign-in reaches: the lobby joins its chat channel by itself and
-// another player's line arrives in the lobby's chat log; the lobby's message button opens the service
+// another player's line arrives in the lobby's chat log and in a balloon over the player; the lobby's message button opens the service
 // message list with the gifts the game-server stand-in holds, and a row's accept button receives one.
 using System.Collections.Generic;
 using System.Linq;
@@ -60,8 +60,9 @@ public class LobbyScreenTests : System.IDisposable
 		s_server.SendChat(ann, 42, "hello");
 		Assert.True(Wait(() => Object.FindObjectsOfType<UILabel>().Any(l => l.name == "Lbl_message" && l.text == "hello"
 			&& l.transform.parent.Find("Lbl_name").GetComponent<UILabel>().text == "Ann")), string.Join("\n", m_exceptions));
-		// Ann stands in the lobby.
+		// Ann stands in the lobby, her line in a balloon over her.
 		Assert.True(Wait(() => Object.FindObjectsOfType<LobbyNpcComponent>().Any(n => n.FriendCode == ann)), string.Join("\n", m_exceptions));
+		Assert.True(Wait(() => Object.FindObjectsOfType<LobbyChatSmallBalloonComponent>().Any(b => b.FriendCode == ann && b.gameObject.activeInHierarchy)), string.Join("\n", m_exceptions));
 		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
 	}
 

@@ -339,20 +339,20 @@ public partial class GameServer
 			{ "name", p.Name },
 			{ "hair_code", p.HairCode },
 			{ "face_code", p.FaceCode },
-			{ "weapon_master_item_id", LeaderWeapon(p) },
+			{ "weapon_master_item_id", LeaderWorn(p, RegionWeapon) },
 			{ "head_master_item_id", 0 },
-			{ "body_master_item_id", 0 },
+			{ "body_master_item_id", LeaderWorn(p, RegionBody) },
 		}).ToList();
 		return new Dictionary<string, object> { { "avatars", avatars } };
 	}
 
-	/// <summary>The master item id of the weapon the player's leader wears, 0 for none.</summary>
-	int LeaderWeapon(Player p)
+	/// <summary>The master item id of what the player's leader wears in the region (its weapon, its body), 0 for none.</summary>
+	int LeaderWorn(Player p, int region)
 	{
 		Belongings b = PlayerBelongings(m_users.Values.First(u => u.FriendCode == p.FriendCode).LoginCode);
 		OwnedCharacter leader = b.Characters.FirstOrDefault(c => c.ClassCode == p.JobCode);
-		Worn weapon = leader == null ? null : leader.Equipment.FirstOrDefault(e => e.Region == RegionWeapon);
-		return weapon == null ? 0 : b.Items.First(i => i.Id == weapon.ItemId).MasterItemId;
+		Worn worn = leader == null ? null : leader.Equipment.FirstOrDefault(e => e.Region == region);
+		return worn == null ? 0 : b.Items.First(i => i.Id == worn.ItemId).MasterItemId;
 	}
 
 	GuildRecord GuildOf(int id)
