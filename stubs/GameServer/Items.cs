@@ -348,8 +348,9 @@ public partial class GameServer
 	}
 
 	/// <summary>
-	/// An item at its cap moves to the next stage (up to four), for 5000 gold times the stage and
-	/// the evolve materials.
+	/// An item at its cap moves to the next stage (up to four), for the evolve materials and 1000 gold
+	/// times the stage times its rarity's ratio in configparam, as the client prices it
+	/// (ItemInfoExtentions.CalcEvolvePrice): 61624 to 61627 for SR, L, LL and unknown, else 61623.
 	/// </summary>
 	object ItemEvolve(Request request)
 	{
@@ -361,7 +362,9 @@ public partial class GameServer
 		int held;
 		p.StackedItems.TryGetValue(EvolveMaterialId, out held);
 		if (held < EvolveMaterialCount) throw new ApiError(ErrorCode("lack_of_materials"), "lack of materials");
-		int cost = 5000 * (item.Evolution + 1);
+		string rarity = TableRow("Tables/itemdata", item.MasterItemId)["rarity"];
+		int ratioKey = 61624 + Array.FindIndex(new[] { "sr", "l", "ll", "unknown" }, grade => Constant("item.rarity." + grade) == rarity);
+		int cost = 1000 * (item.Evolution + 1) * TableInt(TableRow("Tables/configparam", ratioKey), "value");
 		Pay(p, cost);
 		p.StackedItems[EvolveMaterialId] = held - EvolveMaterialCount;
 		item.Evolution++;
@@ -416,7 +419,7 @@ public partial class GameServer
 		return new Dictionary<string, object> { { "item", ItemMap(item) } };
 	}
 
-	/// <summary>Taking a jewel out costs 100 gold; it goes back to the jewel inventory.</summary>
+	/// <summary>Taking a jewel out costs its rarity's jewel.releasing_cost constant; it goes back to the jewel inventory.</summary>
 	object ItemReleaseJewel(Request request)
 	{
 		Belongings b = PlayerBelongings(request);
@@ -424,25 +427,27 @@ public partial class GameServer
 		OwnedItem item = FindItem(b, (ulong)request.Long("item_id"), "item_not_found");
 		int socket = (int)request.Long("socket");
 		if (!item.Sockets.ContainsKey(socket)) throw new ApiError(ErrorCode("invalid_jewel_socket"), "empty socket");
-		Pay(p, 100);
+		string rarity = JewelRarity(FindJewel(b, item.Sockets[socket])).ToString();
+		string grade = new[] { "n", "hn", "r", "sr", "l", "ll", "unknown" }.First(g => Constant("jewel.rarity." + g) == rarity);
+		Pay(p, int.Parse(Constant("jewel.releasing_cost." + grade)));
 		item.Sockets.Remove(socket);
 		return new Dictionary<string, object> { { "item", ItemMap(item) }, { "gold", p.Gold } };
 	}
 
-	/// <summary>A level costs 100 gold times the current level; level 15 is the top.</summary>
+	/// <summary>A level costs what jewelenhancementdata gives the jewel's rarity and level; level 15 is the top.</summary>
 	object JewelEnhance(Request request)
 	{
 		Belongings b = PlayerBelongings(request);
 		Progress p = PlayerProgress(request);
 		OwnedJewel jewel = FindJewel(b, (ulong)request.Long("jewel_id"));
 		if (jewel.Level >= 15) throw new ApiError(ErrorCode("cannot_enhancable_for_max_level"), "max level");
-		int cost = 100 * jewel.Level;
+		int cost = TableInt(TableRows("Tables/jewelenhancementdata").FirstOrDefault(r => r["rarity"] == JewelRarity(jewel).ToString() && r["level"] == jewel.Level.ToString()), "cost");
 		Pay(p, cost);
 		jewel.Level++;
 		return new Dictionary<string, object> { { "result", true }, { "cost", cost }, { "gold", p.Gold } };
 	}
 
-	/// <summary>100 gold per jewel; a jewel in a socket cannot be sold.</summary>
+	/// <summary>Each jewel pays its rarity's price in gemSellPriceLogicParams (0 past its end), as the client shows it; a jewel in a socket cannot be sold.</summary>
 	object JewelSell(Request request)
 	{
 		Belongings b = PlayerBelongings(request);
@@ -451,12 +456,19 @@ public partial class GameServer
 		if (ids.Count == 0) throw new ApiError(ErrorCode("invalid_parameters"), "nothing to sell");
 		List<OwnedJewel> jewels = ids.Select(id => FindJewel(b, id)).ToList();
 		if (jewels.Any(j => b.Items.Any(i => i.Sockets.ContainsValue(j.Id)))) throw new ApiError(ErrorCode("equipped_jewel"), "equipped jewel");
+		string json = System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources/Logic/gemSellPriceLogicParams.json"));
+		int[] prices = System.Text.Json.JsonDocument.Parse(json).RootElement.GetProperty("rarity_prices").EnumerateArray().Select(price => int.Parse(price.GetString())).ToArray();
 		foreach (OwnedJewel jewel in jewels)
 		{
-			p.Gold += 100;
+			p.Gold += JewelRarity(jewel) < prices.Length ? prices[JewelRarity(jewel)] : 0;
 			b.Jewels.Remove(jewel);
 		}
 		return new Dictionary<string, object> { { "gold", p.Gold } };
+	}
+
+	static int JewelRarity(OwnedJewel jewel)
+	{
+		return TableInt(TableRow("Tables/jewelitem", jewel.MasterJewelId), "rarity");
 	}
 
 	/// <summary>Reads "equipment" entries of a request map into the worn list; every item must be owned.</summary>
