@@ -37,6 +37,7 @@ public class GameMainObject : MonoBehaviour
 		() => { G.missionDataHolder = Mission.LoadFromCsv(); },
 		() => { G.scenarioDataHolder = Scenario.LoadFromCsv(); },
 		() => { G.scenarioTimingDataHolder = ScenarioTiming.LoadFromCsv(); },
+		() => { G.scenarioEffectDataHolder = ScenarioEffect.MakeTable(); },
 		() => { G.etcItemDataParamHolder = EtcItemData.LoadFromCsv(); },
 		() => { G.itemExpDataHolder = new MasterDataHolder<ItemExpData>(); G.itemExpDataHolder.Load(ItemExpData.FileName); },
 		() => { G.clearItemDropDataHolder = ItemDrop.LoadFromCsv("clearitemdrop"); G.regionItemDropDataHolder = ItemDrop.LoadFromCsv("regionitemdrop"); },

@@ -70,6 +70,7 @@ public class ScenarioScreenTests : System.IDisposable
 		Assert.False(Released());
 		screen.SendMessage("OnClick");
 
+		// The second line plays its screen effect (effect_code 1, ScenarioEffect's table) before it types.
 		Assert.True(Wait(() => m_line.text == "この先に魔物がいるよ。\n気をつけてね。", 10), m_line.text + string.Join("\n", m_errors));
 		Engine.RunFrames(3);
 		Assert.False(Released());
