@@ -44,6 +44,7 @@ public class GameMainObject : MonoBehaviour
 		() => { G.jewelDropDataHolder = JewelDrop.LoadFromCsv(); },
 		() => { G.itemParamHolder = new ParamHolder<uint>(); G.itemParamHolder.LoadFromCSV("itemdata"); },
 		() => { G.skillParamHolder = new ParamHolder<ushort>(); G.skillParamHolder.LoadFromCSV("skill"); },
+		() => { G.npcAiParamHolder = new ParamHolder<byte>(); G.npcAiParamHolder.LoadFromCSV("npcai"); },
 		() => { G.evolvePatternDataParamHolder = new ParamHolder<uint>(); G.evolvePatternDataParamHolder.LoadFromCSV("evolvepatterndata"); },
 		() => { G.skillLevelupProbabilityDataHolder = SkillLevelUpProbability.LoadFromCsv(); },
 		() => { G.skillEffectPlayerHolder = SkillEffectPlayer.LoadFromCsv(); },

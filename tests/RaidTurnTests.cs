@@ -1,9 +1,9 @@
-// Job 6, a raid on its screens: a player starts stage 1002 (森の奥) from the quest screens; its
-// lesser waves play out, the stage change makes the boss stage, which joins its room on the battle
-// server (the stand-in under stubs/GameServer) through the program's own socket and protocol
-// handling, carrying on the lesser waves' skills, and runs its turns: a card chosen on the command
-// panel, the turn's end as the server resolved it, until the boss falls and the battle's end
-// brings the result screen.
+// Job 6, a raid on its screens: a player starts stage 1002 (森の奥), cleared before, from the quest
+// screens; its lesser waves play out, the stage change makes the boss stage, which joins its room on
+// the battle server (the stand-in under stubs/GameServer) through the program's own socket and
+// protocol handling, carrying on the lesser waves' skills, and runs its turns: a card chosen on the
+// command panel, then the auto button's choice (open on a cleared stage), the turn's end as the
+// server resolved it, until the boss falls and the battle's end brings the result screen.
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX;
@@ -25,8 +25,8 @@ public class RaidTurnTests
 	{
 		var errors = new List<string>();
 		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + stack); };
-		// A player whose first win opened stage 1002; its boss falls to two turns of hits.
-		s_server.StartStages.Add(1002);
+		// A player who has cleared stage 1002 before; its boss falls to a few turns of hits.
+		s_server.StartClearedStages.Add(1002);
 		s_server.RaidBossStartHp = 1000;
 		try
 		{
@@ -58,12 +58,17 @@ public class RaidTurnTests
 			Assert.Equal(zako.GetMyPlayerController().getSkill(carried.LocalNpcID, Damage.eSKILL_POSITION.LEFT).m_skillid, mine.getSkill(caster, Damage.eSKILL_POSITION.LEFT).m_skillid);
 			UnitModel bossUnit = boss.m_units[100];
 			var bossHp = new List<uint> { bossUnit.Param.Hp };
-			for (int turn = 1; turn <= 2; turn++)
+			for (int turn = 1; !boss.m_IsPushGameEndReceive; turn++)
 			{
 				Assert.Equal(turn, boss.m_CurrentTurnInfo.m_CurrentTurn);
-				Object.FindObjectsOfType<SkillButtonComponent>().First(b => b.LocalNpcID == caster && b.Position == Damage.eSKILL_POSITION.LEFT).transform.Find("button0").gameObject.SendMessage("OnClick");
-				decide.SendMessage("OnClick");
-				Assert.Equal(eSKILLBUTTONSTATE.DECIDED, boss.m_CurrentTurnInfo.m_SkillButtonState);
+				if (turn == 1)
+				{
+					Object.FindObjectsOfType<SkillButtonComponent>().First(b => b.LocalNpcID == caster && b.Position == Damage.eSKILL_POSITION.LEFT).transform.Find("button0").gameObject.SendMessage("OnClick");
+					decide.SendMessage("OnClick");
+					// The auto button: from the next turn on, its command selector (the NPC AI table) picks and decides the card.
+					PushAuto();
+				}
+				Assert.True(Wait(() => errors.Count > 0 || boss.m_CurrentTurnInfo.m_SkillButtonState == eSKILLBUTTONSTATE.DECIDED), boss.m_CurrentTurnInfo.m_SkillButtonState + string.Join("\n----\n", errors.Take(3)));
 				Assert.True(Wait(() => errors.Count > 0 || boss.m_IsPushGameEndReceive || (boss.m_CurrentTurnInfo.m_CurrentTurn == turn + 1 && commandInput()), 60), boss.m_stageState + " " + boss.m_CurrentTurnInfo.m_NowPhase);
 				Assert.True(errors.Count == 0, string.Join("\n----\n", errors.Take(3)));
 				bossHp.Add(bossUnit.Param.Hp);
@@ -86,21 +91,21 @@ public class RaidTurnTests
 			Assert.True(Wait(() => result.FindByName("label0").GetComponent<UILabel>().text == boss.m_result.m_gold.ToString("#,0")));
 			// The stage's clear drop in its box, then OK.
 			ArenaUnreadTests.TapRewardOk();
-			Assert.True(Wait(() => errors.Count > 0 || boss.m_stageState == eSTAGESTATE.NONE, 60), boss.m_stageState.ToString());
 
-			// Back in the lobby the result's transition shows the stage's progress; its close ends it.
-			Assert.True(Wait(() => errors.Count > 0 || Object.FindObjectOfType<BattleResultTransitionComponent>() != null, 60));
+			// A stage cleared before: the result's transition, on the battle's side, shows the stage's
+			// progress; its close goes back to the lobby.
+			Assert.True(Wait(() => errors.Count > 0 || Object.FindObjectOfType<BattleResultTransitionComponent>() != null, 60), boss.m_stageState.ToString());
 			Assert.True(errors.Count == 0, string.Join("\n----\n", errors.Take(3)));
 			var transition = Object.FindObjectOfType<BattleResultTransitionComponent>();
 			Assert.Equal("森の奥", QuestScreenTests.Text(transition, "Grp_progress/pre_Grp_stageProgress(Clone)/Lbl_stageName"));
 			QuestScreenTests.Tap(transition.transform.Find("Btn_close"));
-			Assert.True(Wait(() => errors.Count > 0 || transition == null));
+			Assert.True(Wait(() => errors.Count > 0 || (transition == null && boss.m_stageState == eSTAGESTATE.NONE), 60), boss.m_stageState.ToString());
 			Assert.True(errors.Count == 0, string.Join("\n----\n", errors.Take(3)));
 		}
 		finally
 		{
 			Application.logMessageReceived -= log;
-			s_server.StartStages.Remove(1002);
+			s_server.StartClearedStages.Remove(1002);
 			s_server.RaidBossStartHp = null;
 		}
 	}

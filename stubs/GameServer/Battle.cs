@@ -485,10 +485,10 @@ public partial class GameServer
 				}
 			}
 			// A party member may win a stage of another's list.
-			int cleared;
-			p.Stages.TryGetValue(room.MasterStageId, out cleared);
-			first = cleared == 0;
-			p.Stages[room.MasterStageId] = cleared + 1;
+			int status;
+			p.Stages.TryGetValue(room.MasterStageId, out status);
+			first = status != StageCleared;
+			p.Stages[room.MasterStageId] = StageCleared;
 			if (!p.Stages.ContainsKey(room.MasterStageId + 1))
 			{
 				p.Stages[room.MasterStageId + 1] = 0;

@@ -59,6 +59,12 @@ public partial class GameServer
 	/// <summary>Stages a new player finds open beyond the first (each is opened by a win of the one before); tests may add their own before the first call.</summary>
 	public readonly List<int> StartStages = new List<int>();
 
+	/// <summary>Stages a new player has cleared before (a cleared boss stage opens the raid's auto button); tests may add their own before the first call.</summary>
+	public readonly List<int> StartClearedStages = new List<int>();
+
+	/// <summary>A stage's user_status once won (the client's eSTAGE_USERSTATUS.CLEARED); an opened stage's is 0 (NEW).</summary>
+	const int StageCleared = 2;
+
 	readonly Dictionary<string, Progress> m_progress = new Dictionary<string, Progress>();
 
 	void AddQuestHandlers()
@@ -89,6 +95,7 @@ public partial class GameServer
 				progress.Missions.Add(new ActiveMission { Id = m.Id, Type = m.Type, ConditionType = m.ConditionType, Current = m.Current, Target = m.Target, RewardType = m.RewardType, RewardItemId = m.RewardItemId, RewardAmount = m.RewardAmount });
 			}
 			foreach (int stage in StartStages) progress.Stages[stage] = 0;
+			foreach (int stage in StartClearedStages) progress.Stages[stage] = StageCleared;
 			m_progress[loginCode] = progress;
 		}
 		return progress;
