@@ -4,8 +4,11 @@
 // character menu, whose auto-equip step opens the recommend-equip dialog, has the recommended equipment
 // put on through the server and marks its flag visited on the way back to the quests. Once the
 // character steps are visited, the lobby plays the first-win story and the quest-to-training step
-// leads through the quest screens to the tutorial's training stage.
+// leads through the quest screens to the tutorial's training stage, whose raid runs to the win, the
+// training's guide and the result, back to the lobby.
 using System.Collections.Generic;
+using System.Linq;
+using LANRIVEX;
 using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
@@ -168,8 +171,35 @@ public class TutorialScreenTests : System.IDisposable
 		// whose battle/start_training answers the training room: the boss stage takes the lobby's place.
 		Assert.True(Wait(() => G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING)), string.Join("\n", m_exceptions));
 		Assert.True(Wait(() => G.g_stageTask is BossTask && G.g_stageTask.m_stageid == 65284, 30), G.g_stageTask + string.Join("\n", m_exceptions));
+		// The training plays as a raid on its own: the tip of its command input (ot255_0_04), then the
+		// first character's card each turn, until the boss falls.
+		var boss = (BossTask)G.g_stageTask;
+		UILabel tip = null;
+		for (int turn = 1; !boss.m_IsPushGameEndReceive; turn++)
+		{
+			Assert.True(Wait(() => m_exceptions.Count > 0 || boss.m_IsPushGameEndReceive || (boss.m_CurrentTurnInfo.m_CurrentTurn == turn && boss.m_stageState == eSTAGESTATE.PLAYING && boss.m_CurrentTurnInfo.m_NowPhase == ePHASE.COMMAND_INPUT), 60), boss.m_stageState + " " + boss.m_CurrentTurnInfo.m_NowPhase + string.Join("\n", m_exceptions));
+			if (boss.m_IsPushGameEndReceive) break;
+			tip = tip ?? GameObject.Find("pre_Pnl_Tips(Clone)").transform.Find("Grp_bottom/Grp_tips/Lbl_text").GetComponent<UILabel>();
+			Assert.Equal("カードをタップしてスキルを選ぶのだ", tip.text);
+			byte caster = boss.GetMyPlayerController().characters.Keys.First();
+			Object.FindObjectsOfType<SkillButtonComponent>().First(b => b.LocalNpcID == caster && b.Position == Damage.eSKILL_POSITION.LEFT).transform.Find("button0").gameObject.SendMessage("OnClick");
+			Object.FindObjectOfType<PnlCommandInputComponent>().transform.Find("list1/button0").gameObject.SendMessage("OnClick");
+		}
+
+		// The win's next step is the training's guide (stagedata's victory_featureguide_id): paged to its
+		// end and closed, the result follows, and its OK goes back to the lobby, the tutorial done.
+		FeatureGuideComponent guide = null;
+		Assert.True(Wait(() => m_exceptions.Count > 0 || (guide = Object.FindObjectOfType<FeatureGuideComponent>()) != null, 60), boss.m_stageState + " " + boss.m_directionState + string.Join("\n", m_exceptions));
+		Assert.Equal(eSTAGERESULT.WIN, boss.m_stageResult);
+		Assert.Equal(eSTAGESTATE.WAITING_FOR_FEATUREGUIDE, boss.m_stageState);
+		UIButton next = guide.transform.Find("Btn_next").GetComponent<UIButton>(), close = guide.transform.Find("Btn_close").GetComponent<UIButton>();
+		Assert.True(Wait(() => next.isEnabled || close.isEnabled));
+		while (next.isEnabled) next.gameObject.SendMessage("OnClick");
+		close.gameObject.SendMessage("OnClick");
+		Assert.True(Wait(() => !G.taskScheduler.IsTask(TaskType.FeatureGuideTask) && boss.m_stageState != eSTAGESTATE.WAITING_FOR_FEATUREGUIDE), boss.m_stageState.ToString());
+		ArenaUnreadTests.TapRewardOk();
+		Assert.True(Wait(() => m_exceptions.Count > 0 || G.taskScheduler.GetTask(TaskType.QuestTask) != null, 60), boss.m_stageState + string.Join("\n", m_exceptions));
+		Assert.IsType<QuestTask>(G.taskScheduler.GetTask(TaskType.QuestTask));
 		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
-		G.taskScheduler.ReleaseTask(G.g_stageTask);
-		Engine.RunFrame();
 	}
 }
