@@ -22,7 +22,7 @@ public class BuyRoutine
 	/// Starts out as the failure text and is cleared only when every step succeeds, so any early
 	/// stop counts as an error.
 	/// </summary>
-	string m_buyErrorMessage = LANRIVEX.Tables.String.ConvertString( 393822u );	// {0}情報の取得に失敗しました。
+	string m_buyErrorMessage = LANRIVEX.Tables.String.ConvertString( 393822u );	// 商品情報の取得に失敗しました。
 
 	public BuyRoutine( Product product, Action<bool> onFinish )
 	{

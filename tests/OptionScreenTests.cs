@@ -103,6 +103,28 @@ public class OptionScreenTests : System.IDisposable
 	}
 
 	[Fact]
+	public void TheProfileShowsItsCaptionsAndAOneLetterNameIsRefusedInWords()
+	{
+		Transform top = OpenOptions();
+		Tap(top, "Btn_profile");
+		OptionProfileComponent profile = Object.FindObjectOfType<OptionProfileComponent>();
+		Assert.True(Wait(() => profile.profile != null && profile.transform.Find("Collision").gameObject.activeSelf, 5));
+		Assert.Equal("クリスタル", profile.transform.Find("Lbl_totalStoneCaption").GetComponent<UILabel>().text);
+		Assert.Equal("購入したクリスタル", profile.transform.Find("Lbl_chargedStoneCaption").GetComponent<UILabel>().text);
+		Assert.Equal("無償付与クリスタル", profile.transform.Find("Lbl_freeStoneCaption").GetComponent<UILabel>().text);
+
+		var name = profile.transform.Find("Inp_name").GetComponent<UIInput>();
+		name.value = "H";
+		name.Submit();
+		Transform modal = null;
+		Assert.True(Wait(() => (modal = GameObject.Find("Grp_modal")?.transform) != null && modal.gameObject.activeInHierarchy, 5));
+		Assert.EndsWith("その文字は使用できません", modal.Find("Lbl_text").GetComponent<UILabel>().text);
+		Assert.Equal("もどる", modal.Find("Grp_buttons1/Btn_0/Lbl_caption").GetComponent<UILabel>().text);
+		Assert.Equal(G.UserInfo.username, name.value);
+		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
+	}
+
+	[Fact]
 	public void TheInquiryButtonOpensTheContactPageWithThePlayersDetailsAndClosingItReturnsToTheMenu()
 	{
 		Transform top = OpenOptions();
