@@ -75,6 +75,8 @@ public class FriendBannerComponent : GameObjectListComponentBase, IFriendCompone
 				var value = UnityEngine.Object.Instantiate<GameObject>(FaceIconComponent.GetPrefab());
 				value.transform.SetParentAndReset(obj.obj.transform);
 				faceComponent = value.AddComponent<FaceIconComponent>();
+				// Under a hidden tab neither the banner nor its icon wakes, so the icon's sprites are bound here.
+				faceComponent.SetupByGameObjectList(value.GetComponent<Art_GameObjectList>());
 				break;
 			case "text0":
 				levelLabel = obj.GetComponent<UILabel>();

@@ -172,8 +172,12 @@ public class FriendRequestTabViewComponent : GameObjectListComponentBase
 		FriendBannerList.UpdateObjectList(friends);
 	}
 
+	/// <summary>
+	/// The requests a fetch answered. The fetch has set the model's list first, whose subscription
+	/// shows them (Show), so the rows are not built again here.
+	/// </summary>
 	public void SetData(List<Friend> friends)
 	{
-		Show(friends);
+		countLabel.text = friends.Count.ToString();
 	}
 }

@@ -95,6 +95,8 @@ public class SocialTests : IDisposable
 	static void Press(string root, string path)
 	{
 		Assert.True(Wait(() => Shown(root, path)), root + "/" + path + " is not shown");
+		// A tap lands in a frame's Update, after the Start of what the frame before made.
+		Engine.RunFrame();
 		GameObject.Find(root).transform.Find(path).SendMessage("OnClick");
 	}
 
@@ -142,6 +144,76 @@ public class SocialTests : IDisposable
 		// The block tab lists her.
 		Press(Company, "Grp_tab/Btn_block");
 		Assert.True(Wait(() => Names(Company, "Grp_block/pre_Grp_company_block(Clone)/Scroll_users/Grid_users").SequenceEqual(new[] { "Ann" })));
+		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
+	}
+
+	[Fact]
+	public void RequestTabsProfileCardAndGuildMembersOnTheCompanyScreens()
+	{
+		string ann = s_server.AddPlayer("Ann"), carol = s_server.AddPlayer("Carol"), bob = s_server.AddPlayer("Bob"), dave = s_server.AddPlayer("Dave");
+		string me = SignInToCompanyHome("Sociable");
+		s_server.RequestFriendship(ann, me);
+		s_server.RequestFriendship(carol, me);
+		int guild = CreateGuildOnTheScreens("Sociables");
+		s_server.ApplyToGuild(dave, guild);
+		const string friends = "Grp_friendList/pre_Grp_company_friendList(Clone)", requests = "pre_Pnl_Friend_Request(Clone)", search = "pre_Pnl_Friend_Search(Clone)";
+
+		// Each tab visited twice: the guild's member grid lists Dave once he has joined.
+		Press(Company, "Grp_tab/Btn_friend");
+		int blockings = s_server.Answered("blocking/list");
+		Press(Company, "Grp_tab/Btn_block");
+		Press(Company, "Grp_tab/Btn_friend");
+		Press(Company, "Grp_tab/Btn_block");
+		Assert.True(Wait(() => s_server.Answered("blocking/list") >= blockings + 2), "blocking/list asked " + (s_server.Answered("blocking/list") - blockings));
+		Press(Company, "Grp_tab/Btn_guild");
+		Func<List<string>> members = () => GameObject.Find(Company).transform.Find(Guild + "Grp_join/Scroll_list/Grid_list").GetComponentsInChildren<GrpGuildFriendBannerComponent>().Select(b => b.CurrentFriend.Name).ToList();
+		Assert.True(Wait(() => members().SequenceEqual(new[] { "Sociable", "Dave" })), string.Join(",", members()));
+		Press(Company, "Grp_tab/Btn_friend");
+
+		// Requests to Bob and Dave from the search panel's code tab.
+		Press(Company, friends + "/Btn_search");
+		Press(search, "Grp_tab/Btn_code");
+		foreach (string code in new[] { bob, dave })
+		{
+			GameObject.Find(search).transform.Find("Grp_code/Input_code").GetComponent<UIInput>().value = code;
+			Press(search, "Grp_code/Btn_search");
+			Assert.True(Wait(() => Names(search, "Grp_code/Scroll_users/Grid_users").Count == 1 && GameObject.Find(search).GetComponentInChildren<FriendBannerComponent>().CurrentFriend.FriendCode == code));
+			GameObject.Find(search).GetComponentInChildren<FriendBannerComponent>().transform.Find("Btn_1").SendMessage("OnClick");
+			Assert.True(Wait(() => G.FriendModel.ApplyingFriends.Value.Any(f => f.FriendCode == code)));
+		}
+		Press(search, "Btn_close");
+
+		Press(Company, friends + "/Btn_request");
+		for (int visit = 0; visit < 2; visit++)
+		{
+			Press(requests, "Grp_tab/Btn_approval");
+			Engine.RunFrames(5);
+			Assert.Equal(new[] { "Ann", "Carol" }, Names(requests, "Grp_approval/Scroll_users/Grid_users"));
+			Press(requests, "Grp_tab/Btn_applying");
+			Engine.RunFrames(5);
+			Assert.Equal(new[] { "Bob", "Dave" }, Names(requests, "Grp_applying/Scroll_users/Grid_users"));
+		}
+
+		// Ann's banner opens her profile card, whose characters stand in its swipe view.
+		Press(requests, "Grp_tab/Btn_approval");
+		Press(requests, "Grp_approval/Scroll_users/Grid_users/pre_Grp_friend_banner(Clone)/Btn_banner");
+		const string profile = "pre_Pnl_OtherProfileDialog(Clone)";
+		Assert.True(Wait(() => GameObject.Find(profile).transform.Find("Grp_user/Grp_name/Lbl_name").GetComponent<UILabel>().text == "Ann"));
+		ChangeSwipeCharacterView swipe = GameObject.Find(profile).transform.Find("Grp_user/Grp_swipe").GetComponent<ChangeSwipeCharacterView>();
+		Assert.True(Wait(() => swipe.IsModelLinkEnd), string.Join("\n", m_exceptions));
+		for (int i = 0; i < 3; i++) Assert.Equal(1, swipe.transform.Find("Pos_" + i).childCount);
+		Press(profile, "Btn_close");
+		Press(requests, "Btn_close");
+
+		// The guild search finding nothing says so.
+		Press(Company, "Grp_tab/Btn_guild");
+		Press(Company, Guild + "Btn_search");
+		const string guildSearch = "pre_Pnl_Guild_Search(Clone)";
+		Assert.True(Wait(() => Shown(guildSearch, "Input_name")));
+		GameObject.Find(guildSearch).transform.Find("Input_name").GetComponent<UIInput>().value = "No such guild";
+		Press(guildSearch, "Btn_search");
+		Assert.True(Wait(() => Shown("Grp_modal", "Grp_buttons1/Btn_0")));
+		Assert.EndsWith(LANRIVEX.Tables.String.ConvertString(394257u), GameObject.Find("Grp_modal").transform.Find("Lbl_text").GetComponent<UILabel>().text);
 		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 	}
 
