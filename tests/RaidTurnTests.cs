@@ -3,7 +3,8 @@
 // server (the stand-in under stubs/GameServer) through the program's own socket and protocol
 // handling, carrying on the lesser waves' skills, and runs its turns: a card chosen on the command
 // panel, the turn's end as the server resolved it, until the boss falls and the battle's end
-// brings the result screen.
+// brings the result screen; a party the boss fells is revived for a stone from the continue dialog,
+// and, fallen again with none left, loses the raid.
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX;
@@ -102,6 +103,62 @@ public class RaidTurnTests
 			Application.logMessageReceived -= log;
 			s_server.StartStages.Remove(1002);
 			s_server.RaidBossStartHp = null;
+		}
+	}
+
+	[Fact]
+	public void ARaidWhosePartyFallsIsRevivedWithAStoneThenLostWhenNotRevived()
+	{
+		// A player holding one stone, stage 1002 open; the boss at its table's hp outlasts the party.
+		s_server.StartStages.Add(1002);
+		s_server.StartFreeStones = 1;
+		try
+		{
+			string me = SignInToHome();
+			using (var errors = new ExceptionLog())
+			{
+				var zako = (ZakoTask)StartStage("森の奥");
+				Assert.True(Wait(() => errors.Count > 0 || Phase(zako) == "PlayerCommandInput", 30), Phase(zako));
+				PushAuto();
+				Assert.True(Wait(() => errors.Count > 0 || G.g_stageTask is BossTask, 90), zako.m_stageState.ToString());
+				var boss = (BossTask)G.g_stageTask;
+				// Each turn as the player plays it (a first raid has no auto): the first character's left
+				// card, then the decision.
+				System.Func<bool> play = () =>
+				{
+					if (boss.m_stageState != eSTAGESTATE.PLAYING || boss.m_CurrentTurnInfo.m_NowPhase != ePHASE.COMMAND_INPUT || boss.m_CurrentTurnInfo.m_SkillButtonState != eSKILLBUTTONSTATE.NONE) return false;
+					Object.FindObjectsOfType<SkillButtonComponent>().First(b => b.LocalNpcID == boss.GetMyPlayerController().characters.Keys.First() && b.Position == Damage.eSKILL_POSITION.LEFT).transform.Find("button0").gameObject.SendMessage("OnClick");
+					Object.FindObjectOfType<PnlCommandInputComponent>().transform.Find("list1/button0").gameObject.SendMessage("OnClick");
+					return false;
+				};
+
+				// The boss's hits fell the player's lane: the continue dialog shows the stone held; its yes
+				// pays it and the party comes back at full hp for the next turn.
+				Assert.True(Wait(() => errors.Count > 0 || play() || boss.m_stageState == eSTAGESTATE.WAITING_FOR_MY_REVIVAL, 180), boss.m_stageState + " turn " + boss.m_CurrentTurnInfo.m_CurrentTurn);
+				Assert.True(errors.Count == 0, string.Join("\n----\n", errors.Take(3)));
+				int fellAt = boss.m_CurrentTurnInfo.m_CurrentTurn;
+				Assert.True(boss.m_CurrentTurnInfo.m_CurrentDeadLanes[eLANETYPE.CENTER]);
+				GameObject dialog = GameObject.Find("pre_Pnl_Gameover(Clone)");
+				Assert.Equal("1", dialog.transform.Find("Lbl_stone").GetComponent<UILabel>().text);
+				dialog.transform.Find("Btn_yes").SendMessage("OnClick");
+				Assert.True(Wait(() => errors.Count > 0 || (boss.m_CurrentTurnInfo.m_CurrentTurn == fellAt + 1 && boss.m_CurrentTurnInfo.m_NowPhase == ePHASE.COMMAND_INPUT), 60), boss.m_stageState + " turn " + boss.m_CurrentTurnInfo.m_CurrentTurn);
+				Assert.Equal(0, s_server.FreeStones(me));
+				Assert.Equal(0, G.UserInfo.stone.GetTotalStone());
+				Assert.All(boss.GetMyPlayerController().characters.Values, c => Assert.Equal(c.Param.Attributes.max_hp, c.Param.Hp));
+
+				// Fallen again with no stone left, the lane is not revived: the raid ends as a loss with its result.
+				Assert.True(Wait(() => errors.Count > 0 || play() || boss.m_IsPushGameEndReceive, 180), boss.m_stageState + " turn " + boss.m_CurrentTurnInfo.m_CurrentTurn);
+				Assert.True(Wait(() => errors.Count > 0 || boss.m_stageState == eSTAGESTATE.WAITING_FOR_RELEASE, 60), boss.m_stageState + " " + boss.m_directionState);
+				Assert.True(errors.Count == 0, string.Join("\n----\n", errors.Take(3)));
+				Assert.Equal(eSTAGERESULT.LOSE, boss.m_stageResult);
+				Assert.False(boss.m_result.m_win);
+				Assert.True(boss.m_units[100].Param.Hp > 0);
+			}
+		}
+		finally
+		{
+			s_server.StartStages.Remove(1002);
+			s_server.StartFreeStones = 0;
 		}
 	}
 }

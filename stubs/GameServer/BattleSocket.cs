@@ -8,9 +8,11 @@
 // the first turn; targets and reserved and decided commands are relayed to the room. Once every
 // player has decided, the turn ends: each decided damage skill (an NPC plays its first living
 // character's card) hits the boss for the caster's atk times the skill's power (skill.csv) less half the
-// boss's def, and the boss hits the lane it faces likewise; once all have shown it, the boss fallen
-// or the stage's limit turn past ends the raid with each player's stage result, else the next
-// turn's hp, cost and hands follow, and the next turn starts when all are ready. An arena's messages (the
+// boss's def, and the boss hits the lane it faces likewise; once all have shown it, a player whose
+// lane fell is asked to revive it (paid in a stone; a lane not revived stays down and decides no
+// more); then the boss fallen, every player's lane down (a loss) or the stage's limit turn past ends
+// the raid with each player's stage result, else the next turn's hp, cost and hands follow, and the
+// next turn starts when all are ready. An arena's messages (the
 // arena queue's port) are served by its part, ArenaSocket.cs.
 using System;
 using System.Collections.Generic;
@@ -29,6 +31,7 @@ public partial class GameServer
 	const ushort PushFirstTurnStart = 153, PushCommandDecided = 166;
 	const ushort SendSetTarget = 131, PushChangeTarget = 132, SendDecidedTarget = 159, PushDecidedTarget = 160;
 	const ushort PushCommandSelectingStart = 165, PushTurnEnd = 135, SendFinishTurnEnd = 144, PushNextTurn = 145, SendReady = 146, PushBattleEnd = 136;
+	const ushort PushRevivalStart = 148, RequestRevival = 149, ResponseRevival = 150, PushRevival = 151;
 	const ushort ArenaRequestJoinRoom = 10, ArenaResponseJoinRoom = 11;
 	const byte LaneCenter = 1, LaneLeft = 2, LaneRight = 3;
 	const byte BossLocalNpcId = 100;
@@ -44,6 +47,8 @@ public partial class GameServer
 	const ushort RaidBossSkill = 40961;
 	/// <summary>The raid boss's hp at a room's start where a test lowers it (ArenaObeliskHp's like), else its table's.</summary>
 	public uint? RaidBossStartHp;
+	/// <summary>The stones a fallen lane's revival costs: the client offers it to a player holding at least one.</summary>
+	const int RevivalStone = 1;
 	/// <summary>Each player's cost at the start and what each turn adds, at most RaidMaxCost, as the client's lesser waves count it (ZakoTask: 3 more a turn, 10 at most).</summary>
 	const byte RaidStartCost = 3, RaidTurnCost = 3, RaidMaxCost = 10;
 
@@ -80,6 +85,8 @@ public partial class GameServer
 		public byte Target = BossLocalNpcId;
 		public bool TargetDecided, FinishedTurnEnd, Ready;
 		public byte Cost = RaidStartCost;
+		/// <summary>The lane has fallen and its player is asked to revive it; the lane not revived stays down.</summary>
+		public bool Reviving, Down;
 		/// <summary>Whose items the seat's characters wear.</summary>
 		public Belongings Belongings;
 	}
@@ -306,7 +313,7 @@ public partial class GameServer
 				{
 					SendBattle(other.Connection, PushDecidedCommands, w => WriteCommands(w, command));
 				}
-				if (connection.Room.Seats.All(s => s.Npc || s.Decided.Count > 0)) EndTurn(connection.Room);
+				if (connection.Room.Seats.All(s => s.Npc || s.Down || s.Decided.Count > 0)) EndTurn(connection.Room);
 				break;
 			case SendSetTarget:
 			case SendDecidedTarget:
@@ -334,16 +341,88 @@ public partial class GameServer
 				{
 					connection.Seat.FinishedTurnEnd = true;
 					if (!connection.Room.Seats.All(s => s.Npc || s.FinishedTurnEnd)) return;
-					int limitTurn = TableInt(TableRow("System/stagedata", connection.Room.MasterStageId), "limit_turn");
-					if (connection.Room.BossHp == 0 || (limitTurn > 0 && connection.Room.Turn >= limitTurn)) EndRaid(connection.Room);
-					else SendNextTurn(connection.Room);
+					if (connection.Room.BossHp > 0 && StartRevival(connection.Room)) return;
+					GoOn(connection.Room);
 					return;
 				}
 				connection.Seat.Ready = true;
 				if (connection.Room.Seats.Any(s => !s.Npc && !s.Ready)) return;
 				StartTurn(connection.Room);
 				break;
+			case RequestRevival:
+				if (connection.Seat == null || !connection.Seat.Reviving || reader.ReadByte() != connection.Room.Turn) return;
+				Revive(connection, reader.ReadBoolean());
+				break;
 		}
+	}
+
+	/// <summary>
+	/// After the turn's end (and the revivals asked): every player's lane down ends the raid as a
+	/// loss; the boss fallen or the stage's limit turn past ends it; else the next turn.
+	/// </summary>
+	void GoOn(BattleRoom room)
+	{
+		int limitTurn = TableInt(TableRow("System/stagedata", room.MasterStageId), "limit_turn");
+		if (room.BossHp == 0 || room.Seats.All(s => s.Npc || s.Down) || (limitTurn > 0 && room.Turn >= limitTurn)) EndRaid(room);
+		else SendNextTurn(room);
+	}
+
+	/// <summary>The players whose lanes fell this turn are asked to revive them: every player is told the fallen lanes.</summary>
+	bool StartRevival(BattleRoom room)
+	{
+		foreach (BattleSeat seat in room.Seats) seat.Reviving = !seat.Npc && !seat.Down && seat.Characters.All(c => c.Hp == 0);
+		if (!room.Seats.Any(s => s.Reviving)) return false;
+		BattleSeat[] lanes = new[] { LaneCenter, LaneLeft, LaneRight }.Select(l => room.Seats.First(s => s.Lane == l)).ToArray();
+		foreach (BattleSeat seat in room.Seats.Where(s => !s.Npc))
+		{
+			SendBattle(seat.Connection, PushRevivalStart, w =>
+			{
+				foreach (BattleSeat lane in lanes) w.Write(lane.Reviving);
+			});
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// A fallen lane's player answers: a revival is paid in RevivalStone free stones (lack of stone
+	/// refuses it) and brings the lane's characters back at full hp; a lane not revived stays down.
+	/// The player gets the answer with the stones left, every player the lane's revival; once every
+	/// fallen lane has answered, the raid goes on.
+	/// </summary>
+	void Revive(BattleConnection connection, bool revive)
+	{
+		BattleSeat seat = connection.Seat;
+		User user = m_users.Values.First(u => u.FriendCode == seat.Player.FriendCode);
+		bool paid = revive && user.FreeStone >= RevivalStone;
+		seat.Reviving = false;
+		seat.Down = !paid;
+		if (paid)
+		{
+			user.FreeStone -= RevivalStone;
+			foreach (BattleCharacter c in seat.Characters) c.Hp = (uint)(int)c.Attributes["max_hp"];
+		}
+		var response = new Dictionary<string, object>
+		{
+			{ "error_code", revive && !paid ? ErrorCode("lack_of_stone") : 0 },
+			{ "message", string.Empty },
+			{ "response", new Dictionary<string, object> { { "stones", StonesMap(user) } } },
+		};
+		byte[] answer = MessagePack.MessagePackSerializer.Serialize<object>(response, s_options);
+		SendBattle(connection, ResponseRevival, w =>
+		{
+			w.Write(revive);
+			WriteVVal(w, (ushort)answer.Length);
+			w.Write(answer);
+		});
+		foreach (BattleSeat other in connection.Room.Seats.Where(s => !s.Npc))
+		{
+			SendBattle(other.Connection, PushRevival, w =>
+			{
+				w.Write(seat.Lane);
+				w.Write(paid);
+			});
+		}
+		if (!connection.Room.Seats.Any(s => s.Reviving)) GoOn(connection.Room);
 	}
 
 	/// <summary>A skill's effect type, power and cost, read from the skill table the client ships.</summary>
@@ -688,7 +767,7 @@ public partial class GameServer
 	}
 
 	/// <summary>
-	/// The raid is over (the boss fallen, or its stage's limit turn past): each player's stage result
+	/// The raid is over (the boss fallen, every player's lane down, or its stage's limit turn past): each player's stage result
 	/// (StageResult, paid and kept unread as battle/result keeps it), a win if the boss fell, goes out
 	/// in the battle's end, as battle/result's answer. The room closes.
 	/// </summary>

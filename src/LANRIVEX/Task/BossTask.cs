@@ -1880,9 +1880,10 @@ namespace LANRIVEX.Task
 					{
 						m_stageState = eSTAGESTATE.PLAYING;
 					}
-					// The continue panel is removed on every frame spent in this state until the
-					// response arrives.
+					// The continue panel is removed, and its id forgotten, so that a later fall with
+					// no stones (no panel opened) does not reach for the removed one.
 					m_uiManager.remove(m_ui_continue);
+					m_ui_continue = 0;
 					break;
 				case eSTAGESTATE.WAITING_FOR_OTHER_REVIVAL_START:
 					m_uiManager.setActive(m_uiids[eUIID.PNL_NONELAYOUT], false);
