@@ -114,7 +114,8 @@ public class RoomScreenTests : System.IDisposable
 		Assert.False(detail.transform.Find("Grp_freePlayButtons").gameObject.activeSelf);
 		Assert.True(Member(detail, 0).transform.Find("Spr_owner").gameObject.activeSelf);
 		Assert.False(Member(detail, 1).transform.Find("Spr_owner").gameObject.activeSelf);
-		Assert.Equal("300", Text(Member(detail, 1), "Lbl_totalPower"));
+		// The member's power as the player's own screens count it, from its characters and equipment.
+		Assert.Equal(G.UserInfo.CalculateTotalBattlePower().ToString("#,0"), Text(Member(detail, 1), "Lbl_totalPower"));
 		Assert.NotEqual(owner, G.UserInfo.FriendCode);
 	}
 

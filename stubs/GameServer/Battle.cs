@@ -4,10 +4,11 @@
 // carries until it is read, the arena list built from the clock, and the arena history tallied from
 // the arena results recorded here; the arena queues (a free match, or a portal owner's room others
 // join by its code) that lock in three against three, NPCs filling the places; the last arena
-// result, with its rate and arena points (stacked item pvp), waits in login's response_cache until
-// the next login has shown it; party rooms (battle/open_portal) a stage's owner opens, listed when
-// published, found by their code and joined up to three, their members and the boss start polled by
-// the matching state. State lives in memory per login code, like Quests.cs.
+// result, with its rate and arena points (stacked item pvp; arenarank's figures for the player's
+// rank), waits in login's response_cache until the next login has shown it; party rooms
+// (battle/open_portal) a stage's owner opens, listed when published, found by their code and joined
+// up to three, their members (with their total power) and the boss start polled by the matching
+// state. State lives in memory per login code, like Quests.cs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -103,13 +104,10 @@ public partial class GameServer
 		return state;
 	}
 
-	/// <summary>Arena points of a battle (stacked item pvp): every entry earns some, a win more.</summary>
-	const int ArenaEntryPoint = 10;
-	const int ArenaWinPoint = 20;
-
 	/// <summary>
 	/// Records an arena result for the player (the arena battle itself is not served here): the
-	/// schedule's rate moves, the arena points are paid, and the result waits unread for the next login.
+	/// schedule's rate moves, the arena points of the player's rank are paid (arenarank's point_entry,
+	/// and point_win for a win), and the result waits unread for the next login.
 	/// </summary>
 	public void AddArenaResult(string loginCode, bool win)
 	{
@@ -121,27 +119,27 @@ public partial class GameServer
 				state = new BattleState();
 				m_battles[loginCode] = state;
 			}
-			int order = ArenaOrderNumber(DateTimeOffset.UtcNow);
-			int before = ArenaRate(state.ArenaRecords.Where(r => r.OrderNumber == order));
-			state.ArenaRecords.Add(new ArenaRecord { OrderNumber = order, Win = win });
-			int after = ArenaRate(state.ArenaRecords.Where(r => r.OrderNumber == order));
+			int before = PlayerArenaRate(loginCode);
+			state.ArenaRecords.Add(new ArenaRecord { OrderNumber = ArenaOrderNumber(DateTimeOffset.UtcNow), Win = win });
+			int after = PlayerArenaRate(loginCode);
 
 			Progress p = PlayerProgress(loginCode);
 			int pvp = int.Parse(Constant("stacked_item.master_id.store_point.pvp"));
+			int entryPoint = TableInt(ArenaRankRow(before), "point_entry"), winPoint = TableInt(ArenaRankRow(before), "point_win");
 			int held;
 			p.StackedItems.TryGetValue(pvp, out held);
-			p.StackedItems[pvp] = held + ArenaEntryPoint + (win ? ArenaWinPoint : 0);
+			p.StackedItems[pvp] = held + entryPoint + (win ? winPoint : 0);
 			var result = new Dictionary<string, object>
 			{
 				{ "arena_rate_before", before },
 				{ "arena_rate_after", after },
 				{ "arena_rank_before", ArenaRank(before) },
 				{ "arena_rank_after", ArenaRank(after) },
-				{ "entry_point", new Dictionary<string, object> { { "master_stacked_item_id", pvp }, { "count", ArenaEntryPoint } } },
+				{ "entry_point", new Dictionary<string, object> { { "master_stacked_item_id", pvp }, { "count", entryPoint } } },
 			};
 			if (win)
 			{
-				result["win_point"] = new Dictionary<string, object> { { "master_stacked_item_id", pvp }, { "count", ArenaWinPoint } };
+				result["win_point"] = new Dictionary<string, object> { { "master_stacked_item_id", pvp }, { "count", winPoint } };
 			}
 			state.UnreadArenaResult = new Dictionary<string, object>
 			{
@@ -153,16 +151,34 @@ public partial class GameServer
 		}
 	}
 
-	/// <summary>A schedule's rate: 1500, 20 up for a win and 20 down for a loss.</summary>
+	/// <summary>
+	/// A schedule's rate: the reset rate of a player with no rank yet (arenarank's rate_reset), each
+	/// battle moving it up by rate_win or down by rate_lose of the rank the player held then.
+	/// </summary>
 	static int ArenaRate(IEnumerable<ArenaRecord> records)
 	{
-		return 1500 + records.Sum(r => r.Win ? 20 : -20);
+		int rate = TableInt(ArenaRankRow(0), "rate_reset");
+		foreach (ArenaRecord r in records) rate += r.Win ? TableInt(ArenaRankRow(rate), "rate_win") : -TableInt(ArenaRankRow(rate), "rate_lose");
+		return rate;
 	}
 
-	/// <summary>The rank follows the rate, 1 the highest: 1600 and up, 1550, 1500, 1450, then 5 (arenarank.csv).</summary>
+	/// <summary>The player's rate in this week's schedule.</summary>
+	int PlayerArenaRate(string loginCode)
+	{
+		BattleState state;
+		int order = ArenaOrderNumber(DateTimeOffset.UtcNow);
+		return ArenaRate(loginCode != null && m_battles.TryGetValue(loginCode, out state) ? state.ArenaRecords.Where(r => r.OrderNumber == order) : new ArenaRecord[0]);
+	}
+
+	/// <summary>The rank a rate holds (arenarank.csv, 1 the highest): the highest rank whose rate_min it reaches.</summary>
+	static Dictionary<string, string> ArenaRankRow(int rate)
+	{
+		return TableRows("Tables/arenarank").Where(r => rate >= TableInt(r, "rate_min")).OrderByDescending(r => TableInt(r, "rate_min")).First();
+	}
+
 	static int ArenaRank(int rate)
 	{
-		return Math.Max(1, Math.Min(5, 5 - (rate - 1400) / 50));
+		return TableInt(ArenaRankRow(rate), "id");
 	}
 
 	object BattleStart(Request request)
@@ -298,10 +314,25 @@ public partial class GameServer
 			{ "friend_code", p.FriendCode },
 			{ "name", p.Name },
 			{ "ready", room.Ready.Contains(p.FriendCode) },
-			{ "total_power", 300 * p.Level },
+			{ "total_power", TotalPower(m_users.Values.First(u => u.FriendCode == p.FriendCode).LoginCode) },
 			{ "level", p.Level },
 			{ "leader", new Dictionary<string, object> { { "job_code", p.JobCode }, { "hair_code", p.HairCode }, { "face_code", p.FaceCode } } },
 		}).ToList();
+	}
+
+	/// <summary>
+	/// A player's total power as the client counts its own (UserInfo.CalculateTotalBattlePower): each
+	/// character's class stats at the player's level (playerbasedata) and its worn items' (itemdata),
+	/// the seven battle stats summed; a player without an account has none.
+	/// </summary>
+	int TotalPower(string loginCode)
+	{
+		if (loginCode == null) return 0;
+		int level = PlayerProgress(loginCode).Level;
+		Belongings b = PlayerBelongings(loginCode);
+		Func<Dictionary<string, string>, string, int> power = (row, hp) => new[] { hp, "atk", "def", "accuracy", "evasion", "critical", "technique" }.Sum(column => TableInt(row, column));
+		return b.Characters.Sum(c => power(TableRows("Tables/playerbasedata").FirstOrDefault(r => TableInt(r, "id") == c.ClassCode && TableInt(r, "level") == level), "max_hp")
+			+ c.Equipment.Sum(w => power(TableRow("Tables/itemdata", b.Items.First(i => i.Id == w.ItemId).MasterItemId), "hp")));
 	}
 
 	/// <summary>Joins the room of the id; a code sent must be the room's; a full room refuses.</summary>
@@ -596,8 +627,8 @@ public partial class GameServer
 	}
 
 	/// <summary>
-	/// One entry per schedule the player fought in: wins, battles, the win rate and a rate that moves
-	/// 20 up for a win and 20 down for a loss from 1500; the rank follows the rate.
+	/// One entry per schedule the player fought in: wins, battles, the win rate and the schedule's
+	/// rate (ArenaRate); the rank follows the rate.
 	/// </summary>
 	object ArenaHistory(Request request)
 	{
@@ -816,16 +847,14 @@ public partial class GameServer
 	object ArenaMember(Player player, bool ready, int team)
 	{
 		string loginCode = m_users.Values.Where(u => u.FriendCode == player.FriendCode).Select(u => u.LoginCode).FirstOrDefault();
-		BattleState state;
-		int order = ArenaOrderNumber(DateTimeOffset.UtcNow);
-		int rate = loginCode != null && m_battles.TryGetValue(loginCode, out state) ? ArenaRate(state.ArenaRecords.Where(r => r.OrderNumber == order)) : ArenaRate(new ArenaRecord[0]);
+		int rate = PlayerArenaRate(loginCode);
 		return new Dictionary<string, object>
 		{
 			{ "friend_code", player.FriendCode },
 			{ "guild_id", player.GuildId },
 			{ "name", player.Name },
 			{ "ready", ready },
-			{ "total_power", 300 * player.Level },
+			{ "total_power", TotalPower(loginCode) },
 			{ "level", player.Level },
 			{ "arena_rate", rate },
 			{ "arena_rank", ArenaRank(rate) },
@@ -844,8 +873,8 @@ public partial class GameServer
 			{ "ready", true },
 			{ "total_power", 300 },
 			{ "level", 1 },
-			{ "arena_rate", 1500 },
-			{ "arena_rank", ArenaRank(1500) },
+			{ "arena_rate", ArenaRate(new ArenaRecord[0]) },
+			{ "arena_rank", ArenaRank(ArenaRate(new ArenaRecord[0])) },
 			{ "leader", new Dictionary<string, object> { { "job_code", id % 3 + 1 }, { "hair_code", 1 }, { "face_code", 1 } } },
 			{ "team", team },
 		};

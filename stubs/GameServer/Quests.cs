@@ -101,6 +101,7 @@ public partial class GameServer
 		User user;
 		m_users.TryGetValue(request.Header("X-OSG-LOGIN-CODE") ?? string.Empty, out user);
 		Player player = user == null ? new Player() : PlayerOf(user.FriendCode);
+		int arenaRate = PlayerArenaRate(user == null ? null : user.LoginCode);
 		var userInfo = new Dictionary<string, object>
 		{
 			{ "name", player.Name },
@@ -112,6 +113,9 @@ public partial class GameServer
 			{ "leader_job_code", player.JobCode },
 			{ "stones", StonesMap(user ?? new User()) },
 			{ "item_limit_count", 100 },
+			// The arena top shows the rate and rank of this week's schedule (Battle.cs).
+			{ "arena_rate", arenaRate },
+			{ "arena_rank", ArenaRank(arenaRate) },
 			// The home's area info sets the client's guild from this (none when absent).
 			{ "guild_id", player.GuildId == 0 ? null : (object)player.GuildId },
 		};
