@@ -3,7 +3,7 @@
 // battle server (stubs/GameServer) through the program's own socket and protocol handling, loads its
 // field and battle panels, plays the entry, takes the player's command for the first turn, plays the
 // turn's end and, an obelisk broken, the battle's end, its result panels and the way back to the
-// lobby, whose arena top shows the rate won; with both obelisks standing, the next turn.
+// lobby, which opens its arena top showing the rate won; with both obelisks standing, the next turn.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -141,13 +141,9 @@ public class ArenaMatchTests
 			Assert.True(Wait(() => Part<ArenaBattleResultRateComponent, UILabel>("Lbl_rate")?.text == "1,520"));
 			Assert.True(Wait(() => Part<ArenaBattleResultRewardComponent, Transform>("Btn_ok")?.gameObject.activeInHierarchy == true, 30));
 			Part<ArenaBattleResultRewardComponent, Transform>("Btn_ok").SendMessage("OnClick");
-			// The match over, the load task takes the player back to the lobby, whose arena top shows the rate won.
+			// The match over, the load task takes the player back to the lobby, which opens its arena top showing the rate won.
 			Assert.True(Wait(() => errors.Count > 0 || (G.taskScheduler.IsTask(TaskType.QuestTask) && G.g_stageTask == null), 30), arena.m_stageState.ToString());
-			Transform arenaButton = null;
-			Assert.True(Wait(() => (arenaButton = Object.FindObjectOfType<FooterViewComponent>()?.transform.Find("Btn_arena")) != null && arenaButton.GetComponent<UIButton>().isEnabled));
-			Engine.RunFrames(10);
-			arenaButton.SendMessage("OnClick");
-			Assert.True(Wait(() => Object.FindObjectOfType<ArenaTopComponent>()?.transform.Find("Grp_playerDetail/Lbl_score").GetComponent<UILabel>().text == "1520"));
+			Assert.True(Wait(() => Object.FindObjectOfType<ArenaTopComponent>()?.transform.Find("Grp_playerDetail/Lbl_score").GetComponent<UILabel>().text == "1520", 30));
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
 		}
 		finally

@@ -2960,7 +2960,7 @@ namespace LANRIVEX.Task
 				break;
 			case eSTAGESTATE.WAITING_FOR_RELEASE_ARENA:
                 G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_CleanChatMessages, null);
-				LoadTaskManager.Load(new LoadTask.LoadSetting(this, new QuestTask(new QuestTask.EntryArgs(Tables.Mission.eLINK.QUEST_13))));
+				LoadTaskManager.Load(new LoadTask.LoadSetting(this, new QuestTask(new QuestTask.EntryArgs(Tables.Mission.eLINK.ARENA_TOP))));
 				// NONE stops this switch, so the load runs only once.
 				m_stageState = eSTAGESTATE.NONE;
 				break;
