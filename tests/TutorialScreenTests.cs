@@ -181,6 +181,8 @@ public class TutorialScreenTests : System.IDisposable
 			if (boss.m_IsPushGameEndReceive) break;
 			tip = tip ?? GameObject.Find("pre_Pnl_Tips(Clone)").transform.Find("Grp_bottom/Grp_tips/Lbl_text").GetComponent<UILabel>();
 			Assert.Equal("カードをタップしてスキルを選ぶのだ", tip.text);
+			// Its icon comes from the tips icon bundle the stage loads.
+			Assert.NotNull(tip.transform.parent.Find("Tex_icon").GetComponent<UITexture>().mainTexture);
 			byte caster = boss.GetMyPlayerController().characters.Keys.First();
 			Object.FindObjectsOfType<SkillButtonComponent>().First(b => b.LocalNpcID == caster && b.Position == Damage.eSKILL_POSITION.LEFT).transform.Find("button0").gameObject.SendMessage("OnClick");
 			Object.FindObjectOfType<PnlCommandInputComponent>().transform.Find("list1/button0").gameObject.SendMessage("OnClick");

@@ -411,6 +411,10 @@ namespace LANRIVEX.Task
 			}
 			ushort levelId = IsBoss ? stage.boss_model_id : stage.lesser_model_id;
 			bundles.Add("level_" + NyIDParser.LevelStringFromMapID(levelId) + ".unity3d");
+			// A training boss stage's tips (BattleTipsController) show the icons of this bundle.
+			if (stage.stage_type == LANRIVEX.Tables.eSTAGETYPE.TRAINING && IsBoss) {
+				bundles.Add("tips_icons.unity3d");
+			}
 			return bundles;
 		}
 		
