@@ -108,6 +108,8 @@ public class GameMainObject : MonoBehaviour
 		yield return G.GetAssetBundleManager().LoadAssetBundle("level_icons.unity3d");
 		// The feature guide's pages, which it loads at once wherever it opens (FeatureGuideComponent.LoadGuideTextures).
 		yield return G.GetAssetBundleManager().LoadAssetBundle("guide_images.unity3d");
+		// The item icons' empty slot and evolve materials, which the item, equipment and enhance screens show.
+		yield return G.GetAssetBundleManager().LoadAssetBundle("item_icons.unity3d");
 		foreach (Action load in s_commonLoads)
 		{
 			load();

@@ -208,7 +208,7 @@ public partial class GameServer : IDisposable
 	}
 
 	/// <summary>The bundles every player downloads before the home (LoadTask's startup list).</summary>
-	static readonly string[] s_startupBundles = { "shaders.unity3d", "motion_to_face.unity3d", "pc_base.unity3d", "level_icons.unity3d", "guide_images.unity3d" };
+	static readonly string[] s_startupBundles = { "shaders.unity3d", "motion_to_face.unity3d", "pc_base.unity3d", "level_icons.unity3d", "guide_images.unity3d", "item_icons.unity3d" };
 
 	/// <summary>The feature guides (FeatureGuideTask.eGUIDEID) whose pages guide_images holds, three blank pages each.</summary>
 	static readonly int[] s_guides = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 101, 102, 103, 104 };
