@@ -170,8 +170,10 @@ public class SocialTests : IDisposable
 		Assert.True(Wait(() => members().SequenceEqual(new[] { "Sociable", "Dave" })), string.Join(",", members()));
 		Press(Company, "Grp_tab/Btn_friend");
 
-		// Requests to Bob and Dave from the search panel's code tab.
+		// Requests to Bob and Dave from the search panel's code tab (visited twice).
 		Press(Company, friends + "/Btn_search");
+		Press(search, "Grp_tab/Btn_code");
+		Press(search, "Grp_tab/Btn_name");
 		Press(search, "Grp_tab/Btn_code");
 		foreach (string code in new[] { bob, dave })
 		{
@@ -258,12 +260,20 @@ public class SocialTests : IDisposable
 		return G.UserInfo.GuildID;
 	}
 
-	/// <summary>The shown guild banner of the named player on the panel, once listed.</summary>
+	/// <summary>The loading indicator shown while a guild screen waits for the server.</summary>
+	const string Loading = "pre_Pnl_genericLoading(Clone)";
+
+	/// <summary>The shown guild banner of the named player on the panel, or null.</summary>
+	static GuildFriendBigBannerComponent Listed(string root, string name)
+	{
+		return GameObject.Find(root).GetComponentsInChildren<GuildFriendBigBannerComponent>().FirstOrDefault(b => b.GetComponentInChildren<FriendBannerComponent>().CurrentFriend.Name == name);
+	}
+
+	/// <summary>The shown guild banner of the named player on the panel, once listed and the loading indicator gone.</summary>
 	static Transform Banner(string root, string name)
 	{
 		GuildFriendBigBannerComponent banner = null;
-		Assert.True(Wait(() => GameObject.Find(root) != null && (banner = GameObject.Find(root).GetComponentsInChildren<GuildFriendBigBannerComponent>()
-			.FirstOrDefault(b => b.GetComponentInChildren<FriendBannerComponent>().CurrentFriend.Name == name)) != null), name + " is not listed");
+		Assert.True(Wait(() => GameObject.Find(root) != null && GameObject.Find(Loading) == null && (banner = Listed(root, name)) != null), name + " is not listed");
 		return banner.transform;
 	}
 
@@ -302,11 +312,13 @@ public class SocialTests : IDisposable
 		info.Find("Btn_close").SendMessage("OnClick");
 		s_server.ApplyToGuild(dora, guild);
 
-		// The request button's panel lists Dora; the banner's right button accepts her.
+		// The request button's panel lists Dora; the banner's right button accepts her, and the list,
+		// asked again on the answer, no longer holds her (a panel closed before the answer leaves its refresh none).
 		Press(Company, Guild + "Btn_request");
 		const string requests = "pre_Pnl_Guild_Application(Clone)";
 		Banner(requests, "Dora").Find("Grp_double/Btn_right").SendMessage("OnClick");
-		Assert.True(Wait(() => s_server.GuildStateOf(guild).Value.Contains(dora)), string.Join("\n", m_exceptions));
+		Assert.True(Wait(() => Listed(requests, "Dora") == null && GameObject.Find(Loading) == null), string.Join("\n", m_exceptions));
+		Assert.Contains(dora, s_server.GuildStateOf(guild).Value);
 		Press(requests, "Btn_close");
 
 		// The guild's info: the master change button lists the members; Dora's banner asks, and OK hands her the guild.
@@ -315,8 +327,14 @@ public class SocialTests : IDisposable
 		OpenGuildInfo().Find("Grp_master/Btn_masterChange").SendMessage("OnClick");
 		Banner("pre_Pnl_Guild_MasterChange(Clone)", "Dora").Find("Grp_single/Btn_center").SendMessage("OnClick");
 		Press("Grp_modal", "Grp_buttons2/Btn_1");
-		Assert.True(Wait(() => s_server.GuildStateOf(guild).Key == dora), string.Join("\n", m_exceptions));
+		// On the answer the info panel opens again, now a member's; its close refreshes the top.
+		PnlGuildInfoComponent memberInfo = null;
+		Assert.True(Wait(() => (memberInfo = UnityEngine.Object.FindObjectsOfType<PnlGuildInfoComponent>()
+			.FirstOrDefault(p => p.transform.Find("Grp_member").gameObject.activeSelf)) != null && GameObject.Find(Loading) == null), string.Join("\n", m_exceptions));
+		Assert.Equal(dora, s_server.GuildStateOf(guild).Key);
 		Assert.Contains(me, s_server.GuildStateOf(guild).Value);
+		memberInfo.transform.Find("Btn_close").SendMessage("OnClick");
+		Assert.True(Wait(() => GameObject.Find(Loading) == null));
 
 		// Home: the area info keeps the player in the guild, whose chat channel the home joins; Dora's line shows on the chat's guild tab.
 		Press("Pnl_HeaderFooter(Clone)", "Grp_header/Btn_back");
