@@ -59,6 +59,8 @@ public class ItemJobsTests : CharacterMenuScreenTests
 		EquipItemIconComponent weapon1 = SlotIcon(top, "Pos_weapon0"), weapon2 = SlotIcon(top, "Pos_weapon1");
 		Assert.Equal(TraineeSword, weapon1.currentItemInfo.MasterItemId);
 		Assert.Null(weapon2.currentItemInfo);
+		// The empty slot shows the shared empty icon (ic_none, taken from the loaded item_icons bundle).
+		Assert.NotNull(weapon2.GetComponent<UITexture>().mainTexture);
 
 		// The empty slot's list offers the knight's swords; the short sword's banner, then the detail's OK.
 		int equips = TestServer.Instance.Answered("character/equip");
