@@ -104,8 +104,6 @@ public class GameMainObject : MonoBehaviour
 	public IEnumerator LoadCommon(Action onAction)
 	{
 		G.CreateCachedObjectManager();
-		// The item icons' shared textures (an empty slot's ic_none, the evolve materials' ic_*), which the icons take from the loaded bundle at once (DataloadManager.LoadAsTexture).
-		yield return G.GetAssetBundleManager().LoadAssetBundle("item_icons.unity3d");
 		// The area images every loading screen's stage progress shows, whichever task it moves between.
 		yield return G.GetAssetBundleManager().LoadAssetBundle("level_icons.unity3d");
 		// The feature guide's pages, which it loads at once wherever it opens (FeatureGuideComponent.LoadGuideTextures).
