@@ -239,6 +239,7 @@ public class SocialRulesTests
 	[Fact]
 	public void TheInboxFetchesOnceAtATimeAndAlertsOnlyForGiftsNewerThanTheLastOpen()
 	{
+		int home = s_server.Answered("inventory/messages");
 		SignInToHome();
 		const string key = "ServiceMessageDate";
 		string saved = TerminalStorageParamator.Load(key, (string)null);
@@ -251,10 +252,9 @@ public class SocialRulesTests
 			var alerts = new List<bool>();
 			control.OnMessageReceiveComplete = (has, alert) => alerts.Add(alert);
 
-			// The home's own fetch at its open is answered before this controller asks.
-			int asked;
-			do { asked = s_server.Answered("inventory/messages"); Thread.Sleep(200); Engine.RunFrames(5); }
-			while (asked != s_server.Answered("inventory/messages"));
+			// The sign-in's own fetches (the header's and the home's at its open) are answered before this controller asks.
+			Assert.True(Wait(() => s_server.Answered("inventory/messages") >= home + 2));
+			int asked = s_server.Answered("inventory/messages");
 			control.UpdateInventoryMessages();
 			control.UpdateInventoryMessages();
 			Assert.True(Wait(() => alerts.Count == 1));

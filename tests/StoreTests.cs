@@ -44,23 +44,18 @@ public class StoreTests : IDisposable
 	[Fact]
 	public void TheStoneTabListsTheGamesProductsAndAPurchaseEndsUnpaid()
 	{
-		int listed = s_server.Answered("product/list");
 		string me = SignInToHome("Buyer");
-		// Pressed after the home's own listing has ended, the store's stone tab lists the game's stone
-		// products that the platform store sells; buying one ends unpaid.
-		Assert.True(Wait(() => s_server.Answered("product/list") > listed));
-		Engine.RunFrames(30);
-		listed = s_server.Answered("product/list");
+		// The store's stone tab lists the game's stone products that the platform store sells (pressed
+		// while the home's own listing runs, the store opens on that listing); buying one ends unpaid.
 		Press(Lobby, "Btn_store");
-		Assert.True(Wait(() => Shown(Store, "Collision") && s_server.Answered("product/list") > listed));
-		Assert.True(Wait(() => GameObject.Find(Store).transform.Find("Grp_storeTab/Btn_stone").GetComponent<UIButton>().isEnabled));
+		Assert.True(Wait(() => Shown(Store, "Collision") && GameObject.Find(Store).transform.Find("Grp_storeTab/Btn_stone").GetComponent<UIButton>().isEnabled));
 		Engine.RunFrames(5);
 		Transform[] banners = GameObject.Find(Store).transform.Find("Scroll_store/Grp_stone/Grid_banners").Cast<Transform>().Where(b => b.gameObject.activeSelf).ToArray();
 		Assert.Equal(s_server.Products.Select(p => p.Name).ToArray(), banners.Select(b => b.Find("Grp_single/Lbl_name").GetComponent<UILabel>().text).ToArray());
 		banners[0].Find("Btn_banner").SendMessage("OnClick");
 		const string check = "pre_Pnl_Store_Check(Clone)";
 		Assert.True(Wait(() => Shown(check, "Collision")));
-		listed = s_server.Answered("product/list");
+		int listed = s_server.Answered("product/list");
 		Press(check, "Btn_buy");
 		Assert.True(Wait(() => Shown("Grp_systemModal", "Grp_buttons1/Btn_0")));
 		Assert.EndsWith(LANRIVEX.Tables.String.ConvertString(393822u), Text("Grp_systemModal", "Lbl_text"));

@@ -167,18 +167,18 @@ public partial class GameServer : IDisposable
 		}
 	}
 
-	/// <summary>Writes the answer and counts it for Answered.</summary>
+	/// <summary>Counts the answer for Answered, then writes it (a client that has it finds it counted).</summary>
 	void Respond(Stream stream, Request request, string status, string contentType, byte[] body)
 	{
+		lock (m_lock)
+		{
+			m_answered[request.Url] = Answered(request.Url) + 1;
+		}
 		var head = "HTTP/1.1 " + status + "\r\nContent-Type: " + contentType + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n";
 		byte[] headBytes = Encoding.ASCII.GetBytes(head);
 		stream.Write(headBytes, 0, headBytes.Length);
 		stream.Write(body, 0, body.Length);
 		stream.Flush();
-		lock (m_lock)
-		{
-			m_answered[request.Url] = Answered(request.Url) + 1;
-		}
 	}
 
 	Dictionary<string, object> Answer(Request request)
