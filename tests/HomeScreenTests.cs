@@ -148,21 +148,4 @@ public class HomeScreenTests : System.IDisposable
 		Assert.True(Engine.RunUntil(() => ok, 30));
 		Assert.False(window.activeSelf);
 	}
-	[Fact]
-	public void TheMenusNoticesButtonLoadsTheNoticesPageFromThePortal()
-	{
-		OpenHome();
-		Press("Grp_header", "Btn_menu");
-		OptionTopComponent menu = null;
-		Assert.True(TestGame.Wait(() => (menu = Object.FindObjectOfType<OptionTopComponent>()) != null && menu.currentMenuState == OptionTopComponent.eCurrentMenuState.Top && !menu.isAnimated));
-		int served = TestServer.Instance.Answered("news");
-
-		menu.transform.Find("Btn_information").SendMessage("OnClick");
-		var page = Part("Grp_webview", "Wgt_page").GetComponent<WebViewController>();
-		Assert.True(Engine.RunUntil(() => page.IsLoading, 30));
-		Assert.True(TestGame.Wait(() => !page.IsLoading), "the page did not load");
-		Assert.Equal(G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath["information"], page.GetComponent<UniWebView>().url);
-		Assert.Equal(served + 1, TestServer.Instance.Answered("news"));
-		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
-	}
 }

@@ -28,7 +28,7 @@ public class MasterDataTests : System.IDisposable
 	}
 
 	[Fact]
-	public void LoadCommonReadsTheShippedMasterData()
+	public void TheSignInReadsTheShippedMasterDataAndAreaInfoFillsTheHomeHeaderData()
 	{
 		// Every shipped table loads (a missing one is reported so, as below).
 		Assert.DoesNotContain(ErrorsWhile(() => TestGame.SignInToHome()), e => e.StartsWith("Text loading failure"));
@@ -45,6 +45,16 @@ public class MasterDataTests : System.IDisposable
 		Assert.Single(ItemDrop.ChoicePickupItem(ItemDrop.GetStageClearDropItems(1)));
 		Assert.Empty(ItemDrop.GetStageRegionDropItems(9));
 		Assert.True(1u.IsStackedItem());
+
+		// area/info fills the home header's data and unlocks its menu: the level's row of
+		// userbasedata gives the stamina cap and the exp to the next level; a new player starts with
+		// its stamina full.
+		Assert.Equal((ushort)1, G.UserInfo.level);
+		Assert.Equal((ushort)20, G.UserInfo.maxStamina);
+		Assert.Equal(G.UserInfo.maxStamina, G.UserInfo.stamina);
+		Assert.Equal(100u, G.UserInfo.nextExp);
+		Assert.True(G.RestrictionFeature.IsUnlockHeaderMenuFeature);
+		Assert.False(LANRIVEX.Tables.Mission.IsCassNavigation());
 	}
 
 	[Fact]
@@ -58,21 +68,6 @@ public class MasterDataTests : System.IDisposable
 		Assert.Contains("Text loading failure: Data/Tables/no_such_table", errors);
 		Assert.False(holder.isReady);
 		Assert.Equal(0, holder.RecordCount());
-	}
-
-	[Fact]
-	public void AreaInfoFillsTheHomeHeaderDataAndUnlocksItsMenu()
-	{
-		TestGame.SignInToHome();
-
-		Assert.Equal((ushort)1, G.UserInfo.level);
-		// The level's row of userbasedata gives the stamina cap and the exp to the next level; a new
-		// player starts with its stamina full.
-		Assert.Equal((ushort)20, G.UserInfo.maxStamina);
-		Assert.Equal(G.UserInfo.maxStamina, G.UserInfo.stamina);
-		Assert.Equal(100u, G.UserInfo.nextExp);
-		Assert.True(G.RestrictionFeature.IsUnlockHeaderMenuFeature);
-		Assert.False(LANRIVEX.Tables.Mission.IsCassNavigation());
 	}
 
 	[Fact]

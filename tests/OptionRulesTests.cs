@@ -33,6 +33,11 @@ public class OptionRulesTests
 		nameInput.value = "A";
 		nameInput.Submit();
 		Assert.Equal(G.UserInfo.username, nameInput.value);
+		// The refusal is told in words.
+		Transform modal = null;
+		Assert.True(Wait(() => (modal = GameObject.Find("Grp_modal")?.transform) != null && modal.gameObject.activeInHierarchy, 5));
+		Assert.EndsWith("その文字は使用できません", modal.Find("Lbl_text").GetComponent<UILabel>().text);
+		Assert.Equal("もどる", modal.Find("Grp_buttons1/Btn_0/Lbl_caption").GetComponent<UILabel>().text);
 
 		UIInput commentInput = profile.transform.Find("Inp_comment").GetComponent<UIInput>();
 		commentInput.value = "abcdefghij\nklmnopqrst\nuvw";

@@ -1,8 +1,9 @@
 // Job 19 on its screens: the home header's menu button adds the option task, whose top menu opens;
 // its sound button opens the sound panel, whose music slider sets the volume and whose close saves it;
-// its profile button opens the profile panel, where a blank name is put back and a new one goes to
-// the server and into the header; closing all lets the header release the option task. Its inquiry
-// button opens the contact page with the player's details, and closing the page returns to the menu.
+// its profile button opens the profile panel with its stone captions, where a blank name is put back
+// and a new one goes to the server and into the header; closing all lets the header release the option task. Its inquiry
+// button opens the contact page with the player's details, closing the page returns to the menu, and
+// its notices button loads the notices page from the portal.
 using System.Collections.Generic;
 using LANRIVEX.Task;
 using UnityEngine;
@@ -75,6 +76,9 @@ public class OptionScreenTests : System.IDisposable
 		Tap(top, "Btn_profile");
 		OptionProfileComponent profile = Object.FindObjectOfType<OptionProfileComponent>();
 		Assert.True(Wait(() => profile.profile != null && profile.transform.Find("Collision").gameObject.activeSelf, 5));
+		Assert.Equal("クリスタル", profile.transform.Find("Lbl_totalStoneCaption").GetComponent<UILabel>().text);
+		Assert.Equal("購入したクリスタル", profile.transform.Find("Lbl_chargedStoneCaption").GetComponent<UILabel>().text);
+		Assert.Equal("無償付与クリスタル", profile.transform.Find("Lbl_freeStoneCaption").GetComponent<UILabel>().text);
 		var name = profile.transform.Find("Inp_name").GetComponent<UIInput>();
 		Assert.Equal(G.UserInfo.username, name.label.text);
 
@@ -103,29 +107,7 @@ public class OptionScreenTests : System.IDisposable
 	}
 
 	[Fact]
-	public void TheProfileShowsItsCaptionsAndAOneLetterNameIsRefusedInWords()
-	{
-		Transform top = OpenOptions();
-		Tap(top, "Btn_profile");
-		OptionProfileComponent profile = Object.FindObjectOfType<OptionProfileComponent>();
-		Assert.True(Wait(() => profile.profile != null && profile.transform.Find("Collision").gameObject.activeSelf, 5));
-		Assert.Equal("クリスタル", profile.transform.Find("Lbl_totalStoneCaption").GetComponent<UILabel>().text);
-		Assert.Equal("購入したクリスタル", profile.transform.Find("Lbl_chargedStoneCaption").GetComponent<UILabel>().text);
-		Assert.Equal("無償付与クリスタル", profile.transform.Find("Lbl_freeStoneCaption").GetComponent<UILabel>().text);
-
-		var name = profile.transform.Find("Inp_name").GetComponent<UIInput>();
-		name.value = "H";
-		name.Submit();
-		Transform modal = null;
-		Assert.True(Wait(() => (modal = GameObject.Find("Grp_modal")?.transform) != null && modal.gameObject.activeInHierarchy, 5));
-		Assert.EndsWith("その文字は使用できません", modal.Find("Lbl_text").GetComponent<UILabel>().text);
-		Assert.Equal("もどる", modal.Find("Grp_buttons1/Btn_0/Lbl_caption").GetComponent<UILabel>().text);
-		Assert.Equal(G.UserInfo.username, name.value);
-		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
-	}
-
-	[Fact]
-	public void TheInquiryButtonOpensTheContactPageWithThePlayersDetailsAndClosingItReturnsToTheMenu()
+	public void TheInquiryButtonOpensTheContactPageAndClosingItReturnsToTheMenuWhoseNoticesButtonLoadsTheNoticesPage()
 	{
 		Transform top = OpenOptions();
 		Tap(top, "Btn_inquiry");
@@ -139,7 +121,17 @@ public class OptionScreenTests : System.IDisposable
 		Assert.Equal(OptionTopComponent.eCurrentMenuState.Inquiry, top.GetComponent<OptionTopComponent>().currentMenuState);
 
 		dialog.Find("Btn_ok").SendMessage("OnClick");
-		Assert.True(Wait(() => top.GetComponent<OptionTopComponent>().currentMenuState == OptionTopComponent.eCurrentMenuState.Top, 5));
+		Assert.True(Wait(() => top.GetComponent<OptionTopComponent>().currentMenuState == OptionTopComponent.eCurrentMenuState.Top && !top.GetComponent<OptionTopComponent>().isAnimated, 5));
+
+		// The notices button loads the notices page from the portal.
+		int served = s_server.Answered("news");
+		Tap(top, "Btn_information");
+		Assert.True(Wait(() => GameObject.Find("Grp_webview") != null, 5));
+		page = GameObject.Find("Grp_webview").transform.Find("Wgt_page").GetComponent<WebViewController>();
+		Assert.True(Engine.RunUntil(() => page.IsLoading, 30));
+		Assert.True(Wait(() => !page.IsLoading), "the page did not load");
+		Assert.Equal(G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath["information"], page.GetComponent<UniWebView>().url);
+		Assert.Equal(served + 1, s_server.Answered("news"));
 		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 	}
 }
