@@ -25,6 +25,6 @@ public static class ItemExtensions
 	[Obsolete("アイコン名からはIDを使う")]
 	public static string GetItemTexturePath(string type, string number, string color)
 	{
-		return "ItemIcons/" + type + "/it_" + type + "_" + number + "_" + color;
+		return "ItemIcons/" + type + "/ic_" + type + "_" + number + "_" + color;
 	}
 }

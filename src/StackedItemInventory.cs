@@ -116,5 +116,10 @@ public class StackedItemInventory
 		{
 			G.UserInfo.UpdateGoldForStackedItemInventory(count);
 		}
+		else if (masterStackedItemId == Constants.STACKED_ITEM_MASTER_ID_FREE_STONE)
+		{
+			var stone = G.UserInfo.stone;
+			G.UserInfo.UpdateStoneInfoForStackedItemInventory(new UserInfo.StoneInfo((int)count, stone.app_store_stone, stone.google_play_stone));
+		}
 	}
 }

@@ -17,7 +17,7 @@ using static TestGame;
 /// </summary>
 public abstract class CharacterMenuScreenTests : System.IDisposable
 {
-	// The item icons' textures are art the stand-ins don't ship (their loads log an error); an exception is a fault.
+	// The item icons' textures are art the stand-ins don't ship (they load blank); an exception is a fault.
 	protected readonly ExceptionLog m_exceptions = new ExceptionLog();
 
 	public virtual void Dispose()
@@ -88,6 +88,8 @@ public class ItemScreenTests : CharacterMenuScreenTests
 		// A level-1 base of rarity 1 costs 10 gold a material (itemexpdata); the gold held is enough.
 		Assert.Equal("20", Label(detail, "Btn_enhance/Lbl_price"));
 		Assert.True(detail.Find("Btn_enhance").GetComponent<UIButton>().isEnabled);
+		// The first material's slot shows its icon, taken from the loaded item_icons bundle.
+		Assert.NotNull(detail.Find("Grp_materials/Btn_0").GetComponentInChildren<ItemIconComponent>().GetComponent<UITexture>().mainTexture);
 
 		uint price = uint.Parse(Label(detail, "Btn_enhance/Lbl_price"));
 		// The level the exp of the materials reaches, as the client counts it (the server counts alike).

@@ -70,11 +70,12 @@ public class LobbyScreenTests : System.IDisposable
 	public void TheMessageButtonListsTheServersGiftsAndARowsAcceptReceivesIt()
 	{
 		string me = SignInToHome();
-		// Gold in the player's gift box; the next login's home lists the box and shows its button.
-		s_server.SendGift(me, (int)LANRIVEX.Api.Message.MessageItemType.Gold, 0, 300, "Welcome", System.TimeSpan.FromDays(7));
+		// Free stones in the player's gift box; the next login's home lists the box and shows its button.
+		s_server.SendGift(me, (int)LANRIVEX.Api.Message.MessageItemType.FreeCp, 0, 30, "Welcome", System.TimeSpan.FromDays(7));
 		int lists = s_server.Answered("inventory/messages");
 		SignInAgain(TaskType.QuestTask);
-		uint before = G.UserInfo.gold;
+		UILabel stones = Object.FindObjectOfType<HeaderViewComponent>().stoneLabel;
+		int before = int.Parse(stones.text);
 		LobbyScreenComponent lobby = null;
 		Assert.True(Wait(() => s_server.Answered("inventory/messages") > lists && (lobby = Object.FindObjectOfType<LobbyScreenComponent>()) != null
 			&& lobby.IsOpened && lobby.transform.Find("Btn_message").gameObject.activeSelf), string.Join("\n", m_exceptions));
@@ -84,17 +85,17 @@ public class LobbyScreenTests : System.IDisposable
 		Assert.True(Wait(() => list.IsOpend && Rows(list).Count == 1), string.Join("\n", m_exceptions));
 		Transform row = Rows(list)[0];
 		Assert.Equal("Welcome", Text(row, "Lbl_info"));
-		Assert.Equal("ゴールド", Text(row, "Lbl_name"));
+		Assert.Equal("ストーン", Text(row, "Lbl_name"));
 		Assert.Equal("1", Text(list, "Lbl_count"));
 		Assert.Equal("1", Text(list, "Lbl_all"));
 
-		// The received gift is named in the result dialog; its OK fetches the list again, now empty.
+		// The received stones reach the header and are named in the result dialog; its OK fetches the list again, now empty.
 		row.Find("Btn_accept").gameObject.SendMessage("OnClick");
-		Assert.True(Wait(() => G.UserInfo.gold == before + 300), string.Join("\n", m_exceptions));
+		Assert.True(Wait(() => stones.text == (before + 30).ToString()), stones.text + string.Join("\n", m_exceptions));
 		GameObject dialog = GameObject.Find("Grp_modal");
 		Assert.True(Wait(() => dialog.activeSelf));
 		Assert.Contains(LANRIVEX.Tables.String.ConvertString(393517u), Text(dialog.transform, "Lbl_text"));
-		Assert.Contains("ゴールド×300", Text(dialog.transform, "Lbl_text"));
+		Assert.Contains("ストーン×30", Text(dialog.transform, "Lbl_text"));
 		dialog.transform.Find("Grp_buttons1/Btn_0").gameObject.SendMessage("OnClick");
 		Assert.True(Wait(() => Rows(list).Count == 0 && Text(list, "Lbl_count") == "0"), string.Join("\n", m_exceptions));
 		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
