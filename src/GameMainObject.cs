@@ -121,8 +121,13 @@ public class GameMainObject : MonoBehaviour
 	/// <summary>チュートリアル共有データのロード</summary>
 	public IEnumerator LoadTutoralCommon()
 	{
-		// A new account goes from the title straight to the tutorial battle, before StartupBundleTask's
-		// LoadCommon: the battle reads the same master data (items, skills, strings).
+		// A new account goes from the title straight to the tutorial battle, never through StartupBundleTask:
+		// this loads what its DownloadProgress loads for a saved account (the startup bundle list, which
+		// the gacha reads, its bundles not yet cached, then the same master data: items, skills, strings).
+		yield return G.dataloadManager.LoadStartupBundleList();
+		var bundles = new System.Collections.Generic.List<string>();
+		yield return G.GetAssetBundleManager().ListupDownloadNecessaryAssetBundles(G.dataloadManager.StartupBundleNames, bundles);
+		foreach (string bundle in bundles) yield return G.GetAssetBundleManager().DownloadAssetBundle(bundle);
 		yield return LoadCommon(() => { });
 	}
 

@@ -2,7 +2,8 @@
 // device) leads by itself to the tutorial battle (stage 1), whose guided phases play the story, show
 // their messages and point at the target and the cards through its three turns, then to the boss's
 // stage, its guided turns and finishing combo, the battle's result and the tutorial's flag, and through
-// the character creation to the home, where the tutorial's quest step begins.
+// the character creation to the home, where the tutorial's quest steps (TutorialScreenTests) lead to the
+// training and back to the home, whose footer's gacha then opens in the same session.
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX;
@@ -56,7 +57,7 @@ public class TutorialBattleTests
 	}
 
 	[Fact]
-	public void ANewAccountIsGuidedFromTheTitleThroughTheTutorialBattlesToTheHome()
+	public void ANewAccountIsGuidedFromTheTitleThroughTheTutorialToTheHomesGacha()
 	{
 		int saved = LANRIVEX.Utils.TerminalStorageParamator.Load("tutorial", 0);
 		var errors = new List<string>();
@@ -171,6 +172,13 @@ public class TutorialBattleTests
 			Assert.True(Wait(() => errors.Count > 0 || G.taskScheduler.GetTask(TaskType.QuestTask) is TutorialQuestTask && (first = Object.FindObjectOfType<TutorialMessageComponent>()) != null, 30), string.Join("\n", errors.Take(2)));
 			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
 			Assert.True(Wait(() => first.transform.Find("Grp_bottom/Grp_message/Lbl_text").GetComponent<UILabel>().text == "ここからクエストに出発できるのだ"));
+
+			// The quest steps and the training, then the footer's gacha: the top opens on the startup bundles the tutorial's load read.
+			TutorialScreenTests.QuestToCharacterAndAutoEquipSteps(errors);
+			TutorialScreenTests.QuestToTrainingStep(errors);
+			GameObject.Find("Grp_footer").transform.Find("Btn_gacha").SendMessage("OnClick");
+			Assert.True(Wait(() => errors.Count > 0 || GameObject.Find("Grp_banner") != null && GameObject.Find("Grp_banner").activeInHierarchy, 30), string.Join("\n", errors.Take(2)));
+			Assert.True(errors.Count == 0, string.Join("\n", errors.Take(2)));
 		}
 		finally
 		{

@@ -1,5 +1,5 @@
-// Job 5, the tutorial's quest steps on their screens. A player signed in between the steps (past the battle tutorial,
-// the quest tutorial flags not visited) opens the tutorial quest task, whose quest-to-character step
+// Job 5, the tutorial's quest steps on their screens, which a new account's run (TutorialBattleTests) follows
+// after the tutorial battles: the tutorial quest task's quest-to-character step
 // shows its messages, waits for taps and the clip's button, then marks its flag visited and opens the
 // character menu, whose auto-equip step opens the recommend-equip dialog, has the recommended equipment
 // put on through the server and marks its flag visited on the way back to the quests. Once the
@@ -43,12 +43,11 @@ public class TutorialScreenTests : System.IDisposable
 		SignInToHome("Player", unvisited);
 	}
 
-	[Fact]
-	public void ANewPlayersLobbyShowsTheQuestToCharacterStepAndTheCharacterMenusAutoEquipStep()
+	/// <summary>The home's quest-to-character step, then the character menu's auto-equip step, back to the quests.</summary>
+	public static void QuestToCharacterAndAutoEquipSteps(List<string> errors)
 	{
-		SignInBetweenSteps(G.eTUTORIALFLAG.QUEST_TO_CHARACTER, G.eTUTORIALFLAG.AUTO_EQUIP, G.eTUTORIALFLAG.QUEST_TO_TRAINING);
 		TutorialMessageComponent message = null;
-		Assert.True(Wait(() => (message = Object.FindObjectOfType<TutorialMessageComponent>()) != null), string.Join("\n", m_exceptions));
+		Assert.True(Wait(() => (message = Object.FindObjectOfType<TutorialMessageComponent>()) != null), string.Join("\n", errors));
 		Assert.IsType<TutorialQuestTask>(G.taskScheduler.GetTask(TaskType.QuestTask));
 
 		// The first message, at the bottom anchor with its triangle; a tap anywhere shows the second.
@@ -63,21 +62,21 @@ public class TutorialScreenTests : System.IDisposable
 		// The next tap fades the black in; then the clip opens and the third message, without triangle, waits on it.
 		tapAll.SendMessage("OnClick");
 		TutorialClipComponent clip = null;
-		Assert.True(Wait(() => (clip = Object.FindObjectOfType<TutorialClipComponent>()) != null), string.Join("\n", m_exceptions));
-		Assert.True(Wait(() => box.Find("Lbl_text").GetComponent<UILabel>().text == "キャラクターボタンをタップするのだ"), string.Join("\n", m_exceptions));
+		Assert.True(Wait(() => (clip = Object.FindObjectOfType<TutorialClipComponent>()) != null), string.Join("\n", errors));
+		Assert.True(Wait(() => box.Find("Lbl_text").GetComponent<UILabel>().text == "キャラクターボタンをタップするのだ"), string.Join("\n", errors));
 		Assert.False(box.Find("Spr_triangle").gameObject.activeSelf);
 		Assert.False(G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER));
 
 		// The clip's button closes the step: the flag is visited, the panels go and the character menu opens.
 		clip.transform.Find("Btn_clip").gameObject.SendMessage("OnClick");
-		Assert.True(Wait(() => G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER)), string.Join("\n", m_exceptions));
+		Assert.True(Wait(() => G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER)), string.Join("\n", errors));
 		Assert.False(G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.AUTO_EQUIP));
-		Assert.True(Wait(() => G.taskScheduler.GetTask(TaskType.CharacterMenuTask) is TutorialCharacterMenuTask), string.Join("\n", m_exceptions));
+		Assert.True(Wait(() => G.taskScheduler.GetTask(TaskType.CharacterMenuTask) is TutorialCharacterMenuTask), string.Join("\n", errors));
 		Engine.RunFrames(10);
 		Assert.True(message == null);
 
 		// The auto-equip step over the character menu: its first clip opens the recommend-equip dialog.
-		Assert.True(Wait(() => Object.FindObjectOfType<CharacterMenuTaskComponent>() != null && (message = Object.FindObjectOfType<TutorialMessageComponent>()) != null), string.Join("\n", m_exceptions));
+		Assert.True(Wait(() => Object.FindObjectOfType<CharacterMenuTaskComponent>() != null && (message = Object.FindObjectOfType<TutorialMessageComponent>()) != null), string.Join("\n", errors));
 		UILabel text = message.transform.Find("Grp_top/Grp_message/Lbl_text").GetComponent<UILabel>();
 		TutorialClipComponent[] clips = new TutorialClipComponent[4];
 		int equips = TestServer.Instance.Answered("character/equip");
@@ -88,13 +87,13 @@ public class TutorialScreenTests : System.IDisposable
 			if (i == 2)
 			{
 				// The second clip, over the dialog's OK, has the equipment changed on the server; a tap changes the message.
-				Assert.True(Wait(() => text.text == "いちばん強い装備をそろえたのだ"), text.text + string.Join("\n", m_exceptions));
+				Assert.True(Wait(() => text.text == "いちばん強い装備をそろえたのだ"), text.text + string.Join("\n", errors));
 				Assert.Equal(equips + 1, TestServer.Instance.Answered("character/equip"));
 				Assert.True(Wait(() => !dialog.activeSelf));
 				Engine.RunFrames(30);
 				Object.FindObjectOfType<TutorialTapAllComponent>().transform.Find("Btn_tapAll").gameObject.SendMessage("OnClick");
 			}
-			Assert.True(Wait(() => (clips[i] = Object.FindObjectOfType<TutorialClipComponent>()) != null && (i == 0 || clips[i] != clips[i - 1]) && text.text == steps[i]), steps[i] + ": " + text.text + string.Join("\n", m_exceptions));
+			Assert.True(Wait(() => (clips[i] = Object.FindObjectOfType<TutorialClipComponent>()) != null && (i == 0 || clips[i] != clips[i - 1]) && text.text == steps[i]), steps[i] + ": " + text.text + string.Join("\n", errors));
 			Engine.RunFrames(30);
 			Assert.False(G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.AUTO_EQUIP));
 			clips[i].transform.Find("Btn_clip").gameObject.SendMessage("OnClick");
@@ -106,8 +105,8 @@ public class TutorialScreenTests : System.IDisposable
 		}
 		// The last clip marks the step visited and goes back to the quest screen.
 		Assert.True(G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.AUTO_EQUIP));
-		Assert.True(Wait(() => G.taskScheduler.GetTask(TaskType.QuestTask) != null), string.Join("\n", m_exceptions));
-		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
+		Assert.True(Wait(() => G.taskScheduler.GetTask(TaskType.QuestTask) != null), string.Join("\n", errors));
+		Assert.True(errors.Count == 0, string.Join("\n----\n", errors));
 	}
 
 	[Fact]
@@ -135,15 +134,14 @@ public class TutorialScreenTests : System.IDisposable
 		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
 	}
 
-	[Fact]
-	public void AfterTheAutoEquipStepTheLobbyLeadsThroughTheQuestScreensToTheTrainingStage()
+	/// <summary>The lobby's first-win story and quest-to-training step, the training stage and back to the lobby.</summary>
+	public static void QuestToTrainingStep(List<string> errors)
 	{
-		SignInBetweenSteps(G.eTUTORIALFLAG.QUEST_TO_TRAINING);
 		// The first win's story plays first; its skip button ends it.
-		Assert.True(Wait(() => Object.FindObjectOfType<ScenarioMessageComponent>()?.transform.Find("Lbl_message").GetComponent<UILabel>().text.Length > 0, 10), string.Join("\n", m_exceptions));
+		Assert.True(Wait(() => Object.FindObjectOfType<ScenarioMessageComponent>()?.transform.Find("Lbl_message").GetComponent<UILabel>().text.Length > 0, 10), string.Join("\n", errors));
 		Object.FindObjectOfType<ScenarioComponent>().transform.Find("Grp_message/Btn_skip").gameObject.SendMessage("OnClick");
 		TutorialMessageComponent message = null;
-		Assert.True(Wait(() => (message = Object.FindObjectOfType<TutorialMessageComponent>()) != null), string.Join("\n", m_exceptions));
+		Assert.True(Wait(() => (message = Object.FindObjectOfType<TutorialMessageComponent>()) != null), string.Join("\n", errors));
 		UILabel text = message.transform.Find("Grp_bottom/Grp_message/Lbl_text").GetComponent<UILabel>();
 		Assert.Equal("つぎはクエストに出てキャラクターを鍛えるのだ", text.text);
 		// The lobby reads the characters' equipment.
@@ -158,26 +156,26 @@ public class TutorialScreenTests : System.IDisposable
 		for (int i = 0; i < steps.Length; i++)
 		{
 			TutorialClipComponent before = clip;
-			Assert.True(Wait(() => (clip = Object.FindObjectOfType<TutorialClipComponent>()) != null && clip != before && text.text == steps[i]), steps[i] + ": " + text.text + string.Join("\n", m_exceptions));
+			Assert.True(Wait(() => (clip = Object.FindObjectOfType<TutorialClipComponent>()) != null && clip != before && text.text == steps[i]), steps[i] + ": " + text.text + string.Join("\n", errors));
 			Assert.False(G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING));
 			Engine.RunFrames(30);
 			clip.transform.Find("Btn_clip").gameObject.SendMessage("OnClick");
-			if (i < screens.Length) Assert.True(Wait(() => Object.FindObjectOfType(screens[i]) != null), screens[i].Name + string.Join("\n", m_exceptions));
+			if (i < screens.Length) Assert.True(Wait(() => Object.FindObjectOfType(screens[i]) != null), screens[i].Name + string.Join("\n", errors));
 		}
 		// The stage detail shows the tutorial's training stage.
 		Assert.Equal("はじめての修行", Object.FindObjectOfType<QuestStageDetailComponent>().transform.Find("Grp_stageBanner/Lbl_title").GetComponent<UILabel>().text);
 
 		// The last clip fades the step out: the flag is visited as the quest task starts the stage,
 		// whose battle/start_training answers the training room: the boss stage takes the lobby's place.
-		Assert.True(Wait(() => G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING)), string.Join("\n", m_exceptions));
-		Assert.True(Wait(() => G.g_stageTask is BossTask && G.g_stageTask.m_stageid == 65284, 30), G.g_stageTask + string.Join("\n", m_exceptions));
+		Assert.True(Wait(() => G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING)), string.Join("\n", errors));
+		Assert.True(Wait(() => G.g_stageTask is BossTask && G.g_stageTask.m_stageid == 65284, 30), G.g_stageTask + string.Join("\n", errors));
 		// The training plays as a raid on its own: the tip of its command input (ot255_0_04), then the
 		// first character's card each turn, until the boss falls.
 		var boss = (BossTask)G.g_stageTask;
 		UILabel tip = null;
 		for (int turn = 1; !boss.m_IsPushGameEndReceive; turn++)
 		{
-			Assert.True(Wait(() => m_exceptions.Count > 0 || boss.m_IsPushGameEndReceive || (boss.m_CurrentTurnInfo.m_CurrentTurn == turn && boss.m_stageState == eSTAGESTATE.PLAYING && boss.m_CurrentTurnInfo.m_NowPhase == ePHASE.COMMAND_INPUT), 60), boss.m_stageState + " " + boss.m_CurrentTurnInfo.m_NowPhase + string.Join("\n", m_exceptions));
+			Assert.True(Wait(() => errors.Count > 0 || boss.m_IsPushGameEndReceive || (boss.m_CurrentTurnInfo.m_CurrentTurn == turn && boss.m_stageState == eSTAGESTATE.PLAYING && boss.m_CurrentTurnInfo.m_NowPhase == ePHASE.COMMAND_INPUT), 60), boss.m_stageState + " " + boss.m_CurrentTurnInfo.m_NowPhase + string.Join("\n", errors));
 			if (boss.m_IsPushGameEndReceive) break;
 			tip = tip ?? GameObject.Find("pre_Pnl_Tips(Clone)").transform.Find("Grp_bottom/Grp_tips/Lbl_text").GetComponent<UILabel>();
 			Assert.Equal("カードをタップしてスキルを選ぶのだ", tip.text);
@@ -191,7 +189,7 @@ public class TutorialScreenTests : System.IDisposable
 		// The win's next step is the training's guide (stagedata's victory_featureguide_id): paged to its
 		// end and closed, the result follows, and its OK goes back to the lobby, the tutorial done.
 		FeatureGuideComponent guide = null;
-		Assert.True(Wait(() => m_exceptions.Count > 0 || (guide = Object.FindObjectOfType<FeatureGuideComponent>()) != null, 60), boss.m_stageState + " " + boss.m_directionState + string.Join("\n", m_exceptions));
+		Assert.True(Wait(() => errors.Count > 0 || (guide = Object.FindObjectOfType<FeatureGuideComponent>()) != null, 60), boss.m_stageState + " " + boss.m_directionState + string.Join("\n", errors));
 		Assert.Equal(eSTAGERESULT.WIN, boss.m_stageResult);
 		Assert.Equal(eSTAGESTATE.WAITING_FOR_FEATUREGUIDE, boss.m_stageState);
 		UIButton next = guide.transform.Find("Btn_next").GetComponent<UIButton>(), close = guide.transform.Find("Btn_close").GetComponent<UIButton>();
@@ -200,8 +198,8 @@ public class TutorialScreenTests : System.IDisposable
 		close.gameObject.SendMessage("OnClick");
 		Assert.True(Wait(() => !G.taskScheduler.IsTask(TaskType.FeatureGuideTask) && boss.m_stageState != eSTAGESTATE.WAITING_FOR_FEATUREGUIDE), boss.m_stageState.ToString());
 		ArenaUnreadTests.TapRewardOk();
-		Assert.True(Wait(() => m_exceptions.Count > 0 || G.taskScheduler.GetTask(TaskType.QuestTask) != null, 60), boss.m_stageState + string.Join("\n", m_exceptions));
+		Assert.True(Wait(() => errors.Count > 0 || G.taskScheduler.GetTask(TaskType.QuestTask) != null, 60), boss.m_stageState + string.Join("\n", errors));
 		Assert.IsType<QuestTask>(G.taskScheduler.GetTask(TaskType.QuestTask));
-		Assert.True(m_exceptions.Count == 0, string.Join("\n----\n", m_exceptions));
+		Assert.True(errors.Count == 0, string.Join("\n----\n", errors));
 	}
 }
