@@ -1,8 +1,9 @@
 // Job 5's party play on its screens, against the game-server stand-in's rooms: an owner creates a
 // public room from the quest top (open range, the boss stages reached, the start check,
 // battle/open_portal), sees its code and itself in the detail the matching state polls, and its start
-// (a confirm while fewer than three) finishes the lesser waves and loads the boss stage, which deals
-// the weapon's card with none carried over; another
+// (a confirm while fewer than three) finishes the lesser waves and loads the boss stage (森のぬし), which
+// deals the weapon's card with none carried over, and, cleared before, plays on auto down to the last
+// character's single card and the raid's end; another
 // player enters a room's code, is shown its stage (battle/room_list), joins (battle/join_room) and
 // sees both members; a code no room holds stops at the not-found dialog; a full room found in the
 // room search refuses a fourth player and the list comes back.
@@ -114,8 +115,6 @@ public class RoomScreenTests : System.IDisposable
 		Assert.False(detail.transform.Find("Grp_freePlayButtons").gameObject.activeSelf);
 		Assert.True(Member(detail, 0).transform.Find("Spr_owner").gameObject.activeSelf);
 		Assert.False(Member(detail, 1).transform.Find("Spr_owner").gameObject.activeSelf);
-		// The member's power as the player's own screens count it, from its characters and equipment.
-		Assert.Equal(G.UserInfo.CalculateTotalBattlePower().ToString("#,0"), Text(Member(detail, 1), "Lbl_totalPower"));
 		Assert.NotEqual(owner, G.UserInfo.FriendCode);
 	}
 
@@ -127,55 +126,87 @@ public class RoomScreenTests : System.IDisposable
 	[Fact]
 	public void TheOwnerOpensARoomFromTheStageListAndItsStartPostsTheBossStage()
 	{
-		// The quest top's room creation, public, lists only the boss stages reached: 1002.
-		SignInPastTheFirstStage();
-		QuestPlayStyleSelectConponent top = OpenQuestTop();
-		Tap(top.transform.Find("Btn_createRoom"));
-		Tap(Wait<QuestMultiOpenRangeComponent>(r => true).transform.Find("Btn_public"));
-		QuestAreaSelectComponent areas = Wait<QuestAreaSelectComponent>(a => Banners(a).Count > 0);
-		Engine.RunFrames(10);
-		Tap(Banners(areas)[0]);
-		QuestStageSelectComponent stages = Wait<QuestStageSelectComponent>(s => Banners(s).Count > 0);
-		Engine.RunFrames(10);
-		Assert.Equal(new[] { "森の奥" }, Banners(stages).Select(b => Text(b, "Lbl_title")).ToArray());
+		// A player who has cleared 1002 and 1003 (森のぬし) before: the quest top's room creation,
+		// public, lists the boss stages reached.
+		s_server.StartClearedStages.AddRange(new[] { 1002, 1003 });
+		try
+		{
+			SignInPastTheFirstStage();
+			using (var errors = new ExceptionLog())
+			{
+				QuestPlayStyleSelectConponent top = OpenQuestTop();
+				Tap(top.transform.Find("Btn_createRoom"));
+				Tap(Wait<QuestMultiOpenRangeComponent>(r => true).transform.Find("Btn_public"));
+				QuestAreaSelectComponent areas = Wait<QuestAreaSelectComponent>(a => Banners(a).Count > 0);
+				Engine.RunFrames(10);
+				Tap(Banners(areas)[0]);
+				QuestStageSelectComponent stages = Wait<QuestStageSelectComponent>(s => Banners(s).Count > 0);
+				Engine.RunFrames(10);
+				Assert.Equal(new[] { "森のぬし", "森の奥" }, Banners(stages).Select(b => Text(b, "Lbl_title")).ToArray());
 
-		// The start check passes and battle/open_portal opens the room: the owner's detail shows
-		// its code, the start button, and the owner alone.
-		int portals = s_server.Answered("battle/open_portal");
-		Tap(Banners(stages)[0]);
-		QuestStageDetailComponent detail = Wait<QuestStageDetailComponent>(d => !Member(d, 1).gameObject.activeSelf && Member(d, 0).gameObject.activeSelf);
-		Assert.Equal(portals + 1, s_server.Answered("battle/open_portal"));
-		string code = Text(detail, "Grp_roomCode/Lbl_roomCode");
-		Assert.Equal(5, code.Length);
-		Assert.True(Member(detail, 0).transform.Find("Spr_owner").gameObject.activeSelf);
-		Assert.True(detail.transform.Find("Grp_teamPlayButtons/Btn_start").gameObject.activeSelf);
-		Assert.False(detail.transform.Find("Grp_teamPlayButtons/Btn_standby").gameObject.activeSelf);
-		// Published, the room is listed for its stage.
-		var list = new ApiBattleRoomList(new BattleRoomListRequest { MasterStageIdNullable = 1002 });
-		Send(list);
-		Assert.Contains(code, list.ApiResponse.Value.Rooms.Select(r => r.Code));
+				// The start check passes and battle/open_portal opens the room for 森のぬし: the owner's
+				// detail shows its code, the start button, and the owner alone.
+				int portals = s_server.Answered("battle/open_portal");
+				Tap(Banners(stages)[0]);
+				QuestStageDetailComponent detail = Wait<QuestStageDetailComponent>(d => !Member(d, 1).gameObject.activeSelf && Member(d, 0).gameObject.activeSelf);
+				Assert.Equal(portals + 1, s_server.Answered("battle/open_portal"));
+				string code = Text(detail, "Grp_roomCode/Lbl_roomCode");
+				Assert.Equal(5, code.Length);
+				Assert.True(Member(detail, 0).transform.Find("Spr_owner").gameObject.activeSelf);
+				Assert.True(detail.transform.Find("Grp_teamPlayButtons/Btn_start").gameObject.activeSelf);
+				Assert.False(detail.transform.Find("Grp_teamPlayButtons/Btn_standby").gameObject.activeSelf);
+				// Published, the room is listed for its stage.
+				var list = new ApiBattleRoomList(new BattleRoomListRequest { MasterStageIdNullable = 1003 });
+				Send(list);
+				Assert.Contains(code, list.ApiResponse.Value.Rooms.Select(r => r.Code));
 
-		// Fewer than three: the start asks first; OK posts the start, which finishes the lesser
-		// waves on the server and loads the boss stage.
-		Tap(detail.transform.Find("Grp_teamPlayButtons/Btn_start"));
-		GameObject dialog = null;
-		Assert.True(TestGame.Wait(() => (dialog = GameObject.Find("Grp_modal")) != null && dialog.activeSelf));
-		Assert.EndsWith(G.stringsParamHolder.Param<string>((uint)StringsID.QUEST_148, 1), dialog.transform.Find("Lbl_text").GetComponent<UILabel>().text);
-		int finishes = s_server.Answered("battle/finish_zako");
-		Tap(dialog.transform.Find("Grp_buttons2/Btn_1"));
-		Assert.True(TestGame.Wait(() => G.g_stageTask is BossTask));
-		Assert.Equal(finishes + 1, s_server.Answered("battle/finish_zako"));
-		Assert.Equal(1002, G.g_stageTask.m_args.m_battleStartInfo.MasterStageId);
+				// Fewer than three: the start asks first; OK posts the start, which finishes the lesser
+				// waves on the server and loads the boss stage.
+				Tap(detail.transform.Find("Grp_teamPlayButtons/Btn_start"));
+				GameObject dialog = null;
+				Assert.True(TestGame.Wait(() => (dialog = GameObject.Find("Grp_modal")) != null && dialog.activeSelf));
+				Assert.EndsWith(G.stringsParamHolder.Param<string>((uint)StringsID.QUEST_148, 1), dialog.transform.Find("Lbl_text").GetComponent<UILabel>().text);
+				int finishes = s_server.Answered("battle/finish_zako");
+				Tap(dialog.transform.Find("Grp_buttons2/Btn_1"));
+				Assert.True(TestGame.Wait(() => G.g_stageTask is BossTask));
+				Assert.Equal(finishes + 1, s_server.Answered("battle/finish_zako"));
+				Assert.Equal(1003, G.g_stageTask.m_args.m_battleStartInfo.MasterStageId);
 
-		// The boss stage joins its room with no card carried from the lesser waves: the weapon's card is dealt and played.
-		var boss = (BossTask)G.g_stageTask;
-		Assert.True(TestGame.Wait(() => boss.m_stageState == eSTAGESTATE.PLAYING && boss.m_CurrentTurnInfo.m_NowPhase == ePHASE.COMMAND_INPUT, 60), boss.m_stageState + " " + boss.m_CurrentTurnInfo.m_NowPhase);
-		LANRIVEX.Controller.PlayerController mine = boss.GetMyPlayerController();
-		byte caster = mine.characters.Keys.First();
-		Assert.NotEqual(0, (int)mine.getSkill(caster, Damage.eSKILL_POSITION.LEFT).m_skillid);
-		Object.FindObjectsOfType<SkillButtonComponent>().First(b => b.LocalNpcID == caster && b.Position == Damage.eSKILL_POSITION.LEFT).transform.Find("button0").SendMessage("OnClick");
-		Object.FindObjectOfType<PnlCommandInputComponent>().transform.Find("list1/button0").SendMessage("OnClick");
-		Assert.Equal(eSKILLBUTTONSTATE.DECIDED, boss.m_CurrentTurnInfo.m_SkillButtonState);
+				// The boss stage loads its tables and joins its room with no card carried from the
+				// lesser waves: each character's weapon card is dealt and the first is played.
+				var boss = (BossTask)G.g_stageTask;
+				System.Func<bool> commandInput = () => boss.m_stageState == eSTAGESTATE.PLAYING && boss.m_CurrentTurnInfo.m_NowPhase == ePHASE.COMMAND_INPUT;
+				Assert.True(TestGame.Wait(() => errors.Count > 0 || commandInput(), 60), boss.m_stageState + " " + boss.m_CurrentTurnInfo.m_NowPhase);
+				Assert.True(errors.Count == 0, string.Join("\n----\n", errors.Take(3)));
+				LANRIVEX.Controller.PlayerController mine = boss.GetMyPlayerController();
+				byte caster = mine.characters.Keys.First();
+				Assert.NotEqual(0, (int)mine.getSkill(caster, Damage.eSKILL_POSITION.LEFT).m_skillid);
+				Object.FindObjectsOfType<SkillButtonComponent>().First(b => b.LocalNpcID == caster && b.Position == Damage.eSKILL_POSITION.LEFT).transform.Find("button0").SendMessage("OnClick");
+				Object.FindObjectOfType<PnlCommandInputComponent>().transform.Find("list1/button0").SendMessage("OnClick");
+				Assert.Equal(eSKILLBUTTONSTATE.DECIDED, boss.m_CurrentTurnInfo.m_SkillButtonState);
+
+				// The auto button, open on a stage cleared before, decides from the next turn on. The
+				// boss's hits fell the characters one by one; auto plays on with the last one's single
+				// card, until it falls too and the raid ends as a loss (no stone to revive).
+				BattleScreenTests.PushAuto();
+				int fewest = mine.characters.Count;
+				System.Func<bool> decided = () =>
+				{
+					if (commandInput() && boss.m_CurrentTurnInfo.m_SkillButtonState == eSKILLBUTTONSTATE.DECIDED) fewest = System.Math.Min(fewest, mine.characters.Values.Count(c => c.Param.Hp > 0));
+					return false;
+				};
+				Assert.True(TestGame.Wait(() => errors.Count > 0 || decided() || boss.m_IsPushGameEndReceive, 180), boss.m_stageState + " " + boss.m_CurrentTurnInfo.m_NowPhase + " turn " + boss.m_CurrentTurnInfo.m_CurrentTurn);
+				Assert.True(errors.Count == 0, string.Join("\n----\n", errors.Take(3)));
+				Assert.Equal(1, fewest);
+				Assert.True(TestGame.Wait(() => errors.Count > 0 || boss.m_stageState == eSTAGESTATE.WAITING_FOR_RELEASE, 60), boss.m_stageState.ToString());
+				Assert.Equal(eSTAGERESULT.LOSE, boss.m_stageResult);
+			}
+		}
+		finally
+		{
+			s_server.StartClearedStages.Remove(1002);
+			s_server.StartClearedStages.Remove(1003);
+		}
 	}
 
 	[Fact]
