@@ -22,7 +22,7 @@ public class RoomScreenTests : System.IDisposable
 		Engine.Reset();
 	}
 
-	static void Send(ApiBase api)
+	internal static void Send(ApiBase api)
 	{
 		bool done = false;
 		api.Initialize(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.ZAKO_BATTLE, data => done = true, (data, action) => done = true);

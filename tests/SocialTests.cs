@@ -1,10 +1,11 @@
 // Jobs 13, 14 and 15 from the home: a whisper from the home's chat to a friend picked in its player
-// select, and the company screens (the footer's fellow button): friends, the block list, guilds and
-// the guild's chat channel, against the game-server and chat stand-ins (job 18's gift inbox runs on
-// its screen in LobbyScreenTests).
+// select, and the company screens (the footer's fellow button): friends, the block list, the team
+// history, guilds and the guild's chat channel, against the game-server and chat stand-ins (job 18's
+// gift inbox runs on its screen in LobbyScreenTests).
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using LANRIVEX.Api;
 using LANRIVEX.Task;
 using UnityEngine;
 using Xunit;
@@ -42,7 +43,6 @@ public class SocialTests : IDisposable
 		s_server.RequestFriendship(ann, me);
 		// Ann is on a lobby channel of her own.
 		List<string> heard = s_server.ListenToChat(ann, 43);
-		m_exceptions.Clear();
 
 		// The home's chat: the whisper tab shows the player select button, whose picker lists the friends online.
 		Press(Chat, Tabs + "Btn_whisper");
@@ -67,15 +67,13 @@ public class SocialTests : IDisposable
 	// The feature ids of the fellowship screens (the footer's fellow button) and the other player's profile.
 	static readonly int[] s_companyFeatures = { 17, 16 };
 
-	/// <summary>The home, with the company screens unlocked on the server (what an earlier test left logs no more).</summary>
-	string SignInToCompanyHome(string name)
+	/// <summary>The home, with the company screens unlocked on the server.</summary>
+	static string SignInToCompanyHome(string name)
 	{
 		s_server.StartFeatures.AddRange(s_companyFeatures);
 		try
 		{
-			string me = SignInToHome(name);
-			m_exceptions.Clear();
-			return me;
+			return SignInToHome(name);
 		}
 		finally
 		{
@@ -219,6 +217,31 @@ public class SocialTests : IDisposable
 		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 	}
 
+	[Fact]
+	public void TheTeamHistoryTabListsAPlayerMetInARoom()
+	{
+		// Ann opens a party room for the boss stage; the player joins it by its id and code.
+		s_server.StartStages.Add(1002);
+		var portal = new ApiBattleOpenPortal(new BattleOpenPortalRequest { MasterStageId = 1002 });
+		try
+		{
+			SignInToHome("Ann");
+			RoomScreenTests.Send(portal);
+		}
+		finally
+		{
+			s_server.StartStages.Remove(1002);
+		}
+		SignInToCompanyHome("Teammate");
+		RoomScreenTests.Send(new ApiBattleJoinRoom(new BattleJoinRoomRequest { RoomId = portal.ApiResponse.Value.BattleStartInfo.RoomId, RoomCodeNullable = portal.ApiResponse.Value.BattleStartInfo.RoomCode }));
+
+		// The company screens' team history tab lists her.
+		OpenCompany();
+		Press(Company, "Grp_tab/Btn_teamHistory");
+		Assert.True(Wait(() => Names(Company, "Grp_teamHistory/pre_Grp_company_teamHistory(Clone)/Scroll_users/Grid_users").SequenceEqual(new[] { "Ann" })), string.Join("\n", m_exceptions));
+		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
+	}
+
 	const string Guild = "Grp_guild/pre_Grp_company_guild(Clone)/";
 
 	/// <summary>The joined top's guild banner opens the guild's info panel.</summary>
@@ -241,14 +264,28 @@ public class SocialTests : IDisposable
 		Assert.True(Wait(() => G.UserInfo.GuildID == 0 && Shown(Company, Guild + "Grp_notJoin")));
 	}
 
-	/// <summary>On the company screens' guild tab, not in a guild: the create button's panel makes one with the name typed in.</summary>
-	static int CreateGuildOnTheScreens(string name)
+	/// <summary>
+	/// On the company screens' guild tab, not in a guild: the create button's panel makes one with the
+	/// name typed in (after a name taken, when one is given, which the panel refuses).
+	/// </summary>
+	static int CreateGuildOnTheScreens(string name, string taken = null)
 	{
 		OpenCompany();
 		Press(Company, "Grp_tab/Btn_guild");
 		Press(Company, Guild + "Grp_notJoin/Btn_create");
 		const string make = "pre_Pnl_Guild_Make(Clone)";
 		Assert.True(Wait(() => Shown(make, "Input_name")));
+		if (taken != null)
+		{
+			// The panel's own dialog says so, alone: no error dialog before it.
+			GameObject.Find(make).transform.Find("Input_name").GetComponent<UIInput>().value = taken;
+			Press(make, "Btn_create");
+			Assert.True(Wait(() => Shown("Grp_modal", "Grp_buttons1/Btn_0") || Shown("Grp_systemModal", "Grp_buttons1/Btn_0")));
+			Assert.False(Shown("Grp_systemModal", "Grp_buttons1/Btn_0"), "an error dialog before the panel's own");
+			Assert.EndsWith(LANRIVEX.Tables.String.ConvertString(394228u), GameObject.Find("Grp_modal").transform.Find("Lbl_text").GetComponent<UILabel>().text);
+			Press("Grp_modal", "Grp_buttons1/Btn_0");
+			Assert.True(Wait(() => !Shown("Grp_modal", "Grp_buttons1/Btn_0")));
+		}
 		GameObject.Find(make).transform.Find("Input_name").GetComponent<UIInput>().value = name;
 		Press(make, "Btn_create");
 		Assert.True(Wait(() => Shown("Grp_modal", "Grp_buttons1/Btn_0")));
@@ -282,7 +319,7 @@ public class SocialTests : IDisposable
 	{
 		int knights = s_server.CreateGuild(s_server.AddPlayer("Carol"), "Knights of Carol");
 		SignInToCompanyHome("Guildsman");
-		CreateGuildOnTheScreens("Wanderers");
+		CreateGuildOnTheScreens("Wanderers", "Knights of Carol");
 		LeaveOnTheInfoPanel("Grp_master");
 
 		// The recommended list offers Carol's guild, which takes anyone: its request button joins it.

@@ -352,6 +352,7 @@ public partial class GameServer
 			{
 				throw new ApiError(ErrorCode("room_is_full"), "room is full");
 			}
+			MeetInRoom(room.Members, me);
 			room.Members.Add(me);
 		}
 		PlayerBattle(request).Room = room;

@@ -1,7 +1,8 @@
 // Stand-in for the game server's social endpoints: friendships (list, requests both ways, accept,
 // reject, cancel, purge, search), the block list, guilds (create, search, recommend, show, leave,
 // members, owner change, purge, status, membership requests and invitations), avatars for the
-// chat, and the gift inbox (inventory/messages, message/receive). State lives in memory for the
+// chat, the gift inbox (inventory/messages, message/receive) and the team history (the players met
+// in party rooms, so in their raids: team_history/list). State lives in memory for the
 // server's lifetime, one record per friend code; AddPlayer, RequestFriendship, CreateGuild and
 // SendGift let a test act as the other players.
 using System;
@@ -27,6 +28,8 @@ public partial class GameServer
 		public readonly List<string> Blocking = new List<string>();
 		public readonly HashSet<int> GuildRequests = new HashSet<int>();
 		public readonly List<Gift> Inbox = new List<Gift>();
+		/// <summary>The players met in party rooms (and so in their raids), the latest first.</summary>
+		public readonly List<string> TeamHistory = new List<string>();
 	}
 
 	class GuildRecord
@@ -104,6 +107,7 @@ public partial class GameServer
 		Handle("guild_membership_invitation/reject", request => { GuildOf((int)request.Long("guild_id")).Invited.Remove(Me(request).FriendCode); return Empty(); });
 		Handle("inventory/messages", InventoryMessages);
 		Handle("message/receive", ReceiveMessages);
+		Handle("team_history/list", request => new Dictionary<string, object> { { "users", Friends(Me(request).TeamHistory.Select(PlayerOf)) } });
 	}
 
 	/// <summary>The free stones each player that AddPlayer signs up starts with; tests may set it before.</summary>
@@ -328,6 +332,29 @@ public partial class GameServer
 			me.Blocking.Add(other.FriendCode);
 		}
 		return Empty();
+	}
+
+	/// <summary>
+	/// A player joining a party room meets its members, the raid's team: each goes first in the
+	/// other's team history, which keeps team_history.maximum players.
+	/// </summary>
+	void MeetInRoom(IEnumerable<string> members, string joiner)
+	{
+		foreach (string member in members.Where(code => code != joiner))
+		{
+			Meet(PlayerOf(member), joiner);
+			Meet(PlayerOf(joiner), member);
+		}
+	}
+
+	void Meet(Player player, string other)
+	{
+		player.TeamHistory.Remove(other);
+		player.TeamHistory.Insert(0, other);
+		if (player.TeamHistory.Count > int.Parse(Constant("team_history.maximum")))
+		{
+			player.TeamHistory.RemoveAt(player.TeamHistory.Count - 1);
+		}
 	}
 
 	object Avatars(Request request)
