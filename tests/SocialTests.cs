@@ -220,18 +220,18 @@ public class SocialTests : IDisposable
 	[Fact]
 	public void TheTeamHistoryTabListsAPlayerMetInARoom()
 	{
-		// Ann opens a party room for the boss stage; the player joins it by its id and code.
-		s_server.StartStages.Add(1002);
+		// Ann wins the first stage twice as the battle reports it, which raises her level and opens the
+		// boss stage; she opens a party room for it; the player joins it by its id and code.
+		SignInToHome("Ann");
+		for (int win = 0; win < 2; win++)
+		{
+			RoomScreenTests.Send(new ApiBattleStart(new BattleStartRequest { MasterStageId = 1001 }));
+			RoomScreenTests.Send(new ApiBattleResult(new BattleResultRequest { Win = true, TurnCount = 3, LesserCount = 2 }));
+		}
 		var portal = new ApiBattleOpenPortal(new BattleOpenPortalRequest { MasterStageId = 1002 });
-		try
-		{
-			SignInToHome("Ann");
-			RoomScreenTests.Send(portal);
-		}
-		finally
-		{
-			s_server.StartStages.Remove(1002);
-		}
+		RoomScreenTests.Send(portal);
+		int level = portal.ApiResponse.Value.BattleStartInfo.UserBattleInfo.Level;
+		Assert.True(level > 1);
 		SignInToCompanyHome("Teammate");
 		RoomScreenTests.Send(new ApiBattleJoinRoom(new BattleJoinRoomRequest { RoomId = portal.ApiResponse.Value.BattleStartInfo.RoomId, RoomCodeNullable = portal.ApiResponse.Value.BattleStartInfo.RoomCode }));
 
@@ -239,6 +239,10 @@ public class SocialTests : IDisposable
 		OpenCompany();
 		Press(Company, "Grp_tab/Btn_teamHistory");
 		Assert.True(Wait(() => Names(Company, "Grp_teamHistory/pre_Grp_company_teamHistory(Clone)/Scroll_users/Grid_users").SequenceEqual(new[] { "Ann" })), string.Join("\n", m_exceptions));
+		// Her row shows her level and her total power.
+		Art_GameObjectList row = GameObject.Find(Company).transform.Find("Grp_teamHistory/pre_Grp_company_teamHistory(Clone)/Scroll_users/Grid_users").GetComponentInChildren<FriendBannerComponent>().CurrentGameObjectList;
+		Assert.Equal(level.ToString(), row.FindByName("text0").GetComponent<UILabel>().text);
+		Assert.True(int.Parse(row.FindByName("text2").GetComponent<UILabel>().text) > 0);
 		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 	}
 

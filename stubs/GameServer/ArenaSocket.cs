@@ -110,8 +110,9 @@ public partial class GameServer
 			{
 				string member = team == 0 && i < queue.Members.Count ? queue.Members[i] : null;
 				Player player = PlayerOf(member ?? queue.Owner);
-				var seat = new BattleSeat { Lane = lanes[i], Npc = member == null, Player = player, Level = member == null ? 1 : player.Level };
-				seat.Belongings = m_belongings[m_users.Values.First(u => u.FriendCode == player.FriendCode).LoginCode];
+				string loginCode = m_users.Values.First(u => u.FriendCode == player.FriendCode).LoginCode;
+				var seat = new BattleSeat { Lane = lanes[i], Npc = member == null, Player = player, Level = member == null ? 1 : PlayerProgress(loginCode).Level };
+				seat.Belongings = m_belongings[loginCode];
 				foreach (OwnedCharacter owned in seat.Belongings.Characters)
 				{
 					var character = new BattleCharacter { LocalNpcId = (byte)(team * 200 + (seat.Lane - 1) * 3 + owned.ClassCode), Owned = owned, Attributes = CharacterAttributes(seat.Level, owned.ClassCode) };

@@ -315,7 +315,7 @@ public partial class GameServer
 			{ "name", p.Name },
 			{ "ready", room.Ready.Contains(p.FriendCode) },
 			{ "total_power", TotalPower(m_users.Values.First(u => u.FriendCode == p.FriendCode).LoginCode) },
-			{ "level", p.Level },
+			{ "level", PlayerProgress(m_users.Values.First(u => u.FriendCode == p.FriendCode).LoginCode).Level },
 			{ "leader", new Dictionary<string, object> { { "job_code", p.JobCode }, { "hair_code", p.HairCode }, { "face_code", p.FaceCode } } },
 		}).ToList();
 	}
@@ -856,7 +856,7 @@ public partial class GameServer
 			{ "name", player.Name },
 			{ "ready", ready },
 			{ "total_power", TotalPower(loginCode) },
-			{ "level", player.Level },
+			{ "level", PlayerProgress(loginCode).Level },
 			{ "arena_rate", rate },
 			{ "arena_rank", ArenaRank(rate) },
 			{ "leader", new Dictionary<string, object> { { "job_code", player.JobCode }, { "hair_code", player.HairCode }, { "face_code", player.FaceCode } } },

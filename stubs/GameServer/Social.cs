@@ -15,7 +15,6 @@ public partial class GameServer
 	{
 		public string FriendCode;
 		public string Name = "Player";
-		public int Level = 1;
 		public int HairCode = 1;
 		public int FaceCode = 1;
 		public int JobCode = 1;
@@ -223,13 +222,14 @@ public partial class GameServer
 	/// <summary>A player as the client's Friend reads it.</summary>
 	Dictionary<string, object> FriendMap(Player p, int? receivedAt)
 	{
+		string loginCode = m_users.Values.First(u => u.FriendCode == p.FriendCode).LoginCode;
 		return new Dictionary<string, object>
 		{
 			{ "name", p.Name },
 			{ "friend_code", p.FriendCode },
 			{ "login_code", string.Empty },
-			{ "total_power", 0 },
-			{ "level", p.Level },
+			{ "total_power", TotalPower(loginCode) },
+			{ "level", PlayerProgress(loginCode).Level },
 			{ "arena_rank", null },
 			{ "latest_logged_in_at", p.LatestLoggedInAt },
 			{ "leader", new Dictionary<string, object> { { "job_code", p.JobCode }, { "hair_code", p.HairCode }, { "face_code", p.FaceCode } } },
