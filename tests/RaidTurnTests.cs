@@ -22,6 +22,15 @@ public class RaidTurnTests
 {
 	static readonly GameServer s_server = TestServer.Instance;
 
+	/// <summary>A turn as the player plays it by hand, at its command input: the first character's left card, then the decision. False, so a wait goes on.</summary>
+	internal static bool PlayByHand(BossTask boss)
+	{
+		if (boss.m_stageState != eSTAGESTATE.PLAYING || boss.m_CurrentTurnInfo.m_NowPhase != ePHASE.COMMAND_INPUT || boss.m_CurrentTurnInfo.m_SkillButtonState != eSKILLBUTTONSTATE.NONE) return false;
+		Object.FindObjectsOfType<SkillButtonComponent>().First(b => b.LocalNpcID == boss.GetMyPlayerController().characters.Keys.First() && b.Position == Damage.eSKILL_POSITION.LEFT).transform.Find("button0").gameObject.SendMessage("OnClick");
+		Object.FindObjectOfType<PnlCommandInputComponent>().transform.Find("list1/button0").gameObject.SendMessage("OnClick");
+		return false;
+	}
+
 	[Fact]
 	public void ARaidRunsFromItsStageThroughItsTurnsToItsResult()
 	{
@@ -29,7 +38,6 @@ public class RaidTurnTests
 		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + "\n" + stack); };
 		// A player who has cleared stage 1002 before; its boss falls to a few turns of hits.
 		s_server.StartClearedStages.Add(1002);
-		s_server.RaidBossStartHp = 1000;
 		try
 		{
 			SignInToHome();
@@ -108,16 +116,16 @@ public class RaidTurnTests
 		{
 			Application.logMessageReceived -= log;
 			s_server.StartClearedStages.Remove(1002);
-			s_server.RaidBossStartHp = null;
 		}
 	}
 
 	[Fact]
 	public void ARaidWhosePartyFallsIsRevivedWithAStoneThenLostWhenNotRevived()
 	{
-		// A player holding one stone, stage 1002 open; the boss at its table's hp outlasts the party.
+		// A player holding one stone, stage 1002 open; the boss, at 100,000 hp, outlasts the party.
 		s_server.StartStages.Add(1002);
 		s_server.StartFreeStones = 1;
+		s_server.RaidBossStartHp = 100000;
 		try
 		{
 			string me = SignInToHome();
@@ -128,19 +136,11 @@ public class RaidTurnTests
 				PushAuto();
 				Assert.True(Wait(() => errors.Count > 0 || G.g_stageTask is BossTask, 90), zako.m_stageState.ToString());
 				var boss = (BossTask)G.g_stageTask;
-				// Each turn as the player plays it (a first raid has no auto): the first character's left
-				// card, then the decision.
-				System.Func<bool> play = () =>
-				{
-					if (boss.m_stageState != eSTAGESTATE.PLAYING || boss.m_CurrentTurnInfo.m_NowPhase != ePHASE.COMMAND_INPUT || boss.m_CurrentTurnInfo.m_SkillButtonState != eSKILLBUTTONSTATE.NONE) return false;
-					Object.FindObjectsOfType<SkillButtonComponent>().First(b => b.LocalNpcID == boss.GetMyPlayerController().characters.Keys.First() && b.Position == Damage.eSKILL_POSITION.LEFT).transform.Find("button0").gameObject.SendMessage("OnClick");
-					Object.FindObjectOfType<PnlCommandInputComponent>().transform.Find("list1/button0").gameObject.SendMessage("OnClick");
-					return false;
-				};
 
-				// The boss's hits fell the player's lane: the continue dialog shows the stone held; its yes
-				// pays it and the party comes back at full hp for the next turn.
-				Assert.True(Wait(() => errors.Count > 0 || play() || boss.m_stageState == eSTAGESTATE.WAITING_FOR_MY_REVIVAL, 180), boss.m_stageState + " turn " + boss.m_CurrentTurnInfo.m_CurrentTurn);
+				// Each turn played by hand (a first raid has no auto), the boss's hits fell the player's lane:
+				// the continue dialog shows the stone held; its yes pays it and the party comes back at full
+				// hp for the next turn.
+				Assert.True(Wait(() => errors.Count > 0 || PlayByHand(boss) || boss.m_stageState == eSTAGESTATE.WAITING_FOR_MY_REVIVAL, 180), boss.m_stageState + " turn " + boss.m_CurrentTurnInfo.m_CurrentTurn);
 				Assert.True(errors.Count == 0, string.Join("\n----\n", errors.Take(3)));
 				int fellAt = boss.m_CurrentTurnInfo.m_CurrentTurn;
 				Assert.True(boss.m_CurrentTurnInfo.m_CurrentDeadLanes[eLANETYPE.CENTER]);
@@ -153,7 +153,7 @@ public class RaidTurnTests
 				Assert.All(boss.GetMyPlayerController().characters.Values, c => Assert.Equal(c.Param.Attributes.max_hp, c.Param.Hp));
 
 				// Fallen again with no stone left, the lane is not revived: the raid ends as a loss with its result.
-				Assert.True(Wait(() => errors.Count > 0 || play() || boss.m_IsPushGameEndReceive, 180), boss.m_stageState + " turn " + boss.m_CurrentTurnInfo.m_CurrentTurn);
+				Assert.True(Wait(() => errors.Count > 0 || PlayByHand(boss) || boss.m_IsPushGameEndReceive, 180), boss.m_stageState + " turn " + boss.m_CurrentTurnInfo.m_CurrentTurn);
 				Assert.True(Wait(() => errors.Count > 0 || boss.m_stageState == eSTAGESTATE.WAITING_FOR_RELEASE, 60), boss.m_stageState + " " + boss.m_directionState);
 				Assert.True(errors.Count == 0, string.Join("\n----\n", errors.Take(3)));
 				Assert.Equal(eSTAGERESULT.LOSE, boss.m_stageResult);
@@ -165,6 +165,7 @@ public class RaidTurnTests
 		{
 			s_server.StartStages.Remove(1002);
 			s_server.StartFreeStones = 0;
+			s_server.RaidBossStartHp = null;
 		}
 	}
 }

@@ -2,8 +2,10 @@
 // public room from the quest top (open range, the boss stages reached, the start check,
 // battle/open_portal), sees its code and itself in the detail the matching state polls, and its start
 // (a confirm while fewer than three) finishes the lesser waves and loads the boss stage (森のぬし), which
-// deals the weapon's card with none carried over, and, cleared before, plays on auto down to the last
-// character's single card and the raid's end; another
+// deals the weapon's card with none carried over, and, played by hand a card a turn, fells the boss at
+// its table's hp before the boss fells the owner's lane; the win's room button makes a room again,
+// whose boss, outlasting the party, plays on auto down to the last character's single card and a
+// loss; another
 // player enters a room's code, is shown its stage (battle/room_list), joins (battle/join_room) and
 // sees both members; a code no room holds stops at the not-found dialog; a full room found in the
 // room search refuses a fourth player and the list comes back.
@@ -123,76 +125,103 @@ public class RoomScreenTests : System.IDisposable
 		return panel.transform.Find("Scroll_banners/Grid_banners").Cast<Transform>().Where(b => b.gameObject.activeSelf).ToList();
 	}
 
+	/// <summary>
+	/// The room creation from its button (the quest top's, or the room button after a room's raid),
+	/// public, lists the boss stages reached; 森のぬし's room opens and starts, and its boss stage plays
+	/// its first card by hand.
+	/// </summary>
+	static BossTask OpenAndStartARoom(Transform createRoom, ExceptionLog errors)
+	{
+		Tap(createRoom);
+		Tap(Wait<QuestMultiOpenRangeComponent>(r => true).transform.Find("Btn_public"));
+		QuestAreaSelectComponent areas = Wait<QuestAreaSelectComponent>(a => Banners(a).Count > 0);
+		Engine.RunFrames(10);
+		Tap(Banners(areas)[0]);
+		QuestStageSelectComponent stages = Wait<QuestStageSelectComponent>(s => Banners(s).Count > 0);
+		Engine.RunFrames(10);
+		Assert.Equal(new[] { "森のぬし", "森の奥" }, Banners(stages).Select(b => Text(b, "Lbl_title")).ToArray());
+
+		// The start check passes and battle/open_portal opens the room for 森のぬし: the owner's
+		// detail shows its code, the start button, and the owner alone.
+		int portals = s_server.Answered("battle/open_portal");
+		Tap(Banners(stages)[0]);
+		QuestStageDetailComponent detail = Wait<QuestStageDetailComponent>(d => !Member(d, 1).gameObject.activeSelf && Member(d, 0).gameObject.activeSelf);
+		Assert.Equal(portals + 1, s_server.Answered("battle/open_portal"));
+		string code = Text(detail, "Grp_roomCode/Lbl_roomCode");
+		Assert.Equal(5, code.Length);
+		Assert.True(Member(detail, 0).transform.Find("Spr_owner").gameObject.activeSelf);
+		Assert.True(detail.transform.Find("Grp_teamPlayButtons/Btn_start").gameObject.activeSelf);
+		Assert.False(detail.transform.Find("Grp_teamPlayButtons/Btn_standby").gameObject.activeSelf);
+		// Published, the room is listed for its stage.
+		var list = new ApiBattleRoomList(new BattleRoomListRequest { MasterStageIdNullable = 1003 });
+		Send(list);
+		Assert.Contains(code, list.ApiResponse.Value.Rooms.Select(r => r.Code));
+
+		// Fewer than three: the start asks first; OK posts the start, which finishes the lesser
+		// waves on the server and loads the boss stage.
+		Tap(detail.transform.Find("Grp_teamPlayButtons/Btn_start"));
+		GameObject dialog = null;
+		Assert.True(TestGame.Wait(() => (dialog = GameObject.Find("Grp_modal")) != null && dialog.activeSelf));
+		Assert.EndsWith(G.stringsParamHolder.Param<string>((uint)StringsID.QUEST_148, 1), dialog.transform.Find("Lbl_text").GetComponent<UILabel>().text);
+		int finishes = s_server.Answered("battle/finish_zako");
+		Tap(dialog.transform.Find("Grp_buttons2/Btn_1"));
+		Assert.True(TestGame.Wait(() => G.g_stageTask is BossTask));
+		Assert.Equal(finishes + 1, s_server.Answered("battle/finish_zako"));
+		Assert.Equal(1003, G.g_stageTask.m_args.m_battleStartInfo.MasterStageId);
+
+		// The boss stage loads its tables and joins its room with no card carried from the
+		// lesser waves: each character's weapon card is dealt and the first is played.
+		var boss = (BossTask)G.g_stageTask;
+		System.Func<bool> commandInput = () => boss.m_stageState == eSTAGESTATE.PLAYING && boss.m_CurrentTurnInfo.m_NowPhase == ePHASE.COMMAND_INPUT;
+		Assert.True(TestGame.Wait(() => errors.Count > 0 || commandInput(), 60), boss.m_stageState + " " + boss.m_CurrentTurnInfo.m_NowPhase);
+		Assert.True(errors.Count == 0, string.Join("\n----\n", errors.Take(3)));
+		LANRIVEX.Controller.PlayerController mine = boss.GetMyPlayerController();
+		byte caster = mine.characters.Keys.First();
+		Assert.NotEqual(0, (int)mine.getSkill(caster, Damage.eSKILL_POSITION.LEFT).m_skillid);
+		Object.FindObjectsOfType<SkillButtonComponent>().First(b => b.LocalNpcID == caster && b.Position == Damage.eSKILL_POSITION.LEFT).transform.Find("button0").SendMessage("OnClick");
+		Object.FindObjectOfType<PnlCommandInputComponent>().transform.Find("list1/button0").SendMessage("OnClick");
+		Assert.Equal(eSKILLBUTTONSTATE.DECIDED, boss.m_CurrentTurnInfo.m_SkillButtonState);
+		return boss;
+	}
+
 	[Fact]
 	public void TheOwnerOpensARoomFromTheStageListAndItsStartPostsTheBossStage()
 	{
-		// A player who has cleared 1002 and 1003 (森のぬし) before: the quest top's room creation,
-		// public, lists the boss stages reached.
+		// A player who has cleared 1002 and 1003 (森のぬし) before opens a room from the quest top.
 		s_server.StartClearedStages.AddRange(new[] { 1002, 1003 });
 		try
 		{
 			SignInPastTheFirstStage();
 			using (var errors = new ExceptionLog())
 			{
-				QuestPlayStyleSelectConponent top = OpenQuestTop();
-				Tap(top.transform.Find("Btn_createRoom"));
-				Tap(Wait<QuestMultiOpenRangeComponent>(r => true).transform.Find("Btn_public"));
-				QuestAreaSelectComponent areas = Wait<QuestAreaSelectComponent>(a => Banners(a).Count > 0);
-				Engine.RunFrames(10);
-				Tap(Banners(areas)[0]);
-				QuestStageSelectComponent stages = Wait<QuestStageSelectComponent>(s => Banners(s).Count > 0);
-				Engine.RunFrames(10);
-				Assert.Equal(new[] { "森のぬし", "森の奥" }, Banners(stages).Select(b => Text(b, "Lbl_title")).ToArray());
+				BossTask boss = OpenAndStartARoom(OpenQuestTop().transform.Find("Btn_createRoom"), errors);
 
-				// The start check passes and battle/open_portal opens the room for 森のぬし: the owner's
-				// detail shows its code, the start button, and the owner alone.
-				int portals = s_server.Answered("battle/open_portal");
-				Tap(Banners(stages)[0]);
-				QuestStageDetailComponent detail = Wait<QuestStageDetailComponent>(d => !Member(d, 1).gameObject.activeSelf && Member(d, 0).gameObject.activeSelf);
-				Assert.Equal(portals + 1, s_server.Answered("battle/open_portal"));
-				string code = Text(detail, "Grp_roomCode/Lbl_roomCode");
-				Assert.Equal(5, code.Length);
-				Assert.True(Member(detail, 0).transform.Find("Spr_owner").gameObject.activeSelf);
-				Assert.True(detail.transform.Find("Grp_teamPlayButtons/Btn_start").gameObject.activeSelf);
-				Assert.False(detail.transform.Find("Grp_teamPlayButtons/Btn_standby").gameObject.activeSelf);
-				// Published, the room is listed for its stage.
-				var list = new ApiBattleRoomList(new BattleRoomListRequest { MasterStageIdNullable = 1003 });
-				Send(list);
-				Assert.Contains(code, list.ApiResponse.Value.Rooms.Select(r => r.Code));
-
-				// Fewer than three: the start asks first; OK posts the start, which finishes the lesser
-				// waves on the server and loads the boss stage.
-				Tap(detail.transform.Find("Grp_teamPlayButtons/Btn_start"));
-				GameObject dialog = null;
-				Assert.True(TestGame.Wait(() => (dialog = GameObject.Find("Grp_modal")) != null && dialog.activeSelf));
-				Assert.EndsWith(G.stringsParamHolder.Param<string>((uint)StringsID.QUEST_148, 1), dialog.transform.Find("Lbl_text").GetComponent<UILabel>().text);
-				int finishes = s_server.Answered("battle/finish_zako");
-				Tap(dialog.transform.Find("Grp_buttons2/Btn_1"));
-				Assert.True(TestGame.Wait(() => G.g_stageTask is BossTask));
-				Assert.Equal(finishes + 1, s_server.Answered("battle/finish_zako"));
-				Assert.Equal(1003, G.g_stageTask.m_args.m_battleStartInfo.MasterStageId);
-
-				// The boss stage loads its tables and joins its room with no card carried from the
-				// lesser waves: each character's weapon card is dealt and the first is played.
-				var boss = (BossTask)G.g_stageTask;
-				System.Func<bool> commandInput = () => boss.m_stageState == eSTAGESTATE.PLAYING && boss.m_CurrentTurnInfo.m_NowPhase == ePHASE.COMMAND_INPUT;
-				Assert.True(TestGame.Wait(() => errors.Count > 0 || commandInput(), 60), boss.m_stageState + " " + boss.m_CurrentTurnInfo.m_NowPhase);
+				// Each turn by hand as well: the lanes' cards fell the boss at its table's hp while the
+				// owner's lane stands, and the battle's end brings the win's result screen with its clear.
+				Assert.True(TestGame.Wait(() => errors.Count > 0 || RaidTurnTests.PlayByHand(boss) || boss.m_IsPushGameEndReceive, 180), boss.m_stageState + " " + boss.m_CurrentTurnInfo.m_NowPhase + " turn " + boss.m_CurrentTurnInfo.m_CurrentTurn);
+				Assert.True(TestGame.Wait(() => errors.Count > 0 || Object.FindObjectOfType<BattleResultStageClearComponent>() != null, 60), boss.m_stageState.ToString());
 				Assert.True(errors.Count == 0, string.Join("\n----\n", errors.Take(3)));
-				LANRIVEX.Controller.PlayerController mine = boss.GetMyPlayerController();
-				byte caster = mine.characters.Keys.First();
-				Assert.NotEqual(0, (int)mine.getSkill(caster, Damage.eSKILL_POSITION.LEFT).m_skillid);
-				Object.FindObjectsOfType<SkillButtonComponent>().First(b => b.LocalNpcID == caster && b.Position == Damage.eSKILL_POSITION.LEFT).transform.Find("button0").SendMessage("OnClick");
-				Object.FindObjectOfType<PnlCommandInputComponent>().transform.Find("list1/button0").SendMessage("OnClick");
-				Assert.Equal(eSKILLBUTTONSTATE.DECIDED, boss.m_CurrentTurnInfo.m_SkillButtonState);
+				Assert.Equal(eSTAGERESULT.WIN, boss.m_stageResult);
+				Assert.Equal(0u, boss.m_units[100].Param.Hp);
+				Assert.True(boss.GetMyPlayerController().characters.Values.Any(c => c.Param.Hp > 0));
+				Assert.True(Object.FindObjectOfType<BattleResultStageClearComponent>().CurrentGameObjectList.FindByName("node0").activeSelf);
 
-				// The auto button, open on a stage cleared before, decides from the next turn on. The
-				// boss's hits fell the characters one by one; auto plays on with the last one's single
-				// card, until it falls too and the raid ends as a loss (no stone to revive).
+				// Past the reward, the lobby shows the stage's transition with the room buttons; making a
+				// room again opens its creation. This room's boss (100,000 hp) outlasts the party: the auto
+				// button, open on a stage cleared before, decides from the next turn on, the boss's hits
+				// fell the characters one by one, auto plays on with the last one's single card, until it
+				// falls too and the raid ends as a loss (no stone to revive).
+				ArenaUnreadTests.TapRewardOk();
+				BattleResultTransitionComponent transition = null;
+				Assert.True(TestGame.Wait(() => errors.Count > 0 || ((transition = Object.FindObjectOfType<BattleResultTransitionComponent>()) != null && transition.transform.Find("Grp_portalMatching").gameObject.activeSelf), 60), string.Join("\n----\n", errors.Take(3)));
+				s_server.RaidBossStartHp = 100000;
+				boss = OpenAndStartARoom(transition.transform.Find("Grp_portalMatching/Btn_makeRoom"), errors);
+				LANRIVEX.Controller.PlayerController mine = boss.GetMyPlayerController();
 				BattleScreenTests.PushAuto();
 				int fewest = mine.characters.Count;
 				System.Func<bool> decided = () =>
 				{
-					if (commandInput() && boss.m_CurrentTurnInfo.m_SkillButtonState == eSKILLBUTTONSTATE.DECIDED) fewest = System.Math.Min(fewest, mine.characters.Values.Count(c => c.Param.Hp > 0));
+					if (boss.m_stageState == eSTAGESTATE.PLAYING && boss.m_CurrentTurnInfo.m_NowPhase == ePHASE.COMMAND_INPUT && boss.m_CurrentTurnInfo.m_SkillButtonState == eSKILLBUTTONSTATE.DECIDED) fewest = System.Math.Min(fewest, mine.characters.Values.Count(c => c.Param.Hp > 0));
 					return false;
 				};
 				Assert.True(TestGame.Wait(() => errors.Count > 0 || decided() || boss.m_IsPushGameEndReceive, 180), boss.m_stageState + " " + boss.m_CurrentTurnInfo.m_NowPhase + " turn " + boss.m_CurrentTurnInfo.m_CurrentTurn);
@@ -206,6 +235,7 @@ public class RoomScreenTests : System.IDisposable
 		{
 			s_server.StartClearedStages.Remove(1002);
 			s_server.StartClearedStages.Remove(1003);
+			s_server.RaidBossStartHp = null;
 		}
 	}
 

@@ -40,12 +40,12 @@ public partial class GameServer
 
 	/// <summary>
 	/// The raid boss's hp, attack, defence and skill (its attack in skill.csv): the boss (local id
-	/// 100) of its stage's npc table (Stages/{stage}/nt{stage}.csv), else these, the same figures.
+	/// 100) of its stage's npc table (Stages/{stage}/nt{stage}.csv), else these.
 	/// </summary>
 	const uint RaidBossHp = 100000;
 	const uint RaidBossAtk = 300, RaidBossDef = 40;
 	const ushort RaidBossSkill = 40961;
-	/// <summary>The raid boss's hp at a room's start where a test lowers it (ArenaObeliskHp's like), else its table's.</summary>
+	/// <summary>The raid boss's hp at a room's start where a test sets it (ArenaObeliskHp's like), else its table's.</summary>
 	public uint? RaidBossStartHp;
 	/// <summary>The stones a fallen lane's revival costs: the client offers it to a player holding at least one.</summary>
 	const int RevivalStone = 1;
