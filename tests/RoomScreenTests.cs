@@ -187,8 +187,9 @@ public class RoomScreenTests : System.IDisposable
 	[Fact]
 	public void TheOwnerOpensARoomFromTheStageListAndItsStartPostsTheBossStage()
 	{
-		// A player who has cleared 1002 and 1003 (森のぬし) before opens a room from the quest top.
-		s_server.StartClearedStages.AddRange(new[] { 1002, 1003 });
+		// A player who has cleared 1002 before and reached 1003 (森のぬし) opens a room from the quest top.
+		s_server.StartClearedStages.Add(1002);
+		s_server.StartStages.Add(1003);
 		try
 		{
 			SignInPastTheFirstStage();
@@ -208,7 +209,7 @@ public class RoomScreenTests : System.IDisposable
 
 				// Past the reward, the lobby shows the stage's transition with the room buttons; making a
 				// room again opens its creation. This room's boss (100,000 hp) outlasts the party: the auto
-				// button, open on a stage cleared before, decides from the next turn on, the boss's hits
+				// button, open on the stage cleared by that win, decides from the next turn on, the boss's hits
 				// fell the characters one by one, auto plays on with the last one's single card, until it
 				// falls too and the raid ends as a loss (no stone to revive).
 				ArenaUnreadTests.TapRewardOk();
@@ -234,7 +235,7 @@ public class RoomScreenTests : System.IDisposable
 		finally
 		{
 			s_server.StartClearedStages.Remove(1002);
-			s_server.StartClearedStages.Remove(1003);
+			s_server.StartStages.Remove(1003);
 			s_server.RaidBossStartHp = null;
 		}
 	}
