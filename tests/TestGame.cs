@@ -42,12 +42,6 @@ public static class TestGame
 	/// </summary>
 	public static string SignInToHome(string name = "Player")
 	{
-		return SignInToHome(name, new G.eTUTORIALFLAG[0]);
-	}
-
-	/// <summary>As SignInToHome, the device holding every tutorial flag but the given ones (a player between the tutorial's steps).</summary>
-	public static string SignInToHome(string name, params G.eTUTORIALFLAG[] unvisited)
-	{
 		// Missions cleared that an earlier test's player was notified of are not this one's.
 		G.UserInfo.CleardMissionIds.Clear();
 		TitleTask title = StartTitle();
@@ -55,11 +49,11 @@ public static class TestGame
 		string[] account = TestServer.Instance.AccountOf(friendCode);
 		C.RegisterNewUserInformation(account[0], account[1], account[2]);
 		LANRIVEX.Utils.TerminalStorageParamator.Save("tutorial", 0);
-		foreach (G.eTUTORIALFLAG flag in Enum.GetValues(typeof(G.eTUTORIALFLAG))) if (Array.IndexOf(unvisited, flag) < 0) G.TutorialFlagControl.SetVisited(flag);
+		foreach (G.eTUTORIALFLAG flag in Enum.GetValues(typeof(G.eTUTORIALFLAG))) G.TutorialFlagControl.SetVisited(flag);
 		Login(title);
-		// The home's lobby opens (between the tutorial's steps it may first play the story a step leads with).
-		Assert.True(Wait(() => G.taskScheduler.IsTask(TaskType.QuestTask) && (UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>() != null
-			&& UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>().IsOpened || unvisited.Length > 0 && UnityEngine.Object.FindObjectOfType<ScenarioComponent>() != null), 30), "the home did not open");
+		// The home's lobby opens.
+		Assert.True(Wait(() => G.taskScheduler.IsTask(TaskType.QuestTask) && UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>() != null
+			&& UnityEngine.Object.FindObjectOfType<LobbyScreenComponent>().IsOpened, 30), "the home did not open");
 		Engine.RunFrames(10);
 		return friendCode;
 	}

@@ -33,14 +33,14 @@ public class TutorialScreenTests : System.IDisposable
 	}
 
 	/// <summary>
-	/// A player whose device holds every tutorial flag but the given ones signs in to the home; the
-	/// device's own flags are put back after the test.
+	/// A player whose device holds every tutorial flag signs in to the home; the device's own flags are
+	/// put back after the test.
 	/// </summary>
-	void SignInBetweenSteps(params G.eTUTORIALFLAG[] unvisited)
+	void SignInPastTheTutorial()
 	{
 		m_savedFlags = LANRIVEX.Utils.TerminalStorageParamator.Load("tutorial", 0);
 		Application.logMessageReceived += OnLog;
-		SignInToHome("Player", unvisited);
+		SignInToHome("Player");
 	}
 
 	/// <summary>The home's quest-to-character step, then the character menu's auto-equip step, back to the quests.</summary>
@@ -113,7 +113,7 @@ public class TutorialScreenTests : System.IDisposable
 	public void PastTheAutoEquipStepTheRecommendEquipDialogsOkPutsOnTheRecommendedEquipment()
 	{
 		// A player past the tutorial goes from the home to the character menu by the footer's button.
-		SignInBetweenSteps();
+		SignInPastTheTutorial();
 		GameObject.Find("Grp_footer").transform.Find("Btn_character").SendMessage("OnClick");
 		CharacterMenuTaskComponent menu = null;
 		Assert.True(Wait(() => (menu = Object.FindObjectOfType<CharacterMenuTaskComponent>()) != null), string.Join("\n", m_exceptions));
