@@ -24,9 +24,9 @@ public class AnimationFinishEventTrigger : MonoBehaviour {
 			//アニメーションの終わりの時間に送信する
 			_animEvent.time = state.clip.length;
 			// AddEvent changes the clip asset, which other Animation components that share the
-			// clip may also use. It runs in every Awake, so the clip can collect more than one
+			// clip may also use. It is skipped when the clip already holds this
 			// event.
-			state.clip.AddEvent(_animEvent);
+			if(!System.Array.Exists(state.clip.events, e => e.functionName == _animEvent.functionName)) state.clip.AddEvent(_animEvent);
 		}
 	}
 

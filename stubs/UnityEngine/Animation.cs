@@ -75,6 +75,7 @@ namespace UnityEngine
 		}
 		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { m_curves[relativePath + "/" + type.Name + "." + propertyName] = curve; }
 		public void AddEvent(AnimationEvent evt) { m_events.Add(evt); }
+		public AnimationEvent[] events { get { return m_events.ToArray(); } }
 	}
 
 	public sealed class AnimationState : TrackedReference
