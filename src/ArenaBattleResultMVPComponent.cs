@@ -208,7 +208,7 @@ public class ArenaBattleResultMVPComponent : ArenaBattleResultProgressComponent
         // add no delay.
         if (resultData.ResultData.friend.mvp.IsTotalDamage || resultData.ResultData.enemy.mvp.IsTotalDamage)
         {
-            if (resultData.ResultData.friend.mvp.IsTotalDamage)
+            if (resultData.ResultData.friend.mvp.IsTotalDamage && G.g_stageTask != null)
             {
                 var lanes = resultData.ResultData.friend.mvp.GetTotalDamages();
 
@@ -238,7 +238,7 @@ public class ArenaBattleResultMVPComponent : ArenaBattleResultProgressComponent
 
         if (resultData.ResultData.friend.mvp.IsTotalCrush || resultData.ResultData.enemy.mvp.IsTotalCrush)
         {
-            if (resultData.ResultData.friend.mvp.IsTotalCrush)
+            if (resultData.ResultData.friend.mvp.IsTotalCrush && G.g_stageTask != null)
             {
                 var lanes = resultData.ResultData.friend.mvp.GetTotalCrushs();
 
@@ -263,7 +263,7 @@ public class ArenaBattleResultMVPComponent : ArenaBattleResultProgressComponent
 
         if (resultData.ResultData.friend.mvp.IsTotalRecovery || resultData.ResultData.enemy.mvp.IsTotalRecovery)
         {
-            if (resultData.ResultData.friend.mvp.IsTotalRecovery)
+            if (resultData.ResultData.friend.mvp.IsTotalRecovery && G.g_stageTask != null)
             {
                 var lanes = resultData.ResultData.friend.mvp.GetTotalRecoverys();
 
@@ -289,7 +289,7 @@ public class ArenaBattleResultMVPComponent : ArenaBattleResultProgressComponent
 
         if (resultData.ResultData.friend.mvp.IsTotalGuard || resultData.ResultData.enemy.mvp.IsTotalGuard)
         {
-            if (resultData.ResultData.friend.mvp.IsTotalGuard)
+            if (resultData.ResultData.friend.mvp.IsTotalGuard && G.g_stageTask != null)
             {
                 var lanes = resultData.ResultData.friend.mvp.GetTotalGuards();
 
