@@ -91,6 +91,7 @@ public class ArenaRecordComponent : GameObjectListComponentBase
         //objの子オブジェクトがあるなら初期化
         gameObjectListObj.DestroyAllChildren();
         normalRecordGrid.gameObject.DestroyAllChildren();
+        recordItemList.Clear();
 
         // The first rank in the list gets its own row under pos0, and the rest go into the grid;
         // the list must not be empty, or index 0 throws.
