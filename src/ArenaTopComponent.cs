@@ -689,6 +689,11 @@ public class ArenaTopComponent : GameObjectListComponentBase
 	{
 		if( info.Exists && info.IsPlayable && null != info.NearestTimeZone )
 		{
+			if( null != countdownProgress )
+			{
+				StopCoroutine( countdownProgress );
+			}
+
 			// NearestTimeZone[0] is the start of the next window, the same value SetNextTimeZone
 			// prints as the start time.
 			countdownProgress = UpdateCountDown( info.NearestTimeZone[0] );
