@@ -44,9 +44,9 @@ public class Art_CameraChange : MonoBehaviour
 //-------------------------------------------------------------------
 	// カメラ切り替え関数
 	public void ChangeString(string str ,bool now){
-		// This local shadows the cameraTagName field and is always empty, so the branch below
-		// always takes the "Camera data not found" path; the str argument is not read.
-		string cameraTagName = string.Empty; 
+		// This local shadows the cameraTagName field and holds the str argument; when it is
+		// empty, the branch below takes the "Camera data not found" path.
+		string cameraTagName = str; 
 		GameObject temp_GameObject;
 		// The parameter object is found by the name in artGPath; if it or its Art_GParams
 		// component is missing, nothing happens and nothing is logged.
