@@ -40,7 +40,7 @@ public class GameObjectData {
 			return null;
 		}
 		Art_PrefabFactoryInfo factoryInfo = obj.GetComponent<Art_PrefabFactoryInfo>();
-		if( factoryInfo.seedOrMock == Art_PrefabFactoryInfo.SeedOrMock.MOCK) {
+		if( factoryInfo != null && factoryInfo.seedOrMock == Art_PrefabFactoryInfo.SeedOrMock.MOCK) {
 			TriLogger.Log( factoryInfo.prefabPath.Replace("Assets/Resources/",string.Empty).Replace(".prefab",string.Empty) );
 			// The path is turned into a Resources key by dropping the "Assets/Resources/" prefix
 			// and the ".prefab" suffix, so "Assets/Resources/ui/pre_a.prefab" loads "ui/pre_a".
