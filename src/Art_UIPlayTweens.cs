@@ -89,12 +89,12 @@ public class Art_UIPlayTweens : MonoBehaviour {
 				// The longest duration plus delay is found before any tween starts. Example:
 				// 0.5+0.2 and 1.0+0 give a finish time of 1.0.
 				foreach(UITweener tw in twNum){
-					if (twTargetID != tw.tweenGroup) continue;
+					if (twTargetID != 99 && twTargetID != tw.tweenGroup) continue;
 					float time = tw.duration + tw.delay;
 					if (time > info.m_FinishTime) { info.m_FinishTime = time; }
 				}
 				foreach(UITweener tw in twNum){
-					if (twTargetID != tw.tweenGroup) continue;
+					if (twTargetID != 99 && twTargetID != tw.tweenGroup) continue;
 					PlayTween(tw);
 				}
 				//ParticleSystem再生
@@ -201,17 +201,21 @@ public class Art_UIPlayTweens : MonoBehaviour {
 		// Keys are removed after the loop because a dictionary cannot change while it is
 		// enumerated.
 		List<int> RemoveLists = new List<int>();
+		List<PlayTweenInfo> FinishLists = new List<PlayTweenInfo>();
 		foreach (int key in m_PlayLists.Keys) {
 			m_PlayLists[key].m_Time += Time.deltaTime;
 			// Strictly greater, so completion is reported on the first frame past the finish time.
 			if (m_PlayLists[key].m_Time > m_PlayLists[key].m_FinishTime) {
-				if (m_PlayLists [key].m_Callback != null)
-					m_PlayLists [key].m_Callback.Invoke ();
+				FinishLists.Add (m_PlayLists [key]);
 				RemoveLists.Add (key);
 			}
 		}
 		foreach (int key in RemoveLists) {
 			m_PlayLists.Remove(key);
+		}
+		foreach (PlayTweenInfo finished in FinishLists) {
+			if (finished.m_Callback != null)
+				finished.m_Callback.Invoke ();
 		}
 	}
 
