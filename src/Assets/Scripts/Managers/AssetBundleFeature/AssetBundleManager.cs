@@ -198,7 +198,8 @@ namespace Assets.Scripts.Managers.AssetBundleFeature
         {
             foreach (var item in LoadedAssetBundles)
             {
-                item.Value.AssetBundle.Unload(true);
+                if (item.Value.AssetBundle != null)
+                    item.Value.AssetBundle.Unload(true);
                 TriLogger.LogWarning("force unload :" + item.Key);
             }
             LoadedAssetBundles.Clear();
@@ -308,7 +309,7 @@ namespace Assets.Scripts.Managers.AssetBundleFeature
             // ShowErrorLog.
             var bundle = GetAssetBundle(bundleRelativePath);
 
-            if (bundle == null)
+            if (bundle == null || bundle.AssetBundle == null)
             {
                 if (assetName.EndsWith(".anim"))
                 {
@@ -340,7 +341,7 @@ namespace Assets.Scripts.Managers.AssetBundleFeature
         {
             var bundle = GetAssetBundle(bundleRelativePath);
 
-            if (bundle == null)
+            if (bundle == null || bundle.AssetBundle == null)
                 throw new Exception(bundleRelativePath + " はまだ読み込まれていません (assetName = " + assetName + ")");
 
             // Loads every sprite in the bundle and keeps those whose texture name appears anywhere
