@@ -46,6 +46,7 @@ public class AudioManager : MonoBehaviour
 	private int		m_BGMCurrentChannel;		//	BGM側
 	private	int		m_SECurrentChannel;			//	SE 側
 	private float	m_CrossFadeCounter;
+	private float	m_BGMFadeVolume;
 
 	/** 現在鳴っているBGMのID */
 	public ushort CurrentBGMId{get; private set;}
@@ -168,6 +169,7 @@ public class AudioManager : MonoBehaviour
 		// The current BGM level is read first so both groups can be brought back to it after the
 		// fade.
 		m_AmgBGM.audioMixer.GetFloat(PARAM_BGM_VOLUME, out maxvolume);
+		m_BGMFadeVolume = maxvolume;
 		if (m_AudioBGM[m_BGMCurrentChannel].isPlaying)
 		{//	再生中
 			// The outgoing track is moved to the cross-fade group so the two tracks can be faded
@@ -250,10 +252,10 @@ public class AudioManager : MonoBehaviour
 			StopCoroutine(fadeCoroutine);
 			fadeCoroutine = null;
 
-			Volume = 0.0f;
-			m_AmgBGM.audioMixer.GetFloat(AudioManager.PARAM_BGM_VOLUME, out Volume);
-			// After a fade is cut off, both groups are set to the level read here so neither stays
-			// part-way faded.
+			m_CrossFadeCounter = 0.0f;
+			Volume = m_BGMFadeVolume;
+			// After a fade is cut off, both groups are set to the level saved when the fade began
+			// so neither stays part-way faded.
 			m_AmgBGM.audioMixer.SetFloat(AudioManager.PARAM_BGM_VOLUME, Volume);
 			m_AmgBGMCrossFade.audioMixer.SetFloat(AudioManager.PARAM_BGM_CROSSFADE_VOLUME, Volume);
 		}
