@@ -178,9 +178,12 @@ public static class AvatarGenerator
 
 									// bounesweights list
 									var boneIndex = ssmr.bones;
-									foreach (var boneWeight in ssmr.sharedMesh.boneWeights)
+									for (int i = 0; i < ssmr.sharedMesh.subMeshCount; ++i)
 									{
-										meshBoneweights.Add(recalculateIndexes(boneWeight, boneHash, boneIndex));
+										foreach (var boneWeight in ssmr.sharedMesh.boneWeights)
+										{
+											meshBoneweights.Add(recalculateIndexes(boneWeight, boneHash, boneIndex));
+										}
 									}
 									isCulc = true;
 									break;
