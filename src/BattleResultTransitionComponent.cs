@@ -117,11 +117,11 @@ public class BattleResultTransitionComponent : BattleResultProgressComponent
 		// current one.
 		var stages = StageData.GetGroupStages( nowStage );
 
-		// Portal matching hides the free-play items but leaves the lose items in whatever state
-		// they were in.
+		// Portal matching hides the free-play items and the lose items.
 		if( isPortalMatching )
 		{
 			freePlayItems.SetActive( false );
+			loseItems.SetActive( false );
 			portalMatchingItems.SetActive( true );
 			portalMatchingItems.Setup();
 		}
