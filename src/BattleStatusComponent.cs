@@ -502,16 +502,18 @@ public class BattleStatusComponent : GameObjectListComponentBase
 			}
 
 			int count = 0;
-			// Buffs fill slots first, then debuffs continue from the next index; more effects than
-			// slots throws out of range.
+			// Buffs fill slots first, then debuffs continue from the next index; effects beyond
+			// the last slot are not shown.
 			foreach (var buff in character.Param.Buffs)
 			{
+				if (count >= buffIcons.Count) break;
 				buffIcons[count].UpdateBuff(buff.m_effecttype, buff.m_cancelable, buff.m_turn);
 				count++;
 			}
 
 			foreach (var deBuff in character.Param.Debuffs)
 			{
+				if (count >= buffIcons.Count) break;
 				buffIcons[count].UpdateBuff(deBuff.m_effecttype, deBuff.m_cancelable, deBuff.m_turn);
 				count++;
 			}
