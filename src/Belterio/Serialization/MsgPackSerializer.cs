@@ -56,10 +56,11 @@ namespace Belterio.Serialization
                 packCount += (needPack) ? 1 : 0;
             }
 
-            // An object with no packable properties writes nothing at all, not even an empty map,
-            // so a nested object like that leaves no value in its parent's stream.
+            // An object with no packable properties is written as an empty map, so a nested
+            // object like that still leaves a value in its parent's stream.
             if (packCount == 0)
             {
+                packer.PackMapHeader(0);
                 return;
             }
 
