@@ -64,9 +64,9 @@ public static class BodyAttacher
   /// </summary>
   public static void AttachHairParts(GameObject charObject, GameObject partsPrefab, string nodeName)
   {
-    // Transform.Find returns null for a missing child, so reading .gameObject throws before the
-    // null check below can run.
-    GameObject hair_base = partsPrefab.transform.Find(nodeName).gameObject;
+    // Transform.Find returns null for a missing child, which leaves hair_base null for the check
+    // below.
+    GameObject hair_base = partsPrefab.transform.Find(nodeName)?.gameObject;
 
     if (hair_base == null)
     {
@@ -174,6 +174,7 @@ public static class BodyAttacher
 
     for (int j = 0; j < meshRenderers.Length; j++)
     {
+      Texture2D partTexture = null;
       foreach (var mt in meshRenderers[j].materials)
       {
         var mat = mt;
@@ -184,16 +185,16 @@ public static class BodyAttacher
           mat = new Material(Shader.Find("Aiming/CharacterTexture"));
         }
 
-        // Only materials with a texture add an atlas entry. rectMaps are then indexed by mesh, so
-        // a mesh without a texture shifts every later rect, and fewer rects than meshes can run
-        // past the end.
-        if (mat.mainTexture != null)
+        // The first texture of each mesh is its atlas entry, since rectMaps are indexed by mesh.
+        if (partTexture == null && mat.mainTexture != null)
         {
-          textures.Add(mat.mainTexture as Texture2D);
+          partTexture = mat.mainTexture as Texture2D;
         }
 
         materials.Add(mat);
       }
+
+      textures.Add(partTexture != null ? partTexture : Texture2D.whiteTexture);
 
       // Disabled now and destroyed at the end. Destroy is deferred, so the renderers would still
       // draw this frame.

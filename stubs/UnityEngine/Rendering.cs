@@ -261,6 +261,7 @@ namespace UnityEngine
 		readonly TextureFormat m_format = TextureFormat.RGBA32;
 		Texture2D() : this(2, 2) { }
 		public Texture2D(int width, int height) { m_width = width; m_height = height; }
+		public static readonly Texture2D whiteTexture = new Texture2D(4, 4);
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { m_format = format; }
 		public void Apply() { }
 		// Nothing is rendered, so the pixels read are blank.
