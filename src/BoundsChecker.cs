@@ -62,7 +62,7 @@ public class BoundsChecker
 
     private static float GetBounds(float init, Transform view, BoundsCondition condition)
     {
-        var renderer = view.GetComponentsInChildren<Transform>();
+        var renderer = view.GetComponentsInChildren<Transform>(true);
         foreach (var r in renderer)
         {
             var mr = r.GetComponent<Renderer>();
