@@ -89,7 +89,11 @@ public class CachedObjectManager : MonoBehaviour
         foreach (var model in myCharacters)
         {
             // Reparents before hiding so models taken elsewhere return under the hidden root;
-            // assumes every model's object already exists.
+            // models whose object is not yet created are skipped.
+            if (model.UnitObject == null)
+            {
+                continue;
+            }
             model.UnitObject.transform.SetParentAndReset(cachedObjectRoot.transform);
             model.UnitObject.SetActive(false);
         }
