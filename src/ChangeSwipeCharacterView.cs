@@ -75,11 +75,11 @@ public class ChangeSwipeCharacterView : ObservableMonoBehaviour
 			h => EventDelegate.Add(swipeComponent.onSwipeLeft, () => h()),
 			r => EventDelegate.Remove(swipeComponent.onSwipeLeft, () => r()));
 
-		onSwipeRight.ThrottleFirst(TimeSpan.FromSeconds(0.6f))
+		onSwipeRight.Where(_ => IsModelLinkEnd).ThrottleFirst(TimeSpan.FromSeconds(0.6f))
 			.Subscribe(_ => Move(eMoveType.Right))
 			.AddTo(this);
 
-		onSwipeLetf.ThrottleFirst(TimeSpan.FromSeconds(0.6f))
+		onSwipeLetf.Where(_ => IsModelLinkEnd).ThrottleFirst(TimeSpan.FromSeconds(0.6f))
 			.Subscribe(_ => Move(eMoveType.Left))
 			.AddTo(this);
 
