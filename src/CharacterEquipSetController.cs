@@ -255,8 +255,11 @@ public class CharacterEquipSetController
     {
         var result = EquipmentSet.Copy(baseData);
         var target = G.charactersEquipmentInfo.Find((info) => { return info.Id == baseData.CharacterId; });
-        // Find returns null when no character has this id, and this line would then throw.
-        result.Equipment.Copy(target.Equipment);
+        // Find returns null when no character has this id, and the equipment is then left as it is.
+        if (target != null)
+        {
+            result.Equipment.Copy(target.Equipment);
+        }
         return result;
     }
 
