@@ -83,8 +83,12 @@ public class CharacterMainEquipTabComponent : GameObjectListComponentBase
     /// <param name="equipment"></param>
     public void SetIcons(CharacterInfoForEquipment equipment)
     {
-        // Skips until the layout icons exist or data arrives; the values are kept only once both
-        // are ready.
+        // Skips until the layout icons exist or data arrives; arriving data is kept so Awake can
+        // apply it later.
+        if (equipment != null)
+        {
+            currentEquipment = equipment;
+        }
         if (equipIcons.Count == 0 || equipment == null)
         {
             return;// ロード中
