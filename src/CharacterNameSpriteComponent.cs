@@ -21,8 +21,9 @@ public class CharacterNameSpriteComponent : MonoBehaviour
 		// A leader uses the "L" prefix, so class code 3 gives "txt_job_L3" and a non-leader gets
 		// "txt_job_3".
 		string spriteNameFormat = isLeader ? leaderNameSpriteNameFormat : nameSpriteNameFormat;
-		// The sprite is only fetched in Start, so calling this before Start runs hits a null
-		// sprite.
+		// The sprite is fetched here as well when this is called before Start runs.
+		if (sprite == null)
+			sprite = GetComponent<UISprite> ();
 		sprite.spriteName = string.Format(spriteNameFormat, (byte)classCode );
 	}
 }
