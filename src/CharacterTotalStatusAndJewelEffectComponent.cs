@@ -20,6 +20,7 @@ public class CharacterTotalStatusAndJewelEffectComponent : MonoBehaviour
 	
 	public void SetData(CharacterInfoForEquipment info)
 	{
+		currentCharacter = info;
 		// Every param view gets both the total and the diff status, and each view picks its own
 		// field.
 		ItemBattleStatus totalStatus = info.GetTotalStatus();
