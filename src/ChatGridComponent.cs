@@ -66,6 +66,7 @@ public class ChatGridComponent : MonoBehaviour
 
 		// Removes existing rows first so old plus new stays within the limit. Example: 15 shown
 		// and 10 new with limit 20 drops 5 old rows.
+		messages = messages.Where(m => m.Type == this.m_ChatLogType || m.Type == eCHAT_MESSAGE_TYPE.GLOBAL).ToList();
 		if ( messages.Count + m_Messages.Count > ChatLogLimit)
 		{
 			int deleteCount = messages.Count + m_Messages.Count - ChatLogLimit;
