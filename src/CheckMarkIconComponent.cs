@@ -20,7 +20,7 @@ public class CheckMarkIconComponent : MonoBehaviour
 
     public void SetData(int number)
     {
-        this.SetData(number, this.gameObject);
+        this.SetData(number, null);
     }
 
     /// <summary>
