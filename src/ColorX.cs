@@ -101,14 +101,14 @@ public class ColorX
 
 	public static string RGBToHex(UnityEngine.Color color)
 	{
-		float num = color.r * 255f;
-		float num2 = color.g * 255f;
-		float num3 = color.b * 255f;
+		float num = UnityEngine.Mathf.Round(color.r * 255f);
+		float num2 = UnityEngine.Mathf.Round(color.g * 255f);
+		float num3 = UnityEngine.Mathf.Round(color.b * 255f);
 		// Each channel becomes two hex digits, high nibble then low; for r = 1.0, 255 / 16 floors
 		// to 15 and 255 % 16 is 15, giving "FF".
 		string hex = ColorX.GetHex(UnityEngine.Mathf.FloorToInt(num / 16f));
-		// The low digit rounds while the high digit floors, so both parts of one channel can come
-		// from slightly different values.
+		// Each channel value is rounded before its digits are taken, so both parts of one channel
+		// come from the same value.
 		string hex2 = ColorX.GetHex(UnityEngine.Mathf.RoundToInt(num) % 16);
 		string hex3 = ColorX.GetHex(UnityEngine.Mathf.FloorToInt(num2 / 16f));
 		string hex4 = ColorX.GetHex(UnityEngine.Mathf.RoundToInt(num2) % 16);
