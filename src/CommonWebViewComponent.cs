@@ -133,11 +133,12 @@ public class CommonWebViewComponent : GameObjectListComponentBase
     void OnCloseAnimationFinished()
     {
         NGUITools.SetActive(modalBgCollision.gameObject, false);
-        // The callback is cleared after it runs so it fires only once per open.
+        // The callback is cleared before it runs so it fires only once per open.
         if (onClosedEnd != null)
         {
-            onClosedEnd();
+            Action callback = onClosedEnd;
             onClosedEnd = null;
+            callback();
         }
     }
 }
