@@ -21,7 +21,7 @@ namespace Damage
 			for(var i=0; i<c; i++)
 			{
 				var o = this[ i ];
-				var t = o.GetType();
+				var t = o == null ? null : o.GetType();
 				// Nested ArrayLists are serialized recursively.
 				if( t == typeof( ArrayList ) )
 				{
@@ -31,7 +31,7 @@ namespace Damage
 				{
 					// A public ToJson is invoked with one null argument, so it must take exactly
 					// one parameter. Other types are passed to MiniJSON.
-					var m = t.GetMethod( "ToJson" );
+					var m = t == null ? null : t.GetMethod( "ToJson" );
 					if( m == null )
 					{
 						sb.Append( Json.Serialize( o ) );
