@@ -204,8 +204,8 @@ case 4: statBonus = caster.Accuracy / 10f; break;
 case 5: statBonus = caster.Evasion / 10f; break;
 case 6: statBonus = caster.Critical / 10f; break;
 case 7: statBonus = caster.Technique / 10f; break;
-// Any status damage type outside 1 to 7 throws, so every skill must set a valid type.
-default: throw new System.Exception("invalid status damage type");
+// Any status damage type outside 1 to 7 gives no status bonus.
+default: return 0;
 }
 
 statBonus *= statusDamagePar / 100f;
