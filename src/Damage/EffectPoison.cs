@@ -42,9 +42,9 @@ namespace Damage
 					}
 					else
 					{
-						// Poison is computed against the original target but then scaled by the
+						// Poison is computed against the guardian and then scaled by the
 						// guardian's species and vector corrections.
-						var total = CompatibleMath.Truncate(MagicEffectForPoison(it.Current) * SpeciesCorrection(target) * VectorCorrection(target));
+						var total = CompatibleMath.Truncate(MagicEffectForPoison(target) * SpeciesCorrection(target) * VectorCorrection(target));
 
 						var count = skillParameter.ActionCount;
 
