@@ -229,7 +229,7 @@ public class DamageScoreComponent : GameObjectListComponentBase
 
 	/// <summary>
 	/// A uint has at most 10 digits, but the table only covers 0 to 7. Damage of 10,000,000 or more
-	/// indexes past it and throws.
+	/// is shown as the largest value that fits in the digit slots.
 	/// </summary>
 	public void SetDamageScore(uint damage)
 	{
@@ -237,6 +237,7 @@ public class DamageScoreComponent : GameObjectListComponentBase
 		GetScoreWidth = 0;
 
 		var value = damage.ToString();
+		if (value.Length > DAMAGE_SCORE_DIGITS_MAX) { value = new string('9', DAMAGE_SCORE_DIGITS_MAX); }
 		var cnt = value.Length;
 		for (int i = 0; i < cnt; i++)
 		{
