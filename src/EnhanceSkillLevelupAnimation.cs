@@ -66,8 +66,13 @@ public class EnhanceSkillLevelupAnimation : MonoBehaviour {
 	/// </summary>
 	public void Skip()
 	{
+		beforeLevel = afterItemInfo.Skill1Lv;
 		UpdateSkillName (afterItemInfo.Skill1Lv);
-		OnComplete ();
+		Action callback = OnComplete;
+		OnComplete = null;
+		if (callback != null) {
+			callback ();
+		}
 	}
 
 	public void Close()
