@@ -154,10 +154,11 @@ public class FaintBallComponent : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides at once with no movement; coroutines that are still running are not stopped here.
+    /// Hides at once with no movement; coroutines that are still running are stopped here.
     /// </summary>
     public void Evaporate()
     {
+        StopAllCoroutines();
         ballEffect.SetActive(false);
         IsActive = false;
     }
