@@ -164,9 +164,8 @@ public class FaintBallController
 
     IEnumerator ClearanceBallAction(Vector3 targetPosition, float leftTiredRatio)
     {
-        // Compares the pool size, always 30 once the pool is built, with the threshold, not the
-        // number of orbs actually dropped.
-        bool isHeavyFaint = HeavyBlowBallCount <= balls.Count;
+        // Compares the number of orbs currently dropped (active) with the threshold.
+        bool isHeavyFaint = HeavyBlowBallCount <= balls.FindAll(item => item.IsActive).Count;
         ClearanceBall(targetPosition);
         var loop = true;
         // Waits until every orb has finished flying so that the gauge updates only after the last
