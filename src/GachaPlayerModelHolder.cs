@@ -36,6 +36,7 @@ public class GachaPlayerModelHolder
 		{
 			// Stops the model being built; its queued requests are dropped below.
 			G.dataloadManager.StopCoroutine(makePickupProgress);
+			makePickupProgress = null;
 		}
 
 		if (makingModel != null)
@@ -45,6 +46,16 @@ public class GachaPlayerModelHolder
 		}
 
 		requestQueue.Clear();
+
+		foreach (List<ModelAndItem> holdPickupModel in pickupItemDatas.Values)
+		{
+			foreach (ModelAndItem model in holdPickupModel)
+			{
+				model.OnDestroy();
+			}
+		}
+
+		pickupItemDatas.Clear();
 	}
 
 	/// <summary>
