@@ -121,9 +121,8 @@ public class GachaTopComponent : GameObjectListComponentBase {
 
 	public void Open() {
 		anim[eANIMATION.OPEN].Play();
-		// The shop button is left disabled after opening. Only Setup sets it back from the unlock
-		// flag.
-		shopButton.isEnabled = false;
+		// The shop button state follows the unlock flag after opening, as in Setup.
+		shopButton.isEnabled = G.RestrictionFeature.IsUnlockGachaFeature;
 	}
 
 	public void SwitchCategory(IGachaViewData info) {
