@@ -88,6 +88,8 @@ public class GuildOperationButtonComponent : MonoBehaviour
             button.isEnabled = false;
             return;
         }
+        cantNode.SetActive(false);
+        invitedNode.SetActive(false);
         button.isEnabled = true;
     }
 
