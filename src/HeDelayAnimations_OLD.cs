@@ -11,14 +11,13 @@ public class HeDelayAnimations_OLD : MonoBehaviour
     public float[] delay;
 
     /// <summary>
-    /// These fields are static, so every instance shares the timing arrays, and the last Play or
-    /// Start call wins.
+    /// These fields belong to each instance, so every instance keeps its own timing arrays.
     /// </summary>
-    private static float time;
-    private static float mStartTime;
-    private static bool mStartFlag;
-    private static float[] oStartTimes;
-    private static Vector3[] oScale;
+    private float time;
+    private float mStartTime;
+    private bool mStartFlag;
+    private float[] oStartTimes;
+    private Vector3[] oScale;
 
     public bool testPlay;
 
