@@ -29,9 +29,9 @@ public class ItemDetailPanelComponent : ItemInfoComponent
         // とりあえずカラーコード用の3つのコンポーネントをキャッシュしておく
         var gameObjectList = gameObject.GetComponent<Art_GameObjectList>();
         if (gameObjectList != null)
-            itemInfoComponents = new List<ItemInfoComponent>(gameObjectList.GameObjectList.Select(item => item.obj.GetComponent<ItemInfoComponent>()));
+            itemInfoComponents = new List<ItemInfoComponent>(gameObjectList.GameObjectList.Where(item => item.obj != null).Select(item => item.obj.GetComponent<ItemInfoComponent>()));
         else
-            itemInfoComponents = new List<ItemInfoComponent>(GetComponentsInChildren<ItemInfoComponent>());
+            itemInfoComponents = new List<ItemInfoComponent>(GetComponentsInChildren<ItemInfoComponent>().Where(component => component != this));
     }
 
     public override void SetItemInfo(ItemInfo info)
