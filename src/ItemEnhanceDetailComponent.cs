@@ -131,6 +131,7 @@ public class ItemEnhanceDetailComponent : MonoBehaviour
     var expDataList = G.itemExpDataHolder.GetListByKey(master.rarity.ToString());
 
     uint needExp = 0;
+    float nextExp = 0f;
     if (expDataList != null)
     {
       // FirstOrDefault gives null when no row matches the level, so the exp table must hold a row
@@ -139,13 +140,13 @@ public class ItemEnhanceDetailComponent : MonoBehaviour
       // NextExp of 0 leaves needExp at 0. Otherwise it is the exp still missing, for example
       // NextExp 100 and Exp 30 give 70.
       needExp = expData.NextExp == 0 ? 0 : (uint)(expData.NextExp - info.Exp);
+      nextExp = expData.NextExp;
     }
     var artObjects = GetComponent<Art_GameObjectList>();
     artObjects.FindByName(ExpLabelName).GetComponent<UILabel>().text = needExp.ToString();
 
-    // A needExp of 0 makes this ratio infinite or NaN. Infinity is clamped to 1 below, but NaN is
-    // passed through.
-    float fillAmount = info.Exp / (float)needExp;
+    // The gauge shows progress through the current level; a NextExp of 0 shows a full gauge.
+    float fillAmount = nextExp == 0f ? 1f : info.Exp / nextExp;
     artObjects.FindByName(ExpGaugeName).GetComponent<UISprite>().fillAmount = fillAmount > 1f ? 1f : fillAmount;
   }
 
