@@ -174,6 +174,12 @@ public class ItemEnhanceResultComponent : MonoBehaviour
             tempLevel = beforeItemInfo.Skill1Lv;
             levelupAnimationComponent.Play(beforeItemInfo, afterItemInfo, Skill1LevelUp);
           }
+          else if (beforeItemInfo.Skill1Lv < afterItemInfo.Skill1Lv)
+          {
+            currentState = eItemEnhanceResultState.SkillUpAnimation;
+            tempLevel = beforeItemInfo.Skill1Lv;
+            Skill1LevelUp();
+          }
           else
           {
             ShowConfirmModal();
@@ -184,6 +190,7 @@ public class ItemEnhanceResultComponent : MonoBehaviour
     {
       // Skipping either level-up or skill-up jumps straight to the continue prompt.
       levelupAnimationComponent.Skip(null);
+      skill1LevelLabel.text = afterItemInfo.Skill1Lv.ToString();
       ShowConfirmModal();
     }
   }
