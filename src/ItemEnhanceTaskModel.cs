@@ -162,8 +162,8 @@ public class ItemEnhanceTaskModel
   /// <returns></returns>
   public bool CanLevelupSkillOnlyButCanNotLevelUpSkillThisMaterials(ItemInfo baseItem, IEnumerable<Item> materials)
   {
-    // The condition is identical to CanNotLevelUpSkill, so both warnings always appear together.
-    return baseItem.IsLevelMaxSkill1() && materials.Any(item => baseItem.Master.CanLevelUpSkillMaterial(item));
+    // True when base stats are capped and skill 1 is not, but no material can level the skill.
+    return baseItem.IsLevelMax() && !baseItem.IsLevelMaxSkill1() && !materials.Any(item => baseItem.Master.CanLevelUpSkillMaterial(item));
   }
   #endregion
 
