@@ -292,6 +292,8 @@ public class ItemIconComponent : GameObjectListComponentBase, IItemInfomation
     {
         // SetLevel reads currentItemInfo, which Initialize assigns before calling this.
         var itemMaster = info.Master;
+        this.iconTexture.enabled = true;
+        this.itemButton.isEnabled = true;
         SetItemTexture(info);
         SetRarityBG(info.EvolveRarity());
         SetLevel(info.Level);
