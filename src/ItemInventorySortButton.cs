@@ -162,10 +162,10 @@ public class ItemInventorySortButton : MonoBehaviour
         }
 
         // A UIButton is added when absent so the push sound can be attached to it.
-        var button = sortOrderList.GetComponent<UIButton>();
+        var button = currentSortOrderPopupList.GetComponent<UIButton>();
         if (button == null)
         {
-            button = sortOrderList.gameObject.AddComponent<UIButton>();
+            button = currentSortOrderPopupList.gameObject.AddComponent<UIButton>();
         }
         SoundTriggerComponent.AddSoundComponent(button, SoundTriggerComponent.eSoundType.SE_PUSH);
     }
