@@ -134,10 +134,11 @@ public class JewelIconListComponent : MonoBehaviour
 
 	public void RemoveIconAll(List<ulong> ids)
 	{
-		var removeIcons = ItemList.Where(item => ids.Any(id => id == item.currentInfo.Id));
+		var removeIcons = ItemList.Where(item => ids.Any(id => id == item.currentInfo.Id)).ToList();
 		foreach (var icon in removeIcons)
 		{
 			RemoveIcon(icon);
+			ItemList.Remove(icon);
 		}
 	}
 
@@ -151,6 +152,7 @@ public class JewelIconListComponent : MonoBehaviour
 		{
 			grid.RemoveChild(removeIcon.transform);
 			jewelIconPool.Push(removeIcon);
+			ItemList.Remove(removeIcon);
 			this.grid.DelayReposition();
 		}
 	}
