@@ -282,6 +282,7 @@ public class JewelUtil
 				8,
 				10,
 				24,
+				25,
 				15,
 				17,
 				19,
