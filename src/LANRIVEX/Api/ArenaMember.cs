@@ -103,9 +103,21 @@ namespace LANRIVEX.Api
             /// <returns></returns>
             public override int GetHashCode(ArenaMember arenaMember)
             {
-                // The hash comes from the object's own GetHashCode, not from the fields that
-                // EqualsValue compares.
-                return arenaMember.GetHashCode();
+                // The hash comes from the fields that EqualsValue compares, except Leader.
+                unchecked
+                {
+                    int hash = 17;
+                    hash = hash * 31 + (arenaMember.FriendCode != null ? arenaMember.FriendCode.GetHashCode() : 0);
+                    hash = hash * 31 + arenaMember.GuildId;
+                    hash = hash * 31 + (arenaMember.Name != null ? arenaMember.Name.GetHashCode() : 0);
+                    hash = hash * 31 + (arenaMember.Ready ? 1 : 0);
+                    hash = hash * 31 + arenaMember.TotalPower;
+                    hash = hash * 31 + arenaMember.Level;
+                    hash = hash * 31 + arenaMember.ArenaRate;
+                    hash = hash * 31 + arenaMember.ArenaRank;
+                    hash = hash * 31 + arenaMember.Team;
+                    return hash;
+                }
             }
         }
 
