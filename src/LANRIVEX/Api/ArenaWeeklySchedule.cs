@@ -52,9 +52,15 @@ namespace LANRIVEX.Api
             /// <returns></returns>
             public override int GetHashCode(ArenaWeeklySchedule arenaWeeklySchedule)
             {
-                // The hash comes from the object's own GetHashCode, not from StartAt, EndAt or
-                // OrderNumber.
-                return arenaWeeklySchedule.GetHashCode();
+                // The hash comes from StartAt, EndAt and OrderNumber.
+                unchecked
+                {
+                    int hash = 17;
+                    hash = hash * 31 + arenaWeeklySchedule.StartAt;
+                    hash = hash * 31 + arenaWeeklySchedule.EndAt;
+                    hash = hash * 31 + arenaWeeklySchedule.OrderNumber;
+                    return hash;
+                }
             }
         }
 
