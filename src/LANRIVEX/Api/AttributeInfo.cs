@@ -160,8 +160,22 @@ namespace LANRIVEX.Api
             /// <returns></returns>
             public override int GetHashCode(AttributeInfo attributeInfo)
             {
-                // The hash comes from the object's own GetHashCode, not from the stat values.
-                return attributeInfo.GetHashCode();
+                // The hash is built from all of the stat values.
+                int[] values =
+                {
+                    attributeInfo.MaxHp, attributeInfo.Atk, attributeInfo.Def, attributeInfo.Accuracy,
+                    attributeInfo.Evasion, attributeInfo.Critical, attributeInfo.CriticalDamageProbability,
+                    attributeInfo.Technique, attributeInfo.Fire, attributeInfo.Water, attributeInfo.Tree,
+                    attributeInfo.Light, attributeInfo.Dark, attributeInfo.Bleed, attributeInfo.Poison,
+                    attributeInfo.Sleep, attributeInfo.Stun, attributeInfo.Vaporize, attributeInfo.StatusDown,
+                    attributeInfo.ElementDown, attributeInfo.BlockHeal
+                };
+                int hash = 17;
+                foreach (int value in values)
+                {
+                    hash = unchecked(hash * 31 + value);
+                }
+                return hash;
             }
         }
 
