@@ -80,9 +80,19 @@ namespace LANRIVEX.Api
             /// <returns></returns>
             public override int GetHashCode(Avatar avatar)
             {
-                // The hash comes from the object's own GetHashCode, not from the appearance
-                // fields.
-                return avatar.GetHashCode();
+                // The hash comes from the same fields that EqualsValue compares.
+                unchecked
+                {
+                    int hash = 17;
+                    hash = hash * 31 + (avatar.FriendCode != null ? avatar.FriendCode.GetHashCode() : 0);
+                    hash = hash * 31 + (avatar.Name != null ? avatar.Name.GetHashCode() : 0);
+                    hash = hash * 31 + avatar.HairCode;
+                    hash = hash * 31 + avatar.FaceCode;
+                    hash = hash * 31 + avatar.WeaponMasterItemId;
+                    hash = hash * 31 + avatar.HeadMasterItemId;
+                    hash = hash * 31 + avatar.BodyMasterItemId;
+                    return hash;
+                }
             }
         }
 
