@@ -82,9 +82,20 @@ namespace LANRIVEX.Api
             /// <returns></returns>
             public override int GetHashCode(BattleStartBoss battleStartBoss)
             {
-                // The hash comes from the object's own GetHashCode, not from the room or
-                // connection fields.
-                return battleStartBoss.GetHashCode();
+                // The hash comes from the room and connection fields; UserBattleInfo is not
+                // included.
+                unchecked
+                {
+                    int hash = 17;
+                    hash = hash * 31 + battleStartBoss.RoomId;
+                    hash = hash * 31 + battleStartBoss.MasterStageId;
+                    hash = hash * 31 + battleStartBoss.DropNum1;
+                    hash = hash * 31 + battleStartBoss.DropNum2;
+                    hash = hash * 31 + (battleStartBoss.IpAddress != null ? battleStartBoss.IpAddress.GetHashCode() : 0);
+                    hash = hash * 31 + battleStartBoss.Port;
+                    hash = hash * 31 + battleStartBoss.Lane;
+                    return hash;
+                }
             }
         }
 
