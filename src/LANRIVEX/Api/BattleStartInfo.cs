@@ -74,8 +74,16 @@ namespace LANRIVEX.Api
             /// <returns></returns>
             public override int GetHashCode(BattleStartInfo battleStartInfo)
             {
-                // The hash comes from the object's own GetHashCode, not from the compared fields.
-                return battleStartInfo.GetHashCode();
+                // The hash comes from the compared fields, except UserBattleInfo.
+                unchecked
+                {
+                    int hash = battleStartInfo.RoomId;
+                    hash = hash * 31 + battleStartInfo.RoomCode.GetHashCode();
+                    hash = hash * 31 + battleStartInfo.RoomExpiresAt;
+                    hash = hash * 31 + battleStartInfo.MasterStageId;
+                    hash = hash * 31 + (battleStartInfo.Boss ? 1 : 0);
+                    return hash;
+                }
             }
         }
 
