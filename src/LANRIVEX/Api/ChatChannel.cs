@@ -41,7 +41,11 @@ namespace LANRIVEX.Api {
                 return v1.EqualsValue(v2);
             }
             public override int GetHashCode(LANRIVEX.Api.ChatChannel chatChannel) {
-                return chatChannel.GetHashCode();
+                unchecked {
+                    int hash = chatChannel.Host == null ? 0 : chatChannel.Host.GetHashCode();
+                    hash = hash * 31 + chatChannel.Port;
+                    return hash * 31 + chatChannel.ChannelId;
+                }
             }
         }
     }
