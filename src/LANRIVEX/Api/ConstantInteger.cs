@@ -35,7 +35,8 @@ namespace LANRIVEX.Api {
                 return v1.EqualsValue(v2);
             }
             public override int GetHashCode(LANRIVEX.Api.ConstantInteger constantInteger) {
-                return constantInteger.GetHashCode();
+                int hash = constantInteger.Key == null ? 0 : StringComparer.Ordinal.GetHashCode(constantInteger.Key);
+                return unchecked(hash * 31 + constantInteger.Value);
             }
         }
     }
