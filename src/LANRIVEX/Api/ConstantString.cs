@@ -36,7 +36,7 @@ namespace LANRIVEX.Api {
                 return v1.EqualsValue(v2);
             }
             public override int GetHashCode(LANRIVEX.Api.ConstantString constantString) {
-                return constantString.GetHashCode();
+                return unchecked((constantString.Key == null ? 0 : constantString.Key.GetHashCode()) * 31 + (constantString.Value == null ? 0 : constantString.Value.GetHashCode()));
             }
         }
     }
