@@ -30,9 +30,8 @@ public class LinkLogin
 				UserRegisterLinkRequest req = new UserRegisterLinkRequest();
 				req.LinkAuthToken = linkAuthTokenOrErrorDetails;
 				ApiBase api = new ApiUserRegisterLink(req);//user/register_linkのapi
-				// No error handler is passed here, so onApiUserRegisterLinkError is not connected
-				// by this call.
-				api.Initialize(screenId, onApiUserRegisterLinkComplete, null);
+				// onApiUserRegisterLinkError is passed as the error handler for this call.
+				api.Initialize(screenId, onApiUserRegisterLinkComplete, onApiUserRegisterLinkError);
 				WebRequestManager.WebRequest(api);
 			}
 			else {
@@ -49,7 +48,7 @@ public class LinkLogin
 		m_loginResult(true);
 	}
 
-	void onApiUserRegisterLinkError(ApiBase data, ApiErrorConfig.eACTION reaction)
+	static void onApiUserRegisterLinkError(ApiBase data, ApiErrorConfig.eACTION reaction)
 	{
 		TriLogger.LogE("link login error: LinkAuthToken save failed");
 		m_loginResult(false);
