@@ -59,8 +59,8 @@ namespace LANRIVEX.Api
             // Numbers arrive boxed as Int64, so they are unboxed to Int64 first and then narrowed
             // to int. A direct (int) unbox of a boxed Int64 would throw.
             ret.StartAt = (int)(Int64)hash["start_at"];
-            // Same two-step cast as start_at, so this always stores a value here and never null.
-            ret.EndAtNullable = (int)(Int64)hash["end_at"];
+            // Same two-step cast as start_at when a value is present; a null end time stays null.
+            ret.EndAtNullable = hash["end_at"] == null ? (int?)null : (int)(Int64)hash["end_at"];
             ret.AnnouncementUrl = (string)hash["announcement_url"];
             return ret;
         }
