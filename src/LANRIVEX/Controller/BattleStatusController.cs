@@ -247,10 +247,11 @@ namespace LANRIVEX.Controller
                 se.m_turn.gameObject.SetActive(false);
             }
             int cnt = 0;
-            // Buffs fill the slots first, then debuffs. More effects than slots found would index
-            // past the end of m_Buffs.
+            // Buffs fill the slots first, then debuffs. Effects beyond the slots found are not
+            // shown.
             foreach (Buff buff in monster.Param.Buffs)
             {
+                if (cnt >= m_Buffs.Count) break;
                 m_Buffs[cnt].m_icon.gameObject.SetActive(true);
                 byte effect_id = (byte)buff.m_effecttype;
                 // Example: effect 7 that can be cancelled gives "ico_status_007_0"; one that can't
@@ -264,6 +265,7 @@ namespace LANRIVEX.Controller
             }
             foreach (DeBuff debuff in monster.Param.Debuffs)
             {
+                if (cnt >= m_Buffs.Count) break;
                 m_Buffs[cnt].m_icon.gameObject.SetActive(true);
                 byte effect_id = (byte)debuff.m_effecttype;
                 m_Buffs[cnt].m_icon.spriteName = "ico_status_"
