@@ -288,6 +288,9 @@ namespace LANRIVEX.Controller
 				// 足りない判定
 				foreach(var val in m_Buttons[value.LocalNpcID].Values)
 				{
+					// ロックされているボタンは対象外
+					if(val.State == CommandButton.eBUTTONSTATE.HIDE) continue;
+
 					// A skill is usable when its cost is at most the player's current cost; a cost
 					// equal to NowCost stays NORMAL.
 					if(val.SetSkill.skillParam.skill_cost > player.NowCost)
