@@ -222,10 +222,10 @@ namespace LANRIVEX.Controller
                                     return maxCommandButton;
                                 }
 
-                                // The upper bound of Next is exclusive, so with 3 attacks the
-                                // index is 0 or 1 and the last attack is never chosen; with 1
-                                // attack the call is Next(0, 0) and returns 0.
-                                var attackIndex = G.g_stageTask.m_CurrentTurnInfo.m_Random.Next(0, attacks.Count - 1);
+                                // The upper bound of Next is exclusive, so passing the count lets
+                                // every attack be chosen; with 1 attack the call is Next(0, 1)
+                                // and returns 0.
+                                var attackIndex = G.g_stageTask.m_CurrentTurnInfo.m_Random.Next(0, attacks.Count);
                                 return attacks[attackIndex];
                             }
 
