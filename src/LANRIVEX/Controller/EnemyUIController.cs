@@ -255,6 +255,10 @@ namespace LANRIVEX.Controller
                         {
                             continue;
                         }
+                        if (zako_position < target_table.Length && IsTargetPosition(target_table[zako_position]))
+                        {
+                            continue;
+                        }
                         ++cnt;
                     }
                 }
