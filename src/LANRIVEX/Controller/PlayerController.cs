@@ -528,15 +528,15 @@ namespace LANRIVEX.Controller
 				if (listList.Count == 1) {
 					index = 0;
 				} else {
-					// Random.Next's upper bound is exclusive, so with Count - 1 the last character
-					// in listList is never picked; with two entries the index is always 0.
-					index = G.g_stageTask.m_CurrentTurnInfo.m_Random.Next(0, listList.Count - 1);
+					// Random.Next's upper bound is exclusive, so Count lets every character in
+					// listList be picked.
+					index = G.g_stageTask.m_CurrentTurnInfo.m_Random.Next(0, listList.Count);
 				}
 				G.audioManager.PlaySE(Constant.JINGLE_ID_WINDOW_OPEN, eSOUNDPRIORITY.BATTLE_SE);
-				// The inner Next has the same exclusive bound, so the last skill in the chosen
-				// list is never picked, and a one-skill list always yields index 0.
+				// The inner Next has the same exclusive bound, so any skill in the chosen list
+				// can be picked, and a one-skill list always yields index 0.
 				G.g_stageTask.OnPushCommand(listList.ElementAt(index).Key,
-				                            listList.ElementAt(index).Value[G.g_stageTask.m_CurrentTurnInfo.m_Random.Next(0, listList.ElementAt(index).Value.Count - 1)].pos);
+				                            listList.ElementAt(index).Value[G.g_stageTask.m_CurrentTurnInfo.m_Random.Next(0, listList.ElementAt(index).Value.Count)].pos);
 			}
 		}
 
