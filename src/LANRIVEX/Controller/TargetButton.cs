@@ -274,6 +274,10 @@ namespace LANRIVEX.Controller
             int count = 0;
             foreach( Buff buff in model.Param.Buffs )
             {
+                if (count >= m_Buffs.Count)
+                {
+                    break;
+                }
                 m_Buffs[count].m_icon.gameObject.SetActive(true);
                 byte buffId = (byte)buff.m_effecttype;
                 // Sprite name is the effect type as three digits plus a suffix of 0 if the effect
@@ -283,8 +287,7 @@ namespace LANRIVEX.Controller
 
                 // Buffs and debuffs share one slot list, buffs first, so slot order is all buffs
                 // followed by all debuffs. The list holds only the iconN children that exist under
-                // list0 (at most eight), and nothing here stops the index from running past it
-                // when the part carries more effects than there are slots.
+                // list0 (at most eight), and effects beyond the last slot are not shown.
                 m_Buffs[count].m_turn.gameObject.SetActive(true);
                 m_Buffs[count].m_turn.spriteName = "ico_status_nums_" + buff.m_turn.ToString();
 
@@ -292,6 +295,10 @@ namespace LANRIVEX.Controller
             }
             foreach (DeBuff debuff in model.Param.Debuffs)
             {
+                if (count >= m_Buffs.Count)
+                {
+                    break;
+                }
                 m_Buffs[count].m_icon.gameObject.SetActive(true);
                 byte debuffId = (byte)debuff.m_effecttype;
                 m_Buffs[count].m_icon.spriteName = "ico_status_" + debuffId.ToString("D3") + "_" + (debuff.m_cancelable ? 0 : 1).ToString("D1");
