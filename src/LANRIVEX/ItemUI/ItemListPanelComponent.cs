@@ -58,6 +58,7 @@ namespace LANRIVEX.ItemUI
 			// The icon pool is sized to the player's item limit.
 			inventoryIconPool.Initialize(G.UserInfo.ItemLimits.Item);
 			G.ItemInventory.OnReplace += OnReplace;
+			G.ItemInventory.OnAdd += OnAddItems;
 
 			// Every new list clears the per-class cache and stores the full list under NONE, so
 			// class lists are rebuilt lazily from the new data.
