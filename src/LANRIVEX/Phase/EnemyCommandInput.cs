@@ -16,9 +16,9 @@ public class EnemyCommandInput : PhaseBase
 		foreach (var uni in G.g_stageTask.m_enemyGroupList)
 		{
 			var model = (MonsterModel)uni;
-			// The upper bound of Next is exclusive, so the last skill in the array is never
+			// The upper bound of Next is exclusive, so every skill in the array can be
 			// picked, and a one-skill array always yields index 0.
-			int t_random = G.g_stageTask.m_CurrentTurnInfo.m_Random.Next(0, model.record.skills.Length - 1);	//スキルからランダムに1つ発動する
+			int t_random = G.g_stageTask.m_CurrentTurnInfo.m_Random.Next(0, model.record.skills.Length);	//スキルからランダムに1つ発動する
 			G.g_stageTask.m_offlineBattleController.InputEnemySkill(model.LocalNpcID, model.record.skills[t_random], eLANETYPE.CENTER);
 		}
 	}
