@@ -47,7 +47,7 @@ namespace LANRIVEX.Phase
         else
         {
           waitTime = 0.0f;
-          EndDirection = true;
+          EndDirection = false;
         }
       }
       else                                                              // 初ターン
