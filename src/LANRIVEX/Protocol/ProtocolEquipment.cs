@@ -15,8 +15,8 @@ namespace LANRIVEX.Protocol
         {
         }
         /// <summary>
-        /// Throws KeyNotFoundException when no WEAPON region was received. ToString calls this
-        /// without checking first.
+        /// Throws KeyNotFoundException when no WEAPON region was received. ToString checks for
+        /// the region before calling this.
         /// </summary>
         public Dictionary<byte, uint>.ValueCollection weaponMasterItemIds
         {
@@ -145,10 +145,17 @@ namespace LANRIVEX.Protocol
         {
             var strBld = new System.Text.StringBuilder();
             strBld.Append("[ProtocolEquipment]");
-            foreach (var item in weaponMasterItemIds)
+            if (items == null)
             {
-                strBld.Append(item);
-                strBld.Append(",");
+                return strBld.ToString();
+            }
+            if (items.ContainsKey(eEQUIPMENT_REGION.WEAPON))
+            {
+                foreach (var item in weaponMasterItemIds)
+                {
+                    strBld.Append(item);
+                    strBld.Append(",");
+                }
             }
             strBld.Append(headMasterItemId);
             strBld.Append(",");
