@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 
 namespace LANRIVEX.Tables {
 	public class TrainingTipsDetail {
@@ -22,7 +23,7 @@ namespace LANRIVEX.Tables {
 
 			this.position = (eTIPSPOSITION)byte.Parse(line[index++]); 
 			this.tips_id = uint.Parse(line[index++]);
-			this.tips_show_time = float.Parse(line[index++]);
+			this.tips_show_time = float.Parse(line[index++], CultureInfo.InvariantCulture);
 			this.image_id = byte.Parse(line[index++]);
 		}
 
