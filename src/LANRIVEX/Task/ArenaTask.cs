@@ -3244,7 +3244,7 @@ namespace LANRIVEX.Task
 			}
 			// debuff
 			List<DeBuff> debuffs = new List<DeBuff>();
-			foreach(Damage.BuffAndDebuffParameter info in nextObeliskInfo.enemy.buffs)
+			foreach(Damage.BuffAndDebuffParameter info in nextObeliskInfo.enemy.debuffs)
 			{
 				debuffs.Add(new DeBuff(info));
 			}
