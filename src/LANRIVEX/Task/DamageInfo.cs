@@ -148,13 +148,13 @@ TriLogger.Log("charge:" + m_chargeSkillInfo.ToString());
 			IDictionary bossCounter = (IDictionary)( damageinfo["boss_counter"]);
 			foreach(var key in bossCounter.Keys)
 			{
-				Queue<Command> counterQueue = new Queue<Command>();
+				Queue<Command> counterQueue = m_bossCounter.ContainsKey(8) ? m_bossCounter[8] : new Queue<Command>();
 				foreach(IList commandData in (IList)(bossCounter[key]))
 				{
 					counterQueue.Enqueue(new Command(commandData));
 				}
-				// Every counter queue is stored under key 8, whatever key it arrived with.
-				m_bossCounter.Add(8,counterQueue);
+				// Counters of every key are queued under key 8, the key the raid attack phase reads.
+				m_bossCounter[8] = counterQueue;
 
 			}
 
@@ -371,13 +371,13 @@ TriLogger.Log("charge:" + m_chargeSkillInfo.ToString());
 
 			foreach(KeyValuePair<byte, List<ProtocolSkillDamage>> kvp in protocol.bossCounterCommands)
 			{
-				Queue<Command> counterQueue = new Queue<Command>();
+				Queue<Command> counterQueue = m_bossCounter.ContainsKey(8) ? m_bossCounter[8] : new Queue<Command>();
 				foreach(ProtocolSkillDamage commandData in kvp.Value)
 				{
 					counterQueue.Enqueue(new Command(commandData));
 				}
-				// All counter queues share key 8 here as well.
-				m_bossCounter.Add(8,counterQueue);
+				// Here too every key's counters join the queue under key 8.
+				m_bossCounter[8] = counterQueue;
 			}
 
 			m_dotAndHotInfo = new DotAndHotInfo(protocol.dotAndHotDamages);
