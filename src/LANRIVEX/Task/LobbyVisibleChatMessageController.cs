@@ -131,7 +131,7 @@ namespace LANRIVEX.Task
                 {
                     return false;
                 }
-                if (strArray[0] == "//")
+                if (strArray[0].StartsWith("//", StringComparison.Ordinal))
                 {
                     return false;
                 }
