@@ -142,7 +142,8 @@ public class TaskScheduler
 			{
 			case eTASKSTATE.UNINIT:
 				node.Value.task.OnInitialize();
-				node.Value.state = eTASKSTATE.IDLE;
+				if( node.Value.state == eTASKSTATE.UNINIT )
+					node.Value.state = eTASKSTATE.IDLE;
 				break;
 			case eTASKSTATE.IDLE:
 				break;
