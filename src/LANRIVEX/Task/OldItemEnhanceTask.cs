@@ -302,8 +302,9 @@ namespace LANRIVEX.Task
                 // 素材を解除する全解除
                 case MessageID_ResetMaterial:
                     {
-                        // This assumes materialIds was already created by a set or by a
-                        // recommendation. It is null until then.
+                        // materialIds is null until a set or a recommendation creates it, so it is
+                        // created here when still missing.
+                        if (materialIds == null) materialIds = new List<ulong>();
                         materialIds.Clear();
 
                         if (OnUpdateEnhanceItem != null)
