@@ -113,7 +113,6 @@ namespace LANRIVEX.Task
         private void StartMissionClearDisplay()
         {
             missionClearController.StartMissionDisplays(G.UserInfo.CleardMissionIds);
-            G.UserInfo.CleardMissionIds.Clear();
         }
 
         private bool IsMissionClearShowing()
@@ -1853,6 +1852,7 @@ namespace LANRIVEX.Task
                     () => { HideLoading(); },
                     () => { ShowLoading(); },
                     (Mission.eLINK link) => { selectedLink = link; }));
+            G.UserInfo.CleardMissionIds.Clear();
 
             if(m_args != null && selectedLink == Mission.eLINK.NONE)
             {
@@ -2680,6 +2680,7 @@ namespace LANRIVEX.Task
                     break;
                 case MessageID_StartMissionClearDisplay:
                     StartMissionClearDisplay();
+                    G.UserInfo.CleardMissionIds.Clear();
                     break;
                 case MessageID_OpenMissionList:
                     OpenMissionList();
@@ -2875,7 +2876,6 @@ namespace LANRIVEX.Task
                     G.taskScheduler.SendMessage(TaskType.QuestTask, MessageID_SetEnableCharacterClick, true);
                     G.taskScheduler.SendMessage(TaskType.ChatTask, LobbyPlayerContainer.MESSAGE_ID_SHOW_LOBBYPLAYER, true);
                     G.taskScheduler.SendMessage(TaskType.ChatTask, LobbyPlayerContainer.MESSAGE_ID_SHOW_LOBBYNPC, true);
-                    G.taskScheduler.SendMessage(TaskType.QuestTask, MessageID_SetEnableCharacterClick, false);
                     m_State = eSTATE.START;
 					break;
 
