@@ -1759,12 +1759,12 @@ namespace LANRIVEX.Task
 					lanes.Add(m_units[id].Lane);
 				}
 				// Formula: tiredness_power × guarding lanes × (1 + shield count) + the guards' own
-				// power, then scaled by tiredness_ratio/100 truncated to a whole number. Example:
+				// power, then scaled by tiredness_ratio/100 with the product truncated. Example:
 				// power 2, 3 lanes, 1 shield, addPower 4 gives 2×3×2+4 = 16, and a ratio of 150
-				// gives ×1 = 16. All of this is byte math and wraps above 255. A ratio below 100
-				// gives 0.
+				// gives 16×1.5 = 24. All of this is byte math and wraps above 255. A ratio of 80
+				// gives 12.
 				tired = (byte)(skill2.tiredness_power * lanes.Count * tiredparam + addPower);
-				tired *= (byte)Math.Truncate((float)(G.g_stageTask.m_CurrentTurnInfo.m_CurrentTierTable.tiredness_ratio / 100d));
+				tired = (byte)Math.Truncate(tired * (G.g_stageTask.m_CurrentTurnInfo.m_CurrentTierTable.tiredness_ratio / 100d));
 				m_units[100].AddTired(tired);
 				TriLogger.Log("------ Add Guard Tired:" + tired + "," + skill2.tiredness_power + "," + lanes.Count + "," + (tiredparam + addPower));
 				
