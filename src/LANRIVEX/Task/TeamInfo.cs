@@ -57,8 +57,9 @@ namespace LANRIVEX.Task
 
 		public void UpdateObeliskInfo(ProtocolObeliskInfo protocol)
 		{
-			// The tier row is rebuilt only when the tier id actually changes. IsTierChange is
-			// never cleared in this class, so once set it stays true.
+			// The tier row is rebuilt only when the tier id actually changes. IsTierChange
+			// reflects only the latest update.
+			IsTierChange = false;
 			if(Param.tierId != protocol.tierId)
 			{
 				IsTierChange = true;
