@@ -17,8 +17,8 @@ namespace LANRIVEX
 			{
 				int i = 1;
 				phase_type = (eTIPSPHASE) byte.Parse (line [i++]);
-				// Parses with the current culture, so a decimal comma locale could misread values.
-				wait_time = float.Parse (line [i++]);
+				// Parses with the invariant culture, so a period is always the decimal separator.
+				wait_time = float.Parse (line [i++], System.Globalization.CultureInfo.InvariantCulture);
 			}
 
 			public eTIPSPHASE phase_type { get; private set; }
