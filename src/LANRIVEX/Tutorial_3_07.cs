@@ -206,7 +206,7 @@ namespace LANRIVEX
 						32769,
 						G.g_stageTask.m_players[(Units.eLANETYPE)lane].characters[character].NowWeaponId,
 						0, 0, 1),
-					Units.eLANETYPE.CENTER
+					(Units.eLANETYPE)lane
 					);
 			}
 
