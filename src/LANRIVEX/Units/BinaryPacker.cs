@@ -237,7 +237,7 @@ namespace LANRIVEX.Units
         {
             PackVVal((ushort)values.Length);
             foreach (var value in values)
-                PackData(BitConverter.GetBytes((short)value));
+                PackData(BitConverter.GetBytes((short)value), 1);
         }
         /// <summary>
         /// short配列を個数付きで書き込む
