@@ -172,10 +172,10 @@ namespace LANRIVEX.Units
         /// 3byteの符号なし整数を返す
         /// </summary>
         uint GetU24() {
-            // Reads four bytes, keeps the low three, then steps back one, so three bytes are used
-            // on a little-endian machine. At least four bytes must remain.
-            var value = GetU32() & 0x00FFFFFF;
-            index--;
+            // Reads three bytes, low byte first, so three bytes are used.
+            // At least three bytes must remain.
+            var value = (uint)(BinaryData[index] | (BinaryData[index + 1] << 8) | (BinaryData[index + 2] << 16));
+            index += 3;
             return value;
         }
         /// <summary>
