@@ -184,7 +184,7 @@ namespace LANRIVEX.Units {
 		
 		public float GetProgress() {
 			if ( m_motionTime <= 0.0f ) return 1.0f;
-			return m_motionTime / m_motionMax;
+			return 1.0f - m_motionTime / m_motionMax;
 		}
 		
 		public void LateUpdate() {
