@@ -505,6 +505,13 @@ public class PlayerModel : UnitModel {
         this.UnitObject.transform.localScale = defaultScale;
         this.State = defaultState;
         this.UnitObject.SetActive(defaultActive);
+
+        // Replays a parts change that was asked for during the swap.
+        if (this.onRequestPartsChanging != null) {
+            var request = this.onRequestPartsChanging;
+            this.onRequestPartsChanging = null;
+            request();
+        }
     }
 
     /// <summary>
@@ -1899,6 +1906,7 @@ public class PlayerModel : UnitModel {
     private float hpgaugetime = 0.0f;
     bool isGuard = false;
     bool isRaidGuard = false;
+    bool isDyingAfterGuardOut = false;
 
     /// <summary>
     /// Hides the HP gauge two seconds after the last change. States that return early here skip the
@@ -2006,6 +2014,10 @@ public class PlayerModel : UnitModel {
             {
                 m_walktime = 0.5f;
                 ChangeLayer.Change(UnitObject, ChangeLayer.eLAYER.OBJECTHIDE, true);
+                if (State == eUNITSTATE.DYING)
+                {
+                    isDyingAfterGuardOut = true;
+                }
                 State = eUNITSTATE.RAIDGUARDOUT;
             }
             break;
@@ -2019,8 +2031,11 @@ public class PlayerModel : UnitModel {
                     UnitObject.transform.eulerAngles = G.g_stageTask.m_playerLaneRoot[Lane].transform.eulerAngles;
                     UnitObject.transform.localPosition = G.g_stageTask.m_intervalGroup.getInterval(eINTERVALINDEX.NORMAL).pos[pos];
                 }
-                if (this.State == eUNITSTATE.DYING)
+                if (this.State == eUNITSTATE.DYING || isDyingAfterGuardOut)
                 {
+                    isDyingAfterGuardOut = false;
+                    // Back to DYING, so the arena kill already counted is not counted again.
+                    State = eUNITSTATE.DYING;
                     Dying();
                 }
                 isGuard = false;
