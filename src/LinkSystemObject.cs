@@ -42,10 +42,16 @@ public class LinkSystemObject : MonoBehaviour {
     /// Call on each update event.
     /// </summary>
     private void Update() {
-        // Drains the queue on the main thread. The queue has no lock while background threads
-        // enqueue.
-        while (m_postActions.Count > 0) {
-            Action a = m_postActions.Dequeue();
+        // Drains the queue on the main thread. The queue is locked on both sides, since background
+        // threads enqueue.
+        while (true) {
+            Action a;
+            lock (m_postActions) {
+                if (m_postActions.Count == 0) {
+                    break;
+                }
+                a = m_postActions.Dequeue();
+            }
             // An action that throws stops the drain, and the rest wait for the next frame.
             a();
         }
@@ -57,6 +63,8 @@ public class LinkSystemObject : MonoBehaviour {
     /// <param name="action">Action.</param>
     public void PostAction(Action action) {
         // Called from worker threads so that callbacks run later inside Update.
-        m_postActions.Enqueue(action);
+        lock (m_postActions) {
+            m_postActions.Enqueue(action);
+        }
     }
 }
