@@ -104,8 +104,8 @@ public class LobbyChatSmallBalloonComponent : GameObjectListComponentBase, Lobby
         closeing = null;
 
         anim[eANIMATION.CLOSE].Play(() => {
-            // The object is deactivated only after the close tween finishes.
-            gameObject.SetActive(false);
+            // The object is deactivated only after the close tween finishes, unless it was reopened meanwhile.
+            if(IsBlank) { gameObject.SetActive(false); }
         });
     }
 
