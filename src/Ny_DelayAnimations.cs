@@ -53,6 +53,7 @@ public class Ny_DelayAnimations : MonoBehaviour
         float totalTime = 0;
         for (int i = 0; i < item.Length; i++)
         {
+            if (item[i].obj == null) continue;
             Animation anim = item[i].obj.GetComponentInChildren<Animation>();
             if (anim != null)
             {
