@@ -16,8 +16,8 @@ public class PnlBetSkillsComponent : GameObjectListComponentBase
 	}
 
 	//ベットエフェクト
-	private GameObject _BetEffectPrefab = Resources.Load("UI/Battle/Component/pre_betPowerup") as GameObject;
-	private GameObject BetEffectPrefab { get { return _BetEffectPrefab; } }
+	private GameObject _BetEffectPrefab;
+	private GameObject BetEffectPrefab { get { if (_BetEffectPrefab == null) _BetEffectPrefab = Resources.Load("UI/Battle/Component/pre_betPowerup") as GameObject; return _BetEffectPrefab; } }
 
 	private Dictionary<eAnimationType, Art_UIPlayTweens> Tweens = new Dictionary<eAnimationType, Art_UIPlayTweens>();
 
