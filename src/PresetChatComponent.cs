@@ -321,8 +321,8 @@ public class PresetChatComponent : GameObjectListComponentBase
     // スラッシュ定型文の差し替え
     public void ChangeSerifButton(ePRESETTYPE type)
     {
-        // Maps a page object index to the buttons placed on it; every page in m_ScrollPages needs
-        // an entry, or the lookup in the last loop throws.
+        // Maps a page object index to the buttons placed on it; a page without an entry gets an
+        // empty list in the last loop.
         var serifObjects = new Dictionary<int, List<SerifData>>();
         // スラッシュ定型文の差し替え
         {
@@ -338,7 +338,7 @@ public class PresetChatComponent : GameObjectListComponentBase
                 if (data.m_Icons.Count > 0)
                 {
                     // アイコンあり
-                    if (iconPage > PRESET_ICONPAGE_MAX + PRESET_PAGEOBJECT_MAX)
+                    if (iconIndex >= PRESET_ICONBUTTON_MAX && iconPage >= PRESET_PAGEOBJECT_MAX - 1)
                     {
                         continue;
                     }
@@ -361,7 +361,7 @@ public class PresetChatComponent : GameObjectListComponentBase
                 else
                 {
                     // アイコンなし
-                    if (textPage > PRESET_TEXTPAGE_MAX)
+                    if (textIndex >= PRESET_TEXTBUTTON_MAX && textPage >= PRESET_TEXTPAGE_MAX - 1)
                     {
                         continue;
                     }
@@ -390,7 +390,7 @@ public class PresetChatComponent : GameObjectListComponentBase
         int page = 0;
         foreach (var comp in m_ScrollPages)
         {
-            comp.Initialize(serifObjects[page]);
+            comp.Initialize(serifObjects.ContainsKey(page) ? serifObjects[page] : new List<SerifData>());
             page++;
         }
     }
