@@ -90,8 +90,8 @@ public class PresetChatScrollViewComponent : MonoBehaviour
     }
 
     /// <summary>
-    /// Clamps the stored index to the pages that exist, but the toggle and the scroll target use
-    /// the raw argument, so a page number that matches no page fails when centring.
+    /// Clamps the stored index to the pages that exist; the toggle and the scroll target use
+    /// the clamped index.
     /// </summary>
     public void SetPage(int page)
     {
@@ -120,13 +120,13 @@ public class PresetChatScrollViewComponent : MonoBehaviour
         {
             currentPageIndex = page;
         }
-        if (m_Toggles.ContainsKey(page))
+        if (m_Toggles.ContainsKey(currentPageIndex))
         {
-            m_Toggles[page].Set(true);
+            m_Toggles[currentPageIndex].Set(true);
         }
 
         // 指定ページにスクロール
-        var current = Pages.FirstOrDefault(item => item.PageIndex == page);
+        var current = Pages.FirstOrDefault(item => item.PageIndex == currentPageIndex);
         center.CenterOn(current.transform);
     }
 }
