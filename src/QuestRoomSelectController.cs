@@ -54,8 +54,8 @@ public class QuestRoomSelectController : QuestListController.IStageSelectControl
 	private byte loadingUIFlag;
 
 	/// <summary>
-	/// Holds one list per difficulty once the first response has arrived. switchTab indexes it
-	/// directly, so a tab switch needs ClearRoomDatas to have run first.
+	/// Holds one list per difficulty once the first response has arrived. A tab switch before
+	/// that runs ClearRoomDatas first, so switchTab can index it.
 	/// </summary>
 	private Dictionary<LANRIVEX.Tables.eSTAGE_DIFFICULTY, List<QuestRoomInfo>> roomDatas = new Dictionary<LANRIVEX.Tables.eSTAGE_DIFFICULTY, List<QuestRoomInfo>>();
 
@@ -133,6 +133,8 @@ public class QuestRoomSelectController : QuestListController.IStageSelectControl
 		PlaySE(AUDIO.SE_UI.SE_CO_UI_MOVE_INSIDE_SCREEN);
 
 		activeDifficulty = difficulty;
+		if (!roomDatas.ContainsKey (activeDifficulty))
+			ClearRoomDatas ();
 		roomListComponent.SwitchList (roomDatas [activeDifficulty]);
 	}
 
