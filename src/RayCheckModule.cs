@@ -61,6 +61,7 @@ public class RayCheckModule
 		Ray ray = uiCamera.ScreenPointToRay (new Vector3 (x, y, 0));
 		RaycastHit[] hits = Physics.RaycastAll (ray.origin, ray.direction, Mathf.Infinity, layerMask);
 
+		Array.Sort (hits, new DistanceComparer ());
 		return hits;
 	}
 }
