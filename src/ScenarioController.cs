@@ -104,8 +104,8 @@ public class ScenarioController
 	 */
 	public void RequestQuit()
 	{
-		// forceQuit is never cleared, so after a skip, any later Play on this controller ends at
-		// once.
+		// forceQuit is cleared when the next playback starts, so a skip only ends the current
+		// playback.
 		forceQuit = true;
 	}
 
@@ -149,6 +149,7 @@ public class ScenarioController
 	IEnumerator PlayScenario(ushort scenarioId)
 	{
 		IsDone = false;
+		forceQuit = false;
 				
 		player.Reset(scenarioId);
 		// The quit request is checked only between pages, so the page on screen finishes before
