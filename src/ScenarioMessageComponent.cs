@@ -111,6 +111,7 @@ public class ScenarioMessageComponent : GameObjectListComponentBase
         // line can't end this one at once.
         RequestMessageSkip = false;
         RequestNextMessage = false;
+        IsMessageDone = false;
         nextIcon.SetActive(false);
         IsDone = false;
         this.message.text = string.Empty;
