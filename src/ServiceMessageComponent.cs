@@ -230,6 +230,7 @@ public class ServiceMessageComponent : GameObjectListComponentBase
         acceptAllBtnDisable.gameObject.SetActive(!acceptAllBtn.isEnabled);
 
         // 現在のページを表示
+        currentPage = Math.Min(currentPage, Math.Max(0, (MessageCount - 1) / messagesPerpage));
         ShowMessagesOnCurrentPage(10 * currentPage, 10 * (currentPage+1));
     }
 
