@@ -126,6 +126,11 @@ public class ServiceMessageController
 	{
 		this.transition = null;
 
+		if(this.reserveOpen)
+		{
+			G.taskScheduler.SendMessage(TaskType.QuestTask, serviceMessageOpenedMessage, true);
+		}
+
 		this.reserveOpen = false;
 	}
 
