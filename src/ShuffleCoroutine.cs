@@ -23,8 +23,8 @@ public class ShuffleCoroutine : MonoBehaviour
     }
 
     /// <summary>
-    /// Yields at most one frame per button that is tweening when the loop reaches it, so it waits
-    /// roughly once per moving button rather than polling until all have stopped.
+    /// Yields one frame at a time while the button the loop reaches is still tweening, so it polls
+    /// until every button has stopped.
     /// </summary>
     IEnumerator CheckTweenEnd(LANRIVEX.Controller.CommandInputController commands)
     {
@@ -32,7 +32,7 @@ public class ShuffleCoroutine : MonoBehaviour
         {
             foreach (var button in commands.m_Buttons[id].Values)
             {
-                if (button.IsTween)
+                while (button.IsTween)
                 {
                     yield return null;
                 }
