@@ -44,7 +44,7 @@ public class SkillDetailComponent : GameObjectListComponentBase
 	/// A null itemInfo clears every field instead of reading skill. Otherwise every widget except
 	/// the level mark must already be bound, since only that one is null-checked.
 	/// </summary>
-	public void SetSkillUI(Skill skill, ItemInfo itemInfo)
+	public void SetSkillUI(LANRIVEX.Tables.Skill skill, ItemInfo itemInfo)
 	{
 		if (itemInfo == null)
 		{
