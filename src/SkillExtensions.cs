@@ -11,7 +11,7 @@ public static class SkillExtensions
         return string.Format(skillSmallIconNameFormat, (byte)skill.sub_attribute, (byte)skill.mark_category);
     }
 
-    public static List<SkillLevelUpData> SkillLevelUpData(this Skill skill)
+    public static List<SkillLevelUpData> SkillLevelUpData(this LANRIVEX.Tables.Skill skill)
     {
         // The holder is keyed by the growparam_id as text.
         return G.SkillLevelUpDataHolder.GetListByKey(skill.growparam_id.ToString());
