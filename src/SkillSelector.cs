@@ -10,6 +10,7 @@ using LANRIVEX.Tables;
 public class SkillSelector
 {
     List<PlayerSkill> skills;
+    static readonly System.Random sharedRandom = new System.Random();
 
     public SkillSelector(List<PlayerSkill> skills)
     {
@@ -19,7 +20,7 @@ public class SkillSelector
 
     public PlayerSkill Next()
     {
-        var rnd = new System.Random();
+        var rnd = sharedRandom;
         // A value drawn in [0, TotalWeight) falls in exactly one skill's cumulative band; the list
         // is sorted by ascending weight, so lighter skills hold the lower bands.
         var value = (UInt16)rnd.Next(TotalWeight);
