@@ -15,14 +15,14 @@ public class TeamHistoryApi
 	}
 
 	/// <summary>
-	/// Errors are swallowed: the error callback is empty, so onComplete is never called on failure.
+	/// On failure, onComplete is called with an empty list.
 	/// </summary>
 	public void ApiTeamHistoryList(Action<List<Friend>> onComplete)
 	{
 		var request = new ApiTeamHistoryList();
 
 		// The request is always tagged with the ARENA screen ID for error handling.
-		request.Initialize(ApiErrorConfig.eSCREENID.ARENA, new ApiCompleteCallback(data => OnCompleteApiUserProfile((ApiTeamHistoryList)data, onComplete)), delegate(ApiBase errorapi, ApiErrorConfig.eACTION reaction) { });
+		request.Initialize(ApiErrorConfig.eSCREENID.ARENA, new ApiCompleteCallback(data => OnCompleteApiUserProfile((ApiTeamHistoryList)data, onComplete)), delegate(ApiBase errorapi, ApiErrorConfig.eACTION reaction) { if (onComplete != null) { onComplete(new List<Friend>()); } });
 		WebRequestManager.WebRequest(request);
 	}
 

@@ -23,8 +23,8 @@ public class TeamHistoryUIController : ICompanyUIController
 
 	public void Open()
 	{
-		// The loader is hidden only in the success callback; if the history request never calls
-		// back, the loader stays shown.
+		// The loader is hidden in the history callback, which a failed request also calls, with an
+		// empty list.
 		var loader = LoadingUITask.Show();
 
 		// サーバーからこのユーザーと最近交流した友達リストを取得する
