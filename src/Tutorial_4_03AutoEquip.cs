@@ -54,7 +54,7 @@ public class Tutorial_4_03AutoEquip : PhaseBase, TutorialPhaseBase
 	{
         // A state is cleaned up before it is replaced. When GetNextState returns null,
         // currentState becomes null.
-        if (this.currentState.IsFinish())
+        if (this.currentState != null && this.currentState.IsFinish())
         {
             this.currentState.Clean();
             this.currentState = this.currentState.GetNextState();
@@ -63,7 +63,7 @@ public class Tutorial_4_03AutoEquip : PhaseBase, TutorialPhaseBase
 	
 	public bool IsFinished()
 	{
-		return this.currentState.IsFinish () && this.currentState.GetNextState () == null;
+		return this.currentState == null || (this.currentState.IsFinish () && this.currentState.GetNextState () == null);
 	}
 
 	public void OnPlayTweenFinished()
