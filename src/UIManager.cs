@@ -147,7 +147,7 @@ public class UIManager
 	{
         var nameWoExt = Path.GetFileName(name);
 		foreach (var id in m_uis.Keys) {
-			if (m_uis[id].name == (nameWoExt + "(Clone)")) {
+			if (m_uis[id] != null && m_uis[id].name == (nameWoExt + "(Clone)")) {
 				return id;
 			}
 		}
@@ -252,8 +252,9 @@ public class UIManager
 	public T getComponent<T>()
 	{
 		// Returns the component from the first tracked object that has one. When none has it,
-		// FirstOrDefault yields a pair with a null Value and the call throws.
-		return (from item in m_uis where item.Value.GetComponent<T>() != null select item).FirstOrDefault().Value.GetComponent<T>();
+		// the default value of T is returned.
+		var found = (from item in m_uis where item.Value != null && item.Value.GetComponent<T>() != null select item).FirstOrDefault().Value;
+		return found == null ? default(T) : found.GetComponent<T>();
 	}
 
 	public Transform getTransform(System.UInt16 uiid)
