@@ -89,7 +89,7 @@ public struct UniWebViewMessage {
 			
 			string leftPart = string.Empty;
 			for (int i = 1; i < message.Length; i++) {
-				leftPart += message[i];
+				leftPart += (i > 1 ? "://" : "") + message[i];
 			}
 			
 			string[] paths = leftPart.Split('?');
