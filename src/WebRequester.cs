@@ -95,10 +95,14 @@ public class WebRequester : MonoBehaviour
 				// coroutine runs.
 				isDone = false;
 
-				currentRequest = generateWWW( api, headers);
+				WWW request = generateWWW( api, headers);
+				currentRequest = request;
 
-				yield return WWWUtil.YieldObject(currentRequest);
+				yield return WWWUtil.YieldObject(request);
 
+				if (currentRequest != request) {
+						yield break;
+				}
 				isDone = currentRequest.isDone;
 				if (string.IsNullOrEmpty(currentRequest.error))
 				{
