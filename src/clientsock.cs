@@ -109,8 +109,15 @@ public class ClientSock
 
         // The DNS lookup runs synchronously on the calling thread. Any IPv6 result selects an IPv6
         // socket; otherwise, or on an empty result, IPv4 is used.
-        socket = new TcpClient(GetAddressFamily(ipaddr));
-        async = socket.BeginConnect(this.ipaddr, this.port, null, this);
+        try
+        {
+            socket = new TcpClient(GetAddressFamily(ipaddr));
+            async = socket.BeginConnect(this.ipaddr, this.port, null, this);
+        }
+        catch (Exception)
+        {
+            return false;
+        }
 
         SetSocketStatus(eState.Connecting);
 
@@ -156,8 +163,15 @@ public class ClientSock
         // have run before.
         timeout = DateTime.Now.Ticks + ((int)this.connecttimeout * 10000L);
 		
-        socket = new TcpClient(GetAddressFamily(ipaddr));
-        async = socket.BeginConnect(this.ipaddr, this.port, null, this);
+        try
+        {
+            socket = new TcpClient(GetAddressFamily(ipaddr));
+            async = socket.BeginConnect(this.ipaddr, this.port, null, this);
+        }
+        catch (Exception)
+        {
+            return false;
+        }
 		
         SetSocketStatus(eState.Connecting);
 		
@@ -395,7 +409,16 @@ public class ClientSock
 		// split at packet boundaries, so OnRecvData must reassemble them.
 		while (ns.DataAvailable)
 		{
-			int size = ns.Read(recvBuf, 0, recvBuf.Length);
+			int size;
+			try
+			{
+				size = ns.Read(recvBuf, 0, recvBuf.Length);
+			}
+			catch (Exception)
+			{
+				Disconnect();
+				return ;
+			}
 
 			if (size > 0)
 			{
