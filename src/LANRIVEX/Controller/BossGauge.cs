@@ -226,7 +226,7 @@ namespace LANRIVEX.Controller
 		
 		/// <summary>
 		/// Buffs fill slots first, then debuffs, in list order. Together they index m_Buffs
-		/// directly, so their total must not exceed the slot count.
+		/// directly; effects beyond the last slot are not shown.
 		/// </summary>
 		public void UpdateBuffs( UnitModel monster )
 		{			
@@ -237,6 +237,7 @@ namespace LANRIVEX.Controller
 
 			int i = 0;
 			foreach (Buff buff in monster.Param.Buffs) {
+				if(i >= m_Buffs.Count) break;
 				m_Buffs[i].m_icon.gameObject.SetActive(true);
 				
 				byte visibleNum = (byte)buff.m_effecttype;
@@ -251,6 +252,7 @@ namespace LANRIVEX.Controller
 			}
 
 			foreach (DeBuff buff in monster.Param.Debuffs) {
+				if(i >= m_Buffs.Count) break;
 				m_Buffs[i].m_icon.gameObject.SetActive(true);
 				
 				byte visibleNum = (byte)buff.m_effecttype;
