@@ -117,4 +117,24 @@ public class GachaScreenTests : System.IDisposable
 			gacha.Pickup.Clear();
 		}
 	}
+
+	[Fact]
+	public void OnceTheGachaIsReleasedTheTopsShopButtonOpensTheStoneStore()
+	{
+		// A player the gacha feature (12) was released to: the top shows the shop button without its lock.
+		TestServer.Instance.StartFeatures.Add(12);
+		try
+		{
+			OpenGachaTop(0);
+		}
+		finally
+		{
+			TestServer.Instance.StartFeatures.Remove(12);
+		}
+		Assert.Null(Part("Btn_shop/Lock"));
+		Press("Btn_shop");
+		Assert.True(TestGame.Wait(() => GameObject.Find("pre_Pnl_Store_Top_NoTab(Clone)") != null
+			&& GameObject.Find("pre_Pnl_Store_Top_NoTab(Clone)").transform.Find("Collision").gameObject.activeSelf));
+		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
+	}
 }
