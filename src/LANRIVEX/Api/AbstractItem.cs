@@ -45,7 +45,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(AbstractItem abstractItem)
             {
-                return abstractItem.GetHashCode();
+                return 0;
             }
         }
 
