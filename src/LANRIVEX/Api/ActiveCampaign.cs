@@ -96,7 +96,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(ActiveCampaign activeCampaign)
             {
-                return activeCampaign.GetHashCode();
+                return activeCampaign.Id;
             }
         }
 
