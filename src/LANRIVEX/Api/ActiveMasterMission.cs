@@ -103,7 +103,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(ActiveMasterMission activeMasterMission)
             {
-                return activeMasterMission.GetHashCode();
+                return activeMasterMission.Id;
             }
         }
     }
