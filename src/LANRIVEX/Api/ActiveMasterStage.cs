@@ -29,7 +29,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(ActiveMasterStage activeMasterStage)
             {
-                return activeMasterStage.GetHashCode();
+                return activeMasterStage.Id;
             }
         }
 
