@@ -55,7 +55,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(AffiliationGuild affiliationGuild)
             {
-                return affiliationGuild.GetHashCode();
+                return affiliationGuild.Id;
             }
         }
 
