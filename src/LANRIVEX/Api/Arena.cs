@@ -50,8 +50,8 @@ namespace LANRIVEX.Api
             /// <returns></returns>
             public override int GetHashCode(Arena arena)
             {
-                // This uses the instance's own GetHashCode, not a hash built from field values.
-                return arena.GetHashCode();
+                // Every value gets the same hash, which agrees with Equals.
+                return 0;
             }
         }
 
