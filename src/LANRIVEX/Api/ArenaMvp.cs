@@ -58,8 +58,8 @@ namespace LANRIVEX.Api
             /// <returns></returns>
             public override int GetHashCode(ArenaMvp arenaMvp)
             {
-                // The hash comes from the object's own GetHashCode, not from the four flags.
-                return arenaMvp.GetHashCode();
+                // The hash comes from TotalDamage, one of the compared fields.
+                return arenaMvp.TotalDamage ? 1 : 0;
             }
         }
 
