@@ -118,8 +118,8 @@ namespace LANRIVEX.Api
             /// <returns></returns>
             public override int GetHashCode(ArenaResult arenaResult)
             {
-                // The hash comes from the object's own GetHashCode, not from the compared fields.
-                return arenaResult.GetHashCode();
+                // The hash comes from ArenaRateBefore, one of the compared fields.
+                return arenaResult.ArenaRateBefore;
             }
         }
 
