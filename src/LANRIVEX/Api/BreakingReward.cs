@@ -47,8 +47,8 @@ namespace LANRIVEX.Api
             /// <returns></returns>
             public override int GetHashCode(BreakingReward breakingReward)
             {
-                // The hash comes from the object's own GetHashCode, not from the list contents.
-                return breakingReward.GetHashCode();
+                // Every value gets the same hash, which agrees with Equals.
+                return 0;
             }
         }
 
