@@ -73,7 +73,7 @@ namespace LANRIVEX.Api {
                 return v1.EqualsValue(v2);
             }
             public override int GetHashCode(LANRIVEX.Api.Character character) {
-                return character.GetHashCode();
+                return character.Id;
             }
         }
     }
