@@ -100,7 +100,7 @@ namespace LANRIVEX.Api {
                 return v1.EqualsValue(v2);
             }
             public override int GetHashCode(LANRIVEX.Api.CharacterBattleInfo characterBattleInfo) {
-                return characterBattleInfo.GetHashCode();
+                return characterBattleInfo.LocalNpcId;
             }
         }
     }
