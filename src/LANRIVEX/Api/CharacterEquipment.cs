@@ -48,7 +48,7 @@ namespace LANRIVEX.Api {
                 return v1.EqualsValue(v2);
             }
             public override int GetHashCode(LANRIVEX.Api.CharacterEquipment characterEquipment) {
-                return characterEquipment.GetHashCode();
+                return characterEquipment.CharacterId;
             }
         }
     }
