@@ -41,7 +41,7 @@ namespace LANRIVEX.Api {
                 return v1.EqualsValue(v2);
             }
             public override int GetHashCode(LANRIVEX.Api.CharacterFace characterFace) {
-                return characterFace.GetHashCode();
+                return characterFace.JobCode;
             }
         }
     }
