@@ -36,7 +36,7 @@ namespace LANRIVEX.Api {
                 return v1.EqualsValue(v2);
             }
             public override int GetHashCode(LANRIVEX.Api.ChargedStone chargedStone) {
-                return chargedStone.GetHashCode();
+                return chargedStone.StoreType.GetHashCode();
             }
         }
     }
