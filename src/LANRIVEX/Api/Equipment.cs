@@ -43,7 +43,7 @@ namespace LANRIVEX.Api {
                 return v1.EqualsValue(v2);
             }
             public override int GetHashCode(LANRIVEX.Api.Equipment equipment) {
-                return equipment.GetHashCode();
+                return equipment.Region;
             }
         }
     }
