@@ -59,7 +59,7 @@ namespace LANRIVEX.Api {
                 return v1.EqualsValue(v2);
             }
             public override int GetHashCode(LANRIVEX.Api.EquipmentSet equipmentSet) {
-                return equipmentSet.GetHashCode();
+                return equipmentSet.CharacterId;
             }
         }
     }
