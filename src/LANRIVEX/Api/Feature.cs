@@ -35,7 +35,7 @@ namespace LANRIVEX.Api {
                 return v1.EqualsValue(v2);
             }
             public override int GetHashCode(LANRIVEX.Api.Feature feature) {
-                return feature.GetHashCode();
+                return feature.Id;
             }
         }
     }
