@@ -138,7 +138,7 @@ namespace LANRIVEX.Api {
                 return v1.EqualsValue(v2);
             }
             public override int GetHashCode(LANRIVEX.Api.Friend friend) {
-                return friend.GetHashCode();
+                return friend.FriendCode == null ? 0 : friend.FriendCode.GetHashCode();
             }
         }
     }
