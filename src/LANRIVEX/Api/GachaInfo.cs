@@ -149,7 +149,7 @@ namespace LANRIVEX.Api {
                 return v1.EqualsValue(v2);
             }
             public override int GetHashCode(LANRIVEX.Api.GachaInfo gachaInfo) {
-                return gachaInfo.GetHashCode();
+                return gachaInfo.Id;
             }
         }
     }
