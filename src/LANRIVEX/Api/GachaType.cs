@@ -30,7 +30,7 @@ namespace LANRIVEX.Api {
                 return v1.EqualsValue(v2);
             }
             public override int GetHashCode(LANRIVEX.Api.GachaType gachaType) {
-                return gachaType.GetHashCode();
+                return gachaType.Type.GetHashCode();
             }
         }
         /// <summary>
