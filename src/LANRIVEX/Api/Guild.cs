@@ -88,7 +88,7 @@ namespace LANRIVEX.Api {
                 return v1.EqualsValue(v2);
             }
             public override int GetHashCode(LANRIVEX.Api.Guild guild) {
-                return guild.GetHashCode();
+                return guild.Id;
             }
         }
     }
