@@ -71,7 +71,7 @@ namespace LANRIVEX.Api {
                 return v1.EqualsValue(v2);
             }
             public override int GetHashCode(LANRIVEX.Api.GuildSummary guildSummary) {
-                return guildSummary.GetHashCode();
+                return guildSummary.Id;
             }
         }
     }
