@@ -90,7 +90,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(Item item)
             {
-                return item.GetHashCode();
+                return item.Id.GetHashCode();
             }
         }
     }
