@@ -46,7 +46,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(Jewel jewel)
             {
-                return jewel.GetHashCode();
+                return jewel.Id.GetHashCode();
             }
         }
     }
