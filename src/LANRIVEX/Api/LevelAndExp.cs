@@ -34,7 +34,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(LevelAndExp levelAndExp)
             {
-                return levelAndExp.GetHashCode();
+                return levelAndExp.Level;
             }
         }
     }
