@@ -74,7 +74,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(Maintenance maintenance)
             {
-                return maintenance.GetHashCode();
+                return maintenance.StartAt;
             }
         }
     }
