@@ -31,7 +31,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(MatchStage matchStage)
             {
-                return matchStage.GetHashCode();
+                return matchStage.Type.GetHashCode();
             }
         }
 
