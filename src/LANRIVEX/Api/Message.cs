@@ -63,7 +63,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(Message message)
             {
-                return message.GetHashCode();
+                return message.Id.GetHashCode();
             }
         }
 
