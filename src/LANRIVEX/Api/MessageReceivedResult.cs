@@ -60,7 +60,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(MessageReceivedResult messageReceivedResult)
             {
-                return messageReceivedResult.GetHashCode();
+                return messageReceivedResult.Id.GetHashCode();
             }
         }
     }
