@@ -55,7 +55,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(MissionProgress missionProgress)
             {
-                return missionProgress.GetHashCode();
+                return missionProgress.Current;
             }
         }
     }
