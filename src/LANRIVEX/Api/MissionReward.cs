@@ -42,7 +42,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(MissionReward missionReward)
             {
-                return missionReward.GetHashCode();
+                return missionReward.MissionId;
             }
         }
     }
