@@ -37,7 +37,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(NormalSocket normalSocket)
             {
-                return normalSocket.GetHashCode();
+                return normalSocket.JewelId.GetHashCode();
             }
         }
     }
