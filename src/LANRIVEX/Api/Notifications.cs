@@ -41,7 +41,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(Notifications notifications)
             {
-                return notifications.GetHashCode();
+                return 0;
             }
         }
     }
