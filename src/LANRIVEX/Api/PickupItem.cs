@@ -47,7 +47,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(PickupItem pickupItem)
             {
-                return pickupItem.GetHashCode();
+                return pickupItem.PickupOrder;
             }
         }
     }
