@@ -140,7 +140,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(QueueInfo queueInfo)
             {
-                return queueInfo.GetHashCode();
+                return queueInfo.GroupId;
             }
         }
 
