@@ -37,7 +37,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(RandomSocket randomSocket)
             {
-                return randomSocket.GetHashCode();
+                return randomSocket.MasterJewelId;
             }
         }
     }
