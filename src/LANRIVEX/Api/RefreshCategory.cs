@@ -26,7 +26,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(RefreshCategory refreshCategory)
             {
-                return refreshCategory.GetHashCode();
+                return 0;
             }
         }
 
