@@ -51,7 +51,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(ResponseCache responseCache)
             {
-                return responseCache.GetHashCode();
+                return 0;
             }
         }
     }
