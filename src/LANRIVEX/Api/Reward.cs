@@ -145,7 +145,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(Reward reward)
             {
-                return reward.GetHashCode();
+                return reward.Gold;
             }
         }
     }
