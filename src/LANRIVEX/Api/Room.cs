@@ -70,7 +70,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(Room room)
             {
-                return room.GetHashCode();
+                return room.Id;
             }
         }
     }
