@@ -55,7 +55,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(RoomMember roomMember)
             {
-                return roomMember.GetHashCode();
+                return roomMember.FriendCode == null ? 0 : roomMember.FriendCode.GetHashCode();
             }
         }
     }
