@@ -34,7 +34,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode(RpcError rpcError)
             {
-                return rpcError.GetHashCode();
+                return rpcError.Code == null ? 0 : rpcError.Code.GetHashCode();
             }
         }
     }
