@@ -34,11 +34,10 @@ namespace LANRIVEX.Api
 				return v1.EqualsValue(v2);
 			}
 			/// <summary>
-			/// Hashes by reference, so value-equal items hash differently and dictionary lookups by
-			/// value will miss.
+			/// Hashes by MasterStackedItemId, one of the fields Equals compares.
 			/// </summary>
 			public override int GetHashCode(StackedItem stackedItem) {
-				return stackedItem.GetHashCode();
+				return stackedItem.MasterStackedItemId;
 			}
 		}
 	}
