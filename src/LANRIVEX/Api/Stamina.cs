@@ -33,10 +33,10 @@ namespace LANRIVEX.Api
 				return v1.EqualsValue(v2);
 			}
 			/// <summary>
-			/// Reference hash, so two equal-by-value snapshots can land in different hash buckets.
+			/// Hashes by Value, one of the fields Equals compares.
 			/// </summary>
 			public override int GetHashCode(Stamina stamina) {
-				return stamina.GetHashCode();
+				return stamina.Value;
 			}
 		}
 	}
