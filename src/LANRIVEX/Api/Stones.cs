@@ -41,10 +41,10 @@ namespace LANRIVEX.Api
 				return v1.EqualsValue(v2);
 			}
 			/// <summary>
-			/// Reference hash, which disagrees with the value-based Equals for hashed collections.
+			/// Hashes by FreeStone, one of the fields Equals compares.
 			/// </summary>
 			public override int GetHashCode(Stones stones) {
-				return stones.GetHashCode();
+				return stones.FreeStone;
 			}
 		}
 	}
