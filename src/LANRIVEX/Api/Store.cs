@@ -34,7 +34,7 @@ namespace LANRIVEX.Api
 				return v1.EqualsValue(v2);
 			}
 			public override int GetHashCode(Store store) {
-				return store.GetHashCode();
+				return 0;
 			}
 		}
 	}
