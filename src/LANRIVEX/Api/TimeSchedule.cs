@@ -33,10 +33,10 @@ namespace LANRIVEX.Api
 				return v1.EqualsValue(v2);
 			}
 			/// <summary>
-			/// Reference hash; value-equal schedules may still hash differently.
+			/// Hashes by StartTime, one of the fields Equals compares.
 			/// </summary>
 			public override int GetHashCode(TimeSchedule timeSchedule) {
-				return timeSchedule.GetHashCode();
+				return timeSchedule.StartTime == null ? 0 : timeSchedule.StartTime.GetHashCode();
 			}
 		}
 	}
