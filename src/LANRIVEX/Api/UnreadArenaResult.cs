@@ -61,10 +61,10 @@ namespace LANRIVEX.Api
 				return v1.EqualsValue(v2);
 			}
 			/// <summary>
-			/// Reference hash, so value equality from Equals is not reflected in hashing.
+			/// Hashes by Win, one of the fields Equals compares.
 			/// </summary>
 			public override int GetHashCode(UnreadArenaResult unreadArenaResult) {
-				return unreadArenaResult.GetHashCode();
+				return unreadArenaResult.Win ? 1 : 0;
 			}
 		}
 	}
