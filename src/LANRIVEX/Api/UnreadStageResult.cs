@@ -64,10 +64,10 @@ namespace LANRIVEX.Api
 				return v1.EqualsValue(v2);
 			}
 			/// <summary>
-			/// Reference hash, inconsistent with the value-based Equals above.
+			/// Hashes by MasterStageId, one of the fields Equals compares.
 			/// </summary>
 			public override int GetHashCode(UnreadStageResult unreadStageResult) {
-				return unreadStageResult.GetHashCode();
+				return unreadStageResult.MasterStageId;
 			}
 		}
 	}
