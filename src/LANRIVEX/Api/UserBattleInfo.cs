@@ -59,10 +59,10 @@ namespace LANRIVEX.Api
 				return v1.EqualsValue(v2);
 			}
 			/// <summary>
-			/// Reference hash; value-equal snapshots can hash differently.
+			/// Hashes by Level, one of the fields Equals compares.
 			/// </summary>
 			public override int GetHashCode(UserBattleInfo userBattleInfo) {
-				return userBattleInfo.GetHashCode();
+				return userBattleInfo.Level;
 			}
 		}
 	}
