@@ -106,10 +106,10 @@ namespace LANRIVEX.Api
 				return v1.EqualsValue(v2);
 			}
 			/// <summary>
-			/// Reference hash, so this comparer is unreliable as a dictionary key comparer.
+			/// Hashes by Level, one of the fields Equals compares.
 			/// </summary>
 			public override int GetHashCode(UserInfo userInfo) {
-				return userInfo.GetHashCode();
+				return userInfo.Level;
 			}
 		}
 	}
