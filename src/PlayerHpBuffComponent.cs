@@ -102,10 +102,13 @@ public class PlayerHpBuffComponent : GameObjectListComponentBase
       current.m_turn.gameObject.SetActive(false);
     }
     int num = 0;
-    // Buffs fill slots first and debuffs follow; more than the slot count combined throws on the
-    // list index.
+    // Buffs fill slots first and debuffs follow; effects beyond the last slot are not shown.
     foreach (Buff current2 in model.Param.Buffs)
     {
+      if (num >= this.icons.Count)
+      {
+        break;
+      }
       this.icons[num].m_icon.gameObject.SetActive(true);
       byte effectType = (byte)current2.m_effecttype;
       // Effect type is padded to three digits, e.g. type 7 not cancelable gives
@@ -117,6 +120,10 @@ public class PlayerHpBuffComponent : GameObjectListComponentBase
     }
     foreach (DeBuff current3 in model.Param.Debuffs)
     {
+      if (num >= this.icons.Count)
+      {
+        break;
+      }
       this.icons[num].m_icon.gameObject.SetActive(true);
       byte effectType2 = (byte)current3.m_effecttype;
       this.icons[num].m_icon.spriteName = "ico_status_" + effectType2.ToString("D3") + "_" + ((!current3.m_cancelable) ? "1" : "0");
