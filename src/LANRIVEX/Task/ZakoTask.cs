@@ -613,7 +613,7 @@ namespace LANRIVEX.Task {
                 }
                 // The pick uses the turn's MersenneTwister, which UpdateNextTurnInfo reseeds every
                 // turn.
-                int index = G.g_stageTask.m_CurrentTurnInfo.m_Random.Next(0, (rands.Count - 1));
+                int index = G.g_stageTask.m_CurrentTurnInfo.m_Random.Next(0, rands.Count);
                 if ((this.m_dbNpcTable.ContainsKey(rands[index]) == false)) {
                     return 0;
                 }
