@@ -63,6 +63,22 @@ public class SignInTests
 	}
 
 	[Fact]
+	public void AFailedLinkRegistrationAtSignInIsReportedInsteadOfWaitingForEver()
+	{
+		TitleTask title = StartTitle();
+		string[] account = m_server.AccountOf(m_server.AddPlayer("Unlinked"));
+		C.RegisterNewUserInformation(account[0], account[1], account[2]);
+		m_server.FailNext("user/register_link", 220, "invalid parameters");
+		Login(title);
+		Assert.EndsWith("リクエストが正しくありません", CloseErrorDialog());
+
+		// The link login's error handler answers the title, which says the link login failed.
+		GameObject dialog = null;
+		Assert.True(Wait(() => (dialog = GameObject.Find("Grp_systemModal")) != null && dialog.activeInHierarchy
+			&& dialog.transform.Find("Lbl_text").GetComponent<UILabel>().text.EndsWith("LINK Login に失敗しました")));
+	}
+
+	[Fact]
 	public void AnAccountLinkedInTheOptionsSignsInOnAFreshDeviceByTheTitlesTransferButton()
 	{
 		string friendCode = SignInToHome("Mover");
