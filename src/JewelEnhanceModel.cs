@@ -25,10 +25,10 @@ public class JewelEnhanceModel
 	{
 		TextAsset textAsset = Resources.Load("Logic/gemEnhancePriceLogicParams") as TextAsset;
 		Dictionary<string, object> dictionary = Json.Deserialize(textAsset.text) as Dictionary<string, object>;
-		this.enhanceBasePrice = float.Parse((string)dictionary["base_price"]);
-		this.enhanceJewelRankRatio = float.Parse((string)dictionary["jewel_ratio"]);
+		this.enhanceBasePrice = float.Parse((string)dictionary["base_price"], System.Globalization.CultureInfo.InvariantCulture);
+		this.enhanceJewelRankRatio = float.Parse((string)dictionary["jewel_ratio"], System.Globalization.CultureInfo.InvariantCulture);
 		string s = (string)dictionary["magic_coefficient"];
-		this.enhanceNazoValue = float.Parse(s);
+		this.enhanceNazoValue = float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 		IList list = (IList)dictionary["rarity_coefficients"];
 		this.rarityCoefficients.Clear();
 		IEnumerator enumerator = list.GetEnumerator();
@@ -37,7 +37,7 @@ public class JewelEnhanceModel
 			while (enumerator.MoveNext())
 			{
 				object current = enumerator.Current;
-				this.rarityCoefficients.Add(float.Parse((string)current));
+				this.rarityCoefficients.Add(float.Parse((string)current, System.Globalization.CultureInfo.InvariantCulture));
 			}
 		}
 		finally
