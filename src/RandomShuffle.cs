@@ -2,10 +2,12 @@ using UnityEngine;
 using System;
 
 public static class RandomShuffle
-{	//ランダムに要素を入れ替える
+{
+	static readonly System.Random rng = new System.Random ();
+
+	//ランダムに要素を入れ替える
 	public static T[] Shuffle<T> (T[] array)
 	{
-		System.Random rng = new System.Random ();
 		// Fisher-Yates on a copy, so the caller's array is left unchanged.
 		T[] ret = (T[])array.Clone ();
 		int n = ret.Length;
