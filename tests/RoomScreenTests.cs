@@ -287,4 +287,24 @@ public class RoomScreenTests : System.IDisposable
 		Assert.Equal(string.Empty, StageShown(Object.FindObjectOfType<QuestRoomSearchResultComponent>()));
 		Assert.Null(Object.FindObjectOfType<QuestStageDetailComponent>());
 	}
+
+	[Fact]
+	public void AfterTheRoomListFailsADifficultyTabStillSwitches()
+	{
+		using (var errors = new ExceptionLog())
+		{
+			SignInPastTheFirstStage();
+			QuestPlayStyleSelectConponent top = OpenQuestTop();
+			int lists = s_server.Answered("battle/room_list");
+			s_server.FailNext("battle/room_list", 220, "invalid parameters");
+			Tap(top.transform.Find("Btn_findRoom"));
+			Tap(Wait<QuestRoomSearchMenuComponent>(m => true).transform.Find("Btn_allRooms"));
+			QuestRoomSelectComponent list = Wait<QuestRoomSelectComponent>(l => true);
+			Assert.True(TestGame.Wait(() => s_server.Answered("battle/room_list") == lists + 1));
+			TestGame.CloseErrorDialog();
+			Tap(list.transform.Find("Btn_normal"));
+			Engine.RunFrames(10);
+			Assert.True(errors.Count == 0, string.Join("\n", errors));
+		}
+	}
 }
