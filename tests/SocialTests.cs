@@ -246,6 +246,20 @@ public class SocialTests : IDisposable
 		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 	}
 
+	[Fact]
+	public void AFailedTeamHistoryRequestTakesTheLoadingIndicatorDown()
+	{
+		SignInToCompanyHome("Loner");
+		OpenCompany();
+		int asked = s_server.Answered("team_history/list");
+		s_server.FailNext("team_history/list", 220, "invalid parameters");
+		Press(Company, "Grp_tab/Btn_teamHistory");
+		Assert.True(Wait(() => s_server.Answered("team_history/list") == asked + 1));
+		CloseErrorDialog();
+		Assert.True(Wait(() => GameObject.Find(Loading) == null), "the loading indicator stays");
+		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
+	}
+
 	const string Guild = "Grp_guild/pre_Grp_company_guild(Clone)/";
 
 	/// <summary>The joined top's guild banner opens the guild's info panel.</summary>
