@@ -157,13 +157,13 @@ namespace LANRIVEX.TutorialPhase
 			G.g_stageTask.CommandInput.ReserveButton( Task.eUILANE.CENTER, new LANRIVEX.Controller.PlayerSkill( 32784, G.g_stageTask.m_players[eLANETYPE.LEFT].characters[(byte)Scenario.ePLAYER_CID.kakuduka_jounin].NowWeaponId, 0, 0, 1 ) );
 			G.g_stageTask.CommandInput.DecidedButton( Task.eUILANE.CENTER );
 
-			// The target lane is CENTER for both the CENTER and RIGHT inputs, as the code stands.
+			// Each input is filed under the lane its button was reserved on.
 			G.g_stageTask.m_offlineBattleController.InputPlayerSkill( (byte)Scenario.ePLAYER_CID.kakuduka_jounin, G.g_stageTask.m_players[eLANETYPE.LEFT].m_target, new LANRIVEX.Controller.PlayerSkill( 32784, G.g_stageTask.m_players[eLANETYPE.LEFT].characters[(byte)Scenario.ePLAYER_CID.kakuduka_jounin].NowWeaponId, 0, 0, 1 ), eLANETYPE.CENTER );
 			
 			G.g_stageTask.CommandInput.ReserveButton( Task.eUILANE.RIGHT, new LANRIVEX.Controller.PlayerSkill( 32784, G.g_stageTask.m_players[eLANETYPE.RIGHT].characters[(byte)Scenario.ePLAYER_CID.kakuduka_jumper].NowWeaponId, 0, 0, 1 ) );
 			G.g_stageTask.CommandInput.DecidedButton( Task.eUILANE.RIGHT );
 			
-			G.g_stageTask.m_offlineBattleController.InputPlayerSkill( (byte)Scenario.ePLAYER_CID.kakuduka_jumper, G.g_stageTask.m_players[eLANETYPE.RIGHT].m_target, new LANRIVEX.Controller.PlayerSkill( 32784, G.g_stageTask.m_players[eLANETYPE.RIGHT].characters[(byte)Scenario.ePLAYER_CID.kakuduka_jumper].NowWeaponId, 0, 0, 1 ), eLANETYPE.CENTER );
+			G.g_stageTask.m_offlineBattleController.InputPlayerSkill( (byte)Scenario.ePLAYER_CID.kakuduka_jumper, G.g_stageTask.m_players[eLANETYPE.RIGHT].m_target, new LANRIVEX.Controller.PlayerSkill( 32784, G.g_stageTask.m_players[eLANETYPE.RIGHT].characters[(byte)Scenario.ePLAYER_CID.kakuduka_jumper].NowWeaponId, 0, 0, 1 ), eLANETYPE.RIGHT );
 
 			this.bgComponent.PlayTween( TutorialBgComponent.eAnimationType.OPEN, OnPlayTweenFinished );
 			m_state = eSTATE.FADEIN;
