@@ -1,4 +1,4 @@
-// Job 17, an arena match on its screens: a free match queued and locked in on the game-server
+// The arena, a match on its screens: a free match queued and locked in on the game-server
 // stand-in starts from the lobby as the arena menu starts it; the arena task joins its group on the
 // battle server (stubs/GameServer) through the program's own socket and protocol handling, loads its
 // field and battle panels, plays the entry, takes the player's command for the first turn, plays the

@@ -1,4 +1,4 @@
-// Job 17, the arena's queue on its screens: from the arena top's entry button, the entry menu's free
+// The arena's queue on its screens: from the arena top's entry button, the entry menu's free
 // match queues on the game-server stand-in, the wait screen polls the match until the queue locks
 // in, shows the matched members and posts the match start itself (QuestTask's arena start); a
 // player leaving the wait screen's queue is dequeued and back on the entry menu; an owner's room

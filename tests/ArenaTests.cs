@@ -1,4 +1,4 @@
-// Job 17: from the home a saved account signs in to, the arena schedule from the list, and
+// The arena: from the home a saved account signs in to, the arena schedule from the list, and
 // the arena results the game-server stand-in records as the history and records the arena menu
 // tallies for the active schedule; the arena top opened as the lobby's footer opens it, and its
 // record screen showing that history.

@@ -1,4 +1,4 @@
-// Job 7 behind the expiry check: an arena result the game-server stand-in records waits unread, and
+// Results and rewards behind the expiry check: an arena result the game-server stand-in records waits unread, and
 // the next login of the same account opens the arena unread-reward screen with it; the screen's
 // panels (rate, then the arena point boxes) run through on their own taps and OK button, and it ends
 // in the lobby.

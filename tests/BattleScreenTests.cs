@@ -1,4 +1,4 @@
-// Job 6 on its screens: from the home a player starts stage 1001 from the quest screens (the stage
+// The battle on its screens: from the home a player starts stage 1001 from the quest screens (the stage
 // list, its detail's start); the normal battle (ZakoTask) loads its battle panels from their views,
 // runs its phases through command input, attack, enemy attack and turn end, and ends in its result.
 using System;

@@ -1,4 +1,4 @@
-// Jobs 6 and 17 behind the expiry check: the arena schedule the battle menu reads opens in the
+// Battle and arena behind the expiry check: the arena schedule the battle menu reads opens in the
 // game-server stand-in's hours and closes when its list fails. (The normal battle from battle/start
 // to its paid result runs on its screens in BattleScreenTests; Damage's own rules are in DamageTests.)
 using System;

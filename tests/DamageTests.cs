@@ -1,4 +1,4 @@
-// Job 6: Damage's rules for a unit in battle, as the battle (OfflineBattleController and the
+// Battle: Damage's rules for a unit in battle, as the battle (OfflineBattleController and the
 // server's same rules) apply them: shields, the four-buff limit, stat changes and their caps, and
 // what a unit keeps when it falls.
 using System.Collections.Generic;

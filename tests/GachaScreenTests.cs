@@ -1,4 +1,4 @@
-// Job 11, the gacha screens: the top opened from the home footer's gacha button lists the draws the
+// The gacha screens: the top opened from the home footer's gacha button lists the draws the
 // game server answers, and a draw started from the screen's own button pays its stones and plays the
 // result; without stones it offers the stone store.
 using System.Linq;

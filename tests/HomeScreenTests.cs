@@ -1,4 +1,4 @@
-// Job 4, the home and common UI screens: the home header and footer over the signed-in user's data,
+// The home and common UI screens: the home header and footer over the signed-in user's data,
 // and a system dialog opened and answered as the code does (CommonUITask's message, the button's own
 // click handler). Each starts from the home the sign-in reaches (TestGame.SignInToHome).
 using System.Collections.Generic;

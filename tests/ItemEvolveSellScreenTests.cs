@@ -1,4 +1,4 @@
-// Job 9's evolve and multiple-sell screens, from the home: the footer's character button, then the
+// The items' evolve and multiple-sell screens, from the home: the footer's character button, then the
 // menu's evolve and sell buttons open ItemEvolveTask's base-item list and ItemMultipleSellTask's item
 // list; taps on the list's own icons pick the items (a second tap drops one),
 // the screens' evolve and sell buttons send item/evolve and item/sell, and what the code refuses

@@ -1,4 +1,4 @@
-// Job 8 from the home, as a player reaches it: the footer's character button opens the character
+// Characters and equipment from the home, as a player reaches it: the footer's character button opens the character
 // menu (the header's back returns home) with a running campaign's balloon, and its equip button, whose screen
 // puts an item on and takes it off and registers and applies an equipment set (its back returns to
 // the menu), against the

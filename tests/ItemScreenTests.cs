@@ -1,8 +1,8 @@
-// Job 9 on its screen, from the home: the footer's character button, then the menu's enhance button
+// Item enhance on its screen, from the home: the footer's character button, then the menu's enhance button
 // opens ItemEnhanceTask's base-item list; a tap on an icon picks the base, a tap on a material slot
 // opens the material list, taps on material icons and the done button pick them, the enhance button
 // sends item/enhance, and after the movie the result shows the level and exp the server answered;
-// a price above the gold held leaves the button off, and a refused enhance changes nothing. Job 10 likewise from the menu's jewel button.
+// a price above the gold held leaves the button off, and a refused enhance changes nothing. Jewels likewise from the menu's jewel button.
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;

@@ -1,4 +1,4 @@
-// Jobs 4, 13 and 18 from the home the sign-in reaches: the lobby joins its chat channel by itself and
+// Lobby, chat and messages from the home the sign-in reaches: the lobby joins its chat channel by itself and
 // another player's line arrives in the lobby's chat log and in a balloon over the player; the lobby's message button opens the service
 // message list with the gifts the game-server stand-in holds, and a row's accept button receives one.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Job 3 and the data behind jobs 4 and 16, behind the expiry check: the shared master data loading
+// Loading data and the data behind the home and missions, behind the expiry check: the shared master data loading
 // from the shipped files, the home header's data and the stages cleared missions release (the
 // screens run in HomeScreenTests, QuestScreenTests, MissionScreenTests and ScenarioScreenTests). Each signs a
 // saved account in to the home, whose login loads the shared data (StartupBundleTask) and asks area/info.

@@ -1,4 +1,4 @@
-// Job 16 on its screens: the lobby's mission button makes QuestTask fill the mission list from
+// Missions on their screens: the lobby's mission button makes QuestTask fill the mission list from
 // mission/list and open it; the chosen tab's missions show as banners, a cleared mission's reward
 // button asks mission/receive_reward, the reward panel shows what came, and closing it moves the
 // mission out of the tab's unachieved list. Missions a battle cleared pop up one after another,

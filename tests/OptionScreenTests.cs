@@ -1,4 +1,4 @@
-// Job 19 on its screens: the home header's menu button adds the option task, whose top menu opens;
+// Options on their screens: the home header's menu button adds the option task, whose top menu opens;
 // its sound button opens the sound panel, whose music slider sets the volume and whose close saves it;
 // its profile button opens the profile panel with its stone captions, where a blank name is put back
 // and a new one goes to the server and into the header; closing all lets the header release the option task. Its inquiry

@@ -1,4 +1,4 @@
-// Job 5 on its screens: the lobby opened by the footer's quest message, the quest top, the area
+// Quests on their screens: the lobby opened by the footer's quest message, the quest top, the area
 // list and the stage list filled from the game-server stand-in's active stages, and the stage
 // detail opened by tapping a stage; a start check with too little stamina stops at its dialog.
 // Each starts the program as the scene does and adds the tasks the title's sign-in adds.

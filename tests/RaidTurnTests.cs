@@ -1,4 +1,4 @@
-// Job 6, a raid on its screens: a player starts stage 1002 (森の奥), cleared before, from the quest
+// A raid on its screens: a player starts stage 1002 (森の奥), cleared before, from the quest
 // screens; its lesser waves play out, the stage change makes the boss stage, which joins its room on
 // the battle server (the stand-in under stubs/GameServer) through the program's own socket and
 // protocol handling, carrying on the lesser waves' skills, and runs its turns: a card chosen on the

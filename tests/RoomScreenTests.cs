@@ -1,4 +1,4 @@
-// Job 5's party play on its screens, against the game-server stand-in's rooms: an owner creates a
+// Party play on its screens, against the game-server stand-in's rooms: an owner creates a
 // public room from the quest top (open range, the boss stages reached, the start check,
 // battle/open_portal), sees its code and itself in the detail the matching state polls, and its start
 // (a confirm while fewer than three) finishes the lesser waves and loads the boss stage (森のぬし), which

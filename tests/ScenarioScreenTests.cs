@@ -1,4 +1,4 @@
-// Job 21 on its screen: from the home, the first start of stage 1001 (its detail's start button) plays
+// The scenario on its screen: from the home, the first start of stage 1001 (its detail's start button) plays
 // the stage's scenario through ScenarioTask; the talk screen (pre_Pnl_talkScene) types each line into
 // its message label, and a tap on the screen first finishes the line, then asks for the next. When
 // playback ends, the task is released behind the loading screen showing the stage's progress.

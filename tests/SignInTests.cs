@@ -1,4 +1,4 @@
-// Job 2, sign-in, and job 20, the transfer: the title's tap asks destination/info, then TitleTask's
+// Sign-in, and the transfer: the title's tap asks destination/info, then TitleTask's
 // login runs WebRequestManager -> WebRequester -> HTTP -> the game-server stand-in -> ApiLogin; an
 // error_code answer takes WebRequestManager's fatal path, or its normal path, which shows the error
 // table's (api_error_config) dialog. The transfer: the options' account link records the device's

@@ -1,6 +1,6 @@
-// Jobs 13, 14 and 15 from the home: a whisper from the home's chat to a friend picked in its player
+// Chat, friends and guilds from the home: a whisper from the home's chat to a friend picked in its player
 // select, and the company screens (the footer's fellow button): friends, the block list, the team
-// history, guilds and the guild's chat channel, against the game-server and chat stand-ins (job 18's
+// history, guilds and the guild's chat channel, against the game-server and chat stand-ins (the
 // gift inbox runs on its screen in LobbyScreenTests).
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Job 12 from the home: the lobby's store button opens the store, whose stone tab lists the game's
+// The store from the home: the lobby's store button opens the store, whose stone tab lists the game's
 // products and whose purchase ends on the program's failure path (the billing stand-in never
 // pays), and an exchange of the material tab (the draw runs on its screen in GachaScreenTests).
 using System;

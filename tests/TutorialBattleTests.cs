@@ -1,4 +1,4 @@
-// Job 6, the tutorial battles on their screens: a new account's first tap on the title (a fresh
+// The tutorial battles on their screens: a new account's first tap on the title (a fresh
 // device) leads by itself to the tutorial battle (stage 1), whose guided phases play the story, show
 // their messages and point at the target and the cards through its three turns, then to the boss's
 // stage, its guided turns and finishing combo, the battle's result and the tutorial's flag, and through

@@ -1,4 +1,4 @@
-// Job 5, the tutorial's quest steps on their screens, which a new account's run (TutorialBattleTests) follows
+// The tutorial's quest steps on their screens, which a new account's run (TutorialBattleTests) follows
 // after the tutorial battles: the tutorial quest task's quest-to-character step
 // shows its messages, waits for taps and the clip's button, then marks its flag visited and opens the
 // character menu, whose auto-equip step opens the recommend-equip dialog, has the recommended equipment

@@ -1,4 +1,4 @@
-// Job 7, the unread-reward screen of a normal stage: a result the server paid but the player never
+// The unread-reward screen of a normal stage: a result the server paid but the player never
 // saw (the app left before its result screen) comes back in the next login's response_cache; the
 // login opens UnreadRewordTask, whose stage clear panel counts up the gold and exp and shows a level
 // gained, and the lobby it goes on to marks the result read at the server.
