@@ -27,11 +27,11 @@ namespace LANRIVEX.Controller
             TargetSelect.SetButtonActive(3, true);
             // Each enemy lane is expected to have a member, and that member is expected to have a
             // front character. A missing key throws.
-            TargetSelect.UpdateButton((byte)3, (UnitModel)enemies.Members[(eLANETYPE)(byte)3].characters[enemies.FrontNpcIDs[(eLANETYPE)(byte)3]], enemies.Members[(eLANETYPE)(byte)3].userinfo.username);
+            TargetSelect.UpdateButton((byte)3, (UnitModel)enemies.Members[eLANETYPE.RIGHT].characters[enemies.FrontNpcIDs[eLANETYPE.RIGHT]], enemies.Members[eLANETYPE.RIGHT].userinfo.username);
             TargetSelect.SetButtonActive(4, true);
-            TargetSelect.UpdateButton((byte)4, (UnitModel)enemies.Members[(eLANETYPE)(byte)1].characters[enemies.FrontNpcIDs[(eLANETYPE)(byte)1]], enemies.Members[(eLANETYPE)(byte)1].userinfo.username);
+            TargetSelect.UpdateButton((byte)4, (UnitModel)enemies.Members[eLANETYPE.CENTER].characters[enemies.FrontNpcIDs[eLANETYPE.CENTER]], enemies.Members[eLANETYPE.CENTER].userinfo.username);
             TargetSelect.SetButtonActive(5, true);
-            TargetSelect.UpdateButton((byte)5, (UnitModel)enemies.Members[(eLANETYPE)(byte)2].characters[enemies.FrontNpcIDs[(eLANETYPE)(byte)2]], enemies.Members[(eLANETYPE)(byte)2].userinfo.username);
+            TargetSelect.UpdateButton((byte)5, (UnitModel)enemies.Members[eLANETYPE.LEFT].characters[enemies.FrontNpcIDs[eLANETYPE.LEFT]], enemies.Members[eLANETYPE.LEFT].userinfo.username);
 		}
 
 		/// <summary>

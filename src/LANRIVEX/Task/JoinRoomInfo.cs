@@ -71,11 +71,9 @@ namespace LANRIVEX.Task
 
             //対象
             m_Targets = new Dictionary<eLANETYPE, byte>();
-            // The cast values 1, 2 and 3 are keyed to the center, left and right targets
-            // respectively.
-            m_Targets.Add((eLANETYPE)1, protocol.laneCenterTarget);
-            m_Targets.Add((eLANETYPE)2, protocol.laneLeftTarget);
-            m_Targets.Add((eLANETYPE)3, protocol.laneRightTarget);
+            m_Targets.Add(eLANETYPE.CENTER, protocol.laneCenterTarget);
+            m_Targets.Add(eLANETYPE.LEFT, protocol.laneLeftTarget);
+            m_Targets.Add(eLANETYPE.RIGHT, protocol.laneRightTarget);
 
         }
 
@@ -121,9 +119,9 @@ namespace LANRIVEX.Task
 
             //対象
             m_Targets = new Dictionary<eLANETYPE, byte>();
-            m_Targets.Add((eLANETYPE)1, protocol.laneCenterTarget);
-            m_Targets.Add((eLANETYPE)2, protocol.laneLeftTarget);
-            m_Targets.Add((eLANETYPE)3, protocol.laneRightTarget);
+            m_Targets.Add(eLANETYPE.CENTER, protocol.laneCenterTarget);
+            m_Targets.Add(eLANETYPE.LEFT, protocol.laneLeftTarget);
+            m_Targets.Add(eLANETYPE.RIGHT, protocol.laneRightTarget);
 
         }
     }
