@@ -23,15 +23,15 @@ namespace LANRIVEX.Controller
                 TargetSelect.SetButtonActive(num, false);
             }
             TargetSelect.SetButtonActive(0, true);
-            TargetSelect.UpdateButton((byte)0, G.g_stageTask.m_units[ enemies.Obelisk.NpcID ], G.g_stageTask.m_units[ enemies.Obelisk.NpcID ].Param.Name);
+            TargetSelect.UpdateButton(0, G.g_stageTask.m_units[ enemies.Obelisk.NpcID ], G.g_stageTask.m_units[ enemies.Obelisk.NpcID ].Param.Name);
             TargetSelect.SetButtonActive(3, true);
             // Each enemy lane is expected to have a member, and that member is expected to have a
             // front character. A missing key throws.
-            TargetSelect.UpdateButton((byte)3, (UnitModel)enemies.Members[eLANETYPE.RIGHT].characters[enemies.FrontNpcIDs[eLANETYPE.RIGHT]], enemies.Members[eLANETYPE.RIGHT].userinfo.username);
+            TargetSelect.UpdateButton(3, enemies.Members[eLANETYPE.RIGHT].characters[enemies.FrontNpcIDs[eLANETYPE.RIGHT]], enemies.Members[eLANETYPE.RIGHT].userinfo.username);
             TargetSelect.SetButtonActive(4, true);
-            TargetSelect.UpdateButton((byte)4, (UnitModel)enemies.Members[eLANETYPE.CENTER].characters[enemies.FrontNpcIDs[eLANETYPE.CENTER]], enemies.Members[eLANETYPE.CENTER].userinfo.username);
+            TargetSelect.UpdateButton(4, enemies.Members[eLANETYPE.CENTER].characters[enemies.FrontNpcIDs[eLANETYPE.CENTER]], enemies.Members[eLANETYPE.CENTER].userinfo.username);
             TargetSelect.SetButtonActive(5, true);
-            TargetSelect.UpdateButton((byte)5, (UnitModel)enemies.Members[eLANETYPE.LEFT].characters[enemies.FrontNpcIDs[eLANETYPE.LEFT]], enemies.Members[eLANETYPE.LEFT].userinfo.username);
+            TargetSelect.UpdateButton(5, enemies.Members[eLANETYPE.LEFT].characters[enemies.FrontNpcIDs[eLANETYPE.LEFT]], enemies.Members[eLANETYPE.LEFT].userinfo.username);
 		}
 
 		/// <summary>
