@@ -21,11 +21,11 @@ namespace Damage
 		/// </summary>
 		public ArrayList ToA()
 		{
-			ArrayList hoge = new ArrayList();
-			hoge.Add(this.Damage);
-			hoge.Add(this.EffectType);
-			hoge.Add(this.BossBodyDamage);
-			return hoge;
+			ArrayList results = new ArrayList();
+			results.Add(this.Damage);
+			results.Add(this.EffectType);
+			results.Add(this.BossBodyDamage);
+			return results;
 		}
 
 		/// <summary>

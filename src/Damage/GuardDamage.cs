@@ -102,20 +102,20 @@ namespace Damage
             results.Add(casterLocalNpcId);
             results.Add(masterSkillId);
             {
-                ArrayList hoge = new ArrayList();
+                ArrayList damages = new ArrayList();
                 foreach (var g in mains)
                 {
-                    hoge.Add(g.ToA());
+                    damages.Add(g.ToA());
                 }
-                results.Add(hoge);
+                results.Add(damages);
             }
             {
-                ArrayList hoge = new ArrayList();
+                ArrayList damages = new ArrayList();
                 foreach (var g in subs)
                 {
-                    hoge.Add(g.ToA());
+                    damages.Add(g.ToA());
                 }
-                results.Add(hoge);
+                results.Add(damages);
             }
             return results;
         }

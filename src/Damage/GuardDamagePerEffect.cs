@@ -85,21 +85,21 @@ namespace Damage
             results.Add(_continue);
             results.Add(GuardingLocalNpcId);
             {
-                ArrayList hoge = new ArrayList();
+                ArrayList damages = new ArrayList();
                 foreach (var g in GuardingEffectDamages)
                 {
-                    hoge.Add(g.ToA());
+                    damages.Add(g.ToA());
                 }
-                results.Add(hoge);
+                results.Add(damages);
             }
             results.Add(GuardedLocalNpcId);
             {
-                ArrayList hoge = new ArrayList();
+                ArrayList damages = new ArrayList();
                 foreach (var g in GuardedEffectDamages)
                 {
-                    hoge.Add(g.ToA());
+                    damages.Add(g.ToA());
                 }
-                results.Add(hoge);
+                results.Add(damages);
             }
             return results;
         }

@@ -141,20 +141,20 @@ namespace Damage
             ArrayList results = new ArrayList();
             foreach (var e in damagesMap)
             {
-                IList<ArrayList> hoge = new List<ArrayList>();
+                IList<ArrayList> damages = new List<ArrayList>();
                 foreach (var f in e.Value)
                 {
-                    hoge.Add(f.ToA());
+                    damages.Add(f.ToA());
                 }
 
-                ArrayList piyo = new ArrayList();
+                ArrayList target = new ArrayList();
                 // localNpcId
-                piyo.Add(e.Key);
+                target.Add(e.Key);
                 // damages
-                piyo.Add(hoge);
+                target.Add(damages);
 
                 // damagesりすと
-                results.Add(piyo);
+                results.Add(target);
             }
             return results;
         }

@@ -44,18 +44,18 @@ namespace LANRIVEX.Tables
                 scenario.categort = (eCATEGORY)scenarioTimingParamHolder.Param<byte>(keyValuePair.Key, col++);
                 scenario.stage_id = scenarioTimingParamHolder.Param<ushort>(keyValuePair.Key, col++);
                 scenario.scenario_id = scenarioTimingParamHolder.Param<ushort>(keyValuePair.Key, col++);
-                List<ScenarioTiming> hoge;
+                List<ScenarioTiming> timings;
                 // Rows are grouped by category in file order, so if a stage appears twice in one
                 // category, the earlier row wins in lookups.
-                if (result.TryGetValue(scenario.categort, out hoge))
+                if (result.TryGetValue(scenario.categort, out timings))
                 {
-                    hoge.Add(scenario);
+                    timings.Add(scenario);
                 }
                 else
                 {
-                    hoge = new List<ScenarioTiming>();
-                    hoge.Add(scenario);
-                    result.Add(scenario.categort, hoge);
+                    timings = new List<ScenarioTiming>();
+                    timings.Add(scenario);
+                    result.Add(scenario.categort, timings);
                 }
             }
             return result;
