@@ -1209,8 +1209,7 @@ namespace LANRIVEX.Task {
         }
         
         public override void OnDecidedTarget() {
-            eTARGETBUTTONSTATE temp1 = this.m_CurrentTurnInfo.m_TargetButtonState;
-            if ((temp1 != eTARGETBUTTONSTATE.RESERVED)) {
+            if ((this.m_CurrentTurnInfo.m_TargetButtonState != eTARGETBUTTONSTATE.RESERVED)) {
                 return;
             }
             // Deciding a target sets a two-second selection timer on the global stage task.
@@ -1254,8 +1253,7 @@ namespace LANRIVEX.Task {
             if (this.IsPlayingShuffle) {
                 return;
             }
-            eSKILLBUTTONSTATE temp1 = G.g_stageTask.m_CurrentTurnInfo.m_SkillButtonState;
-            if ((temp1 != eSKILLBUTTONSTATE.RESERVED)) {
+            if ((G.g_stageTask.m_CurrentTurnInfo.m_SkillButtonState != eSKILLBUTTONSTATE.RESERVED)) {
                 return;
             }
             Dictionary<byte, Damage.eSKILL_POSITION> skill = this.m_players[this.m_myLane].GetDeciedSkill();
