@@ -1271,8 +1271,8 @@ namespace LANRIVEX.Task {
             }
             this.BattleFooter.UseCost(this.m_players[this.m_myLane].NowCost, Cost);
             this.m_players[this.m_myLane].UseCost(Cost);
-            foreach (KeyValuePair<byte, Damage.eSKILL_POSITION> temp3 in skill) {
-                this.m_offlineBattleController.InputPlayerSkill(temp3.Key, this.m_players[this.m_myLane].m_target, this.m_players[this.m_myLane].getSkill(temp3.Key, temp3.Value), eLANETYPE.CENTER);
+            foreach (KeyValuePair<byte, Damage.eSKILL_POSITION> decidedSkill in skill) {
+                this.m_offlineBattleController.InputPlayerSkill(decidedSkill.Key, this.m_players[this.m_myLane].m_target, this.m_players[this.m_myLane].getSkill(decidedSkill.Key, decidedSkill.Value), eLANETYPE.CENTER);
             }
             G.g_stageTask.m_CurrentTurnInfo.m_SkillButtonState = eSKILLBUTTONSTATE.DECIDED;
         }
