@@ -271,16 +271,16 @@ public class EnhanceDetailAndConfirmPanelComponent : GameObjectListComponentBase
 	{
 		// The weight is read from the icons' current items, so it must be computed after the icons
 		// are initialized; empty slots pass null entries.
-		int num = ((baseItemIcon.currentItemInfo != null) ? baseItemIcon.currentItemInfo.GetEnhancedSkillLevelUpProbabilityWeight(materialIcons.Select((ItemIconComponent icon) => icon.currentItemInfo).ToList()) : 0);
-		if (num > 0 && showWeight)
+		int weight = ((baseItemIcon.currentItemInfo != null) ? baseItemIcon.currentItemInfo.GetEnhancedSkillLevelUpProbabilityWeight(materialIcons.Select((ItemIconComponent icon) => icon.currentItemInfo).ToList()) : 0);
+		if (weight > 0 && showWeight)
 		{
-			string text = G.stringsParamHolder.Param<string>(105548u, 1);
+			string prefix = G.stringsParamHolder.Param<string>(105548u, 1);
 			// The weight is in hundredths of a percent, e.g. 50 -> 0.5 -> "0.5%", 1234 -> 12.34 ->
 			// "12%".
-			float num2 = (float)num / 100f;
+			float percent = (float)weight / 100f;
 			// Below 1% one decimal is kept; from 1% up the value is floored to a whole number.
-			string text2 = ((!(num2 < 1f)) ? Math.Floor(num2).ToString("###") : num2.ToString("0.0"));
-			skillOutlineComponent.detailLabel.text = text + text2 + "%";
+			string percentText = ((!(percent < 1f)) ? Math.Floor(percent).ToString("###") : percent.ToString("0.0"));
+			skillOutlineComponent.detailLabel.text = prefix + percentText + "%";
 		}
 		else if (baseItemIcon.currentItemInfo != null)
 		{

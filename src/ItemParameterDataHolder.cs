@@ -17,8 +17,8 @@ public class ItemParameterDataHolder
 	public void LoadData()
 	{
 		List<ItemParameterData> list = new List<ItemParameterData>();
-		List<string> list2 = ResourcesUtil.LoadCSVLines("parameterupdata");
-		List<string>.Enumerator enumerator = list2.GetEnumerator();
+		List<string> lines = ResourcesUtil.LoadCSVLines("parameterupdata");
+		List<string>.Enumerator enumerator = lines.GetEnumerator();
 		try
 		{
 			while (enumerator.MoveNext())
@@ -44,10 +44,10 @@ public class ItemParameterDataHolder
 		select item.ParameterUpId;
 		foreach (byte id in source)
 		{
-			List<ItemParameterData> list3 = list.Where((ItemParameterData item) => item.ParameterUpId == id).ToList<ItemParameterData>();
-			if (list3 != null && list3.Count<ItemParameterData>() > 0)
+			List<ItemParameterData> idData = list.Where((ItemParameterData item) => item.ParameterUpId == id).ToList<ItemParameterData>();
+			if (idData != null && idData.Count<ItemParameterData>() > 0)
 			{
-				this.itemParameterData[id] = list3;
+				this.itemParameterData[id] = idData;
 			}
 		}
 	}

@@ -39,10 +39,10 @@ public static class JewelInfoExtensions
 			return 0;
 		}
 		// Option type 0 uses Rank. Every other option type uses the sub-effect rank.
-		ushort num = (jewelTypeInfo.OptionType != 0) ? ((ushort)info.GetSubEffectRank()) : ((ushort)info.Rank);
-		ushort num2 = (ushort)(num - 1);
-		ushort num3 = (ushort)(num2 * jewelTypeInfo.EvolvePower / 10);
-		return (ushort)(num3 + jewelTypeInfo.BasePower);
+		ushort rank = (jewelTypeInfo.OptionType != 0) ? ((ushort)info.GetSubEffectRank()) : ((ushort)info.Rank);
+		ushort evolveSteps = (ushort)(rank - 1);
+		ushort evolveBonus = (ushort)(evolveSteps * jewelTypeInfo.EvolvePower / 10);
+		return (ushort)(evolveBonus + jewelTypeInfo.BasePower);
 	}
 
 	/// <summary>

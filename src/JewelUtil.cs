@@ -442,10 +442,10 @@ public class JewelUtil
 		List<JewelComboEffectInfo> list = new List<JewelComboEffectInfo>();
 		foreach (KeyValuePair<ushort, JewelComboEffectData> current in this.JewelComboEffects)
 		{
-			List<JewelComboEffectInfo> list2 = current.Value.CheckComboMatch(data);
-			if (list2.Count > 0)
+			List<JewelComboEffectInfo> matches = current.Value.CheckComboMatch(data);
+			if (matches.Count > 0)
 			{
-				list.AddRange(list2);
+				list.AddRange(matches);
 			}
 		}
 		return list;

@@ -121,25 +121,25 @@ public class MissionTopController : MissionTopComponent.IBannerGenerator
 
 	private void SetViewed(Mission.eTYPE type)
 	{
-		List<int> list = new List<int>();
+		List<int> ids = new List<int>();
 		// Only the list under the current filter is marked, so missions under the other filter
 		// stay unviewed.
-		List<ActiveMasterMission> list2 = this.missionList[type][this.currentFilter];
-		foreach (ActiveMasterMission current in list2)
+		List<ActiveMasterMission> missions = this.missionList[type][this.currentFilter];
+		foreach (ActiveMasterMission current in missions)
 		{
 			if (!current.Viewed)
 			{
-				list.Add(current.Id);
+				ids.Add(current.Id);
 			}
 			// Marked locally for every mission, even though only those that were unviewed are sent
 			// to the server.
 			current.Viewed = true;
 		}
-		if (list.Count == 0)
+		if (ids.Count == 0)
 		{
 			return;
 		}
-		this.RequestMissionView(type, list);
+		this.RequestMissionView(type, ids);
 	}
 
 	private void RequestMissionView(Mission.eTYPE type, List<int> ids)

@@ -57,8 +57,8 @@ public class StoreItemDetailComponent : GameObjectListComponentBase
         {
             // The node1 placeholder is emptied and replaced by a freshly instantiated list banner.
             obj.obj.DestroyAllChildren();
-            UnityEngine.GameObject obj2 = StoreListBannerComponent.LoadPrefab();
-            UnityEngine.GameObject gameObject = UnityEngine.Object.Instantiate(obj2);
+            UnityEngine.GameObject prefab = StoreListBannerComponent.LoadPrefab();
+            UnityEngine.GameObject gameObject = UnityEngine.Object.Instantiate(prefab);
             TransformExtensions.SetParentAndReset(gameObject.transform, obj.obj.transform);
             this.banner = gameObject.AddComponent<StoreListBannerComponent>();
         }

@@ -38,9 +38,9 @@ public class UICompositionResultPedestal : MonoBehaviour
 		LANRIVEX.Tables.Item master = info.Master;
 		// For example subCategory 5, model_id 12, variation 3 gives
 		// "Players/05/012/pc_05_012_003".
-		string text = "Players/{0:D2}/{1:D3}/";
-		string text2 = "pc_{0:D2}_{1:D3}_{2:D3}";
-		string name = string.Format(text, master.subCategory, master.model_id) + string.Format(text2, master.subCategory, master.model_id, master.variation);
+		string folderFormat = "Players/{0:D2}/{1:D3}/";
+		string fileFormat = "pc_{0:D2}_{1:D3}_{2:D3}";
+		string name = string.Format(folderFormat, master.subCategory, master.model_id) + string.Format(fileFormat, master.subCategory, master.model_id, master.variation);
 		if (master.IsMaterial)
 		{
 			this.SetItemIcon().Initialize(info);

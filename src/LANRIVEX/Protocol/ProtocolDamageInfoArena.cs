@@ -140,14 +140,14 @@ namespace LANRIVEX.Protocol
         public static void UnpackShields<Type>(BinaryUnpacker unpack, ref Dictionary<byte, List<Type>> shields) where Type : IUnpackable, new()
         {
             shields = new Dictionary<byte, List<Type>>();
-            ushort num = unpack.GetVVal();
-            for (ushort i = 0; i < num; i += 1)
+            ushort keyCount = unpack.GetVVal();
+            for (ushort i = 0; i < keyCount; i += 1)
             {
                 byte key = unpack.GetU8();
 
                 var items = new List<Type>();
-                ushort num2 = unpack.GetVVal();
-                for (ushort j = 0; j < num2; j += 1)
+                ushort itemCount = unpack.GetVVal();
+                for (ushort j = 0; j < itemCount; j += 1)
                 {
                     var value = new Type();
                     value.Unpack(unpack);
