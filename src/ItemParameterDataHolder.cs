@@ -36,7 +36,7 @@ public class ItemParameterDataHolder
 		}
 		finally
 		{
-			((IDisposable)enumerator).Dispose();
+			enumerator.Dispose();
 		}
 		// This query yields each id once per row, so the grouping below runs again for repeated
 		// ids. Assigning by key means the result is the same.
