@@ -78,11 +78,11 @@ namespace LANRIVEX {
                 Pattern = (eNpcAiPattern)table.Param<byte>(id, index++);
                 Parameter = table.Param<byte>(id, index++);
                 Score = new NpcAiScore();
-                Score.Attack = (short)table.Param<short>(id, index++);
-                Score.Heal = (short)table.Param<short>(id, index++);
-                Score.Block = (short)table.Param<short>(id, index++);
-                Score.Assist = (short)table.Param<short>(id, index++);
-                Score.Rebirth = (short)table.Param<short>(id, index++);
+                Score.Attack = table.Param<short>(id, index++);
+                Score.Heal = table.Param<short>(id, index++);
+                Score.Block = table.Param<short>(id, index++);
+                Score.Assist = table.Param<short>(id, index++);
+                Score.Rebirth = table.Param<short>(id, index++);
             }
 
             public byte Id {

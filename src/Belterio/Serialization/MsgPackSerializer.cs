@@ -311,7 +311,7 @@ namespace Belterio.Serialization
             var obj = Activator.CreateInstance(type);
             // LastReadData here is the map header, whose value is the entry count, so each loop
             // pass consumes one key/value pair.
-            long packedLength = ((MessagePackObject)unpacker.LastReadData).AsInt64();
+            long packedLength = unpacker.LastReadData.AsInt64();
             if (packedLength <= 0)
             {
                 return obj;

@@ -23,7 +23,7 @@ namespace LANRIVEX.Managers
 		private ushort GetNewEffectID()
 		{
 			// Wraps from 65535 back to 1, so 0 is never issued and stays the failure value.
-			if( m_effectid >= (ushort)ushort.MaxValue ) {
+			if( m_effectid >= ushort.MaxValue ) {
 				m_effectid = 0;
 			}
 			m_effectid++;
