@@ -231,7 +231,7 @@ public class ServiceMessageComponent : GameObjectListComponentBase
 
         // 現在のページを表示
         currentPage = Math.Min(currentPage, Math.Max(0, (MessageCount - 1) / messagesPerpage));
-        ShowMessagesOnCurrentPage(10 * currentPage, 10 * (currentPage+1));
+        ShowMessagesOnCurrentPage(messagesPerpage * currentPage, messagesPerpage * (currentPage+1));
     }
 
     /* メッセージ一覧を開く */
@@ -288,7 +288,7 @@ public class ServiceMessageComponent : GameObjectListComponentBase
         // No bounds check here; the forward button is disabled on the last page by
         // ShowMessagesOnCurrentPage.
         currentPage++;
-        ShowMessagesOnCurrentPage(10 * currentPage, 10 * (currentPage+1));
+        ShowMessagesOnCurrentPage(messagesPerpage * currentPage, messagesPerpage * (currentPage+1));
     }
     private void OnForwardSkipButton()
     {
@@ -298,18 +298,18 @@ public class ServiceMessageComponent : GameObjectListComponentBase
         int _lastPage = lastPage - 1;
         // Example: 45 messages give lastPage 5; from page index 2, 2 + 10 = 12 is clamped to 4.
         currentPage = _page <= _lastPage ? _page : _lastPage;
-        ShowMessagesOnCurrentPage(10 * currentPage, 10 * (currentPage+1));
+        ShowMessagesOnCurrentPage(messagesPerpage * currentPage, messagesPerpage * (currentPage+1));
     }
     private void OnBackButton()
     {
         currentPage--;
-        ShowMessagesOnCurrentPage(10 * currentPage, 10 * (currentPage+1));
+        ShowMessagesOnCurrentPage(messagesPerpage * currentPage, messagesPerpage * (currentPage+1));
     }
     private void OnBackSkipButton()
     {
         int _page = currentPage - intervalForFastSkipping;
         currentPage = _page >= 0 ? _page : 0;
-        ShowMessagesOnCurrentPage(10 * currentPage, 10 * (currentPage+1));
+        ShowMessagesOnCurrentPage(messagesPerpage * currentPage, messagesPerpage * (currentPage+1));
     }
     #endregion
 

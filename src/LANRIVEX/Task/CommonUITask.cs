@@ -67,58 +67,58 @@ namespace LANRIVEX.Task
             switch (message.ID)
             {
                 // The close-all message closes only the item detail.
-                case 10000:
+                case MessageID_CloseAll:
                     this.commonUIView.CloseItemDetail();
                     break;
 
-                case 10010:
+                case MessageID_OpenItemDetail:
                     this.commonUIView.OpenItemDetail((ItemInfo) message.param);
                     break;
 
-                case 10011:
+                case MessageID_CloseItemDetail:
                     this.commonUIView.CloseItemDetail();
                     break;
 
-                case 10020:
+                case MessageID_ShowModalDialog:
                     // The param must be a CommonModalWindowData or a subclass; the cast throws on
                     // any other type.
                     this.commonUIView.OpenCommonModalWindow((CommonModalWindowData) message.param);
                     break;
 
-                case 10021:
+                case MessageID_CloseModalDialog:
                     // The param is the action to run when closing ends, and may be null.
                     this.commonUIView.CloseCommonModalWindow((Action) message.param);
                     break;
 
-                case 10030:
+                case MessageID_ShowSystemDialog:
                     this.commonUIView.OpenSystemModalWindow((CommonModalWindowData) message.param);
                     break;
 
-                case 10031:
+                case MessageID_CloseSystemDialog:
                     this.commonUIView.CloseSystemModalWindow((Action) message.param);
                     break;
 
-                case 10032:
+                case MessageID_OpenWebViewDialog:
                 {
                     CommonWebViewDialogData data2 = (CommonWebViewDialogData) message.param;
                     this.commonUIView.OpenNormalWebView(data2.Mode, this.GetURL(data2), data2.OnClosed);
                     break;
                 }
-                case 10033:
+                case MessageID_CloseWebViewDialog:
                     this.commonUIView.CloseNormalWebView();
                     break;
 
-                case 10034:
+                case MessageID_OpenFullSizeWebViewDialog:
                 {
                     CommonWebViewDialogData data = (CommonWebViewDialogData) message.param;
                     this.commonUIView.OpenFullSizeWebView(data.Mode, this.GetURL(data), data.OnClosed);
                     break;
                 }
-                case 10035:
+                case MessageID_CloseFullSizeWebViewDialog:
                     this.commonUIView.CloseFullSizeWebView();
                     break;
 
-                case 10036:
+                case MessageID_OpenMaintenanceDialog:
                 {
                     // The maintenance page always uses the given url directly, with no close
                     // callback.
@@ -126,39 +126,39 @@ namespace LANRIVEX.Task
                     this.commonUIView.OpenFullSizeWebView(eWEBVIEW_MODE.Maintenance, url, null);
                     break;
                 }
-                case 10037:
+                case MessageID_CloseMaintenanceDialog:
                     this.commonUIView.CloseFullSizeWebView();
                     break;
 
-                case 10024:
+                case MessageID_OpenSkillDetail:
                 {
                     SkillDetailWindowData data3 = (SkillDetailWindowData) message.param;
                     this.commonUIView.OpenSkillDetail(data3.skill, data3.level);
                     break;
                 }
-                case 10025:
+                case MessageID_CloseSkillDetail:
                     this.commonUIView.CloseSkillDetail();
                     break;
 
                 // Runs the posted action when this task handles the message. A null or non-Action
                 // param throws here.
-                case 10100:
+                case MessageID_MainThread:
                     (message.param as Action)();
                     break;
 
-                case 10026:
+                case MessageID_OpenSocketDetail:
                     this.commonUIView.OpenJewelSocketDetail((ItemInfo) message.param);
                     break;
 
-                case 10027:
+                case MessageID_CloseSocketDetail:
                     this.commonUIView.CloseJewelSocketDetail();
                     break;
 
-                case 10028:
+                case MessageID_OpenModalStoneDialog:
                     this.commonUIView.OpenCommonModalStoneWindow((CommonModalWindowData) message.param);
                     break;
 
-                case 10029:
+                case MessageID_CloseModalStoneDialog:
                     this.commonUIView.CloseCommonModalStoneWindow();
                     break;
             }
@@ -213,7 +213,7 @@ namespace LANRIVEX.Task
 
         public static void OpenModalDialog(CommonModalWindowData data)
         {
-            G.taskScheduler.PostMessage(TaskType.CommonUI, 10020, data);
+            G.taskScheduler.PostMessage(TaskType.CommonUI, MessageID_ShowModalDialog, data);
         }
 
         public static void CloseModalDialog()
@@ -224,77 +224,77 @@ namespace LANRIVEX.Task
 
         public static void CloseModalDialog(Action onTweenEnd)
         {
-            G.taskScheduler.PostMessage(TaskType.CommonUI, 10021, onTweenEnd);
+            G.taskScheduler.PostMessage(TaskType.CommonUI, MessageID_CloseModalDialog, onTweenEnd);
         }
 
         public static void OpenSystemDialog(CommonModalWindowData data)
         {
-            G.taskScheduler.PostMessage(TaskType.CommonUI, 10030, data);
+            G.taskScheduler.PostMessage(TaskType.CommonUI, MessageID_ShowSystemDialog, data);
         }
 
         public static void CloseSystemDialog(Action onTweenEnd = null)
         {
-            G.taskScheduler.PostMessage(TaskType.CommonUI, 10031, onTweenEnd);
+            G.taskScheduler.PostMessage(TaskType.CommonUI, MessageID_CloseSystemDialog, onTweenEnd);
         }
 
         public static void OpenWebViewDialog(eWEBVIEW_MODE mode, Action onCloseCallback = null, string url = null)
         {
-            G.taskScheduler.PostMessage(TaskType.CommonUI, 10032, new CommonWebViewDialogData(mode, onCloseCallback, url));
+            G.taskScheduler.PostMessage(TaskType.CommonUI, MessageID_OpenWebViewDialog, new CommonWebViewDialogData(mode, onCloseCallback, url));
         }
 
         public static void CloseWebViewDialog()
         {
-            G.taskScheduler.PostMessage(TaskType.CommonUI, 10033, null);
+            G.taskScheduler.PostMessage(TaskType.CommonUI, MessageID_CloseWebViewDialog, null);
         }
 
         public static void OpenFullSizeWebViewDialog(eWEBVIEW_MODE mode, Action onCloseCallback = null, string url = null)
         {
-            G.taskScheduler.PostMessage(TaskType.CommonUI, 10034, new CommonWebViewDialogData(mode, onCloseCallback, url));
+            G.taskScheduler.PostMessage(TaskType.CommonUI, MessageID_OpenFullSizeWebViewDialog, new CommonWebViewDialogData(mode, onCloseCallback, url));
         }
 
         public static void CloseFullSizeWebViewDialog()
         {
-            G.taskScheduler.PostMessage(TaskType.CommonUI, 10035, null);
+            G.taskScheduler.PostMessage(TaskType.CommonUI, MessageID_CloseFullSizeWebViewDialog, null);
         }
 
         public static void OpenMaintenanceDialog(string url)
         {
-            G.taskScheduler.PostMessage(TaskType.CommonUI, 10036, url);
+            G.taskScheduler.PostMessage(TaskType.CommonUI, MessageID_OpenMaintenanceDialog, url);
         }
 
         public static void CloseMaintenanceDialog()
         {
-            G.taskScheduler.PostMessage(TaskType.CommonUI, 10037, null);
+            G.taskScheduler.PostMessage(TaskType.CommonUI, MessageID_CloseMaintenanceDialog, null);
         }
 
         public static void OpenSkillDetail(SkillDetailWindowData data)
         {
-            G.taskScheduler.PostMessage(TaskType.CommonUI, 10024, data);
+            G.taskScheduler.PostMessage(TaskType.CommonUI, MessageID_OpenSkillDetail, data);
         }
 
         public static void CloseSkillDetail()
         {
-            G.taskScheduler.PostMessage(TaskType.CommonUI, 10025, null);
+            G.taskScheduler.PostMessage(TaskType.CommonUI, MessageID_CloseSkillDetail, null);
         }
 
         public static void OpenItemSocketDetail(ItemInfo data)
         {
-            G.taskScheduler.PostMessage(TaskType.CommonUI, 10026, data);
+            G.taskScheduler.PostMessage(TaskType.CommonUI, MessageID_OpenSocketDetail, data);
         }
 
         public static void CloseItemSocketDetail()
         {
-            G.taskScheduler.PostMessage(TaskType.CommonUI, 10027, null);
+            G.taskScheduler.PostMessage(TaskType.CommonUI, MessageID_CloseSocketDetail, null);
         }
 
         public static void OpenModalStoneDialog(CommonModalWindowData data)
         {
-            G.taskScheduler.PostMessage(TaskType.CommonUI, 10028, data);
+            G.taskScheduler.PostMessage(TaskType.CommonUI, MessageID_OpenModalStoneDialog, data);
         }
 
         public static void CloseModalStoneDialog()
         {
-            G.taskScheduler.PostMessage(TaskType.CommonUI, 10029, null);
+            G.taskScheduler.PostMessage(TaskType.CommonUI, MessageID_CloseModalStoneDialog, null);
         }
 
         /// <summary>

@@ -18,11 +18,11 @@ namespace LANRIVEX.Task
         {
             // Returns false until 10 seconds have passed. After 5 attempts it stays false, but
             // Enabled remains true until Stop.
-            if ((Time.time - this.startTime) < 10f)
+            if ((Time.time - this.startTime) < RETRY_INTERVAL)
             {
                 return false;
             }
-            if (this.retryCount >= 5)
+            if (this.retryCount >= RETRY_MAX)
             {
                 return false;
             }
