@@ -259,8 +259,7 @@ public class CharacterEquipTopComponent : GameObjectListComponentBase
 
     /// <summary>
     /// Neighbours wrap around the list. Example: with 3 entries and the active one at index 0,
-    /// right is 1 and left is 2. The callback receives the right class first and the left second,
-    /// while UpdateSwipeMenu names them left and right, so the left icon shows the next entry.
+    /// right is 1 and left is 2. The callback receives the left class first and the right second.
     /// </summary>
     public static void SetSideClassCode(List<CharacterInfoForEquipment> infos, eCLASS activeClass, System.Action<eCLASS, eCLASS> setSideClassCode)
     {
@@ -269,7 +268,7 @@ public class CharacterEquipTopComponent : GameObjectListComponentBase
         var rightIndex = activeIndex == lastIndex ? 0 : activeIndex + 1;
         var leftIndex = activeIndex == 0 ? lastIndex : activeIndex - 1;
 
-        setSideClassCode((eCLASS)infos[(int)rightIndex].ClassCode, (eCLASS)infos[(int)leftIndex].ClassCode);
+        setSideClassCode((eCLASS)infos[(int)leftIndex].ClassCode, (eCLASS)infos[(int)rightIndex].ClassCode);
     }
 
     public void SwitchTab(eTAB currentTab)

@@ -59,6 +59,9 @@ public class ItemJobsTests : CharacterMenuScreenTests
 		EquipItemIconComponent weapon1 = SlotIcon(top, "Pos_weapon0"), weapon2 = SlotIcon(top, "Pos_weapon1");
 		Assert.Equal(TraineeSword, weapon1.currentItemInfo.MasterItemId);
 		Assert.Null(weapon2.currentItemInfo);
+		// The knight's side icons: the class before it (wrapping round to the last) on the left, the next on the right.
+		Assert.Equal("txt_job_3", top.Find("Grp_sideClass/Spr_left").GetComponent<UISprite>().spriteName);
+		Assert.Equal("txt_job_2", top.Find("Grp_sideClass/Spr_right").GetComponent<UISprite>().spriteName);
 		// The empty slot shows the shared empty icon (ic_none, taken from the loaded item_icons bundle).
 		Assert.NotNull(weapon2.GetComponent<UITexture>().mainTexture);
 
