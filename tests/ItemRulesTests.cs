@@ -275,6 +275,12 @@ public class ItemRulesTests
 		equipment.Swap(2, 99);
 		Assert.Equal(2ul, equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.WEAPON2));
 		Assert.False(equipment.IsEquipedItem(99));
+
+		// A copy's slots are its own: equipping on it leaves the original as it was.
+		var copy = new LANRIVEX.Utils.Equipment();
+		copy.Copy(equipment);
+		copy.Equip(CharacterInfoForEquipment.eEQUIPMENT.WEAPON2, 99);
+		Assert.Equal(2ul, equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.WEAPON2));
 	}
 
 	[Fact]

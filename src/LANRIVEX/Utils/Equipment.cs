@@ -86,12 +86,16 @@ namespace LANRIVEX.Utils
         public List<ItemInfo> Inventory { get; private set; }
 
         /// <summary>
-        /// Only the outer dictionary is new; the per-region slot dictionaries are shared with the
-        /// original, so equipping into an existing region through either object changes both.
+        /// Each per-region slot dictionary is copied too, so equipping through either object leaves
+        /// the other alone.
         /// </summary>
         public void Copy(Equipment original)
         {
-            Items = new Dictionary<eEQUIPMENT_REGION, Dictionary<byte, ulong>>(original.Items);
+            Items = new Dictionary<eEQUIPMENT_REGION, Dictionary<byte, ulong>>();
+            foreach (var region in original.Items)
+            {
+                Items[region.Key] = new Dictionary<byte, ulong>(region.Value);
+            }
 
             Inventory = original.Inventory;
         }
