@@ -22,8 +22,6 @@ namespace LANRIVEX.Units
         )
       );
 
-      // Unreachable in practice. The instance loader calls Instantiate on a null asset, which
-      // throws first.
       if (unitObject == null)
       {
         var message = "PlayerModel: object is null";
@@ -120,10 +118,11 @@ namespace LANRIVEX.Units
         partsBase = objectAsset;
       }));
 
-      // After this warning the code falls through, and Instantiate(null) below throws.
       if (partsBase == null)
       {
         TriLogger.LogWarning("not instantiate:" + partsId.ToString());
+        onComplete(hairType);
+        yield break;
       }
       else if (unitObject == null)
       {
@@ -501,7 +500,7 @@ namespace LANRIVEX.Units
         )
       );
 
-      onComplete(GameObject.Instantiate(loadedAsset));
+      onComplete(loadedAsset == null ? null : GameObject.Instantiate(loadedAsset));
       yield break;
     }
 
@@ -517,7 +516,7 @@ namespace LANRIVEX.Units
         )
       );
 
-      onComplete(GameObject.Instantiate(loadedAsset));
+      onComplete(loadedAsset == null ? null : GameObject.Instantiate(loadedAsset));
       yield break;
     }
 
