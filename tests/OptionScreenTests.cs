@@ -1,9 +1,9 @@
 // Options on their screens: the home header's menu button adds the option task, whose top menu opens;
 // its sound button opens the sound panel, whose music slider sets the volume and whose close saves it;
 // its profile button opens the profile panel with its stone captions, where a blank name is put back
-// and a new one goes to the server and into the header; closing all lets the header release the option task. Its inquiry
-// button opens the contact page with the player's details, closing the page returns to the menu, and
-// its notices button loads the notices page from the portal.
+// and a new one goes to the server and into the header; closing all lets the header release the option task
+// and enable its back button. Its inquiry button opens the contact page with the player's details,
+// closing the page returns to the menu, and its notices button loads the notices page from the portal.
 using System.Collections.Generic;
 using LANRIVEX.Task;
 using UnityEngine;
@@ -103,6 +103,8 @@ public class OptionScreenTests : System.IDisposable
 		Assert.True(Wait(() => !top.GetComponent<OptionTopComponent>().isAnimated, 5));
 		Tap(top, "Btn_closeAll");
 		Assert.True(Wait(() => !G.taskScheduler.IsTask(TaskType.OptionTask), 5));
+		// The header's back button, disabled while the menu was open, is enabled again.
+		Assert.True(GameObject.Find("Grp_header").transform.Find("Btn_back").GetComponent<UIButton>().isEnabled);
 		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 	}
 

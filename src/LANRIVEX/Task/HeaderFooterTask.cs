@@ -362,7 +362,7 @@ namespace LANRIVEX.Task
         }
         /// <summary>
         /// With the menu open the back button is always disabled; on close it goes back to the last
-        /// state SetReturnButtonState recorded, which is false until that method has been called
+        /// state SetReturnButtonState recorded, which is enabled until that method has been called
         /// once.
         /// </summary>
         private void UpdateReturnButtonFromMenu(bool isMenuOpen)
@@ -573,6 +573,6 @@ namespace LANRIVEX.Task
 		private HeaderFooterViewComponent		headerFooterView;			// ヘッダーフッター共通
 		public HeaderFooterSetting				currentTask;
 		private bool							isLoading;
-        private bool                            IsActiveReturnButtonFromGame;
+        private bool                            IsActiveReturnButtonFromGame = true;
 	}
 }
