@@ -234,7 +234,7 @@ public class OptionProfileComponent : GameObjectListComponentBase
 
     private void OnApiUserNameComplete(LANRIVEX.Api.ApiBase data, string newName)
     {
-        // oldUserName is not updated here; InitializeUI reloads it from UserInfo on the next open.
+        oldUserName = newName;
         G.UserInfo.username = newName;
         G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, LANRIVEX.Task.HeaderFooterTask.MessageID_SetUserName, newName);
         G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, (UInt16)20002, null);
@@ -316,6 +316,7 @@ public class OptionProfileComponent : GameObjectListComponentBase
         // Reads the field rather than the sent value; RequestUserComment wrote the clamped value
         // into it, so the two match unless the field changed meanwhile.
         G.UserInfo.usercomment = commentInput.value;
+        oldUserComment = G.UserInfo.usercomment;
 
         G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, (UInt16)20003, null);
     }

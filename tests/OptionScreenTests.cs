@@ -80,7 +80,8 @@ public class OptionScreenTests : System.IDisposable
 		Assert.Equal("購入したクリスタル", profile.transform.Find("Lbl_chargedStoneCaption").GetComponent<UILabel>().text);
 		Assert.Equal("無償付与クリスタル", profile.transform.Find("Lbl_freeStoneCaption").GetComponent<UILabel>().text);
 		var name = profile.transform.Find("Inp_name").GetComponent<UIInput>();
-		Assert.Equal(G.UserInfo.username, name.label.text);
+		string first = G.UserInfo.username;
+		Assert.Equal(first, name.label.text);
 
 		name.value = "   ";
 		name.Submit();
@@ -96,7 +97,14 @@ public class OptionScreenTests : System.IDisposable
 		var comment = profile.transform.Find("Inp_comment").GetComponent<UIInput>();
 		comment.value = "Hello";
 		comment.Submit();
-		Assert.True(Wait(() => s_server.Profile(me)[1] == "Hello", 5));
+		Assert.True(Wait(() => s_server.Profile(me)[1] == "Hello" && G.UserInfo.usercomment == "Hello", 5));
+		// The first name typed back goes to the server, and a blank comment puts back the last one sent.
+		name.value = first;
+		name.Submit();
+		Assert.True(Wait(() => s_server.Profile(me)[0] == first, 5));
+		comment.value = " ";
+		comment.Submit();
+		Assert.Equal("Hello", comment.value);
 
 		// Closing all closes the profile, then the menu, and the header releases the option task.
 		// The menu takes no tap until the profile's open tween has ended.
