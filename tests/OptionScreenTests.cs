@@ -1,9 +1,9 @@
 // Options on their screens: the home header's menu button adds the option task, whose top menu opens;
 // its sound button opens the sound panel, whose music slider sets the volume and whose close saves it;
 // its profile button opens the profile panel with its stone captions, where a blank name is put back
-// and a new one goes to the server and into the header; closing all lets the header release the option task. Its inquiry
-// button opens the contact page with the player's details, closing the page returns to the menu, and
-// its notices button loads the notices page from the portal.
+// and a new one goes to the server and into the header; closing all lets the header release the option task
+// and enable its back button. Its inquiry button opens the contact page with the player's details,
+// closing the page returns to the menu, and its notices button loads the notices page from the portal.
 using System.Collections.Generic;
 using LANRIVEX.Task;
 using UnityEngine;
@@ -80,7 +80,8 @@ public class OptionScreenTests : System.IDisposable
 		Assert.Equal("購入したクリスタル", profile.transform.Find("Lbl_chargedStoneCaption").GetComponent<UILabel>().text);
 		Assert.Equal("無償付与クリスタル", profile.transform.Find("Lbl_freeStoneCaption").GetComponent<UILabel>().text);
 		var name = profile.transform.Find("Inp_name").GetComponent<UIInput>();
-		Assert.Equal(G.UserInfo.username, name.label.text);
+		string first = G.UserInfo.username;
+		Assert.Equal(first, name.label.text);
 
 		name.value = "   ";
 		name.Submit();
@@ -96,13 +97,22 @@ public class OptionScreenTests : System.IDisposable
 		var comment = profile.transform.Find("Inp_comment").GetComponent<UIInput>();
 		comment.value = "Hello";
 		comment.Submit();
-		Assert.True(Wait(() => s_server.Profile(me)[1] == "Hello", 5));
+		Assert.True(Wait(() => s_server.Profile(me)[1] == "Hello" && G.UserInfo.usercomment == "Hello", 5));
+		// The first name typed back goes to the server, and a blank comment puts back the last one sent.
+		name.value = first;
+		name.Submit();
+		Assert.True(Wait(() => s_server.Profile(me)[0] == first, 5));
+		comment.value = " ";
+		comment.Submit();
+		Assert.Equal("Hello", comment.value);
 
 		// Closing all closes the profile, then the menu, and the header releases the option task.
 		// The menu takes no tap until the profile's open tween has ended.
 		Assert.True(Wait(() => !top.GetComponent<OptionTopComponent>().isAnimated, 5));
 		Tap(top, "Btn_closeAll");
 		Assert.True(Wait(() => !G.taskScheduler.IsTask(TaskType.OptionTask), 5));
+		// The header's back button, disabled while the menu was open, is enabled again.
+		Assert.True(GameObject.Find("Grp_header").transform.Find("Btn_back").GetComponent<UIButton>().isEnabled);
 		Assert.True(m_exceptions.Count == 0, string.Join("\n", m_exceptions));
 	}
 
