@@ -1,7 +1,8 @@
 // The arena's queue on its screens: from the arena top's entry button, the entry menu's free
 // match queues on the game-server stand-in, the wait screen polls the match until the queue locks
 // in, shows the matched members and posts the match start itself (QuestTask's arena start); a
-// player leaving the wait screen's queue is dequeued and back on the entry menu; an owner's room
+// player leaving the wait screen's queue is dequeued and back on the entry menu, as is one whose
+// queue fails; a match still unmatched widens its stage on each call; an owner's room
 // shows its code and, closed on start, locks in likewise; a member finds a room by its code, joins
 // it and gets ready; a full room refuses the join.
 using System.Collections.Generic;
@@ -139,6 +140,51 @@ public class ArenaQueueScreenTests
 			Assert.NotNull(Object.FindObjectOfType<ArenaMatchingTopComponent>());
 			Assert.Null(Object.FindObjectOfType<ArenaMatchingWaitingComponent>());
 			Assert.False(G.g_stageTask is ArenaTask);
+		});
+	}
+
+	[Fact]
+	public void AFreeMatchStillUnmatchedWidensItsStageOnEachMatchCall()
+	{
+		Run(0, () =>
+		{
+			ArenaMatchingTopComponent entry = OpenEntry();
+			int asked = s_server.ArenaMatchStages.Count;
+			s_server.ArenaHoldLockIn = true;
+			try
+			{
+				// Past its lock-in time and no one found: each match call asks the next wider stage.
+				entry.transform.Find("Btn_free").SendMessage("OnClick");
+				Assert.True(Wait(() => s_server.ArenaMatchStages.Count >= asked + 3));
+				Assert.Equal(new[] { "stage_1", "stage_2", "stage_3" }, s_server.ArenaMatchStages.Skip(asked).Take(3));
+			}
+			finally
+			{
+				s_server.ArenaHoldLockIn = false;
+			}
+			int dequeued = s_server.Answered("arena/dequeue");
+			Object.FindObjectOfType<ArenaMatchingWaitingComponent>().transform.Find("Btn_back").SendMessage("OnClick");
+			Assert.True(Wait(() => s_server.Answered("arena/dequeue") == dequeued + 1));
+		});
+	}
+
+	[Fact]
+	public void AFailedQueueReturnsToTheEntryMenuAndItsBack()
+	{
+		Run(30, () =>
+		{
+			// The arena closes before the free match queues: after the message, the entry menu again.
+			s_server.FailNext("arena/queue", 268, "arena not started");
+			OpenEntry().transform.Find("Btn_free").SendMessage("OnClick");
+			CloseErrorDialog();
+			Assert.True(Wait(() => Object.FindObjectOfType<ArenaMatchingTopComponent>() != null));
+
+			// Its back leaves it for the arena top.
+			Transform back = GameObject.Find("Pnl_HeaderFooter(Clone)").transform.Find("Grp_header/Btn_back");
+			Assert.True(Wait(() => back.GetComponent<UIButton>().isEnabled));
+			Engine.RunFrames(10);
+			back.SendMessage("OnClick");
+			Assert.True(Wait(() => Object.FindObjectOfType<ArenaMatchingTopComponent>() == null));
 		});
 	}
 

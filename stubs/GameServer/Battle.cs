@@ -81,7 +81,7 @@ public partial class GameServer
 		Handle("arena/list", ArenaList);
 		Handle("arena/history", ArenaHistory);
 		Handle("arena/queue", ArenaQueueEnter);
-		Handle("arena/match", request => QueueInfo(ArenaMatch(request)));
+		Handle("arena/match", request => { ArenaMatchStages.Add(((Dictionary<object, object>)request.Body["match_stage"])["type"].ToString()); return QueueInfo(ArenaMatch(request)); });
 		Handle("arena/matching_state", request => QueueInfo(ArenaMatch(request)));
 		Handle("arena/find_queue", request => QueueInfo(ArenaQueueByCode(request)));
 		Handle("arena/join_queue", ArenaJoinQueue);
@@ -676,6 +676,12 @@ public partial class GameServer
 	/// <summary>Seconds a closed queue waits for players before it locks in with NPCs.</summary>
 	public int ArenaLockInSeconds = 30;
 
+	/// <summary>Test switch: a closed queue past its time stays unlocked, as when no one is found yet.</summary>
+	public bool ArenaHoldLockIn;
+
+	/// <summary>The match stages the arena/match calls asked, in order (the enum's names as the client sends them).</summary>
+	public readonly List<string> ArenaMatchStages = new List<string>();
+
 	const int ArenaTeamSize = 3;
 
 	/// <summary>
@@ -724,7 +730,7 @@ public partial class GameServer
 		{
 			queue.GroupId = m_nextArenaGroupId++;
 		}
-		if (!queue.Joinable && !queue.LockedIn && Now() >= queue.AutoLockInAt)
+		if (!ArenaHoldLockIn && !queue.Joinable && !queue.LockedIn && Now() >= queue.AutoLockInAt)
 		{
 			queue.LockedIn = true;
 		}

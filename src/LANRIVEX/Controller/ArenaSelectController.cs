@@ -560,7 +560,12 @@ namespace LANRIVEX.Controller
 		/// <param name="action"></param>
 		private void ApiArenaQueueError(Api.ApiBase data, ApiErrorConfig.eACTION action)
 		{
-			G.ShowSystemMessage("Arena MatchingState Error", null);
+			// The entry panel is already gone, so the entry menu comes back once the message closes.
+			G.ShowSystemMessage("Arena MatchingState Error", () =>
+			{
+				G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, null);
+				this.OpenArenaEntryFromFreeMatching();
+			});
 		}
 
 		private void RequestApiArenaDequeue()
@@ -1260,6 +1265,7 @@ namespace LANRIVEX.Controller
 				return;
 			}
 			this.isSendOwnerReady = true;
+			this.pollingMember.Clear();
 
 			this.roomCreateComponent.PlayTween(ArenaMatchingDetailComponent.eAnimationType.CLOSE, () =>
 			{
@@ -1469,8 +1475,8 @@ namespace LANRIVEX.Controller
 			}
 
 			/// <summary>
-			/// Stage1 moves on to Stage2, and any other stage moves to Stage3. nowMatchState is
-			/// never assigned in this class, so it keeps its default value.
+			/// Stage1 moves on to Stage2, and any other stage moves to Stage3. nowMatchState holds
+			/// the stage of the last Match request.
 			/// </summary>
 			private Api.MatchStage.MatchStageType GetNextMatchState()
 			{
@@ -1494,6 +1500,7 @@ namespace LANRIVEX.Controller
 				var requestData = new Api.ArenaMatchRequest();
 				requestData.MatchStage = new Api.MatchStage();
 				requestData.MatchStage.Type = stageRange;
+				this.nowMatchState = stageRange;
 
 				var request = new Api.ApiArenaMatch(requestData);
 				request.Initialize(ApiErrorConfig.eSCREENID.ARENA, this.ApiArenaMatchComplete, this.ApiArenaMatchError);
