@@ -86,9 +86,9 @@ public class QuestRoomCodeInputComponent : GameObjectListComponentBase
 
     private void onSubmit()
     {
-        // Only inputs shorter than 3 characters are padded, up to the full length, for example "7"
-        // becomes "00007". Inputs of 3 or 4 characters pass through unchanged.
-        if(codeInput.value.Length < 3){
+        // Inputs shorter than the full length are padded with leading zeros, for example "7"
+        // becomes "00007" and "123" becomes "00123".
+        if(codeInput.value.Length < RoomCodeDigitMax){
             StringBuilder code = new StringBuilder();
             for(int i=0; i<RoomCodeDigitMax - codeInput.value.Length; i++){
                 code.Append("0");
