@@ -15,12 +15,12 @@ public static class UIGridExtensions
 	/// </param>
 	public static void RemoveChildren(this UIGrid grid, System.Collections.Generic.IEnumerable<UnityEngine.Transform> transformList)
 	{
-		// Removes the given transforms from the grid's child list before repositioning, so they
-		// are left out of this layout pass only.
+		// GetChildList is a new list each call and Reposition reads the children again, so the given
+		// transforms that are the grid's children are detached from it before repositioning.
 		var children = grid.GetChildList();
 		foreach (var t in transformList)
 		{
-			children.Remove(t);
+			if (children.Remove(t)) t.parent = null;
 		}
 
 		grid.Reposition();

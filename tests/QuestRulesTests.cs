@@ -1,7 +1,8 @@
 // Rules the quest, mission, scenario and result jobs rest on: the loading tips, the stage table's
 // order and next stage, the side a result screen returns to, the player's active areas and what a
-// cleared mission newly opens, the quest list's per-difficulty progress and boss, and scenario
-// timing's fallbacks. Each test sets the shared tables it reads and puts the old ones back.
+// cleared mission newly opens, the quest list's per-difficulty progress and boss, scenario
+// timing's fallbacks, and the item grid's layout less the icons removed. Each test sets the shared
+// tables it reads and puts the old ones back.
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX.Controller;
@@ -230,6 +231,18 @@ public class QuestRulesTests : System.IDisposable
 		Assert.Equal(0, ScenarioTiming.GetScenarioIdForStageWin(5001, true));
 		Assert.Equal(41, ScenarioTiming.GetScenarioIdForStageLose(5001, true));
 		Assert.Equal(0, ScenarioTiming.GetScenarioIdForStageLose(5001, false));
+	}
+
+	[Fact]
+	public void AnItemGridLaysOutItsIconsLessTheOnesRemoved()
+	{
+		UnityEngine.Engine.Reset();
+		UIGrid grid = new UnityEngine.GameObject("grid").AddComponent<UIGrid>();
+		grid.cellWidth = 100f;
+		var icons = Enumerable.Range(0, 3).Select(i => new UnityEngine.GameObject("icon" + i).transform).ToList();
+		icons.ForEach(icon => icon.parent = grid.transform);
+		grid.RemoveChildren(new[] { icons[1] });
+		Assert.Equal(100f, icons[2].localPosition.x);
 	}
 
 	static ScenarioTiming Timing(ushort stage, ushort scenario)
