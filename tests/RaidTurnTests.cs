@@ -3,9 +3,9 @@
 // the battle server (the stand-in under stubs/GameServer) through the program's own socket and
 // protocol handling, carrying on the lesser waves' skills, and runs its turns: a card chosen on the
 // command panel, then the auto button's choice (open on a cleared stage), the turn's end as the
-// server resolved it, until the boss falls and the battle's end brings the result screen; a first
-// raid's party the boss fells is revived for a stone from the continue dialog, and, fallen again with
-// none left, loses.
+// server resolved it (a boss command that only turns the boss too), until the boss falls and the
+// battle's end brings the result screen; a first raid's party the boss fells is revived for a stone
+// from the continue dialog, and, fallen again with none left, loses.
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX;
@@ -79,6 +79,12 @@ public class RaidTurnTests
 					PushAuto();
 				}
 				Assert.True(Wait(() => errors.Count > 0 || boss.m_CurrentTurnInfo.m_SkillButtonState == eSKILLBUTTONSTATE.DECIDED), boss.m_CurrentTurnInfo.m_SkillButtonState + string.Join("\n----\n", errors.Take(3)));
+				if (turn == 1)
+				{
+					// The boss's last command this turn has no skill (id 0): it only turns the boss to the left lane.
+					Assert.True(Wait(() => errors.Count > 0 || boss.m_CurrentTurnInfo.m_NowPhase == ePHASE.ENEMYATTACK, 60), boss.m_CurrentTurnInfo.m_NowPhase.ToString());
+					boss.m_DamageInfo.m_bossCommands.Enqueue(new Command { m_casterid = 100, m_lane = eLANETYPE.LEFT });
+				}
 				Assert.True(Wait(() => errors.Count > 0 || boss.m_IsPushGameEndReceive || (boss.m_CurrentTurnInfo.m_CurrentTurn == turn + 1 && commandInput()), 60), boss.m_stageState + " " + boss.m_CurrentTurnInfo.m_NowPhase);
 				Assert.True(errors.Count == 0, string.Join("\n----\n", errors.Take(3)));
 				bossHp.Add(bossUnit.Param.Hp);

@@ -283,14 +283,15 @@ namespace LANRIVEX.Phase
 
 			command = G.g_stageTask.m_DamageInfo.m_bossCommands.Dequeue();
 			isAction = false;
-			// Skill id 0 only turns the boss toward the lane. The command stays set, isAction
-			// stays false, and the next frame dequeues again without running its end event.
+			// Skill id 0 only turns the boss toward the lane. The command is cleared, isAction
+			// stays false, and no end event runs; after the last one IsFinished ends the phase.
 			if (command.m_skillid == 0)
 			{
 				if (G.g_stageTask.m_CurrentTurnInfo.m_CurrentTierTable.skill_target_pattern != eTARGETPATTERN.NOMOVE_ALL)
 				{
 					G.g_stageTask.m_objs[eGOBJID.ENEMY_GROUP_ROOT].transform.eulerAngles = G.g_stageTask.getEnemyAttackAngles(command.m_lane);
 				}
+				command = null;
 				return;
 			}
 
@@ -367,7 +368,7 @@ namespace LANRIVEX.Phase
 			}
 		
 			// The phase ends only when the queue is empty and the last command's end event has
-			// run.
+			// run (a skill id 0 command has none).
 			if ((G.g_stageTask.m_DamageInfo.m_bossCommands.Count <= 0) && (this.command == null))
 			{
 				if (G.g_stageTask.m_CurrentTurnInfo.m_IsCharging == true)
