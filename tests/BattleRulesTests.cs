@@ -1,7 +1,8 @@
 // Rules the battle job rests on beyond DamageTests: local NPC ids and the lanes a reach hits as the
 // boss turns, debuffs that replace one another, the turn's DoT and HoT, heal and weakness
 // penalties, the resistance that repeated bad statuses build, the guardian a lane gets, a skill's
-// corrections and removal lists, an arena join's first-turn waits, and damage scale per mark.
+// corrections and removal lists, the elements' strengths, an arena join's first-turn waits, and
+// damage scale per mark.
 using System.Collections.Generic;
 using System.Linq;
 using Damage;
@@ -203,6 +204,18 @@ public class BattleRulesTests
 
 		// Battle-step marks count as attack, miracle and defence.
 		Assert.Equal(new byte[] { 1, 2, 3, 5 }, new byte[] { 21, 22, 23, 5 }.Select(mark => new SkillParameter { MarkCategory = mark }.MarkCategoryForCorrection));
+	}
+
+	[Fact]
+	public void AnElementIsStrongAgainstExactlyTheElementsWeakToIt()
+	{
+		// The element correction halves an attack on an element strong against it and raises one on
+		// an element weak to it: the two mirror each other, light and dark too.
+		var element = typeof(UnitParameter).Assembly.GetType("Damage.Element");
+		bool Call(string name, byte src, byte dest) => (bool)element.GetMethod(name).Invoke(null, new object[] { src, dest });
+		for (byte src = 1; src <= 5; src++)
+			for (byte dest = 1; dest <= 5; dest++)
+				Assert.True(Call("IsWeak", dest, src) == Call("IsStrong", src, dest), src + " against " + dest);
 	}
 
 	[Fact]

@@ -37,10 +37,10 @@ namespace Damage
 				case 1: return dest == 2;
 				case 2: return dest == 3;
 				case 3: return dest == 1;
-				// Elements 4 and 5 are strong only against themselves, while 1, 2 and 3 form a
-				// cycle.
-				case 4: return dest == 4;
-				case 5: return dest == 5;
+				// The mirror of IsWeak(dest, src): 1, 2 and 3 form a cycle, and 4 and 5 are
+				// strong against each other.
+				case 4: return dest == 5;
+				case 5: return dest == 4;
 			}
 
 			return false;
