@@ -428,8 +428,8 @@ namespace LANRIVEX.Task
                         m_View.SetWhisperTarget(otherUerProfile.Name);
 
                         G.taskScheduler.SendMessage(
-                            TaskType.QuestTask,
-                            (ushort)10006,
+                            TaskType.ChatTask,
+                            MessageID_ChangeChatTab,
                             eCHAT_MESSAGE_TYPE.WHISPER);
                     }
                     break;
