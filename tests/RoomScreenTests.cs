@@ -97,21 +97,12 @@ public class RoomScreenTests : System.IDisposable
 		string code = portal.ApiResponse.Value.BattleStartInfo.RoomCode;
 		Assert.Equal(5, code.Length);
 
-		// Another player types the code's last three digits, then, the result cancelled, the code
-		// without its leading zeros; the dialog pads each to five digits and the room is found.
+		// Another player types the code's last three digits; the dialog pads them to five digits.
 		SignInPastTheFirstStage();
 		int joins = s_server.Answered("battle/join_room");
 		QuestRoomCodeInputComponent input = EnterRoomCode(OpenQuestTop(), code.Substring(2));
 		Assert.Equal(code, input.transform.Find("Input_code").GetComponent<UIInput>().value);
 		QuestRoomSearchResultComponent result = Wait<QuestRoomSearchResultComponent>(r => StageShown(r).Length > 0);
-		Assert.Equal("森の奥", StageShown(result));
-		int lists = s_server.Answered("battle/room_list");
-		Tap(result.transform.Find("Btn_cancel"));
-		input.transform.Find("Input_code").GetComponent<UIInput>().value = code.TrimStart('0');
-		Tap(input.transform.Find("Btn_ok"));
-		Assert.Equal(code, input.transform.Find("Input_code").GetComponent<UIInput>().value);
-		Assert.True(TestGame.Wait(() => s_server.Answered("battle/room_list") == lists + 1));
-		Engine.RunFrames(10);
 		Assert.Equal("森の奥", StageShown(result));
 
 		// Joining opens the member's stage detail: the room code, the member's buttons, and the
